@@ -1,0 +1,75 @@
+namespace Melmeto.Common.Imaging
+{
+	using System;
+	using System.Runtime.InteropServices;
+	using System.Security;
+
+	#region class IAMethods
+    /// <summary>
+    /// Skips the runtime security stack walk on each native call, which makes repeated calls
+    /// cheaper.
+    /// </summary>
+    [SuppressUnmanagedCodeSecurityAttribute()]
+    public static class IAMethods
+	{
+        #region fields
+        ////////////////////////////////////////////////////////////////////////////////////////////////
+        ////////////////////////////////////////////////////////////////////////////////////////////////
+        //////// Please do not change name fields of this project without serious reasons //////////////
+        ////////////////////////////////////////////////////////////////////////////////////////////////
+        ////////////////////////////////////////////////////////////////////////////////////////////////
+        private const string Engine = "IAEngine.dll";
+        private const string ImageReader = "IAImageReader.dll";
+        #endregion
+
+        #region methods
+
+        /// <summary>
+        /// Reports through the ref parameters the width, height and buffer size needed to decode
+        /// the image.
+        /// </summary>
+        [DllImport(ImageReader)]
+        public static extern bool CheckIfImageIsValid(
+            Byte[] imageData, 
+            Int32 imageDataSize, 
+            ref Int32 width, 
+            ref Int32 height,
+            ref Int32 bgrSize);
+
+        /// <summary>
+        /// The bgr buffer must be allocated by the caller, sized from the bgrSize reported by
+        /// CheckIfImageIsValid.
+        /// </summary>
+        [DllImport(ImageReader)]
+        public static extern bool DecodeImageIntoBGRBuffer(
+            Byte[] imageData, 
+            Int32 imageDataSize, 
+            Byte[] bgrData, 
+            Int32 bgrDataSize);
+        
+        /// <summary>
+        /// Pair each call with DeInitializeEngine; the engine calls below rely on it having been
+        /// set up first.
+        /// </summary>
+        [DllImport(Engine)]
+        public static extern Int32 InitializeEngine();
+
+        [DllImport(Engine)]
+        public static extern Int32 DeInitializeEngine();
+
+        /// <summary>
+        /// Takes the decoded BGR buffer with the width and height reported for it, and an integer
+        /// sensitivity level.
+        /// </summary>
+        [DllImport(Engine)]
+        public static extern Int32 CheckForVisualVirusFromBGRBuffer2(
+            Byte[] bgrData, 
+            Int32 bgrDataSize, 
+            Int32 width,
+            Int32 height,
+            Int32 sensitivity,
+            Int32 reserved);
+        #endregion
+    }
+    #endregion
+}

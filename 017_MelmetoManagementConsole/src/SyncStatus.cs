@@ -1,0 +1,9 @@
+namespace Melmeto.ManagementConsole
+{
+    /// <summary>
+    /// The status object passed while saving snap-in data
+    /// </summary>
+    public sealed class SyncStatus : Status
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace Melmeto.Messaging
+{
+  /// <summary>
+  /// Represents the type of attachment.
+  /// </summary>
+  public enum AttachmentType
+	{
+    /// <summary>
+    /// Represents inline attachments.
+    /// </summary>
+	   Inline,
+    /// <summary>
+    /// Represents a regular attachment.
+    /// </summary>
+     Regular
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+
+
+namespace Melmeto.Compression.Zip.ReaderWriter
+{
+    /// <summary>
+    /// Item settings for streamed reading and writing: entries are streamed with a trailing
+    /// descriptor and default to 256-bit AES strength.
+    /// </summary>
+    internal class ReaderWriterItemInfo : ItemHeader
+    {
+        /// <summary>
+        /// Shared static lists, built lazily on first access without locking.
+        /// </summary>
+        private static ExtraHeaderList m_availableExtraHeaders;
+        private static ExtraHeaderList m_defaultExtraHeaders;
+        
+        public ReaderWriterItemInfo() : base(string.Empty, DefaultExtraHeaders)
+        {
+            Initialize();
+        }
+
+        public ReaderWriterItemInfo(ExtraHeaderList extraHeaders) : base(string.Empty, extraHeaders)
+        {
+            Initialize();
+        }
+
+        public ReaderWriterItemInfo(ZipItemLocalHeader zipItemlocalHeader) : base(string.Empty, DefaultExtraHeaders)
+        {
+            Initialize();
+            // Only the file name is copied from the local header; all other settings keep the
+            // defaults set by Initialize.
+            FileName = zipItemlocalHeader.FileName;
+        }
+
+        private void Initialize()
+        {
+            Streaming = true;
+            // A streamed entry's sizes and CRC are unknown until its data is written, so they
+            // follow the data in a descriptor record.
+            HasDescriptorHeader = true;
+            LanguageEncoding = false;
+            // A Unicode name is written only for names that are not plain ASCII.
+            UnicodeOnNonASCIIOnly = true;
+            LastModifiedDateTime = DateTime.Today;
+            EncryptionStrength = 256;
+        }
+
+        public static ExtraHeaderList AvailableExtraHeaders
+        {
+            get
+            {
+                if (m_availableExtraHeaders == null)
+                {
+                    m_availableExtraHeaders = new ExtraHeaderList();
+                    m_availableExtraHeaders.Add(new AesExtraHeader());
+                    m_availableExtraHeaders.Add(new Zip64ExtraHeader());
+                    m_availableExtraHeaders.Add(new UnicodeExtraHeader());
+                    m_availableExtraHeaders.Add(new UTF8FilenameExtraHeader());
+                    m_availableExtraHeaders.Add(new UTF8CommentExtraHeader());
+                }
+
+                return m_availableExtraHeaders;
+            }
+        }
+
+        public static ExtraHeaderList DefaultExtraHeaders
+        {
+            get
+            {
+                if (m_defaultExtraHeaders == null)
+                {
+                    ExtraHeader header;
+                    ExtraHeaderList availableExtraHeaders = AvailableExtraHeaders;
+
+                    m_defaultExtraHeaders = new ExtraHeaderList();
+
+                    // Takes the entries with these IDs from the available list, so both lists
+                    // share the same header instances.
+                    header = availableExtraHeaders.Find(0x7075);
+                    m_defaultExtraHeaders.Add(header);
+                    header = availableExtraHeaders.Find(0x6375);
+                    m_defaultExtraHeaders.Add(header);
+                }
+
+                return m_defaultExtraHeaders;
+            }
+        }
+    }
+}

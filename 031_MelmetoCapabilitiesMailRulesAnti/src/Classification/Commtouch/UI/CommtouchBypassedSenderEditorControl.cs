@@ -1,0 +1,9 @@
+/*
+ * A DataRecordListEditor for CommtouchBypassedSender records that adds no members of its own.
+ */
+namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commtouch.UI
+{
+    public class CommtouchBypassedSenderEditorControl : DataRecordListEditor<CommtouchBypassedSender>
+    {
+    }
+}

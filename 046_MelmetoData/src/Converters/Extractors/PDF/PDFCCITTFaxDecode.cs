@@ -1,0 +1,15 @@
+using System.IO;
+using Melmeto.Common.Extensions;
+
+namespace Melmeto.Data.Converters.Extractors.PDF
+{
+  internal class PDFCCITTFaxDecode : PDFDecoder
+  {
+    public static Stream Decode(Stream stmIn)
+    {
+      Stream stmOut = stmIn;
+
+      return stmOut;
+    }
+  }
+}

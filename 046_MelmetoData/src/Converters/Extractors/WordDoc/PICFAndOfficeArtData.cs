@@ -1,0 +1,24 @@
+using System.IO;
+using Melmeto.Common.Extensions;
+using Melmeto.Data.Converters.Extractors.OfficeArt;
+
+namespace Melmeto.Data.Converters.Extractors.WordDoc
+{
+	internal class PICFAndOfficeArtData
+	{
+		public PICFAndOfficeArtData(Stream stm)
+		{
+			picf = new PICF(stm);
+			if (picf.mfpf.mm == 0x66)
+			{
+				byte cbDxaGoal = stm.ReadOneByte();
+				stm.Position += (uint)cbDxaGoal;
+			}
+			picture = new OfficeArtInlineSpContainer(stm);
+		}
+
+		public PICF picf { get; private set; }
+
+		public OfficeArtInlineSpContainer picture { get; private set; }
+	}
+}

@@ -1,0 +1,34 @@
+namespace Melmeto.Data.DOM.Rtf.ControlWords
+{
+    internal class Underline : FormatBase
+    {
+        public Underline(string word, int? parms, RtfGroup parentGroup) : base(word, parms, parentGroup)
+        {
+        }
+
+        /// <summary>
+        /// SwitchedOn carries the on or off state of the word.
+        /// </summary>
+        internal override void UpdateFormatting(Formatting formatting)
+        {
+            formatting.Underline = SwitchedOn;
+        }
+
+        /// <summary>
+        /// True means the switch is redundant: either the end state differs anyway, or start
+        /// already matches.
+        /// </summary>
+        internal override bool CanNormalize(Formatting start, Formatting end)
+        {
+            // we need to normalize if formatting of us is different in end vs start
+            if (end.Underline != SwitchedOn)
+                return true;
+
+            // if formatting in start is the same as us we can also ignore
+            if (start.Underline == SwitchedOn)
+                return true;
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+using Melmeto.Diagnostics;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

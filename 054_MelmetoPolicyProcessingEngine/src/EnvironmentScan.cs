@@ -1,0 +1,6 @@
+using System.DirectoryServices;
+using System.Windows.Forms;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

@@ -1,0 +1,5 @@
+using Melmeto.Common;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

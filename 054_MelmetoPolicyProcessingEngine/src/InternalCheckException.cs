@@ -1,0 +1,15 @@
+namespace Melmeto.PolicyProcessingEngine
+{
+    using System;
+
+    /// <summary>
+    /// Only code inside this assembly can raise it.
+    /// </summary>
+    public class InternalCheckException : Exception
+    {
+        internal InternalCheckException(string s)
+            : base(s)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+using Melmeto.Diagnostics;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

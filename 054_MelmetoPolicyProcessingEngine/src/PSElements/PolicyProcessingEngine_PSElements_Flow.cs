@@ -1,0 +1,30 @@
+using System.IO.Pipes;
+using System.Management.Automation;
+using System.Management.Automation.Runspaces;
+using System.Management.Automation.Host;
+using System.Security;
+using Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces;
+using Melmeto.PolicyProcessingEngine.PSElements.NCInterfaces;
+using Melmeto.Diagnostics;
+using Melmeto.Compression.FileSystem;
+using PSHandlerWriteLineDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHost.PSHandlerWriteLineDelegate;
+using PSHandlerWriteLineStringDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHost.PSHandlerWriteLineStringDelegate;
+using PSHandlerWriteLineStringBigArgDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHost.PSHandlerWriteLineStringBigArgDelegate;
+using PSHandlerWriteLineStringLittleArgDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHost.PSHandlerWriteLineStringLittleArgDelegate;
+using PSHandlerWriteLineStringUIDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerWriteLineStringUIDelegate;
+using PSHandlerWriteProgressDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerWriteProgressDelegate;
+using PSHandlerPromptForChoiceDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerPromptForChoiceDelegate;
+using PSHandlerPromptForCredential1Delegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerPromptForCredential1Delegate;
+using PSHandlerPromptForCredential2Delegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerPromptForCredential2Delegate;
+using PSHandlerPromptDelegate = Melmeto.PolicyProcessingEngine.PSElements.PSInterfaces.PSHostUI.PSHandlerPromptDelegate;
+using Runspace = System.Management.Automation.Runspaces.Runspace;
+using MyPipelineReader = Melmeto.PolicyProcessingEngine.PSElements.MyPipelineReader;
+using MyPipelineReaderReadHandlerDelegate = Melmeto.PolicyProcessingEngine.PSElements.MyPipelineReader.MyPipelineReaderReadHandlerDelegate;
+using Melmeto.PolicyProcessingEngine.UI;
+using Melmeto.PolicyProcessingEngine.Logging;
+using System.Security.Cryptography;
+
+
+namespace Melmeto.PolicyProcessingEngine.PSElements
+{
+}

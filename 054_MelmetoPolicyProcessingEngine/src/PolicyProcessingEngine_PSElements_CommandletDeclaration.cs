@@ -1,0 +1,5 @@
+using Melmeto.PolicyProcessingEngine.PSElements.NCInterfaces;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

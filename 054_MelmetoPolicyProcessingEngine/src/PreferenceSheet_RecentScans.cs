@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+using Melmeto.PolicyProcessingEngine.Deployment;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

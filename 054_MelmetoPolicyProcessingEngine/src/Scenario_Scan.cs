@@ -1,0 +1,8 @@
+using Melmeto.PolicyProcessingEngine.Export;
+using Melmeto.Compression.FileSystem;
+using Melmeto.DirectoryServices;
+using Melmeto.Diagnostics;
+
+namespace Melmeto.PolicyProcessingEngine
+{
+}

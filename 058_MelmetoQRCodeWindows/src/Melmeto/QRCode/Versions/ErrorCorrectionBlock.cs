@@ -1,0 +1,19 @@
+namespace Melmeto.QRCode.Versions
+{
+    internal struct ErrorCorrectionBlock
+    {
+        /// <summary>
+        /// Holds a count of error correction blocks and the number of data codewords in each, as
+        /// read-only values set once at construction.
+        /// </summary>
+        internal ErrorCorrectionBlock(int numErrorCorrectionBlock, int numDataCodewards)
+            : this()
+        {
+            NumErrorCorrectionBlock = numErrorCorrectionBlock;
+            NumDataCodewords = numDataCodewards;
+        }
+
+        internal int NumDataCodewords { get; private set; }
+        internal int NumErrorCorrectionBlock { get; private set; }
+    }
+}
