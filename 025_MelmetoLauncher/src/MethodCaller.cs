@@ -17,9 +17,9 @@ namespace Melmeto.Launcher
 			try
 			{
 				Type type = target.GetType();
-				// A name with no matching method yields null, so Invoke then throws and the
-				// failure path runs.
-				MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod);
+				// The parameterless overload is the one invoked; a name with no such method yields
+				// null, so Invoke then throws and the failure path runs.
+				MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null, Type.EmptyTypes, null);
 				method.Invoke(target, new object[] { });
 				return 0;
 			}
