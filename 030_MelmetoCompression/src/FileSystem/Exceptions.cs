@@ -170,6 +170,10 @@ namespace Melmeto.Compression.FileSystem
     private const string m_defaultMessage =
       "Cannot perform the requested operation on an item that exists.";
 
+    public ItemAlreadyExistsException() : base( m_defaultMessage )
+    {
+    }
+
     public ItemAlreadyExistsException( FileSystemItem item ) : base( m_defaultMessage, item )
     {
     }
@@ -195,6 +199,10 @@ namespace Melmeto.Compression.FileSystem
   {
     private const string m_defaultMessage =
       "Cannot perform the requested operation on an item that does not exist.";
+
+    public ItemDoesNotExistException() : base( m_defaultMessage )
+    {
+    }
 
     public ItemDoesNotExistException( FileSystemItem item ) : base( m_defaultMessage, item )
     {

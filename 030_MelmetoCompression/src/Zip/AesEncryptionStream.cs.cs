@@ -7,6 +7,7 @@ using Melmeto.Compression.Utils.Encryption;
 
 namespace Melmeto.Compression.Zip
 {
+  using Compression = Melmeto.Compression;
   /// <summary>
   /// Encrypts on write and decrypts on read with AES in counter mode. Stream layout: salt, 2
   /// verifier bytes, data, then an optional 10-byte authentication code. The writing flag fixes the

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Melmeto.Compression;
 using Melmeto.Compression.FileSystem;
-using Melmeto.Compression.Utils.DateTimes;
+using Melmeto.Compression.Utils.Dates;
 using Melmeto.Compression.Zip.Sfx;
 
 namespace Melmeto.Compression.Zip

@@ -4,7 +4,7 @@ using System.IO;
 
 using Melmeto.Compression;
 using Melmeto.Compression.FileSystem;
-using Melmeto.Compression.Utils.DateTimes;
+using Melmeto.Compression.Utils.Dates;
 
 namespace Melmeto.Compression.Zip
 {

@@ -3,6 +3,7 @@ using System.IO;
 
 namespace Melmeto.Compression.Zip.ReaderWriter
 {
+    using Compression = Melmeto.Compression;
     /// <summary>
     /// Settings for one entry: name, comment, compression and encryption. Defaults are Deflated64
     /// at Normal level with Compatible encryption.

@@ -4,7 +4,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
     using System.Collections.Generic;
     using System.IO;
     using Melmeto.Compression.Compression;
-    using Melmeto.Compression.Exceptions;
+    using Melmeto.Compression.Utils.Exceptions;
     using Melmeto.Compression.Utils.Streams;
     using Melmeto.Compression.Utils.Crc32;
     using Melmeto.Compression.Utils.Strings;

@@ -655,14 +655,14 @@ namespace Melmeto.Compression.Zip.Sfx
 					ushort key = 0x3C96;
 					// These eight flags show which dialogs are on: a dialog counts as enabled when
 					// its message is non-empty.
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.DestinationFolder].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.Progress].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.Password].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.CreateFolder].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.Success].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.Error].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.ErrorCreatingFolder].Length > 0), ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.Introduction].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.DestinationFolder].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.Progress].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.Password].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.CreateFolder].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.Success].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.Error].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.ErrorCreatingFolder].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.Introduction].Length > 0), ref key);
 
 					// This relies on the Buttons values from Ok through I_DoNotAgree being
 					// consecutive. Reading iterates over the same range.
@@ -744,27 +744,27 @@ namespace Melmeto.Compression.Zip.Sfx
 					}
 					WriteEncodedString(writer, ReplaceNewVariables(allCommands), m_writeUnicodeStrings,
 						ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.DestinationFolder]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.DestinationFolder]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Password]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Password]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.InsertLastDisk]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.InsertLastDisk]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.InsertDisk]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.InsertDisk]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.AbortUnzip]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.AbortUnzip]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.CreateFolder]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.CreateFolder]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Overwrite]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Overwrite]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Progress]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Progress]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[DialogStrings.ProgressBar]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[Sfx.DialogStrings.ProgressBar]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[DialogStrings.Title]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[Sfx.DialogStrings.Title]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[DialogStrings.CurrentFolder]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogStrings[Sfx.DialogStrings.CurrentFolder]),
 						m_writeUnicodeStrings, ref key);
 
 					// The share and network strings are fixed values. On read they are thrown
@@ -775,13 +775,13 @@ namespace Melmeto.Compression.Zip.Sfx
 					// The trial title and message are read into fields, but on write they are
 					// always replaced with the empty constants.
 					WriteEncodedString(writer, TrialTitle, m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Success]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Success]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Error]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Error]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.ErrorCreatingFolder]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.ErrorCreatingFolder]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.Introduction]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.Introduction]),
 						m_writeUnicodeStrings, ref key);
 					WriteEncodedString(writer, TrialMessage, m_writeUnicodeStrings, ref key);
 					WriteEncodedString(writer, ReplaceNewVariables(m_programGroup.Title), m_writeUnicodeStrings, ref key);
@@ -808,9 +808,9 @@ namespace Melmeto.Compression.Zip.Sfx
 					}
 					WriteEncodedString(writer, ReplaceNewVariables(allExtensions), m_writeUnicodeStrings, ref key);
 					WriteEncodedBoolean(writer, m_deleteUnzippedFiles, ref key);
-					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[DialogMessages.License]),
+					WriteEncodedString(writer, ReplaceNewVariables(m_dialogMessages[Sfx.DialogMessages.License]),
 						m_writeUnicodeStrings, ref key);
-					WriteEncodedBoolean(writer, (m_dialogMessages[DialogMessages.License].Length > 0), ref key);
+					WriteEncodedBoolean(writer, (m_dialogMessages[Sfx.DialogMessages.License].Length > 0), ref key);
 					WriteEncodedString(writer, m_buttonCaptions[Buttons.Agree], m_writeUnicodeStrings, ref key);
 					WriteEncodedString(writer, m_buttonCaptions[Buttons.Refuse], m_writeUnicodeStrings, ref key);
 					// These four words and the final flag keep their place in the layout. They are
@@ -1043,29 +1043,29 @@ namespace Melmeto.Compression.Zip.Sfx
 				}
 				
 				string okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.DestinationFolder] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.DestinationFolder] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Password] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.Password] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.InsertLastDisk] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.InsertLastDisk] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
 				// Only the InsertDisk and Error messages map %e and %n to number placeholders.
 				// Elsewhere %e means the sfx folder.
-				m_dialogMessages[DialogMessages.InsertDisk] = ReplaceOldVariables(okMessage, true);
+				m_dialogMessages[Sfx.DialogMessages.InsertDisk] = ReplaceOldVariables(okMessage, true);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.AbortUnzip] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.AbortUnzip] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.CreateFolder] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.CreateFolder] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Overwrite] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.Overwrite] = ReplaceOldVariables(okMessage, false);
 				okMessage = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Progress] = ReplaceOldVariables(okMessage, false);
+				m_dialogMessages[Sfx.DialogMessages.Progress] = ReplaceOldVariables(okMessage, false);
 				string okString = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogStrings[DialogStrings.ProgressBar] = ReplaceOldVariables(okString, false);
+				m_dialogStrings[Sfx.DialogStrings.ProgressBar] = ReplaceOldVariables(okString, false);
 				string okTitle = ReadEncodedString(reader, MaximumTitleSize, readStringsAsUnicode, ref key);
-				m_dialogStrings[DialogStrings.Title] = ReplaceOldVariables(okTitle, false);
+				m_dialogStrings[Sfx.DialogStrings.Title] = ReplaceOldVariables(okTitle, false);
 				string okString2 = ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
-				m_dialogStrings[DialogStrings.CurrentFolder] = ReplaceOldVariables(okString2, false);
+				m_dialogStrings[Sfx.DialogStrings.CurrentFolder] = ReplaceOldVariables(okString2, false);
 
 				// Discard the network strings
 				ReadEncodedString(reader, MaximumStringSize, readStringsAsUnicode, ref key);
@@ -1073,13 +1073,13 @@ namespace Melmeto.Compression.Zip.Sfx
 
 				m_trialTitle = ReadEncodedString(reader, MaximumTitleSize, readStringsAsUnicode, ref key);
 				string termination = ReadEncodedString(reader, MaximumMessageSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Success] = ReplaceOldVariables(termination, false);
+				m_dialogMessages[Sfx.DialogMessages.Success] = ReplaceOldVariables(termination, false);
 				termination = ReadEncodedString(reader, MaximumMessageSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Error] = ReplaceOldVariables(termination, true);
+				m_dialogMessages[Sfx.DialogMessages.Error] = ReplaceOldVariables(termination, true);
 				termination = ReadEncodedString(reader, MaximumMessageSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.ErrorCreatingFolder] = ReplaceOldVariables(termination, false);
+				m_dialogMessages[Sfx.DialogMessages.ErrorCreatingFolder] = ReplaceOldVariables(termination, false);
 				termination = ReadEncodedString(reader, MaximumMessageSize, readStringsAsUnicode, ref key);
-				m_dialogMessages[DialogMessages.Introduction] = ReplaceOldVariables(termination, false);
+				m_dialogMessages[Sfx.DialogMessages.Introduction] = ReplaceOldVariables(termination, false);
 				m_trialMessage = ReadEncodedString(reader, MaximumMessageSize, readStringsAsUnicode, ref key);
 
 				this.m_programGroup.Items.Clear();
@@ -1114,7 +1114,7 @@ namespace Melmeto.Compression.Zip.Sfx
 
 				this.m_deleteUnzippedFiles = ReadEncodedBoolean(reader, ref key);
 				string licenseText = ReadEncodedString(reader, MaximumLicenseSize, readStringsAsUnicode, ref key);
-				this.m_dialogMessages[DialogMessages.License] = ReplaceOldVariables(licenseText, false);
+				this.m_dialogMessages[Sfx.DialogMessages.License] = ReplaceOldVariables(licenseText, false);
 				ReadEncodedBoolean(reader, ref key);		// license flag
 				this.m_buttonCaptions[Buttons.Agree] = ReadEncodedString(reader, MaximumCaptionSize,
 					readStringsAsUnicode, ref key);

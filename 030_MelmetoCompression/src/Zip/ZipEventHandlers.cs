@@ -1,0 +1,11 @@
+using Melmeto.Compression.FileSystem;
+
+namespace Melmeto.Compression.Zip
+{
+	public delegate void ReadingZipItemProgressionEventHandler( object sender, ItemProgressionEventArgs e );
+	public delegate void BuildingZipItemProgressionEventHandler( object sender, ItemProgressionEventArgs e );
+	public delegate void BuildingZipByteProgressionEventHandler( object sender, ByteProgressionEventArgs e );
+	public delegate void CopyingZipByteProgressionEventHandler( object sender, ByteProgressionEventArgs e );
+	public delegate void GatheringZipContentByteProgressionEventHandler( object sender, ByteProgressionEventArgs e );
+	public delegate void DiskRequiredEventHandler( object sender, DiskRequiredEventArgs e );
+}
