@@ -120,9 +120,28 @@ namespace Melmeto.QRCode.Windows.Arty.Cells
 							WorkingGraphics.FillRectangle(cellBrush, bracket, bracket,
 								FullCoverageSize - 2.0f * bracket, FullCoverageSize - 2.0f * bracket);
 							break;
+						case CellMaskShape.SoftCorners:
+							using (var path = RoundedSquare(bracket, FullCoverageSize - 2.0f * bracket)) {
+								WorkingGraphics.FillPath(cellBrush, path);
+							}
+							break;
 					}
 				}
 			}
+        }
+
+        /// <summary>
+        /// A square whose corners are rounded with a radius of a quarter of its side.
+        /// </summary>
+        private static GraphicsPath RoundedSquare(float offset, float side) {
+            var diameter = side / 2.0f;
+            var path = new GraphicsPath();
+            path.AddArc(offset, offset, diameter, diameter, 180, 90);
+            path.AddArc(offset + side - diameter, offset, diameter, diameter, 270, 90);
+            path.AddArc(offset + side - diameter, offset + side - diameter, diameter, diameter, 0, 90);
+            path.AddArc(offset, offset + side - diameter, diameter, diameter, 90, 90);
+            path.CloseFigure();
+            return path;
         }
 
         #endregion
