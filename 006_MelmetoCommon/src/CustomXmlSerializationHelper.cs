@@ -100,7 +100,7 @@ namespace Melmeto.Common
         }
 
         /// <summary>
-        /// A concrete declared type is written by XmlSerializer with its own root element.
+        /// A concrete declared type is written by XmlSerializer under the property's element name.
         /// Otherwise a wrapper element records the file name of the value's assembly and the full
         /// type name, so the runtime type can be rebuilt when reading.
         /// </summary>
@@ -109,7 +109,7 @@ namespace Melmeto.Common
             var elementName = ResolveElementName(property);
             if (CanInstantiate(propertyType))
             {
-                var serializer = XmlSerializationFactory.Create(propertyType, AttributeOverrides, ExtraTypes, null, null);
+                var serializer = XmlSerializationFactory.Create(propertyType, AttributeOverrides, ExtraTypes, new XmlRootAttribute(elementName), null);
                 serializer.Serialize(writer, value, s_EmptyNamespaces);
             }
             else

@@ -1,7 +1,5 @@
 namespace Melmeto.Common
 {
-    using Melmeto.Common.Globalization;
-    
     /// <summary>
     /// Enumeration of Exchange versions
     /// </summary>

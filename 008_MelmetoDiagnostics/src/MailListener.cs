@@ -215,10 +215,10 @@ namespace Melmeto.Diagnostics
         private string Get64BitRegValue(string keyName, string valueName)
         {
             String strValue = string.Empty;
-            UIntPtr hkey;
-            NativeMethods.RegOpenKeyEx(HKEY_LOCAL_MACHINE, keyName, 0, KEY_READ | KEY_WOW64_64KEY, out hkey);
+            UIntPtr hkey = UIntPtr.Zero;
             try
             {
+                NativeMethods.RegOpenKeyEx(HKEY_LOCAL_MACHINE, keyName, 0, KEY_READ | KEY_WOW64_64KEY, out hkey);
                 if (hkey != UIntPtr.Zero)
                 {
                     UInt32 bufferSize = 0;

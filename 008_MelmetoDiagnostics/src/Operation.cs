@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 namespace Melmeto.Diagnostics
 {
-    public class Operation : IDisposable
+    public partial class Operation : IDisposable
     {
         /// <summary>
         /// Changing an XmlEnum name changes the XML this type writes and reads.
@@ -80,80 +80,8 @@ namespace Melmeto.Diagnostics
             set { s_defaultSource = value; }
         }
 
-        /// <summary>
-        /// Gets the user-defined caption for this operation
-        /// </summary>
-        /// <value></value>
-        public virtual string Caption
-        {
-            get
-            {
-                lock (_syncObject)
-                {
-                    return Detail.Message;
-                }
-            }
-            set
-            {
-                lock (_syncObject)
-                {
-                    Detail.Message = value;
-                }
-            }
-        }
         [XmlIgnore]
         public Int16 Category { get; set; }
-
-        /// <summary>
-        /// Gets the System.DateTime representing the time of creation of this
-        /// operation object.
-        /// </summary>
-        /// <value>The created.</value>
-        public DateTime Created
-        {
-            get
-            {
-                lock (_syncObject)
-                {
-                    return Detail.TimeStamp;
-                }
-            }
-            set
-            {
-                lock (_syncObject)
-                {
-                    Detail.TimeStamp = value;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Gets the state of this current instance
-        /// </summary>
-        [XmlIgnore]
-        public State CurrentState
-        {
-            get
-            {
-                lock (_syncObject)
-                {
-                    // While started, a root detail of Warning or Error is reported as that state.
-                    // Once complete, the stored state is reported as is.
-                    return IsComplete || Detail.Type == OperationDetail.DetailType.Information ? m_state : (Detail.Type == OperationDetail.DetailType.Warning ? State.Warning : State.Error);
-                }
-            }
-            protected internal set
-            {
-                lock (_syncObject)
-                {
-                    m_state = value;
-                }
-                // Fires on every assignment while not Started, not only the first, and only after
-                // the lock is released.
-                if (Complete != null && IsComplete)
-                    Complete(this, new OperationCompleteArgs(this));
-            }
-        }
 
         /// <summary>
         /// Gets a value indicating whether this instance is complete.

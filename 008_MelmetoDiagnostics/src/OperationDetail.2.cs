@@ -9,7 +9,7 @@ namespace Melmeto.Diagnostics
     /// Class for Serialization and Interrogation of an Operation and Nested Operation objects.
     /// </summary>
     [Serializable]
-    public class OperationDetail
+    public partial class OperationDetail
     {
         /// <summary>
         /// The types of message that may be encountered by an operation
@@ -25,7 +25,17 @@ namespace Melmeto.Diagnostics
             [XmlEnum(Name = "w")]
             Warning,
             [XmlEnum(Name = "e")]
-            Error
+            Error,
+            /// <summary>
+            /// An action taken (shown by the Test Policy flow diagram).
+            /// </summary>
+            [XmlEnum(Name = "a")]
+            Action,
+            /// <summary>
+            /// A result reached (shown by the Test Policy flow diagram).
+            /// </summary>
+            [XmlEnum(Name = "r")]
+            Result
         }
 
         #region Constructors

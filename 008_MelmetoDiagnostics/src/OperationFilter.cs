@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Melmeto.Common;
 using Melmeto.Diagnostics;
+using Melmeto.Diagnostics.Obsolete;
 
 namespace Melmeto.Diagnostics
 {

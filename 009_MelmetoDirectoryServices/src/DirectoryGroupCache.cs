@@ -3,7 +3,6 @@
 using System.Collections.Specialized;
 
 using Melmeto.Common;
-using Melmeto.Diagnostics;
 
 using System;
 using System.IO;

@@ -171,14 +171,24 @@ namespace Melmeto.DirectoryServices
 		{
 			DirectoryContext context = new DirectoryContext( DirectoryContextType.Domain, domainName );
 
-			Domain newDomain = Domain.GetDomain( context );
+			Domain newDomain = System.DirectoryServices.ActiveDirectory.Domain.GetDomain( context );
 
 			return new LocalDirectoryDomain( newDomain, requiredProperties );
 		}
 
 		public static LocalDirectoryDomain GetCurrentDomain( StringCollection requiredProperties )
 		{
-			return new LocalDirectoryDomain( Domain.GetCurrentDomain( ), requiredProperties );
+			try
+			{
+				return new LocalDirectoryDomain( System.DirectoryServices.ActiveDirectory.Domain.GetCurrentDomain( ), requiredProperties );
+			}
+			catch(NotImplementedException)
+			{
+				// Mono has no System.DirectoryServices.ActiveDirectory: the directory's default naming
+				// context is the current domain.
+				LocalDirectoryEntry entry = LocalDirectoryEntry.Create( (DirectoryEntry)null, requiredProperties );
+				return entry as LocalDirectoryDomain ?? new LocalDirectoryDomain( entry );
+			}
 		}
 
 		public override DirectoryEntry GetDirectoryEntry( )
@@ -224,7 +234,17 @@ namespace Melmeto.DirectoryServices
 
 		protected override void ReloadFromAD( )
 		{
-			LocalDirectoryForest forest = new LocalDirectoryForest( );
+			LocalDirectoryForest forest;
+			try
+			{
+				forest = new LocalDirectoryForest( );
+			}
+			catch(NotImplementedException)
+			{
+				// Mono has no System.DirectoryServices.ActiveDirectory: no forest domain matches, so
+				// the domain stays unresolved and its plain directory entry is used.
+				return;
+			}
 
 			// Quick and dirty approach to making sure the underlying DirectoryEntry objects all jive with the AD
 			// domain object.

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Melmeto.DirectoryServices.Resources;
-using Melmeto.Diagnostics;
 
 namespace Melmeto.DirectoryServices
 {

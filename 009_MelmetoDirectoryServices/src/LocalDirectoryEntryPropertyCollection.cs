@@ -3,7 +3,6 @@ namespace Melmeto.DirectoryServices
 	using System;
 	using System.Collections.Generic;
 
-	using Ex = Melmeto.Diagnostics;
 
 	/// <summary>
 	/// Represents a collection of properties associated with a LocalDirectoryEntry property. Since some properties are multi-valued, this collection will always

@@ -15,6 +15,11 @@ using System.Xml.Serialization;
 
 using Melmeto.Common;
 using Melmeto.DirectoryServices.Resources;
+// The searches run through LdapSearcher (LDAP over Novell.Directory.Ldap): Mono's DirectorySearcher
+// lacks Tombstone and Sort and returns binary values (objectGUID) as text.
+using DirectorySearcher = Melmeto.DirectoryServices.LdapSearcher;
+using SearchResultCollection = Melmeto.DirectoryServices.LdapSearchResultCollection;
+using SearchResult = Melmeto.DirectoryServices.LdapSearchResult;
 
 namespace Melmeto.DirectoryServices
 {

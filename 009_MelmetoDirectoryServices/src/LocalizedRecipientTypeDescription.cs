@@ -7,11 +7,12 @@ namespace Melmeto.DirectoryServices
     /// Attribute that resolves a resource string through the given type. The lookup is repeated on
     /// each read of Text.
     /// </summary>
-    internal class LocalizedRecipientTypeDescription : Attribute
+    internal class LocalizedRecipientTypeDescription : RecipientTypeDescription
     {
         #region Constructs and destructor
 
         public LocalizedRecipientTypeDescription(Type baseType, string resourceName)
+            : base(LocalizeResource.GetLocalizedValue(baseType, resourceName))
         {
             this._baseType = baseType;
             this._resourceName = resourceName;

@@ -30,6 +30,20 @@ namespace Melmeto.Messaging
     /// <summary>
     /// Bcc address.
     /// </summary>
-    Bcc = 4
+    Bcc = 4,
+
+    /// <summary>
+    /// Reply-to address.
+    /// </summary>
+    ReplyTo = 8,
+
+    /// <summary>
+    /// To or Cc address.
+    /// </summary>
+    ToOrCc = To | Cc,
+
+    // The names other versions gave these types, which callers still use.
+    TO = To,
+    CC = Cc
   }
 }

@@ -12,6 +12,14 @@ namespace Melmeto.Messaging
     /// <summary>
     /// Represents a regular attachment.
     /// </summary>
-     Regular
+     Regular,
+    /// <summary>
+    /// Represents an attached message.
+    /// </summary>
+     EmbeddedMessage,
+    /// <summary>
+    /// The name other versions gave <see cref="Regular"/>.
+    /// </summary>
+     File = Regular
 	}
 }

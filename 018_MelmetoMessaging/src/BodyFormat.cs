@@ -34,6 +34,34 @@ namespace Melmeto.Messaging
     /// Plain text.
     /// </summary>
     [MessagingResourceDescription("descriptionPlainText")]
-    PlainText
+    PlainText,
+
+    /// <summary>
+    /// The whole MIME content.
+    /// </summary>
+    Mime,
+
+    // The names other versions gave these formats, which callers still use.
+    [MessagingResourceDescription("descriptionHTML")]
+    Html = HTML,
+    [MessagingResourceDescription("descriptionHTML")]
+    TextHtml = HTML,
+    [MessagingResourceDescription("descriptionRTF")]
+    Rtf = RTF,
+    [MessagingResourceDescription("descriptionRTF")]
+    TextRtf = RTF,
+    [MessagingResourceDescription("descriptionRTF")]
+    TextRichText = RTF,
+    [MessagingResourceDescription("descriptionPlainText")]
+    Text = PlainText,
+    [MessagingResourceDescription("descriptionPlainText")]
+    Plain = PlainText,
+    [MessagingResourceDescription("descriptionPlainText")]
+    TextPlain = PlainText,
+    [MessagingResourceDescription("descriptionPlainText")]
+    EightBit = PlainText,
+    MIME = Mime,
+    Undefined = None,
+    NoChange = None
   }
 }

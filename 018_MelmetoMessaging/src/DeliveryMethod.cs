@@ -28,6 +28,26 @@ namespace Melmeto.Messaging
     /// <summary>
     /// Delivery method unknown.
     /// </summary>
-    Unknown = 3
+    Unknown = 3,
+
+    /// <summary>
+    /// Resubmitted from the replay directory.
+    /// </summary>
+    Replay = 4,
+
+    /// <summary>
+    /// Read from a journal.
+    /// </summary>
+    Journaling = 5,
+
+    /// <summary>
+    /// Not delivered through a transport at all.
+    /// </summary>
+    Unsupported = 6,
+
+    /// <summary>
+    /// The name other versions gave <see cref="File"/>.
+    /// </summary>
+    Pickup = File
   }
 }

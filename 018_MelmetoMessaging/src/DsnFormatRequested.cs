@@ -16,6 +16,16 @@ namespace Melmeto.Messaging
     /// <summary>
     /// No format was specified.
     /// </summary>
-    NotSpecified = 2
+    NotSpecified = 2,
+
+    /// <summary>
+    /// Delivery status for all addresses.
+    /// </summary>
+    AllAddresses = 3,
+
+    // The names other versions gave these formats, which callers still use.
+    Supported = Full,
+    Required = Headers,
+    Simple = NotSpecified
   }
 }

@@ -48,6 +48,11 @@ namespace Melmeto.Messaging
     /// <returns>The body write stream in the specified encoding.</returns>
     Stream GetContentWriteStream(string charsetName);
 
+    /// <summary>
+    /// Releases the cached read stream, so the next read sees the body as it is now.
+    /// </summary>
+    void ReleaseContentReadStream();
+
     #endregion Methods
   }
 }

@@ -11,7 +11,7 @@ namespace Melmeto.Common.UI
     using System.Drawing.Design;
     using System.Drawing;
     using System.ComponentModel;
-    using Melmeto.Common.UI.Paint;
+
 
     #endregion
    

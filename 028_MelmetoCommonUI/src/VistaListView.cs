@@ -256,7 +256,7 @@ namespace Melmeto.Common.UI
         return m_Renderer;
 
       if (m_DefaultRenderer == null)
-        m_DefaultRenderer = new Office2007Renderer();
+        m_DefaultRenderer = new DevComponents.DotNetBar.Rendering.Office2007Renderer();
       return m_DefaultRenderer;
     }
 
@@ -266,7 +266,7 @@ namespace Melmeto.Common.UI
       {
         // If the renderer is not an Office2007Renderer, the cache stays null and the lookup is
         // tried again on the next call.
-        Office2007Renderer renderer = this.GetRenderer() as Office2007Renderer;
+        DevComponents.DotNetBar.Rendering.Office2007Renderer renderer = this.GetRenderer() as DevComponents.DotNetBar.Rendering.Office2007Renderer;
         if (renderer != null)
           m_ListViewColorTable = renderer.ColorTable.ListViewEx;
       }

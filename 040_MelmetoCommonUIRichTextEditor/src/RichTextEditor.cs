@@ -5,7 +5,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Melmeto.Common.UI.DotNetBar_v_3_5_2;
 using Melmeto.Common.Win32;
 using Melmeto.Data.Converters;
 using TXTextControl;
@@ -167,7 +166,7 @@ namespace Melmeto.Common.UI.RichTextEditor
 
         public RichTextEditor()
         {
-            BorderStyle = BorderStyle.None;
+            BorderStyle = System.Windows.Forms.BorderStyle.None;
 
             // Create a new ToolTip and initialize it. 
             myToolTip = new ToolTip();
@@ -749,24 +748,24 @@ namespace Melmeto.Common.UI.RichTextEditor
 
                     case Command.ToggleBold: // bold selection
                         Selection.Bold = !Selection.Bold;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.ToggleUnderline: // underline selection
                         // Any underline other than Single counts as off, so a double underline
                         // becomes Single rather than None.
                         Selection.Underline = Selection.Underline == FontUnderlineStyle.Single ? FontUnderlineStyle.None : FontUnderlineStyle.Single;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.ToggleItalic: // italicize selection
                         Selection.Italic = !Selection.Italic;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
                     
                     case Command.ToogleStrikeout: // strikethrough selection
                         Selection.Strikeout = !Selection.Strikeout;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.ToggleSubscript: // toggle subscript text
@@ -774,14 +773,14 @@ namespace Melmeto.Common.UI.RichTextEditor
                         // switching it off. With a FontSize of 240 each press shifts it by 120.
                         // GetCommandState reads only the sign of the baseline.
                         Selection.Baseline = Selection.Baseline - (Selection.FontSize / 2);
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.ToggleSuperscript: // toggle superscript text
                         // Same step in the other direction, so one subscript followed by one
                         // superscript brings the baseline back to 0.
                         Selection.Baseline = Selection.Baseline + (Selection.FontSize / 2);
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.FormatLeft: // align selected text to left
@@ -812,7 +811,7 @@ namespace Melmeto.Common.UI.RichTextEditor
 
                     case Command.SetFontName: // select font name
                         Selection.FontName = (string)argument;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.SetFontSize: // select font size
@@ -820,17 +819,17 @@ namespace Melmeto.Common.UI.RichTextEditor
                         // twentieths of a point, so 10.5 becomes 210. A boxed double or int fails
                         // the cast, the exception is discarded and the size stays as it was.
                         Selection.FontSize = (int)((float)argument * 20);
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.SetTextColor: // selec text colour
                         Selection.ForeColor = (Color)argument;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.SetTextBackColor: // select text highlight colour
                         Selection.TextBackColor = (Color)argument;
-                        TextControlWrapper.ReplicateSelectionFormatting(command);
+                        ReplicateSelectionFormatting(command);
                         break;
 
                     case Command.SetZoomRate: // select zoom

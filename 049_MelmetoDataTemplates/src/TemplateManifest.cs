@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.IO;
 using Melmeto.Common;
-using Melmeto.Common.XmlSerialization;
 
 namespace Melmeto.Data.Templates
 {

@@ -519,7 +519,7 @@ namespace Melmeto.DirectoryServices.UI
             {
                 Rows[0].Sense = Sense.Remove;
             }
-            else if (args.StartWith == StartWith.Nobody)
+            else if (args.StartWith == StartWith.Noone)
             {
                 Rows[0].Sense = Sense.Add;
             }

@@ -327,10 +327,19 @@ namespace Melmeto.DirectoryServices.UI
             // Lowered so the lowercase switch labels in ToString and Filter match. Each call reads
             // the current directory schema, so it needs a reachable domain.
             _propertyName = propertyName.ToLower();
-            ActiveDirectorySchemaProperty prop = ActiveDirectorySchema
-                .GetCurrentSchema().FindProperty(_propertyName);
-            _propertyCommonName = prop.CommonName;
-            _syntax = prop.Syntax;
+            try
+            {
+                ActiveDirectorySchemaProperty prop = ActiveDirectorySchema
+                    .GetCurrentSchema().FindProperty(_propertyName);
+                _propertyCommonName = prop.CommonName;
+                _syntax = prop.Syntax;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no Active Directory schema classes: the LDAP name stands for the
+                // common name (the syntax is not read by the builder).
+                _propertyCommonName = _propertyName;
+            }
         }
 
         public AttributeQueryProperty(ActiveDirectorySchemaProperty property)

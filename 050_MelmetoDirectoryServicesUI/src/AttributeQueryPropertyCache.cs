@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.DirectoryServices.ActiveDirectory;
 using System.Linq;
-using Melmeto.Diagnostics.Exceptions;
+using Melmeto.Common;
 
 namespace Melmeto.DirectoryServices.UI
 {

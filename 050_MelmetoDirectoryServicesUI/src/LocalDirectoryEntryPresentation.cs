@@ -234,15 +234,15 @@ namespace Melmeto.DirectoryServices.UI
                             return type2;
                             #endregion
                         }
-                    case ObjectType.OrgUnit:
+                    case ObjectType.OrganizationalUnit:
                         return ADObjectPresentationType.OrganizationalUnit;
-                    case ObjectType.Server:
+                    case ObjectType.Computer:
                         return ADObjectPresentationType.ServerConfiguration;
-                    case ObjectType.User:
+                    case ObjectType.Person:
                         return ADObjectPresentationType.Mailbox;
                     case ObjectType.PublicFolder:
                         return ADObjectPresentationType.PublicFolder;
-                    case ObjectType.DynamicDL:
+                    case ObjectType.QueryBasedGroup:
                         return ADObjectPresentationType.DynamicDL;
                     default:
                         return ADObjectPresentationType.Unknown;

@@ -85,6 +85,22 @@ namespace Melmeto.Messaging.Transport.E2007
 			}
 		}
 
+		/// <summary>
+		/// Drops the cached read stream, so the next read opens the body as it is now.
+		/// </summary>
+		public void ReleaseContentReadStream()
+		{
+			contentStream = null;
+		}
+
+		/// <summary>
+		/// Drops the locally set charset, so the charset is read from the underlying body again.
+		/// </summary>
+		internal void ResetCharsetName()
+		{
+			charsetName = null;
+		}
+
 		public Stream GetContentWriteStream()
 		{
 			contentStream = null;

@@ -555,7 +555,12 @@ namespace Melmeto.Messaging.Transport.E2007
 			get { return (MailItem != null) ? MailItem.Properties : null; }
 		}
 
-		public IMessage Message
+		public Message Message
+		{
+			get { return _message; }
+		}
+
+		IMessage IEnvelope.Message
 		{
 			get { return _message; }
 		}

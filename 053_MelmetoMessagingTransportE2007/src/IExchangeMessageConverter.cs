@@ -10,7 +10,13 @@ namespace Melmeto.Messaging.Transport.E2007
         Submitted,
         Routed,
         Resolved,
-        Categorized
+        Categorized,
+        Wrapped,
+
+        // The names other versions gave these phases, which callers still use.
+        Submit = Submitted,
+        Categorised = Categorized,
+        PostCat = Categorized
     }
 
     public interface IExchangeMessageConverter

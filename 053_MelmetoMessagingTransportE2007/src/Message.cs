@@ -929,6 +929,15 @@ namespace Melmeto.Messaging.Transport.E2007
 
         #endregion
 
+        /// <summary>
+        /// Drops the body and attachment wrappers, after the underlying message was given new content.
+        /// </summary>
+        internal void ResetContent()
+        {
+            this.body = null;
+            this.attachmentsList = null;
+        }
+
         public IMessageFactory Factory
         {
             get { return MessageFactory.Instance; }

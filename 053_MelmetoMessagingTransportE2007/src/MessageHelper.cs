@@ -1,5 +1,7 @@
 using System;
+using System.Text;
 using Microsoft.Exchange.Data.Mime;
+using Microsoft.Exchange.Data.Transport.Email;
 using Microsoft.Win32;
 
 namespace Melmeto.Messaging.Transport.E2007
@@ -116,6 +118,80 @@ namespace Melmeto.Messaging.Transport.E2007
                 header.AppendChild(new MimeParameter(parameterName, value));
                 part.Headers.AppendChild(header);
             }
+        }
+
+        /// <summary>
+        /// Returns the multipart part of the given type that holds the body part (found by its content type when the
+        /// message has no MIME body). When the body's parent is another kind of part, a new multipart part takes the
+        /// body's place and the body moves into it.
+        /// </summary>
+        public static MimePart FindOrCreateMultipartPart(EmailMessage message, string multipartContentType, string bodyContentType)
+        {
+            MimePart bodyPart = message.Body.MimePart;
+
+            if (bodyPart == null)
+            {
+                foreach (MimePart part in message.MimeDocument.RootPart)
+                {
+                    if (String.Equals(part.ContentType, bodyContentType, StringComparison.OrdinalIgnoreCase))
+                    {
+                        bodyPart = part;
+                        break;
+                    }
+                }
+            }
+
+            MimePart parent = (bodyPart == null) ? null : bodyPart.Parent as MimePart;
+            if (parent == null)
+            {
+                throw new InvalidOperationException("The body part has no parent part to hold a " + multipartContentType + " part");
+            }
+
+            if (String.Equals(parent.ContentType, multipartContentType, StringComparison.OrdinalIgnoreCase))
+            {
+                return parent;
+            }
+
+            MimePart multipartPart = new MimePart(multipartContentType);
+            parent.InsertAfter(multipartPart, bodyPart);
+            parent.RemoveChild(bodyPart);
+            multipartPart.AppendChild(bodyPart);
+
+            return multipartPart;
+        }
+
+        /// <summary>
+        /// The MIME content type of a body format.
+        /// </summary>
+        public static string GetFormatContentType(Melmeto.Messaging.BodyFormat bodyFormat)
+        {
+            switch (bodyFormat)
+            {
+                case Melmeto.Messaging.BodyFormat.Html:
+                    return "text/html";
+                case Melmeto.Messaging.BodyFormat.Rtf:
+                    return "text/rtf";
+                case Melmeto.Messaging.BodyFormat.PlainText:
+                    return "text/plain";
+                default:
+                    throw new NotSupportedException("No content type for body format " + bodyFormat);
+            }
+        }
+
+        /// <summary>
+        /// Sets the body part's content type to the one of the target format, with the charset of the encoding.
+        /// </summary>
+        public static void UpdateContentType(Microsoft.Exchange.Data.Transport.Email.Body body, Melmeto.Messaging.BodyFormat targetFormat, Encoding encoding)
+        {
+            Header header = body.MimePart.Headers.FindFirst(HeaderId.ContentType);
+            if (header == null)
+            {
+                header = Header.Create(HeaderId.ContentType);
+                body.MimePart.Headers.AppendChild(header);
+            }
+            header.Value = GetFormatContentType(targetFormat);
+
+            SetParameterValue(body.MimePart, HeaderId.ContentType, "charset", encoding.WebName);
         }
     }
 }

@@ -199,7 +199,7 @@ namespace Melmeto.PolicyProcessingEngine
             {
                 result = property.CreateValidationResult(Validity.Invalid);
             }
-            else if (lde.ObjectType == ObjectType.MemberServer)
+            else if (lde.ObjectType == ObjectType.Computer)
             {
                 result = property.CreateValidationResult(Validity.Warn);
             }

@@ -139,7 +139,7 @@ namespace Melmeto.PolicyProcessingEngine
 
             // A throwaway settings instance is created only to learn the concrete type the
             // serializer must use.
-            Type capabilityType = Declaration.CreateSettings(null).GetType();
+            Type capabilityType = Declaration.CreateSettings((Capability)null).GetType();
             
             XmlSerializer serializer = new XmlSerializer(capabilityType);
 

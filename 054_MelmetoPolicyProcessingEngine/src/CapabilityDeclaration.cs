@@ -118,7 +118,7 @@ namespace Melmeto.PolicyProcessingEngine
             get 
             {
                 String currentDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-				return AssemblyName.GetAssemblyName(currentDirectory + @"\" + AssemblyFile);
+				return AssemblyName.GetAssemblyName(Path.Combine(currentDirectory, AssemblyFile));
 			}
         }
 

@@ -80,7 +80,7 @@ namespace Melmeto.PolicyProcessingEngine
 				string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
 				//convert to AssemblyName
-				return AssemblyName.GetAssemblyName(path + "\\" + AssemblyFile);
+				return AssemblyName.GetAssemblyName(System.IO.Path.Combine(path, AssemblyFile));
 			}
 		}
 

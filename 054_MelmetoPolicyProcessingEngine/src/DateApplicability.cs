@@ -83,7 +83,7 @@ namespace Melmeto.PolicyProcessingEngine
                 {
                     case ValidityState.Invalid:
                         return property.CreateValidationResult(Validity.Invalid, messages.ToString());
-                    case ValidityState.Warn:
+                    case ValidityState.Warning:
                         return property.CreateValidationResult(Validity.Warn, messages.ToString());
                     case ValidityState.Valid:
                     default:
@@ -124,7 +124,7 @@ namespace Melmeto.PolicyProcessingEngine
                 {
                     case ValidityState.Invalid:
                         return property.CreateValidationResult(Validity.Invalid, messages.ToString());
-                    case ValidityState.Warn:
+                    case ValidityState.Warning:
                         return property.CreateValidationResult(Validity.Warn, messages.ToString());
                     case ValidityState.Valid:
                     default:

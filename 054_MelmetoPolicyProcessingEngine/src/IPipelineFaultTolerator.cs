@@ -1,4 +1,3 @@
-using Melmeto.PolicyProcessingEngine.Logging;
 
 namespace Melmeto.PolicyProcessingEngine
 {

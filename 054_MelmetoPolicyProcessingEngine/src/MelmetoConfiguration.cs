@@ -492,8 +492,6 @@ namespace Melmeto.PolicyProcessingEngine
         {
             Exception ex = originalEx;
 
-            File.WriteAllText(@"C:\arse.txt", ex.ToString());
-
             WriteExceptionInfo(ex);
             ex = ex.InnerException;
 

@@ -440,7 +440,7 @@ namespace Melmeto.PolicyProcessingEngine
 		/// </summary>
 		private void GetCapabilityDynamicTypes(CapabilityDeclaration capabilityDeclaration, List<System.Type> dynamicTypes, bool legacy)
 		{
-			dynamicTypes.Add(capabilityDeclaration.CreateSettings(null).GetType());
+			dynamicTypes.Add(capabilityDeclaration.CreateSettings((Capability)null).GetType());
 			dynamicTypes.Add(capabilityDeclaration.CreateConfiguration(null).GetType());
 
 			if (!legacy)
@@ -564,7 +564,7 @@ namespace Melmeto.PolicyProcessingEngine
 
 		private void GetCapabilityXmlAttributeOverrides(CapabilityDeclaration capabilityDeclaration, XmlAttributeOverrides attrOverrides, bool legacy)
 		{
-			CapabilitySettings capabilitySettings = capabilityDeclaration.CreateSettings(null);
+			CapabilitySettings capabilitySettings = capabilityDeclaration.CreateSettings((Capability)null);
 			CapabilityConfiguration capabilityConfiguration = capabilityDeclaration.CreateConfiguration(null);
 
 			AddTypeOverride(capabilitySettings.GetType(), attrOverrides);
@@ -586,7 +586,7 @@ namespace Melmeto.PolicyProcessingEngine
 
 		private void GetConnectorXmlAttributeOverrides(ConnectorDeclaration connectorDeclaration, XmlAttributeOverrides attrOverrides, bool legacy)
 		{
-			ConnectorConfiguration configuration = connectorDeclaration.CreateSettings();
+			ConnectorSettings configuration = connectorDeclaration.CreateSettings();
 			AddTypeOverride(configuration.GetType(), attrOverrides);
 
 			if (!legacy)

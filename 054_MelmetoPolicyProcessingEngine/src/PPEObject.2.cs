@@ -4,7 +4,6 @@ using System.Collections;
 using Melmeto.Diagnostics;
 using System.Collections.Generic;
 using Melmeto.DirectoryServices;
-using Melmeto.Licensing.Universal;
 
 namespace Melmeto.PolicyProcessingEngine
 {

@@ -60,7 +60,7 @@ namespace Melmeto.PolicyProcessingEngine
                 string executingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // AssemblyFile is resolved relative to the directory of the executing assembly; a
                 // missing file throws when this property is read.
-                return AssemblyName.GetAssemblyName(executingDirectory + "\\" + this.AssemblyFile);
+                return AssemblyName.GetAssemblyName(System.IO.Path.Combine(executingDirectory, this.AssemblyFile));
             }
         }
 		

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Management.Automation.Runspaces;
 using System.Management.Automation;
-using System.Management.Automation.Provider;
 using Melmeto.Common;
 
 namespace Melmeto.PolicyProcessingEngine

@@ -5,7 +5,6 @@ using System.Reflection;
 
 using Melmeto.Diagnostics;
 using System.IO;
-using Melmeto.Licensing.Universal;
 
 namespace Melmeto.PolicyProcessingEngine
 {
@@ -106,7 +105,7 @@ namespace Melmeto.PolicyProcessingEngine
             {
                 string executingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // The file is expected in the same directory as the executing assembly.
-                return executingDirectory + @"\PropertyTextRegistrar.xml";
+                return Path.Combine(executingDirectory, "PropertyTextRegistrar.xml");
             }
         }
 

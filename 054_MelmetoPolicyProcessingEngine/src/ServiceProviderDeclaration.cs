@@ -82,7 +82,7 @@ namespace Melmeto.PolicyProcessingEngine
                 // AssemblyFile is resolved against the directory of this assembly, not the working
                 // directory; GetAssemblyName throws if the file is missing or not an assembly.
                 string execPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                return System.Reflection.AssemblyName.GetAssemblyName(execPath + "\\" + this.AssemblyFile);
+                return System.Reflection.AssemblyName.GetAssemblyName(System.IO.Path.Combine(execPath, this.AssemblyFile));
             }
         }
 

@@ -7,7 +7,6 @@ using Melmeto.Common.Extensions;
 using Melmeto.Diagnostics;
 using Melmeto.Diagnostics.Persistance;
 using Melmeto.IO;
-using Melmeto.IO.File;
 using Melmeto.Licensing;
 using Melmeto.PolicyProcessingEngine.Export;
 using Microsoft.Win32;
@@ -534,8 +533,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 			if(Configuration != null)
 			{
 				AdminContactRequirements requirements = Configuration.ConfigurationSettings.AdminContact.Requirements;
-				bool sendErrorMail = (requirements & AdminContactRequirements.SendMailOnError) == AdminContactRequirements.SendMailOnError;
-				bool sendWarningMail = (requirements & AdminContactRequirements.SendMailOnWarning) == AdminContactRequirements.SendMailOnWarning;
+				bool sendErrorMail = (requirements & AdminContactRequirements.MailErrors) == AdminContactRequirements.MailErrors;
+				bool sendWarningMail = (requirements & AdminContactRequirements.MailWarnings) == AdminContactRequirements.MailWarnings;
 
 				MailAlerter = new MailListener(OperationMaster, 0);
 				MailAlerter.MaxHistorySize = Configuration.ConfigurationSettings.AdminContact.MailHistorySize;

@@ -56,8 +56,8 @@ namespace Melmeto.TemplateEditor.Templates
         }
 
         /// <summary>
-        /// Returns the lastUpdate attribute of the first TemplateAction element, or null when the
-        /// file, the root, that element or a parseable value is missing.
+        /// Returns the lastUpdate attribute of the root that TemplatePublisher writes, or null when
+        /// the file, the root, a TemplateAction element or a parseable value is missing.
         /// </summary>
         public DateTime? TemplateActionsLastUpdated()
         {
@@ -97,7 +97,7 @@ namespace Melmeto.TemplateEditor.Templates
                 return null;
             }
 
-            var attributes = nodeList[0].Attributes;
+            var attributes = doc["TemplateEditor"].Attributes;
             if (attributes == null)
             {
                 ExDebug.Print("TemplateConfigWriter", () => { return "TemplateActionsLastUpdated - no root attributes"; });
@@ -112,9 +112,8 @@ namespace Melmeto.TemplateEditor.Templates
 
             var rawValue = attributes["lastUpdate"].Value;
             DateTime lastUpdate;
-            // TryParse uses the current culture, while the writers format lastUpdate with the
-            // invariant culture, so reading a value back can fail or differ on some locales.
-            if (DateTime.TryParse(rawValue, out lastUpdate))
+            // The writers format lastUpdate with the invariant culture.
+            if (DateTime.TryParse(rawValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastUpdate))
             {
                 return lastUpdate;
             }

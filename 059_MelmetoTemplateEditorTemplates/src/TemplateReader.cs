@@ -277,7 +277,7 @@ namespace Melmeto.TemplateEditor.Templates
                     Stack<VersionHistory> history = GetVersionHistory();
                     if (history == null || history.Count > 0)
                     {
-                        if (history.Peek().Action == VersionAction.PublishedFromExternal)
+                        if (history.Peek().Action == VersionHistory.ChangeType.PublishedFromExternal)
                         {
                             NewerLiveVersion = true;
                             return true;

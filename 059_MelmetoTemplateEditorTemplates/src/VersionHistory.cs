@@ -27,7 +27,8 @@ namespace Melmeto.TemplateEditor.Templates
             New,
             Restore,
             Copy,
-            Add
+            Add,
+            PublishedFromExternal
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Melmeto.Common.Attributes
 		{
 		}
 
-		public LegacyNameAttribute(string[] names)
+		public LegacyNameAttribute(params string[] names)
 		{
 			_altNames = names;
 		}

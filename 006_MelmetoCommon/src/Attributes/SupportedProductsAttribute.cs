@@ -10,6 +10,22 @@ namespace Melmeto.Common.Attributes
 			ApplicableProducts = formats;
 		}
 
+		/// <summary>
+		/// Supported by every product.
+		/// </summary>
+		public SupportedProductsAttribute()
+			: this(SupportedProductFlags.AllProducts)
+		{
+		}
+
+		/// <summary>
+		/// True when any of the products is among the current ones.
+		/// </summary>
+		public static bool IsActiveProduct(SupportedProductFlags products)
+		{
+			return (products & CurrentProduct) != 0;
+		}
+
 		public static SupportedProductFlags CurrentProduct { get; set; }
 
 		public bool Supported

@@ -7,7 +7,8 @@ namespace Melmeto.Common.Imaging
 	#region class IAMethods
     /// <summary>
     /// Skips the runtime security stack walk on each native call, which makes repeated calls
-    /// cheaper.
+    /// cheaper. The native engine is not available here: the calls go to the managed stand-in
+    /// in stubs/IAEngine.
     /// </summary>
     [SuppressUnmanagedCodeSecurityAttribute()]
     public static class IAMethods
@@ -28,47 +29,57 @@ namespace Melmeto.Common.Imaging
         /// Reports through the ref parameters the width, height and buffer size needed to decode
         /// the image.
         /// </summary>
-        [DllImport(ImageReader)]
-        public static extern bool CheckIfImageIsValid(
+        public static bool CheckIfImageIsValid(
             Byte[] imageData, 
             Int32 imageDataSize, 
             ref Int32 width, 
             ref Int32 height,
-            ref Int32 bgrSize);
+            ref Int32 bgrSize)
+        {
+            return global::IAEngine.ImageReader.CheckIfImageIsValid(imageData, imageDataSize, ref width, ref height, ref bgrSize);
+        }
 
         /// <summary>
         /// The bgr buffer must be allocated by the caller, sized from the bgrSize reported by
         /// CheckIfImageIsValid.
         /// </summary>
-        [DllImport(ImageReader)]
-        public static extern bool DecodeImageIntoBGRBuffer(
+        public static bool DecodeImageIntoBGRBuffer(
             Byte[] imageData, 
             Int32 imageDataSize, 
             Byte[] bgrData, 
-            Int32 bgrDataSize);
+            Int32 bgrDataSize)
+        {
+            return global::IAEngine.ImageReader.DecodeImageIntoBGRBuffer(imageData, imageDataSize, bgrData, bgrDataSize);
+        }
         
         /// <summary>
         /// Pair each call with DeInitializeEngine; the engine calls below rely on it having been
         /// set up first.
         /// </summary>
-        [DllImport(Engine)]
-        public static extern Int32 InitializeEngine();
+        public static Int32 InitializeEngine()
+        {
+            return global::IAEngine.Engine.InitializeEngine();
+        }
 
-        [DllImport(Engine)]
-        public static extern Int32 DeInitializeEngine();
+        public static Int32 DeInitializeEngine()
+        {
+            return global::IAEngine.Engine.DeInitializeEngine();
+        }
 
         /// <summary>
         /// Takes the decoded BGR buffer with the width and height reported for it, and an integer
         /// sensitivity level.
         /// </summary>
-        [DllImport(Engine)]
-        public static extern Int32 CheckForVisualVirusFromBGRBuffer2(
+        public static Int32 CheckForVisualVirusFromBGRBuffer2(
             Byte[] bgrData, 
             Int32 bgrDataSize, 
             Int32 width,
             Int32 height,
             Int32 sensitivity,
-            Int32 reserved);
+            Int32 reserved)
+        {
+            return global::IAEngine.Engine.CheckForVisualVirusFromBGRBuffer2(bgrData, bgrDataSize, width, height, sensitivity, reserved);
+        }
         #endregion
     }
     #endregion

@@ -1,3 +1,5 @@
+using Melmeto.Common;
+
 namespace Melmeto.Diagnostics.Exceptions
 {
     /// <summary>

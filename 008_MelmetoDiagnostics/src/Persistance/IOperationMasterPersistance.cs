@@ -10,7 +10,6 @@ namespace Melmeto.Diagnostics.Persistance
 	public delegate void QueryCompleteHandler(object sender,MelmetoEventArgs args);
 	public delegate void QueryExceptionHandler(object sender, ExceptionEventArgs args);
 	public delegate void QueryPausedChangedHandler(object sender,MelmetoEventArgs args);
-	public delegate void NewPersistantOperationHandler(object sender,NewPersistantOperationEventArgs args);
 	#endregion // Public delegates
 
 	/// <summary>

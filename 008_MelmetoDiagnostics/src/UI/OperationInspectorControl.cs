@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Melmeto.Common;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar;
+using Melmeto.Diagnostics.Obsolete;
 using Melmeto.Diagnostics.Persistance;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Messaging;

@@ -243,7 +243,7 @@ namespace Melmeto.Common.UI.Help
                     return Icons.HelpHelp;
                 case HelpIcon.Idea:
                     return Icons.HelpIdea;
-                case HelpIcon.Signpost:
+                case HelpIcon.SignPost:
                     return Icons.HelpSignPost;
                 default:
                     return Icons.HelpInformation;

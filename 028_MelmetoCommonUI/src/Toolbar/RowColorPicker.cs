@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using Melmeto.Common.Imaging;
 using Melmeto.Common.UI.Resources;
 using System.Linq;
-using SystemInformation = Melmeto.Common.Win32.SystemInformation;
 
 namespace Melmeto.Common.UI.Toolbar
 {

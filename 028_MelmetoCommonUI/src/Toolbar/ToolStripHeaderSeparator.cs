@@ -7,7 +7,7 @@
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using Melmeto.Common.UI.Themes;
+
 
 namespace Melmeto.Common.UI.Toolbar {
 	/// <summary>

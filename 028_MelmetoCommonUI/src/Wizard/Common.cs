@@ -19,7 +19,16 @@ namespace Melmeto.Common.UI.Wizard
         Back = 1,
         Next = 2,
         Finish = 3,
-        Cancel = 4
+        Cancel = 4,
+        // A close action of its own; the wizard form has no button for it, so it changes no button.
+        Close = 5,
+        // Other names callers use for the same actions.
+        Previous = Back,
+        Forward = Next,
+        NextButton = Next,
+        NextClicked = Next,
+        FinishButton = Finish,
+        FinishClicked = Finish
     }
 
     public enum WizardPageMode : int

@@ -160,7 +160,7 @@ namespace Melmeto.IO.Obsolete
             if (m_access == FileAccess.Read)
                 throw new Exception(@"Access denied. This chained file stream is read-only");
 
-            string filename = m_folder + @"\" + DateTime.Now.ToString(NameFormat) + @".idx";
+            string filename = Path.Combine(m_folder, DateTime.Now.ToString(NameFormat) + @".idx");
             if (File.Exists(filename))
                 throw new Exception(@"ChainedIndexedSequentialFileStream needed to create a new chained instance, but the file [" + filename + @"] already existed.");
             AddISStream(new IndexedSequentialStream<TRec>(FileStreamPair.Open(filename, m_mode, m_access, m_share)));

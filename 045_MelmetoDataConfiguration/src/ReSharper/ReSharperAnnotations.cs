@@ -54,7 +54,7 @@ namespace Melmeto.Data.Configuration.ReSharper {
     ///     Do not show warning about unused value even if attributed entity seems to be unused
     /// </summary>
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Field | AttributeTargets.Property |
-                    AttributeTargets.Method | AttributeTargets.Constructor, Inherited = false)] // ReSharper disable once RedundantAttributeUsageProperty
+                    AttributeTargets.Method | AttributeTargets.Constructor | AttributeTargets.Class, Inherited = false)] // ReSharper disable once RedundantAttributeUsageProperty
     public sealed class UsedImplicitlyAttribute : Attribute {
         public UsedImplicitlyAttribute()
             : this(ImplicitUseKindFlags.Default) {}
@@ -179,7 +179,7 @@ namespace Melmeto.Data.Configuration.ReSharper {
     /// <summary>
     ///     Indicates that method is pure LINQ method, with postponed enumeration (like Enumerable.Select, .Where)
     /// </summary>
-    [AttributeUsage(AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
     public sealed class PureAttribute : Attribute {}
 
     /// <summary>

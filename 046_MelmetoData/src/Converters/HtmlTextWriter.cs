@@ -148,7 +148,7 @@ namespace Melmeto.Data.Converters
     /// The div marks where the merge happens, and the marker text marks where the output is cut.
     /// Everything from the marker on is dropped, so later writes append after the merged content.
     /// </summary>
-    private void MergeIntoIncompleteHTMLDocument(DOM.Html.HtmlDocument other)
+    private void MergeIntoIncompleteHTMLDocument(Data.DOM.Html.HtmlDocument other)
     {
       // create an invisible div with a Guid, so that replacements are not made over other content
       string id = System.Guid.NewGuid().ToString();
@@ -162,10 +162,10 @@ namespace Melmeto.Data.Converters
       string currentData = string.Empty;
       // The HtmlDocument is built from this writer's current output, so the div and the marker
       // written just above must already be in it.
-      DOM.Html.HtmlDocument base_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
+      Data.DOM.Html.HtmlDocument base_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
 
       // merge the new data into this doc
-      DOM.Html.HtmlElement div = base_doc.Merge(other, id);
+      Data.DOM.Html.HtmlElement div = base_doc.Merge(other, id);
 
       if(div != null)
       {
@@ -197,7 +197,7 @@ namespace Melmeto.Data.Converters
       {
         // load this doc into the XML document first
         string currentData = string.Empty;
-        DOM.Html.HtmlDocument base_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
+        Data.DOM.Html.HtmlDocument base_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
 
         // blank out this writer, as we want to use the full scope of the imprint writer
         this.BaseWriter = new StringWriter();
@@ -209,7 +209,7 @@ namespace Melmeto.Data.Converters
         imprintWriter.Render(this);
 
         // load the document into the new HTML Document
-        DOM.Html.HtmlDocument new_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
+        Data.DOM.Html.HtmlDocument new_doc = new Melmeto.Data.DOM.Html.HtmlDocument(this, out currentData);
 
         // merge the new HTML doc into the current doc
         base_doc += new_doc;
@@ -221,9 +221,9 @@ namespace Melmeto.Data.Converters
       }
       else
       {
-        if(imprintWriter is DOM.Html.HtmlDocument)
+        if(imprintWriter is Data.DOM.Html.HtmlDocument)
         {
-          DOM.Html.HtmlDocument new_doc = new Melmeto.Data.DOM.Html.HtmlDocument(imprintWriter);
+          Data.DOM.Html.HtmlDocument new_doc = new Melmeto.Data.DOM.Html.HtmlDocument(imprintWriter);
 
           if(new_doc.BODY == null)
             BaseWriter.Write(new_doc.OuterHTML);

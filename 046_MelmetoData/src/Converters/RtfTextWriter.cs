@@ -235,8 +235,17 @@ namespace Melmeto.Data.Converters
     }
 
 
-    [DllImport("gdi32.dll")]
-    static extern void DeleteEnhMetaFile(IntPtr _hEmf);
+    [DllImport("gdi32.dll", EntryPoint = "DeleteEnhMetaFile")]
+    static extern void DeleteEnhMetaFileNative(IntPtr _hEmf);
+
+    /// <summary>
+    /// Off Windows the metafile handle belongs to the GDI+ emulation, which has no GDI call to free it.
+    /// </summary>
+    static void DeleteEnhMetaFile(IntPtr _hEmf)
+    {
+      if (NativeMethods.IsWin32)
+        DeleteEnhMetaFileNative(_hEmf);
+    }
     
     /// <summary>
     /// Returns the accumulated text

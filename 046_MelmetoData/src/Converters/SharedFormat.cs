@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using Melmeto.Common;
 using Melmeto.Common.Interfaces;
 using Melmeto.Data.Converters.Resources;
+using Localize = Melmeto.Data.Converters.Resources.Localize;
 
 #endregion
 

@@ -460,7 +460,7 @@ namespace Melmeto.Data.Converters
             // decision theory: We FIND the BEST match helps to dismabiguate 
             // where multiple tokens may match account for the same text.  Always
             // returning the largest FIRST token match should suffice.
-            int p = Reader.Position;
+            int p = (int)Reader.Position;
             TokenHandler pToken = null;
             int matchLen = 0;
             foreach (TokenHandler pDuo in m_colTokens)

@@ -21,7 +21,7 @@ namespace Melmeto.PolicyProcessingEngine.Export
 
         private static void RemoteDeployLoadFeatures(IPPEFeatureHost featureHost, DeploymentState data, Operation operation)
         {
-            foreach (Feature.Feature feature in featureHost.Features)
+            foreach (Feature feature in featureHost.Features)
             {
                 if (operation != null)
                 {
@@ -34,7 +34,7 @@ namespace Melmeto.PolicyProcessingEngine.Export
 
         private static void RemoteDeployFeatures(IPPEFeatureHost featureHost, DeploymentState data, Operation operation)
         {
-            foreach (Feature.Feature feature in featureHost.Features)
+            foreach (Feature feature in featureHost.Features)
             {
                 RemoteDeploy(feature.Configuration as PPEObject, data, operation);
             }            

@@ -109,7 +109,7 @@ namespace Melmeto.PolicyProcessingEngine.Feature
 		/// </summary>
 		public static bool IsSupported(IPPEFeatureProvider provider, IPPEFeatureHost parent)
 		{
-			if (provider.Location == FeatureProviderLocation.DontCare)
+			if (provider.Location == FeatureVisibility.None)
 			{
 				return ((provider.Visibility & parent.SupportedFeatureVisibility) != 0);
 			}

@@ -31,12 +31,12 @@ namespace Melmeto.PolicyProcessingEngine.Feature
 
         private static IDictionary<string, PropertyInfo> CreateGetParameterDictionary(Type type)
         {
-            return Common.ReflectionHelper.GetProperties(type, Common.PropertyOptions.IncludePrivate | Common.PropertyOptions.IncludePublic | Common.PropertyOptions.Instance | Common.PropertyOptions.Readable); ;
+            return Common.ReflectionHelper.GetProperties(type, Common.PropertyOptions.NonPublic | Common.PropertyOptions.Public | Common.PropertyOptions.Instance | Common.PropertyOptions.Get); ;
         }
 
         private static IDictionary<string, PropertyInfo> CreateSetParameterDictionary(Type type)
         {
-            return Common.ReflectionHelper.GetProperties(type, Common.PropertyOptions.IncludePrivate | Common.PropertyOptions.IncludePublic | Common.PropertyOptions.Instance | Common.PropertyOptions.Writable);
+            return Common.ReflectionHelper.GetProperties(type, Common.PropertyOptions.NonPublic | Common.PropertyOptions.Public | Common.PropertyOptions.Instance | Common.PropertyOptions.Set);
         }
 
         /// <summary>

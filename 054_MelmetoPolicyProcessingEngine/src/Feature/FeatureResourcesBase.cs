@@ -25,9 +25,9 @@ namespace Melmeto.PolicyProcessingEngine.Feature
             // Only public readable instance properties of T are exposed, unlike the late-bound
             // features, which include private ones.
             return Common.ReflectionHelper.GetProperties(typeof(T), 
-                Common.PropertyOptions.IncludePublic | 
+                Common.PropertyOptions.Public | 
                 Common.PropertyOptions.Instance |
-                Common.PropertyOptions.Readable);
+                Common.PropertyOptions.Get);
         }
 
         #endregion

@@ -16,6 +16,11 @@ namespace Melmeto.Data.DOM.Html
             Parse(attribute.Value);
         }
 
+        public HtmlStyle(string value)
+        {
+            Parse(value);
+        }
+
         public void Parse(string value)
         {
             // A trailing ';' yields an empty part, which ParseOne skips.
@@ -60,6 +65,27 @@ namespace Melmeto.Data.DOM.Html
                     _styles[key] = other._styles[key];
                 }
 
+            }
+        }
+
+        /// <summary>
+        /// With keepOnClash set, a property both styles give keeps this style's value instead of
+        /// raising an error.
+        /// </summary>
+        public void Merge(HtmlStyle other, bool keepOnClash)
+        {
+            if (!keepOnClash)
+            {
+                Merge(other);
+                return;
+            }
+
+            foreach (string key in other._styles.Keys)
+            {
+                if (!_styles.ContainsKey(key))
+                {
+                    _styles[key] = other._styles[key];
+                }
             }
         }
 

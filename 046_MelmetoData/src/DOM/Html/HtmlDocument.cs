@@ -16,7 +16,7 @@ namespace Melmeto.Data.DOM.Html
 	/// They all have same base type to make up for those that support inline sub-tags
 	/// </summary>
 	[Serializable]
-	public class HtmlDocument : HtmlElement, IMelmetoDOM
+	public class HtmlDocument : HtmlElement, IMelmetoDOM, IFormatWriter
 	{
 		/// <summary>
 		/// Cached the first time HTML, HEAD or BODY is read; Clear resets them. Reparsing through

@@ -23,6 +23,10 @@ namespace Melmeto.Data.DOM.Html
 		///<summary>
 		/// Copy constructor
 		///</summary>
+		public HtmlTableRowElement(string markup) : base(markup)
+		{
+		}
+
 		public HtmlTableRowElement(HtmlTableRowElement other) : base(other)
 		{
 		}

@@ -8,6 +8,8 @@ namespace Melmeto.Data.DOM.Rtf
 
   using Melmeto.Data.Converters;
   using Melmeto.Data.DOM.Rtf.ControlWords;
+  using FormatBase = Melmeto.Data.DOM.Rtf.ControlWords.FormatBase;
+  using Object = Melmeto.Data.DOM.Rtf.ControlWords.Object;
 
   internal class RtfControlWord : RtfBase
   {
@@ -67,6 +69,12 @@ namespace Melmeto.Data.DOM.Rtf
       TextPos = writer.NumWritten;
       TextEnd = writer.NumWritten;
       return;
+    }
+    /// <summary>
+    /// Nor does it write HTML; the words that switch HTML output off override this.
+    /// </summary>
+    internal override void Write(UnicodeSkipWriter<HtmlTextWriter> writer)
+    {
     }
     internal override void Write(WhitespaceSkipWriter<RtfTextWriter> writer)
     {
@@ -734,12 +742,23 @@ namespace Melmeto.Data.DOM.Rtf.ControlWords
   {
     private byte m_byte;
 
-    [DllImport("kernel32.dll", CharSet=CharSet.Auto)]
+    [DllImport("kernel32.dll", CharSet=CharSet.Auto, EntryPoint="IsDBCSLeadByteEx")]
     [SuppressUnmanagedCodeSecurity]
-    private static extern bool IsDBCSLeadByteEx(
+    private static extern bool IsDBCSLeadByteExNative(
       int codePage,
       byte testChar
     );
+
+    /// <summary>
+    /// Off Windows the code page's own decoder tells a lead byte: it waits for a second byte.
+    /// </summary>
+    private static bool IsDBCSLeadByteEx(int codePage, byte testChar)
+    {
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+        return IsDBCSLeadByteExNative(codePage, testChar);
+      Encoding encoding = Encoding.GetEncoding(codePage);
+      return !encoding.IsSingleByte && encoding.GetDecoder().GetCharCount(new byte[] { testChar }, 0, 1) == 0;
+    }
 
     public EightBitChar(string word, Nullable<int> parms, RtfGroup parentGroup) : base(word, parms, parentGroup) { }
 

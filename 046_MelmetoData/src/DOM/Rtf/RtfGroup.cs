@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Melmeto.Data.DOM.Rtf.ControlWords;
 using System.IO;
 using Melmeto.Data.Converters;
+using FormatBase = Melmeto.Data.DOM.Rtf.ControlWords.FormatBase;
 using System.Text;
 using Melmeto.Common;
 using Melmeto.Compression;

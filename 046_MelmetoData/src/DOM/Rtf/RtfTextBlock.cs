@@ -59,6 +59,18 @@ namespace Melmeto.Data.DOM.Rtf
             TextEnd = writer.NumWritten;
         }
 
+        internal override void Write(UnicodeSkipWriter<HtmlTextWriter> writer)
+        {
+            // The text of a block goes into the HTML only where an enclosing word has switched
+            // HTML output on.
+            if (String.IsNullOrEmpty(Text) || !writer.OutputInHTML)
+            {
+                return;
+            }
+
+            writer.Write(Text);
+        }
+
         internal override void Write(WhitespaceSkipWriter<RtfTextWriter> writer)
         {
             if (String.IsNullOrEmpty(Text))

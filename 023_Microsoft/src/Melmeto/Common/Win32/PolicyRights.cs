@@ -288,6 +288,14 @@ namespace Melmeto.Common.Win32
             }
         }
 
+        /// <summary>
+        /// Adds the domain account (domain\userName) to the local Administrators group.
+        /// </summary>
+        public void AddUserToLocalAdministratorGroup(string domain, string userName)
+        {
+            AddUserToLocalAdministratorGroup(domain + "\\" + userName);
+        }
+
         #region Private methods
         private static bool AddUserToGroupViaDirectoryServices(GroupPrincipal group, UserPrincipal user)
         {

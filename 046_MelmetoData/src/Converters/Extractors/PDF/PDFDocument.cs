@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using Melmeto.IO;
+using Melmeto.Common.Extensions;
 
 namespace Melmeto.Data.Converters.Extractors.PDF
 {

@@ -1,0 +1,25 @@
+using System;
+
+namespace Melmeto.Common
+{
+    /// <summary>
+    /// Two values kept together.
+    /// </summary>
+    [Serializable]
+    public class Pair<TFirst, TSecond>
+    {
+        public Pair()
+        {
+        }
+
+        public Pair(TFirst first, TSecond second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public TFirst First { get; set; }
+
+        public TSecond Second { get; set; }
+    }
+}

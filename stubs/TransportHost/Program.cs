@@ -1,0 +1,160 @@
+// Stands in for the Exchange transport service that hosts agents. Usage:
+//   mono TransportHost.exe <assembly> <factory type> <input folder> <output folder>
+// It loads the agent factory, reads each .eml of the input folder (an envelope may lead it as X-Sender/X-Receiver
+// lines), raises the routing agent events (submitted, resolved, routed, categorized) or, for an SMTP receive agent,
+// the protocol events of one external SMTP session, and writes what goes on (forked copies included) to the output
+// folder, the envelope leading each file; mail the agent submits through the server is written there too.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using Microsoft.Exchange.Data.Transport;
+using Microsoft.Exchange.Data.Transport.Email;
+using Microsoft.Exchange.Data.Transport.Routing;
+using Microsoft.Exchange.Data.Transport.Smtp;
+
+namespace TransportHost
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length != 4)
+            {
+                Console.Error.WriteLine("Usage: TransportHost <assembly> <factory type> <input folder> <output folder>");
+                return 1;
+            }
+            Run(args[0], args[1], args[2], args[3]);
+            return 0;
+        }
+
+        /// <summary>Runs every .eml of the input folder through the agent; returns the files written.</summary>
+        public static IList<string> Run(string assemblyName, string factoryType, string inputFolder, string outputFolder)
+        {
+            var assembly = File.Exists(assemblyName) ? Assembly.LoadFrom(assemblyName) : Assembly.Load(assemblyName);
+            var factory = Activator.CreateInstance(assembly.GetType(factoryType, true));
+            Directory.CreateDirectory(outputFolder);
+            var server = new Server(outputFolder);
+            try
+            {
+                foreach (var file in Directory.GetFiles(inputFolder, "*.eml").OrderBy(f => f))
+                {
+                    var name = Path.GetFileNameWithoutExtension(file);
+                    MailItem item;
+                    using (var stream = File.OpenRead(file))
+                    {
+                        item = MailItem.Load(stream);
+                    }
+                    var routing = factory as RoutingAgentFactory;
+                    var receive = factory as SmtpReceiveAgentFactory;
+                    var results = routing != null ? Route(routing.CreateAgent(server), item)
+                                : Receive(receive.CreateAgent(server), item, name);
+                    for (int i = 0; i < results.Count; i++)
+                    {
+                        server.Write(results[i], Path.Combine(outputFolder, name + (i == 0 ? "" : ".fork" + i) + ".eml"));
+                    }
+                }
+            }
+            finally
+            {
+                var close = factory.GetType().GetMethod("Close", Type.EmptyTypes);
+                close.Invoke(factory, null);
+            }
+            return server.Written;
+        }
+
+        /// <summary>Raises the four routing events in transport order; a forked copy gets the event it was forked in, deleted items leave.</summary>
+        static List<MailItem> Route(RoutingAgent agent, MailItem item)
+        {
+            var items = new List<MailItem> { item };
+            var events = new Func<MailItem, QueuedMessageEventSource>[] { agent.RaiseSubmitted, agent.RaiseResolved, agent.RaiseRouted, agent.RaiseCategorized };
+            foreach (var raise in events)
+            {
+                for (int i = 0; i < items.Count; i++)
+                {
+                    var source = raise(items[i]);
+                    items.AddRange(source.Forks);
+                    if (source.DeferredFor.HasValue)
+                    {
+                        Console.WriteLine("Deferred for {0}: {1}", source.DeferredFor.Value, items[i].Message.Subject);
+                    }
+                    if (source.Deleted)
+                    {
+                        items.RemoveAt(i--);
+                    }
+                }
+            }
+            return items;
+        }
+
+        /// <summary>One external SMTP session from 127.0.0.1; a rejection ends it and nothing is delivered.</summary>
+        static List<MailItem> Receive(SmtpReceiveAgent agent, MailItem item, string name)
+        {
+            var session = new SmtpSession(new IPEndPoint(IPAddress.Loopback, 25), true);
+            var steps = new List<Func<ReceiveEventSource>>
+            {
+                () => agent.RaiseConnect(session),
+                () => agent.RaiseMailCommand(session, item),
+            };
+            steps.AddRange(item.Recipients.Select(r => (Func<ReceiveEventSource>)(() => agent.RaiseRcptCommand(session, item, r.Address))));
+            steps.Add(() => agent.RaiseEndOfHeaders(session, item));
+            steps.Add(() => agent.RaiseEndOfData(session, item));
+            var delivered = true;
+            foreach (var step in steps)
+            {
+                var source = step();
+                if (source.Rejection.HasValue)
+                {
+                    Console.WriteLine("Rejected {0}: {1}", name, source.Rejection.Value);
+                    agent.RaiseReject(session, source.Rejection.Value);
+                    delivered = false;
+                }
+                var message = source as ReceiveMessageEventSource;
+                if (message != null && message.QuarantineReason != null)
+                {
+                    Console.WriteLine("Quarantined {0}: {1}", name, message.QuarantineReason);
+                }
+                if (!delivered || source.Disconnected)
+                {
+                    delivered = delivered && !source.Disconnected;
+                    break;
+                }
+            }
+            agent.RaiseDisconnect(session);
+            return delivered ? new List<MailItem> { item } : new List<MailItem>();
+        }
+
+        /// <summary>The server the agents run in: submitted mail is written to the output folder.</summary>
+        sealed class Server : SmtpServer
+        {
+            readonly string outputFolder;
+            internal readonly List<string> Written = new List<string>();
+
+            internal Server(string outputFolder)
+            {
+                this.outputFolder = outputFolder;
+            }
+
+            public override string Name { get { return Environment.MachineName; } }
+            public override AddressBook AddressBook { get { return null; } }
+            public override AcceptedDomainCollection AcceptedDomains { get { return null; } }
+
+            public override void SubmitMessage(EmailMessage message)
+            {
+                Write(MailItem.FromMessage(message), Path.Combine(outputFolder, "submitted-" + Guid.NewGuid().ToString("N") + ".eml"));
+            }
+
+            internal void Write(MailItem item, string path)
+            {
+                using (var stream = File.Create(path))
+                {
+                    item.WriteTo(stream);
+                }
+                Written.Add(path);
+                Console.WriteLine("Wrote {0}", path);
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+using Melmeto.Common;
+using Melmeto.Common.DatePatterns;
+using Melmeto.Common.DatePatterns.Algorithms;
+using Xunit;
+
+namespace Melmeto.Tests.Common
+{
+	public class XmlSerializationTests
+	{
+		// Shaped like 007 MessageProperties / 054 Feature: IXmlSerializable through CustomXmlSerializationHelper.
+		public class Settings : IXmlSerializable
+		{
+			private readonly List<string> m_Tags = new List<string>();
+
+			public string Name { get; set; }
+			public int Count { get; set; }
+			public DayOfWeek Day { get; set; }
+			public Guid Id { get; set; }
+			public DateRange Range { get; set; }
+			public AlgorithmicDate Schedule { get; set; }
+			public List<string> Tags { get { return m_Tags; } }
+
+			public XmlSchema GetSchema() { return null; }
+			public void ReadXml(XmlReader reader) { new CustomXmlSerializationHelper<Settings>().Deserialize(reader, this); }
+			public void WriteXml(XmlWriter writer) { new CustomXmlSerializationHelper<Settings>().Serialize(writer, this); }
+		}
+
+		[Fact]
+		public void SettingsSurviveARoundTripThroughBothFactories()
+		{
+			var original = new Settings
+			{
+				Name = "alerts", Count = 3, Day = DayOfWeek.Friday, Id = Guid.NewGuid(),
+				Range = new DateRange(new DateTime(2024, 1, 1), new DateTime(2024, 2, 1)),
+				Schedule = new Daily_EveryNDays(new DateRange(new DateTime(2024, 1, 1)), 3, TimeSpan.FromDays(1)),
+			};
+			original.Tags.Add("a");
+			original.Tags.Add("b");
+
+			var text = new StringWriter();
+			Melmeto.Common.XmlSerializationFactory.Create(typeof(Settings)).Serialize(text, original);
+			var copy = (Settings)Melmeto.Common.XmlSerialization.XmlSerializationFactory.Create(typeof(Settings))
+				.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Equal("alerts", copy.Name);
+			Assert.Equal(3, copy.Count);
+			Assert.Equal(DayOfWeek.Friday, copy.Day);
+			Assert.Equal(original.Id, copy.Id);
+			Assert.Equal(original.Range, copy.Range);
+			// The abstract property comes back as the type written beside it.
+			var schedule = Assert.IsType<Daily_EveryNDays>(copy.Schedule);
+			Assert.Equal(3, schedule.NDays);
+			Assert.Equal(new[] { "a", "b" }, copy.Tags);
+		}
+	}
+}

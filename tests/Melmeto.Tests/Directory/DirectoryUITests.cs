@@ -1,0 +1,111 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Melmeto.DirectoryServices;
+using Melmeto.DirectoryServices.UI;
+using Xunit;
+
+namespace Melmeto.Tests.DirectoryServices
+{
+	public class DirectoryUITests : IClassFixture<DirectoryFixture>
+	{
+		/// <summary>Where the screens are saved to be looked at (MELMETO_SCREENSHOTS, else the temp folder).</summary>
+		private static void Snapshot(Control control, string name)
+		{
+			string folder = System.Environment.GetEnvironmentVariable("MELMETO_SCREENSHOTS") ?? Path.GetTempPath();
+			for (int i = 0; i < 20; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+			// A copy of the screen (Mono's DrawToBitmap leaves out child controls).
+			Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+			using (var bitmap = new Bitmap(bounds.Width, bounds.Height))
+			{
+				using (var graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+				}
+				bitmap.Save(Path.Combine(folder, name + ".png"), ImageFormat.Png);
+			}
+		}
+
+		[Fact]
+		public void AttributeQueryBuilderBuildsAFilterThatFindsTheUsers()
+		{
+			using (var form = new Form { Width = 640, Height = 240 })
+			{
+				var control = new AttributeQueryControl { Dock = DockStyle.Fill };
+				form.Controls.Add(control);
+				form.Show();
+				var row = control.Builder.Rows.Count > 0 ? control.Builder.Rows[0] : control.Builder.AddRow();
+				row.Field = "department";
+				row.Comparator = "({0}={1})";
+				row.Operand = "Sales";
+				Application.DoEvents();
+				Snapshot(form, "AttributeQueryBuilder");
+
+				string filter = control.Builder.Filter;
+				Assert.Equal("(department=Sales)", filter);
+				var found = LocalDirectoryEntrySet.Create(StandardQueries.AND(StandardQueries.Users, filter), null, null);
+				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, found.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n));
+			}
+		}
+
+		private static bool PumpUntil(System.Func<bool> done)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (!done() && watch.ElapsedMilliseconds < 10000)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			return done();
+		}
+
+		[Fact]
+		public void DirectoryEntryResolverResolvesATypedName()
+		{
+			using (var form = new Form { Width = 320, Height = 80 })
+			{
+				var resolver = new DirectoryEntryResolver { Width = 280, Left = 10, Top = 10 };
+				form.Controls.Add(resolver);
+				form.Show();
+				resolver.Text = "Carol";
+
+				Assert.True(PumpUntil(() => resolver.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved));
+				Snapshot(form, "DirectoryEntryResolver");
+				Assert.Equal(DirectoryFixture.Carol, resolver.DirectoryEntryResolution.SelectedItem.DistinguishedName);
+			}
+		}
+
+		[Fact]
+		public void DirectoryEntryPickerFormReturnsTheChosenAddress()
+		{
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				var dialog = Application.OpenForms.OfType<DirectoryEntryPickerForm>().FirstOrDefault();
+				var picker = dialog == null ? null : dialog.PickerPanel.DirectoryEntryPicker;
+				if (picker == null || picker.Items.Count < 6)
+				{
+					return;
+				}
+				timer.Stop();
+				var bob = picker.Items.Cast<ListViewItem>().First(i => i.Text == "Bob Brown");
+				bob.Selected = true;
+				Snapshot(dialog, "DirectoryEntryPickerForm");
+				dialog.DialogResult = DialogResult.OK;
+			};
+			timer.Start();
+
+			LocalDirectoryEntry searchRoot = null;
+			string address = DirectoryEntryPickerForm.BrowseForMailEnabledUser(ref searchRoot);
+			timer.Dispose();
+
+			Assert.Equal("bob.brown@melmeto.test", address);
+		}
+	}
+}

@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+using Melmeto.Common;
+using Melmeto.Licensing;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.Export;
+using Xunit;
+
+namespace Melmeto.Tests.PolicyEngine
+{
+	public class PolicyEngineTests : IDisposable
+	{
+		private readonly string m_folder;
+
+		public PolicyEngineTests()
+		{
+			m_folder = Path.Combine( Path.GetTempPath(), "melmeto-ppe-" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( m_folder );
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete( m_folder, true ); } catch { }
+		}
+
+		private static Capability TheCapability( MelmetoConfiguration configuration )
+		{
+			return configuration.FindCapability( TestDeclaration.CapabilityId );
+		}
+
+		/// <summary>Moves the start of the stored trial licence back by the given days.</summary>
+		private static void StartTrialDaysAgo( MelmetoConfiguration configuration, int days )
+		{
+			License license = License.Load( configuration.LicenseConfiguration.LicenseFileData );
+			license.SKULicenses[0].LicenseStart = DateTime.Today.AddDays( -days );
+			configuration.LicenseConfiguration.LicenseFileData = license.ToString();
+		}
+
+		[Fact]
+		public void DeclarationCreatesItsConnectorsCapabilitiesAndConditions()
+		{
+			MelmetoDeclaration declaration = TestDeclaration.Create();
+
+			ConnectorDeclaration connector = declaration.ConnectorDeclarations[TestDeclaration.ConnectorId];
+			Assert.Same( declaration, connector.RootDeclaration );
+			Assert.IsType<TestConnectorSettings>( connector.CreateSettings() );
+			CapabilityDeclaration capability = connector.CapabilityDeclarations[TestDeclaration.CapabilityId];
+			Assert.IsType<TestCapabilitySettings>( capability.CreateSettings( (Capability)null ) );
+			Assert.IsType<Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Configuration>(
+				connector.ConditionDeclarations.Cast<ConditionDeclaration>().Single().CreateConfiguration() );
+			Assert.IsType<TestProductAdaptor>( declaration.ProductAdaptorDeclaration.ProductAdaptor );
+		}
+
+		[Fact]
+		public void ShippedDeclarationLoadsAndNamesClassesOfTheBuiltParts()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+
+			Assert.NotNull( declaration.ProductAdaptorDeclaration.ProductAdaptor );
+			foreach( ConnectorDeclaration connector in declaration.ConnectorDeclarations )
+			{
+				Assert.NotNull( connector.CreateSettings() );
+				foreach( CapabilityDeclaration capability in connector.CapabilityDeclarations )
+				{
+					Assert.NotNull( capability.CreateSettings( (Capability)null ) );
+					Assert.NotNull( capability.CreateConfiguration( null ) );
+				}
+				foreach( ConditionDeclaration condition in connector.ConditionDeclarations )
+					Assert.NotNull( condition.CreateConfiguration() );
+			}
+		}
+
+		[Fact]
+		public void FreshConfigurationHasTheTrialLicenceWithFiveMailFlowDays()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+
+			SKU sku = configuration.LicenseConfiguration.License.SKULicenses[0].SKUs.Single();
+			Assert.Equal( LimitationType.MailFlowProcessingCount, sku.Limitation.LimitationType );
+			Assert.Equal( "5", sku.Limitation.LimitationArgument );
+			Assert.Contains( sku.SKUCapabilities, c => c.IsSupport );
+
+			Capability capability = TheCapability( configuration );
+			Assert.Equal( LicenseState.FreeTrial, configuration.LicenseConfiguration.GetCapabilityState( capability ) );
+			Assert.True( configuration.LicenseConfiguration.CapabilityLicensed( capability ) );
+			Assert.Equal( LicenseState.Warning, License.GetLimitationStatus( sku.Limitation, DateTime.Today, null, null ).LicenseState );
+		}
+
+		[Fact]
+		public void UsedUpTrialExpiresTheCapability()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			StartTrialDaysAgo( configuration, 5 );
+
+			SKULicense skuLicense = configuration.LicenseConfiguration.License.SKULicenses[0];
+			LimitationState status = License.GetLimitationStatus( skuLicense.SKUs[0].Limitation, skuLicense.LicenseStart, null, null );
+			Assert.Equal( LicenseState.Error, status.LicenseState );
+			Assert.False( string.IsNullOrEmpty( status.InfoAsPlainText ) );
+
+			Capability capability = TheCapability( configuration );
+			Assert.Equal( LicenseState.Expired, configuration.LicenseConfiguration.GetCapabilityState( capability ) );
+			Assert.False( configuration.LicenseConfiguration.CapabilityLicensed( capability ) );
+			Assert.True( configuration.LicenseConfiguration.CapabilityHasLicenseWarning( capability ) );
+		}
+
+		[Fact]
+		public void LicenceStatusFollowsVersionAndCapability()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			License license = configuration.LicenseConfiguration.License;
+
+			Assert.Equal( LicenseState.Invalid, license.GetCapabilityState( Guid.NewGuid(), new CapabilityVersion( 1, 0 ) ) );
+			Assert.Equal( LicenseState.PendingVersion, license.GetCapabilityState( TestDeclaration.CapabilityId, new CapabilityVersion( 99, 0 ) ) );
+			Assert.Equal( LicenseState.Error,
+				License.GetLimitationStatus( null, DateTime.Today, new CapabilityVersion( 2, 0 ), new CapabilityVersion( 1, 0 ) ).LicenseState );
+		}
+
+		[Fact]
+		public void LicenceWithoutLimitationOrUnreadableIsRefused()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			License license = configuration.LicenseConfiguration.License;
+			license.SKULicenses[0].SKUs[0].Limitation = null;
+
+			Assert.Throws<InvalidLicenseException>( () => License.Load( license.ToString() ) );
+			Assert.Throws<InvalidLicenseException>( () => License.Load( "not a licence" ) );
+
+			configuration.LicenseConfiguration.LicenseFileData = license.ToString();
+			Assert.Null( configuration.LicenseConfiguration.License );
+			Assert.Equal( LicenseState.Missing, configuration.LicenseConfiguration.GetCapabilityState( TheCapability( configuration ) ) );
+		}
+
+		[Fact]
+		public void SavedConfigurationLoadsAgainAndRefusesOutsideChanges()
+		{
+			MelmetoDeclaration declaration = TestDeclaration.Create();
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( declaration );
+			string file = Path.Combine( m_folder, "MelmetoConfiguration.config" );
+			configuration.Save( file );
+
+			MelmetoConfiguration loaded = MelmetoConfiguration.Create( file, declaration, false );
+			Assert.Equal( configuration.LicenseConfiguration.LicenseFileData, loaded.LicenseConfiguration.LicenseFileData );
+			Assert.NotNull( loaded[TestDeclaration.ConnectorId] );
+
+			// Moving the trial start by a day changes the checksum the file was saved with.
+			string start = DateTime.Today.ToString( "yyyy-MM-dd" );
+			string text = File.ReadAllText( file );
+			Assert.Contains( start, text );
+			File.WriteAllText( file, text.Replace( start, DateTime.Today.AddDays( 1 ).ToString( "yyyy-MM-dd" ) ) );
+
+			Assert.Throws<MelmetoUserException>( () => MelmetoConfiguration.Create( file, declaration, false ) );
+		}
+
+		[Fact]
+		public void ExportedConfigurationImportsBack()
+		{
+			MelmetoDeclaration declaration = TestDeclaration.Create();
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( declaration );
+			string file = Path.Combine( m_folder, "Export_1.md2" );
+
+			ExportHelper.ExportConfiguration( configuration, file );
+			MelmetoConfiguration imported = ExportHelper.ImportConfiguration( declaration, file );
+
+			Assert.Equal( configuration.Id, imported.Id );
+			Assert.Equal( configuration.LicenseConfiguration.LicenseFileData, imported.LicenseConfiguration.LicenseFileData );
+			Assert.Equal( LicenseState.FreeTrial, imported.LicenseConfiguration.GetCapabilityState( TheCapability( imported ) ) );
+		}
+	}
+}
