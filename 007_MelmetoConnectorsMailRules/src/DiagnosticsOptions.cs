@@ -1,7 +1,5 @@
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.Extensions;
 using System;
-using Melmeto.Common.Win32.Networking;
 using System.IO;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.DirectoryServices;
@@ -39,7 +37,7 @@ namespace Melmeto.Connectors.MailRules
 					// appear in a file name.
 					char[] invalidChars = Path.GetInvalidFileNameChars();
 
-					validity = value.IndexOfAny(invalidChars) == -1 ? Validity.Valid : Validity.Error;
+					validity = value.IndexOfAny(invalidChars) == -1 ? Validity.Valid : Validity.Invalid;
 				}
 			}
 
@@ -57,7 +55,7 @@ namespace Melmeto.Connectors.MailRules
 				// A whitespace-only list is an error while enabled.
 				if (string.IsNullOrEmpty(value.Trim()))
 				{
-					validity = Validity.Error;
+					validity = Validity.Invalid;
 				}
 				else
 				{
@@ -67,7 +65,7 @@ namespace Melmeto.Connectors.MailRules
 					{
 						if (!SmtpAddressEntry.IsValidAddress(recipient.Trim()))
 						{
-							validity = Validity.Error;
+							validity = Validity.Invalid;
 							break;
 						}
 					}
@@ -85,7 +83,7 @@ namespace Melmeto.Connectors.MailRules
 			{
 				// Only the subject, recipients and sender count as criteria; the attachment
 				// extension does not. A whitespace-only value still counts as set.
-				validity = HasSettings() ? Validity.Valid : Validity.Error;
+				validity = HasSettings() ? Validity.Valid : Validity.Invalid;
 			}
 
 			return property.CreateValidationResult(validity);

@@ -34,11 +34,11 @@ namespace Melmeto.Connectors.MailRules
 
 		private ValidationResult ValidateFolderPath(PPEProperty property)
 		{
-			Validity valid = Validity.Success;
+			Validity valid = Validity.Valid;
 
 			if (DeliveryOption == FaultToleranceDeliveryOption.Quarantine || DeliveryOption == FaultToleranceDeliveryOption.QuarantineDeliver)
 			{
-				valid = Directory.Exists((string)property.Value) ? Validity.Success : Validity.Failure;
+				valid = Directory.Exists((string)property.Value) ? Validity.Valid : Validity.Invalid;
 			}
 
 			return property.CreateValidationResult(valid);
@@ -46,13 +46,13 @@ namespace Melmeto.Connectors.MailRules
 
 		private ValidationResult ValidateQuarantine(PPEProperty property)
 		{
-			Validity valid = Validity.Success;
+			Validity valid = Validity.Valid;
 
 			int maxQuarantine = (int)property.Value;
 
 			if (maxQuarantine <= 0)
 			{
-				valid = Validity.Failure;
+				valid = Validity.Invalid;
 			}
 
 			return property.CreateValidationResult(valid);
@@ -60,13 +60,13 @@ namespace Melmeto.Connectors.MailRules
 
 		private ValidationResult ValidateStopServiceAccount(PPEProperty property)
 		{
-			Validity valid = Validity.Success;
+			Validity valid = Validity.Valid;
 
 			if (WillBeQuarantined() && QuarantineFailureOption == FaultToleranceQuarantineFailureOption.ShutdownTransportService)
 			{
 				if (property.Value == null)
 				{
-					valid = Validity.Failure;
+					valid = Validity.Invalid;
 				}
 			}
 
@@ -80,13 +80,13 @@ namespace Melmeto.Connectors.MailRules
 
 		private ValidationResult ValidateStopServiceAccountPassword(PPEProperty property)
 		{
-			Validity valid = Validity.Success;
+			Validity valid = Validity.Valid;
 
 			if (WillBeQuarantined() && QuarantineFailureOption == FaultToleranceQuarantineFailureOption.ShutdownTransportService)
 			{
 				if (string.IsNullOrEmpty((string)property.Value))
 				{
-					valid = Validity.Failure;
+					valid = Validity.Invalid;
 				}
 			}
 

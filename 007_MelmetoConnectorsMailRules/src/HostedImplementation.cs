@@ -5,9 +5,7 @@
  */
 using System.Collections.Generic;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Elements;
 using Melmeto.DirectoryServices;
-using Melmeto.DirectoryServices.Queries;
 using Melmeto.Common;
 using Microsoft.Exchange.Data.Mime;
 using Microsoft.Exchange.Data.Common;

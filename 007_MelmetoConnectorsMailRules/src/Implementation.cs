@@ -4,7 +4,6 @@ using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Messaging;
 using Melmeto.Connectors.MailRules.Transport;
-using Melmeto.Properties;
 using Melmeto.DirectoryServices;
 using Melmeto.Data.Converters;
 using System.IO;

@@ -14,7 +14,10 @@ namespace Melmeto.Connectors.MailRules
     {
     }
 
-    public abstract bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary);
+    public virtual bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
+    {
+      return false;
+    }
 
     public abstract bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary);
 

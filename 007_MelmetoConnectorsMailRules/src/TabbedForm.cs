@@ -70,7 +70,7 @@ namespace Melmeto.Connectors.MailRules
 		{
 			bool failedValidation = false;
 
-			IEnumerable<ValidationEntry> results = GetValidationEntries(validationResults, Validity.Error);
+			IEnumerable<ValidationEntry> results = GetValidationEntries(validationResults, Validity.Invalid);
 
 			IEnumerable<string> errors = results.Select(entry => entry.Result.Description);
 
@@ -92,7 +92,7 @@ namespace Melmeto.Connectors.MailRules
 		{
 			bool cancelValidation = false;
 
-			IEnumerable<ValidationEntry> results = GetValidationEntries(validationResults, Validity.Warning);
+			IEnumerable<ValidationEntry> results = GetValidationEntries(validationResults, Validity.Warn);
 
 			IEnumerable<string> warnings = results.Select(entry => entry.Result.Description);
 
@@ -187,7 +187,7 @@ namespace Melmeto.Connectors.MailRules
 
 						// Error is returned only when at least one error entry exists, so First()
 						// finds one.
-						var entry = GetValidationEntries(validationResults, Validity.Error).First();
+						var entry = GetValidationEntries(validationResults, Validity.Invalid).First();
 						ActivateValidationTab(entry);
 						break;
 					}
@@ -196,7 +196,7 @@ namespace Melmeto.Connectors.MailRules
 					{
 						DialogResult = DialogResult.None;
 
-						var entry = GetValidationEntries(validationResults, Validity.Warning).First();
+						var entry = GetValidationEntries(validationResults, Validity.Warn).First();
 						ActivateValidationTab(entry);
 						break;
 					}

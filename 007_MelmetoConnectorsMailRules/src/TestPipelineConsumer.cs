@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Messaging;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Connectors.MailRules.Conditions.Recipient;

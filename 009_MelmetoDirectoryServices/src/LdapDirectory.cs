@@ -247,7 +247,8 @@ namespace Melmeto.DirectoryServices
         /// Rewrites the filter forms Active Directory's client takes and Novell's parser refuses:
         /// parentheses that only wrap another filter, "(!((a=1)))" to "(!(a=1))"; a bracketed list
         /// without an operator, "((a=1)(b=2))", to "(&amp;(a=1)(b=2))"; a negated bare item,
-        /// "(!a=1)", to "(!(a=1))".
+        /// "(!a=1)", to "(!(a=1))"; and "(anr=x)", which the server resolves, to the attributes it
+        /// stands for.
         /// </summary>
         internal static string NormalizeFilter(string filter)
         {
@@ -343,8 +344,39 @@ namespace Melmeto.DirectoryServices
             {
                 throw new ArgumentOutOfRangeException("filter");
             }
-            result.Append('(').Append(filter, pos, close - pos).Append(')');
+            string leaf = filter.Substring(pos, close - pos);
+            if (leaf.StartsWith("anr=", StringComparison.OrdinalIgnoreCase))
+            {
+                result.Append(AmbiguousNameFilter(leaf.Substring(4)));
+            }
+            else
+            {
+                result.Append('(').Append(leaf).Append(')');
+            }
             pos = close + 1;
+        }
+
+        /// <summary>
+        /// Active Directory's ambiguous name resolution, which the server does for "(anr=value)":
+        /// the naming attributes starting with the value, and for "first last" the given name and
+        /// surname starting with either part.
+        /// </summary>
+        private static string AmbiguousNameFilter(string value)
+        {
+            StringBuilder result = new StringBuilder("(|");
+            foreach (string attribute in new[] { "displayName", "givenName", "sn", "cn", "name", "sAMAccountName", "mail" })
+            {
+                result.Append('(').Append(attribute).Append('=').Append(value).Append("*)");
+            }
+            int space = value.IndexOf(' ');
+            if (space > 0)
+            {
+                string first = value.Substring(0, space);
+                string last = value.Substring(space + 1).Trim();
+                result.Append("(&(givenName=").Append(first).Append("*)(sn=").Append(last).Append("*))");
+                result.Append("(&(givenName=").Append(last).Append("*)(sn=").Append(first).Append("*))");
+            }
+            return result.Append(')').ToString();
         }
     }
 }

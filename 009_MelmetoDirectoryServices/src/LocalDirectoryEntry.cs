@@ -699,9 +699,13 @@ namespace Melmeto.DirectoryServices
         {
             foreach (string property in RequiredProperties)
             {
-                List<object> values = String.Equals(property, DirectoryAttributes.DistinguishedName, StringComparison.OrdinalIgnoreCase)
-                    ? new List<object> { entry.DN }
-                    : ToValues(entry, property);
+                List<object> values = ToValues(entry, property);
+                if (values.Count == 0 && String.Equals(property, DirectoryAttributes.DistinguishedName, StringComparison.OrdinalIgnoreCase))
+                {
+                    // Active Directory keeps distinguishedName on every object; where the server
+                    // does not, the entry's name stands in.
+                    values.Add(entry.DN);
+                }
                 PropertyValues.Add(property, values);
             }
             List<object> guid = ToValues(entry, DirectoryAttributes.ObjectGuid);

@@ -71,10 +71,10 @@ namespace Melmeto.EAM.AddIn
                 // AddinModuleAddinInitialize has created it.
                 if (!Settings.IncludeADProxyAddresses)
                 {
-                    return OutlookSupport.AddressQueryType.Smtp;
+                    return OutlookSupport.AddressQueryType.NoQuery;
 	            }
 	                
-	            return OutlookSupport.AddressQueryType.ProxyAddresses;
+	            return OutlookSupport.AddressQueryType.AD;
 	        }
 	    }
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Melmeto.Common.Win32;
+using Melmeto.Common.UI;
 using System.Drawing;
 using Melmeto.IdentityManager.AgentConsole.Properties;
 

@@ -35,7 +35,7 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
 		protected override string GetLocalFolder()
 		{
 			// Payload files go under this function folder of the declaration.
-			return m_Declaration.GetFunctionFolder(@"Template Library\LocalFiles");
+			return m_Declaration.GetFunctionFolder(System.IO.Path.Combine("Template Library", "LocalFiles"));
 		}
 	}
 }

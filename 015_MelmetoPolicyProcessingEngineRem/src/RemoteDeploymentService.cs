@@ -34,7 +34,7 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
             }
             catch (Exception ex)
             {
-                Melmeto.Diagnostics.Log.LogError(ex);
+                Log.LogError(ex);
                 // Rethrown so no service object is created when it cannot be named.
                 throw;
             }
@@ -52,7 +52,7 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
             }
             catch (Exception ex)
             {
-                Melmeto.Diagnostics.Log.LogError(ex);
+                Log.LogError(ex);
                 throw;
             }
         }
@@ -85,13 +85,13 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
         {
             if (e.ExceptionObject != null)
             {
-                Melmeto.Diagnostics.Log.LogWarning(e.ExceptionObject.ToString());
+                Log.LogWarning(e.ExceptionObject.ToString());
             }
         }
 
         private void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            Melmeto.Diagnostics.Log.LogError(e.Exception);
+            Log.LogError(e.Exception);
         }
 
         #region Component Designer generated code

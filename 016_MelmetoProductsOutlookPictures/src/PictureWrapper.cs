@@ -19,7 +19,6 @@ using System.Runtime.InteropServices;
 using Melmeto.Common.Extensions;
 using Melmeto.Common.Imaging;
 using Melmeto.Common.Imaging.Icons;
-using Melmeto.Common.Win32.Imaging;
 using Melmeto.DirectoryServices;
 
 namespace Melmeto.Products.OutlookPictures
@@ -29,7 +28,7 @@ namespace Melmeto.Products.OutlookPictures
         /// <summary>
         /// One icon source for every badge; resized bitmaps of it are cached in _modifiers.
         /// </summary>
-        private static VistaIcon _iconModifier = new VistaIcon(UI.Icons.sign_forbidden);
+        private static VistaIcon _iconModifier = new VistaIcon(Icons.sign_forbidden);
         /// <summary>
         /// Guards every lookup and add on the shared _modifiers cache.
         /// </summary>
@@ -137,7 +136,7 @@ namespace Melmeto.Products.OutlookPictures
         /// Groups get the group silhouette and every other object type the person one;
         /// IsDefaultImage then blanks the display texts.
         /// </summary>
-        public void SetSilhouetteImage(ObjectType objType = ObjectType.User)
+        public void SetSilhouetteImage(ObjectType objType = ObjectType.Person)
         {
             BackingStream = Program.DirectResources.GetStream(objType == ObjectType.Group ? "resources/group%20silhouette.png" : "resources/silhouette.png");
             IsDefaultImage = true;
@@ -148,7 +147,7 @@ namespace Melmeto.Products.OutlookPictures
         /// badge.
         /// </summary>
         public PictureWrapper(LocalDirectoryEntry lde, Stream imageStream)
-            : base(imageStream)
+            : base(imageStream, Size.Empty, null, null)
         {
             _manipulate = false;
             IsDefaultImage = false;
@@ -157,7 +156,7 @@ namespace Melmeto.Products.OutlookPictures
         }
 
         public PictureWrapper(Stream imageStream)
-            : base(imageStream)
+            : base(imageStream, Size.Empty, null, null)
         {
             IsDefaultImage = false;
             _manipulate = false;
@@ -361,7 +360,7 @@ namespace Melmeto.Products.OutlookPictures
         internal void SetADStatus(LocalDirectoryEntry lde)
         {
             int flags = 0;
-            if (lde.ObjectType == ObjectType.User)
+            if (lde.ObjectType == ObjectType.Person)
             {
                 try
                 {
@@ -369,7 +368,7 @@ namespace Melmeto.Products.OutlookPictures
                     {
                         if (userDE.Properties["userAccountControl"].Value != null)
                         {
-                            flags = (int)userDE.Properties["userAccountControl"].Value;
+                            flags = Convert.ToInt32(userDE.Properties["userAccountControl"].Value);
                         }
                     }
                 }

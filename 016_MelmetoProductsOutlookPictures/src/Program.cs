@@ -11,9 +11,7 @@ using System.Resources;
 using System.Windows.Forms;
 
 using Melmeto.Common;
-using Melmeto.Common.Platform.Application.FileVersion;
 using Melmeto.Common.UI;
-using Melmeto.Common.Win32.Imaging;
 using Melmeto.Console.Host.Interfaces;
 using Melmeto.DirectoryServices;
 using Melmeto.Products.OutlookPictures.Properties;

@@ -11,7 +11,7 @@ namespace Melmeto.Messaging
   /// <summary>
   /// A mail message: its addresses, body, attachments, headers and properties.
   /// </summary>
-  public interface IMessage
+  public interface IMessage : ICloneable
   {
     #region Properties
 

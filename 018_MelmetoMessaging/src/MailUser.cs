@@ -76,6 +76,24 @@ namespace Melmeto.Messaging
     /// </summary>
     /// <param name="mailAddress">The mail address.</param>
     /// <returns>A mail user.</returns>
+    /// <summary>
+    /// Returns the user, or null when it is null, has a blank or empty address, or is a
+    /// postmaster address (local part "postmaster"), so callers can fall back to another address.
+    /// </summary>
+    public static MailUser NullIfBlankEmptyOrPostmaster(MailUser user)
+    {
+      if (user == null || user.MailAddress == null || string.IsNullOrEmpty(user.MailAddress.Address) || user.MailAddress.Address.Trim().Length == 0)
+      {
+        return null;
+      }
+
+      string address = user.MailAddress.Address.Trim();
+      int at = address.IndexOf('@');
+      string localPart = at < 0 ? address : address.Substring(0, at);
+
+      return string.Equals(localPart, "postmaster", StringComparison.OrdinalIgnoreCase) ? null : user;
+    }
+
     public static MailUser Create(MailAddress mailAddress)
     {
       return new MailUser(mailAddress);

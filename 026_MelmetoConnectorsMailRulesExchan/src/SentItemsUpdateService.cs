@@ -21,16 +21,13 @@ using Melmeto.Diagnostics;
 using Melmeto.DirectoryServices;
 using Melmeto.IO;
 using Melmeto.Messaging;
-using Melmeto.Messaging.Connector;
 using Melmeto.Messaging.Store;
 using Melmeto.Messaging.Store.E2007;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
-using Melmeto.PolicyProcessingEngine.DataObjects;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.PolicyProcessingEngine.Pipeline;
-using Melmeto.PolicyProcessingEngine.Security;
 using ExchangeVersion = Melmeto.Common.ExchangeVersion;
 
 namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
@@ -557,7 +554,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 		{
 			ExchangeStore store = null;
 			bool issueWarning = false;
-			if (autoDetectExchangeSettings || exchangeVersion == ExchangeVersion.AutoDetect || string.IsNullOrEmpty(ewsUrl))
+			if (autoDetectExchangeSettings || exchangeVersion == ExchangeVersion.Unknown || string.IsNullOrEmpty(ewsUrl))
 			{
 				bool connected = false;
 				Messaging.Store.ExchangeVersion trialVersion = Messaging.Store.ExchangeVersion.Exchange2007;

@@ -65,7 +65,13 @@ namespace Melmeto.Common.UI
         AutoTime = 0x00000002,
         NoTime = 0x00000004,
         NoMinimize = 0x00000008,
-        NoProgressBar = 0x00000010
+        NoProgressBar = 0x00000010,
+        // Flags of BackgroundWorkerWithProgress's dialog, under the names its callers use.
+        CanCancel = 0x00000020,
+        CanAbort = CanCancel,
+        Marquee = 0x00000040,
+        ProgressBarVisible = 0x00000080,
+        AutoCloseDialog = 0x00000100
     }
 
     internal interface IEnumDescriptionValue

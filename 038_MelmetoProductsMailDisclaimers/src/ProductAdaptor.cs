@@ -6,7 +6,7 @@ using Melmeto.Common.Extensions;
 using Melmeto.Common.UI;
 using Melmeto.Connectors.MailRules;
 using Melmeto.Connectors.MailRules.Transport;
-using Melmeto.Connectors.MailRules.Transport.FaultTolerance;
+using static Melmeto.Connectors.MailRules.Transport.FaultTolerance;
 using Melmeto.Console.Host.Interfaces;
 using Melmeto.Diagnostics;
 using Melmeto.Messaging;

@@ -9,7 +9,6 @@ using Melmeto.Common;
 using Melmeto.Data.Converters;
 using Melmeto.Data.Converters.FormatWriters;
 using Melmeto.Data.Templates;
-using Melmeto.Data.Templates.Melmeto;
 using Melmeto.Data.Templates.Specialized;
 
 namespace Melmeto.Data.Templates.Custom

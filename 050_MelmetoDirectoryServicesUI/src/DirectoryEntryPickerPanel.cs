@@ -171,8 +171,16 @@ namespace Melmeto.DirectoryServices.UI
             // starts.
             this.Update();
 
-            DirectoryEntryPicker.FillList();
+            if (AutoFill)
+            {
+                DirectoryEntryPicker.FillList();
+            }
         }
+
+        /// <summary>
+        /// Whether the list is filled when the panel loads (otherwise only on Find Now).
+        /// </summary>
+        public bool AutoFill { get; set; } = true;
 
         private void findTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {

@@ -44,6 +44,15 @@ namespace Melmeto.DirectoryServices.UI
 			DirectoryEntryResolution.Browse();
 		}
 
+		/// <summary>
+		/// Whether the browse button (which lets the user pick from another scope) is hidden.
+		/// </summary>
+		public bool DisableScope
+		{
+			get { return !ButtonCustom.Visible; }
+			set { ButtonCustom.Visible = !value; }
+		}
+
 		public virtual void ClearUI()
 		{
 			_directoryEntryResolution.SelectedItem = null;

@@ -58,6 +58,19 @@ namespace Melmeto.DirectoryServices.UI
             }
         }
         /// <summary>
+        /// The entry's display path and its parent's (domain name first), as the directory
+        /// presentation base gives them.
+        /// </summary>
+        public string FullDisplayPath
+        {
+            get { return new LocalDirectoryEntryPresentationBase(_lde).FullDisplayPath; }
+        }
+
+        public string FullParentDisplayPath
+        {
+            get { return new LocalDirectoryEntryPresentationBase(_lde).FullParentDisplayPath; }
+        }
+        /// <summary>
         /// Servers and domains read CN and DC directly and require at least one value. Other
         /// entries fall through DisplayName, Name, OU and CN in that order and return "" when none
         /// of them has a value.

@@ -42,8 +42,8 @@ namespace Melmeto.DirectoryServices.UI
             ShowInTaskbar = false;
             FormBorderStyle = FormBorderStyle.SizableToolWindow;
 
-            _tree.Dock = DockStyle.Top;
-            _tree.Height = 376;
+            _tree.Location = new Point(0, 0);
+            _tree.Size = new Size(360, 376);
             _tree.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             _tree.HideSelection = false;
             _tree.BeforeExpand += Tree_BeforeExpand;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -66,7 +67,17 @@ namespace Melmeto.DirectoryServices.UI
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            foreach (AttributeQueryProperty property in AttributeQueryPropertyCache.GetAttributeQueryProperties())
+            IEnumerable<AttributeQueryProperty> properties;
+            try
+            {
+                properties = AttributeQueryPropertyCache.GetAttributeQueryProperties();
+            }
+            catch (NotImplementedException)
+            {
+                // No Active Directory schema classes (Mono): the server's LDAP schema lists the user attributes.
+                properties = DirectorySchema.GetClassAttributes("user").Select(name => new AttributeQueryProperty(name)).ToList();
+            }
+            foreach (AttributeQueryProperty property in properties)
             {
                 if (More != null && More.Properties.Any(p => p.PropertyName == property.PropertyName))
                 {

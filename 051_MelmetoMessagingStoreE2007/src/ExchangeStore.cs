@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -122,6 +123,29 @@ namespace Melmeto.Messaging.Store.E2007
                 FindMessage(
                     exchangeService.FindItems(Microsoft.Exchange.WebServices.Data.WellKnownFolderName.SentItems, filter,
                                               view), dateSent);
+        }
+
+        /// <summary>
+        /// Finds the message by subject and time as above; with recipients given, a message whose To, Cc or Bcc
+        /// holds an address outside them is passed over.
+        /// </summary>
+        private EmailMessage FindMessage(string subject, DateTime dateSent, ICollection<string> recipients)
+        {
+            EmailMessage message = FindMessage(subject, dateSent);
+            if (message == null || recipients == null || recipients.Count == 0)
+            {
+                return message;
+            }
+
+            HashSet<string> expected = new HashSet<string>(recipients, StringComparer.OrdinalIgnoreCase);
+            foreach (EmailAddress address in message.ToRecipients.Concat(message.CcRecipients).Concat(message.BccRecipients))
+            {
+                if (!expected.Contains(address.Address))
+                {
+                    return null;
+                }
+            }
+            return message;
         }
 
         private EmailMessage FindMessage(FindItemsResults<Item> results, DateTime? dateSent)
@@ -334,6 +358,65 @@ namespace Melmeto.Messaging.Store.E2007
         /// <param name="htmlSignature">HTML signature</param>
         /// <param name="plainTextSignature">Plain text version of the signature</param>
         /// <param name="setAsDefault">Indicates if signature should be set as default for new messages</param>
+        /// <summary>
+        /// Replaces the content of the user's Sent Items message with the given subject, sent at the given time to
+        /// the given recipients, and adds the category. With readFlag set, the updated message shows as unread.
+        /// </summary>
+        public void UpdateSentItem(string emailSubject, DateTime dateSent, string characterSet, byte[] newData,
+                                   bool readFlag, string category, ICollection<string> recipients, Operation operation)
+        {
+            EmailMessage exchangeMessage = null;
+            try
+            {
+                if (operation != null)
+                {
+                    operation.Info(
+                        string.Format("Looking in Sent Items folder for message <{0}> sent on <{1}>.", emailSubject,
+                                      dateSent.ToString("U")));
+                }
+                exchangeMessage = FindMessage(emailSubject, dateSent, recipients);
+                if (exchangeMessage == null)
+                {
+                    if (operation != null)
+                    {
+                        operation.Info("Message not found.");
+                    }
+                    throw new MessageNotFoundException(
+                        string.Format("Unable to locate message with subject '{0}' sent on '{1}'.", emailSubject,
+                                      dateSent.ToString()));
+                }
+            }
+            catch (Exception exception)
+            {
+                if (operation != null)
+                {
+                    operation.Info("Error occured while looking for the message.");
+                }
+                throw new MessageNotFoundException(exception.Message, exception);
+            }
+
+            try
+            {
+                if (operation != null)
+                {
+                    operation.Info(
+                        string.Format(
+                            "Attempting to update message <{0}> sent on <{1}> in  Sent Items folder.", emailSubject,
+                            dateSent.ToString("U")));
+                }
+                exchangeMessage.IsRead = !readFlag;
+                UpdateMessageContent(exchangeMessage, characterSet, newData, true, category, operation);
+            }
+            catch (Exception exception)
+            {
+                if (operation != null)
+                {
+                    operation.Info("Update failed. There was an error writing message to the Exchange Store.");
+                }
+                throw new UnableToUpdateMessageException(exception.Message, exception);
+            }
+        }
+
         public void SetOWASignature(string htmlSignature, string plainTextSignature, bool setAsDefault)
         {
             UserConfiguration userConfiguration = UserConfiguration.Bind(ExchangeService, "OWA.UserOptions",
@@ -555,7 +638,7 @@ namespace Melmeto.Messaging.Store.E2007
         /// <param name="allowRedirects">Indicates whether Autodiscover redirections are allowed</param>
         public void ConnectToMailbox(string email, bool allowRedirects)
         {
-            if (!string.IsNullOrEmpty(email) && (url == null))
+            if (!string.IsNullOrEmpty(email) && (Url == null))
             {
                 try
                 {

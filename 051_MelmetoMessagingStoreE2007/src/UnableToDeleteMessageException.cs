@@ -1,5 +1,6 @@
 using System;
 
+using Melmeto.Common;
 using Melmeto.Diagnostics.Exceptions;
 
 namespace Melmeto.Messaging.Store.E2007

@@ -2,6 +2,7 @@ using Melmeto.Common;
 using Melmeto.Common.Extensions;
 using Melmeto.Common.Imaging;
 using Melmeto.Common.Win32;
+using Melmeto.Common.Win32.CIDProtocol;
 using Melmeto.Data.Converters;
 using Melmeto.Data.Templates;
 using Melmeto.IO;

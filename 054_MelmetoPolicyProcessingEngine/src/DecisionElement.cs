@@ -3,6 +3,8 @@
  * checked, its boolean result and whether an exception occurred during the check. The trace shows
  * it by its configuration text and its outcome through ResultText.
  */
+using Melmeto.Management;
+using Melmeto.Policy.Conditions;
 
 namespace Melmeto.PolicyProcessingEngine
 {

@@ -249,6 +249,31 @@ namespace Melmeto.PolicyProcessingEngine
             }
         }
 
+        /// <summary>
+        /// The processing pipeline asks this before it builds: true when a SKU of the loaded licence is for
+        /// the release.
+        /// </summary>
+        public bool ReleaseLicensed(Guid releaseId)
+        {
+            if (License == null)
+            {
+                return false;
+            }
+
+            foreach (SKULicense skuLicense in License.SKULicenses)
+            {
+                if (skuLicense.SKUs == null)
+                    continue;
+                foreach (SKU sku in skuLicense.SKUs)
+                {
+                    if (sku.ReleaseId == releaseId)
+                        return true;
+                }
+            }
+
+            return false;
+        }
+
         public bool CapabilityHasLicenseWarning(Capability capability)
         {
             switch (GetCapabilityState(capability))

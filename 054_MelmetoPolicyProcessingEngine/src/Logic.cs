@@ -12,5 +12,8 @@ namespace Melmeto.PolicyProcessingEngine
         Any = 0x01,
         Some = 0x02,
         None = 0x03,
+        // The names the mail rules conditions use for All and Any.
+        And = All,
+        Or = Any,
     }
 }

@@ -40,12 +40,6 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 			}
 			else
 			{
-				// Create the BinaryServerFormatterSinkProvider - used to
-				//  serialize the communications
-				BinaryServerFormatterSinkProvider binaryCustomFormater
-					= new BinaryServerFormatterSinkProvider();
-				binaryCustomFormater.TypeFilterLevel = TypeFilterLevel.Full;
-
 				// The allocated port may be in use, try new allocation across
 				// 128
 
@@ -55,6 +49,13 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 				{
 					try
 					{
+						// Create the BinaryServerFormatterSinkProvider - used to
+						//  serialize the communications (a new one per attempt: a channel
+						//  that failed keeps the one it was given linked into its chain)
+						BinaryServerFormatterSinkProvider binaryCustomFormater
+							= new BinaryServerFormatterSinkProvider();
+						binaryCustomFormater.TypeFilterLevel = TypeFilterLevel.Full;
+
 						if(offset % 2 == 0)
 						{
 							port = port + offset;

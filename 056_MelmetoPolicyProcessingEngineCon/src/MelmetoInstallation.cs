@@ -88,7 +88,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 		string SignatureManagerLegacyConfigurationLocation
 		{
-			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Melmeto Ltd\Configs\MelmetoConfiguration.Config"); }
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Melmeto Ltd", "Configs", "MelmetoConfiguration.Config"); }
 		}
 
 		bool DoSignatureManagerLegacyUpgrade()

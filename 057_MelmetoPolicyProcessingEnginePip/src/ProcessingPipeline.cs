@@ -38,6 +38,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		private bool _verbose;
 
 		private Common.Lazy<IDictionary<Guid, PolicyImplementation>> _policyImplementationsById;
+		private OperationMaster _operationMaster;
 
 		public ProcessingPipeline(MelmetoConfiguration configuration, Guid connectorId)
 			: this(configuration.Connectors[connectorId].Declaration.CreateImplementation(configuration.Connectors[connectorId]))
@@ -115,10 +116,21 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			get { return _policyImplementations; }
 		}
 
-		IHostedConfigurationProvider IPolicyProcessor.HostedProvider
+		public IHostedConfigurationProvider HostedProvider
 		{
 			get { return Installation; }
 		}
+
+		/// <summary>
+		/// Where the operands' operations go; a pipeline given none keeps its own.
+		/// </summary>
+		public OperationMaster OperationMaster
+		{
+			get { return _operationMaster ?? (_operationMaster = new OperationMaster()); }
+			protected set { _operationMaster = value; }
+		}
+
+		public PolicyProcessingEngine.MailListener MailAlerter { get; protected set; }
 
 		protected virtual bool IgnoreLicense
 		{
@@ -246,22 +258,14 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 				PipelineLock.AcquireReaderLock(60000);
 				operand.Pipeline = this;
 				// Stamps the operand with the configuration version captured at the last build.
-				operand.Start(_configurationVersion, Record);
+				operand.Start(OperationMaster, _configurationVersion, Record);
 
 				PreProcessSubmittedObject(operand, args);
-			    // Returning here still runs the finally block, so the operand is stopped,
-			    // listeners are notified and the lock is released.
-			    if (operand.RequestStop)
-			    {
-			        return;
-			    }
 
 			    if (startPoint == null)
 				{
+					// ProcessPolicy returns at once for a null start point.
 					ExDebug.Print("pipe", () => "~~~ POLICY NOT MATCHED - NO POLICIES EXIST ~~~");
-					// A null entry marks that no policies exist. ProcessPolicy returns at once for
-					// a null start point.
-					operand.PoliciesUnmatched.Add(null);
 				}
 
 				ProcessPolicy(startPoint, operand, args);
@@ -410,7 +414,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
                                                                    ConnectorImplementation.Connector.
                                                                        MelmetoConfiguration.Declaration.
                                                                        ProductAdaptorDeclaration.ProductAdaptor.
-                                                                       ProductVersion));
+                                                                       GetType().Assembly.GetName().Version));
                         pipelineOperation.Error(error, error);
                         IsValid = false;
                     }
@@ -514,7 +518,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			if (ConditionImplementation.EvaluateList(policyImplementation.Exceptions, policyImplementation.ExceptionLogic, operand, args, true, operand.ConditionDetail))
 			{
 				operand.ConditionDetail.Message = string.Format(Localize.ProcessingPipeline_CheckExceptions___0___matched_the_exception_list__The_Policy_will_not_be_applied_, operand.DisplayName);
-				operand.ConditionDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatchedException;
+				operand.ConditionDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatched;
 				return true;
 			}
 
@@ -555,11 +559,11 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 		/// <summary>
 		/// Links a newly built policy into the chain. The three lists hold earlier policies whose
-		/// matched, not-matched or excepted pointer is still unresolved. Each list is fixed up
+		/// matched, not-matched or excepted (the not-matched) pointer is still unresolved. Each list is fixed up
 		/// against the new policy before the new policy is added to the lists, so a policy is never
-		/// linked to itself. Example: A has an Automatic matched pointer and B is built next.
+		/// linked to itself. Example: A has a NextPolicyOfThisCapability matched pointer and B is built next.
 		/// A.NextPolicyMatched becomes B, A leaves the matched list, and B joins it unless its own
-		/// pointer type is No.
+		/// pointer type is End.
 		/// </summary>
 		private static void FillInTheBlanksForTheLastGuy(List<PolicyImplementation> prevPoliciesNotMatched, List<PolicyImplementation> prevPoliciesMatched, List<PolicyImplementation> prevPoliciesNotMatchedException, PolicyImplementation policyImplementation)
 		{
@@ -578,18 +582,18 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		}
 
 		/// <summary>
-		/// An Automatic pointer always resolves to the next enabled policy built. A pointer of type
-		/// Policy is resolved here only when the new policy belongs to a different capability.
+		/// A NextPolicyOfThisCapability pointer always resolves to the next enabled policy built. A
+		/// FirstPolicyOfNextCapability pointer is resolved here only when the new policy belongs to a different capability.
 		/// Within the same capability it stays pending.
 		/// </summary>
 		private static void FixupDangler1(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveMatched, PolicyImplementation prevPolicy)
 		{
-			if (prevPolicy.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType == PolicyPointerType.Automatic)
+			if (prevPolicy.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
 				prevPolicy.NextPolicyMatched = policyImplementation;
 				prevPoliciesToRemoveMatched.Add(prevPolicy);
 			}
-			else if (prevPolicy.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType == PolicyPointerType.Policy)
+			else if (prevPolicy.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType == PolicyPointerType.FirstPolicyOfNextCapability)
 			{
 				if (prevPolicy.Policy.Capability.Id != policyImplementation.Policy.Capability.Id)
 				{
@@ -601,12 +605,12 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 		private static void FixupDangler2(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatched, PolicyImplementation prevPolicy)
 		{
-			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.Automatic)
+			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
 				prevPolicy.NextPolicyNotMatched = policyImplementation;
 				prevPoliciesToRemoveNotMatched.Add(prevPolicy);
 			}
-			else if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.Policy)
+			else if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.FirstPolicyOfNextCapability)
 			{
 				if (prevPolicy.Policy.Capability.Id != policyImplementation.Policy.Capability.Id)
 				{
@@ -618,16 +622,16 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 		private static void FixupDangler3(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatchedException, PolicyImplementation prevPolicy)
 		{
-			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatchedException.PolicyPointerType == PolicyPointerType.Automatic)
+			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
-				prevPolicy.NextPolicyNotMatchedException = policyImplementation;
+				prevPolicy.NextPolicyNotMatched = policyImplementation;
 				prevPoliciesToRemoveNotMatchedException.Add(prevPolicy);
 			}
-			else if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatchedException.PolicyPointerType == PolicyPointerType.Policy)
+			else if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.FirstPolicyOfNextCapability)
 			{
 				if (prevPolicy.Policy.Capability.Id != policyImplementation.Policy.Capability.Id)
 				{
-					prevPolicy.NextPolicyNotMatchedException = policyImplementation;
+					prevPolicy.NextPolicyNotMatched = policyImplementation;
 					prevPoliciesToRemoveNotMatchedException.Add(prevPolicy);
 				}
 			}
@@ -659,17 +663,17 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 		private static void HoldTheLastDood(ICollection<PolicyImplementation> prevPoliciesNotMatched, ICollection<PolicyImplementation> prevPoliciesNotMatchedException, PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesMatched)
 		{
-			if (policyImplementation.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType != PolicyPointerType.No)
+			if (policyImplementation.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType != PolicyPointerType.End)
 			{
 				prevPoliciesMatched.Add(policyImplementation);
 			}
 
-			if (policyImplementation.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType != PolicyPointerType.No)
+			if (policyImplementation.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType != PolicyPointerType.End)
 			{
 				prevPoliciesNotMatched.Add(policyImplementation);
 			}
 
-			if (policyImplementation.Policy.NextPolicy.NextPolicyNotMatchedException.PolicyPointerType != PolicyPointerType.No)
+			if (policyImplementation.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType != PolicyPointerType.End)
 			{
 				prevPoliciesNotMatchedException.Add(policyImplementation);
 			}
@@ -712,26 +716,14 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			operand.PolicyDetail.Info(Localize.ProcessingPipeline_ApplyPolicy_All_conditions_for_applying_the_policy_were_met__The_policy_will_be_applied_).CustomType = PipelineOperand.CustomIcons.PolicyMatched;
 			operand.PolicyDetail.CustomType = PipelineOperand.CustomIcons.PolicyMatched;
 
-			// Reset before every apply so an Ignore set for an earlier policy does not carry over.
-			// When the connector sets Ignore, the policy is recorded as neither applied nor
-			// failed.
-			args.Ignore = false;
-
 			ConnectorImplementation.ApplyPolicy(policyImplementation.CapabilityImplementation, operand, args);
 
-			if (!args.Ignore)
+			if (operand.Operation.CurrentState != Operation.State.Error)
 			{
-				if ((operand.Operation.CurrentState != Operation.State.Error) && (operand.Operation.CurrentState != Operation.State.Exception))
-				{
-					operand.PoliciesApplied.Add(policyImplementation.Policy);
-				}
-				else
-				{
-					operand.PoliciesFailed.Add(policyImplementation.Policy);
-				}
+				operand.PoliciesApplied.Add(policyImplementation.Policy);
 			}
 
-			return args.Deferred ? null : policyImplementation.NextPolicyMatched;
+			return policyImplementation.NextPolicyMatched;
 		}
 
 		/// <summary>
@@ -777,7 +769,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			}
 		}
 
-		private void BuildConnectorImplementation(MelmetoConfiguration configuration, Guid connectorId)
+		protected void BuildConnectorImplementation(MelmetoConfiguration configuration, Guid connectorId)
 		{
 			ConnectorImplementation = configuration.Connectors[connectorId].Declaration.CreateImplementation(configuration.Connectors[connectorId]);
 			foreach (Capability capability in ConnectorImplementation.Connector.Capabilities)
@@ -960,14 +952,11 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 				
 				if (policyMatched)
 				{
-					operand.ApplyChanges();
-					
 					if (policyException)
 					{
 						ExDebug.Print("pipe", () => "~~~ POLICY EXCEPTED ~~~");
-						operand.PolicyDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatchedException;
-						operand.PoliciesExcepted.Add(policyImplementation.Policy);
-						nextPolicy = policyImplementation.NextPolicyNotMatchedException;
+						operand.PolicyDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatched;
+						nextPolicy = policyImplementation.NextPolicyNotMatched;
 					}
 					else
 					{
@@ -976,11 +965,8 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 				}
 				else
 				{
-					operand.CancelChanges();
-					
 					ExDebug.Print("pipe", () => "~~~ POLICY NOT MATCHED ~~~");
 					operand.PolicyDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatched;
-					operand.PoliciesUnmatched.Add(policyImplementation.Policy);
 					nextPolicy = policyImplementation.NextPolicyNotMatched;
 				}
 
@@ -1006,7 +992,6 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		/// </summary>
 		private void StartTimerThread()
 		{
-			ConnectorImplementation.CancelBackgroundProcessing = false;
 			TimerThreadStopEvent.Reset();
 			BackgroundProcessStopEvent.Reset();
 
@@ -1022,9 +1007,8 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		/// </summary>
 		private void StopTimerThread()
 		{
-			// Tell the background processor to stop if it supports cancellation
+			// Tell the background processor to stop
 			BackgroundProcessStopEvent.Set();
-			ConnectorImplementation.CancelBackgroundProcessing = true;
 
 			// Stop the timer thread
 			TimerThreadStopEvent.Set();
@@ -1061,11 +1045,6 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 					{
 						policy.Dispose();
 					}
-				}
-
-				foreach (PolicyImplementation polimp in PolicyImplementations)
-				{
-					polimp.Dispose();
 				}
 
 				_policyImplementations.Clear();

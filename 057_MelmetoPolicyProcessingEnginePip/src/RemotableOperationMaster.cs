@@ -5,7 +5,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
-using Melmeto.Diagnostics.Obsolete;
+using Melmeto.Diagnostics;
 
 namespace Melmeto.PolicyProcessingEngine.Pipeline
 {

@@ -3,8 +3,6 @@ using System.Xml.Serialization;
 using Melmeto.Data.Converters;
 using Melmeto.Data.Converters.FormatWriters;
 using Melmeto.Data.Templates;
-using Melmeto.Data.Templates.Matching;
-using Melmeto.Data.Attributes;
 using Melmeto.Data.Templates.Specialized;
 
 

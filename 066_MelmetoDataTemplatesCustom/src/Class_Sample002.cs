@@ -2,12 +2,8 @@ using System.Drawing;
 using System.ComponentModel;
 
 using Melmeto.Data.Converters;
-using Melmeto.Data.Formats;
-using Melmeto.Data.Elements;
 using Melmeto.Data.Templates.Specialized;
-using Melmeto.Sigs.Templates.Specialized;
 using Melmeto.Data.Converters.FormatWriters;
-using Melmeto.Data.Outlook;
 
 namespace Melmeto.Data.Templates.Custom
 {

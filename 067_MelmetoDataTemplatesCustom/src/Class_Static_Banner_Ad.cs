@@ -3,9 +3,6 @@ namespace Melmeto.Data.Templates.Custom
     using System;
     using System.Resources;
     using Melmeto.Data.Templates.Specialized;
-    using Melmeto.Data.Templates.Structures.Conditionals;
-    using Melmeto.Data.Templates.Structures.Text;
-    using Melmeto.Data.Templates.TextFormatting;
     using Melmeto.Data.Converters;
     
     /// <summary>

@@ -13,10 +13,15 @@ namespace Melmeto.Common.UI.DotNetBar
 namespace DevComponents.DotNetBar
 #endif
 {
-    /// <summary>Ordered list of items.</summary>
+    /// <summary>Ordered list of items; the bar that owns it is told when it changes.</summary>
     public class SubItemsCollection : List<BaseItem>
     {
-        public void AddRange(BaseItem[] items) { base.AddRange(items); }
+        internal Action Changed;
+
+        public new void Add(BaseItem item) { base.Add(item); if (Changed != null) Changed(); }
+        public void AddRange(BaseItem[] items) { base.AddRange(items); if (Changed != null) Changed(); }
+        public new bool Remove(BaseItem item) { bool removed = base.Remove(item); if (Changed != null) Changed(); return removed; }
+        public new void Clear() { base.Clear(); if (Changed != null) Changed(); }
     }
 
     /// <summary>An item on a bar or in a menu.</summary>
@@ -28,8 +33,14 @@ namespace DevComponents.DotNetBar
         public virtual string Text { get; set; }
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public bool BeginGroup { get; set; }
+        private bool enabled = true;
+
+        public virtual bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; }
+        }
         public string Tooltip { get; set; }
         public string GlobalName { get; set; }
         public SubItemsCollection SubItems { get { return subItems; } }
@@ -39,6 +50,14 @@ namespace DevComponents.DotNetBar
         public virtual void RaiseClick()
         {
             if (Enabled && Click != null) Click(this, EventArgs.Empty);
+        }
+
+        /// <summary>The tool strip items that show this item on a bar.</summary>
+        internal virtual IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            ToolStripLabel label = new ToolStripLabel(Text);
+            label.Enabled = Enabled;
+            yield return label;
         }
     }
 
@@ -56,6 +75,8 @@ namespace DevComponents.DotNetBar
         public eButtonStyle ButtonStyle { get; set; }
         public eItemAlignment ItemAlignment { get; set; }
         public eShortcut[] Shortcuts { get; set; }
+        public int ImagePaddingHorizontal { get; set; }
+        public int ImagePaddingVertical { get; set; }
 
         /// <summary>Shows the sub items as a context menu at a screen location.</summary>
         public void Popup(Point screenLocation)
@@ -76,6 +97,16 @@ namespace DevComponents.DotNetBar
         }
 
         public void Popup(int x, int y) { Popup(new Point(x, y)); }
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            ToolStripButton button = new ToolStripButton(Text, Image);
+            button.Enabled = Enabled;
+            button.Checked = Checked;
+            button.ToolTipText = Tooltip;
+            button.Click += delegate { RaiseClick(); };
+            yield return button;
+        }
     }
 
     /// <summary>A text label item.</summary>
@@ -87,6 +118,52 @@ namespace DevComponents.DotNetBar
         public Color BackColor { get; set; }
         public StringAlignment TextAlignment { get; set; }
         public Image Image { get; set; }
+        public int PaddingLeft { get; set; }
+        public int PaddingRight { get; set; }
+        public int PaddingTop { get; set; }
+        public int PaddingBottom { get; set; }
+    }
+
+    /// <summary>An item holding a combo box, with an optional caption before it.</summary>
+    public class ComboBoxItem : BaseItem
+    {
+        private readonly ToolStripComboBox combo = new ToolStripComboBox();
+
+        public ComboBoxItem()
+        {
+            combo.DropDownStyle = ComboBoxStyle.DropDownList;
+            combo.SelectedIndexChanged += delegate { if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty); };
+        }
+
+        public ComboBoxItem(string name, string caption) : this() { Name = name; Caption = caption; }
+
+        public string Caption { get; set; }
+        public bool AlwaysShowCaption { get; set; }
+        public int ComboWidth { get { return combo.Width; } set { combo.Width = value; } }
+        public int DropDownHeight { get { return combo.DropDownHeight; } set { combo.DropDownHeight = value; } }
+        public int DropDownWidth { get { return combo.DropDownWidth; } set { combo.DropDownWidth = value; } }
+        public int ItemHeight { get; set; }
+        public ComboBox.ObjectCollection Items { get { return combo.Items; } }
+        public int SelectedIndex { get { return combo.SelectedIndex; } set { combo.SelectedIndex = value; } }
+        public object SelectedItem { get { return combo.SelectedItem; } set { combo.SelectedItem = value; } }
+
+        /// <summary>The text shown in the combo box.</summary>
+        public string ControlText { get { return combo.Text; } set { combo.Text = value; } }
+
+        public override bool Enabled
+        {
+            get { return base.Enabled; }
+            set { base.Enabled = value; combo.Enabled = value; }
+        }
+
+        public event EventHandler SelectedIndexChanged;
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            if (AlwaysShowCaption && !string.IsNullOrEmpty(Caption))
+                yield return new ToolStripLabel(Caption);
+            yield return combo;
+        }
     }
 
     /// <summary>An item holding a text box.</summary>
@@ -96,6 +173,11 @@ namespace DevComponents.DotNetBar
         public TextBox TextBox { get { return textBox; } }
         public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
         public int TextBoxWidth { get { return textBox.Width; } set { textBox.Width = value; } }
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            yield return new ToolStripControlHost(textBox);
+        }
     }
 
     /// <summary>An item that hosts a control.</summary>
@@ -105,6 +187,12 @@ namespace DevComponents.DotNetBar
         public ControlContainerItem(string name) { Name = name; }
         public Control Control { get; set; }
         public bool AllowItemResize { get; set; }
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            if (Control != null)
+                yield return new ToolStripControlHost(Control);
+        }
     }
 
     /// <summary>A group of items laid out together.</summary>
@@ -124,7 +212,28 @@ namespace DevComponents.DotNetBar
     public class Bar : ToolStrip, ISupportInitialize
     {
         private readonly SubItemsCollection items = new SubItemsCollection();
+
+        public Bar()
+        {
+            items.Changed = RebuildItems;
+        }
+
+        public Bar(string text) : this() { Text = text; }
+
         public new SubItemsCollection Items { get { return items; } }
+
+        /// <summary>Shows each visible item as tool strip items.</summary>
+        private void RebuildItems()
+        {
+            base.Items.Clear();
+            foreach (BaseItem item in items)
+            {
+                if (!item.Visible) continue;
+                if (item.BeginGroup && base.Items.Count > 0) base.Items.Add(new ToolStripSeparator());
+                foreach (ToolStripItem stripItem in item.CreateToolStripItems())
+                    base.Items.Add(stripItem);
+            }
+        }
         public string AccessibleDescriptionEx { get; set; }
         public eDotNetBarStyle Style { get; set; }
         public bool CanHide { get; set; }
@@ -136,6 +245,14 @@ namespace DevComponents.DotNetBar
         public eDockSide DockSide { get; set; }
         public eGrabHandleStyle GrabHandleStyle { get; set; }
         public bool RoundCorners { get; set; }
+        public bool AutoCreateCaptionMenu { get; set; }
+        public bool CanAutoHide { get; set; }
+        public bool CanDockBottom { get; set; }
+        public bool CanDockLeft { get; set; }
+        public bool CanDockRight { get; set; }
+        public bool CanDockTab { get; set; }
+        public bool CanDockTop { get; set; }
+        public bool CanReorderTabs { get; set; }
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -181,5 +298,8 @@ namespace DevComponents.DotNetBar
         public UserControl ParentUserControl { get; set; }
         public bool ShowCustomizeContextMenu { get; set; }
         public eDotNetBarStyle Style { get; set; }
+        public bool AllowUserBarCustomize { get; set; }
+        public string DefinitionName { get; set; }
+        public bool UseGlobalColorScheme { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace DevExpress.Skins
     public sealed class SkinManager
     {
         private static readonly SkinManager defaultManager = new SkinManager();
-        private readonly List<string> skins = new List<string> { "DevExpress Style" };
+        private readonly List<string> skins = new List<string> { "DevExpress Style", "Blue" };
 
         public static SkinManager Default { get { return defaultManager; } }
 

@@ -65,11 +65,6 @@ namespace Microsoft.Exchange.Data.Globalization
             get { Charset charset; TryGetCharset(20127, out charset); return charset; }
         }
 
-        public static Charset UTF8
-        {
-            get { Charset charset; TryGetCharset(65001, out charset); return charset; }
-        }
-
         public int CodePage
         {
             get { return encoding.CodePage; }
@@ -83,12 +78,6 @@ namespace Microsoft.Exchange.Data.Globalization
         public Encoding GetEncoding()
         {
             return encoding;
-        }
-
-        public bool TryGetEncoding(out Encoding encoding)
-        {
-            encoding = this.encoding;
-            return true;
         }
 
         public static bool TryGetCharset(int codePage, out Charset charset)
@@ -123,11 +112,6 @@ namespace Microsoft.Exchange.Data.Globalization
                 throw new Microsoft.Exchange.Data.Common.InvalidCharsetException("Unknown charset " + name);
             }
             return charset;
-        }
-
-        public static Encoding GetEncoding(string name)
-        {
-            return GetCharset(name).GetEncoding();
         }
 
         public static bool TryGetEncoding(int codePage, out Encoding encoding)
@@ -194,16 +178,6 @@ namespace Microsoft.Exchange.Data.Globalization
         public void AddText(string value)
         {
             text.Append(value);
-        }
-
-        public void AddText(char[] buffer, int index, int count)
-        {
-            text.Append(buffer, index, count);
-        }
-
-        public void Reset()
-        {
-            text.Length = 0;
         }
 
         public int GetCodePage()

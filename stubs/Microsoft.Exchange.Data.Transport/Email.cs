@@ -83,11 +83,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
             set { smtpAddress = value; OnChanged(); }
         }
 
-        public string NativeAddress
-        {
-            get { return smtpAddress; }
-        }
-
         void OnChanged()
         {
             if (Changed != null)
@@ -706,12 +701,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
             return part == null ? new MemoryStream(new byte[0], false) : part.GetContentReadStream();
         }
 
-        public bool TryGetContentReadStream(out Stream stream)
-        {
-            stream = GetContentReadStream();
-            return true;
-        }
-
         public Stream GetContentWriteStream()
         {
             return GetContentWriteStream(null);
@@ -839,16 +828,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
                 return part.GetParameter(HeaderId.ContentDisposition, "filename")
                        ?? part.GetParameter(HeaderId.ContentType, "name");
             }
-            set
-            {
-                part.SetParameter(HeaderId.ContentDisposition, "filename", value);
-                part.SetParameter(HeaderId.ContentType, "name", value);
-            }
-        }
-
-        public string ContentId
-        {
-            get { return part.Headers.GetRaw("Content-ID"); }
         }
 
         /// <summary>The attached message; setting it attaches a copy of the given message.</summary>

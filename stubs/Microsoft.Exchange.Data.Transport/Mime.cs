@@ -119,11 +119,6 @@ namespace Microsoft.Exchange.Data.Mime
             return InsertAfter(newChild, null);
         }
 
-        public MimeNode InsertBefore(MimeNode newChild, MimeNode refChild)
-        {
-            return InsertAfter(newChild, refChild == null ? lastChild : refChild.previousSibling);
-        }
-
         /// <summary>Inserts newChild after refChild; a null refChild inserts it first.</summary>
         public MimeNode InsertAfter(MimeNode newChild, MimeNode refChild)
         {
@@ -622,11 +617,6 @@ namespace Microsoft.Exchange.Data.Mime
             {
                 throw new ArgumentException("A header list holds only headers.");
             }
-        }
-
-        public int Count
-        {
-            get { return Children.Count(); }
         }
 
         public Header FindFirst(string name)

@@ -212,11 +212,6 @@ namespace Microsoft.Exchange.Data.ContentTypes.Tnef
             get { return Inner.IsNamedProperty; }
         }
 
-        public bool IsMultiValuedProperty
-        {
-            get { return Inner.IsMultiValuedProperty; }
-        }
-
         public TnefNameId PropertyNameId
         {
             get
@@ -226,16 +221,6 @@ namespace Microsoft.Exchange.Data.ContentTypes.Tnef
                     ? new TnefNameId(name.PropertySetGuid, name.Id)
                     : new TnefNameId(name.PropertySetGuid, name.Name);
             }
-        }
-
-        public int ValueCount
-        {
-            get { return Inner.ValueCount; }
-        }
-
-        public bool ReadNextValue()
-        {
-            return Inner.ReadNextValue();
         }
 
         public object ReadValue()
@@ -251,11 +236,6 @@ namespace Microsoft.Exchange.Data.ContentTypes.Tnef
         public int ReadValueAsInt32()
         {
             return Inner.ReadValueAsInt32();
-        }
-
-        public bool ReadValueAsBoolean()
-        {
-            return Inner.ReadValueAsBoolean();
         }
 
         public byte[] ReadValueAsBytes()
@@ -320,11 +300,6 @@ namespace Microsoft.Exchange.Data.ContentTypes.Tnef
         public short AttachmentKey
         {
             get { return inner.AttachmentKey; }
-        }
-
-        public int MessageCodepage
-        {
-            get { return inner.MessageCodepage; }
         }
 
         public bool ReadNextAttribute()
@@ -396,11 +371,6 @@ namespace Microsoft.Exchange.Data.ContentTypes.Tnef
         TnefAttributeLevel attributeLevel;
         TnefPropertyTag currentTag;
         bool closed;
-
-        public TnefWriter(Stream outputStream, short attachmentKey)
-            : this(outputStream, attachmentKey, 0, TnefWriterFlags.Default)
-        {
-        }
 
         public TnefWriter(Stream outputStream, short attachmentKey, int defaultMessageCodepage, TnefWriterFlags flags)
         {

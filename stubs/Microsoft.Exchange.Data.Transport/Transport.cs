@@ -86,11 +86,6 @@ namespace Microsoft.Exchange.Data.Transport
             return at > 0 && at < address.Length - 1 && !address.Any(char.IsWhiteSpace);
         }
 
-        public static RoutingAddress Parse(string address)
-        {
-            return new RoutingAddress(address);
-        }
-
         public bool Equals(RoutingAddress other)
         {
             return string.Equals(address ?? string.Empty, other.address ?? string.Empty, StringComparison.OrdinalIgnoreCase);
@@ -569,7 +564,6 @@ namespace Microsoft.Exchange.Data.Transport.Smtp
         public IPEndPoint RemoteEndPoint { get; private set; }
         public IPAddress LastExternalIPAddress { get; private set; }
         public bool IsExternalConnection { get; private set; }
-        public string HelloDomain { get; internal set; }
     }
 
     public abstract class ReceiveEventArgs : System.EventArgs

@@ -27,8 +27,8 @@ mkdir -p "$work/data"
 
 cat > "$work/rootdse.ldif" <<EOF
 dn:
-defaultNamingContext: $suffix
-configurationNamingContext: cn=Configuration,$suffix
+defaultNamingContext: DC=melmeto,DC=test
+configurationNamingContext: CN=Configuration,DC=melmeto,DC=test
 EOF
 
 cat > "$work/slapd.conf" <<EOF
@@ -52,18 +52,18 @@ access to * by * write
 EOF
 
 # This machine's computer account (LocalDirectoryEntry.ThisComputer looks for the machine name).
-host=$(hostname -s | tr '[:lower:]' '[:upper:]')
+host=$( (hostname -s 2>/dev/null || cat /etc/hostname) | cut -d. -f1 | tr '[:lower:]' '[:upper:]')
 cp "$here/seed.ldif" "$work/seed.ldif"
 if [ "$host" != "MAIL01" ]; then
 	cat >> "$work/seed.ldif" <<EOF
 
-dn: cn=$host,ou=Support,$suffix
+dn: CN=$host,OU=Support,DC=melmeto,DC=test
 objectClass: top
 objectClass: person
 objectClass: organizationalPerson
 objectClass: user
 objectClass: computer
-distinguishedName: cn=$host,ou=Support,$suffix
+distinguishedName: CN=$host,OU=Support,DC=melmeto,DC=test
 objectGUID:: $(head -c 16 /dev/urandom | base64)
 cn: $host
 name: $host

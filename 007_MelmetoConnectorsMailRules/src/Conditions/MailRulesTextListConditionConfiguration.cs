@@ -137,7 +137,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
         public ValidationResult ValidateList(PPEProperty property)
         {
             if (List.Count == 0)
-                return property.CreateValidationResult(Validity.Incomplete);
+                return property.CreateValidationResult(Validity.Invalid);
 
             return property.CreateValidationResult(Validity.Valid);
         }

@@ -71,7 +71,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
 
         public static bool Test(string sample, MailRulesTextListConditionConfiguration configuration, out string updatedSample)
         {
-            var isAND = configuration.Logic == Logic.AND;
+            var isAND = configuration.Logic == Logic.And;
 
             //initially the resulting string doesn't change
             updatedSample = sample;
@@ -102,7 +102,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
                 {
                     // Any logic other than OR keeps scanning after a match. Only AND returns false
                     // on a miss, so any other logic value ends with false.
-                    if (configuration.Logic != Logic.OR)
+                    if (configuration.Logic != Logic.Or)
                         continue; //because all must match. so keep looking
 
                     // Under OR, only the first matching candidate is removed, at the position that

@@ -197,7 +197,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
         {
             if (NoTemplateGuid.Equals(TemplateId))
             {
-                return property.CreateValidationResult(Validity.NonCritical);
+                return property.CreateValidationResult(Validity.Warn);
             }
             return property.CreateValidationResult(Validity.Valid);
         }

@@ -94,7 +94,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
         {
             if (ReplySeparator.Count == 0)
             {
-                return property.CreateValidationResult(Validity.NonCritical);
+                return property.CreateValidationResult(Validity.Warn);
             }
             return property.CreateValidationResult(Validity.Valid);
         }

@@ -12,9 +12,7 @@ using Melmeto.Diagnostics;
 using Melmeto.Diagnostics.Persistance;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Pipeline;
-using Melmeto.PolicyProcessingEngine.Elements;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
-using Melmeto.IO.File;
 using Melmeto.DirectoryServices;
 using Melmeto.IO;
 using Melmeto.Common;
@@ -67,7 +65,7 @@ namespace Melmeto.Connectors.MailRules.Exchange
             Melmeto.Connectors.MailRules.Conditions.Sender.Container.Configuration containerConfig = dirCondition.Configuration as Melmeto.Connectors.MailRules.Conditions.Sender.Container.Configuration;
             // The container set holds exactly one entry, the object whose DN is config.Root, so
             // OU=Tenant1,DC=host gives a set with that OU alone.
-            containerConfig.Containers = LocalDirectoryEntrySet.Create(StandardQueries.ObjectWithDistinguishedName(config.Root));
+            containerConfig.Containers = LocalDirectoryEntrySet.Create(StandardQueries.ObjectWithDistinguishedName(config.Root), null, null);
 
             DirectoryCondition condition = (DirectoryCondition)cd.CreateImplementation(containerConfig, false);
             condition.Categorizer = hostedCat;
@@ -78,8 +76,8 @@ namespace Melmeto.Connectors.MailRules.Exchange
 
 
         /// <summary>
-        /// Builds the shared state only while refCount is zero; at any other count the call returns
-        /// without touching anything.
+        /// Builds the shared state only while refCount is zero; at any other count the call only
+        /// counts the reference.
         /// </summary>
         public static void Acquire(Guid connectorGuid)
         {
@@ -141,6 +139,9 @@ namespace Melmeto.Connectors.MailRules.Exchange
                         
                     }                    
                 }
+
+                // Counted on every call, so each Release takes back one Acquire.
+                refCount++;
             }
         }
 

@@ -9,6 +9,7 @@ using System.Text;
 using System.Threading;
 
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.Common.Extensions;
 
 using Melmeto.Connectors.MailRules.Transport;

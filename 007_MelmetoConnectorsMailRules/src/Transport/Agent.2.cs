@@ -623,6 +623,31 @@ namespace Melmeto.Connectors.MailRules.Transport
     }
 
     /// <summary>
+    /// The routing agent of a single, non-hosted installation: one pipeline, all three events.
+    /// </summary>
+    public class Agent : AgentBase
+    {
+        public Agent(SmtpServer server) : base(server)
+        {
+        }
+
+        public Agent(ProcessingPipeline pipeline, SmtpServer server) : base(server)
+        {
+            try
+            {
+                Pipeline = pipeline;
+                // Without a pipeline no handlers are attached, so this agent never sees a message.
+                if (Pipeline != null)
+                    HookEvents();
+            }
+            catch (Exception exception)
+            {
+                Log.LogError(exception, "Creating Transport Agent");
+            }
+        }
+    }
+
+    /// <summary>
     /// Stores the tenant pipelines. Subclasses choose one per message and assign it to Pipeline
     /// before calling the base handlers.
     /// </summary>

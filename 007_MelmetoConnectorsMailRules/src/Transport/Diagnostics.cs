@@ -11,7 +11,6 @@ using Melmeto.Common;
 using Melmeto.Common.Extensions;
 using Melmeto.PolicyProcessingEngine.Export;
 using Melmeto.Connectors.MailRules.Exchange;
-using Melmeto.Resources;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Diagnostics;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
@@ -428,7 +427,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                     else
                     {
                         operation.Warning(Strings.operationWarningDiagnosticsConfiguration);
-                        Connectors.MailRules.Resources.Log.LogWarning(Strings.errorDiagnosticsMailConfiguration);
+                        Connectors.MailRules.Log.LogWarning(Strings.errorDiagnosticsMailConfiguration);
                     }
                     // Reached in both branches. Only an exception leaves the operation incomplete.
                     operation.SetComplete();
@@ -535,7 +534,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             var exchangeInformation = info.ExchangeInformation;
             // When Exchange is not detected, only this line is written, and roles and agents are
             // left out.
-            if (exchangeInformation.ExchangeProductVersion == ExchangeVersion.NotDetected)
+            if (exchangeInformation.ExchangeProductVersion == ExchangeVersion.Unknown)
             {
                 writer.WriteLine("Exchange not present or version could not be determined");
                 return;

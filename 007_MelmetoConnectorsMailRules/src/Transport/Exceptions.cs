@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Common.UI;
+using Melmeto.Common.Extensions;
 using System.Security.Permissions;
 
 namespace Melmeto.Connectors.MailRules.Transport

@@ -4,7 +4,7 @@ using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Diagnostics;
 using Melmeto.Messaging.Transport;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Logging;
+using Melmeto.PolicyProcessingEngine.Pipeline;
 using Microsoft.Exchange.Data.Transport.Routing;
 using Microsoft.Exchange.Data.Transport;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Melmeto.IO;
 using System.Text;
 using Melmeto.Messaging;
 using Melmeto.Messaging.Transport;
@@ -7,11 +8,10 @@ using System.Security.Principal;
 using Melmeto.Connectors.MailRules.Exchange;
 using Melmeto.DirectoryServices;
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Diagnostics;
-using Melmeto.Resources;
 using Melmeto.Common;
 using Melmeto.Common.Win32;
-using Melmeto.Logging;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Common.Extensions;
 
@@ -185,7 +185,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             // A null return means no admin mailbox. Handle treats that as an error.
             if (contactDetails != null)
             {
-                MailAddress fromAddress = SmtpMailAddress.Create(contactDetails.Mail,contactDetails.UserName);
+                MailAddress fromAddress = SmtpMailAddress.Create(contactDetails.Mail,contactDetails.CN);
                 return fromAddress;
             }
 
@@ -438,7 +438,7 @@ namespace Melmeto.Connectors.MailRules.Transport
         {
             // Only an operation in the Failed state counts. A null operation means no errors.
             return operand.Operation != null && 
-                operand.Operation.CurrentState == Operation.State.Failed;
+                operand.Operation.CurrentState == Operation.State.Error;
         }
 
         /// <summary>

@@ -193,7 +193,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                 if (CurrentPolicy == null)
                     return Modes.NoPolicy;
 
-                Settings settings = CurrentPolicy.Policy.Capability.Settings as Settings;
+                Disclaimers.Settings settings = CurrentPolicy.Policy.Capability.Settings as Disclaimers.Settings;
 
                 if (!settings.UseSenderAsFrom)
                     return Modes.UseFrom;

@@ -130,7 +130,7 @@ namespace Melmeto.Diagnostics.UI
       this.chkShowErrors.Image = this.listViewOperations.StateImageList.Images[1];
       this.chkShowCompleted.Image = this.listViewOperations.StateImageList.Images[3];
       this.chkShowWarnings.Image = this.listViewOperations.StateImageList.Images[2];
-      this.btnPause.Image = Melmeto.Diagnostics.Resources.Icons.Pause.ToSmallBitmap();
+      this.btnPause.Image = IconLibrary.ToSmallBitmap(Melmeto.Diagnostics.Resources.Icons.Pause);
     }
 
     private void SetToolbarState()
@@ -154,7 +154,7 @@ namespace Melmeto.Diagnostics.UI
         this.cbRange.ControlText = EnumDescriptionAttribute.GetDescription(this.Filter.Range);
         this.btnPause.Checked = this.listViewOperations.Paused;
         this.btnPause.Text = this.listViewOperations.Paused ? "Resume" : "Pause";
-        this.btnPause.Image = this.listViewOperations.Paused ? Melmeto.Diagnostics.Resources.Icons.Play.ToSmallBitmap() : Melmeto.Diagnostics.Resources.Icons.Pause.ToSmallBitmap();
+        this.btnPause.Image = this.listViewOperations.Paused ? IconLibrary.ToSmallBitmap(Melmeto.Diagnostics.Resources.Icons.Play) : IconLibrary.ToSmallBitmap(Melmeto.Diagnostics.Resources.Icons.Pause);
       }
       catch (SocketException)
       {

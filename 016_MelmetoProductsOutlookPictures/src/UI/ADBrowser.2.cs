@@ -120,11 +120,11 @@ namespace Melmeto.Products.OutlookPictures.UI
                             // context; otherwise it uses the administrator name and password
                             // already gathered. Clearing the property removes every value of
                             // ImportToAttribute on that object.
-                            de.Properties[this.ImportToAttribute].Clear();
+                            de.Properties[ImportToAttribute].Clear();
                             // Nothing changes in the directory until CommitChanges sends the
                             // change. A wrong password or missing rights surfaces from this step
                             // or the bind before it, as the exceptions caught below.
-                            de.CommitChanges();
+                            DirectoryEntryCommit.CommitChanges(de, ImportToAttribute, _adminPassword);
 
                             // replace the image in the appropriate ImageList (large and/or small)
                             this.QuoteDeleteUnquoteListViewImage(this.lvUsers.Items[lvi.Index]);
@@ -426,7 +426,7 @@ namespace Melmeto.Products.OutlookPictures.UI
         /// <param name="e">Event arguments</param>
         private void btnGroupByOrganizationalUnit_ItemClick(object sender, ItemClickEventArgs e)
         {
-            this.GroupByOrganizationalUnit = this.btnGroupByOrganizationalUnit.Checked;
+            GroupByOrganizationalUnit = this.btnGroupByOrganizationalUnit.Checked;
 
             // changing the grouping does not require a rescan
             this.SetListViewGroupsIfNeedAndThenSort(true);
@@ -560,7 +560,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                 dlg.PickerPanel.AutoFill = false;
                 dlg.PickerPanel.DirectoryEntryPicker.Filter = this.BuildLDAPFilter(true);
                 dlg.PickerPanel.DirectoryEntryPicker.RequiredProperties = this.BuildSearchProperties();
-                dlg.PickerPanel.DirectoryEntryPicker.SearchRoot = this.LDESearchRoot;
+                dlg.PickerPanel.DirectoryEntryPicker.SearchRoot = LDESearchRoot;
 
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -848,10 +848,10 @@ namespace Melmeto.Products.OutlookPictures.UI
             // copied back under a wait cursor.
             using (new WaitCursor())
             {
-                this.CurrentDC = dlgOptions.CurrentDC;
+                CurrentDC = dlgOptions.CurrentDC;
                 this.IncludeSubfolders = dlgOptions.IncludeSubfolders;
                 this.ShowDisabled = dlgOptions.ShowDisabled;
-                this.LDESearchRoot = dlgOptions.LDESearchRoot;
+                LDESearchRoot = dlgOptions.LDESearchRoot;
 
                 CurrentDC = dlgOptions.CurrentDC;
                 ImportToAttribute = dlgOptions.ImportToAttribute;
@@ -859,7 +859,7 @@ namespace Melmeto.Products.OutlookPictures.UI
 
                 // The caption is a format string with ImportToAttribute as argument zero, so the
                 // title bar names the attribute photos are written to.
-                this.Text = String.Format(this._titleBarCaption, ImportToAttribute);
+                this.Text = String.Format(_titleBarCaption, ImportToAttribute);
             }
 
             // Every confirmed options dialog triggers a full rescan, even when nothing changed,
@@ -930,7 +930,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                 btnAddSingle.Enabled = true;
                 btnAddSingle2.Enabled = true;
                 mnuViews.Enabled = true;
-                mnuUsers.Enabled = !this.ShowingSearchResults;
+                mnuUsers.Enabled = !ShowingSearchResults;
                 btnSearch.Enabled = true;
 
                 cmbImageFormat.Enabled = true;
@@ -1073,7 +1073,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                     return false;
                 }
 
-                this.ShowingSearchResults = false;
+                ShowingSearchResults = false;
                 // Items, groups, the _groups collection and both image lists are cleared together,
                 // so images added afterwards start again at index zero in both lists.
                 this.lvUsers.Items.Clear();
@@ -1119,7 +1119,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                 StatusBarUpdate(null);
 
                 // async search so no blocking of UI
-                _asyncLDESet = AsyncLocalDirectoryEntrySet.Create(this.LDESearchRoot,
+                _asyncLDESet = AsyncLocalDirectoryEntrySet.Create(LDESearchRoot,
                                                                 ldapFilter,
                                                                 properties,
                                                                 this.IncludeSubfolders,
@@ -1148,7 +1148,7 @@ namespace Melmeto.Products.OutlookPictures.UI
             // must have display name for the DirectoryEntryPresentation to work
             properties.Add(DirectoryAttributes.DisplayName);
             // username needed to access the encoded image via the user
-            properties.Add(this.ImportToAttribute);
+            properties.Add(ImportToAttribute);
             // need to know whether it is a user or a group
             properties.Add(DirectoryAttributes.GroupType);
             // needed for grouping
@@ -1160,9 +1160,9 @@ namespace Melmeto.Products.OutlookPictures.UI
 
             // The extra matching attribute is appended only when it is set, so the collection
             // holds six names or seven.
-            if (!String.IsNullOrEmpty(this.ExtraMatchingAttribute))
+            if (!String.IsNullOrEmpty(ExtraMatchingAttribute))
             {
-                properties.Add(this.ExtraMatchingAttribute);
+                properties.Add(ExtraMatchingAttribute);
             }
 
             return properties;

@@ -24,7 +24,7 @@ using DevExpress.XtraBars.Ribbon;
 using Melmeto.Common;
 using Melmeto.Common.UI;
 using Melmeto.DirectoryServices;
-using Melmeto.DirectoryServices.Comparers;
+using Melmeto.Diagnostics.Exceptions;
 using Melmeto.DirectoryServices.UI;
 
 namespace Melmeto.Products.OutlookPictures.UI
@@ -137,7 +137,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                 var lde = new LocalDirectoryEntryPresentation(args.LDE);
                 // Users are shown by CN in the status text, and other object types by their
                 // presentation name.
-                var filename = lde.LDE.ObjectType == ObjectType.User ? lde.LDE.CN : lde.Name;
+                var filename = lde.LDE.ObjectType == ObjectType.Person ? lde.LDE.CN : lde.Name;
                 StatusProgressUpdate(string.Format("{0} users retrieved - {1}", _recordCount, filename));
                 // DoEvents lets the window repaint and stay responsive between entries while
                 // results are still streaming in.
@@ -734,9 +734,8 @@ namespace Melmeto.Products.OutlookPictures.UI
         /// or Retry for ProcessFiles to call it again. The catch blocks map each failure to one of
         /// these results.
         /// </summary>
-        private DialogResult UICommit(List<FileWrapper> fileWrappers, int i)
+        private DialogResult UICommit(List<FileWrapper> fileWrappers, int i, MessageBoxButtons RequiredErrorMessageButtons = MessageBoxButtons.AbortRetryIgnore)
         {
-            MessageBoxButtons RequiredErrorMessageButtons = MessageBoxButtons.AbortRetryIgnore;
             var dialogResult = DialogResult.OK;
             if (null == fileWrappers[i].User)
             {
@@ -771,7 +770,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                     // converted image bytes.
                     de.Properties[ImportToAttribute].Clear();
                     de.Properties[ImportToAttribute].Add(convertedPicture);
-                    de.CommitChanges();
+                    DirectoryEntryCommit.CommitChanges(de, ImportToAttribute, _adminPassword);
 
                     // The saved entry is read again with just the attributes the list displays, so
                     // its row reflects what the directory now holds.

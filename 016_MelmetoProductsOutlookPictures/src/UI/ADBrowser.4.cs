@@ -212,7 +212,7 @@ namespace Melmeto.Products.OutlookPictures.UI
                 this.picProgress.Visible = false;
 
             string displayName =
-                ldePresentation.LDE.ObjectType == DirectoryServices.ObjectType.User 
+                ldePresentation.LDE.ObjectType == DirectoryServices.ObjectType.Person 
                 ? ldePresentation.LDE.CN 
                 : ldePresentation.Name;
 
@@ -394,7 +394,7 @@ namespace Melmeto.Products.OutlookPictures.UI
             if (!wrapper.Picture.IsImageValid)
             {
                 VistaIcon bad = new VistaIcon(Melmeto.Products.OutlookPictures.Icons.error);
-                wrapper.Picture = new PictureWrapper(bad.ToBitmap(IconImageFormat.CommonIconSizes.SmallIconImage));
+                wrapper.Picture = new PictureWrapper(bad.ToBitmap(IconImageFormat.PossibleSizes[(int)IconImageFormat.CommonIconSizes.Icon16x16]));
             }
 
             // The index is the large list's count before the new image is added, so it points at

@@ -15,11 +15,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using DevExpress.XtraBars.Ribbon;
 using Melmeto.Common.UI;
-using Melmeto.Console.Host.Interfaces.Exceptions;
 using Melmeto.DirectoryServices;
-using Melmeto.DirectoryServices.Plugins.ActiveDirectory;
-using Melmeto.DirectoryServices.UI.Controls;
-using Melmeto.DirectoryServices.UI.Controls.Dialogue;
 
 namespace Melmeto.Products.OutlookPictures.UI
 {

@@ -15,7 +15,6 @@ using Melmeto.Common;
 using Melmeto.DirectoryServices;
 using Melmeto.Common.Imaging.Icons;
 using Melmeto.Common.UI;
-using Melmeto.DotNetBar.MessageBoxes.DotNetBar;
 
 namespace Melmeto.Products.OutlookPictures.UI
 {

@@ -106,7 +106,7 @@ namespace Melmeto.Products.OutlookPictures.UI
             {
                 // This needs UnresolvedUser to be non-null, so it cannot be used before the caller
                 // assigns it.
-                return UnresolvedUser.ResolutionType == ResolutionStatus.AmibiguousValue;
+                return UnresolvedUser.ResolutionType == ResolutionStatus.Ambiguous;
             }
         }
 
@@ -282,8 +282,8 @@ namespace Melmeto.Products.OutlookPictures.UI
         {
             // A row that is selected in the list counts as a match even before the resolver
             // reports a status.
-            bool matched = (derUsername.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Singular)
-                || (derUsername.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.AmibiguousValue)
+            bool matched = (derUsername.DirectoryEntryResolution.ResolutionStatus == Melmeto.DirectoryServices.UI.ResolutionStatus.Resolved)
+                || (derUsername.DirectoryEntryResolution.ResolutionStatus == Melmeto.DirectoryServices.UI.ResolutionStatus.Ambiguous)
                 || (lstAmbiguousUsers.SelectedItems.Count > 0);
 
             btnOK.Enabled = matched;

@@ -44,7 +44,7 @@ public class CreateUserWizardPage : PowerShellScriptWizardPage
             database = mailboxDatabase;
         }
         // This suffix forms the user principal name, name@domain.
-        domain = exchangeInformation.GetUserPrincipalNamesSuffix();
+        domain = exchangeInformation.GetUserPrincipalNamesSuffixes()[0];
     }
 
     /// <summary>

@@ -91,10 +91,10 @@ public class PowerShellScriptWizardPage : WizardPage
         base.Show(e);
         if (NeedPreparation)
         {
-            // Checked before any worker starts. None means the server could not be reached, so the
+            // Checked before any worker starts. Unknown means the server could not be reached, so the
             // page returns with Next disabled.
             ExchangeVersion exchangeVersion = ExchangeInformation.GetExchangeVersion();
-            if (exchangeVersion == ExchangeVersion.None)
+            if (exchangeVersion == ExchangeVersion.Unknown)
             {
                 SetProgressText(string.Format("The Exchange Server {0} could not be contacted.{1}" +
                                               "Please ensure that the Exchange services are running normally. If the problem persists " +

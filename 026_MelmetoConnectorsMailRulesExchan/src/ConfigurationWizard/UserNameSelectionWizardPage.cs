@@ -253,8 +253,8 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
                                     // Direct and nested membership both reject the account.
                                     switch (domainAdminsGroup.IsMember(serviceAccount, true))
                                     {
-                                        case LocalDirectoryGroup.Membership.FirstLevel:
-                                        case LocalDirectoryGroup.Membership.NestedLevels:
+                                        case LocalDirectoryGroup.Membership.MemberOfGroup:
+                                        case LocalDirectoryGroup.Membership.MemberOfSubGroup:
                                             groupSpecified = true;
                                             invalidGroups.Add(new LocalDirectoryEntryPresentation(domainAdminsGroup).Name);
                                             break;
@@ -269,8 +269,8 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
                                 {
                                     switch (enterpriseAdminsGroup.IsMember(serviceAccount, true))
                                     {
-                                        case LocalDirectoryGroup.Membership.FirstLevel:
-                                        case LocalDirectoryGroup.Membership.NestedLevels:
+                                        case LocalDirectoryGroup.Membership.MemberOfGroup:
+                                        case LocalDirectoryGroup.Membership.MemberOfSubGroup:
                                             groupSpecified = true;
                                             invalidGroups.Add(new LocalDirectoryEntryPresentation(enterpriseAdminsGroup).Name);
                                             break;

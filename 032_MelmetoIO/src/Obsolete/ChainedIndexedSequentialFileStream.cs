@@ -104,8 +104,8 @@ namespace Melmeto.IO.Obsolete
         }
 
         /// <summary>
-        /// Loads every existing .idx file in the folder as one chain segment, in the order
-        /// Directory.GetFiles returns them. The mode, access and share values given here are reused
+        /// Loads every existing .idx file in the folder as one chain segment, in name order.
+        /// The mode, access and share values given here are reused
         /// for new segments.
         /// </summary>
         public void Open(string folder, FileMode mode, FileAccess access, FileShare share)
@@ -118,7 +118,11 @@ namespace Melmeto.IO.Obsolete
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
-            foreach (var pathItem in Directory.GetFiles(folder, "*.idx", SearchOption.TopDirectoryOnly))
+            // Names are times (NameFormat), so name order is the order the segments were made in;
+            // Directory.GetFiles gives that order on NTFS only.
+            var paths = Directory.GetFiles(folder, "*.idx", SearchOption.TopDirectoryOnly);
+            Array.Sort(paths, StringComparer.Ordinal);
+            foreach (var pathItem in paths)
             {
                 AddISStream(new IndexedSequentialStream<TRec>(FileStreamPair.Open(pathItem, m_mode, m_access, m_share)));
             }

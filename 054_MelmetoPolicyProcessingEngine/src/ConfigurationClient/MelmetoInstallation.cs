@@ -7,6 +7,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using Melmeto.Common;
@@ -167,8 +168,10 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationClient
 			using (var stream = new MemoryStream())
 			{
 				configuration.Save(stream);
-				stream.Position = 0;
-				InvokeService("UpdateConfiguration", stream, token);
+				using (var payload = new ConfigurationPayloadStream(stream.ToArray()))
+				{
+					InvokeService("UpdateConfiguration", payload, token);
+				}
 			}
 		}
 
@@ -217,7 +220,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationClient
 			{
 				try
 				{
-					_serviceType.GetEvent("MelmetoConfigurationModified").RemoveEventHandler(_service, _modifiedHandler);
+					_serviceType.GetEvent("MelmetoConfigurationModified").GetRemoveMethod().Invoke(_service, new object[] { _modifiedHandler });
 				}
 				catch (TargetInvocationException)
 				{
@@ -245,7 +248,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationClient
 			Delegate handler = Delegate.CreateDelegate(modified.EventHandlerType, sink, typeof(ConfigurationEventSink).GetMethod("ConfigurationModified"));
 			try
 			{
-				modified.AddEventHandler(_service, handler);
+				// Through the add method: Mono's EventInfo.AddEventHandler calls it past the remoting proxy.
+				modified.GetAddMethod().Invoke(_service, new object[] { handler });
 			}
 			catch (TargetInvocationException e)
 			{
@@ -287,7 +291,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationClient
 		{
 			try
 			{
-				return _serviceType.GetProperty(name).GetValue(_service, null);
+				// Through the getter: Mono's PropertyInfo.GetValue reads past the remoting proxy.
+				return _serviceType.GetProperty(name).GetGetMethod().Invoke(_service, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -330,6 +335,51 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationClient
 
 				var serverProvider = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
 				ChannelServices.RegisterChannel(new TcpChannel(properties, new BinaryClientFormatterSinkProvider(), serverProvider), false);
+			}
+		}
+
+		/// <summary>
+		/// The saved configuration as it goes to the service: the service reads the stream it is given, and a stream
+		/// read through a remoting proxy gives no data under Mono (the buffer of Read does not come back), so this
+		/// one travels by value and the service reads a copy of its own.
+		/// </summary>
+		private sealed class ConfigurationPayloadStream : MemoryStream
+		{
+			public ConfigurationPayloadStream(byte[] data)
+				: base(data, false)
+			{
+			}
+
+			public override ObjRef CreateObjRef(Type requestedType)
+			{
+				return new ByValueObjRef(ToArray());
+			}
+		}
+
+		[Serializable]
+		private sealed class ByValueObjRef : ObjRef
+		{
+			private readonly byte[] _data;
+
+			public ByValueObjRef(byte[] data)
+			{
+				_data = data;
+			}
+
+			private ByValueObjRef(SerializationInfo info, StreamingContext context)
+			{
+				_data = (byte[])info.GetValue("data", typeof(byte[]));
+			}
+
+			public override void GetObjectData(SerializationInfo info, StreamingContext context)
+			{
+				info.SetType(typeof(ByValueObjRef));
+				info.AddValue("data", _data);
+			}
+
+			public override object GetRealObject(StreamingContext context)
+			{
+				return new MemoryStream(_data, false);
 			}
 		}
 

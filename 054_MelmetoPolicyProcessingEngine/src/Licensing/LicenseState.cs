@@ -1,12 +1,12 @@
 namespace Melmeto.Licensing
 {
     /// <summary>
-    /// State of a licensed capability, or of one limitation. The callers of three code generations
-    /// use different names: OK/FreeTrial/NHSDataset/Expired/PendingVersion/Missing/Invalid (the
-    /// engine), Valid/InvalidVersion/NotFound/Expiring (connectors), VersionMismatch/Unlicensed/
-    /// AboutToExpire (capabilities), Warning/Error (limitation status), InTrial/TemporaryLicense.
-    /// License.GetCapabilityState and License.GetLimitationStatus return the engine's names and
-    /// Warning/Error.
+    /// State of a licensed capability, or of one limitation. Three code generations name the same states
+    /// differently; those names are the same values here: Valid is OK, InTrial is FreeTrial, VersionMismatch and
+    /// InvalidVersion are PendingVersion (a newer version installed than licensed), Unlicensed and NotFound are
+    /// Invalid (no SKU names the capability). License.GetCapabilityState returns OK, FreeTrial, PendingVersion,
+    /// Expired or Invalid (LicenseConfiguration adds Missing); License.GetLimitationStatus returns OK, Warning or
+    /// Error. AboutToExpire, Expiring, TemporaryLicense and NHSDataset are named by callers but never given here.
     /// </summary>
     public enum LicenseState
     {
@@ -19,14 +19,14 @@ namespace Melmeto.Licensing
         NHSDataset,
         Warning,
         Error,
-        Valid,
-        VersionMismatch,
-        Unlicensed,
         AboutToExpire,
-        InvalidVersion,
-        NotFound,
         Expiring,
-        InTrial,
-        TemporaryLicense
+        TemporaryLicense,
+        Valid = OK,
+        InTrial = FreeTrial,
+        VersionMismatch = PendingVersion,
+        InvalidVersion = PendingVersion,
+        Unlicensed = Invalid,
+        NotFound = Invalid
     }
 }

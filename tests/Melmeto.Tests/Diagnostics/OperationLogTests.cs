@@ -62,7 +62,7 @@ namespace Melmeto.Tests.Diagnostics
 				File.SetLastWriteTime(index, DateTime.Now.AddDays(-8));
 				items.Retention.CheckFrequency = TimeSpan.FromMilliseconds(50);
 				items.Retention.TimeSpan = TimeSpan.FromDays(7);
-				for (var i = 0; i < 100 && items.Count > 0; i++)
+				for (var i = 0; i < 100 && (items.Count > 0 || Directory.GetFiles(_folder).Length > 0); i++)
 					Thread.Sleep(50);
 
 				Assert.Equal(0, items.Count);

@@ -89,14 +89,9 @@ namespace Melmeto.Tests.Diagnostics
 					}
 				}
 			}
-			catch (SocketException)
+			catch (Exception)
 			{
-			}
-			catch (ObjectDisposedException)
-			{
-			}
-			catch (IOException)
-			{
+				// Stopped (Dispose) or the client went away: the sink is done.
 			}
 		}
 	}

@@ -14,11 +14,11 @@ namespace Melmeto.Tests.DirectoryServices
 	/// </summary>
 	public class DirectoryFixture
 	{
-		public const string Base = "dc=melmeto,dc=test";
-		public const string Alice = "cn=Alice Green,ou=Sales," + Base;
-		public const string Bob = "cn=Bob Brown,ou=Sales," + Base;
-		public const string Carol = "cn=Carol White,ou=Support," + Base;
-		public const string AllStaff = "cn=All Staff,cn=Users," + Base;
+		public const string Base = "DC=melmeto,DC=test";
+		public const string Alice = "CN=Alice Green,OU=Sales," + Base;
+		public const string Bob = "CN=Bob Brown,OU=Sales," + Base;
+		public const string Carol = "CN=Carol White,OU=Support," + Base;
+		public const string AllStaff = "CN=All Staff,CN=Users," + Base;
 		public static readonly Guid AliceGuid = new Guid("bae11e06-a418-5de5-b382-d9005fb22b17");
 
 		public static readonly string SlapdFolder = Path.GetFullPath(Path.Combine(

@@ -85,12 +85,18 @@ namespace Melmeto.Tests.DirectoryServices
 		public void DirectoryEntryPickerFormReturnsTheChosenAddress()
 		{
 			var timer = new Timer { Interval = 100 };
+			var watch = System.Diagnostics.Stopwatch.StartNew();
 			timer.Tick += (s, e) =>
 			{
 				var dialog = Application.OpenForms.OfType<DirectoryEntryPickerForm>().FirstOrDefault();
 				var picker = dialog == null ? null : dialog.PickerPanel.DirectoryEntryPicker;
 				if (picker == null || picker.Items.Count < 6)
 				{
+					if (dialog != null && watch.ElapsedMilliseconds > 15000)
+					{
+						timer.Stop();
+						dialog.DialogResult = DialogResult.Cancel;
+					}
 					return;
 				}
 				timer.Stop();
@@ -106,6 +112,24 @@ namespace Melmeto.Tests.DirectoryServices
 			timer.Dispose();
 
 			Assert.Equal("bob.brown@melmeto.test", address);
+		}
+
+		[Fact]
+		public void OUPickerFormReturnsTheChosenContainer()
+		{
+			using (var picker = new OUPickerForm())
+			{
+				picker.Show();
+				var tree = picker.Controls.OfType<TreeView>().Single();
+				var domain = tree.Nodes[0];
+				Assert.Equal(new[] { "Sales", "Support", "Users" }, domain.Nodes.Cast<TreeNode>().Select(n => n.Text));
+				tree.SelectedNode = domain.Nodes[0];
+				Snapshot(picker, "OUPickerForm");
+				picker.Controls.OfType<Button>().First(b => b.DialogResult == DialogResult.None).PerformClick();
+
+				Assert.Equal(DialogResult.OK, picker.DialogResult);
+				Assert.Equal("OU=Sales,DC=melmeto,DC=test", picker.SelectedDirectoryEntry.DistinguishedName);
+			}
 		}
 	}
 }

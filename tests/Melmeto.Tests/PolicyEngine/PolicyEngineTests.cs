@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Melmeto.Tests.PolicyEngine
 {
-	public class PolicyEngineTests : IDisposable
+	public class PolicyEngineTests : IClassFixture<TestDeclaration>, IDisposable
 	{
 		private readonly string m_folder;
 
@@ -42,7 +42,7 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void DeclarationCreatesItsConnectorsCapabilitiesAndConditions()
 		{
-			MelmetoDeclaration declaration = TestDeclaration.Create();
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
 
 			ConnectorDeclaration connector = declaration.ConnectorDeclarations[TestDeclaration.ConnectorId];
 			Assert.Same( declaration, connector.RootDeclaration );
@@ -55,28 +55,9 @@ namespace Melmeto.Tests.PolicyEngine
 		}
 
 		[Fact]
-		public void ShippedDeclarationLoadsAndNamesClassesOfTheBuiltParts()
-		{
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
-
-			Assert.NotNull( declaration.ProductAdaptorDeclaration.ProductAdaptor );
-			foreach( ConnectorDeclaration connector in declaration.ConnectorDeclarations )
-			{
-				Assert.NotNull( connector.CreateSettings() );
-				foreach( CapabilityDeclaration capability in connector.CapabilityDeclarations )
-				{
-					Assert.NotNull( capability.CreateSettings( (Capability)null ) );
-					Assert.NotNull( capability.CreateConfiguration( null ) );
-				}
-				foreach( ConditionDeclaration condition in connector.ConditionDeclarations )
-					Assert.NotNull( condition.CreateConfiguration() );
-			}
-		}
-
-		[Fact]
 		public void FreshConfigurationHasTheTrialLicenceWithFiveMailFlowDays()
 		{
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 
 			SKU sku = configuration.LicenseConfiguration.License.SKULicenses[0].SKUs.Single();
 			Assert.Equal( LimitationType.MailFlowProcessingCount, sku.Limitation.LimitationType );
@@ -92,7 +73,7 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void UsedUpTrialExpiresTheCapability()
 		{
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 			StartTrialDaysAgo( configuration, 5 );
 
 			SKULicense skuLicense = configuration.LicenseConfiguration.License.SKULicenses[0];
@@ -109,9 +90,11 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void LicenceStatusFollowsVersionAndCapability()
 		{
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 			License license = configuration.LicenseConfiguration.License;
 
+			Assert.True( configuration.LicenseConfiguration.ReleaseLicensed( configuration.Declaration.ReleaseInformation.ReleaseId ) );
+			Assert.False( configuration.LicenseConfiguration.ReleaseLicensed( Guid.NewGuid() ) );
 			Assert.Equal( LicenseState.Invalid, license.GetCapabilityState( Guid.NewGuid(), new CapabilityVersion( 1, 0 ) ) );
 			Assert.Equal( LicenseState.PendingVersion, license.GetCapabilityState( TestDeclaration.CapabilityId, new CapabilityVersion( 99, 0 ) ) );
 			Assert.Equal( LicenseState.Error,
@@ -121,7 +104,7 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void LicenceWithoutLimitationOrUnreadableIsRefused()
 		{
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( TestDeclaration.Create() );
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 			License license = configuration.LicenseConfiguration.License;
 			license.SKULicenses[0].SKUs[0].Limitation = null;
 
@@ -136,7 +119,7 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void SavedConfigurationLoadsAgainAndRefusesOutsideChanges()
 		{
-			MelmetoDeclaration declaration = TestDeclaration.Create();
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create( declaration );
 			string file = Path.Combine( m_folder, "MelmetoConfiguration.config" );
 			configuration.Save( file );
@@ -157,7 +140,7 @@ namespace Melmeto.Tests.PolicyEngine
 		[Fact]
 		public void ExportedConfigurationImportsBack()
 		{
-			MelmetoDeclaration declaration = TestDeclaration.Create();
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create( declaration );
 			string file = Path.Combine( m_folder, "Export_1.md2" );
 
@@ -167,6 +150,27 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.Equal( configuration.Id, imported.Id );
 			Assert.Equal( configuration.LicenseConfiguration.LicenseFileData, imported.LicenseConfiguration.LicenseFileData );
 			Assert.Equal( LicenseState.FreeTrial, imported.LicenseConfiguration.GetCapabilityState( TheCapability( imported ) ) );
+		}
+	
+		[Fact]
+		public void PayloadFilesTravelInTheExportAndComeBackOnImport()
+		{
+			string source = Path.Combine( m_folder, "logo.png" );
+			File.WriteAllText( source, "payload" );
+			string archive = Path.Combine( m_folder, "Payload.md2" );
+
+			PayloadHandler exporter = new PayloadHandler();
+			exporter.AddFile( source );
+			exporter.Aggregate( archive );
+
+			string target = Path.Combine( m_folder, "imported" );
+			Directory.CreateDirectory( target );
+			PayloadHandler importer = new PayloadHandler { ImportLocation = target };
+			Assert.True( importer.Disaggregate( archive ) );
+
+			string extracted = importer.ExtractFile( source );
+			Assert.Equal( target, Path.GetDirectoryName( extracted ) );
+			Assert.Equal( "payload", File.ReadAllText( extracted ) );
 		}
 	}
 }

@@ -10,12 +10,30 @@ using Melmeto.PolicyProcessingEngine;
 namespace Melmeto.Tests.PolicyEngine
 {
 	/// <summary>
-	/// A declaration of one connector with one capability, as MelmetoDeclaration.Create reads it. No connector
-	/// part is in the build yet, so its settings and capability classes are the small ones below; its condition is
-	/// the engine's own NoPolicy condition.
+	/// A declaration of one connector with one capability, put where MelmetoDeclaration.Create() reads it (beside the
+	/// engine's assembly; the engine itself reads it there too, e.g. for the admin contact defaults) for the tests of
+	/// one class, then the shipped one is put back. No connector or product part is in the build yet, so its settings,
+	/// capability and product adaptor classes are the small ones below; its condition is the engine's own NoPolicy.
 	/// </summary>
-	internal static class TestDeclaration
+	public sealed class TestDeclaration : IDisposable
 	{
+		private readonly byte[] m_shipped;
+
+		public TestDeclaration()
+		{
+			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
+				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
+			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, Xml, Encoding.UTF8 );
+		}
+
+		public void Dispose()
+		{
+			if( m_shipped != null )
+				File.WriteAllBytes( MelmetoDeclaration.DeclarationFileName, m_shipped );
+			else
+				File.Delete( MelmetoDeclaration.DeclarationFileName );
+		}
+
 		public static readonly Guid ConnectorId = new Guid( "1c0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a11" );
 		public static readonly Guid CapabilityId = new Guid( "2d1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b22" );
 
@@ -60,11 +78,6 @@ namespace Melmeto.Tests.PolicyEngine
   </ProductAdaptorDeclaration>
 </MelmetoDeclaration>";
 
-		public static MelmetoDeclaration Create()
-		{
-			using( MemoryStream stream = new MemoryStream( Encoding.UTF8.GetBytes( Xml ) ) )
-				return MelmetoDeclaration.Create( stream );
-		}
 	}
 
 	public class TestConnectorSettings : ConnectorSettings

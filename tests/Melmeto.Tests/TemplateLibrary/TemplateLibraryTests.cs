@@ -100,14 +100,14 @@ namespace Melmeto.Tests.TemplateLibrary
 			writer.SavePolicies(new List<TemplateConfigPolicy> { policy });
 			Assert.False(writer.ConfigFilesExist());
 			writer.SavePayload(new Dictionary<string, string> { { "logo.png", "1234.png" } });
-			writer.SaveProductType(Products.SMEE);
+			writer.SaveProductType(global::Melmeto.TemplateEditor.Templates.Products.SMEE);
 
 			Assert.True(writer.ConfigFilesExist());
 			Assert.Equal(new[] { "Sales", "Support" }, writer.LoadCategories().Select(c => c.Name));
 			Assert.Equal("Everyone", writer.LoadPolicies().Single().Name);
 			Assert.Equal(templateId, writer.LoadPolicies().Single().Templates.Single());
 			Assert.Equal(Path.Combine(Path.Combine(_share, "Payload"), "1234.png"), writer.LoadPayload()["logo.png"]);
-			Assert.Equal(Products.SMEE, writer.LoadProductType());
+			Assert.Equal(global::Melmeto.TemplateEditor.Templates.Products.SMEE, writer.LoadProductType());
 		}
 	}
 }

@@ -90,5 +90,42 @@ namespace Melmeto.Tests.Transport
                 Assert.Equal("figures.csv", result.Attachments.Single().ContentDisposition.FileName);
             }
         }
+
+        [Fact]
+        public void CompleteRewritesTheTnefCharsetAndKeepsItsBody()
+        {
+            var message = Message.Create(BodyFormat.Rtf);
+            Write(message.Body, @"{\rtf1\ansi Kept body\par}");
+            message.Body.CharsetName = "iso-8859-1";
+            message.Complete();
+
+            var output = new MemoryStream();
+            message.WriteTo(output);
+            output.Position = 0;
+            var tnef = MimeKit.MimeMessage.Load(output).BodyParts.OfType<MimeKit.Tnef.TnefPart>().Single();
+            var content = new MemoryStream();
+            tnef.Content.DecodeTo(content);
+            content.Position = 0;
+
+            int? codePage = null;
+            using (var reader = new MimeKit.Tnef.TnefReader(content, 1252, MimeKit.Tnef.TnefComplianceMode.Strict))
+            {
+                while (reader.ReadNextAttribute())
+                {
+                    if (reader.AttributeTag == MimeKit.Tnef.TnefAttributeTag.MapiProperties)
+                    {
+                        while (reader.TnefPropertyReader.ReadNextProperty())
+                        {
+                            if (reader.TnefPropertyReader.PropertyTag.Id == MimeKit.Tnef.TnefPropertyId.InternetCPID)
+                            {
+                                codePage = reader.TnefPropertyReader.ReadValueAsInt32();
+                            }
+                        }
+                    }
+                }
+            }
+            Assert.Equal(28591, codePage);
+            Assert.Contains("Kept body", tnef.ConvertToMessage().BodyParts.OfType<MimeKit.TextPart>().Single().Text);
+        }
     }
 }

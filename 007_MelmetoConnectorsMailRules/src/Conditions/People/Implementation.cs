@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text;
 
 using Melmeto.Common;
-using Melmeto.Connectors.MailRules.Conditions.Correspondent;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Messaging;

@@ -3,6 +3,7 @@
  * of the new message instance.
  */
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.PipelineElements;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Recipient
 {

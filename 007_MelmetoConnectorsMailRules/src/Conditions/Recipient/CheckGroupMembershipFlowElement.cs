@@ -2,6 +2,7 @@
  * Pipeline action element that marks a group membership check for one address.
  */
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.PipelineElements;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Recipient
 {

@@ -3,6 +3,7 @@
  * labelled "Group Expansion (address)".
  */
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.PipelineElements;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Recipient
 {

@@ -385,6 +385,14 @@ namespace Melmeto.Connectors.MailRules.Conditions.Recipient
         /// Returning true means this class builds and records its own RecipientDecisionElement in
         /// DoSubmittedEvaluation.
         /// </summary>
+        /// <summary>
+        /// The recipient condition is a parent collection whose children are tested instead.
+        /// </summary>
+        protected override bool TestUser(MailUser mailUser, PipelineSubmittedMessage message)
+        {
+            throw new NotImplementedException("This condition is intended to be a parent collection condition that is itself not tested");
+        }
+
         protected override bool ProvideOwnElement
         {
             get

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.PipelineElements;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Recipient
 {

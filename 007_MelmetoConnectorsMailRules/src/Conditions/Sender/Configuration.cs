@@ -9,7 +9,6 @@ using Melmeto.Connectors.MailRules.Conditions.People.Manager;
 using Melmeto.Connectors.MailRules.Conditions.People.Container;
 using Melmeto.Connectors.MailRules.Conditions.People.Contact;
 using Melmeto.Connectors.MailRules.Conditions.People.InsideOutside;
-using Melmeto.Connectors.MailRules.Conditions.People.Enabled;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Sender
 {

@@ -2,17 +2,14 @@ using System;
 using Melmeto.Messaging;
 using Melmeto.DirectoryServices;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Properties;
 using Melmeto.DirectoryServices.UI;
 using System.DirectoryServices;
-using Melmeto.Connectors.MailRules.Conditions.People.Enumeration;
 using Melmeto.Messaging.Store;
 using Melmeto.Connectors.MailRules.Disclaimers;
 using Melmeto.Messaging.Transport;
 using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Connectors.MailRules.Conditions.People;
-using Melmeto.Messaging.Header;
 using Melmeto.Connectors.MailRules.Conditions.People.Manager;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Sender

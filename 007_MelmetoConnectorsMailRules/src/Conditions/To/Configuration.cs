@@ -67,11 +67,11 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
 			string text;
 
             // The separator is " and " or " or ", and ", " for any other logic.
-            if (Logic == Logic.AND)
+            if (Logic == Logic.And)
             {
                 text = string.Format("{0}and{0}", " ");
             }
-            else if (Logic == Logic.OR)
+            else if (Logic == Logic.Or)
             {
                 text = string.Format("{0}or{0}", " ");
             }
@@ -133,11 +133,11 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
             var builder = new StringBuilder();
             string text;
 
-            if (Logic == Logic.AND)
+            if (Logic == Logic.And)
             {
                 text = string.Format("{0}and{0}", " ");
             }
-            else if (Logic == Logic.OR)
+            else if (Logic == Logic.Or)
             {
                 text = string.Format("{0}or{0}", " ");
             }

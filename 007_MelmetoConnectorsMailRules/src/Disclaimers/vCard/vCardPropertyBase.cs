@@ -12,6 +12,7 @@ using Melmeto.Common.Attributes;
 using Melmeto.Common.Collections;
 using Melmeto.Common.Extensions;
 using Melmeto.Connectors.MailRules.Templates;
+using Melmeto.IO;
 using Microsoft.Exchange.Data.Globalization;
 
 namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
@@ -385,6 +386,11 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
         {
             // The set of sub-properties is defined by the subclass on first access.
             get { return m_Properties ?? (m_Properties = CreateProperties()); }
+        }
+
+        internal IEnumerable<vCardPropertyBase> SubProperties
+        {
+            get { return Properties.Values; }
         }
 
         /// <summary>

@@ -458,11 +458,11 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             if (this.Enabled && !this.ConfigurationCompleted)
             {
-                return property.CreateValidationResult(Validity.Failed);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
         }
 
@@ -474,11 +474,11 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             if (this.Enabled && !this.IsFramework3dot5Installed())
             {
-                return property.CreateValidationResult(Validity.Failed);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
         }
 
@@ -527,11 +527,11 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             if (Directory.Exists(this.CacheFolder))
             { 
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
             else
             {
-                return property.CreateValidationResult(Validity.Failed);
+                return property.CreateValidationResult(Validity.Invalid);
             }
         }
         
@@ -539,22 +539,22 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             if (this.WriteRetries > 0 && this.WriteRetries <= 10)
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
             else
             {
-                return property.CreateValidationResult(Validity.Failed);
+                return property.CreateValidationResult(Validity.Invalid);
             }
         }
         public ValidationResult ValidateLocationPeriod(PPEProperty property)
         {
             if (this.LocationPeriod > 0 && this.LocationPeriod <= MAXIMUM_SEC_IN_DAY)
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
             else
             {
-                return property.CreateValidationResult(Validity.Failed);
+                return property.CreateValidationResult(Validity.Invalid);
             }
         }
 

@@ -9,7 +9,6 @@ using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.Common.UI;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Melmeto.PolicyProcessingEngine.Configuration;
 using System.IO;
 using Melmeto.Common;
 using System.Drawing;

@@ -70,7 +70,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         public ValidationResult StatusRetentionPeriodValidator(PPEProperty property)
         {
             if (this.RetentionPeriod > 30u)
-                return property.CreateValidationResult(Validity.Warning);
+                return property.CreateValidationResult(Validity.Warn);
             else
                 return property.CreateValidationResult(Validity.Valid);
         }

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Melmeto.Messaging;
+using Melmeto.Common.Serialization;
 
 namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 {

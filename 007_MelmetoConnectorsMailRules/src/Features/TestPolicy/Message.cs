@@ -4,7 +4,6 @@ using System.IO;
 using Melmeto.Common;
 using Melmeto.Common.Collections;
 using Melmeto.Common.Extensions;
-using Melmeto.Common.Mime;
 using Melmeto.Common.Serialization;
 using Melmeto.Common.Win32;
 using Melmeto.IO;
@@ -554,6 +553,11 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 					// none of them can close the storage.
 					return new ContentStream(m_Content.GetReadStream());
 				}
+			}
+
+			public void ReleaseContentReadStream()
+			{
+				// Every ContentReadStream is a new stream over the data, so no read stream is cached.
 			}
 
 			public Stream GetContentWriteStream()

@@ -71,10 +71,10 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
         {
             if (SmtpAddressEntry.IsValidAddress(Convert.ToString(property.Value)))
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
 
-            return property.CreateValidationResult(Validity.Failure);
+            return property.CreateValidationResult(Validity.Invalid);
         }
 
         private ValidationResult ValidateEmails(PPEProperty property, string value)
@@ -89,7 +89,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
         {
             if (String.IsNullOrEmpty(Convert.ToString(property.Value)))
             {
-                return property.CreateValidationResult(Validity.Success);
+                return property.CreateValidationResult(Validity.Valid);
             }
 
             return ValidateAllEmails(property, value);
@@ -101,7 +101,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
         /// </summary>
         private ValidationResult ValidateAllEmails(PPEProperty property, string value)
         {
-            Validity validity = Validity.Failure;
+            Validity validity = Validity.Invalid;
             if (!String.IsNullOrEmpty(Convert.ToString(property.Value)))
             {
                 string[] addresses = (property.Value).ToString().Split(new[] { ';' });
@@ -121,7 +121,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
                 if (success)
                 {
-                    validity = Validity.Success;
+                    validity = Validity.Valid;
                 }
             }
 
@@ -133,10 +133,10 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
         /// </summary>
         private ValidationResult ValidateString(PPEProperty property, string value)
         {
-            Validity validity = Validity.Failure;
+            Validity validity = Validity.Invalid;
             if (!String.IsNullOrEmpty(value))
             {
-                validity = Validity.Success;
+                validity = Validity.Valid;
             }
             return property.CreateValidationResult(validity);
         }
@@ -144,7 +144,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
         private ValidationResult ValidateBodyFormat(PPEProperty property)
         {
             // An unset format gives only a warning, so it does not fail validation.
-            Validity validity = BodyFormat != BodyFormat.None ? Validity.Success : Validity.Warning;
+            Validity validity = BodyFormat != BodyFormat.None ? Validity.Valid : Validity.Warn;
             return property.CreateValidationResult(validity);
         }
 
@@ -166,12 +166,12 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
             if (missingFiles.Count == 0)
             {
-                result = property.CreateValidationResult(Validity.Success);
+                result = property.CreateValidationResult(Validity.Valid);
             }
             else
             {
                 string statusMessage = String.Format(Strings.messageMailPropertiesValidationFailureAttachment, string.Join(Environment.NewLine, missingFiles.ToArray()));
-                result = property.CreateValidationResult(Validity.Failure, statusMessage);
+                result = property.CreateValidationResult(Validity.Invalid, statusMessage);
             }
 
             return result;
@@ -416,7 +416,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
                     if (String.IsNullOrEmpty(email))
                     {
-                        email = String.Format("{0}@mail.example", me.UserName);
+                        email = String.Format("{0}@mail.example", me.CN);
                     }
                 }
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Melmeto.Messaging;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Connectors.MailRules.Transport;
-using Melmeto.Connectors.MailRules.Features.TestPolicy.Validators;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Pipeline;

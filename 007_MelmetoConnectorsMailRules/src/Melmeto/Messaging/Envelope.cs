@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Melmeto.IO;
+using Melmeto.Messaging;
 
-namespace Melmeto.Messaging
+namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 {
     /// <summary>
     /// Wraps one message with its recipients, sender and transport metadata. A message is required.

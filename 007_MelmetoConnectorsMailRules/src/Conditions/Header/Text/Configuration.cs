@@ -118,7 +118,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Header.Text
 
 				foreach (ValidationResult result in results.Values)
 				{
-					if (result.Validity == Validity.Warning)
+					if (result.Validity == Validity.Warn)
 					{
 						return result;
 					}

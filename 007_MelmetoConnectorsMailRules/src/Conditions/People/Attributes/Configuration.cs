@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Console;
 using Melmeto.Common.UI;
 using Melmeto.Connectors.MailRules.Conditions.People.Attributes.UI;
@@ -145,7 +144,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes
 			{
 				return property.CreateValidationResult(Validity.Valid);
 			}
-			return property.CreateValidationResult(Validity.Accepted);
+			return property.CreateValidationResult(Validity.Valid);
 		}
 
 		public PolicyProcessingEngine.ValidationResult ValidateFilter(PPEProperty property)
@@ -155,7 +154,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes
 			string filterText = LocalDirectoryEntrySet.ValidateFilter(Filter);
 			if (String.IsNullOrEmpty(filterText))
 			{
-				return property.CreateValidationResult(Validity.Accepted);
+				return property.CreateValidationResult(Validity.Valid);
 			}
 			// The returned text is attached to the result only when Advanced is true.
 			if (Advanced)

@@ -5,7 +5,6 @@ using Melmeto.Diagnostics;
 using Melmeto.Messaging;
 using Melmeto.DirectoryServices;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Connectors.MailRules.Transport;
 
 namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes

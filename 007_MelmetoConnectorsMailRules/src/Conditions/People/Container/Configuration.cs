@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Common.UI;
 using Melmeto.Diagnostics;
 
@@ -116,7 +115,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Container
 			{
 				return property.CreateValidationResult(Validity.Valid);
 			}
-			return property.CreateValidationResult(Validity.Accepted);
+			return property.CreateValidationResult(Validity.Valid);
 		}
 
 	}

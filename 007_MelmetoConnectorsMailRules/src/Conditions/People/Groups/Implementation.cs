@@ -38,8 +38,8 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Groups
                 bool result = Configuration.Logic == Melmeto.PolicyProcessingEngine.Logic.And;
                 foreach (LocalDirectoryGroup group in Configuration.Groups)
                 {
-                    // Any membership result other than None counts as a match.
-                    if (group.IsMember(mailUser.DirectoryEntry, true) != LocalDirectoryGroup.Membership.None)
+                    // Any membership result other than NonMember counts as a match.
+                    if (group.IsMember(mailUser.DirectoryEntry, true) != LocalDirectoryGroup.Membership.NonMember)
                     {
                         if (Configuration.Logic == Melmeto.PolicyProcessingEngine.Logic.Or)
                         {

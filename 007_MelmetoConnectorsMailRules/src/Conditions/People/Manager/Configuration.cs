@@ -38,7 +38,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Manager
 		public ValidationResult ValidateManagers( PPEProperty property )
 		{
 			if( Managers.IsEmptySet )
-				return property.CreateValidationResult( Validity.Incomplete );
+				return property.CreateValidationResult( Validity.Invalid );
 			else
 				return property.CreateValidationResult( Validity.Valid );
 		}

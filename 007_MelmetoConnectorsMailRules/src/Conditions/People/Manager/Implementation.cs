@@ -5,7 +5,7 @@ using Melmeto.Messaging;
 
 namespace Melmeto.Connectors.MailRules.Conditions.People.Manager
 {
-	public class Implementation : DirectoryCondition
+	public abstract class Implementation : DirectoryCondition
 	{
 		#region TestUser
 		protected override bool TestUser(MailUser mailUser, PipelineSubmittedMessage message)

@@ -119,6 +119,16 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.UI
             get { return "Policy applies to messages where:"; }
         }
 
+        public string ExceptionBuilderHeading
+        {
+            get { return "Policy DOES NOT apply to messages where:"; }
+        }
+
+        public string UniversalConditionBuilderHeading
+        {
+            get { return "Policy applies to all messages."; }
+        }
+
         #endregion
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Users
 		public ValidationResult ValidateUsers(PPEProperty property)
 		{
 			if (Users.IsEmptySet)
-				return property.CreateValidationResult(Validity.Incomplete);
+				return property.CreateValidationResult(Validity.Invalid);
 			else
 				return property.CreateValidationResult(Validity.Valid);
 		}

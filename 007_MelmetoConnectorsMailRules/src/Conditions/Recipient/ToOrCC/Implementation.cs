@@ -29,6 +29,16 @@ namespace Melmeto.Connectors.MailRules.Conditions.Recipient.ToOrCC
             }
         }
 
+        public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
+        {
+            return RecipientTester.RoutedTest(message, this, ref summary);
+        }
+
+        public override bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary)
+        {
+            return RecipientTester.SubmittedTest(message, args, this, ref summary);
+        }
+
         protected override bool TestUser(MailUser mailUser, PipelineSubmittedMessage message)
         {
             // A recipient matches when its address type shares any flag with the configured type.

@@ -3,7 +3,6 @@ using Melmeto.Connectors.MailRules.Properties;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Messaging.Transport;
 using Melmeto.PolicyProcessingEngine.Resources;
-using Melmeto.PolicyProcessingEngine.TransportProcessing;
 
 
 namespace Melmeto.Connectors.MailRules.Conditions.Sender.Attributes

@@ -1,5 +1,4 @@
 using System.Text;
-using Melmeto.Connectors.MailRules.Conditions.MemberOf;
 using Melmeto.Connectors.MailRules.Conditions.Recipient;
 using Melmeto.Connectors.MailRules.Conditions.Recipient.Groups;
 using Melmeto.Connectors.MailRules.Conditions.People;

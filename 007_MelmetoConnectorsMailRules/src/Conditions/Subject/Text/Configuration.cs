@@ -71,7 +71,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Subject.Text
 			get 
 			{
                 // Any logic other than AND is described as ANY.
-                if (this.Logic == Logic.AND)
+                if (this.Logic == Logic.And)
                     return "The Subject contains ALL of the following words/phrases: ";
                 else
 				    return "The Subject contains ANY of the following words/phrases: ";
@@ -85,7 +85,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Subject.Text
 		{
 			get 
 			{
-                if (this.Logic == Logic.AND)
+                if (this.Logic == Logic.And)
                     return "The Subject contains ALL of the following words/phrases: ";
                 else
 				    return "The Subject contains ANY of the following words/phrases: ";

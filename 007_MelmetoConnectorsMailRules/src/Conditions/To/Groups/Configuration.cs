@@ -31,7 +31,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.Groups
             else
             {
                 // Any logic other than AND reads as ANY.
-                if (Logic == Logic.AND)
+                if (Logic == Logic.And)
                     builder.Append
                         (
                             string.Format
@@ -74,7 +74,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.Groups
             }
             else
             {
-                if (Logic == Logic.AND)
+                if (Logic == Logic.And)
                     builder.Append(string.Format("The message is {0} a member of ALL of the following groups: '", ToHelper.GetLabel(this)));
                 else
                     builder.Append(string.Format("The message is {0} a member of ANY of the following groups: '", ToHelper.GetLabel(this)));

@@ -1,5 +1,4 @@
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Diagnostics;
 
 namespace Melmeto.Connectors.MailRules.Conditions.People.Address.Text

@@ -49,7 +49,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.Address.Text
         {
             get
             {
-                if (Logic == PolicyProcessingEngine.Logic.AND)
+                if (Logic == PolicyProcessingEngine.Logic.And)
                     return string.Format("The {0} address contains ALL of the following character sequences: ", ToHelper.GetLabel(this));
                 
                 // Any logic other than AND reads as ANY.
@@ -62,7 +62,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.Address.Text
             get
             {
                 // Unlike the empty form, there is no list anchor here, because the items follow.
-                if (Logic == PolicyProcessingEngine.Logic.AND)
+                if (Logic == PolicyProcessingEngine.Logic.And)
                     return string.Format
                         (
                             "The <a Name=\"{0}\">{1}</a> address contains ALL of the following character sequences: ", 

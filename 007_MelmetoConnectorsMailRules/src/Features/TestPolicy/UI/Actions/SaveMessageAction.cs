@@ -6,7 +6,6 @@ using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
-using Melmeto.PolicyProcessingEngine.Properties;
 
 namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions
 {

@@ -54,10 +54,10 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions
                     invalid = (result.Validity == Validity.Invalid);
                     break;
                 case ValidateFeatureActionLevel.Warnings:
-                    invalid = (result.Validity == Validity.Warning);
+                    invalid = (result.Validity == Validity.Warn);
                     break;
                 case ValidateFeatureActionLevel.Both:
-                    invalid = (result.Validity == Validity.Invalid || result.Validity == Validity.Warning);
+                    invalid = (result.Validity == Validity.Invalid || result.Validity == Validity.Warn);
                     break;
                 // Any other value, such as a cast of an undefined number, throws.
                 default:

@@ -1,0 +1,103 @@
+using System;
+using System.Text;
+
+namespace Melmeto.Data.Templates.Specialized
+{
+    /// <summary>A signature template: its class derives from Signature.</summary>
+    [Serializable]
+    public class SignatureTemplate : Template
+    {
+        public SignatureTemplate() { }
+
+        public SignatureTemplate(SignatureTemplate other) : base(other) { }
+
+        protected virtual Type ImprintBase
+        {
+            get { return typeof(Signature); }
+        }
+
+        public override void PostCodeBehindDeserialize()
+        {
+            if (!CodeBehind.Bases.Contains(ImprintBase.FullName))
+                CodeBehind.Bases.Insert(0, ImprintBase.FullName);
+            if (!CodeBehind.ReferencedAssemblies.Contains("Melmeto.Data.Templates.Specialized.dll"))
+                CodeBehind.ReferencedAssemblies.Add("Melmeto.Data.Templates.Specialized.dll");
+            base.PostCodeBehindDeserialize();
+        }
+
+        public override object Clone()
+        {
+            return new SignatureTemplate(this);
+        }
+    }
+
+    /// <summary>A disclaimer template: its class derives from Disclaimer.</summary>
+    [Serializable]
+    public class DisclaimerTemplate : SignatureTemplate
+    {
+        public DisclaimerTemplate() { }
+
+        public DisclaimerTemplate(DisclaimerTemplate other) : base(other) { }
+
+        protected override Type ImprintBase
+        {
+            get { return typeof(Disclaimer); }
+        }
+
+        public override object Clone()
+        {
+            return new DisclaimerTemplate(this);
+        }
+    }
+
+    /// <summary>A campaign template: its class derives from Campaign.</summary>
+    [Serializable]
+    public class CampaignTemplate : SignatureTemplate
+    {
+        public CampaignTemplate() { }
+
+        public CampaignTemplate(CampaignTemplate other) : base(other) { }
+
+        protected override Type ImprintBase
+        {
+            get { return typeof(Campaign); }
+        }
+
+        public override object Clone()
+        {
+            return new CampaignTemplate(this);
+        }
+    }
+
+    /// <summary>Builds templates of one kind.</summary>
+    public static class TemplateHelper<T> where T : Template, new()
+    {
+        /// <summary>A template whose three parts hold the given text (escaped for HTML and RTF).</summary>
+        public static T ConstructTemplateFromTextString(string text)
+        {
+            T template = new T();
+            template.Name = typeof(T).Name;
+
+            template.HtmlPart = new HtmlPart();
+            template.HtmlPart.AddFragment(new ConstantFragment("<HTML><BODY><P>" + System.Net.WebUtility.HtmlEncode(text) + "</P></BODY></HTML>"));
+
+            StringBuilder rtf = new StringBuilder("{\\rtf1\\ansi\\ansicpg1252\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}}\\pard\\f0\\fs20 ");
+            foreach (char c in text)
+            {
+                if (c == '\\' || c == '{' || c == '}')
+                    rtf.Append('\\').Append(c);
+                else if (c > 127)
+                    rtf.Append("\\u").Append((int)(short)c).Append('?');
+                else
+                    rtf.Append(c);
+            }
+            rtf.Append("\\par}");
+            template.RtfPart = new RtfPart();
+            template.RtfPart.AddFragment(new ConstantFragment(rtf.ToString()));
+
+            template.PlainTextPart = new PlainTextPart();
+            template.PlainTextPart.AddFragment(new ConstantFragment(text + "\r\n"));
+            return template;
+        }
+    }
+}

@@ -1,0 +1,316 @@
+// Own engine code (issue 13): the console's panels (tabs of a sheet, pages of a wizard), written from the callers.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Melmeto.PolicyProcessingEngine;
+
+namespace Melmeto.Console.Elements
+{
+    /// <summary>
+    /// The base of the console's panels for an object of type T.
+    /// </summary>
+    /// <remarks>
+    /// The console sets <see cref="Owner"/>, calls <see cref="Initialize"/> once, then
+    /// <see cref="LoadUI"/> and <see cref="UIFromConfiguration"/>; when the user applies or saves,
+    /// it calls <see cref="ConfigurationFromUI"/>.
+    /// </remarks>
+    public class PagePanel<T> : UserControl, IMelmetoConsolePanel<T>
+    {
+        private readonly ConsoleActionList m_Actions = new ConsoleActionList();
+        private readonly Dictionary<string, Control> m_PropertyControlMap = new Dictionary<string, Control>();
+        private T m_Owner;
+        private bool m_Initialized;
+
+        public PagePanel()
+        {
+        }
+
+        public virtual ConsoleActionList Actions
+        {
+            get { return m_Actions; }
+        }
+
+        public virtual string TabCaption
+        {
+            get { return Text; }
+        }
+
+        public virtual string WizardTitle
+        {
+            get { return TabCaption; }
+        }
+
+        public virtual string WizardDescription
+        {
+            get { return string.Empty; }
+        }
+
+        public virtual string WizardName
+        {
+            get { return string.Empty; }
+        }
+
+        public virtual Icon Icon
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The object the panel edits; the owner itself when it is a PPE object.
+        /// </summary>
+        public virtual PPEObject PanelOwner
+        {
+            get { return m_Owner as PPEObject; }
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual T Owner
+        {
+            get { return m_Owner; }
+            set { m_Owner = value; }
+        }
+
+        [Browsable(false)]
+        public virtual Dictionary<string, Control> PropertyControlMap
+        {
+            get { return m_PropertyControlMap; }
+        }
+
+        /// <summary>
+        /// Whether <see cref="Initialize"/> has run (the engine runs it once).
+        /// </summary>
+        [Browsable(false)]
+        public bool IsInitialized
+        {
+            get { return m_Initialized; }
+        }
+
+        public virtual void Initialize()
+        {
+        }
+
+        public virtual void LoadUI()
+        {
+        }
+
+        public virtual void UIFromConfiguration(UpdateHint hint)
+        {
+        }
+
+        public virtual void ConfigurationFromUI()
+        {
+        }
+
+        /// <summary>
+        /// Called when the panel becomes the visible tab or page.
+        /// </summary>
+        public virtual void Activate()
+        {
+        }
+
+        /// <summary>
+        /// Called when the panel stops being the visible tab or page.
+        /// </summary>
+        public virtual void Deactivate()
+        {
+        }
+
+        /// <summary>
+        /// Links a property of the panel owner to the control that edits it.
+        /// </summary>
+        public virtual void SetControlProperty(Control control, string propertyName)
+        {
+            PropertyControlMap[propertyName] = control;
+        }
+
+        /// <summary>
+        /// Runs the panel's start once, and fills it from the configuration.
+        /// </summary>
+        public void EnsureLoaded(UpdateHint hint)
+        {
+            if (!m_Initialized)
+            {
+                m_Initialized = true;
+                Initialize();
+                LoadUI();
+            }
+            UIFromConfiguration(hint);
+        }
+    }
+
+    /// <summary>
+    /// A panel that can stand inside a <see cref="ContainerPagePanel{T}"/>.
+    /// </summary>
+    public class ContainablePagePanel<T> : PagePanel<T>
+    {
+        public override PPEObject PanelOwner
+        {
+            get { return PanelOwnerImpl; }
+        }
+
+        /// <summary>
+        /// The object the child panel edits; the owner itself when it is a PPE object.
+        /// </summary>
+        protected virtual PPEObject PanelOwnerImpl
+        {
+            get { return Owner as PPEObject; }
+        }
+    }
+
+    /// <summary>
+    /// A panel made of child panels; the console's calls are passed on to each child.
+    /// </summary>
+    public abstract class ContainerPagePanel<T> : PagePanel<T>
+    {
+        protected abstract IEnumerable<ContainablePagePanel<T>> ChildPanels { get; }
+
+        public override T Owner
+        {
+            get { return base.Owner; }
+            set
+            {
+                base.Owner = value;
+                foreach (ContainablePagePanel<T> child in ChildPanels)
+                    child.Owner = value;
+            }
+        }
+
+        public override void Initialize()
+        {
+            foreach (ContainablePagePanel<T> child in ChildPanels)
+            {
+                child.Owner = Owner;
+                child.Initialize();
+            }
+        }
+
+        public override void LoadUI()
+        {
+            foreach (ContainablePagePanel<T> child in ChildPanels)
+                child.LoadUI();
+        }
+
+        public override void UIFromConfiguration(UpdateHint hint)
+        {
+            foreach (ContainablePagePanel<T> child in ChildPanels)
+                child.UIFromConfiguration(hint);
+        }
+
+        public override void ConfigurationFromUI()
+        {
+            foreach (ContainablePagePanel<T> child in ChildPanels)
+                child.ConfigurationFromUI();
+        }
+    }
+}
+
+namespace Melmeto.Console
+{
+    using Melmeto.Console.Elements;
+
+    /// <summary>
+    /// A panel the console shows for an object of type T: as a tab of the object's sheet, in a
+    /// form or as a wizard page.
+    /// </summary>
+    public interface IMelmetoConsolePanel<T>
+    {
+        ConsoleActionList Actions { get; }
+        string TabCaption { get; }
+        string WizardTitle { get; }
+        string WizardDescription { get; }
+        Icon Icon { get; }
+        PPEObject PanelOwner { get; }
+        T Owner { get; set; }
+        Dictionary<string, Control> PropertyControlMap { get; }
+        void Initialize();
+        void LoadUI();
+        void UIFromConfiguration(UpdateHint hint);
+        void ConfigurationFromUI();
+    }
+
+    /// <summary>
+    /// Hosts a panel that implements <see cref="IMelmetoConsolePanel{T}"/> without deriving from
+    /// <see cref="PagePanel{T}"/>, so the console can treat it as one.
+    /// </summary>
+    public class MelmetoConsolePanelHost<T> : PagePanel<T>
+    {
+        private readonly IMelmetoConsolePanel<T> m_Panel;
+
+        public MelmetoConsolePanelHost(IMelmetoConsolePanel<T> panel)
+        {
+            if (panel == null)
+                throw new ArgumentNullException("panel");
+            m_Panel = panel;
+            Control control = panel as Control;
+            if (control != null)
+            {
+                control.Dock = DockStyle.Fill;
+                Controls.Add(control);
+            }
+        }
+
+        public IMelmetoConsolePanel<T> Panel
+        {
+            get { return m_Panel; }
+        }
+
+        public override ConsoleActionList Actions { get { return m_Panel.Actions; } }
+        public override string TabCaption { get { return m_Panel.TabCaption; } }
+        public override string WizardTitle { get { return m_Panel.WizardTitle; } }
+        public override string WizardDescription { get { return m_Panel.WizardDescription; } }
+        public override Icon Icon { get { return m_Panel.Icon; } }
+        public override PPEObject PanelOwner { get { return m_Panel.PanelOwner; } }
+
+        public override T Owner
+        {
+            get { return m_Panel.Owner; }
+            set { m_Panel.Owner = value; }
+        }
+
+        public override void Initialize()
+        {
+            m_Panel.Initialize();
+            foreach (KeyValuePair<string, Control> pair in m_Panel.PropertyControlMap)
+                PropertyControlMap[pair.Key] = pair.Value;
+        }
+
+        public override void LoadUI() { m_Panel.LoadUI(); }
+        public override void UIFromConfiguration(UpdateHint hint) { m_Panel.UIFromConfiguration(hint); }
+        public override void ConfigurationFromUI() { m_Panel.ConfigurationFromUI(); }
+    }
+
+    /// <summary>
+    /// The general page of a policy: its name and description.
+    /// </summary>
+    public class PolicyGeneralPanel : PagePanel<Policy>
+    {
+        public override PPEObject PanelOwner
+        {
+            get { return Owner == null ? null : Owner.GeneralInfo; }
+        }
+    }
+
+    /// <summary>
+    /// The date range page of a policy: the schedule it applies by.
+    /// </summary>
+    public class PolicyDateRangePanel : PagePanel<Policy>
+    {
+    }
+
+    /// <summary>
+    /// A panel for a connector.
+    /// </summary>
+    public class ConnectorPagePanel : PagePanel<Connector>
+    {
+    }
+
+    /// <summary>
+    /// A panel for the whole configuration.
+    /// </summary>
+    public class MelmetoConfigurationPagePanel : PagePanel<MelmetoConfiguration>
+    {
+    }
+}

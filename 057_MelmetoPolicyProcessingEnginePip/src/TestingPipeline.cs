@@ -1,0 +1,31 @@
+namespace Melmeto.PolicyProcessingEngine.Pipeline
+{
+	/// <summary>
+	/// The pipeline the Test Policy features run a test operand through: built from the connector as it stands
+	/// in the console's configuration (saved or not), recording the audit trail, with every policy detail kept
+	/// and the operations held in memory (OperationMaster.Items).
+	/// </summary>
+	public class TestingPipeline : ProcessingPipeline
+	{
+		public TestingPipeline(Connector connector)
+		{
+			BuildConnectorImplementation(connector.MelmetoConfiguration, connector.Declaration.Id);
+			BuildPipeline();
+		}
+
+		protected override bool Record
+		{
+			get { return true; }
+		}
+
+		protected override bool Verbose
+		{
+			get { return true; }
+		}
+
+		protected override bool UseFilePersistance
+		{
+			get { return false; }
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Melmeto.Tests.AliasManager
+{
+	public class SendAsAgentTests : IClassFixture<AliasManagerFixture>, IDisposable
+	{
+		private readonly string _folder = Path.Combine(Path.GetTempPath(), "melmeto-sendas-" + Guid.NewGuid().ToString("N"));
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+			try { Directory.Delete(_folder, true); } catch { }
+		}
+
+		[Fact]
+		public void WithoutLicenceTheHostedAgentLeavesTheSenderAndLogsThatItIsUnlicensed()
+		{
+			var licence = Path.Combine(AliasManagerFixture.ProductFolder, "license.lic");
+			Assert.False(File.Exists(licence), "This test needs a machine without an Email Alias Manager licence.");
+			Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(_folder, "eventlog"));
+			var input = Directory.CreateDirectory(Path.Combine(_folder, "in")).FullName;
+			File.WriteAllText(Path.Combine(input, "mail.eml"),
+				"From: Alice Green <alice.green@melmeto.test>\r\n" +
+				"To: Bob Brown <bob.brown@melmeto.test>\r\n" +
+				"Subject: Quarterly figures\r\n" +
+				"X-MELMETO-EMAILALIASMANAGER-SENDAS: alice@melmeto.local\r\n" +
+				"Content-Type: text/plain\r\n\r\nFigures attached.\r\n");
+
+			var agent = typeof(Melmeto.IdentityManager.Agent.SendAsAgentFactory).Assembly.Location;
+			var written = TransportHost.Program.Run(agent, "Melmeto.IdentityManager.Agent.SendAsAgentFactory", input, Path.Combine(_folder, "out"));
+
+			var output = File.ReadAllText(written.Single());
+			Assert.Contains("X-Sender: alice.green@melmeto.test", output);
+			Assert.Contains("From: Alice Green <alice.green@melmeto.test>", output);
+			var log = new EventLog("Application");
+			Assert.Contains(log.Entries.Cast<EventLogEntry>(), e => e.EntryType == EventLogEntryType.Error &&
+				e.Source == "Melmeto Email Alias Manager" && e.Message.Contains("not licensed"));
+		}
+	}
+}

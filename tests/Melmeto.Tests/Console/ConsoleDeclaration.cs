@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+using Melmeto.Console.Elements;
+using Melmeto.PolicyProcessingEngine;
+
+namespace Melmeto.Tests.Console
+{
+	/// <summary>
+	/// A declaration of one connector with one capability whose policies show one panel, put where
+	/// MelmetoDeclaration.Create() reads it for the tests of one class; the shipped one is put back.
+	/// </summary>
+	public sealed class ConsoleDeclaration : IDisposable
+	{
+		private readonly byte[] m_shipped;
+
+		public ConsoleDeclaration()
+		{
+			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
+				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
+			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, Xml, Encoding.UTF8 );
+		}
+
+		public void Dispose()
+		{
+			if( m_shipped != null )
+				File.WriteAllBytes( MelmetoDeclaration.DeclarationFileName, m_shipped );
+			else
+				File.Delete( MelmetoDeclaration.DeclarationFileName );
+		}
+
+		public static readonly Guid ConnectorId = new Guid( "6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61" );
+		public static readonly Guid CapabilityId = new Guid( "7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72" );
+
+		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<MelmetoDeclaration>
+  <Version>1</Version>
+  <Id>8e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c83</Id>
+  <BaseFolder>MelmetoConsoleTests</BaseFolder>
+  <ConnectorDeclarations>
+    <ConnectorDeclaration>
+      <Id>6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61</Id>
+      <Name>Console Test Connector</Name>
+      <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
+      <SettingsClass>Melmeto.Tests.PolicyEngine.TestConnectorSettings</SettingsClass>
+      <CapabilityDeclarations>
+        <CapabilityDeclaration>
+          <Id>7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72</Id>
+          <Name>Console Test Capability</Name>
+          <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
+          <SettingsClass>Melmeto.Tests.PolicyEngine.TestCapabilitySettings</SettingsClass>
+          <ConfigurationClass>Melmeto.Tests.Console.PanelConfiguration</ConfigurationClass>
+        </CapabilityDeclaration>
+      </CapabilityDeclarations>
+    </ConnectorDeclaration>
+  </ConnectorDeclarations>
+  <ReleaseInformation>
+    <ReleaseId>9a4a98ed-bd4f-4f69-91d7-8d8c6fad7e95</ReleaseId>
+    <ReleaseFamily>Melmeto Console Tests</ReleaseFamily>
+  </ReleaseInformation>
+  <ProductAdaptorDeclaration>
+    <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
+    <ImplementationClass>Melmeto.Tests.PolicyEngine.TestProductAdaptor</ImplementationClass>
+  </ProductAdaptorDeclaration>
+</MelmetoDeclaration>";
+	}
+
+	/// <summary>The policy configuration of the test capability: its policies show one <see cref="NamePanel"/>.</summary>
+	public class PanelConfiguration : CapabilityConfiguration
+	{
+		public override Control[] ConfigurationPanels { get { return new Control[] { new NamePanel() }; } }
+		public override Control[] WizardPanels { get { return new Control[0]; } }
+		public override System.Drawing.Icon Icon { get { return null; } }
+		protected override void DefineProperties() { }
+	}
+
+	/// <summary>A tiny panel: a text box for the policy's name.</summary>
+	public class NamePanel : PagePanel<Policy>
+	{
+		public readonly TextBox NameBox = new TextBox();
+		public Melmeto.Console.UpdateHint? LastHint;
+
+		public override string TabCaption { get { return "Name"; } }
+
+		public override void Initialize()
+		{
+			Controls.Add( NameBox );
+		}
+
+		public override void UIFromConfiguration( Melmeto.Console.UpdateHint hint )
+		{
+			LastHint = hint;
+			NameBox.Text = Owner.GeneralInfo.Name;
+		}
+
+		public override void ConfigurationFromUI()
+		{
+			Owner.GeneralInfo.Name = NameBox.Text;
+		}
+	}
+}
