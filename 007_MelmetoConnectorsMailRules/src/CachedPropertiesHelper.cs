@@ -2,6 +2,7 @@ using System;
 
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Templates;
+using Melmeto.Data.Templates.Specialized;
 using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Connectors.MailRules
@@ -82,7 +83,7 @@ namespace Melmeto.Connectors.MailRules
         // Each property the imprint reports as used becomes one directory field request.
         foreach (System.Reflection.PropertyInfo usedProperty in imprint.UsedProperties)
         {
-          categorizer.RequestCachedProperty(ADFieldNameAttribute.GetADFieldFrom(usedProperty));
+          categorizer.RequestCachedProperty(Melmeto.Data.Templates.Renderer.RenderPropertiesHelpers.GetADFieldFrom(usedProperty));
         }
       }
     }

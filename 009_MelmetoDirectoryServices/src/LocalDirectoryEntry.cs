@@ -606,6 +606,14 @@ namespace Melmeto.DirectoryServices
 
         #region helpers
 
+        /// <summary>
+        /// The first value of a property as text, or null when the entry holds none.
+        /// </summary>
+        public string this[string property]
+        {
+            get { return FirstValue(property); }
+        }
+
         private string FirstValue(string property)
         {
             List<object> values;

@@ -163,7 +163,7 @@ namespace Melmeto.Products.OutlookPictures
         {
             SetProperties();
             // Expects at least one objectGuid value, read as the GUID's bytes.
-            Filter = StandardQueries.ObjectWithGuid(new Guid(((byte[])nameToFind.Properties["objectGuid"][0])));
+            Filter = StandardQueries.ObjectWithGuid(LocalDirectoryEntry.Create(nameToFind).ObjectGuid);
             SearchAD();
         }
 

@@ -15,6 +15,7 @@ using Melmeto.Capabilities.MailRules.AutoResponders.Templates;
 
 namespace Melmeto.Capabilities.MailRules.AutoResponders
 {
+#if AUTORESPONDER_OLD_ENUMS // older copy (Single/Multiple); the current AutoReplyDeliveryOption is in AutoResponderCapabilityEnums.cs
     /// <summary>
     /// Stored in DeliveryOption, which defaults to Single.
     /// </summary>
@@ -23,6 +24,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         Single,
         Multiple
     }
+#endif
 
     public class AutoReplyOptions : ChildOption<AutoResponderCapabilityConfiguration>, ISupportCachedProperties
     {

@@ -11,6 +11,7 @@ using Melmeto.Connectors.MailRules;
 
 namespace Melmeto.Capabilities.MailRules.AutoResponders
 {
+#if AUTORESPONDER_OLD_ENUMS // older copy (Single/Multiple); the current AutoReplySenderOption is in AutoResponderCapabilityEnums.cs
     /// <summary>
     /// OriginalMessageRecipient is the default, and SpecifiedAddress makes Sender required while
     /// auto-reply is on.
@@ -20,6 +21,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         OriginalMessageRecipient,
         SpecifiedAddress
     }
+#endif
 
     public class AutoReplySenderOptions : ChildOption<AutoReplyOptions>, ISupportCachedProperties
     {

@@ -193,6 +193,21 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
             get { return "Once you have completed this wizard, click Save to save your new policy or Cancel to discard it. When you click Save, this new Auto Responder policy will be deployed to your Exchange Organization."; }
         }
 
+        public override string EditPolicyTitle
+        {
+            get { return "Edit Auto Responder Policy"; }
+        }
+
+        public override string FinishEditPolicyWizardDescription
+        {
+            get { return "Congratulations. Your Auto Responder policy has been successfully edited. Click Finish to complete this Wizard."; }
+        }
+
+        public override string FinishEditPolicyWizardInstructions
+        {
+            get { return "Once you have completed this wizard, click Save to save your changes or Cancel to discard them. When you click Save, this Auto Responder policy will be deployed to your Exchange Organization."; }
+        }
+
         /// <summary>
         /// The two choices for what follows this policy: go on to the next auto-responder policy,
         /// or stop processing them.

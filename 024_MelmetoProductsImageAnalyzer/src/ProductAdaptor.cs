@@ -69,7 +69,7 @@ namespace Melmeto.Products.ImageAnalyzer
 		{
 			// Returns the same guid that GetConnectorResources accepts, so resources can always be
 			// fetched for the primary connector.
-			get { return Connectors.MailRules.Implementation.ConnectorGuid; }
+			get { return Connectors.MailRules.Implementation.MRDefaultGuid; }
 		}
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace Melmeto.Products.ImageAnalyzer
         {
 			// Only the mail-rules connector guid is recognised. A new resources object is built on
 			// every call, which also reloads the connector icon each time.
-			if (connectorId == Connectors.MailRules.Implementation.ConnectorGuid)
+			if (connectorId == Connectors.MailRules.Implementation.MRDefaultGuid)
 			{
 				return new ImageAnalyzerConnectorResources();
 			}

@@ -1,5 +1,5 @@
 /*
- * Lists three outcomes for a message: nothing, quarantine or monitor.
+ * Lists the outcomes for a message: nothing, quarantine, monitor, or allow only (nothing is recorded).
  */
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
 {
@@ -7,6 +7,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
     {
         Nothing,
         Quarantine,
-        Monitor
+        Monitor,
+        AllowOnly
     }
 }

@@ -6,7 +6,6 @@ using Melmeto.Console;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar;
 
-using Melmeto.Properties;
 using Melmeto.Console.Resources;
 using Melmeto.Common;
 using Melmeto.Common.UI.DotNetBar.Controls;

@@ -35,7 +35,7 @@ namespace Melmeto.Connectors.OutlookSettings
 				 ||
 				 (CapabilityId == Disclaimers.Implementation.DisclaimerCapabilityId)
 				 ||
-				 (CapabilityId == Signatures.Implementation.SignatureCapabilityId)
+				 (CapabilityId == OutlookSettings.Signatures.Implementation.SignatureCapabilityId)
 			 )
 				return true;
 

@@ -5,6 +5,7 @@ namespace Melmeto.Connectors.OutlookSettings
 	using System.DirectoryServices;
 	using System.Collections.Generic;
 	using Melmeto.PolicyProcessingEngine;
+	using Melmeto.PolicyProcessingEngine.Pipeline;
 
 	/// <summary>
 	/// Outlook Connector static resources manager.
@@ -120,7 +121,7 @@ namespace Melmeto.Connectors.OutlookSettings
 					pipeline.Process(user, null);
 
 					// if processing has failed cancel the oeration
-					if (user.Operation.CurrentState == Melmeto.Diagnostics.Operation.State.Failed)
+					if (user.Operation.CurrentState == Melmeto.Diagnostics.Operation.State.Error)
 					{
 						user.Dispose();
 						user = null;

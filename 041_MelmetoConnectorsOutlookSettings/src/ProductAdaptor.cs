@@ -12,7 +12,6 @@ namespace Melmeto.Connectors.OutlookSettings
 	using Melmeto.PolicyProcessingEngine;
 	using Melmeto.Console.Resources;
 	using Melmeto.Console;
-	using Melmeto.Console.Actions;
 	using Melmeto.Connectors.OutlookSettings.Resources;
 
 	/// <summary>
@@ -121,7 +120,7 @@ namespace Melmeto.Connectors.OutlookSettings
 			{
 				// Queries the Exchange version on every read. If no Exchange version is found,
 				// status mails are not sent through the pickup folder.
-				return Melmeto.Common.ExchangeInformation.GetExchangeVersion() != Melmeto.Common.ExchangeVersion.None;
+				return Melmeto.Common.ExchangeInformation.GetExchangeVersion() != Melmeto.Common.ExchangeVersion.Unknown;
 			}
 		}
 

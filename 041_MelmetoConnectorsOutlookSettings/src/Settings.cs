@@ -514,6 +514,23 @@ namespace Melmeto.Connectors.OutlookSettings
             return security;
         }
 
+        private static T MergePermissions<T>(T original, T merge) where T : FileSystemSecurity
+        {
+            T security = original;
+            if (security == null)
+            {
+                security = merge;
+            }
+            else
+            {
+                foreach (FileSystemAccessRule fileSystemAccessRule in merge.GetAccessRules(true, false, typeof(SecurityIdentifier)))
+                {
+                    security.SetAccessRule(fileSystemAccessRule);
+                }
+            }
+            return security;
+        }
+
         private FileShareSecurity GetShareSecurity(out FileShareInfo shareInfo)
         {
             FileShareSecurity currentAccess = null;
@@ -645,7 +662,7 @@ namespace Melmeto.Connectors.OutlookSettings
                 messageBuilder.AppendLine();
                 messageBuilder.AppendLine();
                 messageBuilder.Append(GetPermissionText(result.Share));
-                return property.CreateValidationResult(Validity.PersistentWarning, messageBuilder.ToString());
+                return property.CreateValidationResult(Validity.StrongWarn, messageBuilder.ToString());
             }
             catch (Exception ex)
             {
@@ -733,7 +750,7 @@ namespace Melmeto.Connectors.OutlookSettings
                     rootAccessMissing = currentRootAccess == null || Implementation.CheckPermissions(currentRootAccess, shareInfo.IsLocal ? Implementation.LocalRootAccess : Implementation.RemoteRootAccess, Implementation.CompareRootAccessRule) == false;
                 }
 
-                Validity validity = shareAccessMissing == false && rootAccessMissing == false ? Validity.Valid : Validity.Warning;
+                Validity validity = shareAccessMissing == false && rootAccessMissing == false ? Validity.Valid : Validity.Warn;
                 if (validity == Validity.Valid)
                 {
                     return property.CreateValidationResult(Validity.Valid);
@@ -861,7 +878,7 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             if (ShowOSUCErrorBubbles)
             {
-                return property.CreateValidationResult(Validity.Warning);
+                return property.CreateValidationResult(Validity.Warn);
             }
 
             return property.CreateValidationResult(Validity.Valid);
@@ -871,7 +888,7 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             if (PauseOSUC)
             {
-                return property.CreateValidationResult(Validity.Warning);
+                return property.CreateValidationResult(Validity.Warn);
             }
 
             return property.CreateValidationResult(Validity.Valid);
@@ -898,7 +915,7 @@ namespace Melmeto.Connectors.OutlookSettings
             }
             catch (Exception ex)
             {
-                return property.CreateValidationResult(Validity.Warning, string.Format("The Outlook Settings Web Service on this computer cannot be contacted at this time. The error message is:{0}{0}{1}", Environment.NewLine, ex.Message));
+                return property.CreateValidationResult(Validity.Warn, string.Format("The Outlook Settings Web Service on this computer cannot be contacted at this time. The error message is:{0}{0}{1}", Environment.NewLine, ex.Message));
             }
         }
 
@@ -946,7 +963,7 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             if (Properties[PropertyNames.OWASignatureSize].Modified)
             {
-                return property.CreateValidationResult(Validity.Warning);
+                return property.CreateValidationResult(Validity.Warn);
             }
 
             return property.CreateValidationResult(Validity.Valid);
@@ -963,13 +980,13 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             switch (reason)
             {
-                case DeploymentReason.OSUCSettingsChanged:
+                case DeploymentReason.BeforeConfigurationChanged:
                     WriteOSUCConfigFile(originalVersion);
                     break;
-                case DeploymentReason.OSUCChanged:
+                case DeploymentReason.AfterConfigurationChanged:
                     DeployOSUC();
                     break;
-                case DeploymentReason.OSUCChanged | DeploymentReason.OSUCSettingsChanged:
+                case DeploymentReason.Startup:
                     WriteOSUCConfigFile();
                     DeployOSUC();
                     break;

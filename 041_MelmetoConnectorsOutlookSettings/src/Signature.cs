@@ -53,7 +53,7 @@ namespace Melmeto.Connectors.OutlookSettings
             SequenceId = Guid.NewGuid();
         }
 
-        public Signature(Options options, string displayName, string templateName, OutlookUser user) : this()
+        public Signature(Signatures.Options options, string displayName, string templateName, OutlookUser user) : this()
         {
             // A null options argument gives default SignatureOptions; the three-argument
             // constructor relies on this.

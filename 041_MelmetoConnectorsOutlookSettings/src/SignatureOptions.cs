@@ -108,28 +108,28 @@ namespace Melmeto.Connectors.OutlookSettings
             // The parameterless constructor takes the defaults of a fresh Options: local images
             // attached, remote images unchanged, Outlook deployment only, default for both new
             // messages and replies, and not read-only.
-            LoadOptions(new Options());
+            LoadOptions(new Signatures.Options());
         }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SignatureOptions"/> class.
         /// </summary>
         /// <param name="options">The options.</param>
-        public SignatureOptions(Options options)
+        public SignatureOptions(Signatures.Options options)
         {
             // A null options argument falls back to the same defaults as the parameterless
             // constructor, so every flag is always set.
             if (options != null)
                 LoadOptions(options);
             else
-                LoadOptions(new Options());
+                LoadOptions(new Signatures.Options());
         }
 
         /// <summary>
         /// Loads the options.
         /// </summary>
         /// <param name="options">The options.</param>
-        private void LoadOptions(Options options)
+        private void LoadOptions(Signatures.Options options)
         {
             // Each image flag is true only for ImageActionMode.Attach; any other mode, DoNotChange
             // included, leaves it false.
@@ -143,8 +143,8 @@ namespace Melmeto.Connectors.OutlookSettings
             this.DefaultReply = ((options.DefaultSignatureMode & DefaultSignatureMode.RepliesAndForwards) == DefaultSignatureMode.RepliesAndForwards);
             // A DeploymentMode that carries both the Outlook and OWA bits sets both
             // DeployToOutlook and DeployToOWA.
-            this.DeployToOutlook = ((options.DeploymentMode & DeploymentMode.Outlook) == DeploymentMode.Outlook);
-            this.DeployToOWA = ((options.DeploymentMode & DeploymentMode.OWA) == DeploymentMode.OWA);
+            this.DeployToOutlook = ((options.DeploymentMode & Signatures.DeploymentMode.Outlook) == Signatures.DeploymentMode.Outlook);
+            this.DeployToOWA = ((options.DeploymentMode & Signatures.DeploymentMode.OWA) == Signatures.DeploymentMode.OWA);
             this.ReadOnly = options.MarkSignatureReadOnly;
         }
 

@@ -28,7 +28,7 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 		
 		static void ApplyPermissions_Report(System.Object sender, Program.ReportEventArgs e)
 		{
-			var writer = e.IsError ? Console.Error : Console.Out;
+			var writer = e.IsError ? global::System.Console.Error : global::System.Console.Out;
 			writer.WriteLine(e.Text);
 			// Errors only accumulate, so one failed item makes the whole run end with -1.
 			s_HasErrors = s_HasErrors | e.IsError;
@@ -37,7 +37,7 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 		static int DisplayUsage(bool showError)
 		{
 			var result = showError ? ERROR_INVALID_ARG : 0;
-			var output = showError ? Console.Error : Console.Out;
+			var output = showError ? global::System.Console.Error : global::System.Console.Out;
 			if (showError) output.WriteLine("Invalid argument(s)");
 			output.WriteLine("Usage: SetDeploymentFolderPermissions [/L]");
 			output.WriteLine();
@@ -98,13 +98,13 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 			
 			catch (MelmetoConfigurationCommunicationException e)
 			{
-				Console.Error.WriteLine(e.Message);
+				global::System.Console.Error.WriteLine(e.Message);
 				if (commandArgs.WriteToEventLog) Log.LogError(e,"Failed to access configuration service");
 				result = -2;
 			}
 			catch (RemotingException e)
 			{
-				Console.Error.WriteLine(e.Message);
+				global::System.Console.Error.WriteLine(e.Message);
 				if (commandArgs.WriteToEventLog) Log.LogError(e,"Failed to communicate with configuration service");
 				result = -3;
 			}
@@ -330,12 +330,12 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 			{
 				// A partial root result still counts as success; only the share result must be
 				// fully successful.
-				return result == RootPermissionsResult.PermissionsSuccessful || result == RootPermissionsResult.PermissionsPartial;
+				return result == RootPermissionsResult.Succeeded || result == RootPermissionsResult.RemoteSetNotAttempted;
 			}
 			
 			static bool PermissionSetSucceeded(SharePermissionResult result)
 			{
-				return result == SharePermissionResult.Success;
+				return result == SharePermissionResult.Succeeded;
 			}
 			
 			void ResetOSUCPermissions(string deploymentFolder)

@@ -22,6 +22,8 @@ namespace Melmeto.PolicyProcessingEngine
         /// </summary>
         void Preload();
         void Presave();
+        void Postload();
+        void Postsave();
         /// <summary>
         /// These are the PowerShell snap-ins the runspace must have for PSLoad and PSSave.
         /// </summary>

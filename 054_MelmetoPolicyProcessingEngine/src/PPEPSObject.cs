@@ -483,6 +483,14 @@ namespace Melmeto.PolicyProcessingEngine
         {
         }
 
+        public void Postload()
+        {
+        }
+
+        public void Postsave()
+        {
+        }
+
         public virtual void OnPSLoaded()
         {
         }

@@ -226,7 +226,7 @@ namespace Melmeto.PolicyProcessingEngine
 		/// Drops pending removals for items that are still in the collection, so they are not
 		/// deleted on save.
 		/// </summary>
-		public void Presave()
+		public virtual void Presave()
 		{
 			foreach (PPEPSObject ppeObject in this)
 				if (_objectsRemoved.Contains(ppeObject))
@@ -239,6 +239,14 @@ namespace Melmeto.PolicyProcessingEngine
         public virtual void Preload()
         {
             Clear();
+        }
+
+        public virtual void Postload()
+        {
+        }
+
+        public virtual void Postsave()
+        {
         }
 
 		void RemoveOldObjects(Runspace runspace, Operation operation)

@@ -166,6 +166,11 @@ namespace Melmeto.PolicyProcessingEngine
                     }
                 }
             }
+
+            foreach (IPowershellSerializer serializer in serializers)
+            {
+                serializer.Postload();
+            }
         }
 
         /// <summary>
@@ -199,6 +204,11 @@ namespace Melmeto.PolicyProcessingEngine
                         operation.Info(string.Format("{0}{1}{2}", x.Message, Environment.NewLine, x.ToString()));
                     }
                 }
+            }
+
+            foreach (IPowershellSerializer serializer in serializers)
+            {
+                serializer.Postsave();
             }
         }
 

@@ -376,6 +376,9 @@ namespace Microsoft.Exchange.Data.Transport
         public abstract void SubmitMessage(EmailMessage message);
     }
 
+    // In the Routing namespace, as in the real API (callers import Microsoft.Exchange.Data.Transport.Routing).
+    namespace Routing
+    {
     public class QueuedMessageEventArgs : System.EventArgs
     {
         internal QueuedMessageEventArgs(MailItem mailItem)
@@ -384,6 +387,7 @@ namespace Microsoft.Exchange.Data.Transport
         }
 
         public MailItem MailItem { get; private set; }
+    }
     }
 
     /// <summary>The source of a queued-message event: what the agent asks of it is recorded for the host.</summary>

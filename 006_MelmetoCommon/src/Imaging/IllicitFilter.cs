@@ -27,7 +27,7 @@ namespace Melmeto.Common.Imaging
             else if (this.Result > 74)
                 Band = IllicitLevel.Porn;
             else 
-                Band = IllicitLevel.Suspected;
+                Band = IllicitLevel.Suspect;
         }
 
         /// <summary>
@@ -75,17 +75,22 @@ namespace Melmeto.Common.Imaging
             /// <summary>
             /// The passed data stream could not be decoded
             /// </summary>
-            CouldNotDecode,
+            DecodingFailed,
 
             /// <summary>
             /// Too much data was passed to the IllicitFilter
             /// </summary>
-            TooMuchData,
+            StreamTooBig,
 
             /// <summary>
             /// The passed image was too small to detect illicit content in.
             /// </summary>
-            TooSmall
+            ImageBelowMinimumThreshold,
+
+            /// <summary>
+            /// The calling application may not use the image engine (set by the image analyzer, 027).
+            /// </summary>
+            UnsupportedApplication
         }
 
         /// <summary>
@@ -148,7 +153,7 @@ namespace Melmeto.Common.Imaging
         /// Construct, using the Normal sensitivity
         /// </summary>
         public IllicitFilter()
-            : this(Sensitivity.Normal)
+            : this(Sensitivity.Medium)
         {
         }
 
@@ -172,7 +177,7 @@ namespace Melmeto.Common.Imaging
                         return 85;
                     case Sensitivity.High:
                         return 75;
-                    case Sensitivity.Normal:
+                    case Sensitivity.Medium:
                         return 65;
                     case Sensitivity.Low:
                         return 55;
@@ -220,9 +225,9 @@ namespace Melmeto.Common.Imaging
             {
                 case MeasureError.InvalidImage:
                     throw new InvalidDataException("The passed data is not a valid image");
-                case MeasureError.TooSmall:
+                case MeasureError.ImageBelowMinimumThreshold:
                     throw new InvalidDataException("The image is below the minimum specified dimensions");
-                case MeasureError.CouldNotDecode:
+                case MeasureError.DecodingFailed:
                     throw new InvalidDataException("The image data could not be decoded into BGR");
                 default:
                     return result.Level;
@@ -239,7 +244,7 @@ namespace Melmeto.Common.Imaging
             }
             else if (width < minWidth || height < minHeight)
             {
-                result = new MeasureResult(MeasureError.TooSmall);
+                result = new MeasureResult(MeasureError.ImageBelowMinimumThreshold);
             }
             else
             {
@@ -247,7 +252,7 @@ namespace Melmeto.Common.Imaging
                 byte[] imageBuffer = new byte[stride];
                 if (!IAMethods.DecodeImageIntoBGRBuffer(data, data.Length, imageBuffer, stride))
                 {
-                    result = new MeasureResult(MeasureError.CouldNotDecode);
+                    result = new MeasureResult(MeasureError.DecodingFailed);
                 }
                 else
                 {
@@ -305,7 +310,7 @@ namespace Melmeto.Common.Imaging
             if (engineValue == -2)
             {
                 //  Read fail
-                level = new Illicitness(IllicitLevel.Unsupported);
+                level = new Illicitness(IllicitLevel.ScanningNotSupported);
             }
             else if (engineValue == -3) // image too small
             {

@@ -12,11 +12,15 @@ namespace Melmeto.Common.Imaging
 		[LocalizedEnumDescription(typeof(IllicitLevel), "IllicitLevel_Clean_EnumDescription")]
         Clean,
 		[LocalizedEnumDescription(typeof(IllicitLevel), "IllicitLevel_Suspected_EnumDescription")]
-		Suspected,
+		Suspect,
 		[LocalizedEnumDescription(typeof(IllicitLevel), "IllicitLevel_Porn_EnumDescription")]
 		Porn,
 		[LocalizedEnumDescription(typeof(IllicitLevel), "IllicitLevel_Unsupported_EnumDescription")]
-		Unsupported
+		ScanningNotSupported,
+		// The levels the image analyzer's evidence records (027) also use.
+		Unmatched,
+		Illicit,
+		Criminal
 	}
 	#endregion
 }

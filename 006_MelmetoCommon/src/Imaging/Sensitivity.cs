@@ -12,7 +12,7 @@ namespace Melmeto.Common.Imaging
 		[LocalizedEnumDescription(typeof(Sensitivity), "Sensitivity_Low_EnumDescription")]
 		Low,
 		[LocalizedEnumDescription(typeof(Sensitivity), "Sensitivity_Normal_EnumDescription")]
-        Normal,
+        Medium,
 		[LocalizedEnumDescription(typeof(Sensitivity), "Sensitivity_High_EnumDescription")]
 		High,
 		[LocalizedEnumDescription(typeof(Sensitivity), "Sensitivity_VeryHigh_EnumDescription")]

@@ -72,7 +72,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
             MailRulesImprint imprint = mailRulesTemplate.CreateImprint() as MailRulesImprint;
             foreach (System.Reflection.PropertyInfo propertyInfo in imprint.UsedProperties)
             {
-                Categorizer.RequestCachedProperty(ADFieldNameAttribute.GetADFieldFrom(propertyInfo));
+                Categorizer.RequestCachedProperty(Melmeto.Data.Templates.Renderer.RenderPropertiesHelpers.GetADFieldFrom(propertyInfo));
             }
 
             // vCard fields are requested only when a vCard is attached.

@@ -117,7 +117,7 @@ namespace Melmeto.Connectors.MailRules.Templates
             // base preview renders.
             foreach (PropertyInfo prop in imprint.UsedProperties)
             {
-                imprint.Categorizer.RequestCachedProperty(ADFieldNameAttribute.GetADFieldFrom(prop));
+                imprint.Categorizer.RequestCachedProperty(Melmeto.Data.Templates.Renderer.RenderPropertiesHelpers.GetADFieldFrom(prop));
             }
 
             imprint.Categorizer.Categorize(imprint.Envelope.Message.From);

@@ -15,7 +15,6 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
             /// Subscribers are held in a single multicast delegate field, and each accessor writes
             /// a new combined or reduced delegate back to it rather than changing a list in place.
             /// </summary>
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public event MailStatisticsRowChangeEventHandler MailStatisticsRowChanged {
                 // Synchronized on an instance accessor locks the table object itself, so
@@ -41,7 +40,6 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
             /// Uses the same pattern as MailStatisticsRowChanged, but stores its handlers in a
             /// separate field, so subscribing to one event never affects the other two.
             /// </summary>
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public event MailStatisticsRowChangeEventHandler MailStatisticsRowDeleting {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -62,7 +60,6 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
             /// Uses the same locked combine and remove pattern as the two events above, with its
             /// own field.
             /// </summary>
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public event MailStatisticsRowChangeEventHandler MailStatisticsRowDeleted {
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]

@@ -584,7 +584,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
             }
 
             IllicitLevel ISuspiciousMessageAttachment.IllicitLevel {
-                get { return IsIllicitLevelIDNull() ? IllicitLevel.Unmatched : (IllicitLevel)this.IllicitLevelID; }
+                get { return IsIllicitLevelIDNull() ? Melmeto.Common.Imaging.IllicitLevel.Unmatched : (Melmeto.Common.Imaging.IllicitLevel)this.IllicitLevelID; }
                 set { this.IllicitLevelID = (int)value; }
             }
 

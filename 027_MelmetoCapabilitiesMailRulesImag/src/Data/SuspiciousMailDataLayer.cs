@@ -170,7 +170,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 			{
 				return
 					s_MailAttachmentBasePath ??
-						(s_MailAttachmentBasePath = Declaration.GetFunctionFolder(@"Data\Attachments"));
+						(s_MailAttachmentBasePath = Declaration.GetFunctionFolder(Path.Combine("Data", "Attachments")));
 			}
 		}
 
@@ -180,7 +180,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 			{
 				return
 					s_MailContentsBasePath ??
-						(s_MailContentsBasePath = Declaration.GetFunctionFolder(@"Data\Messages"));
+						(s_MailContentsBasePath = Declaration.GetFunctionFolder(Path.Combine("Data", "Messages")));
 			}
 		}
 
@@ -362,7 +362,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 		{
 			long folder1 = value % 16;
 			long folder2 = value / 16 % 16;
-			return string.Format("{0:d}\\{1:d}", folder1, folder2);
+			return string.Format("{0:d}{2}{1:d}", folder1, folder2, Path.DirectorySeparatorChar);
 		}
 
 		/// <summary>

@@ -15,8 +15,6 @@ using System.Windows.Forms;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.Console;
-using Melmeto.PolicyProcessingEngine.Properties;
-using Melmeto.PolicyProcessingEngine.Conditions;
 
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPListProviders;
@@ -28,6 +26,7 @@ using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.C
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.SenderReputation;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Attachments;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commtouch;
+using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Reports;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules;
 using Melmeto.PolicyProcessingEngine.Resources;
@@ -114,6 +113,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
 			AddProvider( new SenderFilter( this ) );
 			AddProvider( new RecipientFilter( this ) );
 			AddProvider( new AutoWhiteListFilter( this ) );
+			AddProvider( new GreylistingFilter( this ) );
 			AddProvider( new SenderIdFilter( this ) );
 			AddProvider( new ContentFilter( this ) );
 			AddProvider( new SenderReputationFilter( this ) );

@@ -71,11 +71,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
             }
         }
 
-        public override Melmeto.Common.Imaging.Icons.IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get
             {
-                return new Melmeto.Common.Imaging.Icons.IconHolder(new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Resources.Icons), "Settings"));
+                return (System.Drawing.Icon)(new Melmeto.Common.Imaging.Icons.IconHolder(new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Resources.Icons), "Settings")));
             }
         }
 

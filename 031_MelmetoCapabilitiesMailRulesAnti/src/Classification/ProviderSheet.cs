@@ -9,6 +9,7 @@
 using System;
 using Melmeto.Common.UI;
 using System.Windows.Forms;
+using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.Common.UI.DotNetBar;
 using Melmeto.Diagnostics;

@@ -13,11 +13,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
 {
     public class Resource : IPPEFeatureResource
     {
-        public IconHolder Icon
+        public System.Drawing.Icon Icon
         {
             get
             {
-                return new IconHolder(new IconHolder(typeof(reso.Icons), "Classification"));
+                return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(reso.Icons), "Classification")));
             }
         }
 

@@ -13,12 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Buses;
 using Melmeto.PolicyProcessingEngine.Feature;
-using Melmeto.PolicyProcessingEngine.Feature.Events;
-using Melmeto.PolicyProcessingEngine.Feature.Feedback;
-using Melmeto.PolicyProcessingEngine.Feature.Fields;
-using Melmeto.PolicyProcessingEngine.Feature.Outputs;
 using System.Windows.Forms;
 using Melmeto.Common.Imaging.Icons;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports.CatchRate;
@@ -183,7 +178,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports
         }
 
         [XmlIgnore]
-        public Feature.Feature Feature { get; set; }
+        public PolicyProcessingEngine.Feature.Feature Feature { get; set; }
 
         public object this[string property]
         {

@@ -6,22 +6,16 @@
  */
 using Melmeto.Diagnostics;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.BusinessActions;
 using Melmeto.PolicyProcessingEngine.Feature;
-using Melmeto.PolicyProcessingEngine.Feature.Events;
-using Melmeto.PolicyProcessingEngine.Feature.Feedback;
 using Microsoft.Exchange.Data.Transport.Smtp;
 using Microsoft.Exchange.Data.Transport.Email;
 using Melmeto.Messaging;
-using Melmeto.PolicyProcessingEngine.Feature.Fields;
 using Microsoft.Exchange.Data.Transport.Mime;
 using Melmeto.Messaging.Mime;
 using System.Xml.Serialization;
 using reports = Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports;
 using Microsoft.Exchange.Data.Common;
 using CommtouchLib;
-using ClueSpring = Melmeto.PolicyProcessingEngine.Feature.Events.ClueSpring;
-using Melmeto.PolicyProcessingEngine.Feature.Outputs;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports
 {
@@ -29,7 +23,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports
     {
         #region IPPEFeatureImplementation Members
 
-        public Feature.Feature Feature { get; set; }
+        public PolicyProcessingEngine.Feature.Feature Feature { get; set; }
 
         public void Execute()
         {

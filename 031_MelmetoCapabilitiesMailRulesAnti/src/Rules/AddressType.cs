@@ -14,6 +14,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         Domain = 1,
         [EnumDescription("Domain including sub-domains")]
         DomainWithSubdomains = 2,
+        [EnumDescription("VERP Address")]
+        VERP = 3,
 
     }
 }

@@ -15,19 +15,12 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
     using System.Xml.Serialization;
 
     using Melmeto.Console;
-    using Melmeto.Console.Feature;
     using Melmeto.Console.Wizards;
     using Melmeto.Common;
     using Melmeto.Common.Imaging.Icons;
-    using Melmeto.Common.Javascript;
-    using Melmeto.Common.Properties.Controls;
     using Melmeto.DirectoryServices;
-    using Melmeto.DirectoryServices.SearchParameters;
-    using Melmeto.DirectoryServices.SortParameters;
-    using Melmeto.DirectoryServices.Wizard;
     using Melmeto.PolicyProcessingEngine;
     using Melmeto.PolicyProcessingEngine.Feature;
-    using Melmeto.PolicyProcessingEngine.Formatting;
     
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList;
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderWhiteList;

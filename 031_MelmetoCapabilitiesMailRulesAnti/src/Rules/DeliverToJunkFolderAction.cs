@@ -9,8 +9,6 @@ using Microsoft.Exchange.Data.Transport.Routing;
 using Microsoft.Exchange.Data.Transport.Email;
 using Microsoft.Exchange.Data.Transport.Smtp;
 using Microsoft.Exchange.Data.Mime;
-using Melmeto.PolicyProcessingEngine.Properties;
-using Melmeto.Management.SmtpServer;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Connectors.MailRules.Exchange;
 

@@ -22,13 +22,13 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         /// <summary>
         /// Provides the icon shown against the feature in the user interface.
         /// </summary>
-        public IconHolder Icon
+        public System.Drawing.Icon Icon
         {
             get
             {
                 // Builds a new IconHolder on each read, wrapping another that names the Connector
                 // entry of the Icons resource type.
-                return new IconHolder(new IconHolder(typeof(Icons), "Connector"));
+                return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "Connector")));
             }
         }
 

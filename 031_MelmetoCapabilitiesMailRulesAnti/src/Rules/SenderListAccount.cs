@@ -138,17 +138,17 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
             {
                 case AddressType.EmailAddress:
                     if (SmtpAddress.IsValidSmtpAddress(Address))
-                        return property.CreateValidationResult(Validity.IsValid);
+                        return property.CreateValidationResult(Validity.Valid);
                     break;
                 case AddressType.Domain:
                 case AddressType.DomainWithSubdomains:
                     if (SmtpAddress.IsValidDomain(Address))
-                        return property.CreateValidationResult(Validity.IsValid);
+                        return property.CreateValidationResult(Validity.Valid);
                     break;
             }
 
             // Any type without a case, and any text failing its check, is reported as invalid.
-            return property.CreateValidationResult(Validity.IsInvalid);
+            return property.CreateValidationResult(Validity.Invalid);
         }
 
         #endregion Methods...

@@ -23,12 +23,12 @@ namespace Melmeto.Connectors.OutlookSettings.Campaigns
             base.DefineProperties();
             // Both deployment modes are set by default; the enum is combined with a bitwise OR, so
             // it is used as a flags value.
-            base.DefineProperty(PropertyNames.DeploymentMode, typeof(DeploymentMode), DeploymentMode.Outlook | DeploymentMode.OWA, null);
+            base.DefineProperty(PropertyNames.DeploymentMode, typeof(Signatures.DeploymentMode), Signatures.DeploymentMode.Outlook | Signatures.DeploymentMode.OWA, null);
         }
 
-        public DeploymentMode DeploymentMode
+        public Signatures.DeploymentMode DeploymentMode
         {
-            get { return (DeploymentMode)Properties[PropertyNames.DeploymentMode].Value; }
+            get { return (Signatures.DeploymentMode)Properties[PropertyNames.DeploymentMode].Value; }
             set { Properties[PropertyNames.DeploymentMode].Value = value; }
         }
 
@@ -39,7 +39,7 @@ namespace Melmeto.Connectors.OutlookSettings.Campaigns
         public Configuration1(CapabilityConfiguration legacyConfig)
             : base(legacyConfig)
         {
-            DeploymentMode = DeploymentMode.Outlook | DeploymentMode.OWA;
+            DeploymentMode = Signatures.DeploymentMode.Outlook | Signatures.DeploymentMode.OWA;
         }
 
         public Configuration1()

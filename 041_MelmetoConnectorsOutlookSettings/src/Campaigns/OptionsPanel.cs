@@ -37,15 +37,15 @@ namespace Melmeto.Connectors.OutlookSettings.Campaigns
         {
             if (this.deploymentModeComboBox.SelectedItem == this.cbiDeployToOWA)
             {
-                this.Configuration.DeploymentMode = DeploymentMode.OWA;
+                this.Configuration.DeploymentMode = Signatures.DeploymentMode.OWA;
             }
             else if (this.deploymentModeComboBox.SelectedItem == this.cbiDeployToOutlook)
             {
-                this.Configuration.DeploymentMode = DeploymentMode.Outlook;
+                this.Configuration.DeploymentMode = Signatures.DeploymentMode.Outlook;
             }
             else
             {
-                this.Configuration.DeploymentMode = DeploymentMode.Outlook | DeploymentMode.OWA;
+                this.Configuration.DeploymentMode = Signatures.DeploymentMode.Outlook | Signatures.DeploymentMode.OWA;
             }
         }
 
@@ -114,13 +114,13 @@ namespace Melmeto.Connectors.OutlookSettings.Campaigns
         /// </summary>
         public void UIFromConfiguration(UpdateHint hint)
         {
-            if (Configuration.DeploymentMode == DeploymentMode.OWA)
+            if (Configuration.DeploymentMode == Signatures.DeploymentMode.OWA)
             {
                 // Setting SelectedItem fires SelectedIndexChanged, which writes the same mode back
                 // to the configuration.
                 this.deploymentModeComboBox.SelectedItem = this.cbiDeployToOWA;
             }
-            else if (Configuration.DeploymentMode == DeploymentMode.Outlook)
+            else if (Configuration.DeploymentMode == Signatures.DeploymentMode.Outlook)
             {
                 this.deploymentModeComboBox.SelectedItem = this.cbiDeployToOutlook;
             }

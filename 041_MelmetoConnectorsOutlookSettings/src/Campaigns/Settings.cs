@@ -53,7 +53,7 @@ namespace Melmeto.Connectors.OutlookSettings.Campaigns
         {
             get 
             {
-                return ActionVisibility.New;    
+                return ActionVisibility.NewPolicy;    
             }
         }
         

@@ -36,7 +36,7 @@ namespace Melmeto.Connectors.OutlookSettings.Disclaimers
         /// </summary>
         public override ActionVisibility CapabilityActionVisibility
         {
-            get { return ActionVisibility.Nothing; }
+            get { return ActionVisibility.NoVisibility; }
         }
     }
 }

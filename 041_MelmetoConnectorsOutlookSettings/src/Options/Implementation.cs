@@ -1,6 +1,5 @@
 using System;
 using Melmeto.Common;
-using Melmeto.Common.EmailDesigner;
 using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Connectors.OutlookSettings.Options

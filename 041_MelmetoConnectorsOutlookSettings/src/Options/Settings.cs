@@ -47,7 +47,7 @@ namespace Melmeto.Connectors.OutlookSettings.Options
             get
             {
                 // This capability contributes no console actions.
-                return ActionVisibility.None;
+                return ActionVisibility.NoVisibility;
             }
         }
 		#endregion

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Connectors.Features.TestPolicy.UI;
+using Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI;
 
 namespace Melmeto.Connectors.OutlookSettings.Signatures
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Melmeto.Connectors.OutlookSettings.Signatures.Configuration2008;
 using Melmeto.Data.Converters;
 using Melmeto.Diagnostics;
 using Melmeto.IO;
@@ -110,7 +109,7 @@ namespace Melmeto.Connectors.OutlookSettings.Signatures
         public override ActionVisibility CapabilityActionVisibility
         {
             // Capability actions appear in the tree's context menu.
-            get { return ActionVisibility.TreeContext; }
+            get { return ActionVisibility.ManagePolicies; }
         }
 
         /// <summary>
@@ -137,7 +136,7 @@ namespace Melmeto.Connectors.OutlookSettings.Signatures
 
             // Both commands take the connector's group id, so they are grouped together under this
             // connector.
-            action.GroupId = Implementation.ConnectorGuid;
+            action.GroupId = OutlookSettings.Implementation.ConnectorGuid;
 
             Action action2 = new Action(
                 "Create an OWA signature...",
@@ -146,7 +145,7 @@ namespace Melmeto.Connectors.OutlookSettings.Signatures
                 ConsoleActionType.Command, 
                 OnNewOWASignaturePolicy);
 
-            action2.GroupId = Implementation.ConnectorGuid;
+            action2.GroupId = OutlookSettings.Implementation.ConnectorGuid;
 
             // Inserting at 0 and then at 1 puts both create commands ahead of any actions already
             // in the list, with the Outlook command first. Swapping these two calls reverses that

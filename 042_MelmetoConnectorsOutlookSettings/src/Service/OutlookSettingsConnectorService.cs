@@ -55,7 +55,7 @@ namespace Melmeto.Connectors.OutlookSettings.Service
                 += Installation_ClientConfigurationChanged;
             
             // At start there is no earlier configuration, so settings deploy without an old value.
-            DeployChanges( DeploymentReason.PipelineRestarted);
+            DeployChanges( DeploymentReason.Startup);
         }
 
 
@@ -74,10 +74,10 @@ namespace Melmeto.Connectors.OutlookSettings.Service
             _configuration = Pipeline.Installation.ReloadConfiguration();
 
             // decommission the old configuration
-            DeployChanges(DeploymentReason.Decommisioned, oldConfiguration);
+            DeployChanges(DeploymentReason.BeforeConfigurationChanged, oldConfiguration);
 
             // deploy the new
-            DeployChanges(DeploymentReason.Deployed);
+            DeployChanges(DeploymentReason.AfterConfigurationChanged);
         }
 
         /// <summary>

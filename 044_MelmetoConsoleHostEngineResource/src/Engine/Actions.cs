@@ -112,7 +112,7 @@ namespace Melmeto.Console.Elements
     }
 
     /// <summary>
-    /// A titled group of actions in the action pane.
+    /// A titled group of actions in the action pane: the actions with its GroupId show under it.
     /// </summary>
     public class ActionGroup : Action
     {
@@ -120,10 +120,7 @@ namespace Melmeto.Console.Elements
             : base(name, name, icon, ConsoleActionType.ActionPane)
         {
             GroupId = groupId;
-            Actions = new ConsoleActionList();
         }
-
-        public ConsoleActionList Actions { get; private set; }
     }
 
     /// <summary>
@@ -150,7 +147,15 @@ namespace Melmeto.Console
     /// </summary>
     public interface IConsoleActionClient
     {
+        /// <summary>
+        /// Adds the actions for the object a view shows.
+        /// </summary>
         void AddActions(ConsoleActionList actionList, PPEObject viewOwner);
+
+        /// <summary>
+        /// Adds the actions offered whatever the console shows.
+        /// </summary>
+        void AddContextInsensitiveActions(ConsoleActionList actionList);
     }
 
     /// <summary>

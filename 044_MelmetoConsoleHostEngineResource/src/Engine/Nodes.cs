@@ -178,11 +178,10 @@ namespace Melmeto.Console.Elements
         {
             ConsoleActionList actions = new ConsoleActionList();
             PPEObject owner = OwnerObject as PPEObject;
-            foreach (object client in PanelFactory.GetActionClients(OwnerObject))
+            if (SnapIn != null)
             {
-                IConsoleActionClient actionClient = client as IConsoleActionClient;
-                if (actionClient != null)
-                    actionClient.AddActions(actions, owner);
+                foreach (IConsoleActionClient client in SnapIn.ActionClients)
+                    client.AddActions(actions, owner);
             }
             Capability capability = OwnerObject as Capability;
             if (capability != null && capability.Settings != null)
@@ -489,7 +488,7 @@ namespace Melmeto.Console.Elements
     }
 
     /// <summary>
-    /// The panels and action clients the configuration objects offer.
+    /// The panels the configuration objects offer.
     /// </summary>
     public static class PanelFactory
     {
@@ -511,29 +510,6 @@ namespace Melmeto.Console.Elements
             foreach (Control panel in panels)
                 PanelAdapter.SetOwner(panel, owner);
             return panels;
-        }
-
-        public static IEnumerable<object> GetActionClients(object owner)
-        {
-            Capability capability = owner as Capability;
-            Connector connector = owner as Connector;
-            Feature feature = owner as Feature;
-            if (capability != null)
-                yield return capability.Settings;
-            if (connector != null)
-            {
-                yield return connector.Settings;
-                PropertyInfo implementation = typeof(Connector).GetProperty("Implementation");
-                if (implementation != null)
-                    yield return implementation.GetValue(connector, null);
-            }
-            if (feature != null)
-            {
-                yield return feature.Configuration;
-                PropertyInfo implementation = typeof(Feature).GetProperty("Implementation");
-                if (implementation != null)
-                    yield return implementation.GetValue(feature, null);
-            }
         }
     }
 

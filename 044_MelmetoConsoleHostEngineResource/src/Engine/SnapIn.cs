@@ -65,6 +65,7 @@ namespace Melmeto.Console
                 return;
             string name = ProductAdaptor != null ? ProductAdaptor.RootNodeDisplayName : "Melmeto";
             Icon icon = ProductAdaptor != null ? ProductAdaptor.RootNodeIcon : null;
+            m_ActionClients = null;
             m_Root = new RootNode(configuration, name, icon);
             m_Root.BuildChildren(this);
             RootNode = m_Root.ScopeNode;
@@ -88,9 +89,59 @@ namespace Melmeto.Console
         {
             ConsoleScopeNode consoleNode = node as ConsoleScopeNode;
             ConsoleActionList actions = consoleNode == null ? new ConsoleActionList() : consoleNode.Node.GetActions();
+            AddContextInsensitiveActions(actions);
             foreach (Action action in actions)
                 action.SnapIn = this;
             return actions;
+        }
+
+        private List<IConsoleActionClient> m_ActionClients;
+
+        /// <summary>
+        /// The objects that offer actions whatever the console shows: the product adaptor, each
+        /// connector's settings and implementation, each capability's settings and each feature's
+        /// configuration.
+        /// </summary>
+        public IList<IConsoleActionClient> ActionClients
+        {
+            get
+            {
+                if (m_ActionClients == null)
+                {
+                    m_ActionClients = new List<IConsoleActionClient>();
+                    List<object> candidates = new List<object> { ProductAdaptor };
+                    MelmetoConfiguration configuration = ConfigurationManager == null ? null : ConfigurationManager.MelmetoConfiguration;
+                    if (configuration != null)
+                    {
+                        foreach (Connector connector in configuration.Connectors)
+                        {
+                            candidates.Add(connector.Settings);
+                            if (connector.Declaration != null && !string.IsNullOrEmpty(connector.Declaration.ImplementationClass))
+                                candidates.Add(connector.Declaration.CreateImplementation(connector));
+                            foreach (Capability capability in connector.Capabilities)
+                                candidates.Add(capability.Settings);
+                        }
+                        foreach (Melmeto.PolicyProcessingEngine.Feature.Feature feature in configuration.Features)
+                            candidates.Add(feature.Configuration);
+                    }
+                    foreach (object candidate in candidates)
+                    {
+                        IConsoleActionClient client = candidate as IConsoleActionClient;
+                        if (client != null && !m_ActionClients.Contains(client))
+                            m_ActionClients.Add(client);
+                    }
+                }
+                return m_ActionClients;
+            }
+        }
+
+        /// <summary>
+        /// Adds the actions every view offers.
+        /// </summary>
+        public void AddContextInsensitiveActions(ConsoleActionList actions)
+        {
+            foreach (IConsoleActionClient client in ActionClients)
+                client.AddContextInsensitiveActions(actions);
         }
 
         /// <summary>
@@ -110,21 +161,24 @@ namespace Melmeto.Console
             ConsoleActionList actions = viewActions ?? GetActions(node);
             NavBarGroup group = new NavBarGroup(node != null ? node.DisplayName : "Actions");
             itpActions.Groups.Add(group);
+            Dictionary<Guid, NavBarGroup> groups = new Dictionary<Guid, NavBarGroup>();
+            foreach (Action action in actions)
+            {
+                ActionGroup actionGroup = action as ActionGroup;
+                if (actionGroup != null && !groups.ContainsKey(actionGroup.GroupId))
+                {
+                    NavBarGroup titled = new NavBarGroup(actionGroup.Name) { SmallImage = actionGroup.Icon == null ? null : actionGroup.Icon.ToBitmap() };
+                    groups.Add(actionGroup.GroupId, titled);
+                    itpActions.Groups.Add(titled);
+                }
+            }
             foreach (Action action in actions)
             {
                 action.SnapIn = this;
-                ActionGroup actionGroup = action as ActionGroup;
-                if (actionGroup != null)
-                {
-                    NavBarGroup subGroup = new NavBarGroup(actionGroup.Name);
-                    itpActions.Groups.Add(subGroup);
-                    foreach (Action member in actionGroup.Actions)
-                        AddItem(subGroup, member);
+                if (action is ActionGroup || action is ActionSeparator || !action.Visible)
                     continue;
-                }
-                if (action is ActionSeparator || !action.Visible)
-                    continue;
-                AddItem(group, action);
+                NavBarGroup target;
+                AddItem(groups.TryGetValue(action.GroupId, out target) ? target : group, action);
             }
         }
 

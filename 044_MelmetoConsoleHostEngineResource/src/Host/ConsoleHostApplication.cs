@@ -98,7 +98,7 @@ namespace Melmeto.Console.Host.Engine
                 MMCSnapIn snapIn = new SnapInLoader(host).CreateSnapIn<MMCSnapIn>();
                 MelmetoConsoleMDI window = new MelmetoConsoleMDI(host, snapIn);
                 host.Start();
-                window.Shown += delegate { FirstUse(adaptor, host, snapIn); };
+                window.Shown += delegate { FirstUse(adaptor, host, snapIn, window); };
                 Application.Run(window);
                 host.Shutdown();
             }
@@ -112,15 +112,38 @@ namespace Melmeto.Console.Host.Engine
         }
 
         /// <summary>
-        /// On first use the product's configuration wizard runs.
+        /// Once the window shows: each connector's start-up checks, then, on first use, the
+        /// product's configuration wizard.
         /// </summary>
-        private static void FirstUse(ProductAdaptor adaptor, ConsoleHost host, MMCSnapIn snapIn)
+        private static void FirstUse(ProductAdaptor adaptor, ConsoleHost host, MMCSnapIn snapIn, MelmetoConsoleMDI window)
         {
-            if (adaptor == null || !adaptor.HasConfigurationWizard || host.MelmetoConfiguration.Connectors.Count > 0 && HasPolicies(host.MelmetoConfiguration))
+            foreach (Connector connector in host.MelmetoConfiguration.Connectors)
+            {
+                if (connector.Declaration != null && connector.Declaration.ConnectorSetup != null)
+                    connector.Declaration.ConnectorSetup.PerformUIStartupChecks(snapIn, connector);
+            }
+            if (adaptor == null || !adaptor.HasConfigurationWizard || HasPolicies(host.MelmetoConfiguration))
                 return;
             IPPEConfigurationWizard wizard = adaptor.CreateConfigurationWizard();
-            if (wizard != null)
-                wizard.Show();
+            if (wizard == null)
+                return;
+            wizard.ConfigurationManager = host;
+            if (wizard.Show() == DialogResult.OK)
+            {
+                snapIn.IsModified = true;
+                IPPEConfigurationWizard2 wizard2 = wizard as IPPEConfigurationWizard2;
+                if (wizard2 != null && (wizard2.Result & ConfigurationWizardResult.NewPolicy) != 0)
+                    adaptor.CreatePolicy(host, snapIn);
+            }
+            snapIn.BuildTree();
+            foreach (Form child in window.MdiChildren)
+            {
+                MelmetoConsole console = child as MelmetoConsole;
+                if (console != null)
+                    console.BuildTree();
+            }
+            if (!wizard.LaunchConsole)
+                window.Close();
         }
 
         private static bool HasPolicies(MelmetoConfiguration configuration)

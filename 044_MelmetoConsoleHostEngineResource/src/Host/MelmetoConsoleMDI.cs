@@ -145,7 +145,15 @@ namespace Melmeto.Console.Host.Engine
                     console.TakeValues();
             }
             m_SnapIn.IsModified = true;
-            return new ConsoleNotification(m_Host).Save(m_SnapIn);
+            try
+            {
+                return new ConsoleNotification(m_Host).Save(m_SnapIn);
+            }
+            catch (Exception e)
+            {
+                m_Host.ShowDialog(e.Message, Localize.MelmetoConsoleMDI_btnFileSave_Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)
@@ -285,6 +293,8 @@ namespace Melmeto.Console.Host.Engine
             get
             {
                 ConsoleActionList actions = CurrentView == null ? m_SnapIn.GetActions(m_Current) : ViewActions(CurrentView);
+                if (CurrentView != null)
+                    m_SnapIn.AddContextInsensitiveActions(actions);
                 actions.AddRange(m_ExtraActions);
                 foreach (Action action in actions)
                     action.SnapIn = m_SnapIn;

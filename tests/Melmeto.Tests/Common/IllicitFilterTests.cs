@@ -23,7 +23,7 @@ namespace Melmeto.Tests.Common
 		[Fact]
 		public void ASkinTonedImageScoresHigherThanABlueOne()
 		{
-			using (var filter = new IllicitFilter(Sensitivity.Normal))
+			using (var filter = new IllicitFilter(Sensitivity.Medium))
 			{
 				var skin = filter.Measure(Png(Color.FromArgb(224, 172, 140), 64), 32, 32);
 				var blue = filter.Measure(Png(Color.RoyalBlue, 64), 32, 32);
@@ -43,7 +43,7 @@ namespace Melmeto.Tests.Common
 				Assert.Throws<InvalidDataException>(() => filter.Measure(Png(Color.White, 20), 32, 32));
 
 				Illicitness level;
-				Assert.Equal(IllicitFilter.MeasureError.TooSmall, filter.TryMeasure(Png(Color.White, 20), 32, 32, out level).Error);
+				Assert.Equal(IllicitFilter.MeasureError.ImageBelowMinimumThreshold, filter.TryMeasure(Png(Color.White, 20), 32, 32, out level).Error);
 				Assert.Equal(IllicitLevel.Nothing, level.Band);
 			}
 		}

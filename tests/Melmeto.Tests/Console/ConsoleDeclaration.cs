@@ -44,7 +44,7 @@ namespace Melmeto.Tests.Console
       <Id>6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61</Id>
       <Name>Console Test Connector</Name>
       <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-      <SettingsClass>Melmeto.Tests.PolicyEngine.TestConnectorSettings</SettingsClass>
+      <SettingsClass>Melmeto.Tests.Console.ActionConnectorSettings</SettingsClass>
       <CapabilityDeclarations>
         <CapabilityDeclaration>
           <Id>7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72</Id>
@@ -65,6 +65,25 @@ namespace Melmeto.Tests.Console
     <ImplementationClass>Melmeto.Tests.PolicyEngine.TestProductAdaptor</ImplementationClass>
   </ProductAdaptorDeclaration>
 </MelmetoDeclaration>";
+	}
+
+	/// <summary>The connector's settings offer one action, in a titled group, whatever the console shows.</summary>
+	public class ActionConnectorSettings : ConnectorSettings, Melmeto.Console.IConsoleActionClient
+	{
+		public static readonly Guid GroupId = new Guid( "0d3e1f2a-3b4c-4d5e-8f60-718293a4b5c6" );
+		public static int Fired;
+
+		public override Control EditPanel { get { return null; } }
+
+		public void AddActions( Melmeto.Console.ConsoleActionList actionList, PPEObject viewOwner )
+		{
+		}
+
+		public void AddContextInsensitiveActions( Melmeto.Console.ConsoleActionList actionList )
+		{
+			actionList.Add( new ActionGroup( "Tools", GroupId, null ) );
+			actionList.Add( new Melmeto.Console.Elements.Action( "Check", "Checks", (System.Drawing.Icon)null, ConsoleActionType.Tools, delegate { Fired++; } ) { GroupId = GroupId } );
+		}
 	}
 
 	/// <summary>The policy configuration of the test capability: its policies show one <see cref="NamePanel"/>.</summary>

@@ -88,6 +88,23 @@ namespace Melmeto.Tests.Console
 		}
 
 		[Fact]
+		public void ActionPane_ShowsTheClientsActionsInTheirGroup_AndRunsThem()
+		{
+			using( MelmetoConsoleMDI window = StartConsole() )
+			{
+				MelmetoConsole console = window.ActiveConsole;
+				console.Select( window.SnapIn.FindNode( m_policy ) );
+
+				DevExpress.XtraNavBar.NavBarGroup tools = console.ActionPane.Groups.Single( g => g.Caption == "Tools" );
+				DevExpress.XtraNavBar.NavBarItem check = tools.ItemLinks.Single().Item;
+				Assert.Equal( "Check", check.Caption );
+				int fired = ActionConnectorSettings.Fired;
+				window.SnapIn.RunAction( (Melmeto.Console.Elements.Action)check.Tag );
+				Assert.Equal( fired + 1, ActionConnectorSettings.Fired );
+			}
+		}
+
+		[Fact]
 		public void LicenceState_IsTheTrial_UntilItIsUsedUp()
 		{
 			m_host.ReadLicenseState( ConsoleDeclaration.ConnectorId );

@@ -43,8 +43,8 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.UI
 			// call.
 			InitializeComponent();
 
-			replySeparatorLabel.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap( Resources.Icons.Separator );
-            useSenderAsFromLabel.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap(Resources.Icons.ReplyToSender);
+			replySeparatorLabel.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap( MailRules.Resources.Icons.Separator );
+            useSenderAsFromLabel.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap(MailRules.Resources.Icons.ReplyToSender);
 
             PropertyControlMap[Settings.PropertyNames.ReplySeparator] = listHostPanel;
 		}

@@ -269,10 +269,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWh
                             if (e.MailItem != null && autoWhiteListDatabase != null)
                             {
                                 // There are two ways to choose the addresses to record. When
-                                // IsADAM is true, the server's accepted domains classify each
+                                // IsAdam is true, the server's accepted domains classify each
                                 // recipient; otherwise the connector's categorizer resolves
                                 // mailbox locations.
-                                if (ExchangeInformation.Default.IsADAM)
+                                if (ExchangeInformation.Default.IsAdam)
                                 {
                                     if (agent.SmtpServer != null &&
                                         agent.SmtpServer.AcceptedDomains != null &&

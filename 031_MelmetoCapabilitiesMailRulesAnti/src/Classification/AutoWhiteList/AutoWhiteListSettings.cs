@@ -39,10 +39,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWh
         {
             if (this.MaximumEntries > 0)
             {
-                return property.CreateValidationResult(Validity.VALID);
+                return property.CreateValidationResult(Validity.Valid);
             }
 
-            return property.CreateValidationResult(Validity.INVALID);
+            return property.CreateValidationResult(Validity.Invalid);
         }
     }
 }

@@ -151,7 +151,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 			//No initialization is required
 		}
 
-		public override void OnSmtpAgentEvent(SmtpEvent smtpEvent, Agent agent, object source, ReceiveEventArgs e, OperationDetail operation)
+		public override void OnSmtpAgentEvent(SmtpEvent smtpEvent, Protocol.Agent agent, object source, ReceiveEventArgs e, OperationDetail operation)
 		{
 			// Only Initialize and OnEndOfData are handled and any other event is ignored. The as
 			// casts yield null when the source or arguments are of another type.
@@ -250,7 +250,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 		/// is disabled, or the test throws before the verdict is written, the property is left
 		/// unset.
 		/// </summary>
-		private void OnEndOfDataEvent(Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e, OperationDetail operation)
+		private void OnEndOfDataEvent(Protocol.Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e, OperationDetail operation)
 		{
             if (GeneralSettings.Enabled)
             {
@@ -538,7 +538,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 		/// Shared by all events after Initialize, null until InitializeCommtouch runs, and replaced
 		/// on every TestConnection call.
 		/// </summary>
-		private Factory commtouchFactory;
+		private CommtouchLib.Factory commtouchFactory;
 
 		#endregion
 	}

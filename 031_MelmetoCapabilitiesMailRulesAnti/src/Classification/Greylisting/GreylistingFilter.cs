@@ -24,7 +24,6 @@ using Microsoft.Exchange.Data.Transport.Smtp;
 using Microsoft.Exchange.Data.Mime;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting.UI;
-using Melmeto.Diagnostics.Extensions;
 
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting

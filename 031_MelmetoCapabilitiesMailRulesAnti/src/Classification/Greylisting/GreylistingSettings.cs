@@ -95,7 +95,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greyli
 			TimeSpan timeSpan = TimeSpan.Zero;
 			TimeSpan.TryParse(Convert.ToString(property.Value), out timeSpan);
 
-			return timeSpan == TimeSpan.Zero ? property.CreateValidationResult(Validity.Error) : property.CreateValidationResult(Validity.Ok);
+			return timeSpan == TimeSpan.Zero ? property.CreateValidationResult(Validity.Invalid) : property.CreateValidationResult(Validity.Valid);
 		}
 
 		/// <summary>

@@ -18,15 +18,12 @@ using Microsoft.Exchange.Data.Transport.Email;
 using Microsoft.Exchange.Data.Transport.Smtp;
 using System.Globalization;
 using Melmeto.Capabilities.MailRules.AntiSpam.Protocol;
-using Melmeto.Commtouch;
 using Melmeto.Connectors.MailRules.Exchange;
 using Melmeto.Diagnostics;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
 using Melmeto.Console.Elements;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFiltering.UI;
-using Melmeto.PolicyProcessingEngine.Properties;
-using Melmeto.Management;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFiltering
 {
@@ -118,7 +115,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFilterin
         /// <param name="isOnAllowList">Message is on the Auto White List.</param>
         /// <param name="operationInfo">Operation detail if diagnostic info is enabled.</param>
         /// <returns>NextRuleAction for Management's agent.</returns>
-        public override NextRuleAction OnEndOfDataEvent(Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e, bool isOnAllowList, OperationDetail operationInfo)
+        public override NextRuleAction OnEndOfDataEvent(Protocol.Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e, bool isOnAllowList, OperationDetail operationInfo)
         {
             // Allow-listed messages skip the SCL check entirely and go straight to the base
             // implementation.

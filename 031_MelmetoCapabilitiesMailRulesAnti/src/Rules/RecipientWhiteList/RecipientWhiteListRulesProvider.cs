@@ -329,7 +329,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
         /// <param name="e">The participating <see cref="Microsoft.Exchange.Data.Transport.Smtp.EndOfDataEventArgs"/> instance containing the event data.</param>
         /// <param name="isOnAllowList">if set to <c>true</c> message recipients are on allow lists.</param>
         /// <returns>Next rule action</returns>
-        public override NextRuleAction OnEndOfDataEvent(Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e,
+        public override NextRuleAction OnEndOfDataEvent(Protocol.Agent agent, ReceiveMessageEventSource source, EndOfDataEventArgs e,
             bool isOnAllowList, OperationDetail operationInfo)
         {
             // A message already flagged by the allow-list check skips the recipient lookup

@@ -12,7 +12,6 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderFiltering
     
     using Melmeto.Console.Elements;
     using Melmeto.PolicyProcessingEngine;
-    using Melmeto.PolicyProcessingEngine.Formatting;
     using Microsoft.Exchange.Data.Transport.Smtp;
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderFiltering.UI;
     using Melmeto.Capabilities.MailRules.AntiSpam.Protocol;

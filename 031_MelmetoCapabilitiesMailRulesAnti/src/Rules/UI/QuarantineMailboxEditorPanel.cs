@@ -5,7 +5,7 @@
  * TextChanged and ConfigurationFromUI copy it back. Typing and browsing both end in TextChanged,
  * which writes the value into the settings between BeginUpdate and EndUpdate on the connector's
  * capability Settings. The browse button opens a picker for mail-enabled users and is hidden when
- * IsADAM is set.
+ * IsAdam is set.
  */
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
 {
@@ -15,26 +15,15 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
     using Melmeto.Console;
     using Melmeto.Console.Wizards;
     using Melmeto.Common;
-    using Melmeto.Common.Javascript;
     using Melmeto.Common.UI;
-    using Melmeto.Common.UI.Drawing;
     using Melmeto.Common.UI.DotNetBar;
     using Melmeto.Common.UI.DotNetBar.Controls;
-    using Melmeto.Common.UI.Properties.Controls;
     using Melmeto.DirectoryServices;
-    using Melmeto.DirectoryServices.SearchParameters;
-    using Melmeto.DirectoryServices.SortParameters;
     using Melmeto.DirectoryServices.UI;
-    using Melmeto.DirectoryServices.Wizard;
-    using Melmeto.Messaging.AddressRewriting;
     using Melmeto.PolicyProcessingEngine;
     using Melmeto.PolicyProcessingEngine.Feature;
-    using Melmeto.PolicyProcessingEngine.Formatting;
-    using Melmeto.PolicyProcessingEngine.Scripting;
     using Melmeto.Console.Elements;
-    using Melmeto.Console.Wizards.Pages.Deployment;
     
-    using Melmeto.DirectoryServices.Utilities;
     
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderFiltering;
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
@@ -80,8 +69,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
         {
             this.InitializeComponent();
                         
-            // With IsADAM set the browse button is hidden, so the mailbox can only be typed.
-            if (ExchangeInformation.Default.IsADAM)
+            // With IsAdam set the browse button is hidden, so the mailbox can only be typed.
+            if (ExchangeInformation.Default.IsAdam)
             {
                 quarantineMailboxEditor.ButtonCustom.Visible = false;
             }

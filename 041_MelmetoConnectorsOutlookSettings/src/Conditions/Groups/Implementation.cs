@@ -15,7 +15,7 @@ namespace Melmeto.Connectors.OutlookSettings.Conditions.Groups
 
             foreach (LocalDirectoryGroup group in Configuration.Groups)
             {
-                if (group.IsMember(user.DirectoryEntry, true) != LocalDirectoryGroup.Membership.NotMember)
+                if (group.IsMember(user.DirectoryEntry, true) != LocalDirectoryGroup.Membership.NonMember)
                 {
                     summary = string.Format("The Outlook user '{0}' is a member of the Active Directory group '{1}'.", user.DisplayName, new LocalDirectoryEntryPresentation(group).Name);
                     result = true;

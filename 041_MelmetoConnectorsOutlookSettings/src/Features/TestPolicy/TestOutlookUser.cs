@@ -71,7 +71,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
         protected override void DefineProperties()
         {
             // Defaults to the current user and the current time. ValidateLDE rates anything that
-            // is not a LocalDirectoryEntry as Validity.None, which the test action treats as
+            // is not a LocalDirectoryEntry as Validity.Invalid, which the test action treats as
             // invalid.
             DefineProperty(PropertyNames.OutlookUser, typeof(LocalDirectoryEntry), LocalDirectoryEntry.Me(), ValidateLDE);
             DefineProperty(PropertyNames.MessageDate, typeof(DateTime), DateTime.Now, ValidateMessageDate);
@@ -137,7 +137,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
         /// </summary>
         ValidationResult ValidateLDE(PPEProperty property)
         {
-            Validity validity = Validity.None;
+            Validity validity = Validity.Invalid;
             if ((property.Value as LocalDirectoryEntry) != null)
             {
                 validity = Validity.Valid;
@@ -160,7 +160,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
 
         private Melmeto.PolicyProcessingEngine.ValidationResult ValidateMessageDate(Melmeto.PolicyProcessingEngine.PPEProperty property)
         {
-            Melmeto.PolicyProcessingEngine.Validity validity = Melmeto.PolicyProcessingEngine.Validity.None;
+            Melmeto.PolicyProcessingEngine.Validity validity = Melmeto.PolicyProcessingEngine.Validity.Invalid;
 
             if (this.OperationDate != null)
             {

@@ -15,9 +15,6 @@ using Melmeto.Common.Extensions;
 using Melmeto.Common.UI;
 using Melmeto.Data.Converters;
 using Melmeto.IO;
-using Melmeto.PolicyProcessingEngine.ExtensionValues;
-using Melmeto.PolicyProcessingEngine.Conditions;
-using Melmeto.PolicyProcessingEngine.Actions;
 using Melmeto.Connectors.OutlookSettings.Resources;
 
 namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
@@ -38,7 +35,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
             // Walks up the host chain to the first host that supports transport connectors. If
             // there is none, the result is null.
             IPPEFeatureHost extender = this.Feature.Parent;
-            while (extender != null && extender.SupportedFeatureVisibility != FeatureVisibility.TransportConnectors)
+            while (extender != null && extender.SupportedFeatureVisibility != FeatureVisibility.Connector)
             {
                 extender = extender.Parent;
             }

@@ -29,9 +29,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
             get { return "Exceptions"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Icons), "ExceptionAddress")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "ExceptionAddress"))); }
         }
 
 		public override void Initialize()

@@ -123,11 +123,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 			}
 		}
 
-		public override Melmeto.Common.Imaging.Icons.IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
 			get
 			{
-				return new Melmeto.Common.Imaging.Icons.IconHolder((new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Icons), "ProxyServer")));
+				return (System.Drawing.Icon)(new Melmeto.Common.Imaging.Icons.IconHolder((new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Icons), "ProxyServer"))));
 			}
 		}
 

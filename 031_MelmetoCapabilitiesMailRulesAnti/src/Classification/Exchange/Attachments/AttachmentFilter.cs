@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Attachments.UI;
-using Melmeto.Capabilities.MailRules.AntiSpam.Helpers;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;

@@ -11,16 +11,12 @@
 using System;
 using System.Xml.Serialization;
 using Melmeto.Common;
-using Melmeto.Common.Conversion;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Common.UI.Controls;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features;
 using Melmeto.Messaging;
-using Melmeto.Collections.Generic;
 using Melmeto.ManagementConsole;
 using Melmeto.Messaging.Transport.E2007;
-using Melmeto.Utility;
 using Microsoft.Exchange.Data.Transport.Email;
 using System.Net.Mail;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
@@ -181,7 +177,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                 {
                     if (string.IsNullOrEmpty(QuarantineMailbox) || !SmtpAddress.IsValidSmtpAddress(QuarantineMailbox))
                     {
-                        return property.CreateValidationResult(Validity.NotValid);
+                        return property.CreateValidationResult(Validity.Invalid);
                     }
                 }
                 // Scans every provider's action list; the inner break stops at the first
@@ -208,20 +204,20 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                 {
                     if (string.IsNullOrEmpty(QuarantineMailbox) || !SmtpAddress.IsValidSmtpAddress(QuarantineMailbox))
                     {
-                        return property.CreateValidationResult(Validity.NotValid);
+                        return property.CreateValidationResult(Validity.Invalid);
                     }
                 }
             }
             // When no quarantine is required, an empty mailbox is accepted.
             if (string.IsNullOrEmpty(QuarantineMailbox))
             {
-                return property.CreateValidationResult(Validity.ValidWithWarning);
+                return property.CreateValidationResult(Validity.Warn);
             }
             if (SmtpAddress.IsValidSmtpAddress(QuarantineMailbox))
             {
-                return property.CreateValidationResult(Validity.ValidWithWarning);
+                return property.CreateValidationResult(Validity.Warn);
             }
-            return property.CreateValidationResult(Validity.NotValid);
+            return property.CreateValidationResult(Validity.Invalid);
         }
 
         /// <summary>
@@ -230,14 +226,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// </summary>
         private ValidationResult ValidateRejectionResponse(PPEProperty property)
         {
-            if (!this.SCLRejectEnabled) { return property.CreateValidationResult(Validity.ValidWithWarning); }
+            if (!this.SCLRejectEnabled) { return property.CreateValidationResult(Validity.Warn); }
 
             if (!String.IsNullOrEmpty(RejectionResponse) && RejectionResponse.Length <= 240)
             {
-                return property.CreateValidationResult(Validity.ValidWithWarning);
+                return property.CreateValidationResult(Validity.Warn);
             }
 
-            return property.CreateValidationResult(Validity.NotValid); ;
+            return property.CreateValidationResult(Validity.Invalid); ;
         }
 
         /// <summary>
@@ -247,14 +243,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// </summary>
         private ValidationResult ValidateDeleteThreshold(PPEProperty property)
         {
-            if (!this.SCLDeleteEnabled) { return property.CreateValidationResult(Validity.ValidWithWarning); }
+            if (!this.SCLDeleteEnabled) { return property.CreateValidationResult(Validity.Warn); }
 
             if (SCLDeleteThreshold < 0 || SCLDeleteThreshold > 9)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
 
-            return property.CreateValidationResult(Validity.ValidWithWarning); ;
+            return property.CreateValidationResult(Validity.Warn); ;
         }
 
         /// <summary>
@@ -265,22 +261,22 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// </summary>
         private ValidationResult ValidateRejectThreshold(PPEProperty property)
         {
-            if (!this.SCLRejectEnabled) { return property.CreateValidationResult(Validity.ValidWithWarning); }
+            if (!this.SCLRejectEnabled) { return property.CreateValidationResult(Validity.Warn); }
 
             if (SCLRejectThreshold < 0 || SCLRejectThreshold > 9)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else if (SCLDeleteEnabled && SCLRejectThreshold >= SCLDeleteThreshold)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else if (SCLQuarantineEnabled && SCLRejectThreshold <= SCLQuarantineThreshold)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
 
-            return property.CreateValidationResult(Validity.ValidWithWarning); ;
+            return property.CreateValidationResult(Validity.Warn); ;
         }
 
         /// <summary>
@@ -290,21 +286,21 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// </summary>
         private ValidationResult ValidateQuarantineThreshold(PPEProperty property)
         {
-            if (!this.SCLQuarantineEnabled) { return property.CreateValidationResult(Validity.ValidWithWarning); }
+            if (!this.SCLQuarantineEnabled) { return property.CreateValidationResult(Validity.Warn); }
             if (SCLQuarantineThreshold < 0 || SCLQuarantineThreshold > 9)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else if (SCLRejectEnabled && SCLQuarantineThreshold >= SCLRejectThreshold)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
             else if (SCLDeleteEnabled && SCLQuarantineThreshold >= SCLDeleteThreshold)
             {
-                return property.CreateValidationResult(Validity.NotValid);
+                return property.CreateValidationResult(Validity.Invalid);
             }
 
-            return property.CreateValidationResult(Validity.ValidWithWarning); ;
+            return property.CreateValidationResult(Validity.Warn); ;
         }
     }
 }

@@ -92,7 +92,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // Clears whatever the base defined, so only the four child settings below exist, with
             // a ContentFilterSettings instance as the general settings.
             Properties.Clear();
-            DefineProperty(ContentFilterSettings.PropertyNames.GeneralSettings, typeof(ContentFilterSettings), new ContentFilterSettings());
+            DefineProperty(BasePropertyNames.GeneralSettings, typeof(ContentFilterSettings), new ContentFilterSettings());
             DefineProperty(PropertyNames.BypassSettings, typeof(BypassSettings), new BypassSettings());
             DefineProperty(PropertyNames.CustomWordsSettings, typeof(CustomWordsSettings), new CustomWordsSettings());
             // Owner is set at creation because the ActionSettings mailbox validator walks from it

@@ -6,8 +6,6 @@
  */
 using System;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Console.Extensions;
-using Melmeto.Common.UI.Controls;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Content

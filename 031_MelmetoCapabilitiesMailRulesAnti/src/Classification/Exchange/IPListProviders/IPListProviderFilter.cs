@@ -11,7 +11,6 @@ using System.Linq;
 using Melmeto.Diagnostics;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.CollectionModifier;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPListProviders
 {

@@ -28,7 +28,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 					// without a message.
 					if (range.RangeFormat == AddressRange.Format.SingleAddress ||
 					    range.RangeFormat == AddressRange.Format.CIDR)
-						return property.CreateValidationResult(Validity.OK);
+						return property.CreateValidationResult(Validity.Valid);
 				}
 				catch (FormatException ex)
 				{

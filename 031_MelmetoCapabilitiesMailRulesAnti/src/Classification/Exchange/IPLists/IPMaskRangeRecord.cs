@@ -11,6 +11,7 @@ using System.Net;
 using System.Xml.Serialization;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
+using AddressRange = Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRange;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists
 {
@@ -102,8 +103,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             string msg = string.Empty;
             try
             {
-                IPRange ip = IPRange.CreateIPAndMask(StartIPAddress, NetMaskAddress);
-                if (ip.RangeFormat == IPRange.Format.Netmask)
+                IPRange ip = AddressRange.CreateIPAndMask(StartIPAddress, NetMaskAddress);
+                if (ip.RangeFormat == AddressRange.Format.Netmask)
                 {
                     return property.CreateValidationResult(Validity.Valid);
                 }
@@ -145,8 +146,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         {
             try
             {
-                IPRange range = IPRange.CreateIPAndMask(StartIPAddress, NetMaskAddress);
-                if (range.RangeFormat == IPRange.Format.Netmask)
+                IPRange range = AddressRange.CreateIPAndMask(StartIPAddress, NetMaskAddress);
+                if (range.RangeFormat == AddressRange.Format.Netmask)
                 {
                     this.IPRange = range.ToString();
                     return;
@@ -174,8 +175,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         {
             try
             {
-                IPRange ip = IPRange.Parse(this.IPRange);
-                if (ip.RangeFormat == IPRange.Format.Netmask)
+                IPRange ip = AddressRange.Parse(this.IPRange);
+                if (ip.RangeFormat == AddressRange.Format.Netmask)
                 {
                     StartIPAddress = ip.LowerBound;
                     NetMaskAddress = new IPvxAddress(ip.Netmask);

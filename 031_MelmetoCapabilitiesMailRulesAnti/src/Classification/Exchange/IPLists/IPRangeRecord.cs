@@ -9,6 +9,7 @@ using System;
 using System.Xml.Serialization;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
+using AddressRange = Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRange;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists
 {
@@ -91,8 +92,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         {
             try
             {
-                IPRange ip = IPRange.Parse(this.IPRange);
-                if (ip.RangeFormat == IPRange.Format.LoHi)
+                IPRange ip = AddressRange.Parse(this.IPRange);
+                if (ip.RangeFormat == AddressRange.Format.LoHi)
                 {
                     StartIPAddress = ip.LowerBound;
                     EndIPAddress = ip.UpperBound;
@@ -118,8 +119,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             string msg = string.Empty;
             try
             {
-                IPRange ip = IPRange.CreateIPRange(StartIPAddress, EndIPAddress);
-                if (ip.RangeFormat == IPRange.Format.LoHi)
+                IPRange ip = AddressRange.CreateIPRange(StartIPAddress, EndIPAddress);
+                if (ip.RangeFormat == AddressRange.Format.LoHi)
                 {
                     return property.CreateValidationResult(Validity.Valid);
                 }
@@ -167,7 +168,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
             try
             {
-                IPRange range = IPRange.CreateIPRange(StartIPAddress, EndIPAddress);
+                IPRange range = AddressRange.CreateIPRange(StartIPAddress, EndIPAddress);
                 this.IPRange = range.ToString();
                 update = false;
             }

@@ -117,7 +117,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                     break;
                 case "Reject":
                 case "Delete":
-                    return property.CreateValidationResult(Validity.Informational);
+                    return property.CreateValidationResult(Validity.Information);
             }
             return property.CreateValidationResult(Validity.Valid);
         }

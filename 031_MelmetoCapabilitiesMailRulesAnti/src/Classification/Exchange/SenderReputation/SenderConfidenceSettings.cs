@@ -300,8 +300,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // Checks the stored port, not the property argument, against the inclusive range: 0
             // and 65535 pass, while -1 and 70000 fail.
             return ProxyServerPort>=MinProxyServerPort  && ProxyServerPort<=MaxProxyServerPort
-                                ? property.CreateValidationResult(Validity.Pass)
-                                : property.CreateValidationResult(Validity.Fail);
+                                ? property.CreateValidationResult(Validity.Valid)
+                                : property.CreateValidationResult(Validity.Invalid);
             }
 
         /// <summary>
@@ -314,15 +314,15 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // With no proxy type the name check is skipped, so any name passes, even an empty one.
             if (ProxyServerType == "None")
                 {
-                return property.CreateValidationResult(Validity.Pass);
+                return property.CreateValidationResult(Validity.Valid);
                 }
 
             // Otherwise the name must be non-empty, at most 240 characters long, unchanged by
             // ToASCII and free of the space character: "proxy1" passes while "proxy 1" fails on
             // the space.
             return !string.IsNullOrEmpty(ProxyServerName) && ProxyServerName.Length <=MaxProxyServerLength && ProxyServerName.ToASCII().Equals(ProxyServerName) && ProxyServerName.IndexOf(' ') < 0
-                ? property.CreateValidationResult(Validity.Pass)
-                : property.CreateValidationResult(Validity.Fail);
+                ? property.CreateValidationResult(Validity.Valid)
+                : property.CreateValidationResult(Validity.Invalid);
             }
         #endregion
     }

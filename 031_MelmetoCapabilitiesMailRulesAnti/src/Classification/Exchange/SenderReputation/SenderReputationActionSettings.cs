@@ -100,8 +100,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             bool valid = SrlBlockThreshold >= 0 && SrlBlockThreshold <= 9;
                 
             return valid
-                ? property.CreateValidationResult(Validity.Pass)
-                : property.CreateValidationResult(Validity.Fail);
+                ? property.CreateValidationResult(Validity.Valid)
+                : property.CreateValidationResult(Validity.Invalid);
             }
 
         private ValidationResult ValidateSenderBlockingPeriod(PPEProperty property)
@@ -111,8 +111,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
             
             return valid
-                ? property.CreateValidationResult(Validity.Pass)
-                : property.CreateValidationResult(Validity.Fail);
+                ? property.CreateValidationResult(Validity.Valid)
+                : property.CreateValidationResult(Validity.Invalid);
             }
         #endregion
         #region Property Names

@@ -44,11 +44,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greyli
 			}
 		}
 
-		public override IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
 			get
 			{
-				return new IconHolder(new IconHolder(typeof(Icons), "Greylisting"));
+				return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "Greylisting")));
 			}
 		}
 

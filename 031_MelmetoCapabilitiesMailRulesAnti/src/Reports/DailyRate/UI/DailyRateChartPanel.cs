@@ -29,9 +29,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports.DailyRate.UI
             get { return "Daily Spam Chart"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(reso.Icons), "Reports")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(reso.Icons), "Reports"))); }
         }
 
         public override void LoadUI()

@@ -11,9 +11,9 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Melmeto.Common.Imaging.Icons;
+using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Properties;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
 using Melmeto.Common.UI;
@@ -54,9 +54,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFilterin
         /// <summary>
         /// Icon of the Content Filtering panel
         /// </summary>
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Settings")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Settings"))); }
         }
 
         /// <summary>

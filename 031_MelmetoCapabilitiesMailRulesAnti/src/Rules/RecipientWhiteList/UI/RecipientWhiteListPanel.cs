@@ -10,14 +10,11 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Melmeto.Common.Controls;
 using Melmeto.Common.Imaging.Icons;
-using Melmeto.Common.Providers;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
-using Melmeto.PolicyProcessingEngine.Common;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
 
@@ -105,9 +102,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
             get { return "Recipient White List"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Resources.Icons), "Settings")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Resources.Icons), "Settings"))); }
         }
 
         public override PPEObject PanelOwner

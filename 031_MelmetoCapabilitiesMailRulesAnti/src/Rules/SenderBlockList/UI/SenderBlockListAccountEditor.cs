@@ -4,8 +4,6 @@
  */
 using System.Windows.Forms;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI;
-using Melmeto.Console.UIServices;
-using Melmeto.Console.Utilities;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.UI
 {

@@ -11,7 +11,6 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
-using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.Elements;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI;
 using Melmeto.Capabilities.MailRules.AntiSpam.Resources;
 using Melmeto.Common.Imaging.Icons;
@@ -81,12 +80,12 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
             get { return "Sender Block List"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get
             {
-                return new IconHolder(
-                    new IconHolder(typeof(Resources.Icons), "Settings"));
+                return (System.Drawing.Icon)(new IconHolder(
+                    new IconHolder(typeof(Resources.Icons), "Settings")));
             }
         }
 

@@ -45,9 +45,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderFiltering
             get { return "Settings"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Icons), "Settings")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "Settings"))); }
         }
 
         public override PPEObject PanelOwner

@@ -121,13 +121,13 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderWhiteList
             }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get
             {
-                return new IconHolder(new IconHolder(
+                return (System.Drawing.Icon)(new IconHolder(new IconHolder(
                     typeof(Resources.Icons),
-                    "Settings"));
+                    "Settings")));
             }
         }
 

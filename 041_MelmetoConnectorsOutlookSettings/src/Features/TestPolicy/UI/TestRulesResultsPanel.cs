@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer;
 using Melmeto.Connectors.OutlookSettings.Resources;
 using Melmeto.Console;
+using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.Common.UI;
 

@@ -55,9 +55,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Settings"; }
         }
 
-        public override Common.Imaging.Icons.IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new Common.Imaging.Icons.IconHolder(new Common.Imaging.Icons.IconHolder(typeof (Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Action")); }
+            get { return (System.Drawing.Icon)(new Common.Imaging.Icons.IconHolder(new Common.Imaging.Icons.IconHolder(typeof (Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Action"))); }
         }
 
         #endregion

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Melmeto.Console;
-using Melmeto.PolicyProcessingEngine.Properties;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Attachments.UI
 {

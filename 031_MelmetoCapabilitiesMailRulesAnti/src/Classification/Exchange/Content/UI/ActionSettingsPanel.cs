@@ -62,7 +62,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			PropertyControlMap.Add("Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Content.ActionSettings.QuarantineMailbox", quarantineMailboxEditor);
 
 			// Under ADAM the browse button is hidden, so the quarantine mailbox can only be typed.
-			if (ExchangeInformation.Default.IsADAM)
+			if (ExchangeInformation.Default.IsAdam)
 			{
 				quarantineMailboxEditor.ButtonCustom.Visible = false;
 			}
@@ -78,9 +78,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			get { return "Action"; }
 		}
 
-		public override Melmeto.Common.Imaging.Icons.IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
-			get { return new Melmeto.Common.Imaging.Icons.IconHolder(new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Icons), "Action")); }
+			get { return (System.Drawing.Icon)(new Melmeto.Common.Imaging.Icons.IconHolder(new Melmeto.Common.Imaging.Icons.IconHolder(typeof(Icons), "Action"))); }
 		}
 
 		public override void UIFromConfiguration(UpdateHint hint)

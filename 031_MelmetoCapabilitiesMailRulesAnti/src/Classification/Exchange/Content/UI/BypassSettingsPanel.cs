@@ -75,9 +75,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Exceptions"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Melmeto.Console.Resources.Icons), "Exclusions")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Melmeto.Console.Resources.Icons), "Exclusions"))); }
         }
 
         public override void UIFromConfiguration(UpdateHint hint)

@@ -4,7 +4,6 @@
  */
 using System.Windows.Forms;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Content;
-using Melmeto.Common.UI.Controls;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Content.UI
 {

@@ -68,9 +68,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "General"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Settings")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Settings"))); }
         }
 
         public override void UIFromConfiguration(UpdateHint hint)

@@ -66,9 +66,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Custom Words"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "CustomWords")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "CustomWords"))); }
         }
 
         public override void UIFromConfiguration(UpdateHint hint)

@@ -9,7 +9,6 @@ using Melmeto.Common.UI;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;
-using EditorResources = Melmeto.Capabilities.MailRules.AntiSpam.Resources.Editor;
 using IconResources = Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons;
 
 // endregion
@@ -57,13 +56,13 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get
             {
                 // The tab icon is looked up by the name ExceptionAddress in the icon resources
                 // type and wrapped in a second IconHolder.
-                return new IconHolder( new IconHolder( typeof( IconResources ), "ExceptionAddress" ) );
+                return (System.Drawing.Icon)(new IconHolder( new IconHolder( typeof( IconResources ), "ExceptionAddress" ) ));
             }
         }
 

@@ -10,7 +10,6 @@ using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;
-using EditorResources = Melmeto.Capabilities.MailRules.AntiSpam.Resources.Editor;
 using IconResources = Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons;
 
 // endregion

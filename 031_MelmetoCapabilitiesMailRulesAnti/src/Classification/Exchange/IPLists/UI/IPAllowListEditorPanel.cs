@@ -17,10 +17,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			get { return "Allowed Addresses"; }
 		}
 
-		public override IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
 			// Wraps the "IPAllow" icon of the Icons type in a second IconHolder.
-			get { return new IconHolder(new IconHolder(typeof (Icons), "IPAllow")); }
+			get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof (Icons), "IPAllow"))); }
 		}
 
 		public override void Initialize()

@@ -17,10 +17,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			get { return "Blocked Addresses"; }
 		}
 
-		public override IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
 			// Wraps the "IPBlock" icon of the Icons type in a second IconHolder.
-			get { return new IconHolder(new IconHolder(typeof (Icons), "IPBlock")); }
+			get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof (Icons), "IPBlock"))); }
 		}
 
         public override void Initialize()

@@ -44,11 +44,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get
             {
-                return new IconHolder(new IconHolder(typeof(Icons), "IPBlock"));
+                return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "IPBlock")));
             }
         }
 

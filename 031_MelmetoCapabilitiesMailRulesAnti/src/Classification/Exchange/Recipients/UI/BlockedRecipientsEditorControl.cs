@@ -5,7 +5,6 @@
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Melmeto.Common.Forms;
 using Melmeto.Console;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Recipients.UI

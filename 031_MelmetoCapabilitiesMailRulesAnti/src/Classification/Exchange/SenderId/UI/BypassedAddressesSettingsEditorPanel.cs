@@ -35,9 +35,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Exceptions"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Resources.Icons), @"ExceptionAddress")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Resources.Icons), @"ExceptionAddress"))); }
         }
 
         public override void Initialize()

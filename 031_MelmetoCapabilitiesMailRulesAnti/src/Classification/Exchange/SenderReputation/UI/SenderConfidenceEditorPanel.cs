@@ -87,10 +87,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// <summary>
         /// Icon
         /// </summary>
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(
-                new IconHolder(typeof(Icons), "ProxyServer")); }
+            get { return (System.Drawing.Icon)(new IconHolder(
+                new IconHolder(typeof(Icons), "ProxyServer"))); }
         }
 
         /// <summary>

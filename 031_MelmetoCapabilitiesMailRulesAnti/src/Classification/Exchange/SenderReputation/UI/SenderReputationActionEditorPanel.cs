@@ -82,12 +82,12 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 		/// <summary>
 		/// Gets the icon holder.
 		/// </summary>
-		public override IconHolder Icon
+		public override System.Drawing.Icon Icon
 		{
 			get
 			{
-				return new IconHolder(new IconHolder(typeof(Icons),
-					"Action"));
+				return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons),
+					"Action")));
 			}
 		}
 

@@ -47,9 +47,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Action"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Icons), "Action")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "Action"))); }
         }
 
         public override void Initialize()

@@ -53,9 +53,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             get { return "Blank Senders"; }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return new IconHolder(new IconHolder(typeof(Icons), "BlockList")); }
+            get { return (System.Drawing.Icon)(new IconHolder(new IconHolder(typeof(Icons), "BlockList"))); }
         }
 
         public override void Initialize()

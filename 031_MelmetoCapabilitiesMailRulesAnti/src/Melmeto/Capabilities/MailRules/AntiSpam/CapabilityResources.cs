@@ -22,14 +22,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
         /// </summary>
         private static IconHolder _icon = new IconHolder(new IconHolder(typeof(Melmeto.Capabilities.MailRules.AntiSpam.Resources.Icons), "Connector"));
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
-            get { return _icon; }
+            get { return (System.Drawing.Icon)_icon; }
         }
 
-        public override IconHolder PolicyIcon
+        public override System.Drawing.Icon PolicyIcon
         {
-            get { return _icon; }
+            get { return (System.Drawing.Icon)_icon; }
         }
 
         public override string DeletePoliciesMenuCaption
@@ -234,6 +234,21 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
             // click New.
             get { return "Manage policies to automatically search Emails for spam." + Environment.NewLine + Environment.NewLine +
                                 "Create a policy by clicking New.";}
+        }
+
+        public override string EditPolicyTitle
+        {
+            get { return "Edit Anti-spam Policy"; }
+        }
+
+        public override string FinishEditPolicyWizardDescription
+        {
+            get { return "Congratulations. Your Anti-spam policy has been successfully edited. Click Finish to complete this Wizard."; }
+        }
+
+        public override string FinishEditPolicyWizardInstructions
+        {
+            get { return "Once you have completed this wizard, click Save to save your changes or Cancel to discard them. When you click Save, this Anti-spam policy will be deployed to your Exchange Organization."; }
         }
 
         public override string ClonePoliciesMenuCaption

@@ -28,7 +28,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
             }
         }
 
-        public override IconHolder Icon
+        public override System.Drawing.Icon Icon
         {
             get { return null; }
         }

@@ -144,7 +144,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
         /// Gets an instance of the Resources facility for the extender rule.
         /// </summary>
         /// <value>The resources.</value>
-        public override CapabilityResources Resources
+        public override Melmeto.PolicyProcessingEngine.CapabilityResources Resources
         {
             get { return _resources; }
         }
@@ -246,7 +246,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
                         op.SetComplete();
                     }
 
-                    if (op.CurrentState == Operation.State.Failed)
+                    if (op.CurrentState == Operation.State.Error)
                     {
                         MessageBox.Show(string.Format("There was an error processing this operation. Full error details shown below:{0}{1}", System.Environment.NewLine, op.ToString()));
                     }

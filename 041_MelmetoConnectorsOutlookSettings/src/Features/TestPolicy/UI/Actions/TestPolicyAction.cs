@@ -38,7 +38,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Actions
             static Boolean IsInvalid(ValidationResult result)
             {
                 return (result.Validity == Validity.Invalid)
-                        || (result.Validity == Validity.None)
+                        || (result.Validity == Validity.Invalid)
                         || (result.Validity == Validity.Excluded);
             }
 
@@ -61,7 +61,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Actions
                 {
                     if (m_IsInvalid.HasValue == false)
                     {
-                        m_IsInvalid = (Results.Values.Count((result) => (result.Validity == Validity.None)
+                        m_IsInvalid = (Results.Values.Count((result) => (result.Validity == Validity.Invalid)
                                                                         || (result.Validity == Validity.Invalid))
                                        == 0);
                     }

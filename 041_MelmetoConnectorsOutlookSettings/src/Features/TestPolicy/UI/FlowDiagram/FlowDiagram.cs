@@ -330,7 +330,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             signatureCell.Shape = new SignatureShape(this, signatureCell, pipelineElement, applySignatureElement.Signature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, signatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, signatureCell, true, altConnectorColor));
                         }
                         else if (pipelineElement is ApplyOWASignatureElement)
                         {
@@ -342,7 +342,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             owaSignatureCell.Shape = new OWASignatureShape(this, owaSignatureCell, pipelineElement, applyOWASignatureElement.OWASignature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, owaSignatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, owaSignatureCell, true, altConnectorColor));
                             TerminatePreviousAction(typeof(OWASignatureShape), owaSignatureCell, pipelineElement);
                         }
                         else if (pipelineElement is ApplyCampaignElement)
@@ -357,7 +357,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             signatureCell.Shape = new SignatureShape(this, signatureCell, pipelineElement, applyCampaignElement.Signature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, signatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, signatureCell, true, altConnectorColor));
                         }
                         else if (pipelineElement is ApplyOWACampaignElement)
                         {
@@ -369,7 +369,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             owaSignatureCell.Shape = new OWASignatureShape(this, owaSignatureCell, pipelineElement, applyOWACampaignElement.OWASignature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, owaSignatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, owaSignatureCell, true, altConnectorColor));
                         }
                         else if (pipelineElement is ApplyDisclaimerElement)
                         {
@@ -383,7 +383,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
                             
                             signatureCell.Shape = new SignatureShape(this, signatureCell, pipelineElement, applyDisclaimerElement.Signature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, signatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, signatureCell, true, altConnectorColor));
                         }
                         else if (pipelineElement is ApplyOWADisclaimerElement)
                         {
@@ -395,7 +395,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             owaSignatureCell.Shape = new OWASignatureShape(this, owaSignatureCell, pipelineElement, applyOWADisclaimerElement.OWASignature);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, owaSignatureCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, owaSignatureCell, true, altConnectorColor));
                         }
                         else if (pipelineElement is ApplyMailOptionsElement)
                         {
@@ -404,7 +404,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
                             mailOptionsCell.Shape = new MailOptionsShape(this, mailOptionsCell, pipelineElement, (pipelineElement as ApplyMailOptionsElement).OutlookUserOptions);
 
-                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Right, cell, mailOptionsCell, true, altConnectorColor));
+                            Connectors.Add(new FlowConnector(this, ConnectorOrientation.Horizontal, cell, mailOptionsCell, true, altConnectorColor));
                             TerminatePreviousAction(typeof(MailOptionsShape), mailOptionsCell, pipelineElement);
                         }
                     }
@@ -653,7 +653,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
             // that LayoutControls has set the bounds.
             foreach (FlowConnector connector in Connectors)
             {
-                if (connector.ConnectorOrientation == ConnectorOrientation.Right)
+                if (connector.ConnectorOrientation == ConnectorOrientation.Horizontal)
                 {
                     connector.PerformLayout();
                 }
@@ -662,7 +662,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
 
         private void AddVerticalConnector(Cell topCell, Cell bottomCell, Color connectorColor)
         {
-            ConnectorOrientation connOrientation = ConnectorOrientation.Down;
+            ConnectorOrientation connOrientation = ConnectorOrientation.Vertical;
 
             // Only FlowShape cells start a vertical connector. A TerminateShape ends its column's
             // line.
@@ -682,12 +682,12 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
                     {
                         if (decisionElement.Result)
                         {
-                            connOrientation = ConnectorOrientation.Down;
+                            connOrientation = ConnectorOrientation.Vertical;
                             topShape.BottomAnchor.Text = "Yes";
                         }
                         else
                         {
-                            connOrientation = ConnectorOrientation.RightDown;
+                            connOrientation = ConnectorOrientation.VerticalStepRight;
                             topShape.RightAnchor.Text = "No";
                         }
                     }
@@ -697,12 +697,12 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
                         // continues down the main flow.
                         if (decisionElement.Result)
                         {
-                            connOrientation = ConnectorOrientation.RightDown;
+                            connOrientation = ConnectorOrientation.VerticalStepRight;
                             topShape.RightAnchor.Text = "Yes";
                         }
                         else
                         {
-                            connOrientation = ConnectorOrientation.Down;
+                            connOrientation = ConnectorOrientation.Vertical;
                             topShape.BottomAnchor.Text = "No";
                         }
                     }
@@ -715,12 +715,12 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
                     // right-down.
                     if (dateApplicabilityElement.IsApplicable)
                     {
-                        connOrientation = ConnectorOrientation.Down;
+                        connOrientation = ConnectorOrientation.Vertical;
                         topShape.BottomAnchor.Text = "Yes";
                     }
                     else
                     {
-                        connOrientation = ConnectorOrientation.RightDown;
+                        connOrientation = ConnectorOrientation.VerticalStepRight;
                         topShape.RightAnchor.Text = "No";
                     }
                 }

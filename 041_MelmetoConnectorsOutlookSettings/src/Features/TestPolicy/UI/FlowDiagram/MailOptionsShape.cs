@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing;
 using Melmeto.Common.UI.Diagram;
-using Melmeto.Connectors.OutlookSettings.Messages.Properties;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.PipelineElements;
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Melmeto.Common.UI.Diagram;
-using Melmeto.Connectors.MailRules.Features.PoliciesList.UI.FlowDiagram.Shapes.Meta;
 using Melmeto.Connectors.MailRules.Features.TestPolicy.PipelineElements;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.PolicyProcessingEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Melmeto.Common.UI.Diagram;
-using Melmeto.Connectors.MailRules.Features.PoliciesList.UI.FlowDiagram.Shapes.Meta;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.PolicyProcessingEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Melmeto.Common.UI.Diagram;
-using Melmeto.Connectors.MailRules.Features.PoliciesList.UI.FlowDiagram.Shapes.Meta;
 using Melmeto.Connectors.MailRules.Features.TestPolicy.PipelineElements;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.PolicyProcessingEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Text;
 using Melmeto.Common.UI.Diagram;
-using Melmeto.Connectors.MailRules.Features.PoliciesList.UI.FlowDiagram.Shapes.Meta;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Connectors.MailRules.Features.TestPolicy.PipelineElements;

@@ -68,7 +68,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
         /// </summary>
         public IEnumerable<RulesProvider> RulesProviders
         {
-            // Used only for end-of-data events, in enumeration order, until one returns Reject.
+            // Used only for end-of-data events, in enumeration order, until one returns ProcessNoMoreRules.
             get;
             private set;
         }
@@ -340,9 +340,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                                 isOnAllowList = (bool)endOfDataEventArgs.MailItem.Properties[AntiSpamProperties.ExchangeIsOnAllowList];
                             }
 
-                            // A Reject decision skips the remaining rules providers; other
+                            // A ProcessNoMoreRules decision skips the remaining rules providers; other
                             // decisions move on to the next one.
-                            if (provider.OnEndOfDataEvent(this, source as ReceiveMessageEventSource, e as EndOfDataEventArgs, isOnAllowList, providerOperation) == OSRDecision.Reject)
+                            if (provider.OnEndOfDataEvent(this, source as ReceiveMessageEventSource, e as EndOfDataEventArgs, isOnAllowList, providerOperation) == NextRuleAction.ProcessNoMoreRules)
                             {
                                 break;
                             }

@@ -165,10 +165,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                     }
 
                     // Close operation
-                    if (op != null && op.CurrentState != Operation.State.Failed)
+                    if (op != null && op.CurrentState != Operation.State.Error)
                     {
                         // The operation is marked complete only when no step has already put it in
-                        // the Failed state.
+                        // the Error state.
                         op.SetComplete();
                     }
 
@@ -227,7 +227,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
         {
             // Virtual so a derived factory can bind to another connector's context; the
             // constructor and Close both read it.
-            get { return Implementation.MRDefaultGuid; }
+            get { return Connectors.MailRules.Implementation.MRDefaultGuid; }
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                 }
 
                 // Attempt to Close operation.
-                if (op != null && op.CurrentState != Operation.State.Failed)
+                if (op != null && op.CurrentState != Operation.State.Error)
                 {
                     op.SetComplete();
                 }
@@ -404,7 +404,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
             }
 
             // Attempt to Close operation.
-            if (op != null && op.CurrentState != Operation.State.Failed)
+            if (op != null && op.CurrentState != Operation.State.Error)
             {
                 op.SetComplete();
             }

@@ -149,7 +149,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
 
                         // Completes the operation only if it is not already complete, so
                         // SetComplete is never called twice.
-                        if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Completed)
+                        if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Complete)
                         {
                             selfInitialization.SetComplete();
                         }
@@ -240,7 +240,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                 }
             }
 
-            if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Completed)
+            if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Complete)
             {
                 selfInitialization.SetComplete();
             }
@@ -316,7 +316,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                     p.OnTransportAgentEvent(TransportEvent.Close, null, null, null, providerInfo);
                 }
             }
-            if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Completed)
+            if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Complete)
             {
                 selfInitialization.SetComplete();
             }

@@ -17,15 +17,12 @@ using Melmeto.Connectors.MailRules.Exchange;
 using System.Linq;
 using Melmeto.Connectors.MailRules;
 using Melmeto.Diagnostics;
-using Melmeto.PolicyProcessingEngine.Pipeline.Events;
 using Microsoft.Win32;
 using Microsoft.Exchange.Data;
 using Melmeto.Licensing;
 using Microsoft.Exchange.Data.Transport.Email;
 using Melmeto.Common;
 using System.Net.Sockets;
-using Melmeto.PolicyProcessingEngine.MessageParsing;
-using Melmeto.PolicyProcessingEngine.Pipeline.Logging;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.PolicyProcessingEngine.Feature;
 
@@ -220,9 +217,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
             }
             finally
             {
-                // The operation is marked complete unless an error already put it in the Failed
+                // The operation is marked complete unless an error already put it in the Error
                 // state.
-                if (op != null && op.CurrentState != Operation.State.Failed)
+                if (op != null && op.CurrentState != Operation.State.Error)
                 {
                     op.SetComplete();
                 }
