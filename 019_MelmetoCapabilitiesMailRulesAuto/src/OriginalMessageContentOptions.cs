@@ -39,13 +39,13 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         /// <returns></returns>
         private ValidationResult ValidateSubject(PPEProperty property)
         {
-            Validity validity = Validity.valid;
+            Validity validity = Validity.Valid;
             // An empty or null subject is invalid only when all three conditions hold. For
             // example, Deliver with Enabled true and Subject "" gives invalid; any other delivery
             // option, or Enabled false, gives valid.
             if (Parent.DeliveryOption == OriginalMessageDeliveryOption.Deliver && Enabled && string.IsNullOrEmpty((string)property.Value))
             {
-                validity = Validity.invalid;
+                validity = Validity.Invalid;
             }
             return property.CreateValidationResult(validity);
         }

@@ -53,14 +53,14 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
             // Fields are valid by default. A field is checked only when the message is delivered,
             // recipient modification is on, and the selected ModifyOption matches the option this
             // field was registered for.
-            Validity validity = Validity.valid;
+            Validity validity = Validity.Valid;
 
             if (Parent.DeliveryOption == OriginalMessageDeliveryOption.Deliver && ModifyRecipients && ModifyOption == modifyRecipientOption)
             {
                 // Example: with Deliver, ModifyRecipients true and ModifyOption UpdateDomain, an
                 // empty Domain is invalid, while an empty RedirectAddress stays valid because it
                 // is tied to RedirectToAddress.
-                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.invalid : Validity.valid;
+                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.Invalid : Validity.Valid;
             }
 
             return property.CreateValidationResult(validity);

@@ -40,13 +40,13 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         /// <returns></returns>
         private ValidationResult ValidateSenderProperty(ModifySenderOption modifyOption, PPEProperty property)
         {
-            Validity validity = Validity.valid;
+            Validity validity = Validity.Valid;
             // Example: with Deliver, Enabled true and ModifySenderOption UpdateDomain, an empty
             // SenderDomain is invalid and an empty SenderAddress is valid. With Enabled false,
             // both are valid whatever they hold.
             if (Parent.DeliveryOption == OriginalMessageDeliveryOption.Deliver && Enabled && ModifySenderOption == modifyOption)
             {
-                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.invalid : Validity.valid;
+                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.Invalid : Validity.Valid;
             }
             return property.CreateValidationResult(validity);
         }
@@ -58,13 +58,13 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         /// <returns></returns>
         private ValidationResult ValidateReplyTo(PPEProperty property)
         {
-            Validity validity = Validity.valid;
+            Validity validity = Validity.Valid;
             // The reply-to check ignores ModifySenderOption. It depends only on delivery, Enabled,
             // and ReplyToOption being SpecifiedAddress, so an empty ReplyTo is accepted while
             // ReplyToOption is IsSender.
             if (Parent.DeliveryOption == OriginalMessageDeliveryOption.Deliver && Enabled && ReplyToOption == ReplyToOption.SpecifiedAddress)
             {
-                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.invalid : Validity.valid;
+                validity = string.IsNullOrEmpty((string)property.Value) ? Validity.Invalid : Validity.Valid;
             }
             return property.CreateValidationResult(validity);
         }

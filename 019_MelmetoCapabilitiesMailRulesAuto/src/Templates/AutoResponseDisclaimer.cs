@@ -63,6 +63,15 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
             return MessageAction.Rewrite;
         }
 
+        /// <summary>
+        /// Reached only for AddOriginalMessageAsAttachment, which GetDisclaimingAction here never
+        /// returns.
+        /// </summary>
+        protected override bool InjectWrapperMessage(IEnvelope envelope, string carrierText)
+        {
+            throw new System.NotSupportedException();
+        }
+
         protected override string NormalMessageAttachmentName
         {
             get

@@ -18,6 +18,7 @@ using System.ComponentModel;
 
 using Melmeto.Messaging;
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.Data.Templates;
 using Melmeto.DirectoryServices;
 

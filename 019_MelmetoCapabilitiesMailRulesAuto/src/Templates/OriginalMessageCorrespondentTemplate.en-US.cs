@@ -17,6 +17,7 @@ using System.Drawing;
 using System.Xml.Serialization;
 
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Messaging;
 using Melmeto.Messaging.TemplateIntegration;

@@ -10,11 +10,11 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.txtAddBCC = new Melmeto.Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor();
+			this.txtAddBCC = new Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor();
 			this.lblAddBCC = new System.Windows.Forms.Label();
-			this.txtAddCC = new Melmeto.Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor();
+			this.txtAddCC = new Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor();
 			this.lblAddCC = new System.Windows.Forms.Label();
-			this.txtAddTo = new Melmeto.Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor();
+			this.txtAddTo = new Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor();
 			this.lblAddTo = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
@@ -97,11 +97,11 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 
 		#endregion
 
-		private Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor txtAddBCC;
+		private Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor txtAddBCC;
 		private System.Windows.Forms.Label lblAddBCC;
-		private Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor txtAddCC;
+		private Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor txtAddCC;
 		private System.Windows.Forms.Label lblAddCC;
-		private Capabilities.MailRules.AutoResponders.Templates.AROriginalMessageResolverTemplateEditor txtAddTo;
+		private Melmeto.Capabilities.MailRules.AutoResponders.UI.AROriginalMessageResolverTemplateEditor txtAddTo;
 		private System.Windows.Forms.Label lblAddTo;
 
 	}

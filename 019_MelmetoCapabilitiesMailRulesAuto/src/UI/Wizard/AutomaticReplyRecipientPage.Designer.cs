@@ -12,7 +12,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 		{
 			this.cbOriginalSender = new Melmeto.Common.UI.MelmetoCheckBoxX();
 			this.cbThisAddress = new Melmeto.Common.UI.MelmetoCheckBoxX();
-			this.txtRecipientAddress = new Melmeto.Capabilities.MailRules.AutoResponders.Templates.ARAutoResponseResolverTemplateEditor();
+			this.txtRecipientAddress = new Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseResolverTemplateEditor();
 			this.SuspendLayout();
 			// 
 			// cbOriginalSender
@@ -82,6 +82,6 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 
 		private Melmeto.Common.UI.MelmetoCheckBoxX cbOriginalSender;
 		private Melmeto.Common.UI.MelmetoCheckBoxX cbThisAddress;
-		private Melmeto.Capabilities.MailRules.AutoResponders.Templates.ARAutoResponseResolverTemplateEditor txtRecipientAddress;
+		private Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseResolverTemplateEditor txtRecipientAddress;
 	}
 }

@@ -28,7 +28,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
         /// </summary>
         private void InitializeComponent()
         {
-            this.txtSenderAddress = new Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseResolverTemplateEditor();
+            this.txtSenderAddress = new Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseResolverTemplateEditor();
             this.cbThisAddress = new Melmeto.Common.UI.MelmetoCheckBoxX();
             this.cbOriginalRecipient = new Melmeto.Common.UI.MelmetoCheckBoxX();
             this.SuspendLayout();
@@ -92,7 +92,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 
         #endregion
 
-        private Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseResolverTemplateEditor txtSenderAddress;
+        private Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseResolverTemplateEditor txtSenderAddress;
         private Melmeto.Common.UI.MelmetoCheckBoxX cbThisAddress;
         private Melmeto.Common.UI.MelmetoCheckBoxX cbOriginalRecipient;
     }

@@ -29,10 +29,10 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
         private void InitializeComponent()
         {
             this.cbOriginalSubjectPrependText = new Melmeto.Common.UI.MelmetoCheckBoxX();
-            this.txtOriginalSubjectPrepend = new Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseSingleLineTemplateEditor();
+            this.txtOriginalSubjectPrepend = new Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseSingleLineTemplateEditor();
             this.cbOriginalSubject = new Melmeto.Common.UI.MelmetoCheckBoxX();
             this.cbUseSubject = new Melmeto.Common.UI.MelmetoCheckBoxX();
-            this.txtSubject = new Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseSingleLineTemplateEditor();
+            this.txtSubject = new Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseSingleLineTemplateEditor();
             this.SuspendLayout();
             // 
             // cbOriginalSubjectPrependText
@@ -118,9 +118,9 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
         #endregion
 
         private Melmeto.Common.UI.MelmetoCheckBoxX cbOriginalSubjectPrependText;
-        private Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseSingleLineTemplateEditor txtOriginalSubjectPrepend;
+        private Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseSingleLineTemplateEditor txtOriginalSubjectPrepend;
         private Melmeto.Common.UI.MelmetoCheckBoxX cbOriginalSubject;
         private Melmeto.Common.UI.MelmetoCheckBoxX cbUseSubject;
-        private Melmeto.Capabilities.MailRules.AutoResponders.ARAutoResponseSingleLineTemplateEditor txtSubject;
+        private Melmeto.Capabilities.MailRules.AutoResponders.UI.ARAutoResponseSingleLineTemplateEditor txtSubject;
     }
 }
