@@ -164,15 +164,15 @@ namespace Melmeto.PolicyProcessingEngine
         private string Get64BitRegValue(string keyName, string valueName)
         {
             string result = string.Empty;
-            UIntPtr subKey;
-
-            // KEY_WOW64_64KEY makes a 32-bit process read the 64-bit registry view, where the
-            // Exchange pickup path is stored. The return code is ignored; a failed open leaves
-            // subKey at zero and the method returns an empty string.
-            NativeMethods.RegOpenKeyEx(HKEY_LOCAL_MACHINE, keyName, 0, KEY_READ | KEY_WOW64_64KEY, out subKey);
+            UIntPtr subKey = UIntPtr.Zero;
 
             try
             {
+                // KEY_WOW64_64KEY makes a 32-bit process read the 64-bit registry view, where the
+                // Exchange pickup path is stored. The return code is ignored; a failed open leaves
+                // subKey at zero and the method returns an empty string.
+                NativeMethods.RegOpenKeyEx(HKEY_LOCAL_MACHINE, keyName, 0, KEY_READ | KEY_WOW64_64KEY, out subKey);
+
                 if (subKey != UIntPtr.Zero)
                 {
                     uint len = 0;

@@ -783,8 +783,11 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 					// Policies are cloned, so TearDownPipeline disposes the copies and not the
 					// configuration's own objects. A capability with no policies gets no entry and
-					// is never visited by BuildCapability.
-					PoliciesUnderTest[capability].Add((Policy)policy.Clone());
+					// is never visited by BuildCapability. The copy keeps the policy's Id (a clone
+					// gets a new one), as PoliciesApplied and FindPolicyImplementation name policies by it.
+					var clone = (Policy)policy.Clone();
+					clone.Id = policy.Id;
+					PoliciesUnderTest[capability].Add(clone);
 				}
 			}
 

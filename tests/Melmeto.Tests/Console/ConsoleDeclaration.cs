@@ -12,27 +12,14 @@ namespace Melmeto.Tests.Console
 	/// A declaration of one connector with one capability whose policies show one panel, put where
 	/// MelmetoDeclaration.Create() reads it for the tests of one class; the shipped one is put back.
 	/// </summary>
-	public sealed class ConsoleDeclaration : IDisposable
+	public sealed class ConsoleDeclaration : Melmeto.Tests.PolicyEngine.TestDeclaration
 	{
-		private readonly byte[] m_shipped;
-
-		public ConsoleDeclaration()
+		public ConsoleDeclaration() : base( Xml )
 		{
-			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
-				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
-			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, Xml, Encoding.UTF8 );
 		}
 
-		public void Dispose()
-		{
-			if( m_shipped != null )
-				File.WriteAllBytes( MelmetoDeclaration.DeclarationFileName, m_shipped );
-			else
-				File.Delete( MelmetoDeclaration.DeclarationFileName );
-		}
-
-		public static readonly Guid ConnectorId = new Guid( "6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61" );
-		public static readonly Guid CapabilityId = new Guid( "7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72" );
+		public static new readonly Guid ConnectorId = new Guid( "6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61" );
+		public static new readonly Guid CapabilityId = new Guid( "7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72" );
 
 		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
 <MelmetoDeclaration>

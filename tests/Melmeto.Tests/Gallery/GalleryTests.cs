@@ -30,15 +30,7 @@ namespace Melmeto.Tests.Gallery
 		// A package of the template library as the template editor writes one.
 		private string CreatePackage(string html, string name, string category)
 		{
-			var path = Path.Combine(_library, Guid.NewGuid() + ".zip");
-			var archive = new ZipArchive(new DiskFile(path));
-			using (var controller = new VersionController(archive))
-			{
-				var version = controller.CreateNewVersion();
-				TemplateReader.WriteArchiveBytes(archive, TemplateReader.CreateNewVersionedFile(archive, version, "Html.htm"), Encoding.UTF8.GetBytes(html));
-			}
-			new ServerTemplateReader(path) { Details = { DisplayName = name, Category = category } }.SaveDetails();
-			return path;
+			return TemplateLibrary.TemplateLibraryTests.CreateTemplate(_library, html, name, category);
 		}
 
 		[Fact]

@@ -15,15 +15,20 @@ namespace Melmeto.Tests.PolicyEngine
 	/// one class, then the shipped one is put back. No connector or product part is in the build yet, so its settings,
 	/// capability and product adaptor classes are the small ones below; its condition is the engine's own NoPolicy.
 	/// </summary>
-	public sealed class TestDeclaration : IDisposable
+	public class TestDeclaration : IDisposable
 	{
 		private readonly byte[] m_shipped;
 
-		public TestDeclaration()
+		public TestDeclaration() : this( Xml )
+		{
+		}
+
+		/// <summary>Puts the given declaration in place of the shipped one until disposed.</summary>
+		protected TestDeclaration( string xml )
 		{
 			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
 				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
-			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, Xml, Encoding.UTF8 );
+			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, xml, Encoding.UTF8 );
 		}
 
 		public void Dispose()

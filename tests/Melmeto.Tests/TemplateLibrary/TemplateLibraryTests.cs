@@ -27,7 +27,12 @@ namespace Melmeto.Tests.TemplateLibrary
 		// A new template as the editor makes one: a first version holding the markup and the manifest.
 		private string CreateTemplate(string html, string name, string category)
 		{
-			var path = Path.Combine(_share, Guid.NewGuid() + ".zip");
+			return CreateTemplate(_share, html, name, category);
+		}
+
+		internal static string CreateTemplate(string folder, string html, string name, string category)
+		{
+			var path = Path.Combine(folder, Guid.NewGuid() + ".zip");
 			var archive = new ZipArchive(new DiskFile(path));
 			using (var controller = new VersionController(archive))
 			{
