@@ -275,9 +275,9 @@ namespace Melmeto.Connectors.MailRules
         {
             DirectoryEntryResolution der = (DirectoryEntryResolution)sender;
 
-            // Pending means the lookup is still running. The account is stored only once
+            // Resolving means the lookup is still running. The account is stored only once
             // resolution has finished.
-            if (der.ResolutionStatus != ResolutionStatus.Pending)
+            if (der.ResolutionStatus != ResolutionStatus.Resolving)
             {
                 TypedPanelOwner.StopServiceAccount = der.SelectedItem;
             }

@@ -19,7 +19,10 @@ namespace Melmeto.Connectors.MailRules
       return false;
     }
 
-    public abstract bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary);
+    public virtual bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary)
+    {
+      return false;
+    }
 
     /// <summary>
     /// Dispatches on the argument type. Arguments of any other type evaluate to false.

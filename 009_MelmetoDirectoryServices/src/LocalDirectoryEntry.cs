@@ -568,6 +568,23 @@ namespace Melmeto.DirectoryServices
         }
 
         /// <summary>
+        /// A Windows identity of the account, once its password is checked. The logon type is the one a
+        /// Windows LogonUser would be given; the password is checked against the directory.
+        /// </summary>
+        public WindowsIdentity CreateIdentity(SecureString password, Melmeto.Common.Win32.NativeMethods.LogonTypes logonType)
+        {
+            IntPtr plain = Marshal.SecureStringToGlobalAllocUnicode(password);
+            try
+            {
+                return CreateIdentity(Marshal.PtrToStringUni(plain));
+            }
+            finally
+            {
+                Marshal.ZeroFreeGlobalAllocUnicode(plain);
+            }
+        }
+
+        /// <summary>
         /// Writes the entry as one element that <see cref="Create(XmlReader)"/> reads back.
         /// </summary>
         public void Save(XmlWriter writer)

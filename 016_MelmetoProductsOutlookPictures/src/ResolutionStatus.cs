@@ -6,9 +6,7 @@ namespace Melmeto.Products.OutlookPictures
 {
     public enum ResolutionStatus
     {
-        /// <summary>No object matches the name.</summary>
-        NoResolution,
-        /// <summary>Not matched yet.</summary>
+        /// <summary>No object matches the name: the import asks the user for the right one.</summary>
         NotResolved,
         /// <summary>A search for the name is running.</summary>
         SearchingFor,

@@ -148,7 +148,7 @@ namespace Melmeto.Products.OutlookPictures
             // An empty or null hint skips the directory query.
             if (string.IsNullOrEmpty(hint))
             {
-                _resolutionType = ResolutionStatus.NoResolution;
+                _resolutionType = ResolutionStatus.NotResolved;
             }
             else
             {
@@ -236,7 +236,7 @@ namespace Melmeto.Products.OutlookPictures
             // single exact CN match or else kept as ambiguous.
             if (_results.Count == 0)
             {
-                _resolutionType = ResolutionStatus.NoResolution;
+                _resolutionType = ResolutionStatus.NotResolved;
             }
             else if (_results.Count == 1)
             {

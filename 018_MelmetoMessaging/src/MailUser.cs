@@ -13,8 +13,13 @@ namespace Melmeto.Messaging
   /// <summary>
   /// Represents a user of the mail system.
   /// </summary>
-  public class MailUser : IEquatable<MailUser>, ICloneable
+  public class MailUser : IEquatable<MailUser>, ICloneable, ICategorizable<string>
   {
+    /// <summary>
+    /// Gets or sets the key the categorizer filed this user under (empty until classified).
+    /// </summary>
+    public string Key { get; set; }
+
     /// <summary>
     /// Gets or sets the categorizer serial.
     /// </summary>
@@ -97,6 +102,16 @@ namespace Melmeto.Messaging
     public static MailUser Create(MailAddress mailAddress)
     {
       return new MailUser(mailAddress);
+    }
+
+    /// <summary>
+    /// Creates a mail user filed under the given categorizer key.
+    /// </summary>
+    public static MailUser Create(MailAddress mailAddress, string key)
+    {
+      MailUser user = new MailUser(mailAddress);
+      user.Key = key;
+      return user;
     }
 
     /// <summary>
@@ -229,6 +244,19 @@ namespace Melmeto.Messaging
       }
 
       return string.Empty;
+    }
+
+    /// <summary>
+    /// "D" gives the display name (the address when there is none); any other format the address.
+    /// </summary>
+    public string ToString(string format)
+    {
+      if (format == "D" && this.MailAddress != null && !string.IsNullOrEmpty(this.MailAddress.DisplayName))
+      {
+        return this.MailAddress.DisplayName;
+      }
+
+      return ToString();
     }
 
     /// <summary>

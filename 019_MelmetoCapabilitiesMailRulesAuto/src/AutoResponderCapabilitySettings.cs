@@ -32,7 +32,6 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
 	using Melmeto.Capabilities.MailRules.AutoResponders.Templates;
 	using Melmeto.Capabilities.MailRules.AutoResponders.Resources;
 	using Melmeto.Capabilities.MailRules.AutoResponders.Templates.UI;
-	using Melmeto.Capabilities.MailRules.AutoResponders.UI.Actions;
 	using Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard;
 
 

@@ -323,7 +323,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 						updateInfo.Operation.Caption = string.Format("Processing message <{0}> from {1} sent on <{2}>", message.Subject, updateInfo.Sender, updateInfo.SentDate.ToString("U"));
 						ExchangeStore store = GetUserStore(updateInfo.Sender, updateInfo);
 
-						bool readFlag = originalMessageMode == OriginalMessageMode.UnReadIndicator;
+						bool readFlag = originalMessageMode == OriginalMessageMode.Replace;
 						string category = string.Empty;
 						if (addCategory)
 							category = categoryName;
@@ -335,7 +335,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 						bool shouldUpdateSentItem = true;
 						switch (bifurcationHandlingMode)
 						{
-							case BifurcationHandlingMode.NoSplitOneMessageOnly:
+							case BifurcationHandlingMode.KeepOneCopyOnly:
 								if (updateInfo.BifurcationInstance > 0)
 									shouldUpdateSentItem = false;
 								break;
@@ -502,9 +502,9 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 			foreach (string header in headers)
 				message.Headers.Remove(header);
 			message.Complete();
-			if (prependText && originalMessageMode == OriginalMessageMode.PrependAppendSubject)
+			if (prependText && originalMessageMode == OriginalMessageMode.DoNotReplace)
 				message.Subject = string.Format("{1} {0}", message.Subject, textToPrepend);
-			if (appendText && originalMessageMode == OriginalMessageMode.PrependAppendSubject)
+			if (appendText && originalMessageMode == OriginalMessageMode.DoNotReplace)
 				message.Subject = string.Format("{0} {1}", message.Subject, textToAppend);
 
 			using (FileBackedMemoryStream stream = new FileBackedMemoryStream())

@@ -7,8 +7,6 @@
 using System.Drawing;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Resources;
 using Melmeto.Console;
-using Melmeto.Console.Controls;
-using Melmeto.Console.Wizards.Elements;
 using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
@@ -248,6 +246,21 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
         public override string ClonePoliciesMenuCaption
         {
             get { return "Clone selected Image Analyzer policies"; }
+        }
+
+        public override string EditPolicyTitle
+        {
+            get { return "Edit Image Analyzer Policy"; }
+        }
+
+        public override string FinishEditPolicyWizardDescription
+        {
+            get { return "Congratulations. Your Image Analyzer policy has been successfully edited. Click Finish to complete this Wizard."; }
+        }
+
+        public override string FinishEditPolicyWizardInstructions
+        {
+            get { return "Once you have completed this wizard, click Save to save your changes or Cancel to discard them. When you click Save, this Image Analyzer policy will be deployed to your Exchange Organization."; }
         }
     }
 }

@@ -8,8 +8,6 @@
  */
 using System.Linq;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Standard;
-using Melmeto.PolicyProcessingEngine.Contracts.Standard;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
 {

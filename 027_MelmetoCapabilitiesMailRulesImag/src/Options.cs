@@ -8,7 +8,6 @@
  */
 using System;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Standard;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
 {

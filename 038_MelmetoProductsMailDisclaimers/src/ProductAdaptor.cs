@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using DevExpress.LookAndFeel;
 using Melmeto.Capabilities.MailRules.MailDisclaimers.ConfigurationWizard;
+using Melmeto.Common;
 using Melmeto.Common.Extensions;
 using Melmeto.Common.UI;
 using Melmeto.Connectors.MailRules;

@@ -117,7 +117,7 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             get
             {
-                return new Control[] { new Melmeto.Connectors.OutlookSettings.UI.TemplateSelectionPanel(), new Melmeto.Connectors.OutlookSettings.FirstUseWizard.TemplatePreviewPanel() };
+                return new Control[] { new Melmeto.Connectors.OutlookSettings.UI.TemplateSelectionPanel(), new Melmeto.Connectors.OutlookSettings.UI.TemplatePreviewPanel() };
             }
         }
 

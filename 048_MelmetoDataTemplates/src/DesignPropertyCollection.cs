@@ -105,6 +105,11 @@ namespace Melmeto.Data.Templates
         /// </summary>
         /// <param name="component">The component.</param>
         /// <param name="noCustomTypeDesc">if set to <c>true</c> no <see cref="ICustomTypeDescriptor"/> TypeDescriptors are used.</param>
+        public void AddObject(object component)
+        {
+            AddObject(component, false);
+        }
+
         public void AddObject(object component, bool noCustomTypeDesc)
         {
             DesignPropertyCollection toAdd = AllProperties(component, noCustomTypeDesc);

@@ -69,6 +69,14 @@ namespace Melmeto.Data.Templates
             this.StartDoc();
         }
 
+        /// <summary>A writer over the given text writer (a new buffer when none), without the document start: for plain messages.</summary>
+        public DesignVariantWriter(TextWriter baseWriter)
+            : base(baseWriter ?? new StringWriter())
+        {
+            AdornmentMode = RenderAdornmentMode.AlwaysRender;
+            RenderingStack = new Stack<Fragment>();
+        }
+
         #endregion
 
         #region Methods
@@ -309,7 +317,7 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        public void AdjustTagForDisabled(HtmlTag tag)
+        public static void AdjustTagForDisabled(HtmlTag tag)
         {
             // Spans are left at full opacity; only other elements are faded.
             if (tag.Name.Equals("span", StringComparison.InvariantCultureIgnoreCase))

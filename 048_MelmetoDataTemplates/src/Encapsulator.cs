@@ -243,7 +243,7 @@ namespace Melmeto.Data.Templates
             // disabled styling.
             if (Disabled && !ParentDisabled)
             {
-                DesignWriter.AdjustTagForDisabled(Tag);
+                DesignVariantWriter.AdjustTagForDisabled(Tag);
             }
         }
 

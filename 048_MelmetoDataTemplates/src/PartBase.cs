@@ -1,28 +1,89 @@
 using System;
 using System.CodeDom;
+using System.Collections.Generic;
+using System.IO;
 using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.Templates
 {
     /// <summary>One format of a template (HTML, RTF or plain text); compiles into the Render methods.</summary>
     [Serializable]
-    public abstract class PartBase : ICloneable, IComparable, IDisposable
+    public abstract partial class PartBase : ICloneable, IComparable, IDisposable
     {
+        [NonSerialized]
+        private TemplateDesigner _designer;
+
         public event EventHandler PartChanged;
 
         protected PartBase() { }
 
-        protected PartBase(PartBase other) { }
+        protected PartBase(PartBase other)
+        {
+            if (other != null)
+                _designer = other._designer;
+        }
 
         public abstract string Markup { get; set; }
 
         public abstract string MimeType { get; }
+
+        /// <summary>The designer editing the template this part belongs to (null outside the designer).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public virtual TemplateDesigner Designer
+        {
+            get { return _designer; }
+            set { _designer = value; }
+        }
+
+        /// <summary>Set when a fragment of the part changed since the part was last saved.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool Dirty { get; set; }
 
         internal abstract void Compile(TemplateCompiler compiler);
 
         public void FirePartChanged()
         {
             PartChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>A fragment of this part changed: the part is dirty and its designer reports the fragment.</summary>
+        public virtual void OnFragmentChanged(IFragment fragment)
+        {
+            Dirty = true;
+            if (Designer != null)
+                Designer.OnFragmentChanged(fragment);
+            FirePartChanged();
+        }
+
+        /// <summary>The first fragment of the given type in the part, looking inside containers.</summary>
+        public virtual IFragment FindFragmentOfType(Type typeOfFragment)
+        {
+            return null;
+        }
+
+        /// <summary>The first fragment of the given type in the list or inside one of its fragments.</summary>
+        protected static IFragment FindFragmentOfType<T>(IEnumerable<T> fragments, Type typeOfFragment) where T : Fragment
+        {
+            foreach (T fragment in fragments)
+            {
+                if (typeOfFragment.IsInstanceOfType(fragment))
+                    return fragment;
+                IFindFragmentOfType container = fragment as IFindFragmentOfType;
+                if (container != null)
+                {
+                    IFragment found = container.FindFragmentOfType(typeOfFragment);
+                    if (found != null)
+                        return found;
+                }
+                IProvideContainedFragments contained = fragment as IProvideContainedFragments;
+                if (contained != null && container == null && contained.ContainedFragments != null)
+                {
+                    IFragment found = FindFragmentOfType(contained.ContainedFragments, typeOfFragment);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
         }
 
         public abstract object Clone();
@@ -42,7 +103,7 @@ namespace Melmeto.Data.Templates
 
     /// <summary>A part made of a list of fragments, compiled into one Render method for its writer type.</summary>
     [Serializable]
-    public abstract class FormatPartBase : PartBase
+    public abstract partial class FormatPartBase : PartBase
     {
         private FragmentCollection<ReplaceableFragment> _fragments = new FragmentCollection<ReplaceableFragment>();
 
@@ -68,6 +129,24 @@ namespace Melmeto.Data.Templates
             fragment.Part = this;
             _fragments.Add((ReplaceableFragment)fragment);
             FirePartChanged();
+        }
+
+        public override IFragment FindFragmentOfType(Type typeOfFragment)
+        {
+            return FindFragmentOfType(_fragments, typeOfFragment);
+        }
+
+        /// <summary>A writer of this part's format over the given text writer.</summary>
+        protected abstract IMelmetoTextWriter CreateWriter(TextWriter writer);
+
+        /// <summary>The part as the designer shows it: each fragment drawn in turn (fields as their names).</summary>
+        public override string ToString()
+        {
+            StringWriter text = new StringWriter();
+            IMelmetoTextWriter writer = CreateWriter(text);
+            foreach (ReplaceableFragment fragment in _fragments)
+                fragment.Render(writer);
+            return text.ToString();
         }
 
         /// <summary>The text of the constant fragments.</summary>
@@ -141,6 +220,11 @@ namespace Melmeto.Data.Templates
             get { return typeof(HtmlTextWriter); }
         }
 
+        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
+        {
+            return new HtmlTextWriter(writer);
+        }
+
         public override object Clone()
         {
             return new HtmlPart(this);
@@ -164,6 +248,11 @@ namespace Melmeto.Data.Templates
             get { return typeof(RtfTextWriter); }
         }
 
+        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
+        {
+            return new RtfTextWriter(writer);
+        }
+
         public override object Clone()
         {
             return new RtfPart(this);
@@ -185,6 +274,11 @@ namespace Melmeto.Data.Templates
         protected override Type WriterType
         {
             get { return typeof(PlainTextWriter); }
+        }
+
+        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
+        {
+            return new PlainTextWriter(writer);
         }
 
         public override object Clone()

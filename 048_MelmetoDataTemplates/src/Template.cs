@@ -8,14 +8,46 @@ namespace Melmeto.Data.Templates
     /// the manifest names, or the class the parts compile to.
     /// </summary>
     [Serializable]
-    public class Template : ICloneable
+    public partial class Template : ICloneable, Melmeto.Common.Gallery.IGalleryEntry
     {
         private CodeBehind _codeBehind;
         private TemplateManifest _templateManifest = new TemplateManifest();
         [NonSerialized]
         private Type _compiledType;
 
+        [NonSerialized]
+        private Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider _templateMonikerProvider;
+
         public Template() { }
+
+        /// <summary>A template stored where the provider says, under the given moniker.</summary>
+        public Template(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker)
+            : this(provider)
+        {
+            Moniker = moniker;
+        }
+
+        public Template(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider)
+        {
+            _templateMonikerProvider = provider;
+        }
+
+        /// <summary>Tells the template where it is stored (its holder in the gallery).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider TemplateMonikerProvider
+        {
+            get { return _templateMonikerProvider; }
+            set { _templateMonikerProvider = value; }
+        }
+
+        /// <summary>The template's name in its gallery (the provider's when none was given).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public Melmeto.Common.Gallery.ItemMoniker Moniker
+        {
+            get { return _moniker ?? (_templateMonikerProvider == null ? null : _templateMonikerProvider.Moniker); }
+            set { _moniker = value; }
+        }
+        private Melmeto.Common.Gallery.ItemMoniker _moniker;
 
         public Template(Template other)
         {
@@ -29,6 +61,7 @@ namespace Melmeto.Data.Templates
             if (other._codeBehind != null)
                 _codeBehind = (CodeBehind)other._codeBehind.Clone();
             _templateManifest = (TemplateManifest)other.TemplateManifest.Clone();
+            _templateMonikerProvider = other._templateMonikerProvider;
         }
 
         public string Name { get; set; }
@@ -86,6 +119,12 @@ namespace Melmeto.Data.Templates
                 }
                 return _compiledType;
             }
+        }
+
+        /// <summary>The designer that edits this kind of template.</summary>
+        public virtual TemplateDesigner Designer
+        {
+            get { return new TemplateDesigner(this); }
         }
 
         public Imprint CreateImprint()

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using Melmeto.Data.Converters;
+using Melmeto.Data.Converters.FormatWriters;
 using Microsoft.CSharp;
 
 namespace Melmeto.Data.Templates
@@ -36,7 +38,13 @@ namespace Melmeto.Data.Templates
         private readonly Stack<VariableName> _outputNameStack = new Stack<VariableName>();
         private readonly Stack<CodeStatementCollection> _statementsStack = new Stack<CodeStatementCollection>();
         private readonly List<PropertyInfo> _usedProperties = new List<PropertyInfo>();
+        // Properties of the generated class itself (type name, property name), added by components.
+        private readonly List<KeyValuePair<string, string>> _usedOwnProperties = new List<KeyValuePair<string, string>>();
+        private readonly CharacterStyle _currentStyle = new CharacterStyle();
+        private readonly CharacterStyle _constantStyle = new CharacterStyle();
+        private readonly CharacterStyle _fieldStyle = new CharacterStyle();
         private int _sequence;
+        private int _styleSequence;
 
         public TemplateCompiler(Template template)
         {
@@ -75,6 +83,24 @@ namespace Melmeto.Data.Templates
             get { return _statementsStack.Peek(); }
         }
 
+        /// <summary>The character style in force where statements are being added.</summary>
+        public CharacterStyle CurrentStyle
+        {
+            get { return _currentStyle; }
+        }
+
+        /// <summary>The style a layout gives its constant text.</summary>
+        public CharacterStyle ConstantStyle
+        {
+            get { return _constantStyle; }
+        }
+
+        /// <summary>The style a layout gives its fields.</summary>
+        public CharacterStyle FieldStyle
+        {
+            get { return _fieldStyle; }
+        }
+
         public void Comment(string text)
         {
             Statements.Add(new CodeCommentStatement(text));
@@ -94,6 +120,100 @@ namespace Melmeto.Data.Templates
         public void AddUsedProperty(PropertyInfo property)
         {
             _usedProperties.Add(property);
+        }
+
+        /// <summary>A property a component added to the generated class (typeName is the class's name).</summary>
+        public void AddUsedProperty(string typeName, string propertyName)
+        {
+            _usedOwnProperties.Add(new KeyValuePair<string, string>(typeName, propertyName));
+        }
+
+        /// <summary>Writes fixed text through the output writer, so it is escaped for the format.</summary>
+        public void CompileConstant(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return;
+            Statements.Add(
+                new CodeMethodInvokeExpression(
+                    new CodeVariableReferenceExpression(OutputName), "Write", new CodePrimitiveExpression(text)));
+        }
+
+        /// <summary>
+        /// Declares a FragmentStyle local holding the given style's settings and returns its
+        /// name, or null when the style sets nothing (then nothing is declared).
+        /// </summary>
+        public string CompileStyle(CharacterFormatWriter style)
+        {
+            if (style == null || !style.HasEffect)
+                return null;
+            string name = string.Format("fragmentStyle{0}", ++_styleSequence);
+            CodeVariableReferenceExpression variable = new CodeVariableReferenceExpression(name);
+            Statements.Add(new CodeVariableDeclarationStatement(typeof(FragmentStyle), name, new CodeObjectCreateExpression(typeof(FragmentStyle))));
+            if (!string.IsNullOrEmpty(style.FontFace))
+                Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "FontFace"), new CodePrimitiveExpression(style.FontFace)));
+            if (style.FontSize.HasValue)
+                Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "FontSize"), new CodePrimitiveExpression(style.FontSize.Value)));
+            if (style.FontSizeFloat.HasValue)
+                Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "FontSizeFloat"), new CodePrimitiveExpression(style.FontSizeFloat.Value)));
+            foreach (string flag in new string[] { "Bold", "Italic", "Underline", "SmallCaps" })
+            {
+                bool? value = (bool?)typeof(CharacterFormatWriter).GetProperty(flag).GetValue(style, null);
+                if (value.HasValue)
+                    Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, flag), new CodePrimitiveExpression(value.Value)));
+            }
+            if (!string.IsNullOrEmpty(style.ForegroundColorInfo.Color))
+                Statements.Add(new CodeAssignStatement(
+                    new CodePropertyReferenceExpression(new CodePropertyReferenceExpression(variable, "ForegroundColorInfo"), "Color"),
+                    new CodePrimitiveExpression(style.ForegroundColorInfo.Color)));
+            if (!string.IsNullOrEmpty(style.BackgroundColorInfo.Color))
+                Statements.Add(new CodeAssignStatement(
+                    new CodePropertyReferenceExpression(new CodePropertyReferenceExpression(variable, "BackgroundColorInfo"), "Color"),
+                    new CodePrimitiveExpression(style.BackgroundColorInfo.Color)));
+            Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "RtfForegroundColorIndex"), new CodePrimitiveExpression(style.RtfForegroundColorIndex)));
+            Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "RtfBackgroundColorIndex"), new CodePrimitiveExpression(style.RtfBackgroundColorIndex)));
+            Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(variable, "RtfFontIndex"), new CodePrimitiveExpression(style.RtfFontIndex)));
+            return name;
+        }
+
+        /// <summary>
+        /// Writes a value in the current style merged with the given one: the style opens,
+        /// the value goes through output.Write (escaped) or, as markup, straight to the base
+        /// writer, and the style closes.
+        /// </summary>
+        public void CompileStyledOutput(CodeExpression value, FragmentStyle style, bool treatAsMarkup)
+        {
+            CurrentStyle.PushStyle(style);
+            string styleName;
+            try
+            {
+                styleName = CompileStyle(CurrentStyle.Style);
+            }
+            finally
+            {
+                CurrentStyle.PopStyle();
+            }
+            CodeVariableReferenceExpression output = new CodeVariableReferenceExpression(OutputName);
+            if (styleName != null)
+                Statements.Add(new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(styleName), "Render", output));
+            if (treatAsMarkup)
+                Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(output, "BaseWriter"), "Write", value));
+            else
+                Statements.Add(new CodeMethodInvokeExpression(output, "Write", value));
+            if (styleName != null)
+                Statements.Add(new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(styleName), "Unrender", output));
+        }
+
+        /// <summary>
+        /// Writes a fragment that renders itself: the generated code hands the fragment (kept for
+        /// the compiled class) and the output to CompiledFragments.Render with the imprint.
+        /// </summary>
+        public void CompileRenderedFragment(Fragment fragment)
+        {
+            Comment(string.Format("{0} renders itself", fragment.GetType().Name));
+            Statements.Add(new CodeMethodInvokeExpression(
+                new CodeTypeReferenceExpression(typeof(CompiledFragments)), "Render",
+                new CodeThisReferenceExpression(), new CodeVariableReferenceExpression(OutputName),
+                new CodePrimitiveExpression(CompiledFragments.Register(fragment))));
         }
 
         public int GetNextSequence()
@@ -136,6 +256,12 @@ namespace Melmeto.Data.Templates
                 used.GetStatements.Add(new CodeMethodInvokeExpression(new CodeVariableReferenceExpression("properties"), "Add",
                     new CodeMethodInvokeExpression(new CodeTypeOfExpression(property.DeclaringType), "GetProperty",
                         new CodePrimitiveExpression(property.Name))));
+            }
+            foreach (KeyValuePair<string, string> property in _usedOwnProperties)
+            {
+                used.GetStatements.Add(new CodeMethodInvokeExpression(new CodeVariableReferenceExpression("properties"), "Add",
+                    new CodeMethodInvokeExpression(new CodeTypeOfExpression(property.Key), "GetProperty",
+                        new CodePrimitiveExpression(property.Value))));
             }
             used.GetStatements.Add(new CodeMethodReturnStatement(new CodeVariableReferenceExpression("properties")));
             CodeType.Members.Add(used);

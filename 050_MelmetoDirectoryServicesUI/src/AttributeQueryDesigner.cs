@@ -464,6 +464,33 @@ namespace Melmeto.DirectoryServices.UI
                 _syntax = value;
             }
         }
+
+        /// <summary>
+        /// The .NET type of the attribute's values by its syntax: flags, numbers, times and binary
+        /// values as such, everything else as text.
+        /// </summary>
+        public Type GetBuiltInType()
+        {
+            switch (_syntax)
+            {
+                case ActiveDirectorySyntax.Bool:
+                    return typeof(bool);
+                case ActiveDirectorySyntax.Int:
+                case ActiveDirectorySyntax.Enumeration:
+                    return typeof(int);
+                case ActiveDirectorySyntax.Int64:
+                    return typeof(long);
+                case ActiveDirectorySyntax.GeneralizedTime:
+                case ActiveDirectorySyntax.UtcTime:
+                    return typeof(DateTime);
+                case ActiveDirectorySyntax.OctetString:
+                case ActiveDirectorySyntax.Sid:
+                case ActiveDirectorySyntax.SecurityDescriptor:
+                    return typeof(byte[]);
+                default:
+                    return typeof(string);
+            }
+        }
     }
 
     class AttributeQueryPropertyList

@@ -64,6 +64,17 @@ namespace Melmeto.DirectoryServices.UI
 
         public AttributeQueryProperty SelectedProperty { get; private set; }
 
+        private string _selectedPropertyName;
+
+        /// <summary>
+        /// The name of the chosen attribute; set before the form opens, it preselects that attribute.
+        /// </summary>
+        public string SelectedPropertyName
+        {
+            get { return SelectedProperty == null ? _selectedPropertyName : SelectedProperty.PropertyName; }
+            set { _selectedPropertyName = value; }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
@@ -84,6 +95,10 @@ namespace Melmeto.DirectoryServices.UI
                     continue;
                 }
                 _lstFields.Items.Add(property);
+                if (_selectedPropertyName != null && string.Equals(property.PropertyName, _selectedPropertyName, StringComparison.OrdinalIgnoreCase))
+                {
+                    _lstFields.SelectedItem = property;
+                }
             }
         }
 

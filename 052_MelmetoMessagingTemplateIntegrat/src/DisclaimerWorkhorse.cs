@@ -168,9 +168,9 @@ namespace Melmeto.Messaging.TemplateIntegration
             IBody outputBody = outputMessage.Body;
             Encoding inputBodyEncoding = imprint.BodyEncoding;
             Encoding outputBodyEncoding;
-            // Uuencoded plain-text messages keep the imprint's encoding instead of the per-format
-            // default.
-            if (envelope.Message.Format == MailFormat.UuEncode && envelope.Message.Body.BodyFormat == BodyFormat.TextPlain)
+            // Bodies KeepBodyEncoding names (uuencoded plain text; a subclass may name more) keep
+            // the imprint's encoding instead of the per-format default.
+            if (KeepBodyEncoding(outputBody, envelope))
             {
                 outputBodyEncoding = inputBodyEncoding;
             }
@@ -396,6 +396,14 @@ namespace Melmeto.Messaging.TemplateIntegration
                 default:
                     return new PlainTextWriter(streamWriter);
             }
+        }
+
+        /// <summary>
+        /// Whether the body keeps its input encoding: uuencoded plain-text messages do.
+        /// </summary>
+        protected virtual bool KeepBodyEncoding(IBody body, IEnvelope envelope)
+        {
+            return envelope.Message.Format == MailFormat.UuEncode && envelope.Message.Body.BodyFormat == BodyFormat.TextPlain;
         }
 
         /// <summary>

@@ -104,6 +104,15 @@ namespace Melmeto.PolicyProcessingEngine
             Rebuild += PPEObjectCollection_Rebuild;               
         }
 
+        /// <summary>
+        /// A collection holding the given items.
+        /// </summary>
+        public PPEObjectCollection(IEnumerable<T> items)
+            : this()
+        {
+            AddRange(items);
+        }
+
 		public override bool Modified
 		{
 			get

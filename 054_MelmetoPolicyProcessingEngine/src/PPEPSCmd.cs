@@ -26,7 +26,7 @@ namespace Melmeto.PolicyProcessingEngine
         /// </summary>
         /// <param name="name">Command name</param>
         /// <param name="parameters">Array of parameter names</param>
-        public PPEPSCmd(string name, string[] parameters)
+        public PPEPSCmd(string name, params string[] parameters)
         {
             // The array is kept as given, not copied.
             this.Name = name;

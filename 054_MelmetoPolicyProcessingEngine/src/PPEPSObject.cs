@@ -88,7 +88,7 @@ namespace Melmeto.PolicyProcessingEngine
             this.DefinePSProperty(name, PSName, type, value, setter, validator, strongValidator, null);
         }
 
-        protected void DefinePSProperty(string name, string PSName, System.Type type, object value, PSSetter setter, Validator validator)
+        protected void DefinePSProperty(string name, string PSName, System.Type type, object value, PSSetter setter = null, Validator validator = null)
         {
             this.DefinePSProperty(name, PSName, type, value, setter, validator, null);
         }

@@ -27,5 +27,14 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		{
 			get { return false; }
 		}
+
+		/// <summary>True once the pipeline is disposed (a test result replaces its pipeline only once).</summary>
+		public bool IsDisposed { get; private set; }
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			IsDisposed = true;
+		}
 	}
 }

@@ -32,13 +32,52 @@ namespace DevComponents.AdvTree
                     if (node != null) BeforeExpand(this, new AdvTreeNodeCancelEventArgs(node));
                 }
             };
-            view.AfterSelect += (s, e) => { if (AfterNodeSelect != null) AfterNodeSelect(this, EventArgs.Empty); };
+            view.AfterSelect += (s, e) => { if (AfterNodeSelect != null) AfterNodeSelect(this, new AdvTreeNodeEventArgs(lastAction, Node.Of(e.Node))); lastAction = eTreeAction.Mouse; };
             Controls.Add(view);
             nodes = new NodeCollection(this, null);
         }
 
         public event EventHandler<AdvTreeNodeCancelEventArgs> BeforeExpand;
-        public event EventHandler AfterNodeSelect;
+        public event AdvTreeNodeEventHandler AfterNodeSelect;
+
+        private eTreeAction lastAction = eTreeAction.Mouse;
+        private readonly ColumnHeaderCollection columns = new ColumnHeaderCollection();
+#if MELMETO_DOTNETBAR
+        private readonly global::Melmeto.Common.UI.DotNetBar.ElementStyle backgroundStyle = new global::Melmeto.Common.UI.DotNetBar.ElementStyle();
+        private readonly List<global::Melmeto.Common.UI.DotNetBar.ElementStyle> styles = new List<global::Melmeto.Common.UI.DotNetBar.ElementStyle>();
+        public global::Melmeto.Common.UI.DotNetBar.ElementStyle BackgroundStyle { get { return backgroundStyle; } }
+        public List<global::Melmeto.Common.UI.DotNetBar.ElementStyle> Styles { get { return styles; } }
+        public global::Melmeto.Common.UI.DotNetBar.ElementStyle NodeStyle { get; set; }
+        public global::Melmeto.Common.UI.DotNetBar.ElementStyle GroupNodeStyle { get; set; }
+#else
+        private readonly global::DevComponents.DotNetBar.ElementStyle backgroundStyle = new global::DevComponents.DotNetBar.ElementStyle();
+        private readonly List<global::DevComponents.DotNetBar.ElementStyle> styles = new List<global::DevComponents.DotNetBar.ElementStyle>();
+        public global::DevComponents.DotNetBar.ElementStyle BackgroundStyle { get { return backgroundStyle; } }
+        public List<global::DevComponents.DotNetBar.ElementStyle> Styles { get { return styles; } }
+        public global::DevComponents.DotNetBar.ElementStyle NodeStyle { get; set; }
+        public global::DevComponents.DotNetBar.ElementStyle GroupNodeStyle { get; set; }
+#endif
+        /// <summary>The columns (the tree shows one line per node; the columns are kept).</summary>
+        public ColumnHeaderCollection Columns { get { return columns; } }
+        public bool ColumnsVisible { get; set; }
+        public bool AllowUserToResizeColumns { get; set; }
+        public bool DragDropEnabled { get; set; }
+        public System.Drawing.Size ExpandButtonSize { get; set; }
+        public int ExpandWidth { get; set; }
+        public bool GridColumnLines { get; set; }
+        public bool HotTracking { get; set; }
+        public int NodeSpacing { get; set; }
+        public string PathSeparator { get { return view.PathSeparator; } set { view.PathSeparator = value; } }
+        public bool SelectionFocusAware { get; set; }
+        public NodeConnector NodesConnector { get; set; }
+
+        /// <summary>Selects a node, telling AfterNodeSelect handlers what selected it.</summary>
+        public void SelectNode(Node node, eTreeAction action)
+        {
+            lastAction = action;
+            SelectedNode = node;
+            lastAction = eTreeAction.Mouse;
+        }
 
         public NodeCollection Nodes { get { return nodes; } }
 
@@ -94,6 +133,15 @@ namespace DevComponents.AdvTree
         internal static Node Of(TreeNode treeNode) { return treeNode == null ? null : treeNode.Tag as Node; }
 
         public string Text { get { return cells[0].Text; } set { cells[0].Text = value; } }
+        public string Name { get; set; }
+        public System.Drawing.Image Image { get; set; }
+        public eNodeExpandVisibility ExpandVisibility { get; set; }
+        public bool HasChildNodes { get { return nodes.Count > 0; } }
+#if MELMETO_DOTNETBAR
+        public global::Melmeto.Common.UI.DotNetBar.ElementStyle Style { get; set; }
+#else
+        public global::DevComponents.DotNetBar.ElementStyle Style { get; set; }
+#endif
         public CellCollection Cells { get { return cells; } }
         public bool Visible { get; set; } = true;
 
@@ -104,7 +152,7 @@ namespace DevComponents.AdvTree
         public int ImageIndex { get { return TreeNode.ImageIndex; } set { TreeNode.ImageIndex = value; TreeNode.SelectedImageIndex = value; } }
         public object Tag { get; set; }
         public bool Checked { get { return TreeNode.Checked; } set { TreeNode.Checked = value; } }
-        public bool Expanded { get { return TreeNode.IsExpanded; } }
+        public bool Expanded { get { return TreeNode.IsExpanded; } set { if (value) TreeNode.Expand(); else TreeNode.Collapse(); } }
         public NodeCollection Nodes { get { return nodes; } }
         public Node Parent { get { return Of(TreeNode.Parent); } }
 
@@ -211,5 +259,48 @@ namespace DevComponents.AdvTree
         public IEnumerator<Node> GetEnumerator() { return list.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public enum eNodeExpandVisibility { Auto, Visible, Hidden }
+    public enum eTreeAction { Code, Mouse, Keyboard, Expand, Collapse }
+
+    public delegate void AdvTreeNodeEventHandler(object sender, AdvTreeNodeEventArgs e);
+
+    /// <summary>A node selected (or otherwise acted on), and what did it.</summary>
+    public class AdvTreeNodeEventArgs : EventArgs
+    {
+        public AdvTreeNodeEventArgs(eTreeAction action, Node node) { Action = action; Node = node; }
+        public eTreeAction Action { get; private set; }
+        public Node Node { get; private set; }
+    }
+
+    /// <summary>The width of a column: absolute pixels or a percentage of the tree.</summary>
+    public class ColumnWidth
+    {
+        public int Absolute { get; set; }
+        public int Relative { get; set; }
+    }
+
+    /// <summary>A column of the tree.</summary>
+    public class ColumnHeader
+    {
+        private readonly ColumnWidth width = new ColumnWidth();
+        public ColumnHeader() { }
+        public ColumnHeader(string text) { Text = text; }
+        public string Name { get; set; }
+        public string Text { get; set; }
+        public ColumnWidth Width { get { return width; } }
+    }
+
+    public class ColumnHeaderCollection : List<ColumnHeader>
+    {
+    }
+
+    /// <summary>How the lines between nodes are drawn (kept; the tree view draws its own lines).</summary>
+    public class NodeConnector
+    {
+        public System.Drawing.Drawing2D.DashStyle DashStyle { get; set; }
+        public System.Drawing.Color LineColor { get; set; }
+        public int LineWidth { get; set; }
     }
 }

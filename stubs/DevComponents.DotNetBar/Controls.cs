@@ -19,14 +19,14 @@ namespace DevComponents.DotNetBar
     public enum eButtonTextAlignment { Center, Left, Right }
     public enum eImagePosition { Left, Right, Top, Bottom }
     public enum eOrientation { Horizontal, Vertical }
-    public enum eBorderType { None, SingleLine, DoubleLine, Raised, Sunken, Etched, Bump, Etch, RaisedInner, SunkenOuter }
+    public enum eBorderType { None, SingleLine, DoubleLine, Raised, Sunken, Etched, Bump, Etch, RaisedInner, SunkenOuter, Solid }
     [Flags] public enum eBorderSide { None = 0, Left = 1, Right = 2, Top = 4, Bottom = 8, All = 15 }
     public enum eDotNetBarColorScheme { Default }
-    public enum eTabStripStyle { Flat, Office2003, OneNote, VS2005, Office2007Document, Office2007Dock, SimulatedTheme, Metro }
+    public enum eTabStripStyle { Flat, Office2003, OneNote, VS2005, Office2007Document, Office2007Dock, SimulatedTheme, Metro, VS2005Document }
     public enum eTabLayoutType { FitContainer, FixedWithNavigationBox, MultiLine, MultiLineFitContainer, SingleLine }
     public enum eTabStripAlignment { Top, Bottom, Left, Right }
     public enum eStyleBackgroundImage { Stretch, Center, Tile }
-    public enum eColorSchemePart { None, PanelBackground, PanelBackground2, PanelBorder, PanelText, BarBackground, BarBackground2, ItemText, CustomizeBackground }
+    public enum eColorSchemePart { None, PanelBackground, PanelBackground2, PanelBorder, PanelText, BarBackground, BarBackground2, ItemText, CustomizeBackground, BarDockedBorder, BarDockedText, BarText, Border, ItemBorder, ItemDesignTimeBorder, ItemPressedBackground, ItemPressedBackground2, MenuText }
     public enum eRenderMode { Global, Instance, Custom }
     public enum eCheckBoxStyle { CheckBox, RadioButton }
     public enum eShortcut { None, F1, CtrlC, CtrlA, CtrlV, CtrlX, CtrlZ, CtrlY, Del, Ins }
@@ -36,6 +36,7 @@ namespace DevComponents.DotNetBar
     {
         public Color Color { get; set; }
         public eColorSchemePart ColorSchemePart { get; set; }
+        public byte Alpha { get; set; } = 255;
     }
 
     /// <summary>Border and background description of a styled element (ItemStyle/ElementStyle).</summary>
@@ -66,12 +67,23 @@ namespace DevComponents.DotNetBar
         public void Reset() { Class = null; Border = eBorderType.None; }
     }
 
+    public enum eCornerType { Inherit, Square, Rounded, Diagonal }
     public enum eStyleBorderType { None, Solid, Dash, Dot, DashDot, DashDotDot, Double, Etched, Raised, Sunken }
 
     /// <summary>Look of an element (background, border) by style class or explicit colours.</summary>
     public class ElementStyle
     {
+        public string Name { get; set; }
         public string Class { get; set; }
+        public eCornerType CornerType { get; set; }
+        public int BorderTopWidth { get; set; }
+        public int BorderBottomWidth { get; set; }
+        public int BorderLeftWidth { get; set; }
+        public int BorderRightWidth { get; set; }
+        public eColorSchemePart BackColorSchemePart { get; set; }
+        public eColorSchemePart BackColor2SchemePart { get; set; }
+        public eColorSchemePart BorderColorSchemePart { get; set; }
+        public eColorSchemePart BorderTopColorSchemePart { get; set; }
         public eStyleBorderType Border { get; set; }
         public eStyleBorderType BorderTop { get; set; }
         public eStyleBorderType BorderBottom { get; set; }
@@ -87,6 +99,7 @@ namespace DevComponents.DotNetBar
         public int PaddingRight { get; set; }
         public int PaddingTop { get; set; }
         public int PaddingBottom { get; set; }
+        public bool WordWrap { get; set; }
         public void Reset() { Class = null; Border = eStyleBorderType.None; BackColor = BackColor2 = BorderColor = TextColor = Color.Empty; }
     }
 
@@ -102,6 +115,46 @@ namespace DevComponents.DotNetBar
         public bool FocusCuesEnabled { get; set; }
         public bool AutoExpandOnClick { get; set; }
         public bool Checked { get; set; }
+
+        private readonly ShortcutsCollection shortcuts = new ShortcutsCollection();
+        /// <summary>Keys that press the button (kept).</summary>
+        public ShortcutsCollection Shortcuts { get { return shortcuts; } }
+        /// <summary>The command a click executes, with the button as sender.</summary>
+        public Command Command { get; set; }
+#if MELMETO_DOTNETBAR
+        public global::Melmeto.Common.UI.DotNetBar.Rendering.BaseRenderer Renderer { get; set; }
+#else
+        public global::DevComponents.DotNetBar.Rendering.BaseRenderer Renderer { get; set; }
+#endif
+        public eRenderMode RenderMode { get; set; }
+        public ShapeDescriptor Shape { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (Command != null) Command.Execute(this);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (RenderMode == eRenderMode.Custom && Renderer != null) Renderer.PaintButton(this, e);
+        }
+    }
+
+    /// <summary>The outline of a button (kept; buttons draw as WinForms buttons).</summary>
+    public abstract class ShapeDescriptor
+    {
+    }
+
+    public class RoundRectangleShapeDescriptor : ShapeDescriptor
+    {
+        public RoundRectangleShapeDescriptor() { }
+        public RoundRectangleShapeDescriptor(int cornerSize) { TopLeft = TopRight = BottomLeft = BottomRight = cornerSize; }
+        public int TopLeft { get; set; }
+        public int TopRight { get; set; }
+        public int BottomLeft { get; set; }
+        public int BottomRight { get; set; }
     }
 
     /// <summary>A label (LabelX) with a background style.</summary>
@@ -117,6 +170,20 @@ namespace DevComponents.DotNetBar
         public bool WordWrap { get; set; }
         public bool SingleLineColor { get; set; }
         public Color PaddingColor { get; set; }
+        public bool AntiAlias { get; set; }
+        public int PaddingTop { get; set; }
+        public int PaddingBottom { get; set; }
+        public int PaddingLeft { get; set; }
+        public int PaddingRight { get; set; }
+
+        /// <summary>Raised for a link in the label's text; the label shows its text as plain text, so only
+        /// callers raise it (RaiseMarkupLinkClick).</summary>
+        public event MarkupLinkClickEventHandler MarkupLinkClick;
+
+        public void RaiseMarkupLinkClick(string name, string hRef)
+        {
+            if (MarkupLinkClick != null) MarkupLinkClick(this, new MarkupLinkClickEventArgs(name, hRef));
+        }
 
         /// <summary>Text alignment as StringAlignment, mapped onto the label's ContentAlignment.</summary>
         public new StringAlignment TextAlignment

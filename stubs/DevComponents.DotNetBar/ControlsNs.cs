@@ -28,6 +28,7 @@ namespace DevComponents.DotNetBar.Controls
         }
 
         public ElementStyle BackgroundStyle { get { return backgroundStyle; } }
+        public bool FocusCuesEnabled { get; set; }
         public eDotNetBarStyle Style { get; set; }
         public bool TextVisible { get; set; } = true;
         public StringAlignment TextAlignment { get; set; }
@@ -140,5 +141,41 @@ namespace DevComponents.DotNetBar.Controls
         public bool DisableInternalDrawing { get; set; }
         public bool FocusCuesEnabled { get; set; }
         public bool RenderBorder { get; set; }
+    }
+}
+
+#if MELMETO_DOTNETBAR
+namespace Melmeto.Common.UI.DotNetBar.Controls
+{
+    using Melmeto.Common.UI.DotNetBar;
+#else
+namespace DevComponents.DotNetBar.Controls
+{
+    using DevComponents.DotNetBar;
+#endif
+    /// <summary>A masked text box (MaskedTextBoxAdv) over the WinForms MaskedTextBox.</summary>
+    [ToolboxItem(true)]
+    public class MaskedTextBoxAdv : MaskedTextBox
+    {
+        private readonly ElementStyle backgroundStyle = new ElementStyle();
+        public ElementStyle BackgroundStyle { get { return backgroundStyle; } }
+    }
+}
+
+#if MELMETO_DOTNETBAR
+namespace Melmeto.Common.UI.DotNetBar.Controls
+{
+    using Melmeto.Common.UI.DotNetBar;
+#else
+namespace DevComponents.DotNetBar.Controls
+{
+    using DevComponents.DotNetBar;
+#endif
+    /// <summary>A list view (ListViewEx) with a border style.</summary>
+    [ToolboxItem(true)]
+    public class ListViewEx : ListView
+    {
+        private readonly ElementStyle border = new ElementStyle();
+        public ElementStyle Border { get { return border; } }
     }
 }

@@ -172,6 +172,8 @@ namespace DevComponents.DotNetBar.Editors.DateTimeAdv
         public ElementStyle BackgroundStyle { get { return backgroundStyle; } }
         public InputButtonSettings ButtonDropDown { get { return buttonDropDown; } }
         public MonthCalendarSettings MonthCalendar { get { return monthCalendar; } }
+        /// <summary>Whether the editor may show no value (kept; the picker always shows one).</summary>
+        public bool AllowEmptyState { get; set; }
         public eInputFieldNavigation FieldNavigation { get; set; }
 
         public new eDateTimePickerFormat Format

@@ -34,6 +34,8 @@ namespace DevComponents.DotNetBar
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
         public bool BeginGroup { get; set; }
+        public bool CanCustomize { get; set; }
+        public bool Stretch { get; set; }
         private bool enabled = true;
 
         public virtual bool Enabled
@@ -62,6 +64,7 @@ namespace DevComponents.DotNetBar
     }
 
     public enum eItemAlignment { Near, Center, Far }
+    public enum eMenuVisibility { VisibleAlways, VisibleIfRecentlyUsed }
 
     /// <summary>A button, or a menu with SubItems that Popup shows as a context menu.</summary>
     public class ButtonItem : BaseItem
@@ -98,6 +101,12 @@ namespace DevComponents.DotNetBar
 
         public void Popup(int x, int y) { Popup(new Point(x, y)); }
 
+        /// <summary>Draws attention to the button a number of times (the tool strip button has no
+        /// pulse animation; the request is kept in PulseCount).</summary>
+        public void Pulse(int count) { PulseCount = count; }
+
+        public int PulseCount { get; private set; }
+
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
             ToolStripButton button = new ToolStripButton(Text, Image);
@@ -109,11 +118,59 @@ namespace DevComponents.DotNetBar
         }
     }
 
+    public delegate void CheckBoxChangeEventHandler(object sender, CheckBoxChangeEventArgs e);
+
+    /// <summary>The check state of a check box item changed.</summary>
+    public class CheckBoxChangeEventArgs : EventArgs
+    {
+        public CheckBoxChangeEventArgs(CheckBoxItem item, eEventSource source) { Item = item; EventSource = source; }
+        public CheckBoxItem Item { get; private set; }
+        public eEventSource EventSource { get; private set; }
+    }
+
+    /// <summary>A check box on a bar.</summary>
+    public class CheckBoxItem : BaseItem
+    {
+        private bool isChecked;
+
+        public CheckBoxItem() { }
+        public CheckBoxItem(string name, string text) { Name = name; Text = text; }
+
+        public bool Checked
+        {
+            get { return isChecked; }
+            set
+            {
+                if (isChecked == value) return;
+                isChecked = value;
+                if (CheckedChanged != null) CheckedChanged(this, new CheckBoxChangeEventArgs(this, eEventSource.Code));
+            }
+        }
+
+        public event CheckBoxChangeEventHandler CheckedChanged;
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            CheckBox box = new CheckBox { Text = Text, Checked = isChecked, Enabled = Enabled, AutoSize = true, BackColor = Color.Transparent };
+            box.CheckedChanged += delegate { Checked = box.Checked; };
+            yield return new ToolStripControlHost(box);
+        }
+    }
+
     /// <summary>A text label item.</summary>
     public class LabelItem : BaseItem
     {
         public LabelItem() { }
         public LabelItem(string name, string text) { Name = name; Text = text; }
+
+        /// <summary>Raised for a link in the label's text; the item shows its text as plain text, so only
+        /// callers raise it (RaiseMarkupLinkClick).</summary>
+        public event MarkupLinkClickEventHandler MarkupLinkClick;
+
+        public void RaiseMarkupLinkClick(string name, string hRef)
+        {
+            if (MarkupLinkClick != null) MarkupLinkClick(this, new MarkupLinkClickEventArgs(name, hRef));
+        }
         public Color ForeColor { get; set; }
         public Color BackColor { get; set; }
         public StringAlignment TextAlignment { get; set; }
@@ -187,6 +244,7 @@ namespace DevComponents.DotNetBar
         public ControlContainerItem(string name) { Name = name; }
         public Control Control { get; set; }
         public bool AllowItemResize { get; set; }
+        public eMenuVisibility MenuVisibility { get; set; }
 
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
@@ -253,6 +311,14 @@ namespace DevComponents.DotNetBar
         public bool CanDockTab { get; set; }
         public bool CanDockTop { get; set; }
         public bool CanReorderTabs { get; set; }
+        public bool AutoSyncBarCaption { get; set; }
+
+        /// <summary>Lays the bar out again after its items changed.</summary>
+        public void RecalcLayout()
+        {
+            RebuildItems();
+            PerformLayout();
+        }
         public void BeginInit() { }
         public void EndInit() { }
     }

@@ -39,6 +39,10 @@ namespace DevComponents.DotNetBar.Rendering
     /// <summary>Base of the renderers.</summary>
     public abstract class BaseRenderer
     {
+        /// <summary>Paints over a button whose RenderMode is Custom, after the button painted itself.</summary>
+        public virtual void PaintButton(ButtonX button, System.Windows.Forms.PaintEventArgs e)
+        {
+        }
     }
 
     /// <summary>The Office 2007 renderer.</summary>

@@ -47,6 +47,38 @@ namespace DevComponents.DotNetBar
         public void BeginInit() { }
         public void EndInit() { }
 
+        private TabItem lastSelected;
+
+        public event TabStrip.SelectedTabChangingEventHandler SelectedTabChanging;
+        public event TabStrip.SelectedTabChangedEventHandler SelectedTabChanged;
+
+        private TabItem TabOf(TabPage page)
+        {
+            foreach (TabItem t in tabs) if (t.Page == page) return t;
+            return null;
+        }
+
+        protected override void OnSelecting(TabControlCancelEventArgs e)
+        {
+            base.OnSelecting(e);
+            if (!e.Cancel && SelectedTabChanging != null)
+            {
+                TabStripTabChangingEventArgs args = new TabStripTabChangingEventArgs(SelectedTab, TabOf(e.TabPage), eEventSource.Mouse);
+                SelectedTabChanging(this, args);
+                e.Cancel = args.Cancel;
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            TabItem newTab = SelectedTab;
+            TabItem oldTab = lastSelected;
+            lastSelected = newTab;
+            if (SelectedTabChanged != null && !ReferenceEquals(oldTab, newTab))
+                SelectedTabChanged(this, new TabStripTabChangedEventArgs(oldTab, newTab, eEventSource.Mouse));
+        }
+
         protected override Control.ControlCollection CreateControlsInstance()
         {
             return new TabControlControls(this);
@@ -79,6 +111,8 @@ namespace DevComponents.DotNetBar
     {
         public Color TabBackground { get; set; }
         public Color TabBackground2 { get; set; }
+        public Color TabPanelBackground { get; set; }
+        public Color TabPanelBackground2 { get; set; }
         public BackgroundColorBlendCollection TabItemBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();
         public BackgroundColorBlendCollection TabItemHotBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();
         public BackgroundColorBlendCollection TabItemSelectedBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();
@@ -98,6 +132,20 @@ namespace DevComponents.DotNetBar
             owner.TabPages.Add(item.Page);
             TabControl.Attach(item);
         }
+
+        public new void Insert(int index, TabItem item)
+        {
+            base.Insert(index, item);
+            item.Owner = owner;
+            owner.TabPages.Insert(index, item.Page);
+            TabControl.Attach(item);
+        }
+
+        public new bool Remove(TabItem item)
+        {
+            owner.TabPages.Remove(item.Page);
+            return base.Remove(item);
+        }
     }
 
     /// <summary>A tab.</summary>
@@ -116,6 +164,7 @@ namespace DevComponents.DotNetBar
         public bool Visible { get; set; } = true;
         public Image Image { get; set; }
         public object Tag { get; set; }
+        public bool IsSelected { get { return Owner != null && Owner.SelectedTab == this; } }
 
         public Control AttachedControl
         {
@@ -132,5 +181,33 @@ namespace DevComponents.DotNetBar
     public class TabControlPanel : PanelEx
     {
         public TabItem TabItem { get; set; }
+    }
+
+    public enum eEventSource { Code, Mouse, Keyboard }
+
+    /// <summary>Holds the delegate types of the tab events.</summary>
+    public class TabStrip : Control
+    {
+        public delegate void SelectedTabChangedEventHandler(object sender, TabStripTabChangedEventArgs e);
+        public delegate void SelectedTabChangingEventHandler(object sender, TabStripTabChangingEventArgs e);
+    }
+
+    /// <summary>The selected tab changed.</summary>
+    public class TabStripTabChangedEventArgs : EventArgs
+    {
+        public TabStripTabChangedEventArgs(TabItem oldTab, TabItem newTab, eEventSource source) { OldTab = oldTab; NewTab = newTab; EventSource = source; }
+        public TabItem OldTab { get; private set; }
+        public TabItem NewTab { get; private set; }
+        public eEventSource EventSource { get; private set; }
+    }
+
+    /// <summary>The selected tab is about to change; Cancel keeps the old one.</summary>
+    public class TabStripTabChangingEventArgs : EventArgs
+    {
+        public TabStripTabChangingEventArgs(TabItem oldTab, TabItem newTab, eEventSource source) { OldTab = oldTab; NewTab = newTab; EventSource = source; }
+        public TabItem OldTab { get; private set; }
+        public TabItem NewTab { get; private set; }
+        public eEventSource EventSource { get; private set; }
+        public bool Cancel { get; set; }
     }
 }

@@ -334,6 +334,62 @@ namespace DevExpress.Xpo
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
         IEnumerator<object> IEnumerable<object>.GetEnumerator() { return Items.GetEnumerator(); }
     }
+
+    /// <summary>
+    /// A grid's data source over the persistent objects of one class, loaded on first use; FixedFilterString
+    /// takes the "[Member] = Value" form (joined by "And") and keeps only the objects whose member equals the value.
+    /// </summary>
+    public class XPServerCollectionSource : System.ComponentModel.Component, System.ComponentModel.IListSource, System.ComponentModel.ISupportInitialize
+    {
+        IList m_List;
+
+        public XPServerCollectionSource() { }
+
+        public Session Session { get; set; }
+        public Type ObjectType { get; set; }
+        public string FixedFilterString { get; set; }
+
+        public void Reload()
+        {
+            if (m_List == null) return;
+            m_List.Clear();
+            foreach (var item in Load()) m_List.Add(item);
+        }
+
+        IEnumerable<object> Load()
+        {
+            if (ObjectType == null) return new object[0];
+            IEnumerable<object> items = (Session ?? new Session()).GetObjects(ObjectType);
+            if (!string.IsNullOrEmpty(FixedFilterString))
+            {
+                foreach (var part in System.Text.RegularExpressions.Regex.Split(FixedFilterString, @"\s+And\s+", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                {
+                    var m = System.Text.RegularExpressions.Regex.Match(part.Trim(), @"^\[(\w+)\]\s*=\s*'?([^']*)'?$");
+                    if (!m.Success) throw new ArgumentException("Unsupported filter: " + part);
+                    var property = ObjectType.GetProperty(m.Groups[1].Value);
+                    var value = Session.ToMemberType(m.Groups[2].Value, property.PropertyType);
+                    items = items.Where(item => Equals(property.GetValue(item, null), value)).ToList();
+                }
+            }
+            return items;
+        }
+
+        public bool ContainsListCollection { get { return false; } }
+
+        public IList GetList()
+        {
+            // Typed by the object class, so a grid finds the class's properties as columns.
+            if (m_List == null)
+            {
+                m_List = (IList)Activator.CreateInstance(typeof(System.ComponentModel.BindingList<>).MakeGenericType(ObjectType ?? typeof(object)));
+                foreach (var item in Load()) m_List.Add(item);
+            }
+            return m_List;
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
 }
 
 namespace DevExpress.Xpo.DB

@@ -75,6 +75,10 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemTextEdit : RepositoryItem
     {
+        private readonly AppearanceObject appearanceReadOnly = new AppearanceObject();
+        /// <summary>The text shown for an empty value.</summary>
+        public string NullText { get; set; }
+        public AppearanceObject AppearanceReadOnly { get { return appearanceReadOnly; } }
     }
 
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit

@@ -9,6 +9,144 @@ using System.Text;
 
 namespace Microsoft.Exchange.Data
 {
+    /// <summary>A domain name of an SMTP address or a sender list entry.</summary>
+    public class SmtpDomain
+    {
+        public SmtpDomain(string domain)
+        {
+            Domain = domain;
+        }
+
+        public string Domain { get; private set; }
+
+        public static bool TryParse(string text, out SmtpDomain domain)
+        {
+            domain = null;
+            if (string.IsNullOrEmpty(text))
+            {
+                return false;
+            }
+            var value = text.Trim();
+            int at = value.LastIndexOf('@');
+            if (at >= 0)
+            {
+                value = value.Substring(at + 1);
+            }
+            if (value.Length == 0 || value.Any(c => !(char.IsLetterOrDigit(c) || c == '-' || c == '.')))
+            {
+                return false;
+            }
+            domain = new SmtpDomain(value);
+            return true;
+        }
+
+        public override string ToString()
+        {
+            return Domain;
+        }
+    }
+
+    /// <summary>A domain with all its subdomains: "*.example.com" or "example.com".</summary>
+    public class SmtpDomainWithSubdomains
+    {
+        public SmtpDomainWithSubdomains(SmtpDomain domain, bool includeSubdomains)
+        {
+            SmtpDomain = domain;
+            IncludeSubDomains = includeSubdomains;
+        }
+
+        public SmtpDomain SmtpDomain { get; private set; }
+
+        public bool IncludeSubDomains { get; private set; }
+
+        public static bool TryParse(string text, out SmtpDomainWithSubdomains result)
+        {
+            result = null;
+            if (string.IsNullOrEmpty(text))
+            {
+                return false;
+            }
+            string value = text.Trim();
+            bool subdomains = value.StartsWith("*.", StringComparison.Ordinal);
+            SmtpDomain domain;
+            if (value.IndexOf('@') >= 0 || !SmtpDomain.TryParse(subdomains ? value.Substring(2) : value, out domain))
+            {
+                return false;
+            }
+            result = new SmtpDomainWithSubdomains(domain, subdomains);
+            return true;
+        }
+
+        public override string ToString()
+        {
+            return (IncludeSubDomains ? "*." : string.Empty) + SmtpDomain;
+        }
+    }
+
+    /// <summary>An SMTP address (local part @ domain).</summary>
+    public struct SmtpAddress
+    {
+        private readonly string local;
+        private readonly string domain;
+
+        public SmtpAddress(string local, string domain)
+        {
+            this.local = local;
+            this.domain = domain;
+        }
+
+        public string Local { get { return local; } }
+
+        public string Domain { get { return domain; } }
+
+        public static bool IsValidSmtpAddress(string address)
+        {
+            if (string.IsNullOrEmpty(address))
+            {
+                return false;
+            }
+            int at = address.LastIndexOf('@');
+            if (at <= 0 || at == address.Length - 1)
+            {
+                return false;
+            }
+            string localPart = address.Substring(0, at);
+            return localPart.All(c => c > ' ' && c < 127 && "()<>,;:\\\"[]@".IndexOf(c) < 0) && IsValidDomain(address.Substring(at + 1));
+        }
+
+        /// <summary>A dot-separated host name: letters, digits and hyphens, no empty label.</summary>
+        public static bool IsValidDomain(string domain)
+        {
+            if (string.IsNullOrEmpty(domain))
+            {
+                return false;
+            }
+            foreach (string label in domain.Split('.'))
+            {
+                if (label.Length == 0 || label.Length > 63 || label[0] == '-' || label[label.Length - 1] == '-' || label.Any(c => !(char.IsLetterOrDigit(c) || c == '-')))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public static SmtpAddress Parse(string address)
+        {
+            if (!IsValidSmtpAddress(address))
+            {
+                throw new FormatException("Not a valid SMTP address: " + address);
+            }
+            int at = address.LastIndexOf('@');
+            return new SmtpAddress(address.Substring(0, at), address.Substring(at + 1));
+        }
+
+        public override string ToString()
+        {
+            return local + "@" + domain;
+        }
+    }
+
     public class ExchangeDataException : Exception
     {
         public ExchangeDataException(string message)

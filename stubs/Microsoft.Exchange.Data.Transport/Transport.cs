@@ -643,15 +643,30 @@ namespace Microsoft.Exchange.Data.Transport.Smtp
         public MailItem MailItem { get; private set; }
     }
 
+    public enum ParsingStatus
+    {
+        Complete,
+        MoreDataRequired,
+        ProtocolError
+    }
+
     public class RejectEventArgs : ReceiveEventArgs
     {
-        internal RejectEventArgs(SmtpSession session, SmtpResponse response)
+        internal RejectEventArgs(SmtpSession session, SmtpResponse response, string command)
             : base(session)
         {
             SmtpResponse = response;
+            Command = command;
+            ParsingStatus = ParsingStatus.Complete;
         }
 
         public SmtpResponse SmtpResponse { get; private set; }
+
+        /// <summary>The SMTP command the rejection answered (MAIL, RCPT, DATA).</summary>
+        public string Command { get; private set; }
+
+        /// <summary>Whether the command line was read in full.</summary>
+        public ParsingStatus ParsingStatus { get; private set; }
     }
 
     /// <summary>What a receive agent asks of the session is recorded for the host.</summary>
@@ -774,10 +789,10 @@ namespace Microsoft.Exchange.Data.Transport.Smtp
             return source;
         }
 
-        internal ReceiveEventSource RaiseReject(SmtpSession session, SmtpResponse response)
+        internal ReceiveEventSource RaiseReject(SmtpSession session, SmtpResponse response, string command)
         {
             var source = new RejectEventSource();
-            if (OnReject != null) OnReject(source, new RejectEventArgs(session, response));
+            if (OnReject != null) OnReject(source, new RejectEventArgs(session, response, command));
             return source;
         }
 
@@ -795,43 +810,6 @@ namespace Microsoft.Exchange.Data.Transport.Smtp
 
         public virtual void Close()
         {
-        }
-    }
-
-    /// <summary>A domain name of an SMTP address or a sender list entry.</summary>
-    public class SmtpDomain
-    {
-        public SmtpDomain(string domain)
-        {
-            Domain = domain;
-        }
-
-        public string Domain { get; private set; }
-
-        public static bool TryParse(string text, out SmtpDomain domain)
-        {
-            domain = null;
-            if (string.IsNullOrEmpty(text))
-            {
-                return false;
-            }
-            var value = text.Trim();
-            int at = value.LastIndexOf('@');
-            if (at >= 0)
-            {
-                value = value.Substring(at + 1);
-            }
-            if (value.Length == 0 || value.Any(c => !(char.IsLetterOrDigit(c) || c == '-' || c == '.')))
-            {
-                return false;
-            }
-            domain = new SmtpDomain(value);
-            return true;
-        }
-
-        public override string ToString()
-        {
-            return Domain;
         }
     }
 }

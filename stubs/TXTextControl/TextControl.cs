@@ -169,7 +169,7 @@ namespace TXTextControl
                 try
                 {
                     Select(start, length);
-                    copy.Rtf = length == TextLength ? base.Rtf : base.SelectedRtf;
+                    copy.Rtf = MendWrittenRtf(length == TextLength ? base.Rtf : base.SelectedRtf);
                     Select(oldStart, oldLength);
                 }
                 finally { internalChange--; }
@@ -186,7 +186,7 @@ namespace TXTextControl
                     copy.SelectedText = string.Format(MarkerFormat, i);
                 }
 
-                string rtf = copy.Rtf;
+                string rtf = MendWrittenRtf(copy.Rtf);
                 return MarkerPattern.Replace(rtf, m =>
                 {
                     ApplicationField field = inRange[int.Parse(m.Groups[1].Value)];
@@ -231,6 +231,45 @@ namespace TXTextControl
                 offset = m.Index + field.Length;
             }
             SortFields();
+        }
+
+        private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+        private static readonly Regex LastParagraphPattern = new Regex(@"\\par\s*\}\s*$");
+
+        /// <summary>
+        /// Mono's RichTextBox writes two faults into its RTF: a brace that ends a run of one format is
+        /// left unescaped, and the last line gets a paragraph mark it has not got, so reading the RTF back
+        /// loses text and adds a line each time. Both are mended here, so a save and load keeps the text.
+        /// </summary>
+        private static string MendWrittenRtf(string rtf)
+        {
+            if (!IsMono || string.IsNullOrEmpty(rtf))
+                return rtf;
+            StringBuilder sb = new StringBuilder(rtf.Length + 8);
+            int depth = 0;
+            for (int i = 0; i < rtf.Length; i++)
+            {
+                char c = rtf[i];
+                if (c == '\\' && i + 1 < rtf.Length)
+                {
+                    sb.Append(c).Append(rtf[++i]);
+                    continue;
+                }
+                if (c == '{')
+                    depth++;
+                else if (c == '}')
+                {
+                    // A brace that would close the document while text still follows is text.
+                    if (depth == 1 && rtf.Substring(i + 1).Trim().Length > 0)
+                    {
+                        sb.Append("\\}");
+                        continue;
+                    }
+                    depth--;
+                }
+                sb.Append(c);
+            }
+            return LastParagraphPattern.Replace(sb.ToString(), "}");
         }
 
         private static string RtfEscape(string text)

@@ -93,22 +93,22 @@ namespace TransportHost
         static List<MailItem> Receive(SmtpReceiveAgent agent, MailItem item, string name)
         {
             var session = new SmtpSession(new IPEndPoint(IPAddress.Loopback, 25), true);
-            var steps = new List<Func<ReceiveEventSource>>
+            var steps = new List<KeyValuePair<string, Func<ReceiveEventSource>>>
             {
-                () => agent.RaiseConnect(session),
-                () => agent.RaiseMailCommand(session, item),
+                Step("EHLO", () => agent.RaiseConnect(session)),
+                Step("MAIL", () => agent.RaiseMailCommand(session, item)),
             };
-            steps.AddRange(item.Recipients.Select(r => (Func<ReceiveEventSource>)(() => agent.RaiseRcptCommand(session, item, r.Address))));
-            steps.Add(() => agent.RaiseEndOfHeaders(session, item));
-            steps.Add(() => agent.RaiseEndOfData(session, item));
+            steps.AddRange(item.Recipients.Select(r => Step("RCPT", () => agent.RaiseRcptCommand(session, item, r.Address))));
+            steps.Add(Step("DATA", () => agent.RaiseEndOfHeaders(session, item)));
+            steps.Add(Step("DATA", () => agent.RaiseEndOfData(session, item)));
             var delivered = true;
             foreach (var step in steps)
             {
-                var source = step();
+                var source = step.Value();
                 if (source.Rejection.HasValue)
                 {
                     Console.WriteLine("Rejected {0}: {1}", name, source.Rejection.Value);
-                    agent.RaiseReject(session, source.Rejection.Value);
+                    agent.RaiseReject(session, source.Rejection.Value, step.Key);
                     delivered = false;
                 }
                 var message = source as ReceiveMessageEventSource;
@@ -124,6 +124,11 @@ namespace TransportHost
             }
             agent.RaiseDisconnect(session);
             return delivered ? new List<MailItem> { item } : new List<MailItem>();
+        }
+
+        static KeyValuePair<string, Func<ReceiveEventSource>> Step(string command, Func<ReceiveEventSource> raise)
+        {
+            return new KeyValuePair<string, Func<ReceiveEventSource>>(command, raise);
         }
 
         /// <summary>The server the agents run in: submitted mail is written to the output folder.</summary>

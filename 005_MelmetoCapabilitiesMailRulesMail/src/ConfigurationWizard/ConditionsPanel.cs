@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Melmeto.Console.Configuration;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.UI;

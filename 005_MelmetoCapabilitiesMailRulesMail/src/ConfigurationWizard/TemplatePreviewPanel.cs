@@ -162,8 +162,8 @@ namespace Melmeto.Capabilities.MailRules.MailDisclaimers.ConfigurationWizard
             // Apply is enabled once resolution has finished, even with an error, so the preview
             // can be rebuilt with whatever item the resolver holds.
             if (drUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Completed
-                || drUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.ResolutionError
-                || drUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.AlreadyResolved)
+                || drUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Error
+                || drUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved)
             {
                 buttonApply.Enabled = true;
             }

@@ -54,6 +54,22 @@ namespace Melmeto.Common.Win32
 		/// <summary>
 		/// Sets the account and password the service runs as.
 		/// </summary>
+		public void SetLogonUser(string userName, System.Security.SecureString password)
+		{
+			IntPtr plain = Marshal.SecureStringToGlobalAllocUnicode(password);
+			try
+			{
+				SetLogonUser(userName, Marshal.PtrToStringUni(plain));
+			}
+			finally
+			{
+				Marshal.ZeroFreeGlobalAllocUnicode(plain);
+			}
+		}
+
+		/// <summary>
+		/// Sets the account and password the service runs as.
+		/// </summary>
 		public void SetLogonUser(string userName, string password)
 		{
 			IntPtr manager = OpenSCManager(MachineName == "." ? null : MachineName, null, SC_MANAGER_CONNECT);

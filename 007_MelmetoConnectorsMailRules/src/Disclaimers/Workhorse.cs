@@ -288,7 +288,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
                 case MessageAction.AddOriginalMessageAsAttachment:
                     return Melmeto.Messaging.TemplateIntegration.MessageAction.AddOriginalMessageAsAttachment;
                 default:
-                    return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNothing;
+                    return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNotDisclaim;
             }
         }
 
@@ -297,7 +297,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
             if (message.IsSystemMessage)
             {
                 //No disclaiming of DSNs or MDNs
-                return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNothing;
+                return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNotDisclaim;
             }
 
             if (IsNormalMessage(message))
@@ -315,7 +315,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
                 return ConvertMessageAction(DisclaimerOptions.SignedMessageAction);
             }
 
-            return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNothing;
+            return Melmeto.Messaging.TemplateIntegration.MessageAction.DoNotDisclaim;
         }
         protected override string NormalMessageAttachmentName
         {

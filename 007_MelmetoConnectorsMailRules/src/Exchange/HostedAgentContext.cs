@@ -22,6 +22,7 @@ using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Converters;
 using Melmeto.PolicyProcessingEngine.ConfigurationService;
 using Melmeto.DirectoryServices.UI;
+using MelmetoInstallation = Melmeto.PolicyProcessingEngine.ConfigurationClient.MelmetoInstallation;
 
 namespace Melmeto.Connectors.MailRules.Exchange
 {

@@ -761,7 +761,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                     {
                         {
                             searcher.PageSize = 1000;
-                            searcher.Tombstone = false;
+                            // Tombstone stays false, its default: Mono's DirectorySearcher has no Tombstone property.
                             searcher.CacheResults = false;
                             string pattern = string.Format("{0}:", Messaging.MailSystemType.SMTP.ToString()).ToLower();
 

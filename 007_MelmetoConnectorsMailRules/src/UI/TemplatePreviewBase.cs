@@ -13,6 +13,7 @@ using Melmeto.ManagementConsole;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Connectors.MailRules.Resources;
 using View = Melmeto.ManagementConsole.View;
+using ActionSeparator = Melmeto.Console.Elements.ActionSeparator;
 
 namespace Melmeto.Connectors.MailRules.UI
 {

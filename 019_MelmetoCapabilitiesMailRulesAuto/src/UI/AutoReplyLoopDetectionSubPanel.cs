@@ -7,7 +7,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Melmeto.Capabilities.MailRules.AutoResponders.Resources.Documents;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.Common.UI.Editors;

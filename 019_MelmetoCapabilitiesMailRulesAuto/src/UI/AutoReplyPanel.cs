@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Melmeto.Capabilities.MailRules.AutoResponders.Resources;
-using Melmeto.Capabilities.MailRules.AutoResponders.Resources.Documents;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.Console;

@@ -9,7 +9,6 @@ using System;
 using System.Windows.Forms;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
-using Melmeto.Console.Wizards.Elements;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.PolicyProcessingEngine;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.Common.Collections;
 using Melmeto.Connectors.MailRules.Features.TestPolicy;
 using Melmeto.Connectors.MailRules.Transport;

@@ -18,6 +18,7 @@ using System.IO;
 using System.Drawing;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Resources;
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.Common.Collections;
 using Melmeto.Data.Templates;
 using Melmeto.Data.Templates.Interfaces;

@@ -56,6 +56,11 @@ namespace Melmeto.Common.UI.Diagram
 
         public List<Cell> OverlapedCells { get; private set; }
 
+        /// <summary>
+        /// The passed cells that hold a shape, which a horizontal line detours round.
+        /// </summary>
+        public List<Cell> CrossedCells { get; private set; }
+
         public float LineThickness { get; set; }
 
         public Color ConnectorColor
@@ -98,6 +103,7 @@ namespace Melmeto.Common.UI.Diagram
 
             LineThickness = 1;
             OverlapedCells = new List<Cell> ();
+            CrossedCells = new List<Cell>();
 
             // The setters are private, so the geometry has to be added into these same path
             // objects; while they stay empty, nothing is drawn and nothing is hit.

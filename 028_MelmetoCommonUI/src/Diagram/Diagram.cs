@@ -121,7 +121,7 @@ namespace Melmeto.Common.UI.Diagram
         /// Used only as a switch here: FireShowContextMenu raises ShowContextMenu solely when this
         /// is non-null, and showing the menu is left to the event's handlers.
         /// </summary>
-        public ButtonItem ContextMenu 
+        public Melmeto.Common.UI.DotNetBar.ButtonItem ContextMenu 
         {
             get;
             set;

@@ -10,7 +10,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using DevComponents.DotNetBar;
+using Melmeto.Common.UI.DotNetBar;
 
 namespace Melmeto.Common.UI.Diagram
 {

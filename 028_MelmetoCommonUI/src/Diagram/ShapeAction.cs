@@ -1,5 +1,5 @@
 /*
- * A one-cell button on a shape: it sits at Location (in grid units from the shape's top-left),
+ * A one-cell button on a shape: it sits at GridLocation (in grid units from the shape's top-left),
  * shows the diagram's action image ImageIndex, appears while the mouse is over its shape (or
  * always, when created as always visible) and runs its handler on a left click. The shape also
  * lists its actions in the diagram's context menu, where Caption is the menu text.
@@ -24,6 +24,7 @@ namespace Melmeto.Common.UI.Diagram
         {
             Site = site;
             Shape = shape;
+            GridLocation = location;
             Location = location;
             Caption = caption;
             ImageIndex = imageIndex;
@@ -32,6 +33,14 @@ namespace Melmeto.Common.UI.Diagram
         }
 
         public Shape Shape { get; private set; }
+        /// <summary>
+        /// Where the action sits, in grid units from the shape's top-left.
+        /// </summary>
+        public PointF GridLocation { get; private set; }
+
+        /// <summary>
+        /// Where the action sits in the diagram, as the diagram lays it out.
+        /// </summary>
         public PointF Location { get; set; }
         public string Caption { get; set; }
         public int ImageIndex { get; set; }
@@ -50,7 +59,7 @@ namespace Melmeto.Common.UI.Diagram
             get
             {
                 RectangleF shapeBounds = Shape.Bounds;
-                return Site.Convert(new RectangleF(shapeBounds.X + Location.X, shapeBounds.Y + Location.Y, 1, 1));
+                return Site.Convert(new RectangleF(shapeBounds.X + GridLocation.X, shapeBounds.Y + GridLocation.Y, 1, 1));
             }
         }
 

@@ -80,7 +80,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
                     operation.SetComplete();
 
                 // show data only if the tab is visible
-                foreach (TabItem tabItem in Tabs.Tabs)
+                foreach (DevComponents.DotNetBar.TabItem tabItem in Tabs.Tabs)
                 {
                     PagePanel<ClassificationProvider> panel = tabItem.AttachedControl as PagePanel<ClassificationProvider>;
                     // Panels without a created handle have never been displayed, so they are

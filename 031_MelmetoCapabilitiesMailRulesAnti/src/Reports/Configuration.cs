@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
 using System.Windows.Forms;
+using Melmeto.Console;
 using Melmeto.Common.Imaging.Icons;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports.CatchRate;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Reports.DailyRate;

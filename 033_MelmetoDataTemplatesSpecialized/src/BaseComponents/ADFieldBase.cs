@@ -502,7 +502,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 
             propertyDef.CustomAttributes = new CodeAttributeDeclarationCollection();
             propertyDef.CustomAttributes.Add(new CodeAttributeDeclaration(
-                new CodeTypeReference(typeof(ADFieldNameAttribute)),
+                new CodeTypeReference(typeof(Melmeto.Common.Attributes.ADFieldNameAttribute)),
                 new CodeAttributeArgument(new CodePrimitiveExpression(Field))));
 
             // The getter's body is return this.GetStringValue(FromRef, Field), so the value is

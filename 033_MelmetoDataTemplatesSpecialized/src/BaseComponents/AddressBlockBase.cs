@@ -111,7 +111,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 		private void FixAddressFragment(IFragment addressFragment)
 		{
 			var formattableStringFragment = addressFragment as FormatableStringFragment;
-			formattableStringFragment.Trim = FormatableStringFragment.enumTrim.Both;
+			formattableStringFragment.Trim = FormatableStringFragment.EnumTrim.Both;
 			if (SingleLine)
 			{
 				formattableStringFragment.LineBreakReplacement = SinglelineFieldSeparator;

@@ -72,6 +72,52 @@ namespace Melmeto.Data.Templates.Specialized
     /// <summary>Builds templates of one kind.</summary>
     public static class TemplateHelper<T> where T : Template, new()
     {
+        /// <summary>Whether the text holds a curly field, a name in braces such as {Company}.</summary>
+        public static bool HasCurlyFields(string text)
+        {
+            return !string.IsNullOrEmpty(text) && System.Text.RegularExpressions.Regex.IsMatch(text, @"\{[^{}]+\}");
+        }
+
+        /// <summary>The names of the curly fields of the text, in order.</summary>
+        public static System.Collections.Generic.IEnumerable<string> GetCurlyFields(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                yield break;
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(text, @"\{([^{}]+)\}"))
+                yield return match.Groups[1].Value;
+        }
+
+        /// <summary>The text with each curly field replaced by the value of the imprint property of that name.</summary>
+        public static string ReplaceCurlies(string text, Action<Imprint> initializeImprint)
+        {
+            return ReplaceCurlies(text, PartType.PlainText, initializeImprint);
+        }
+
+        /// <summary>
+        /// The text, as the given part of a template of this kind, with each curly field replaced by the value of the
+        /// imprint property of that name (the imprint made by the template and set up by the caller). Fields the
+        /// imprint has no property for stay as written.
+        /// </summary>
+        public static string ReplaceCurlies(string text, PartType partType, Action<Imprint> initializeImprint)
+        {
+            if (!HasCurlyFields(text))
+                return text;
+
+            Imprint imprint = new T().CreateImprint();
+            if (initializeImprint != null)
+                initializeImprint(imprint);
+
+            System.ComponentModel.PropertyDescriptorCollection properties = System.ComponentModel.TypeDescriptor.GetProperties(imprint);
+            return System.Text.RegularExpressions.Regex.Replace(text, @"\{([^{}]+)\}", match =>
+            {
+                System.ComponentModel.PropertyDescriptor property = properties.Find(match.Groups[1].Value, true);
+                if (property == null)
+                    return match.Value;
+                object value = property.GetValue(imprint);
+                return value == null ? string.Empty : value.ToString();
+            });
+        }
+
         /// <summary>A template whose three parts hold the given text (escaped for HTML and RTF).</summary>
         public static T ConstructTemplateFromTextString(string text)
         {

@@ -63,6 +63,15 @@ namespace Melmeto.Common.Gallery.Feature
             internal set { _gallery = value; }
         }
 
+        /// <summary>
+        /// The icon the gallery shows for a category.
+        /// </summary>
+        [XmlIgnore]
+        public System.Drawing.Icon Icon
+        {
+            get { return Melmeto.Common.Gallery.Resources.Icons.TemplateLibrary; }
+        }
+
         public override string ToString()
         {
             return Name;

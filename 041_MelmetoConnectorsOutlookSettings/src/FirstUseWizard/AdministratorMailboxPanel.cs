@@ -87,7 +87,7 @@ namespace Melmeto.Connectors.OutlookSettings.FirstUseWizard
 		private void Recipient_ResolutionStatusChange(object sender, EventArgs recipientArgs)
 		{
 			// An unresolved entry leaves the stored mailbox as it was.
-			if (this.drAdmin.DirectoryEntryResolution.ResolutionStatus != ResolutionStatus.Unresolved)
+			if (this.drAdmin.DirectoryEntryResolution.ResolutionStatus != ResolutionStatus.NotResolved)
 			{
 				this.Owner.ConfigurationSettings.AdminContact.Mailbox = this.drAdmin.DirectoryEntryResolution.SelectedItem;
 			}

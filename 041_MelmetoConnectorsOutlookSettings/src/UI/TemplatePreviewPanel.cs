@@ -11,6 +11,7 @@ using Melmeto.ManagementConsole;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Connectors.OutlookSettings.Resources;
 using Action = Melmeto.Console.Elements.Action;
+using ActionSeparator = Melmeto.Console.Elements.ActionSeparator;
 using View = Melmeto.ManagementConsole.View;
 
 namespace Melmeto.Connectors.OutlookSettings.UI

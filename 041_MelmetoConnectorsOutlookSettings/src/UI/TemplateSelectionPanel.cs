@@ -13,7 +13,6 @@ using Melmeto.Common.UI.DotNetBar.AdvTree;
 using Melmeto.Common.UI.Wizard;
 using Melmeto.Connectors.OutlookSettings.Resources;
 using Melmeto.Console;
-using Melmeto.Console.Utils;
 using Melmeto.PolicyProcessingEngine;
 using Control = System.Windows.Forms.Control;
 

@@ -94,6 +94,17 @@ namespace Melmeto.Console.Elements
                 handler(this, e);
         }
 
+        /// <summary>
+        /// Shows a message under the action's name: through the console when the action runs in
+        /// one, else as a plain message box.
+        /// </summary>
+        public System.Windows.Forms.DialogResult ShowMessage(string message, System.Windows.Forms.MessageBoxIcon icon, System.Windows.Forms.MessageBoxButtons buttons)
+        {
+            if (SnapIn != null)
+                return SnapIn.ShowMessageBox(message, Name, icon, buttons);
+            return System.Windows.Forms.MessageBox.Show(message, Name, buttons, icon);
+        }
+
         public override string ToString()
         {
             return Name;

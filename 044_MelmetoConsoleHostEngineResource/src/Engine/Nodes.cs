@@ -115,6 +115,15 @@ namespace Melmeto.Console.Elements
         public MMCSnapIn SnapIn { get; internal set; }
 
         /// <summary>
+        /// Shows the node's current DisplayName in the tree.
+        /// </summary>
+        protected void UpdateNodeName()
+        {
+            if (m_ScopeNode != null)
+                m_ScopeNode.DisplayName = DisplayName;
+        }
+
+        /// <summary>
         /// The tree node; created on first use with one child per child object.
         /// </summary>
         public ConsoleScopeNode ScopeNode
@@ -772,6 +781,7 @@ namespace Melmeto.Console.Elements
             panel.Owner = m_Owner;
             DevComponents.DotNetBar.TabItem item = new DevComponents.DotNetBar.TabItem { Text = panel.TabCaption };
             item.AttachedControl = panel;
+            panel.TabPage = item;
             m_Tabs.Tabs.Add(item);
             m_Panels.Add(panel);
             panel.EnsureLoaded(UpdateHint.Load);

@@ -37,6 +37,11 @@ namespace Melmeto.Console.Elements
             get { return Text; }
         }
 
+        /// <summary>
+        /// The sheet's tab the panel is shown on; null when it is on none.
+        /// </summary>
+        public DevComponents.DotNetBar.TabItem TabPage { get; internal set; }
+
         public virtual string WizardTitle
         {
             get { return TabCaption; }
@@ -105,6 +110,22 @@ namespace Melmeto.Console.Elements
         }
 
         /// <summary>
+        /// Whether the user changed the panel since it was filled or scraped.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual bool Modified { get; set; }
+
+        /// <summary>
+        /// Takes the panel's values into the configuration, and marks the panel unchanged.
+        /// </summary>
+        public void ScrapeUI()
+        {
+            ConfigurationFromUI();
+            Modified = false;
+        }
+
+        /// <summary>
         /// Called when the panel becomes the visible tab or page.
         /// </summary>
         public virtual void Activate()
@@ -138,6 +159,30 @@ namespace Melmeto.Console.Elements
                 LoadUI();
             }
             UIFromConfiguration(hint);
+            WatchPanelOwner();
+            Modified = false;
+        }
+
+        private PPEObject m_WatchedOwner;
+
+        /// <summary>
+        /// A change to the edited object after the panel was filled marks the panel modified.
+        /// </summary>
+        private void WatchPanelOwner()
+        {
+            PPEObject owner = PanelOwner;
+            if (ReferenceEquals(owner, m_WatchedOwner))
+                return;
+            if (m_WatchedOwner != null)
+                m_WatchedOwner.PPEObjectContentChanged -= PanelOwner_ContentChanged;
+            m_WatchedOwner = owner;
+            if (owner != null)
+                owner.PPEObjectContentChanged += PanelOwner_ContentChanged;
+        }
+
+        private void PanelOwner_ContentChanged(object sender, EventArgs e)
+        {
+            Modified = true;
         }
     }
 

@@ -318,6 +318,19 @@ namespace Melmeto.Console
     /// </summary>
     public static class PagePanelHelper
     {
+        /// <summary>
+        /// Shows a message for a panel: through the console of the view it is shown in, or as a
+        /// plain message box when it is shown outside a view (a form or a wizard).
+        /// </summary>
+        public static DialogResult ShowMessage<T>(PagePanel<T> panel, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            Melmeto.ManagementConsole.View view = panel == null ? null : GetContainingView(panel);
+            if (view != null && view.SnapIn != null && view.SnapIn.Console != null)
+                return view.SnapIn.Console.ShowDialog(new MessageBoxParameters { Text = message, Caption = caption, Icon = icon, Buttons = buttons });
+            IWin32Window owner = panel == null ? null : panel.FindForm();
+            return MessageBox.Show(owner, message, caption, buttons, icon);
+        }
+
         public static Melmeto.ManagementConsole.View GetContainingView<T>(Control panel)
         {
             return GetContainingView(panel);

@@ -27,6 +27,31 @@ namespace Melmeto.Data.Converters
             m_baseWriter = baseWriter;
         }
 
+        [NonSerialized]
+        private CharacterStyle m_currentStyle;
+        [NonSerialized]
+        private CharacterStyle m_constantStyle;
+        [NonSerialized]
+        private CharacterStyle m_fieldStyle;
+
+        /// <summary>The character style in force where the writer is writing.</summary>
+        public CharacterStyle CurrentStyle
+        {
+            get { return m_currentStyle ?? (m_currentStyle = new CharacterStyle()); }
+        }
+
+        /// <summary>The style of constant text, as a layout sets it.</summary>
+        public CharacterStyle ConstantStyle
+        {
+            get { return m_constantStyle ?? (m_constantStyle = new CharacterStyle()); }
+        }
+
+        /// <summary>The style of fields, as a layout sets it.</summary>
+        public CharacterStyle FieldStyle
+        {
+            get { return m_fieldStyle ?? (m_fieldStyle = new CharacterStyle()); }
+        }
+
         /// <summary>
         /// Base text writer that supplies the base <see cref="TextWriter"/>
         /// functionality.

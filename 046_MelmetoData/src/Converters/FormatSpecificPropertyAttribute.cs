@@ -15,7 +15,11 @@ namespace Melmeto.Data.Converters
             Unknown = 0,
             Html = 1,
             Rtf = 2,
-            PlainText = 4
+            PlainText = 4,
+            Html5 = 8,
+            HTML = Html,
+            RTF = Rtf,
+            All = Html | Rtf | PlainText | Html5
         }
 
         public static FormatFlags Format { get; set; } 

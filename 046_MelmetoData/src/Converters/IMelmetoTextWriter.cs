@@ -28,6 +28,24 @@ namespace Melmeto.Data.Converters
       get;
     }
 
+    /// <summary>The character style in force where the writer is writing (the stack components push to).</summary>
+    CharacterStyle CurrentStyle
+    {
+      get;
+    }
+
+    /// <summary>The style of constant text, as a layout sets it.</summary>
+    CharacterStyle ConstantStyle
+    {
+      get;
+    }
+
+    /// <summary>The style of fields, as a layout sets it.</summary>
+    CharacterStyle FieldStyle
+    {
+      get;
+    }
+
     /// <summary>Set to true once all data has been written. No further writes are allowed after this.</summary>
     bool DocumentComplete 
     {

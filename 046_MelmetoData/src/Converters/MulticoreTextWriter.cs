@@ -39,6 +39,25 @@ namespace Melmeto.Data.Converters
       get { return "*/*"; }
     }
 
+    private readonly CharacterStyle _currentStyle = new CharacterStyle();
+    private readonly CharacterStyle _constantStyle = new CharacterStyle();
+    private readonly CharacterStyle _fieldStyle = new CharacterStyle();
+
+    public CharacterStyle CurrentStyle
+    {
+      get { return _currentStyle; }
+    }
+
+    public CharacterStyle ConstantStyle
+    {
+      get { return _constantStyle; }
+    }
+
+    public CharacterStyle FieldStyle
+    {
+      get { return _fieldStyle; }
+    }
+
     public TextWriter BaseWriter
     {
       get { throw new Exception("The method or operation is not implemented."); }

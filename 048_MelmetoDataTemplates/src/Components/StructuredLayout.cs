@@ -460,6 +460,8 @@ namespace Melmeto.Data.Templates.Components
                 }
             }
 
+			List<Fragment> IProvideContainedFragments.ContainedFragments { get { return ContainedFragments; } }
+
 			/// <summary>
 			/// The new collection is tied to this asset's Part and is filled only when the fragment
 			/// provides contained fragments.
@@ -1544,6 +1546,8 @@ namespace Melmeto.Data.Templates.Components
 		}
 
 		
+		List<Fragment> IProvideContainedFragments.ContainedFragments { get { return ContainedFragments; } }
+
 		/// <summary>
 		/// Lists the Asset wrappers themselves rather than their inner fragments, so DeleteFragment
 		/// receives Assets back and can cast them.

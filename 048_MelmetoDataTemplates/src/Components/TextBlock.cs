@@ -231,6 +231,22 @@ namespace Melmeto.Data.Templates.Components
         }
 
         /// <summary>
+        /// The company detail (a CorporateAssets.PropertyNames name) whose value replaces the text
+        /// when the designer's corporate assets are imported; null for plain text.
+        /// </summary>
+        [Browsable(false)]
+        [DefaultValue(null)]
+        public string LinkToCorporateAsset { get; set; }
+
+        /// <summary>Compiled templates write the text in the block's style (as markup when TreatAsMarkup).</summary>
+        public override void Compile(TemplateCompiler compiler)
+        {
+            if (string.IsNullOrEmpty(Content))
+                return;
+            compiler.CompileStyledOutput(new System.CodeDom.CodePrimitiveExpression(Content), CharacterStyle, TreatAsMarkup);
+        }
+
+        /// <summary>
         /// In this version we have no smart tag
         /// </summary>
         [XmlIgnore]

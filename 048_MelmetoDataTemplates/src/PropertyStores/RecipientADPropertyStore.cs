@@ -147,7 +147,7 @@ namespace Melmeto.Data.Templates.PropertyStores
 				case "CountryString":
 				// A missing "c" attribute passes null into the ISO3166 lookup. The result for an
 				// empty or unknown code depends on that table.
-				return ISO3166.GetCountyString(ADPropertyStoreHelpers.GetObjectValue(GetValue("c")));
+				return Renderer.ISO3166.GetCountyString(ADPropertyStoreHelpers.GetObjectValue(GetValue("c")));
 			}
 			// Unknown keys, and derived keys with no recipient, give null. Callers must treat null
 			// as "no value" rather than as an error.

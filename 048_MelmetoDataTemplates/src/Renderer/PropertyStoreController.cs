@@ -207,6 +207,20 @@ namespace Melmeto.Data.Templates.Renderer
             return _cachedProperties;
         }
 
+        /// <summary>The store property a field of the given source and key reads (null when no store has it).</summary>
+        public static PropertyInfo FindProperty(string source, string key)
+        {
+            foreach (PropertyInfo property in new PropertyStoreController(null).GetPropertyInfo())
+            {
+                RenderSourceKeyPair keyPair = RenderedImprintHelpers.ExtractKey(property);
+                if (keyPair != null && keyPair.Source == source && keyPair.Key == key)
+                {
+                    return property;
+                }
+            }
+            return null;
+        }
+
         public static void ResetFieldsCache()
         {
             _cachedProperties = null;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Melmeto.Common.Attributes;
 using Melmeto.Data.Templates.Components;
 using Melmeto.Data.Templates.RenderProperties;
+using Melmeto.Common.UI;
 using Melmeto.Diagnostics;
 using DialogResult = System.Windows.Forms.DialogResult;
 

@@ -218,6 +218,15 @@ namespace Melmeto.Licensing
             }
         }
 
+        /// <summary>
+        /// The key handed to licensed outside engines (the Commtouch library). Keys are made by the vendor's
+        /// activation only, which is not available here: no key is made.
+        /// </summary>
+        public static string GenerateTrialKey()
+        {
+            throw new NotSupportedException("No licence key can be made without the vendor's activation.");
+        }
+
         private static bool IsNewerMajor(CapabilityVersion installedVersion, CapabilityVersion licensedVersion)
         {
             return installedVersion != null && licensedVersion != null && installedVersion.Major > licensedVersion.Major;

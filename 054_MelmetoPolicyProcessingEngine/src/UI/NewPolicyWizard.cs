@@ -9,6 +9,15 @@ namespace Melmeto.PolicyProcessingEngine.UI
     
     public abstract class PolicyWizard : Wizard
     {
+        /// <summary>
+        /// Whether a policy wizard creates a policy or edits one.
+        /// </summary>
+        public enum Mode
+        {
+            New,
+            Edit
+        }
+
         private Policy _policy;
 
         /// <summary>

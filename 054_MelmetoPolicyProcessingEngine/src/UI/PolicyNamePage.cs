@@ -74,6 +74,13 @@ namespace Melmeto.PolicyProcessingEngine.UI
             base.OnValidate(sender, e);
             // A missing name cancels navigation whatever the base validation decided.
             e.Cancel = !nameValidator.IsValid;
+            // Leaving the page takes its values into the policy.
+            if (!e.Cancel)
+            {
+                Policy.GeneralInfo.Name = txtName.Text;
+                Policy.GeneralInfo.Description = txtDescription.Text;
+                Policy.GeneralInfo.Enabled = cbEnabled.Checked;
+            }
         }
         #endregion Overridden methods
     }

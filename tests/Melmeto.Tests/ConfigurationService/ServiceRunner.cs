@@ -131,6 +131,32 @@ namespace Melmeto.Tests.ConfigurationService
 			}
 		}
 
+		/// <summary>
+		/// The admin contact of the configuration (the directory's Alice Green, the mail server on this computer at the
+		/// given port) asks for error mails; an operation of the service's installation then reports an error.
+		/// </summary>
+		public void ReportErrorToAdminContact(int mailServerPort)
+		{
+			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
+			var installation = new Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoInstallation();
+			MelmetoConfiguration configuration = installation.Configuration;
+			AdminContact contact = configuration.ConfigurationSettings.AdminContact;
+			contact.Requirements = AdminContactRequirements.MailErrors;
+			contact.Mailbox = Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Alice Green,OU=Sales,DC=melmeto,DC=test");
+			contact.Server = Melmeto.DirectoryServices.LocalDirectoryEntry.ThisComputer;
+			contact.MailServerPort = mailServerPort;
+			// Mono's SmtpClient has no default (Windows) credentials: the mail server is given the sender's.
+			contact.MailServerUseCredentials = true;
+			var stream = new MemoryStream();
+			configuration.Save(stream);
+			stream.Position = 0;
+			installation.UpdateConfigurationAsync(stream, Guid.NewGuid());
+
+			var operation = installation.OperationMaster.CreateNew("Test alert");
+			operation.Error("The test failed on purpose", "The test failed on purpose");
+			operation.SetComplete();
+		}
+
 		public override object InitializeLifetimeService()
 		{
 			return null;

@@ -5,7 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using DevExpress.Xpo;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Data;
+using ImageAnalyzerDataLayer = Melmeto.Capabilities.MailRules.ImageAnalyzer.Persistance.ImageAnalyzerDataLayer;
+using SuspiciousMail = Melmeto.Capabilities.MailRules.ImageAnalyzer.Persistance.SuspiciousMail;
 using Melmeto.Common.Imaging;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.PolicyProcessingEngine;
@@ -116,6 +119,30 @@ namespace Melmeto.Tests.ImageAnalyzer
                 Assert.Equal(2, context.GetRecordedMessages().Count);
                 Assert.Equal(2, context.GetIllicitAttachments(null, null).Count);
             }
+        }
+
+        [Fact]
+        public void QuarantineGridSourceListsOnlyQuarantinedEvidence()
+        {
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                RecordSuspectImage(context, false);
+                RecordSuspectImage(context, true);
+                context.Commit();
+            }
+
+            // As the quarantine panels bind their grid: the XPO data layer over the same database file
+            // (its connection is made afresh for this test's file), the persistent SuspiciousMail class,
+            // and the quarantine filter.
+            typeof(ImageAnalyzerDataLayer).GetField("connection", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var session = new Session();
+            ImageAnalyzerDataLayer.ConfigureSession(session);
+            var source = new XPServerCollectionSource { ObjectType = typeof(SuspiciousMail), Session = session, FixedFilterString = "[IsQuarantined] = True" };
+
+            var row = (SuspiciousMail)source.GetList().Cast<object>().Single();
+            Assert.Equal("holiday photos", row.Subject);
+            Assert.Equal("sender@example.com", row.From);
+            Assert.Equal(1, row.AttachmentCount);
         }
     }
 }

@@ -123,6 +123,49 @@ namespace Melmeto.Tests.OutlookPhotos
 			}
 		}
 
+		[Fact]
+		public void FolderImportMatchesFilesByNameAndReportsAFileMatchingNobody()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "OutlookPhotosFolderImport");
+			Directory.CreateDirectory(folder);
+			foreach (var name in new[] { "Dave Black", "Nobody Known" })
+			{
+				using (var picture = new Bitmap(50, 50))
+				{
+					picture.Save(Path.Combine(folder, name + ".png"), ImageFormat.Png);
+				}
+			}
+			using (var browser = NewBrowser(DisplayUsersWithOrWithoutPhotoOptions.Both))
+			{
+				// The unmatched file's dialog is answered with Ignore.
+				var reported = new List<string>();
+				var answer = new Timer { Interval = 100 };
+				answer.Tick += (s, e) =>
+				{
+					var box = Application.OpenForms.OfType<ResolveName>().FirstOrDefault(f => f.Visible && f.DialogResult == DialogResult.None);
+					if (box != null)
+					{
+						reported.Add(box.Text + ": " + Path.GetFileName(box.UnresolvedUser.FileName));
+						box.DialogResult = DialogResult.Ignore;
+					}
+				};
+				answer.Start();
+				try
+				{
+					typeof(ADBrowser).GetMethod("CopyFilesIn", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string[]) }, null).Invoke(browser, new object[] { new[] { folder } });
+
+					Assert.Equal(new[] { "Unmatched User: Nobody Known.png" }, reported);
+					Assert.NotEmpty(LocalDirectoryEntry.Create(Dave, new[] { "thumbnailPhoto" }).PropertyValues["thumbnailPhoto"]);
+				}
+				finally
+				{
+					answer.Dispose();
+					RemovePhoto(Dave);
+					Directory.Delete(folder, true);
+				}
+			}
+		}
+
 		private static ADBrowser NewBrowser(DisplayUsersWithOrWithoutPhotoOptions show)
 		{
 			// As Program.Main sets them before the browser runs.

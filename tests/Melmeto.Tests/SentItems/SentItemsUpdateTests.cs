@@ -11,14 +11,14 @@ namespace Melmeto.Tests.SentItems
 	{
 		private const string ServiceType = "Melmeto.Connectors.MailRules.ExchangeUpdateService.SentItemsUpdateService";
 
-		private static string Mime(string subject, string extraHeaders, string body)
+		internal static string Mime(string subject, string extraHeaders, string body)
 		{
 			return "From: alice@example.test\r\nTo: bob@example.test\r\nSubject: " + subject + "\r\n" +
 				"Date: Fri, 18 Dec 2026 10:15:00 +0000\r\nMessage-ID: <1@example.test>\r\nMIME-Version: 1.0\r\n" + extraHeaders +
 				"Content-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
 		}
 
-		// The service as LoadConfigurationData leaves it for an auto-detected mailbox, a category and "mark unread".
+		// The service as LoadConfigurationData leaves it for an auto-detected mailbox, a category and "replace the original".
 		private static object CreateService(Assembly assembly, string cacheFolder)
 		{
 			Type type = assembly.GetType(ServiceType, true);
@@ -34,7 +34,7 @@ namespace Melmeto.Tests.SentItems
 			Set(service, "searchPeriod", 300);
 			Set(service, "addCategory", true);
 			Set(service, "categoryName", "Non-original Mail");
-			Set(service, "originalMessageMode", Enum.Parse(type.GetField("originalMessageMode", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, "UnReadIndicator"));
+			Set(service, "originalMessageMode", Enum.Parse(type.GetField("originalMessageMode", BindingFlags.Instance | BindingFlags.NonPublic).FieldType, "Replace"));
 			return service;
 		}
 
@@ -70,9 +70,7 @@ namespace Melmeto.Tests.SentItems
 			return target.GetType().GetProperty(name).GetValue(target);
 		}
 
-		private const string WaitsFor007 = "SentItemsUpdateService is in Compile Remove until 007's Features.StoreUpdate (Configuration, FeatureSettings) builds";
-
-		[Fact(Skip = WaitsFor007)]
+		[Fact]
 		public void WorkerReplacesTheSendersSentItemsCopy_AndRemovesTheCachedFile()
 		{
 			string root = Path.Combine(Path.GetTempPath(), "sentitems-" + Guid.NewGuid().ToString("N"));
@@ -95,7 +93,7 @@ namespace Melmeto.Tests.SentItems
 				Assert.Contains("This message is confidential.", sentCopy);
 				Assert.DoesNotContain("X-MELMETO-MD", sentCopy);
 				Assert.Contains("Non-original Mail", sentCopy);
-				// "Unread indicator" mode: the replaced copy shows as unread.
+				// "Replace" mode: the replaced copy shows as unread.
 				Assert.Contains("X-Ews-IsRead: false", sentCopy);
 			}
 			finally
@@ -104,7 +102,7 @@ namespace Melmeto.Tests.SentItems
 			}
 		}
 
-		[Fact(Skip = WaitsFor007)]
+		[Fact]
 		public void FileOfASenderWithoutMailbox_IsLeftForTheNextPass()
 		{
 			string root = Path.Combine(Path.GetTempPath(), "sentitems-" + Guid.NewGuid().ToString("N"));

@@ -75,7 +75,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Recipient
                     // Expand when the cache returned members, or when the directory says the entry
                     // is a group or its type is unknown. A recipient with no directory entry is
                     // expanded only from the cache.
-                    if (members != null || (recipient.DirectoryEntry != null && (recipient.DirectoryEntry.ObjectType == ObjectType.Group || recipient.DirectoryEntry.ObjectType == ObjectType.Unknown)))
+                    if (members != null || (recipient.DirectoryEntry != null && (recipient.DirectoryEntry.ObjectType == Melmeto.DirectoryServices.ObjectType.Group || recipient.DirectoryEntry.ObjectType == Melmeto.DirectoryServices.ObjectType.Unknown)))
                     {
                         //If it's in the LRU cache, then we've previously categorised this, so don't bother with it
                         if (members == null)

@@ -130,6 +130,13 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
 
 		#endregion
 
+		/// <summary>
+		/// Like the sender condition, a parent collection whose children are tested instead.
+		/// </summary>
+		protected override bool TestUser( MailUser mailUser, PipelineSubmittedMessage message ) {
+			throw new NotImplementedException( "This condition is intended to be a parent collection condition that is itself not tested" );
+		}
+
 		#region METHODS
 
 		/// <summary>

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Melmeto.Connectors.MailRules.Templates;
 using Melmeto.Data.Templates;
+using Melmeto.Data.Templates.Specialized;
 using Microsoft.Exchange.Data.Transport;
 
 namespace Melmeto.Connectors.MailRules.Disclaimers.vCard

@@ -10,7 +10,6 @@ using Microsoft.Win32;
 
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
-using Melmeto.Connectors.MailRules.Features.Shared.UI;
 using Melmeto.Connectors.MailRules.Features.StoreUpdate.UI;
 using Melmeto.Common;
 using Melmeto.Common.Win32;
@@ -108,6 +107,18 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
             get
             {
                 return this;
+            }
+        }
+
+        public object this[string property]
+        {
+            get
+            {
+                return this.Properties[property].Value;
+            }
+            set
+            {
+                this.Properties[property].Value = value;
             }
         }
 

@@ -105,7 +105,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
             // e.g. DefineProperty("propName", typeof(propType), defaultPropValue);
             DefineProperty(PropertyNames.Enabled, typeof(Boolean), false, new Validator(ValidateFrameworkVersion));
             DefineProperty(PropertyNames.AutoDetectSettings, typeof(Boolean), true);
-            DefineProperty(PropertyNames.ExchangeVersion, typeof(ExchangeVersion), ExchangeVersion.e2007);
+            DefineProperty(PropertyNames.ExchangeVersion, typeof(ExchangeVersion), ExchangeVersion.Exchange2007);
             DefineProperty(PropertyNames.ExchangeWSUrl, typeof(string), String.Empty);
             DefineProperty(PropertyNames.IgnoreSSLErrors, typeof(bool), false);
             DefineProperty(PropertyNames.ConfigurationCompleted, typeof(Boolean), false, new Validator(ValidateConfigurationCompleted));

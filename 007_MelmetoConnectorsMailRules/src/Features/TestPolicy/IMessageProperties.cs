@@ -9,7 +9,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 	/// The test message the Test Policy feature composes: its addresses, body, headers, options and
 	/// attachment paths.
 	/// </summary>
-	public interface IMessageProperties
+	public interface IMessageProperties : Melmeto.PolicyProcessingEngine.Feature.IPPEFeatureInput
 	{
 		string BodyText { get; set; }
 		BodyFormat BodyFormat { get; set; }

@@ -8,6 +8,7 @@ using System.Runtime.Remoting;
 using Melmeto.Common;
 using Melmeto.Console;
 using Melmeto.Diagnostics;
+using Melmeto.IO;
 using Melmeto.Messaging;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Connectors.MailRules.Transport;
@@ -126,7 +127,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                 // to the trail for display.
                 if (operand.AuditTrail.Count == 2 
                     && operand.AuditTrail[0].PolicyAuditTrail.Count == 1 
-                    && operand.AuditTrail[0].PolicyAuditTrail[0] is StartElement
+                    && operand.AuditTrail[0].PolicyAuditTrail[0] is Melmeto.PolicyProcessingEngine.PipelineElements.StartElement
                     && operand.AuditTrail[1] is ResultAuditItem)
                 {
                     Connector connector = FindFeatureConnector();
@@ -229,7 +230,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
             PopulateUsers(users, (string)properties["CC"]);
             message.Cc.AddRange(users.Keys);
             users.Clear();
-            PopulateUsers(users, (string)properties["CC"]);
+            PopulateUsers(users, (string)properties["RepliesSentTo"]);
             message.ReplyTo.AddRange(users.Keys);
             users.Clear();
 
@@ -316,7 +317,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                     if (testOperation == null)
                     {
                         testOperation = pipelineOutput.OperationMaster.CreateNew(Strings.errorTestPolicyResultTitle);
-                        testOperation.Error(Strings.errorTestPolicyResultDetail);
+                        testOperation.Error(Strings.errorTestPolicyResultDetail, string.Empty);
                     }
 
                     auditTrails = this.SortAuditTrail(auditTrails);

@@ -150,7 +150,7 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             FormatableStringFragment addressFragmentCast = addressFragment as FormatableStringFragment;
 			// Trimming both ends stops blank space around the street text from showing up beside
 			// the separators.
-			addressFragmentCast.Trim = FormatableStringFragment.enumTrim.Both;
+			addressFragmentCast.Trim = FormatableStringFragment.EnumTrim.Both;
 
 			// The street address can hold its own line breaks. In single-line mode they become the
 			// field separator, so "1 Main St" + newline + "Apt 2" with ", " outputs "1 Main St,

@@ -16,10 +16,8 @@ using Melmeto.Diagnostics;
 using Melmeto.DirectoryServices;
 using Melmeto.Messaging;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Dispatcher;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Microsoft.Win32;
-using Melmeto.PolicyProcessingEngine.Selector;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
 {
@@ -310,6 +308,13 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
         primaryEntries.Add(currentUserEntry.Mail, primaryEntry);
       }
       return primaryEntry;
+    }
+
+    /// <summary>
+    /// The feature has nothing to execute on its own; its work is done by the maintenance jobs.
+    /// </summary>
+    protected override void ExecuteImpl()
+    {
     }
 
     #region Implementation of IFeatureMaintenance

@@ -9,6 +9,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
   [Job(JobGuid, "IA-EvidenceDatabaseMaintenance", CapabilityProvider.CapabilityId)]
   public class EvidenceDatabaseMaintenance : DatabaseMaintenanceJob
   {
+    public const string JobGuid = "C0045C54-E0C4-47D9-98BE-D8D61914E25B";
+
     private static readonly Guid s_EvidenceDatabaseProvider = new Guid("CF886567-4681-4306-8F2C-5E828CE0F3EE");
 
     protected override Guid FeatureProviderId

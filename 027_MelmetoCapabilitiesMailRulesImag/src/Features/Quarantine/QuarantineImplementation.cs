@@ -17,5 +17,9 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine
         }
 
         #endregion
+
+        protected override void ExecuteImpl()
+        {
+        }
     }
 }

@@ -280,7 +280,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWh
                                     {
                                         foreach (EnvelopeRecipient recipient in e.MailItem.Recipients)
                                         {
-                                            AcceptedDomain recipientDomain = agent.SmtpServer.AcceptedDomains.Find(recipient.Address);
+                                            Microsoft.Exchange.Data.Transport.AcceptedDomain recipientDomain = agent.SmtpServer.AcceptedDomains.Find(recipient.Address);
 
                                             // A recipient is recorded when its domain is not an
                                             // accepted domain at all, or is accepted but not in
@@ -349,17 +349,17 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWh
 
                                         categorizer.Lookup(users);
 
-                                        // Recording happens only when the sender's mailbox is not
-                                        // on-premise, and then every on-premise user in the list
-                                        // is saved. The sender is in the list but is never saved
-                                        // here, because it fails the OnPremise test. Example: an
-                                        // off-premise sender writes to recipients A (on-premise)
-                                        // and B (not on-premise); only A is saved.
-                                        if (sender.MailboxLocation != MailboxLocation.OnPremise)
+                                        // Recording happens only when the sender's mailbox is
+                                        // on-premise, and then every user in the list who is not
+                                        // on-premise is saved. The sender is in the list but is
+                                        // never saved here, because it is on-premise. Example: an
+                                        // on-premise sender writes to recipients A (on-premise)
+                                        // and B (not on-premise); only B is saved.
+                                        if (sender.MailboxLocation == MailboxLocation.OnPremise)
                                         {
                                             foreach (var user in users)
                                             {
-                                                if (user.MailboxLocation == MailboxLocation.OnPremise)
+                                                if (user.MailboxLocation != MailboxLocation.OnPremise)
                                                 {
                                                     autoWhiteListDatabase.SaveEntry(new AutoWhiteListEntry(user.MailAddress.Address));
 
@@ -432,7 +432,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWh
                     {
                         e.MailItem.Properties[AntiSpamProperties.ExchangeIsOnAllowList] = true;
 
-                        MailHelper.AddHeader(e.Headers, "X-Melmeto-Sender", "Auto White List", ';');
+                        MailHelper.AddHeader(e.MailItem.Message, "X-Melmeto-Sender", "Auto White List", ';');
 
                         if (operation != null)
                         {

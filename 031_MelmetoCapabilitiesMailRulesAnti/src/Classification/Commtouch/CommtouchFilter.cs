@@ -161,7 +161,17 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 					if (operation != null) 
 						operation.Info("Initializing Commtouch");
 
-					InitializeCommtouch();
+					// The library's licence key stays encrypted and no trial key is made here, so the set-up
+					// can fail: Commtouch® then stays unlicensed and unused, and the other providers go on.
+					try
+					{
+						InitializeCommtouch();
+					}
+					catch (Exception ex)
+					{
+						if (operation != null)
+							operation.Error(ex.Message, ex.ToString());
+					}
 					break;
 				case SmtpEvent.OnEndOfData:
 					OnEndOfDataEvent(agent, source as ReceiveMessageEventSource, e as EndOfDataEventArgs, operation);

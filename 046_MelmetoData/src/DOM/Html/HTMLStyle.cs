@@ -89,6 +89,17 @@ namespace Melmeto.Data.DOM.Html
             }
         }
 
+        /// <summary>Sets a property, replacing any value it had.</summary>
+        public void Add(string key, string value)
+        {
+            _styles[key.ToLower().Trim()] = value;
+        }
+
+        public bool ContainsKey(string key)
+        {
+            return _styles.ContainsKey(key.ToLower().Trim());
+        }
+
         public string InnerHTML
         {
             get

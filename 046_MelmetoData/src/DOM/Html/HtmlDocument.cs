@@ -60,6 +60,11 @@ namespace Melmeto.Data.DOM.Html
 			this.ParseInner(new TokenReader(sr), out sCompletionMarkup);
 		}
 
+		/// <summary>Parses whatever the writer's base writer has buffered.</summary>
+		public HtmlDocument(HtmlTextWriter writer) : this(writer.BaseWriter.ToString())
+		{
+		}
+
 		public HtmlDocument(NewHtmlTextWriter writer, out string sCompleteionMarkup)
 		{
 			throw new NotImplementedException();

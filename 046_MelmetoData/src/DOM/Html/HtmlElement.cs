@@ -667,5 +667,88 @@ namespace Melmeto.Data.DOM.Html
 		}
 
 		#endregion
+
+		#region Difference
+
+		/// <summary>Why an element is reported as different from the other document's.</summary>
+		public enum enumDeltaReason
+		{
+			/// <summary>The other document has no element at this place.</summary>
+			Added,
+			/// <summary>The element's tag, attributes or text differ.</summary>
+			Changed
+		}
+
+		/// <summary>What the comparison does after reporting an element.</summary>
+		public enum enumActionAfterDifference
+		{
+			/// <summary>Go on comparing the element's children.</summary>
+			DoNothing,
+			/// <summary>Skip the element's children (the report covers them).</summary>
+			AdvanceThisElementAndBelow
+		}
+
+		public delegate enumActionAfterDifference DifferenceHandler(HtmlElement element, enumDeltaReason reason);
+
+		/// <summary>
+		/// Compares the child elements of this element with those of the other, place by place,
+		/// and reports each element of this tree that the other lacks or that differs from its
+		/// counterpart (its opening tag or its own text); equal elements are passed over.
+		/// </summary>
+		public void Difference(HtmlElement other, DifferenceHandler handler)
+		{
+			List<HtmlElement> mine = ChildElements(this);
+			List<HtmlElement> theirs = ChildElements(other);
+			for (int i = 0; i < mine.Count; i++)
+			{
+				HtmlElement element = mine[i];
+				HtmlElement counterpart = i < theirs.Count ? theirs[i] : null;
+				if (counterpart == null)
+				{
+					handler(element, enumDeltaReason.Added);
+					continue;
+				}
+				if (element.OuterHTML == counterpart.OuterHTML)
+					continue;
+				string openingTag = element.Tag == null ? string.Empty : element.Tag.OpeningHTML;
+				string otherOpeningTag = counterpart.Tag == null ? string.Empty : counterpart.Tag.OpeningHTML;
+				if ((openingTag != otherOpeningTag || OwnText(element) != OwnText(counterpart))
+					&& handler(element, enumDeltaReason.Changed) == enumActionAfterDifference.AdvanceThisElementAndBelow)
+					continue;
+				element.Difference(counterpart, handler);
+			}
+		}
+
+		/// <summary>The markup of the element's own text (its children that are not elements).</summary>
+		private static string OwnText(HtmlElement element)
+		{
+			StringBuilder text = new StringBuilder();
+			if (element.HasChildren)
+			{
+				foreach (IHTMLDOMNode node in element.Children)
+				{
+					if (!(node is HtmlElement))
+						text.Append(node.OuterHTML);
+				}
+			}
+			return text.ToString();
+		}
+
+		private static List<HtmlElement> ChildElements(HtmlElement element)
+		{
+			List<HtmlElement> elements = new List<HtmlElement>();
+			if (element != null && element.HasChildren)
+			{
+				foreach (IHTMLDOMNode node in element.Children)
+				{
+					HtmlElement child = node as HtmlElement;
+					if (child != null)
+						elements.Add(child);
+				}
+			}
+			return elements;
+		}
+
+		#endregion
 	}
 }

@@ -127,7 +127,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Body.Text
 
 			IMelmetoDOM above, below;
 			// Falls back to default Settings when the capability has no Settings of this type.
-			Settings settings = Configuration.Condition.Policy.Capability.Settings as Settings ?? new Settings();
+			Disclaimers.Settings settings = Configuration.Condition.Policy.Capability.Settings as Disclaimers.Settings ?? new Disclaimers.Settings();
 			document.Split(settings.DOMSplitter, out above, out below, false);
 
 			if (fieldOption == Resources.Strings.fieldOptionsAboveReplySeparator)

@@ -16,8 +16,8 @@ namespace Melmeto.Connectors.MailRules.Conditions.Recipient.Contact
         {
             var builder = new StringBuilder();
 
-            // Any value other than Is.Is is described as "is NOT".
-            if (IsIsNot == Is.Is)
+            // Any value other than IsIsNot.Is is described as "is NOT".
+            if (IsIsNot == IsIsNot.Is)
             {
                 // Both wordings link the Is/Is NOT text to the IsIsNot property.
                 builder.Append(string.Format("The recipient <a Name=\"{0}\">is</a> an Active Directory contact", PropertyNames.IsIsNot));
@@ -36,7 +36,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Recipient.Contact
         /// <returns></returns>
         public override string ToString()
         {
-            if (IsIsNot == Is.Is)
+            if (IsIsNot == IsIsNot.Is)
             {
                 return ("The recipient is an Active Directory contact");
             }

@@ -22,7 +22,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Sender.InsideOutside
             StringBuilder summary;
             summary = new StringBuilder();
 
-            if (Location == InsideOutsideOption.Inside)
+            if (Location == Location.Inside)
             {
                 // The link carries the Location property name, so the linked word points at the
                 // property it describes.
@@ -43,7 +43,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Sender.InsideOutside
             StringBuilder summary;
             summary = new StringBuilder();
             // Plain-text twin of ToMiniMarkup with the same Inside and outside split and no link.
-            if (Location == InsideOutsideOption.Inside)
+            if (Location == Location.Inside)
             {
                 summary.Append("The sender is inside your organization");
             }

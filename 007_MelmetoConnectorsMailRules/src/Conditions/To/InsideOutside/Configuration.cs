@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.InsideOutside
 		#region METHODS
 
 		public override string ToMiniMarkup() {
-			if ( Location == InsideOrOutside.Inside ) {
+			if ( Location == People.InsideOutside.Location.Inside ) {
 				// The anchor names are the ids passed back to ShowEditor. EditId opens the To/Cc
 				// chooser, and the Location name goes to the base editor.
 				return String.Format( "The message is <a Name=\"{0}\">{1}</a> someone <a Name=\"{2}\">inside</a> your organization",
@@ -19,7 +19,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To.InsideOutside
 		}
 
 		public override String ToString() {
-			if ( Location == InsideOrOutside.Inside ) {
+			if ( Location == People.InsideOutside.Location.Inside ) {
 				return String.Format( "The message is {0} someone inside your organization", ToHelper.GetLabel(this) );
 			}
 			return String.Format( "The message is {0} someone outside your organization", ToHelper.GetLabel(this) );

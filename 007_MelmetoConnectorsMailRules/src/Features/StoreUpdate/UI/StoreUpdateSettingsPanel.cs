@@ -560,7 +560,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
         {
             get
             {
-                return Resources.Strings.captionStoreUpdateFeatureSettings;
+                return Connectors.MailRules.Resources.Strings.captionStoreUpdateFeatureSettings;
             }
         }
 
@@ -950,7 +950,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
 
             switch (Configuration.FeatureSettings.BifurcationHandlingMode)
             {
-                case BifurcationHandlingMode.RecordEachCopy:
+                case BifurcationHandlingMode.UpdateFirstBifurcation:
                     this.ShowControls(new Control[] { this.limitBifurcationsCheckbox, this.maximumNumberOfBifurcationsEditor, this.messagesLabel });
                     break;
                 default:
@@ -1099,7 +1099,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
         {
             Messaging.Store.E2007.ExchangeStore store = null;
             bool connected = false;
-            Messaging.Store.ExchangeVersion version = Messaging.Store.ExchangeVersion.Any;
+            Messaging.Store.ExchangeVersion version = Messaging.Store.ExchangeVersion.Exchange2007;
             string email = string.Empty;
 
             // The missing-mail case is thrown inside the try so that it reaches the same message
@@ -1110,13 +1110,13 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
 
                 if (string.IsNullOrEmpty(email))
                 {
-                    throw new Common.MelmetoException("The user " + DirectoryServices.LocalDirectoryEntry.Me().UserName + " has no Exchange Mailbox configured.");
+                    throw new Common.MelmetoException("The user " + DirectoryServices.LocalDirectoryEntry.Me().Logon + " has no Exchange Mailbox configured.");
                 }
             }
             catch (Exception ex)
             {
                 MessageBox.Show(
-                    "There was a problem determining currently logged on user (" + DirectoryServices.LocalDirectoryEntry.Me().UserName + ") email address. Please note that currently logged on user need an Exchange mailbox for this feature to work." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
+                    "There was a problem determining currently logged on user (" + DirectoryServices.LocalDirectoryEntry.Me().Logon + ") email address. Please note that currently logged on user need an Exchange mailbox for this feature to work." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
                     Application.ProductName,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -1125,8 +1125,8 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
 
             // Autodetect loop. Each pass builds a new store for the current version and connects
             // to the logged-on user's mailbox. A pass may clear connected and change version,
-            // which forces one more pass. Server major 8 settles on Any and major 14 settles on
-            // Two, so at most one version change follows. Any early return leaves every editor
+            // which forces one more pass. Server major 8 settles on Exchange2007 and major 14 settles on
+            // Exchange2010, so at most one version change follows. Any early return leaves every editor
             // untouched.
             while (!connected)
             {
@@ -1146,7 +1146,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
                         // The default button is No. Anything but an explicit Yes abandons
                         // detection.
                         if (MessageBox.Show(
-                            "Exchange connectivity settings could not be determined for the user " + DirectoryServices.LocalDirectoryEntry.Me().UserName + " while validating SSL certificates." + Environment.NewLine + "Do you want to retry ignoring SSL certificate errors? Only do this if the Exchange server uses a certificate that you know and accept.",
+                            "Exchange connectivity settings could not be determined for the user " + DirectoryServices.LocalDirectoryEntry.Me().Logon + " while validating SSL certificates." + Environment.NewLine + "Do you want to retry ignoring SSL certificate errors? Only do this if the Exchange server uses a certificate that you know and accept.",
                             Application.ProductName,
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Warning,
@@ -1176,7 +1176,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
                         {
                             store.IgnoreSSLErrors = false;
                             MessageBox.Show(
-                            "There was a problem determining Exchange connectivity settings for the user " + DirectoryServices.LocalDirectoryEntry.Me().UserName + ". Please make sure that Exchange Autodiscover functionality is enabled and available to this user." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
+                            "There was a problem determining Exchange connectivity settings for the user " + DirectoryServices.LocalDirectoryEntry.Me().Logon + ". Please make sure that Exchange Autodiscover functionality is enabled and available to this user." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
                             Application.ProductName,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
@@ -1191,26 +1191,26 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
                 {
                     switch (store.ServerVersion.Major)
                     {
-                        // If major 8 was reached with a version other than Any, the code
-                        // reconnects with Any. continue skips straight back to the loop test with
+                        // If major 8 was reached with a version other than Exchange2007, the code
+                        // reconnects with Exchange2007. continue skips straight back to the loop test with
                         // connected now false.
                         case 8:
-                            if (version == Messaging.Store.ExchangeVersion.Any)
+                            if (version == Messaging.Store.ExchangeVersion.Exchange2007)
                             {
                                 break;
                             }
 
                             connected = false;
-                            version = Messaging.Store.ExchangeVersion.Any;
+                            version = Messaging.Store.ExchangeVersion.Exchange2007;
                             continue;
-                        // If major 14 was reached with any version but Two, the code reconnects
-                        // with Two. A second pass with Two falls through to the break and ends the
+                        // If major 14 was reached with any version but Exchange2010, the code reconnects
+                        // with Exchange2010. A second pass with Exchange2010 falls through to the break and ends the
                         // loop.
                         case 14:
-                            if (version != Messaging.Store.ExchangeVersion.Two)
+                            if (version != Messaging.Store.ExchangeVersion.Exchange2010)
                             {
                                 connected = false;
-                                version = Messaging.Store.ExchangeVersion.Two;
+                                version = Messaging.Store.ExchangeVersion.Exchange2010;
                             }
 
                             break;
@@ -1226,9 +1226,9 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             ignoreSSLErrorsEditor.Checked = store.IgnoreSSLErrors;
             exchangeUrlEditor.Text = store.Url.ToString();
             // The indices are positions in the list that Initialize filled in ExchangeVersion
-            // declaration order. Index 1 must hold the Any entry and index 2 the other one, or the
+            // declaration order. Index 1 must hold the Exchange2007 entry and index 2 the other one, or the
             // wrong version is stored.
-            exchangeVersionEditor.SelectedIndex = version == Messaging.Store.ExchangeVersion.Any ? 1 : 2;
+            exchangeVersionEditor.SelectedIndex = version == Messaging.Store.ExchangeVersion.Exchange2007 ? 1 : 2;
         }
 
         private void autoDetectExchangeConnectivityEditor_CheckedChanged(object sender, EventArgs e)

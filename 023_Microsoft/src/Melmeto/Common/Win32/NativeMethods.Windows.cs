@@ -47,9 +47,17 @@ namespace Melmeto.Common.Win32
 		[DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
 		private static extern IntPtr SendMessageNative(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
+		/// <summary>
+		/// Off Windows every message answers zero, except EM_FORMATRANGE, which answers the end of the
+		/// requested range (all of it counted as done), so a print loop over the pages ends.
+		/// </summary>
 		public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
-			return IsWin32 ? SendMessageNative(hWnd, msg, wParam, lParam) : IntPtr.Zero;
+			if (IsWin32)
+				return SendMessageNative(hWnd, msg, wParam, lParam);
+			if (msg == EM_FORMATRANGE && lParam != IntPtr.Zero)
+				return new IntPtr(((FORMATRANGE)Marshal.PtrToStructure(lParam, typeof(FORMATRANGE))).chrg.cpMax);
+			return IntPtr.Zero;
 		}
 
 		public static IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam)

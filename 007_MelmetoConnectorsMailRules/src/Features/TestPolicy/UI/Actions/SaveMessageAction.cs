@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Melmeto.Connectors.MailRules.Features.TestPolicy.Validators;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.Console.Elements;
 using Melmeto.PolicyProcessingEngine;

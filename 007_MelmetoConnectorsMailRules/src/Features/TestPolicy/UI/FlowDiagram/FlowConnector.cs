@@ -36,7 +36,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                 case ConnectorOrientation.Vertical:
                     LayoutVerticalConnector();
                     break;
-                case ConnectorOrientation.VerticalStep:
+                case ConnectorOrientation.VerticalStepRight:
                     LayoutVerticalStepConnector();
                     break;
                 default:

@@ -729,7 +729,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                         }
                         else
                         {
-                            connectorOrientation = ConnectorOrientation.Elbow;
+                            connectorOrientation = ConnectorOrientation.VerticalStepRight;
                             flowShape.RightAnchor.Text = "No";
                         }
                     }
@@ -737,7 +737,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                     { //Do not apply - exclusions have inverted logic
                         if (element.Result)
                         {
-                            connectorOrientation = ConnectorOrientation.Elbow;
+                            connectorOrientation = ConnectorOrientation.VerticalStepRight;
                             flowShape.RightAnchor.Text = "Yes";
                         }
                         else
@@ -760,7 +760,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                     }
                     else
                     {
-                        connectorOrientation= ConnectorOrientation.Elbow;
+                        connectorOrientation= ConnectorOrientation.VerticalStepRight;
                         flowShape.RightAnchor.Text = "No";
                     }
                 }

@@ -297,7 +297,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             this.headerLabel.Location = new System.Drawing.Point(23, 31);
             this.headerLabel.Name = "headerLabel";
             this.headerLabel.Size = new System.Drawing.Size(467, 15);
-            this.headerLabel.Style = Melmeto.Common.UI.DotNetBar.eDotNetBarStyle.Office2000;
+            this.headerLabel.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2000;
             this.headerLabel.TabIndex = 1;
             this.headerLabel.Text = "When a message with an attachment in the file types list is detected, apply the following action:";
             // 
@@ -306,7 +306,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             this.removalNotificationLabel.Location = new System.Drawing.Point(44, 153);
             this.removalNotificationLabel.Name = "removalNotificationLabel";
             this.removalNotificationLabel.Size = new System.Drawing.Size(159, 15);
-            this.removalNotificationLabel.Style = Melmeto.Common.UI.DotNetBar.eDotNetBarStyle.Office2000;
+            this.removalNotificationLabel.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2000;
             this.removalNotificationLabel.TabIndex = 1;
             this.removalNotificationLabel.Text = "Attachment removal notification:";
             // 
@@ -354,7 +354,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             this.rejectionNotificationLabel.Location = new System.Drawing.Point(44, 77);
             this.rejectionNotificationLabel.Name = "rejectionNotificationLabel";
             this.rejectionNotificationLabel.Size = new System.Drawing.Size(153, 15);
-            this.rejectionNotificationLabel.Style = Melmeto.Common.UI.DotNetBar.eDotNetBarStyle.Office2000;
+            this.rejectionNotificationLabel.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2000;
             this.rejectionNotificationLabel.TabIndex = 1;
             this.rejectionNotificationLabel.Text = "Attachment rejection message:";
             // 

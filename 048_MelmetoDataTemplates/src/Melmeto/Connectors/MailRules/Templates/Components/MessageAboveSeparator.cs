@@ -137,6 +137,19 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             }
         }
 
+        /// <summary>
+        /// Compiled templates write the imprint's MessageAboveSeparator here: output.Write(this.MessageAboveSeparator).
+        /// </summary>
+        public override void Compile(TemplateCompiler compiler)
+        {
+            compiler.Comment("Output the original message above the reply here");
+            System.CodeDom.CodeMethodInvokeExpression statement = new System.CodeDom.CodeMethodInvokeExpression(
+                new System.CodeDom.CodeVariableReferenceExpression(compiler.OutputName), "Write");
+            statement.Parameters.Add(
+                new System.CodeDom.CodePropertyReferenceExpression(new System.CodeDom.CodeThisReferenceExpression(), UserPropertyName));
+            compiler.Statements.Add(statement);
+        }
+
         #region ICopy<MessageAboveSeparator> Members
 
         /// <summary>

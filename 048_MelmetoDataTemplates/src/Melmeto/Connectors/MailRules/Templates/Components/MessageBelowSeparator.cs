@@ -156,6 +156,23 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             }
         }
         
+        /// <summary>
+        /// Compiled templates write the imprint's MessageBelowSeparatorWithReply here, or
+        /// MessageBelowSeparator when the reply separator is left out.
+        /// </summary>
+        public override void Compile(TemplateCompiler compiler)
+        {
+            compiler.Comment(IncludeReplySeparator
+                ? "Output the original message below the reply, including the separator here"
+                : "Output the original message below the reply here");
+            System.CodeDom.CodeMethodInvokeExpression statement = new System.CodeDom.CodeMethodInvokeExpression(
+                new System.CodeDom.CodeVariableReferenceExpression(compiler.OutputName), "Write");
+            statement.Parameters.Add(
+                new System.CodeDom.CodePropertyReferenceExpression(new System.CodeDom.CodeThisReferenceExpression(),
+                    IncludeReplySeparator ? WithReplyUserPropertyName : UserPropertyName));
+            compiler.Statements.Add(statement);
+        }
+
         #region ICopy<MessageBelowSeparator> Members
         
         protected override void InternalCopyFrom(object other)

@@ -24,6 +24,11 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
         {
         }
 
+        public MessagePart(IInsertableObject insertableObject, PartBase part)
+            : base(insertableObject, part)
+        {
+        }
+
         public MessagePart(MessagePart other)
             : base(other)
         {

@@ -135,6 +135,19 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             }
         }
 
+        /// <summary>
+        /// Compiled templates write the imprint's OriginalMessage here: output.Write(this.OriginalMessage).
+        /// </summary>
+        public override void Compile(TemplateCompiler compiler)
+        {
+            compiler.Comment("Output the original message body here");
+            System.CodeDom.CodeMethodInvokeExpression statement = new System.CodeDom.CodeMethodInvokeExpression(
+                new System.CodeDom.CodeVariableReferenceExpression(compiler.OutputName), "Write");
+            statement.Parameters.Add(
+                new System.CodeDom.CodePropertyReferenceExpression(new System.CodeDom.CodeThisReferenceExpression(), PropertyName));
+            compiler.Statements.Add(statement);
+        }
+
         #region ICopy<OriginalMessage> Members
 
         /// <summary>

@@ -1,0 +1,49 @@
+// Own engine code (issue 13): the last page of a policy wizard, written from its caller (007 CapabilityScenarioWizard).
+using System;
+using Melmeto.Common.UI.Wizard;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.UI;
+
+namespace Melmeto.Console
+{
+    /// <summary>
+    /// The completion page of a policy wizard: it tells the user what Finish does with the policy.
+    /// </summary>
+    public class PolicyWizardFinishPage : FinishWizardPage
+    {
+        private readonly PolicyWizard.Mode m_Mode;
+
+        public PolicyWizardFinishPage(PolicyWizard.Mode mode)
+        {
+            m_Mode = mode;
+            Title = "Completion";
+        }
+
+        public PolicyWizard.Mode Mode
+        {
+            get { return m_Mode; }
+        }
+
+        /// <summary>
+        /// The policy the wizard creates or edits.
+        /// </summary>
+        public Policy Policy { get; set; }
+
+        /// <summary>
+        /// Shows the capability's finish text for the mode: what Finish does, then what to do next.
+        /// </summary>
+        public override void Show(EventArgs e)
+        {
+            CapabilityResources resources = Policy != null && Policy.Capability != null && Policy.Capability.Settings != null
+                ? Policy.Capability.Settings.Resources
+                : null;
+            if (resources != null)
+            {
+                string description = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardDescription : resources.FinishEditPolicyWizardDescription;
+                string instructions = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardInstructions : resources.FinishEditPolicyWizardInstructions;
+                Description = string.IsNullOrEmpty(instructions) ? description : description + Environment.NewLine + instructions;
+            }
+            base.Show(e);
+        }
+    }
+}

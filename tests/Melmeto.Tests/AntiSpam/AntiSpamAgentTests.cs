@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Melmeto.Capabilities.MailRules.AntiSpam;
+using Xunit;
+
+namespace Melmeto.Tests.AntiSpam
+{
+	/// <summary>
+	/// H4: messages through the transport host stand-in and 031's agent factories, with the configuration the
+	/// configuration service serves.
+	/// </summary>
+	public class AntiSpamAgentTests : IClassFixture<AntiSpamDomain>
+	{
+		private const string Recipient = "alice.green@melmeto.test";
+		private readonly AntiSpamDomain m_Domain;
+
+		public AntiSpamAgentTests(AntiSpamDomain domain)
+		{
+			m_Domain = domain;
+		}
+
+		private static string Outsider()
+		{
+			return "partner-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@elsewhere.test";
+		}
+
+		[Fact]
+		public void GreylistingDefersAnUnknownTripletAndAcceptsItsRetryAfterTheBlockingPeriod()
+		{
+			m_Domain.Runner.Configure(ScenarioType.Deployed, "00:00:02");
+			string folder = m_Domain.Drop(Outsider(), Recipient, "Meeting on Friday", "Are we still meeting on Friday?");
+
+			Assert.Empty(m_Domain.Runner.Receive(folder));
+			Thread.Sleep(2500);
+			Assert.Single(m_Domain.Runner.Receive(folder));
+		}
+
+		[Fact]
+		public void SpamRatedMessageGetsTheScenariosRuleActionAndACleanOneIsDelivered()
+		{
+			string sender = Outsider();
+			string spam = m_Domain.Drop(sender, Recipient, "You have won", "Claim your prize now.", "X-MS-Exchange-Organization-SCL", "8");
+			string clean = m_Domain.Drop(sender, Recipient, "Invoice 42", "Please find the invoice attached.", "X-MS-Exchange-Organization-SCL", "1");
+
+			m_Domain.Runner.Configure(ScenarioType.ToJunkFolder, null);
+			Assert.Contains("X-MS-Exchange-Organization-SCL: 9", m_Domain.Runner.Receive(spam)["message"]);
+			Assert.Contains("X-MS-Exchange-Organization-SCL: 1", m_Domain.Runner.Receive(clean)["message"]);
+
+			m_Domain.Runner.Configure(ScenarioType.Deployed, null);
+			Assert.Empty(m_Domain.Runner.Receive(spam));
+		}
+
+		[Fact]
+		public void AddressAUserMailedIsAllowListedAndItsMailPassesTheRules()
+		{
+			string partner = Outsider();
+			m_Domain.Runner.Configure(ScenarioType.Deployed, null);
+			string reply = m_Domain.Drop(partner, Recipient, "Re: our offer", "Sounds good.", "X-MS-Exchange-Organization-SCL", "8");
+			Assert.Empty(m_Domain.Runner.Receive(reply));
+
+			m_Domain.Runner.Submit(m_Domain.Drop(Recipient, partner, "Our offer", "Here is our offer."));
+			Dictionary<string, string> delivered = m_Domain.Runner.Receive(reply);
+
+			Assert.Contains("X-Melmeto-Sender: Auto White List", delivered["message"]);
+		}
+	}
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceProcess;
+using System.Threading;
+using Melmeto.Capabilities.MailRules.AntiSpam;
+using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
+using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWhiteList;
+using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting;
+using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.ConfigurationClient;
+
+namespace Melmeto.Tests.AntiSpam
+{
+	/// <summary>
+	/// Runs inside the AntiSpamDomain: starts the configuration service, sets the anti-spam configuration as the
+	/// console's scenario panel does and runs messages through the transport host with 031's agent factories.
+	/// </summary>
+	public class AntiSpamRunner : MarshalByRefObject
+	{
+		private const string AntiSpamAssembly = "Melmeto.Capabilities.MailRules.AntiSpam";
+		private ServiceBase m_Service;
+		private string m_DataFolder;
+
+		public void Start(string dataFolder)
+		{
+			m_DataFolder = dataFolder;
+			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
+			Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser = "alice";
+			Directory.CreateDirectory(dataFolder);
+			m_Service = (ServiceBase)Assembly.Load("Melmeto.PolicyProcessingEngine.ConfigurationService")
+				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
+			m_Service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Service, new object[] { new string[0] });
+		}
+
+		public void Stop()
+		{
+			m_Service.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Service, null);
+		}
+
+		/// <summary>
+		/// Applies a scenario to every provider (as the scenario panel does), switches greylisting on with the given
+		/// blocking period, keeps the agents' data files in the data folder and saves the configuration.
+		/// </summary>
+		public void Configure(ScenarioType scenario, string greylistingBlockingPeriod)
+		{
+			using (var client = new MelmetoInstallation())
+			{
+				MelmetoConfiguration configuration = client.Configuration;
+				Connector connector = configuration.Connectors.Cast<Connector>().Single();
+				Settings settings = connector.Capabilities.Cast<Capability>().Select(c => c.Settings).OfType<Settings>().Single();
+				settings.BeginUpdate();
+				foreach (Melmeto.PolicyProcessingEngine.Feature.Feature feature in connector.Features)
+				{
+					var classification = feature.Configuration as Capabilities.MailRules.AntiSpam.Features.Classification.Configuration;
+					if (classification != null)
+					{
+						foreach (ClassificationProvider provider in classification.AllProviders)
+						{
+							provider.SelectScenario(scenario);
+							var greylisting = provider as GreylistingFilter;
+							if (greylisting != null)
+							{
+								greylisting.GeneralSettings.Enabled = greylistingBlockingPeriod != null;
+								greylisting.GreylistingSettings.InitialBlockingPeriod = greylistingBlockingPeriod ?? "00:00:30";
+								greylisting.VerifiedDatabaseLocation.FileName = Path.Combine(m_DataFolder, "GreylistingV.dat");
+								greylisting.UnverifiedDatabaseLocation.FileName = Path.Combine(m_DataFolder, "GreylistingU.dat");
+							}
+							var autoWhiteList = provider as AutoWhiteListFilter;
+							if (autoWhiteList != null)
+							{
+								autoWhiteList.DatabaseLocation.FileName = Path.Combine(m_DataFolder, "AutoWhiteList.dat");
+							}
+						}
+					}
+					var rules = feature.Configuration as Capabilities.MailRules.AntiSpam.Features.Rules.Configuration;
+					if (rules != null)
+					{
+						foreach (RulesProvider provider in rules.Providers)
+						{
+							provider.SelectScenario(scenario);
+						}
+					}
+				}
+				settings.EndUpdate();
+				settings.ScenarioType = scenario;
+
+				var changed = new ManualResetEvent(false);
+				client.ClientConfigurationChanged += (sender, args) => changed.Set();
+				client.SaveConfiguration(configuration, Guid.NewGuid());
+				changed.WaitOne(60000);
+			}
+		}
+
+		/// <summary>
+		/// One SMTP session per message of the folder through 031's SMTP receive agent; the names of the messages
+		/// that were accepted, and the headers each was delivered with.
+		/// </summary>
+		public Dictionary<string, string> Receive(string inputFolder)
+		{
+			return Run(AntiSpamAssembly + ".Protocol.Factory", inputFolder);
+		}
+
+		/// <summary>
+		/// The folder's messages submitted through 031's transport (routing) agent.
+		/// </summary>
+		public Dictionary<string, string> Submit(string inputFolder)
+		{
+			return Run(AntiSpamAssembly + ".Transport.Factory", inputFolder);
+		}
+
+		private Dictionary<string, string> Run(string factoryType, string inputFolder)
+		{
+			string output = inputFolder + "-out-" + Guid.NewGuid().ToString("N");
+			var found = new Dictionary<string, string>();
+			foreach (string file in TransportHost.Program.Run(AntiSpamAssembly, factoryType, inputFolder, output))
+			{
+				MimeKit.MimeMessage message = MimeKit.MimeMessage.Load(file);
+				found[Path.GetFileNameWithoutExtension(file)] = string.Join("\n", message.Headers.Select(h => h.Field + ": " + h.Value));
+			}
+			return found;
+		}
+
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+	}
+}

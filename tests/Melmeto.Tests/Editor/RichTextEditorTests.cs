@@ -1,0 +1,58 @@
+using System.Windows.Forms;
+using Melmeto.Common.UI.RichTextEditor;
+using Melmeto.Data.Templates;
+using Melmeto.Tests.UI;
+using Xunit;
+
+namespace Melmeto.Tests.Editor
+{
+	public class RichTextEditorTests
+	{
+		[Fact]
+		public void RtfPart_OpensWithItsFieldsAsTokens_AndABoldFieldReachesThePart()
+		{
+			var template = new Template { RtfPart = new RtfPart() };
+			var designer = new TemplateDesigner(template);
+			RtfPart part = template.RtfPart;
+			var field = new FormatableStringFragment(new TemplateField("Sender", "DisplayName"), part);
+			part.AddFragment(field);
+			IFragment changed = null;
+			designer.FragmentChanged += (s, e) => changed = e.Fragment;
+
+			// The host hands the editor the part's RTF with each field as its #[Id]# token.
+			string rtf = @"{\rtf1\ansi Dear #[" + field.Id + @"]#, thanks.}";
+			string shown = null, saved = null;
+			using (var form = new Form())
+			{
+				var editor = new RichTextEditor { Dock = DockStyle.Fill };
+				form.Controls.Add(editor);
+				UiScript.ShowAndRun(form, form.ShowDialog, () =>
+				{
+					editor.RtfPart = part;
+					editor.Rtf = rtf;
+					shown = editor.Text;
+
+					editor.Select(shown.IndexOf('{'), "{DisplayName}".Length);
+					editor.ExecuteCommand(Command.ToggleBold);
+
+					var replace = new ReplaceForm(editor);
+					replace.Show(form);
+					replace.searchTextBox.Text = "thanks";
+					replace.replaceTextBox.Text = "regards";
+					replace.findNextButton.PerformClick();
+					replace.replaceButton.PerformClick();
+					replace.Close();
+
+					saved = editor.Rtf;
+					form.Close();
+				});
+			}
+
+			Assert.Equal("Dear {DisplayName}, thanks.", shown);
+			Assert.True(field.CharacterStyle.Bold);
+			Assert.Same(field, changed);
+			Assert.True(part.Dirty);
+			Assert.Contains("Dear #[" + field.Id + "]#, regards.", saved);
+		}
+	}
+}
