@@ -439,9 +439,9 @@ namespace Melmeto.Connectors.OutlookSettings
         }
         void ServiceAccount_ResolutionStatusChange(object sender, EventArgs args)
         {
-            // Only a resolution that is not Invalid is stored, so a bad entry leaves the
+            // Only a resolution that is not Error is stored, so a bad entry leaves the
             // previously saved account in place.
-            if (_drServiceAccount.DirectoryEntryResolution.ResolutionStatus != Melmeto.DirectoryServices.UI.ResolutionStatus.Invalid)
+            if (_drServiceAccount.DirectoryEntryResolution.ResolutionStatus != Melmeto.DirectoryServices.UI.ResolutionStatus.Error)
             {
                 Settings.ServiceAccount = _drServiceAccount.DirectoryEntryResolution.SelectedItem;
             }

@@ -124,25 +124,30 @@ namespace Melmeto.Data.Templates
                     Type[] types;
                     if (!_extraTypes.TryGetValue(GetType(), out types))
                     {
-                        // The template's own assembly first: where two fragment types share an XML name, its type is the one read.
-                        List<Assembly> assemblies = new List<Assembly> { GetType().Assembly };
-                        if (!assemblies.Contains(typeof(Template).Assembly))
-                            assemblies.Add(typeof(Template).Assembly);
+                        // This assembly's fragments first; those of the components' assemblies join when they can be read together with them.
+                        List<Assembly> assemblies = new List<Assembly> { typeof(Template).Assembly };
                         foreach (IInsertableObject component in InsertableComponents)
                         {
                             if (component != null && !assemblies.Contains(component.GetType().Assembly))
                                 assemblies.Add(component.GetType().Assembly);
                         }
                         List<Type> found = new List<Type>();
-                        HashSet<string> xmlNames = new HashSet<string>();
+                        Dictionary<string, Type> xmlNames = new Dictionary<string, Type>();
                         foreach (Assembly assembly in assemblies)
                         {
+                            List<Type> candidates = new List<Type>(found);
+                            Dictionary<string, Type> names = new Dictionary<string, Type>(xmlNames);
                             foreach (Type type in assembly.GetTypes())
                             {
                                 if (typeof(Fragment).IsAssignableFrom(type) && type.IsPublic && !type.IsAbstract
                                     && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null
-                                    && xmlNames.Add(XmlNameOf(type)) && CanSerialize(type))
-                                    found.Add(type);
+                                    && TakeXmlNames(names, type))
+                                    candidates.Add(type);
+                            }
+                            if (CanSerialize(candidates.ToArray()))
+                            {
+                                found = candidates;
+                                xmlNames = names;
                             }
                         }
                         types = found.ToArray();
@@ -153,17 +158,31 @@ namespace Melmeto.Data.Templates
             }
         }
 
+        /// <summary>Reserves the XML names of the type and its bases; false when another type holds one.</summary>
+        private static bool TakeXmlNames(Dictionary<string, Type> xmlNames, Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                Type holder;
+                if (xmlNames.TryGetValue(XmlNameOf(t), out holder) && holder != t)
+                    return false;
+            }
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                xmlNames[XmlNameOf(t)] = t;
+            return true;
+        }
+
         private static string XmlNameOf(Type type)
         {
             XmlTypeAttribute xmlType = (XmlTypeAttribute)Attribute.GetCustomAttribute(type, typeof(XmlTypeAttribute), false);
             return xmlType != null && !string.IsNullOrEmpty(xmlType.TypeName) ? xmlType.TypeName : type.Name;
         }
 
-        private static bool CanSerialize(Type type)
+        private static bool CanSerialize(Type[] extraTypes)
         {
             try
             {
-                new XmlSerializer(type);
+                new XmlSerializer(typeof(FragmentCollection<ReplaceableFragment>), extraTypes);
                 return true;
             }
             catch (InvalidOperationException)

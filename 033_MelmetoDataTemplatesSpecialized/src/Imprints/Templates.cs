@@ -11,6 +11,10 @@ namespace Melmeto.Data.Templates.Specialized
 
         public SignatureTemplate(SignatureTemplate other) : base(other) { }
 
+        public SignatureTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider) : base(provider) { }
+
+        public SignatureTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker) : base(provider, moniker) { }
+
         protected virtual Type ImprintBase
         {
             get { return typeof(Signature); }
@@ -39,6 +43,10 @@ namespace Melmeto.Data.Templates.Specialized
 
         public DisclaimerTemplate(DisclaimerTemplate other) : base(other) { }
 
+        public DisclaimerTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider) : base(provider) { }
+
+        public DisclaimerTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker) : base(provider, moniker) { }
+
         protected override Type ImprintBase
         {
             get { return typeof(Disclaimer); }
@@ -57,6 +65,10 @@ namespace Melmeto.Data.Templates.Specialized
         public CampaignTemplate() { }
 
         public CampaignTemplate(CampaignTemplate other) : base(other) { }
+
+        public CampaignTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider) : base(provider) { }
+
+        public CampaignTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker) : base(provider, moniker) { }
 
         protected override Type ImprintBase
         {

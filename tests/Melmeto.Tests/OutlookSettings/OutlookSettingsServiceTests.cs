@@ -16,7 +16,7 @@ namespace Melmeto.Tests.OutlookSettings
 	/// </summary>
 	public class OutlookSettingsServiceTests
 	{
-		private const string WaitsFor041 = "041's Settings is in Compile Remove (issue 17: console panels, template container API); not run yet";
+		private const string WaitsFor041 = "041's Settings is in Compile Remove (issue 17): it opens EditPanel and the template Editor (editor controls declared nowhere) and uses the template container API 048 lacks; not run yet";
 
 		[Fact(Skip = WaitsFor041)]
 		public void ServiceStartDeploysExSyncCfgIntoTheDeploymentFolder()

@@ -9,7 +9,7 @@ namespace Melmeto.Tests.OutlookSettings
 	/// </summary>
 	public class SetDeploymentFolderPermissionsTests
 	{
-		private const string WaitsFor041 = "043 Program.cs is in Compile Remove until 041's Settings builds (issue 17: console panels, template container API)";
+		private const string WaitsFor041 = "043 Program.cs is in Compile Remove until 041's Settings builds (issue 17: EditPanel, the template Editor and the template container API)";
 
 		private static readonly string Tool = Path.Combine(Path.GetDirectoryName(typeof(SetDeploymentFolderPermissionsTests).Assembly.Location),
 			"Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions.exe");

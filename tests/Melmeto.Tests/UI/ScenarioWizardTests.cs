@@ -181,51 +181,11 @@ namespace Melmeto.Tests.UI
 		public override Control EditPanel { get { return null; } }
 	}
 
-	public class ScenarioCapabilityResources : CapabilityResources
+	public class ScenarioCapabilityResources : Melmeto.Tests.ConfigurationService.PipelineCapabilityResources
 	{
 		private static readonly Icon s_Icon = SystemIcons.Application;
 		public override Icon Icon { get { return s_Icon; } }
 		public override Icon PolicyIcon { get { return s_Icon; } }
-		public override string DeletePoliciesMenuCaption { get { return "Delete Policies"; } }
-		public override string ClonePoliciesMenuCaption { get { return "Clone Policies"; } }
-		public override string DisplayName { get { return "Scenario Capability"; } }
-		public override string NodeName { get { return "Scenario Capability"; } }
-		public override string EnabledLabel { get { return "Enabled"; } }
-		public override string NewPolicyTitle { get { return "New Footer Policy"; } }
-		public override string AddPolicyToolbarCaption { get { return "New"; } }
-		public override string AddPolicyToolbarTooltip { get { return "New"; } }
-		public override string ClonePolicyToolbarCaption { get { return "Clone"; } }
-		public override string ClonePolicyToolbarTooltip { get { return "Clone"; } }
-		public override string ClonePolicyMenuCaption { get { return "Clone"; } }
-		public override string ClonePolicyMenuTooltip { get { return "Clone"; } }
-		public override string DeletePolicyMenuCaption { get { return "Delete"; } }
-		public override string DeletePolicyMenuTooltop { get { return "Delete"; } }
-		public override string DeletePolicyToolbarCaption { get { return "Delete"; } }
-		public override string DeletePolicyToolbarTooltop { get { return "Delete"; } }
-		public override string AddPolicyMenuTooltip { get { return "New"; } }
-		public override string AddPolicySubMenuCaption { get { return "New"; } }
-		public override string WizardGeneralPageTitle { get { return "General"; } }
-		public override string WizardGeneralPageDescription { get { return "WizardGeneralPageDescription"; } }
-		public override string WizardConditionsPageTitle { get { return "WizardConditionsPageTitle"; } }
-		public override string WizardConditionsPageDescription { get { return "WizardConditionsPageDescription"; } }
-		public override string WizardExclusionsPageDescription { get { return "WizardExclusionsPageDescription"; } }
-		public override string WizardExclusionsPageTitle { get { return "WizardExclusionsPageTitle"; } }
-		public override string WizardDateRangePageTitle { get { return "WizardDateRangePageTitle"; } }
-		public override string WizardDateRangePageDescription { get { return "WizardDateRangePageDescription"; } }
-		public override string FinishPolicyWizardDescription { get { return "FinishPolicyWizardDescription"; } }
-		public override string FinishPolicyWizardInstructions { get { return "FinishPolicyWizardInstructions"; } }
-		public override string ProcessNextPolicyOfThisType { get { return "ProcessNextPolicyOfThisType"; } }
-		public override string DontProcessAnyMorePoliciesOfThisType { get { return "DontProcessAnyMorePoliciesOfThisType"; } }
-		public override string WizardNextPolicyPageDescription { get { return "WizardNextPolicyPageDescription"; } }
-		public override string WizardNextPolicyPageTitle { get { return "WizardNextPolicyPageTitle"; } }
-		public override string FinishEditPolicyWizardDescription { get { return "FinishEditPolicyWizardDescription"; } }
-		public override string FinishEditPolicyWizardInstructions { get { return "FinishEditPolicyWizardInstructions"; } }
-		public override string EditPolicyTitle { get { return "EditPolicyTitle"; } }
-		public override string TestWizardTitle { get { return "TestWizardTitle"; } }
-		public override string DisabledOperationWarning { get { return "DisabledOperationWarning"; } }
-		public override string EnabledOperationInfo { get { return "EnabledOperationInfo"; } }
-		public override string SingularDisplayName { get { return "SingularDisplayName"; } }
-		public override string EmptyPolicyListPrompt { get { return "EmptyPolicyListPrompt"; } }
 	}
 
 	/// <summary>The console test declaration with the scenario capability's settings.</summary>

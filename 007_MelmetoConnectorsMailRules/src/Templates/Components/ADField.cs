@@ -8,8 +8,9 @@ using Melmeto.Data.Templates.Components;
 using Melmeto.Data.Templates;
 using Melmeto.Diagnostics;
 using System.CodeDom;
-using Melmeto.Messaging.TemplateIntegration.Components;
+using Melmeto.Data.Templates.Components.Base;
 using Melmeto.Common;
+using Melmeto.Common.Attributes;
 using Melmeto.Connectors.MailRules.Resources;
 using System.Drawing;
 
@@ -539,6 +540,12 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
 		{
             EditProperty(this, GetType().GetProperty("Field"));
 			return DialogResult.OK;
+		}
+
+		/// <summary>Opens the editor for Field (the position is not used).</summary>
+		public DialogResult ShowSmartTag(int top, int left)
+		{
+			return ShowSmartTag();
 		}
 
 		#endregion

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using Melmeto.Common.Gallery;
+using Melmeto.Data.Converters;
+using Melmeto.Data.Templates;
+using Melmeto.Data.Templates.Components;
+using Melmeto.Data.Templates.Specialized;
+using Melmeto.DirectoryServices;
+using Melmeto.TemplateEditor.Templates;
+using Melmeto.Tests.DirectoryServices;
+using Xunit;
+
+namespace Melmeto.Tests.Templates
+{
+	public class TemplatePackageTests : IClassFixture<DirectoryFixture>
+	{
+		private static string RenderHtml(Template template)
+		{
+			var imprint = (Disclaimer)template.CreateImprint();
+			imprint.User = LocalDirectoryEntry.Create(DirectoryFixture.Alice, "displayName", "title", "mail");
+			var writer = new HtmlTextWriter(new StringWriter());
+			writer.Write(imprint);
+			return writer.BaseWriter.ToString();
+		}
+
+		[Fact]
+		public void ExportedGalleryEntryIsReadByTheTemplateLibraryAndImportsToTheSameRendering()
+		{
+			var template = new DisclaimerTemplate { Name = "Packaged" };
+			template.HtmlPart = new HtmlPart();
+			template.HtmlPart.AddFragment(new ConstantFragment("<P>"));
+			template.HtmlPart.AddFragment(new FormatableStringFragment(new TemplateField("AD", "DisplayName"), template.HtmlPart) { Prefix = "By " });
+			var text = new TextBlock(template.HtmlPart) { Content = " - thanks" };
+			text.CharacterStyle.Bold = true;
+			template.HtmlPart.AddFragment(text);
+			template.HtmlPart.AddFragment(new ConstantFragment("</P>"));
+			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
+			try
+			{
+				((IGalleryEntry)template).Export(path, null);
+
+				var reader = new TemplateReader(path);
+				Assert.True(reader.IsValid);
+				Assert.Equal("Packaged", reader.Details.DisplayName);
+
+				var imported = new DisclaimerTemplate();
+				((IGalleryEntry)imported).Import(path, null);
+				Assert.Equal("Packaged", imported.DisplayName);
+				Assert.Equal("<P>By Alice Green<font style='font-weight:bold;'> - thanks</font></P>", RenderHtml(imported));
+				Assert.Equal(RenderHtml(template), RenderHtml(imported));
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ComponentThatOnlyRendersItselfIsWrittenByTheCompiledTemplate()
+		{
+			var template = new DisclaimerTemplate { Name = "Render only" };
+			template.HtmlPart = new HtmlPart();
+			template.HtmlPart.AddFragment(new ConstantFragment("<P>"));
+			template.HtmlPart.AddFragment(new ADField(template.HtmlPart) { Field = "title", Prefix = "Job: " });
+			template.HtmlPart.AddFragment(new ConstantFragment("</P>"));
+
+			Assert.Equal("<P>Job: Account Manager</P>", RenderHtml(template));
+		}
+	}
+}
