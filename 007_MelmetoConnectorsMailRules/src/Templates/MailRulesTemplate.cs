@@ -89,6 +89,8 @@ namespace Melmeto.Connectors.MailRules.Templates
             // and it is added before the base call so base processing already sees it.
             if (!CodeBehind.ReferencedAssemblies.Contains("Melmeto.Messaging.TemplateIntegration.Dll"))
                 CodeBehind.ReferencedAssemblies.Add("Melmeto.Messaging.TemplateIntegration.Dll");
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(MailRulesImprint).FullName);
 
             base.PostCodeBehindDeserialize();
         }
