@@ -122,9 +122,9 @@ namespace Melmeto.Messaging
     public void SetContent(Stream sourceStream)
     {
       // Content is copied into a private buffer so later changes to the caller's stream do not
-      // affect this content. The copy starts at the source's current position, not at its start.
+      // affect this content. A seekable source is copied from its start.
       FileBackedMemoryStream memoryStream = new FileBackedMemoryStream();
-      sourceStream.CopyTo(memoryStream);
+      StreamExtensions.CopyTo(sourceStream, memoryStream);
       // The non-closing wrapper lets callers dispose the returned stream without closing the
       // underlying buffer.
       this.Stream = new NonClosingStreamWrapper(memoryStream);

@@ -11,8 +11,6 @@ using Melmeto.Diagnostics;
 using Melmeto.Data;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Connectors.MailRules.Attachments;
-using Melmeto.Connectors.MailRules.Replacements;
 
 using Connector = Melmeto.Connectors.MailRules.Transport;
 

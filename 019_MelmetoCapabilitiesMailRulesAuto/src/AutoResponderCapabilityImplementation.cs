@@ -20,6 +20,8 @@ using Melmeto.Connectors.MailRules.Exchange;
 using Melmeto.Connectors.MailRules.Features.TestPolicy.PipelineElements;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Templates;
+using Melmeto.Data.Templates.Specialized;
+using Melmeto.Common.Extensions;
 using Melmeto.Messaging;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
@@ -208,13 +210,13 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
                 // because the lists are changed in place below.
                 if (message.AuditTrailRecordingEnabled)
                 {
-                    oldTo = MailUserList.Create(null);
+                    oldTo = MailUserList.Create((IMessage)null);
                     messageObject.To.ForEach(mu => oldTo.Add(mu.Clone() as MailUser));
 
-                    oldCc = MailUserList.Create(null);
+                    oldCc = MailUserList.Create((IMessage)null);
                     messageObject.Cc.ForEach(mu => oldCc.Add(mu.Clone() as MailUser));
 
-                    oldBcc = MailUserList.Create(null);
+                    oldBcc = MailUserList.Create((IMessage)null);
                     messageObject.Bcc.ForEach(mu => oldBcc.Add(mu.Clone() as MailUser));
                 }
 
@@ -1235,7 +1237,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         /// <returns></returns>
         public override CategorizeRequirement GetCategorizeRequirements()
         {
-            return CategorizeRequirement.HasENodes | CategorizeRequirement.HasIADir | CategorizeRequirement.HasIntents | CategorizeRequirement.HasAuthenticatingAuthority;
+            return CategorizeRequirement.Sender | CategorizeRequirement.Recipient;
         }
 
         /// <summary>

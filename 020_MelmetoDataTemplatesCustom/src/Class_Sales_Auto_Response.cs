@@ -76,7 +76,7 @@ namespace Melmeto.Data.Templates.Custom {
 			output.BaseWriter.Write(" -->\r\n<STYLE type=text/css>P.1e51dbf3-3e10-4f41-9d76-21f9021beb41 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nLI.1e51dbf3-3e10-4f41-9d76-21f9021beb41 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nDIV.1e51dbf3-3e10-4f41-9d76-21f9021beb41 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nTABLE.1e51dbf3-3e10-4f41-9d76-21f9021beb41Table {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nDIV.Section1 {\r\n\tpage: Section1\r\n}\r\n</STYLE>\r\n</HEAD>\r\n<BODY>\r\n<P class=1e51dbf3-3e10-4f41-9d76-21f9021beb41><FONT size=2 face=Arial>Thank you for contacting our \r\nSales department. Your message was received on </FONT>");
 			// Each value is bracketed by a FragmentStyle Render and Unrender pair, and the pair
 			// must enclose exactly the one Write it styles.
-			FragmentStyle dateStyle = new Melmeto.Data.Converters.FragmentStyle();
+			FragmentStyle dateStyle = new FragmentStyle();
 			dateStyle.FontFace = "Arial";
 			dateStyle.FontSize = 10;
 			dateStyle.ForegroundColorInfo.Color = "";
@@ -91,7 +91,7 @@ namespace Melmeto.Data.Templates.Custom {
 			dateStyle.Unrender(output);
 			// The non-breaking space keeps "at" on the same line as the date before it.
 			output.BaseWriter.Write("<FONT size=2 face=Arial>&nbsp;at </FONT>");
-			FragmentStyle timeStyle = new Melmeto.Data.Converters.FragmentStyle();
+			FragmentStyle timeStyle = new FragmentStyle();
 			timeStyle.FontFace = "Arial";
 			timeStyle.FontSize = 10;
 			timeStyle.ForegroundColorInfo.Color = "";
@@ -146,7 +146,7 @@ namespace Melmeto.Data.Templates.Custom {
 			// is 10 pt, \b turns bold on for the label and \line breaks the line. Of the two
 			// trailing spaces, the first ends the control word and the second is printed.
 			output.BaseWriter.Write("\\plain\\f3\\fs20\\b\\line Sent:\\plain\\f3\\fs20  ");
-			FragmentStyle sentStyle = new Melmeto.Data.Converters.FragmentStyle();
+			FragmentStyle sentStyle = new FragmentStyle();
 			sentStyle.Bold = false;
 			sentStyle.RtfForegroundColorIndex = 25;
 			sentStyle.RtfBackgroundColorIndex = 25;
@@ -156,14 +156,14 @@ namespace Melmeto.Data.Templates.Custom {
 			sentStyle.Unrender(output);
 			// This style stays open around the whole To block, and the To label style opens and
 			// closes inside it, so the pairs nest in reverse order. The CC block falls outside it.
-			FragmentStyle recipientsStyle = new Melmeto.Data.Converters.FragmentStyle();
+			FragmentStyle recipientsStyle = new FragmentStyle();
 			recipientsStyle.Bold = false;
 			recipientsStyle.RtfForegroundColorIndex = 25;
 			recipientsStyle.RtfBackgroundColorIndex = 25;
 			recipientsStyle.RtfFontIndex = 0;
 			recipientsStyle.Render(output);
 			if (!String.IsNullOrEmpty(MessageToRecipients)) {
-				FragmentStyle toLabelStyle = new Melmeto.Data.Converters.FragmentStyle();
+				FragmentStyle toLabelStyle = new FragmentStyle();
 				toLabelStyle.Bold = true;
 				toLabelStyle.RtfForegroundColorIndex = 25;
 				toLabelStyle.RtfBackgroundColorIndex = 25;
@@ -177,7 +177,7 @@ namespace Melmeto.Data.Templates.Custom {
 			}
 			recipientsStyle.Unrender(output);
 			if (!String.IsNullOrEmpty(MessageCCRecipients)) {
-				FragmentStyle ccLabelStyle = new Melmeto.Data.Converters.FragmentStyle();
+				FragmentStyle ccLabelStyle = new FragmentStyle();
 				ccLabelStyle.Bold = true;
 				ccLabelStyle.RtfForegroundColorIndex = 25;
 				ccLabelStyle.RtfBackgroundColorIndex = 25;

@@ -10,12 +10,13 @@
 using System;
 using System.ComponentModel;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.FirstUseWizard;
+using Melmeto.Common;
 using Melmeto.Common.Extensions;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar;
 using Melmeto.Connectors.MailRules;
 using Melmeto.Connectors.MailRules.Transport;
-using Melmeto.Connectors.MailRules.Transport.FaultTolerance;
+using static Melmeto.Connectors.MailRules.Transport.FaultTolerance;
 using Melmeto.Console.Host.Interfaces;
 using Melmeto.Diagnostics;
 using Melmeto.PolicyProcessingEngine;

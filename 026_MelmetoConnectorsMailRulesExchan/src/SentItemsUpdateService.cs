@@ -854,7 +854,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 
 		protected override string OperationMasterBaseFolder
 		{
-			get { return Configuration.Declaration.GetFunctionFolder(@"SentItemsUpdate\Log"); }
+			get { return Configuration.Declaration.GetFunctionFolder(System.IO.Path.Combine("SentItemsUpdate", "Log")); }
 		}
 
 		protected override TimeSpan RetentionPeriod

@@ -9,6 +9,7 @@
  * and disposes the context afterwards.
  */
 using Melmeto.Common.Imaging.Icons;
+using Melmeto.Connectors.MailRules;
 using Melmeto.Connectors.MailRules.Exchange;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
@@ -24,6 +25,7 @@ using System.Linq;
 using Melmeto.Common.Extensions;
 using Melmeto.Common.Imaging;
 using Melmeto.Data.Templates;
+using Melmeto.Data.Templates.Specialized;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Converters;
@@ -414,7 +416,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
         {
             return TemplateHelper<Templates.IATemplate>.ReplaceCurlies(
                 Configuration.Options.DisclaimerText,
-                PartType.Body,
+                PartType.PlainText,
                 delegate(Imprint imprint) {((Templates.IAImprint)imprint).Init(Categorizer, message);});
         }
 
@@ -513,7 +515,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
         {
             if (lde == null) return null;
 
-            return MailUser.Create(SmtpMailAddress.Create(lde.Mail, lde.UserName));
+            return MailUser.Create(SmtpMailAddress.Create(lde.Mail, lde.CN));
         }
 
         /// <summary>

@@ -14,5 +14,9 @@ namespace Melmeto.Common.UI
             AutoScaleMode = AutoScaleMode.Font;
             Font = SystemFonts.MessageBoxFont ?? Control.DefaultFont;
         }
+
+        /// <summary>Lets the form lose activation to other open forms, so several can be visible at once
+        /// (WinForms forms always allow this; the callers set it for the forms that rely on it).</summary>
+        public bool SupportLoosingActivation { get; set; }
     }
 }

@@ -102,7 +102,8 @@ namespace Melmeto.IO
         }
 
         /// <summary>
-        /// Flushes the wrapped stream and stops passing calls on; the wrapped stream stays open.
+        /// Flushes the wrapped stream; the wrapped stream and the wrapper stay open, because a
+        /// ContentStream hands the same wrapper to every reader, each of which disposes it.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -110,7 +111,6 @@ namespace Melmeto.IO
             {
                 m_Stream.Flush();
             }
-            m_Closed = true;
             base.Dispose(disposing);
         }
 

@@ -198,7 +198,7 @@ namespace Melmeto.Connectors.OutlookSettings
             string message = string.Empty;
             // The selection and configuration change only when the provider reports the edit
             // succeeded; a cancelled edit leaves them as they were.
-            if (Configuration.GalleryProvider.Edit(entry, FindForm(), out message))
+            if (Configuration.GalleryProvider.Edit(entry, FindForm(), ref message))
             {
                 galleryBrowser.SelectedGalleryEntry = entry;
                 UpdateUI(entry);
@@ -212,7 +212,7 @@ namespace Melmeto.Connectors.OutlookSettings
             IGalleryEntry entry = Configuration.GalleryProvider.CreateNewGalleryEntry();
 
             string message = string.Empty;
-            if (Configuration.GalleryProvider.Edit(entry, FindForm(), out message))
+            if (Configuration.GalleryProvider.Edit(entry, FindForm(), ref message))
             {
                 galleryBrowser.SelectedGalleryEntry = entry;
                 UpdateUI(entry);

@@ -15,6 +15,7 @@ using System.Drawing;
 using Melmeto.Common;
 using Melmeto.Common.UI.TypeEditors;
 using System.Drawing.Design;
+using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.Templates
 {

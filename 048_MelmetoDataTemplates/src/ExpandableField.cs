@@ -73,6 +73,22 @@ namespace Melmeto.Data.Templates
             }
         }
 
+        /// <summary>The style of the constant text in the content; pushed on the compiler's constant style while compiling.</summary>
+        [Browsable(false)]
+        public virtual FragmentStyle ConstantStyle { get; set; }
+
+        /// <summary>The style of the fields in the content.</summary>
+        [Browsable(false)]
+        public virtual FragmentStyle FieldStyle { get; set; }
+
+        /// <summary>True when the content holds no fragment.</summary>
+        [XmlIgnore]
+        [Browsable(false)]
+        public bool IsEmpty
+        {
+            get { return Content == null || Content.Fragments.Count == 0; }
+        }
+
         /// <summary>The content's fragments as they are stored.</summary>
         [XmlIgnore]
         [Browsable(false)]
@@ -288,6 +304,8 @@ namespace Melmeto.Data.Templates
         {
             EnsureLayout();
             compiler.CurrentStyle.PushStyle(CharacterStyle);
+            if (ConstantStyle != null)
+                compiler.ConstantStyle.PushStyle(ConstantStyle);
             try
             {
                 foreach (Fragment fragment in Content.Fragments)
@@ -314,6 +332,8 @@ namespace Melmeto.Data.Templates
             }
             finally
             {
+                if (ConstantStyle != null)
+                    compiler.ConstantStyle.PopStyle();
                 compiler.CurrentStyle.PopStyle();
             }
         }

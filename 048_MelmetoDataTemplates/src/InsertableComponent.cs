@@ -16,6 +16,23 @@ namespace Melmeto.Data.Templates
 
         protected InsertableComponent() { }
 
+        /// <summary>
+        /// XML form of a text whose leading, trailing or only whitespace must survive the round trip
+        /// (the XML reader drops whitespace-only text): enclosed in square brackets.
+        /// </summary>
+        public static string GetFix(string text)
+        {
+            return text == null ? null : "[" + text + "]";
+        }
+
+        /// <summary>The text back from its XML form; a text without the brackets is taken as it is.</summary>
+        public static string SetFix(string xml)
+        {
+            if (xml != null && xml.Length >= 2 && xml[0] == '[' && xml[xml.Length - 1] == ']')
+                return xml.Substring(1, xml.Length - 2);
+            return xml;
+        }
+
         protected InsertableComponent(PartBase part) : base(part) { }
 
         /// <summary>A new fragment inserted in the given part from the palette's object.</summary>

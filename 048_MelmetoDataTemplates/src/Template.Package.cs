@@ -99,10 +99,23 @@ namespace Melmeto.Data.Templates
             get { return null; }
         }
 
+        private Icon _icon;
+        private Image _image;
+
+        /// <summary>The template's icon: the one set, else DefaultIcon.</summary>
+        [XmlIgnore]
+        public virtual Icon Icon
+        {
+            get { return _icon ?? DefaultIcon; }
+            set { _icon = value; }
+        }
+
         /// <summary>The picture galleries show for the template.</summary>
+        [XmlIgnore]
         public virtual Image Image
         {
-            get { return DefaultIcon == null ? null : DefaultIcon.ToBitmap(); }
+            get { return _image ?? (DefaultIcon == null ? null : DefaultIcon.ToBitmap()); }
+            set { _image = value; }
         }
 
         /// <summary>The components the designer offers for this kind of template.</summary>

@@ -23,13 +23,13 @@ namespace DevComponents.DotNetBar
     [Flags] public enum eBorderSide { None = 0, Left = 1, Right = 2, Top = 4, Bottom = 8, All = 15 }
     public enum eDotNetBarColorScheme { Default }
     public enum eTabStripStyle { Flat, Office2003, OneNote, VS2005, Office2007Document, Office2007Dock, SimulatedTheme, Metro, VS2005Document }
-    public enum eTabLayoutType { FitContainer, FixedWithNavigationBox, MultiLine, MultiLineFitContainer, SingleLine }
+    public enum eTabLayoutType { FitContainer, FixedWithNavigationBox, MultiLine, MultiLineFitContainer, SingleLine, MultilineWithNavigationBox }
     public enum eTabStripAlignment { Top, Bottom, Left, Right }
     public enum eStyleBackgroundImage { Stretch, Center, Tile }
     public enum eColorSchemePart { None, PanelBackground, PanelBackground2, PanelBorder, PanelText, BarBackground, BarBackground2, ItemText, CustomizeBackground, BarDockedBorder, BarDockedText, BarText, Border, ItemBorder, ItemDesignTimeBorder, ItemPressedBackground, ItemPressedBackground2, MenuText }
     public enum eRenderMode { Global, Instance, Custom }
     public enum eCheckBoxStyle { CheckBox, RadioButton }
-    public enum eShortcut { None, F1, CtrlC, CtrlA, CtrlV, CtrlX, CtrlZ, CtrlY, Del, Ins }
+    public enum eShortcut { None, F1, F2, CtrlC, CtrlA, CtrlV, CtrlX, CtrlZ, CtrlY, Del, Ins }
 
     /// <summary>A colour with an optional colour-scheme part, as the style objects hold it.</summary>
     public class ColorEx
@@ -64,6 +64,8 @@ namespace DevComponents.DotNetBar
         public int MarginRight { get; set; }
         public int MarginTop { get; set; }
         public int MarginBottom { get; set; }
+        public int BorderWidth { get; set; } = 1;
+        public StringTrimming TextTrimming { get; set; }
         public void Reset() { Class = null; Border = eBorderType.None; }
     }
 
@@ -94,6 +96,7 @@ namespace DevComponents.DotNetBar
         public Color BackColor2 { get; set; }
         public int BackColorGradientAngle { get; set; }
         public Color TextColor { get; set; }
+        public Font Font { get; set; }
         public int CornerDiameter { get; set; }
         public int PaddingLeft { get; set; }
         public int PaddingRight { get; set; }
@@ -129,10 +132,20 @@ namespace DevComponents.DotNetBar
         public eRenderMode RenderMode { get; set; }
         public ShapeDescriptor Shape { get; set; }
 
+        private readonly SubItemsCollection subItems = new SubItemsCollection();
+        /// <summary>The items of a split button's drop-down menu, shown under the button on a click.</summary>
+        public SubItemsCollection SubItems { get { return subItems; } }
+
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
             if (Command != null) Command.Execute(this);
+            if (subItems.Count > 0)
+            {
+                ButtonItem menu = new ButtonItem();
+                menu.SubItems.AddRange(subItems.ToArray());
+                menu.Popup(PointToScreen(new Point(0, Height)));
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -35,6 +35,9 @@ namespace DevComponents.DotNetBar.Controls
         public bool AntiAlias { get; set; }
         public object CheckValueChecked { get; set; }
         public object CheckValueUnchecked { get; set; }
+        public bool EnableMarkup { get; set; }
+        /// <summary>Lays the check box out again (after its text or style changed).</summary>
+        public void RecalcLayout() { PerformLayout(); Invalidate(); }
 
         /// <summary>The colour of the text (the fore colour).</summary>
         public Color TextColor

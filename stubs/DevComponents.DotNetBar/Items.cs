@@ -45,6 +45,8 @@ namespace DevComponents.DotNetBar
         }
         public string Tooltip { get; set; }
         public string GlobalName { get; set; }
+        public string KeyTips { get; set; }
+        public bool GlobalItem { get; set; }
         public SubItemsCollection SubItems { get { return subItems; } }
         public event EventHandler Click;
 
@@ -77,9 +79,17 @@ namespace DevComponents.DotNetBar
         public bool AutoExpandOnClick { get; set; }
         public eButtonStyle ButtonStyle { get; set; }
         public eItemAlignment ItemAlignment { get; set; }
-        public eShortcut[] Shortcuts { get; set; }
+        public ShortcutsCollection Shortcuts { get; } = new ShortcutsCollection();
         public int ImagePaddingHorizontal { get; set; }
         public int ImagePaddingVertical { get; set; }
+        public eImagePosition ImagePosition { get; set; }
+        public int SubItemsExpandWidth { get; set; }
+        public string AlternateShortCutText { get; set; }
+        public ePopupSide PopupSide { get; set; }
+        public eHotTrackingStyle HotTrackingStyle { get; set; }
+        public Color ForeColor { get; set; }
+        public Color HotForeColor { get; set; }
+        public bool HotFontUnderline { get; set; }
 
         /// <summary>Shows the sub items as a context menu at a screen location.</summary>
         public void Popup(Point screenLocation)
@@ -245,6 +255,7 @@ namespace DevComponents.DotNetBar
         public Control Control { get; set; }
         public bool AllowItemResize { get; set; }
         public eMenuVisibility MenuVisibility { get; set; }
+        public eItemAlignment ItemAlignment { get; set; }
 
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
@@ -312,6 +323,8 @@ namespace DevComponents.DotNetBar
         public bool CanDockTop { get; set; }
         public bool CanReorderTabs { get; set; }
         public bool AutoSyncBarCaption { get; set; }
+        public bool FadeEffect { get; set; }
+        public int ItemSpacing { get; set; }
 
         /// <summary>Lays the bar out again after its items changed.</summary>
         public void RecalcLayout()

@@ -113,6 +113,10 @@ namespace DevComponents.DotNetBar
         public Color TabBackground2 { get; set; }
         public Color TabPanelBackground { get; set; }
         public Color TabPanelBackground2 { get; set; }
+        public Color TabItemBackground { get; set; }
+        public Color TabItemBackground2 { get; set; }
+        public Color TabItemBorder { get; set; }
+        public Color TabPanelBorder { get; set; }
         public BackgroundColorBlendCollection TabItemBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();
         public BackgroundColorBlendCollection TabItemHotBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();
         public BackgroundColorBlendCollection TabItemSelectedBackgroundColorBlend { get; } = new BackgroundColorBlendCollection();

@@ -79,9 +79,14 @@ namespace DevComponents.DotNetBar
         public bool PositionBelowControl { get; set; }
         /// <summary>How long the tooltip stays, in seconds (0: until hidden).</summary>
         public int TooltipDuration { get; set; }
+        public int DelayTooltipHideDuration { get; set; }
+        public Size MinimumTooltipSize { get; set; }
         public eTooltipColor DefaultTooltipSettings { get; set; }
 
         public event SuperTooltipEventHandler BeforeTooltipDisplay;
+
+        /// <summary>Raised for a link in the tooltip's markup; the tooltip drops the link tags, so nothing here raises it.</summary>
+        public event MarkupLinkClickEventHandler MarkupLinkClick;
 
         public SuperTooltipInfo GetSuperTooltip(object provider)
         {

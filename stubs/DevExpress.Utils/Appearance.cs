@@ -20,6 +20,7 @@ namespace DevExpress.Utils
         public bool UseBorderColor { get; set; }
         public bool UseFont { get; set; }
         public bool UseTextOptions { get; set; }
+        public bool UseImage { get; set; }
     }
 
     public class TextOptions
@@ -40,6 +41,7 @@ namespace DevExpress.Utils
         public Color ForeColor { get; set; }
         public Color BorderColor { get; set; }
         public Font Font { get; set; }
+        public Image Image { get; set; }
     }
 
     public class SerializableAppearanceObject : AppearanceObject

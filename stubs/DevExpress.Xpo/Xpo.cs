@@ -112,7 +112,7 @@ namespace DevExpress.Xpo
         }
     }
 
-    public class Session : IDisposable
+    public class Session : IDisposable, System.ComponentModel.ISupportInitialize
     {
         readonly Dictionary<Type, Dictionary<object, XPLiteObject>> m_IdentityMap = new Dictionary<Type, Dictionary<object, XPLiteObject>>();
 
@@ -242,6 +242,8 @@ namespace DevExpress.Xpo
         }
 
         public void Dispose() { DropIdentityMap(); }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public abstract class XPLiteObject
@@ -303,7 +305,7 @@ namespace DevExpress.Xpo
     }
 
     /// <summary>The persistent objects of one class, loaded on first use.</summary>
-    public class XPCollection : IList, IEnumerable<object>
+    public class XPCollection : IList, IEnumerable<object>, System.ComponentModel.ISupportInitialize
     {
         List<object> m_Items;
 
@@ -317,6 +319,13 @@ namespace DevExpress.Xpo
         List<object> Items { get { return m_Items ?? (m_Items = (Session ?? new Session()).GetObjects(ObjectType).ToList()); } }
 
         public void Reload() { m_Items = null; }
+        /// <summary>Loads the objects now (they are otherwise loaded on first use).</summary>
+        public void Load() { Items.GetType(); }
+        /// <summary>The sort order asked for; the objects come in the store's order.</summary>
+        public List<object> Sorting { get { return m_Sorting; } }
+        readonly List<object> m_Sorting = new List<object>();
+        public void BeginInit() { }
+        public void EndInit() { }
         public object this[int index] { get { return Items[index]; } set { Items[index] = value; } }
         public int Count { get { return Items.Count; } }
         public bool IsReadOnly { get { return false; } }

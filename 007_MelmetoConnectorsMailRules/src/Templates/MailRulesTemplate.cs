@@ -25,7 +25,11 @@ namespace Melmeto.Connectors.MailRules.Templates
 
         public MailRulesTemplate(Common.Gallery.Feature.ITemplateMonikerProvider provider, ItemMoniker moniker)
             : base(provider, moniker)
-        { }
+        {
+            // A template of the library is read from its package.
+            if (moniker != null && System.IO.File.Exists(moniker.Location))
+                Load(moniker.Location);
+        }
 
         public MailRulesTemplate(Common.Gallery.Feature.ITemplateMonikerProvider provider)
             : base(provider)

@@ -195,7 +195,9 @@ namespace Melmeto.Connectors.MailRules.Transport
 
                 Disclaimers.Settings settings = CurrentPolicy.Policy.Capability.Settings as Disclaimers.Settings;
 
-                if (!settings.UseSenderAsFrom)
+                // Only the disclaimer capability has the setting; another capability's policy (image analyzer,
+                // auto responder) shows the From.
+                if (settings == null || !settings.UseSenderAsFrom)
                     return Modes.UseFrom;
 
                 return Modes.UseSenderAsFrom;

@@ -10,6 +10,8 @@ using System.Drawing;
 using System.IO;
 using Melmeto.Common;
 using Melmeto.Common.Attributes;
+using Melmeto.Common.Extensions;
+using Melmeto.Data.Templates;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.DirectoryServices;
 using Melmeto.Messaging;
@@ -89,6 +91,23 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         public string MessageCCRecipients
         {
             get { return Envelope.Message.Cc.ToString(Environment.NewLine); }
+        }
+
+        [DisplayName("Recipients Matching Condition")]
+        [Category("Message")]
+        [Description("All recipients of the original message (Including BCC) that matched the condition")]
+        [IconResource(typeof(GalleryIcons), "CurlyField")]
+        [CategorySort("000")]
+        [LineBreakReplacementDefault(", ")]
+        public string AllRecipients
+        {
+            get
+            {
+                // The envelope's recipients, so BCC recipients are included.
+                var allRecipients = MailUserList.Create(Envelope);
+                Envelope.Recipients.ForEach((mailUser) => allRecipients.Add(mailUser));
+                return allRecipients.ToString(Environment.NewLine);
+            }
         }
 
         /// <summary>

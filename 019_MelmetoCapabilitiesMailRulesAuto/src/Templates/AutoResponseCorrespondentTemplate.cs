@@ -32,6 +32,9 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         public AutoResponseCorrespondentTemplate(ITemplateMonikerProvider provider, ItemMoniker moniker)
             : base(provider, moniker)
         {
+            // A template of the library is read from its package.
+            if (moniker != null && System.IO.File.Exists(moniker.Location))
+                Load(moniker.Location);
         }
 
         public AutoResponseCorrespondentTemplate(ITemplateMonikerProvider provider)
@@ -91,6 +94,17 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         public override object Clone()
         {
             return new AutoResponseCorrespondentTemplate(this);
+        }
+
+        /// <summary>
+        /// A template made without its designer (as TemplateHelper makes one) derives from the
+        /// designer's imprint class.
+        /// </summary>
+        public override void PostCodeBehindDeserialize()
+        {
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(AutoResponseCorrespondentImprint).FullName);
+            base.PostCodeBehindDeserialize();
         }
 
         /// <summary>

@@ -56,11 +56,12 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         }
 
         /// <summary>
-        /// Every message gets Rewrite, whatever its content.
+        /// Every message gets AddDisclaimer, whatever its content: the rendered template replaces
+        /// the reply's body.
         /// </summary>
         protected override MessageAction GetDisclaimingAction(IMessage message)
         {
-            return MessageAction.Rewrite;
+            return MessageAction.AddDisclaimer;
         }
 
         /// <summary>

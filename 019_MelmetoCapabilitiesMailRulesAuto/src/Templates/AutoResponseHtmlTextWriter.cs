@@ -73,7 +73,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
 
                     CIDImage embedded = new CIDImage(parsedImage, url.ToString());
                     EmbeddedImage.RegisterCIDImage(embedded);
-                    Images.Add(new EmbeddedImage(url.ToString(), url));
+                    Images.Add(new EmbeddedImage(url.ToString(), url, TemplateImageCollection));
 
                     // The cid text is returned as is, so the output still points at the image
                     // registered above.

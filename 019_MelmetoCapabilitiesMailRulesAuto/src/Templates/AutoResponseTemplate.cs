@@ -89,5 +89,13 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         {
             return new AutoResponseTemplate(this);
         }
+
+        /// <summary>A template made without its designer derives from AutoResponseImprint.</summary>
+        public override void PostCodeBehindDeserialize()
+        {
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(AutoResponseImprint).FullName);
+            base.PostCodeBehindDeserialize();
+        }
     }
 }

@@ -20,6 +20,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using HtmlDocument = Melmeto.Data.DOM.Html.HtmlDocument;
 
 namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
 {
@@ -125,7 +126,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
             foreach (PropertyInfo property in auto.UsedProperties)
             {
                 auto.Categorizer.RequestCachedProperty(
-                    ADFieldNameAttribute.GetADFieldFrom(property));
+                    Melmeto.Data.Templates.Renderer.RenderPropertiesHelpers.GetADFieldFrom(property));
             }
 
             auto.Categorizer.Categorize(auto.Envelope.Message.From);

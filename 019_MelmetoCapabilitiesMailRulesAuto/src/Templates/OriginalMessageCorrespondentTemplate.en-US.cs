@@ -18,6 +18,7 @@ using System.Xml.Serialization;
 
 using Melmeto.Common;
 using Melmeto.Common.Attributes;
+using Melmeto.Common.Extensions;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Messaging;
 using Melmeto.Messaging.TemplateIntegration;
@@ -634,6 +635,17 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
         /// copied there.
         /// </summary>
         public override object Clone() { return new OriginalMessageCorrespondentTemplate(this); }
+
+        /// <summary>
+        /// A template made without its designer (as TemplateHelper makes one) derives from the
+        /// designer's imprint class.
+        /// </summary>
+        public override void PostCodeBehindDeserialize()
+        {
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(OriginalMessageCorrespondentImprint).FullName);
+            base.PostCodeBehindDeserialize();
+        }
     }
 
     public class OriginalMessageCorrespondentTemplateDesigner : TemplateDesigner

@@ -13,7 +13,6 @@ using System.Windows.Forms;
 
 using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.Console.Elements;
-using Melmeto.Console.PageConnectors;
 using Melmeto.Common.UI;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.DirectoryServices;

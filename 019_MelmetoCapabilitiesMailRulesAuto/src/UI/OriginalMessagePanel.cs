@@ -18,7 +18,6 @@ using Melmeto.Console;
 using Melmeto.Console.Elements;
 using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.DirectoryServices;
-using Melmeto.PolicyProcessingEngine.Configuration;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Capabilities.MailRules.AutoResponders.Templates;
 

@@ -7,6 +7,7 @@ using System.IO;
 using Melmeto.Common;
 using Melmeto.Common.Attributes;
 using Melmeto.Common.Collections;
+using Melmeto.Common.Extensions;
 using Melmeto.Connectors.MailRules.Features.TestPolicy;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Templates;

@@ -72,6 +72,16 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
         }
 
         /// <summary>
+        /// A template made from text (no designer has set its code-behind) builds on IACorrespondentImprint.
+        /// </summary>
+        public override void PostCodeBehindDeserialize()
+        {
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(IACorrespondentImprint).FullName);
+            base.PostCodeBehindDeserialize();
+        }
+
+        /// <summary>
         /// InsertableComponents
         /// </summary>
         public override List<IInsertableObject> InsertableComponents

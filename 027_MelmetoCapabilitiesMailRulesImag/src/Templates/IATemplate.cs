@@ -45,6 +45,9 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
         public IATemplate(ITemplateMonikerProvider provider, ItemMoniker moniker)
             : base(provider, moniker)
         {
+            // A template of the library is read from its package.
+            if (moniker != null && System.IO.File.Exists(moniker.Location))
+                Load(moniker.Location);
         }
 
         /// <summary>
@@ -92,6 +95,16 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
         public override object Clone()
         {
             return new IATemplate(this);
+        }
+
+        /// <summary>
+        /// A template made from text (no designer has set its code-behind) builds on IAImprint.
+        /// </summary>
+        public override void PostCodeBehindDeserialize()
+        {
+            if (CodeBehind.Bases.Count == 0)
+                CodeBehind.Bases.Add(typeof(IAImprint).FullName);
+            base.PostCodeBehindDeserialize();
         }
 
 

@@ -11,7 +11,7 @@ namespace Melmeto.Common.UI.Editors
     /// Shows HTML given as text (HtmlPreview) or as the path of a file (Url). Where the browser
     /// control cannot run (under Mono) the page is shown as its text.
     /// </summary>
-    public class HtmlPreviewPanel : UserControl
+    public class HtmlPreviewPanel : EditorPanelBase
     {
         private readonly WebBrowser m_Browser;
         private readonly TextBox m_Text;

@@ -7,6 +7,10 @@ using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
 {
+    [XmlInclude(typeof(ModifyMessageActionSettings))]
+    [XmlInclude(typeof(NoActionSettings))]
+    [XmlInclude(typeof(QuarantineActionSettings))]
+    [XmlInclude(typeof(RejectMessageActionSettings))]
     public abstract class AntiSpamActionSettings : PPEObject
     {
         [XmlIgnore]

@@ -44,6 +44,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         protected RulesProvider(Configuration configuration)
         {
             this.Configuration = configuration;
+            // A new provider starts with its defaults; a loaded one gets its stored actions only (the
+            // serializer adds them to the list defined below).
+            ActionsList.AddRange(GetDefaultActions());
         }
 
         public abstract string Title { get; }
@@ -78,7 +81,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
 
         protected override void DefineProperties()
         {
-            DefineProperty(BasePropertyNames.ActionsList, typeof(PPEObjectCollection<AntiSpamAction>), GetDefaultActions());
+            DefineProperty(BasePropertyNames.ActionsList, typeof(PPEObjectCollection<AntiSpamAction>), new PPEObjectCollection<AntiSpamAction>());
             DefineProperty(BasePropertyNames.NextRuleAction, typeof(NextRuleAction), GetDefaultNextRuleAction());
         }
 

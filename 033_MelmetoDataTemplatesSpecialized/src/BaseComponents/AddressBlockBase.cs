@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.ComponentModel;
 using Melmeto.Data.Templates.Components;
+using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.Templates.Specialized.BaseComponents
 {

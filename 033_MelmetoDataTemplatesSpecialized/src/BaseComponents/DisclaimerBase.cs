@@ -15,6 +15,7 @@ using Melmeto.Data.Converters.FormatWriters;
 using Melmeto.Data.Templates.Components;
 using Melmeto.Data.Templates.Interfaces;
 using Melmeto.DirectoryServices;
+using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.Templates.Specialized.BaseComponents
 {

@@ -21,6 +21,7 @@ using Melmeto.DirectoryServices.UI;
 using Melmeto.Data.Templates;
 using Melmeto.Data.Templates.Components;
 using Melmeto.Data.Templates.Specialized.BaseComponents;
+using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.Templates.Specialized.BaseComponents
 {

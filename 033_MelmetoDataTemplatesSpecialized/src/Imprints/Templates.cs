@@ -123,6 +123,12 @@ namespace Melmeto.Data.Templates.Specialized
             return System.Text.RegularExpressions.Regex.Replace(text, @"\{([^{}]+)\}", match =>
             {
                 System.ComponentModel.PropertyDescriptor property = properties.Find(match.Groups[1].Value, true);
+                // Fields are written with the names the designer shows (display names), e.g. {Display name}.
+                foreach (System.ComponentModel.PropertyDescriptor descriptor in properties)
+                {
+                    if (property == null && string.Equals(descriptor.DisplayName, match.Groups[1].Value, StringComparison.OrdinalIgnoreCase))
+                        property = descriptor;
+                }
                 if (property == null)
                     return match.Value;
                 object value = property.GetValue(imprint);
@@ -130,32 +136,72 @@ namespace Melmeto.Data.Templates.Specialized
             });
         }
 
-        /// <summary>A template whose three parts hold the given text (escaped for HTML and RTF).</summary>
+        /// <summary>
+        /// A template whose three parts hold the given text (escaped for HTML and RTF); each curly field that names an
+        /// imprint property (by name or display name, as ReplaceCurlies finds them) or an insertable component of the
+        /// template (by display name) becomes that field, so the imprint reads and reports it; other curlies stay text.
+        /// </summary>
         public static T ConstructTemplateFromTextString(string text)
         {
             T template = new T();
             template.Name = typeof(T).Name;
+            string[] pieces = System.Text.RegularExpressions.Regex.Split(text ?? string.Empty, @"(\{[^{}]+\})");
 
             template.HtmlPart = new HtmlPart();
-            template.HtmlPart.AddFragment(new ConstantFragment("<HTML><BODY><P>" + System.Net.WebUtility.HtmlEncode(text) + "</P></BODY></HTML>"));
+            template.HtmlPart.AddFragment(new ConstantFragment("<HTML><BODY><P>"));
+            foreach (string piece in pieces)
+                template.HtmlPart.AddFragment(CreateField(template, piece, template.HtmlPart) ?? new ConstantFragment(System.Net.WebUtility.HtmlEncode(piece)));
+            template.HtmlPart.AddFragment(new ConstantFragment("</P></BODY></HTML>"));
 
-            StringBuilder rtf = new StringBuilder("{\\rtf1\\ansi\\ansicpg1252\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}}\\pard\\f0\\fs20 ");
-            foreach (char c in text)
-            {
-                if (c == '\\' || c == '{' || c == '}')
-                    rtf.Append('\\').Append(c);
-                else if (c > 127)
-                    rtf.Append("\\u").Append((int)(short)c).Append('?');
-                else
-                    rtf.Append(c);
-            }
-            rtf.Append("\\par}");
             template.RtfPart = new RtfPart();
-            template.RtfPart.AddFragment(new ConstantFragment(rtf.ToString()));
+            template.RtfPart.AddFragment(new ConstantFragment("{\\rtf1\\ansi\\ansicpg1252\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}}\\pard\\f0\\fs20 "));
+            foreach (string piece in pieces)
+            {
+                Fragment field = CreateField(template, piece, template.RtfPart);
+                if (field != null)
+                {
+                    template.RtfPart.AddFragment(field);
+                    continue;
+                }
+                StringBuilder rtf = new StringBuilder();
+                foreach (char c in piece)
+                {
+                    if (c == '\\' || c == '{' || c == '}')
+                        rtf.Append('\\').Append(c);
+                    else if (c > 127)
+                        rtf.Append("\\u").Append((int)(short)c).Append('?');
+                    else
+                        rtf.Append(c);
+                }
+                template.RtfPart.AddFragment(new ConstantFragment(rtf.ToString()));
+            }
+            template.RtfPart.AddFragment(new ConstantFragment("\\par}"));
 
             template.PlainTextPart = new PlainTextPart();
-            template.PlainTextPart.AddFragment(new ConstantFragment(text + "\r\n"));
+            foreach (string piece in pieces)
+                template.PlainTextPart.AddFragment(CreateField(template, piece, template.PlainTextPart) ?? new ConstantFragment(piece));
+            template.PlainTextPart.AddFragment(new ConstantFragment("\r\n"));
             return template;
+        }
+
+        /// <summary>The field a "{name}" piece of text stands for in the part, or null (constant text).</summary>
+        private static Fragment CreateField(T template, string piece, PartBase part)
+        {
+            if (piece.Length < 3 || piece[0] != '{' || piece[piece.Length - 1] != '}')
+                return null;
+            string name = piece.Substring(1, piece.Length - 2);
+            foreach (System.Reflection.PropertyInfo property in new TemplateCompiler(template).ImprintType.GetProperties())
+            {
+                TemplateField field = new TemplateField(property);
+                if (string.Equals(field.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(field.DisplayName, name, StringComparison.OrdinalIgnoreCase))
+                    return new FormatableStringFragment(field, part);
+            }
+            foreach (IInsertableObject component in template.InsertableComponents)
+            {
+                if (component is InsertableComponent && string.Equals(component.DisplayName, name, StringComparison.OrdinalIgnoreCase))
+                    return ((InsertableComponent)component).CreateFragment(part) as Fragment;
+            }
+            return null;
         }
     }
 }

@@ -4,8 +4,6 @@ using Melmeto.Common.UI;
 using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.Common.UI.Editors;
 using Melmeto.Console;
-using Melmeto.Console.GalleryCacheEntryPanels;
-using Melmeto.Console.Gallery;
 using Melmeto.Licensing;
 using Melmeto.PolicyProcessingEngine;
 

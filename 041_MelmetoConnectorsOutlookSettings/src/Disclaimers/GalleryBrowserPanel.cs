@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using Melmeto.Common.UI;
 using Melmeto.Console;
-using Melmeto.Console.Gallery;
 using Melmeto.Common.UI.DotNetBar.Controls;
-using Melmeto.Console.GalleryCacheEntryPanels;
 using Melmeto.Common.UI.Editors;
 using Melmeto.PolicyProcessingEngine;
 

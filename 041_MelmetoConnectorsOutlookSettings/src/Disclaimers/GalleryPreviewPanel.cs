@@ -1,11 +1,9 @@
 using System.Windows.Forms;
 using Melmeto.Common.UI;
 using Melmeto.Console;
-using Melmeto.Console.Gallery;
 using Melmeto.Common.UI.DotNetBar.Controls;
 using Melmeto.Common.UI.Editors;
 using Melmeto.Licensing;
-using Melmeto.Console.GalleryCacheEntryPanels;
 
 namespace Melmeto.Connectors.OutlookSettings.Disclaimers
 {

@@ -31,6 +31,7 @@ namespace Melmeto.Console.Elements
         Tools,
         Update,
         View,
+        Background,
     }
 
     /// <summary>
@@ -39,6 +40,10 @@ namespace Melmeto.Console.Elements
     public class Action
     {
         public delegate void ActionFiredHandler(object sender, EventArgs e);
+        public delegate void ActionChangedHandler(object sender, EventArgs e);
+
+        /// <summary>Raised when Enabled changes.</summary>
+        public event ActionChangedHandler ActionChanged;
 
         public event ActionFiredHandler ActionFired;
 
@@ -68,7 +73,24 @@ namespace Melmeto.Console.Elements
         public string Description { get; set; }
         public Icon Icon { get; set; }
         public ConsoleActionType ActionType { get; set; }
-        public bool Enabled { get; set; }
+        private bool enabled;
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                bool changed = enabled != value;
+                enabled = value;
+                if (changed && ActionChanged != null)
+                    ActionChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Whether a panel's context menu lists the action (background and toolbar-and-context-menu actions).</summary>
+        public bool ContextMenu
+        {
+            get { return ActionType == ConsoleActionType.Background || ActionType == ConsoleActionType.ToolbarAndContextMenu; }
+        }
         public bool Visible { get; set; }
         public bool Checked { get; set; }
         public Guid GroupId { get; set; }

@@ -24,14 +24,34 @@ namespace Melmeto.Console
 
         protected override void Initialize()
         {
-            if (Owner.Configuration == null || Owner.Configuration.ConfigurationPanels == null)
+            if (Owner.Configuration == null)
                 return;
-            foreach (Control control in Owner.Configuration.ConfigurationPanels)
+            PropertyTabAttribute[] tabs = PropertyTabsOf(Owner.Configuration.GetType());
+            foreach (PropertyTabAttribute tab in tabs)
+                if (tab.Name != PropertyTab.AboutTab)
+                    AddPanel((PagePanel<Feature>)System.Activator.CreateInstance(tab.TabType));
+            if (Owner.Configuration.ConfigurationPanels != null)
             {
-                PagePanel<Feature> panel = control as PagePanel<Feature>;
-                if (panel != null)
-                    AddPanel(panel);
+                foreach (Control control in Owner.Configuration.ConfigurationPanels)
+                {
+                    PagePanel<Feature> panel = control as PagePanel<Feature>;
+                    if (panel != null)
+                        AddPanel(panel);
+                }
             }
+            foreach (PropertyTabAttribute tab in tabs)
+                if (tab.Name == PropertyTab.AboutTab)
+                    AddPanel((PagePanel<Feature>)System.Activator.CreateInstance(tab.TabType));
+        }
+
+        /// <summary>
+        /// The [PropertyTab] tabs a feature configuration class names, General first.
+        /// </summary>
+        internal static PropertyTabAttribute[] PropertyTabsOf(System.Type configurationType)
+        {
+            PropertyTabAttribute[] tabs = (PropertyTabAttribute[])configurationType.GetCustomAttributes(typeof(PropertyTabAttribute), false);
+            System.Array.Sort(tabs, (a, b) => (a.Name == PropertyTab.GeneralTab ? 0 : 1).CompareTo(b.Name == PropertyTab.GeneralTab ? 0 : 1));
+            return tabs;
         }
     }
 }

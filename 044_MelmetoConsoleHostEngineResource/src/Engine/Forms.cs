@@ -20,6 +20,12 @@ namespace Melmeto.Console
         private PagePanel<T> m_PagePanel;
         private T m_Owner;
 
+        /// <summary>The OK button (041's gallery browser clicks it on a double-click in form mode).</summary>
+        public Button okButton { get { return m_Ok; } }
+
+        /// <summary>Lets the form lose activation to other open forms (041's flow diagram opens several).</summary>
+        public bool SupportLoosingActivation { get; set; }
+
         public MelmetoConsoleForm()
         {
             m_PanelArea = new Panel { Dock = DockStyle.Fill, Padding = new Padding(6) };

@@ -398,7 +398,12 @@ namespace Melmeto.Console.Elements
             get
             {
                 Feature feature = Owner as Feature;
-                return feature != null && feature.Configuration != null ? feature.Configuration.SheetType : null;
+                if (feature == null || feature.Configuration == null)
+                    return null;
+                // A configuration that names no sheet but [PropertyTab]s is shown on the feature sheet.
+                if (feature.Configuration.SheetType == null && FeatureSheet.PropertyTabsOf(feature.Configuration.GetType()).Length > 0)
+                    return typeof(FeatureSheet);
+                return feature.Configuration.SheetType;
             }
         }
     }

@@ -218,8 +218,10 @@ namespace Melmeto.Console.Elements
             set
             {
                 base.Owner = value;
+                // Before Initialize a container's child panels may not exist yet: Initialize gives them the owner.
                 foreach (ContainablePagePanel<T> child in ChildPanels)
-                    child.Owner = value;
+                    if (child != null)
+                        child.Owner = value;
             }
         }
 
@@ -339,10 +341,130 @@ namespace Melmeto.Console
     }
 
     /// <summary>
-    /// The date range page of a policy: the schedule it applies by.
+    /// The date range page of a policy: the schedule it applies by (always, between two dates, or
+    /// by its advanced weekly schedules, which the panel lists unless <see cref="SchedulesVisible"/> is off).
     /// </summary>
     public class PolicyDateRangePanel : PagePanel<Policy>
     {
+        private const string DateFormat = "dd MMM yyyy HH:mm";
+        private bool m_SchedulesVisible = true;
+        private bool m_Filling;
+        private RadioButton rbContinuous;
+        private RadioButton rbDateRange;
+        private RadioButton rbAdvanced;
+        private DateTimePicker dtpFrom;
+        private DateTimePicker dtpTo;
+        private GroupBox grpSchedules;
+        private ListBox lstSchedules;
+
+        /// <summary>
+        /// Whether the list of the policy's advanced schedules shows (a wizard edits them on a page of its own).
+        /// </summary>
+        [DefaultValue(true)]
+        public bool SchedulesVisible
+        {
+            get { return m_SchedulesVisible; }
+            set
+            {
+                m_SchedulesVisible = value;
+                if (grpSchedules != null)
+                    grpSchedules.Visible = value;
+            }
+        }
+
+        public override string TabCaption
+        {
+            get { return "Date Range"; }
+        }
+
+        public override string WizardTitle
+        {
+            get { return string.IsNullOrEmpty(WizardName) ? TabCaption : WizardName; }
+        }
+
+        public override PPEObject PanelOwner
+        {
+            get { return Owner == null ? null : Owner.DatePattern; }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            SuspendLayout();
+            rbContinuous = new RadioButton { Name = "rbContinuous", Text = "Always active", Location = new Point(12, 12), AutoSize = true };
+            rbDateRange = new RadioButton { Name = "rbDateRange", Text = "Active between these dates:", Location = new Point(12, 40), AutoSize = true };
+            dtpFrom = new DateTimePicker { Name = "dtpFrom", Format = DateTimePickerFormat.Custom, CustomFormat = DateFormat, Location = new Point(32, 66), Width = 160 };
+            dtpTo = new DateTimePicker { Name = "dtpTo", Format = DateTimePickerFormat.Custom, CustomFormat = DateFormat, Location = new Point(212, 66), Width = 160 };
+            rbAdvanced = new RadioButton { Name = "rbAdvanced", Text = "Active on an advanced schedule", Location = new Point(12, 100), AutoSize = true };
+            lstSchedules = new ListBox { Name = "lstSchedules", Dock = DockStyle.Fill };
+            grpSchedules = new GroupBox { Name = "grpSchedules", Text = "Schedules", Location = new Point(32, 128), Size = new Size(340, 120), Visible = m_SchedulesVisible };
+            grpSchedules.Controls.Add(lstSchedules);
+            Controls.AddRange(new Control[] { rbContinuous, rbDateRange, dtpFrom, dtpTo, rbAdvanced, grpSchedules });
+            ResumeLayout(false);
+
+            rbContinuous.CheckedChanged += PatternStyle_CheckedChanged;
+            rbDateRange.CheckedChanged += PatternStyle_CheckedChanged;
+            rbAdvanced.CheckedChanged += PatternStyle_CheckedChanged;
+
+            SetControlProperty(rbContinuous, NewDatePattern.PropertyNames.PatternStyle);
+            SetControlProperty(dtpFrom, NewDatePattern.PropertyNames.RangeFrom);
+            SetControlProperty(dtpTo, NewDatePattern.PropertyNames.RangeTo);
+            SetControlProperty(lstSchedules, NewDatePattern.PropertyNames.AdvancedSchedule);
+        }
+
+        public override void UIFromConfiguration(UpdateHint hint)
+        {
+            base.UIFromConfiguration(hint);
+            NewDatePattern datePattern = Owner.DatePattern;
+            m_Filling = true;
+            rbContinuous.Checked = datePattern.PatternStyle == NewDatePattern.DatePatternStyle.Continuous;
+            rbDateRange.Checked = datePattern.PatternStyle == NewDatePattern.DatePatternStyle.DateRange;
+            rbAdvanced.Checked = datePattern.PatternStyle == NewDatePattern.DatePatternStyle.Advanced;
+            dtpFrom.Value = datePattern.RangeFrom;
+            dtpTo.Value = datePattern.RangeTo;
+            lstSchedules.Items.Clear();
+            foreach (WeeklySchedule schedule in datePattern.AdvancedSchedules)
+                lstSchedules.Items.Add(schedule.Name);
+            m_Filling = false;
+            UpdateUI();
+        }
+
+        public override void ConfigurationFromUI()
+        {
+            base.ConfigurationFromUI();
+            NewDatePattern datePattern = Owner.DatePattern;
+            PatternStyleFromUI(datePattern);
+            datePattern.RangeFrom = dtpFrom.Value;
+            datePattern.RangeTo = dtpTo.Value;
+        }
+
+        private void PatternStyleFromUI(NewDatePattern datePattern)
+        {
+            // A legacy pattern with no choice made stays as it is.
+            if (rbContinuous.Checked)
+                datePattern.PatternStyle = NewDatePattern.DatePatternStyle.Continuous;
+            else if (rbDateRange.Checked)
+                datePattern.PatternStyle = NewDatePattern.DatePatternStyle.DateRange;
+            else if (rbAdvanced.Checked)
+                datePattern.PatternStyle = NewDatePattern.DatePatternStyle.Advanced;
+        }
+
+        /// <summary>
+        /// The style is written at once: a scenario wizard decides on its next pages from it before
+        /// the page is scraped.
+        /// </summary>
+        private void PatternStyle_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!m_Filling && ((RadioButton)sender).Checked && Owner != null)
+                PatternStyleFromUI(Owner.DatePattern);
+            UpdateUI();
+        }
+
+        private void UpdateUI()
+        {
+            dtpFrom.Enabled = dtpTo.Enabled = rbDateRange.Checked;
+            lstSchedules.Enabled = rbAdvanced.Checked;
+        }
     }
 
     /// <summary>

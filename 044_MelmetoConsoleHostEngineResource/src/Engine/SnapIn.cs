@@ -34,6 +34,16 @@ namespace Melmeto.Console
         /// </summary>
         public static ProductAdaptor ProductAdaptor { get; set; }
 
+        /// <summary>The console host's connection to the configuration service (null without a console host).</summary>
+        public Melmeto.PolicyProcessingEngine.ConfigurationClient.MelmetoInstallation MelmetoInstallation
+        {
+            get
+            {
+                Melmeto.Console.Host.Engine.ConsoleHost host = ConfigurationManager as Melmeto.Console.Host.Engine.ConsoleHost;
+                return host != null ? host.Installation : null;
+            }
+        }
+
         /// <summary>
         /// Raised when <see cref="TurnTo"/> asks the host to show a node.
         /// </summary>

@@ -20,6 +20,12 @@ namespace Melmeto.Console.Host.Engine
     {
         private readonly List<Control> m_Controls = new List<Control>();
         private readonly MelmetoInstallation m_Installation;
+
+        /// <summary>The connection to the configuration service.</summary>
+        public MelmetoInstallation Installation
+        {
+            get { return m_Installation; }
+        }
         private MelmetoConfiguration m_Configuration;
         private bool m_IsRunning;
 

@@ -31,6 +31,16 @@ namespace Melmeto.Data.Converters
 
 		internal List<DesignProperty> Collection { get; set; }
 
+		public static DesignPropertyCollection AllProperties(object component)
+		{
+			return AllProperties(component, false);
+		}
+
+		public void AddObject(object component)
+		{
+			AddObject(component, false);
+		}
+
 		/// <summary>
 		/// Properties marked Browsable(false) are left out.
 		/// </summary>

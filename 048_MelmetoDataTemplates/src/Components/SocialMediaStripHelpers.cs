@@ -61,7 +61,7 @@ namespace Melmeto.Data.Templates.Components
         public static void AddSocialMediaIcon(string imageLocation, string imageTitle, ExpandableFieldPart url, ExpandableFieldPart altText, PartBase partBase, LabeledFieldCollection fields)
         {
             var lf = AddLabelledComponent(typeof(HyperlinkedImage), partBase, fields);
-            lf.CellFormat.Alignment.Horizontal = Align.HorizontalAlignment.Centre;
+            lf.CellFormat.Alignment.Horizontal = Align.HorizontalAlignment.center;
             // Five units of right padding is the only gap between neighbouring icons in the strip.
             lf.CellFormat.Padding.Right = new SizedFormat(5);
 
@@ -83,7 +83,7 @@ namespace Melmeto.Data.Templates.Components
         public static void AddSocialMediaIcon(string imageLocation, string imageTitle, string defaultUrl, PartBase partBase, LabeledFieldCollection fields)
         {
             var lf = AddLabelledComponent(typeof(HyperlinkedImage), partBase, fields);
-            lf.CellFormat.Alignment.Horizontal = Align.HorizontalAlignment.Centre;
+            lf.CellFormat.Alignment.Horizontal = Align.HorizontalAlignment.center;
             lf.CellFormat.Padding.Right = new SizedFormat(5);
 
             var inner = (HyperlinkedImage)lf.Fragment;

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Xml.Serialization;
 using Melmeto.Data.Converters;
+using Melmeto.Data.DOM.Html;
 
 namespace Melmeto.Data.Templates.Components
 {
@@ -15,13 +16,14 @@ namespace Melmeto.Data.Templates.Components
     /// with tab stops between cells, and plain text with tabs between cells, one line per row.
     /// </summary>
     [Serializable]
-    public abstract class Tabulator : InsertableComponent, ICopy<Tabulator>
+    public class Tabulator : InsertableComponent, ICopy<Tabulator>
     {
-        private List<TabulatorRow> _rows = new List<TabulatorRow>();
+        private TabulatorRowCollection _rows = new TabulatorRowCollection();
+        private HtmlTableElement _htmlTableProperties = new HtmlTableElement("<TABLE cellSpacing=0 cellPadding=0 border=0>");
 
         protected Tabulator() { }
 
-        protected Tabulator(PartBase part)
+        public Tabulator(PartBase part)
             : base(part)
         {
         }
@@ -37,6 +39,11 @@ namespace Melmeto.Data.Templates.Components
             CopyRows(other);
         }
 
+        public override object Clone()
+        {
+            return new Tabulator(this);
+        }
+
         public void CopyFrom(Tabulator other)
         {
             base.CopyFrom(other);
@@ -45,13 +52,22 @@ namespace Melmeto.Data.Templates.Components
 
         private void CopyRows(Tabulator other)
         {
-            _rows = new List<TabulatorRow>();
+            _htmlTableProperties = (HtmlTableElement)other._htmlTableProperties.Clone();
+            _rows = new TabulatorRowCollection();
             foreach (TabulatorRow row in other.Rows)
                 _rows.Add((TabulatorRow)row.Clone());
         }
 
+        /// <summary>The TABLE tag the HTML output opens with.</summary>
         [Browsable(false)]
-        public List<TabulatorRow> Rows
+        public HtmlTableElement HtmlTableProperties
+        {
+            get { return _htmlTableProperties; }
+            set { _htmlTableProperties = value; }
+        }
+
+        [Browsable(false)]
+        public TabulatorRowCollection Rows
         {
             get { return _rows; }
             set { _rows = value; }
@@ -96,7 +112,7 @@ namespace Melmeto.Data.Templates.Components
             bool rtf = typeof(RtfTextWriter).IsAssignableFrom(writerType);
 
             if (html)
-                compiler.CompileBaseWriterConstant("<TABLE cellSpacing=0 cellPadding=0 border=0>");
+                compiler.CompileBaseWriterConstant(_htmlTableProperties.Tag.OpeningHTML);
             foreach (TabulatorRow row in _rows)
             {
                 CodeConditionStatement condition = row.Condition == null ? null : row.Condition.Compile(compiler);
@@ -107,11 +123,11 @@ namespace Melmeto.Data.Templates.Components
                 }
                 try
                 {
-                    compiler.CompileBaseWriterConstant(html ? "<TR>" : null);
+                    compiler.CompileBaseWriterConstant(html ? row.HtmlTableRowProperties.Tag.OpeningHTML : null);
                     for (int i = 0; i < row.Cells.Count; i++)
                     {
                         if (html)
-                            compiler.CompileBaseWriterConstant("<TD>");
+                            compiler.CompileBaseWriterConstant(row.Cells[i].HtmlTableCellProperties.Tag.OpeningHTML);
                         else if (i > 0)
                             compiler.CompileBaseWriterConstant(rtf ? "\\tab " : "\t");
                         if (row.Cells[i].Content != null)
@@ -144,8 +160,11 @@ namespace Melmeto.Data.Templates.Components
             set { _cells = value; }
         }
 
-        /// <summary>When set, the row is written only if the named field is not blank.</summary>
-        public Condition Condition { get; set; }
+        /// <summary>The TR tag the HTML output opens the row with.</summary>
+        public HtmlTableRowElement HtmlTableRowProperties { get; set; } = new HtmlTableRowElement("<TR>");
+
+        /// <summary>When set to a field, the row is written only if that field is not blank.</summary>
+        public Condition Condition { get; set; } = new Condition();
 
         public object Clone()
         {
@@ -153,6 +172,7 @@ namespace Melmeto.Data.Templates.Components
             foreach (TabulatorCell cell in _cells)
                 other._cells.Add((TabulatorCell)cell.Clone());
             other.Condition = Condition;
+            other.HtmlTableRowProperties = (HtmlTableRowElement)HtmlTableRowProperties.Clone();
             return other;
         }
     }
@@ -170,10 +190,19 @@ namespace Melmeto.Data.Templates.Components
 
         public ContentField Content { get; set; }
 
+        /// <summary>The TD tag the HTML output opens the cell with.</summary>
+        public HtmlTableCellElement HtmlTableCellProperties { get; set; } = new HtmlTableCellElement("<TD>");
+
+        public void AddFragment(Fragment fragment)
+        {
+            Content.AddFragment(fragment);
+        }
+
         public object Clone()
         {
             TabulatorCell other = new TabulatorCell();
             other.Content = Content == null ? null : (ContentField)Content.Clone();
+            other.HtmlTableCellProperties = (HtmlTableCellElement)HtmlTableCellProperties.Clone();
             return other;
         }
     }
@@ -195,9 +224,17 @@ namespace Melmeto.Data.Templates.Components
 
         public string FieldName { get; set; }
 
+        /// <summary>The field fragment the row shows; its TemplateField names the field when FieldName is not set.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public Fragment Fragment { get; set; }
+
+        public TemplateField TemplateField { get; set; }
+
         /// <summary>The imprint property the condition tests; null if the imprint has none of that name.</summary>
         public PropertyInfo GetProperty(Type imprintType)
         {
+            if (imprintType != null && string.IsNullOrEmpty(FieldName) && TemplateField != null)
+                return TemplateField.GetProperty(imprintType);
             if (imprintType == null || string.IsNullOrEmpty(FieldName))
                 return null;
             foreach (PropertyInfo property in imprintType.GetProperties())
@@ -227,5 +264,11 @@ namespace Melmeto.Data.Templates.Components
             return new CodeConditionStatement(
                 new CodeBinaryOperatorExpression(isBlank, CodeBinaryOperatorType.ValueEquality, new CodePrimitiveExpression(false)));
         }
+    }
+
+    /// <summary>The rows of a Tabulator.</summary>
+    [Serializable]
+    public class TabulatorRowCollection : List<TabulatorRow>
+    {
     }
 }

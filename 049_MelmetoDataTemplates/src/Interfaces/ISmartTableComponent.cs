@@ -12,6 +12,7 @@ namespace Melmeto.Data.Templates.Interfaces
     {
         None,
         ContactBlock,
-        Tabulator
+        Tabulator,
+        MultíList
     }
 }

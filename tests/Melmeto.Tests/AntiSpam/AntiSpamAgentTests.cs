@@ -22,7 +22,8 @@ namespace Melmeto.Tests.AntiSpam
 
 		private static string Outsider()
 		{
-			return "partner-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@elsewhere.test";
+			// Greylisting keys its triplets on the sender's domain, so each outsider has a domain of its own.
+			return "partner@" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".elsewhere.test";
 		}
 
 		[Fact]
@@ -37,7 +38,7 @@ namespace Melmeto.Tests.AntiSpam
 		}
 
 		[Fact]
-		public void SpamRatedMessageGetsTheScenariosRuleActionAndACleanOneIsDelivered()
+		public void SpamRatedMessageIsJunkedQuarantinedOrRejectedPerScenarioAndACleanOneIsDelivered()
 		{
 			string sender = Outsider();
 			string spam = m_Domain.Drop(sender, Recipient, "You have won", "Claim your prize now.", "X-MS-Exchange-Organization-SCL", "8");
@@ -47,8 +48,31 @@ namespace Melmeto.Tests.AntiSpam
 			Assert.Contains("X-MS-Exchange-Organization-SCL: 9", m_Domain.Runner.Receive(spam)["message"]);
 			Assert.Contains("X-MS-Exchange-Organization-SCL: 1", m_Domain.Runner.Receive(clean)["message"]);
 
+			m_Domain.Runner.Configure(ScenarioType.Quarantine, null);
+			m_Domain.Runner.Receive(spam);
+			Assert.Contains("Quarantined message: Melmeto Anti-spam filter. Content Filtering SCL: 8.", m_Domain.Runner.HostReport);
+
 			m_Domain.Runner.Configure(ScenarioType.Deployed, null);
 			Assert.Empty(m_Domain.Runner.Receive(spam));
+			Assert.Contains("Rejected message: 550", m_Domain.Runner.HostReport);
+		}
+
+		[Fact]
+		public void SenderIdFailureAndBlockedSenderDriveTheirRules()
+		{
+			string blocked = Outsider();
+			m_Domain.Runner.Configure(ScenarioType.ToJunkFolder, null, blocked);
+			string failed = m_Domain.Drop(Outsider(), Recipient, "Invoice 43", "Please pay.", "X-MS-Exchange-Organization-SenderIdResult", "Fail");
+			string softFailed = m_Domain.Drop(Outsider(), Recipient, "Invoice 44", "Please pay.", "X-MS-Exchange-Organization-SenderIdResult", "SoftFail");
+			string fromBlocked = m_Domain.Drop(blocked, Recipient, "Hello", "Just saying hello.");
+
+			Assert.Contains("X-MS-Exchange-Organization-SCL: 9", m_Domain.Runner.Receive(failed)["message"]);
+			string softFailure = m_Domain.Runner.Receive(softFailed)["message"];
+			Assert.Contains("X-MS-Exchange-Organization-SCL: 2", softFailure);
+			Assert.Contains("X-Melmeto-MayBeSpam: SPF_SOFTFAIL", softFailure);
+			string blockedMessage = m_Domain.Runner.Receive(fromBlocked)["message"];
+			Assert.Contains("X-Melmeto-Sender: Sender Block List", blockedMessage);
+			Assert.Contains("X-MS-Exchange-Organization-SCL: 9", blockedMessage);
 		}
 
 		[Fact]

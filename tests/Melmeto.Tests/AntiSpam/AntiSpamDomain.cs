@@ -38,32 +38,27 @@ namespace Melmeto.Tests.AntiSpam
 			XmlElement root = declaration.DocumentElement;
 			root["BaseFolder"].InnerText = Path.Combine(Root, "data");
 			root["ConfigurationServicePort"].InnerText = FreePort().ToString();
-			foreach (XmlElement connector in root["ConnectorDeclarations"].ChildNodes.OfType<XmlElement>().ToList())
+			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
 			{
 				if (connector["Id"].InnerText != MailRulesConnector)
 				{
 					connector.ParentNode.RemoveChild(connector);
 					continue;
 				}
-				foreach (XmlElement capability in connector["CapabilityDeclarations"].ChildNodes.OfType<XmlElement>().ToList())
+				foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
 				{
-					if (capability["AssemblyFile"].InnerText != AntiSpamAssembly)
-					{
-						capability.ParentNode.RemoveChild(capability);
-					}
+					if (capability["AssemblyFile"].InnerText != AntiSpamAssembly) capability.ParentNode.RemoveChild(capability);
+				}
+				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
+				{
+					feature.ParentNode.RemoveChild(feature);
 				}
 			}
-			foreach (XmlElement provider in root["FeatureProviderDeclarations"].ChildNodes.OfType<XmlElement>().ToList())
+			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
 			{
-				if (provider["FeatureDeclaration"]["AssemblyFile"].InnerText != AntiSpamAssembly)
-				{
-					provider.ParentNode.RemoveChild(provider);
-				}
+				if (provider["FeatureDeclaration"] == null || provider["FeatureDeclaration"]["AssemblyFile"].InnerText != AntiSpamAssembly) provider.ParentNode.RemoveChild(provider);
 			}
 			root["JobDefinitionDeclarations"].RemoveAll();
-			XmlElement productAdaptor = root["ProductAdaptorDeclaration"];
-			productAdaptor["AssemblyFile"].InnerText = "Melmeto.Tests.dll";
-			productAdaptor["ImplementationClass"].InnerText = typeof(ConfigurationService.TestProductAdaptor).FullName;
 			declaration.Save(declarationFile);
 
 			var setup = new AppDomainSetup { ApplicationBase = appFolder };
@@ -74,7 +69,7 @@ namespace Melmeto.Tests.AntiSpam
 			}
 			m_Domain = AppDomain.CreateDomain("AntiSpam", null, setup);
 			Runner = (AntiSpamRunner)m_Domain.CreateInstanceAndUnwrap(typeof(AntiSpamRunner).Assembly.FullName, typeof(AntiSpamRunner).FullName);
-			Runner.Start(Path.Combine(Root, "agents"));
+			Runner.Start();
 		}
 
 		public string Root { get; private set; }

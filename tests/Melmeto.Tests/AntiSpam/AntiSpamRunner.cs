@@ -7,7 +7,6 @@ using System.ServiceProcess;
 using System.Threading;
 using Melmeto.Capabilities.MailRules.AntiSpam;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
-using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.AutoWhiteList;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules;
 using Melmeto.PolicyProcessingEngine;
@@ -23,14 +22,11 @@ namespace Melmeto.Tests.AntiSpam
 	{
 		private const string AntiSpamAssembly = "Melmeto.Capabilities.MailRules.AntiSpam";
 		private ServiceBase m_Service;
-		private string m_DataFolder;
 
-		public void Start(string dataFolder)
+		public void Start()
 		{
-			m_DataFolder = dataFolder;
 			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
 			Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser = "alice";
-			Directory.CreateDirectory(dataFolder);
 			m_Service = (ServiceBase)Assembly.Load("Melmeto.PolicyProcessingEngine.ConfigurationService")
 				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
 			m_Service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Service, new object[] { new string[0] });
@@ -43,9 +39,10 @@ namespace Melmeto.Tests.AntiSpam
 
 		/// <summary>
 		/// Applies a scenario to every provider (as the scenario panel does), switches greylisting on with the given
-		/// blocking period, keeps the agents' data files in the data folder and saves the configuration.
+		/// blocking period, adds the blocked senders as the sender block list panel does and saves the configuration.
+		/// The agents keep their data files where the code puts them (the common application data folder).
 		/// </summary>
-		public void Configure(ScenarioType scenario, string greylistingBlockingPeriod)
+		public void Configure(ScenarioType scenario, string greylistingBlockingPeriod, params string[] blockedSenders)
 		{
 			using (var client = new MelmetoInstallation())
 			{
@@ -66,13 +63,6 @@ namespace Melmeto.Tests.AntiSpam
 							{
 								greylisting.GeneralSettings.Enabled = greylistingBlockingPeriod != null;
 								greylisting.GreylistingSettings.InitialBlockingPeriod = greylistingBlockingPeriod ?? "00:00:30";
-								greylisting.VerifiedDatabaseLocation.FileName = Path.Combine(m_DataFolder, "GreylistingV.dat");
-								greylisting.UnverifiedDatabaseLocation.FileName = Path.Combine(m_DataFolder, "GreylistingU.dat");
-							}
-							var autoWhiteList = provider as AutoWhiteListFilter;
-							if (autoWhiteList != null)
-							{
-								autoWhiteList.DatabaseLocation.FileName = Path.Combine(m_DataFolder, "AutoWhiteList.dat");
 							}
 						}
 					}
@@ -82,6 +72,14 @@ namespace Melmeto.Tests.AntiSpam
 						foreach (RulesProvider provider in rules.Providers)
 						{
 							provider.SelectScenario(scenario);
+							var blockList = provider as Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider;
+							if (blockList != null)
+							{
+								foreach (string sender in blockedSenders)
+								{
+									blockList.AddAccount(new SenderListAccount(blockList, sender, AddressType.EmailAddress));
+								}
+							}
 						}
 					}
 				}
@@ -116,13 +114,31 @@ namespace Melmeto.Tests.AntiSpam
 		{
 			string output = inputFolder + "-out-" + Guid.NewGuid().ToString("N");
 			var found = new Dictionary<string, string>();
-			foreach (string file in TransportHost.Program.Run(AntiSpamAssembly, factoryType, inputFolder, output))
+			// The host reports rejections and quarantines on its output.
+			TextWriter console = System.Console.Out;
+			var report = new StringWriter();
+			System.Console.SetOut(report);
+			try
 			{
-				MimeKit.MimeMessage message = MimeKit.MimeMessage.Load(file);
-				found[Path.GetFileNameWithoutExtension(file)] = string.Join("\n", message.Headers.Select(h => h.Field + ": " + h.Value));
+				foreach (string file in TransportHost.Program.Run(AntiSpamAssembly, factoryType, inputFolder, output))
+				{
+					MimeKit.MimeMessage message = MimeKit.MimeMessage.Load(file);
+					found[Path.GetFileNameWithoutExtension(file)] = string.Join("\n", message.Headers.Select(h => h.Field + ": " + h.Value));
+				}
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+				HostReport = report.ToString();
+				console.Write(HostReport);
 			}
 			return found;
 		}
+
+		/// <summary>
+		/// What the transport host reported during the last run.
+		/// </summary>
+		public string HostReport { get; private set; }
 
 		public override object InitializeLifetimeService()
 		{

@@ -40,7 +40,7 @@ namespace Melmeto.Tests.ConfigurationService
 	
 
 		[Fact]
-		public void DeploymentFileDroppedIntoTheFolderIsImportedIntoTheConfiguration()
+		public void DeploymentFileDroppedIntoTheFolderIsImportedAndTheDeclaredJobRuns()
 		{
 			m_Domain.Runner.Start("Melmeto.PolicyProcessingEngine.ConfigurationService", "Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
 
@@ -48,6 +48,13 @@ namespace Melmeto.Tests.ConfigurationService
 
 			Assert.Equal(found["FileWritten"], found["LastRemoteDeploymentImport"]);
 			Assert.Equal("7", found["MaxBackups"]);
+			// The remote deployment service also runs the declared job, which is due at once.
+			string jobRan = Path.Combine(m_Domain.Root, "job.ran");
+			for (int i = 0; i < 100 && !File.Exists(jobRan); i++)
+			{
+				Thread.Sleep(100);
+			}
+			Assert.Equal(m_Domain.JobId.ToString(), File.ReadAllText(jobRan));
 		}
 	
 

@@ -32,12 +32,21 @@ namespace Melmeto.Tests.ConfigurationService
 			declaration.DocumentElement["BaseFolder"].InnerText = DataFolder;
 			Port = FreePort();
 			declaration.DocumentElement["ConfigurationServicePort"].InnerText = Port.ToString();
-			// The declared connectors, features, jobs and product adaptor are parts not built yet: the services run
-			// here with none of them and a product adaptor of the tests.
+			// The services run here without the declared connectors, features, jobs and product adaptor (the Sent Items
+			// test runs P1 with the mail rules connector): a product adaptor and a job of the tests stand in.
 			foreach (string name in new[] { "ConnectorDeclarations", "FeatureProviderDeclarations", "JobDefinitionDeclarations" })
 			{
 				declaration.DocumentElement[name].RemoveAll();
 			}
+			// A job of the tests, with an id of its own (the last run of each job is kept in the registry).
+			JobId = Guid.NewGuid();
+			XmlElement job = declaration.CreateElement("JobDefinitionDeclaration");
+			foreach (string[] field in new[] { new[] { "Id", JobId.ToString() }, new[] { "Name", "Test job" }, new[] { "AssemblyFileName", "Melmeto.Tests.dll" },
+				new[] { "Class", typeof(TestJob).FullName }, new[] { "ReportProgress", "false" }, new[] { "XmlDefaultRunInterval", "P1D" }, new[] { "XmlDefaultRunTime", "PT0S" } })
+			{
+				job.AppendChild(declaration.CreateElement(field[0])).InnerText = field[1];
+			}
+			declaration.DocumentElement["JobDefinitionDeclarations"].AppendChild(job);
 			XmlElement productAdaptor = declaration.DocumentElement["ProductAdaptorDeclaration"];
 			productAdaptor["AssemblyFile"].InnerText = "Melmeto.Tests.dll";
 			productAdaptor["ImplementationClass"].InnerText = typeof(TestProductAdaptor).FullName;
@@ -63,6 +72,11 @@ namespace Melmeto.Tests.ConfigurationService
 		public int Port { get; private set; }
 
 		public ServiceRunner Runner { get; private set; }
+
+		/// <summary>
+		/// The id of the test job declared.
+		/// </summary>
+		public Guid JobId { get; private set; }
 
 		private static int FreePort()
 		{

@@ -82,6 +82,26 @@ namespace Melmeto.Tests.DirectoryServices
 		}
 
 		[Fact]
+		public void LightweightEditorWithDirectoryResolverResolvesWhatIsTyped()
+		{
+			using (var form = new Form { Width = 320, Height = 80 })
+			{
+				var editor = new Melmeto.Common.UI.Editors.Lightweight_Editors.LightweightEditorWithDirectoryResolver<object> { Width = 280, Left = 10, Top = 10 };
+				int changes = 0;
+				editor.ContentChange += delegate { changes++; };
+				form.Controls.Add(editor);
+				form.Show();
+				editor.DirectoryEntryResolution.Filter = StandardQueries.MailEnabled;
+				editor.Text = "Carol";
+
+				Assert.True(PumpUntil(() => editor.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved));
+				Snapshot(form, "LightweightEditorWithDirectoryResolver");
+				Assert.Equal(DirectoryFixture.Carol, editor.DirectoryEntryResolution.SelectedItem.DistinguishedName);
+				Assert.True(changes > 0);
+			}
+		}
+
+		[Fact]
 		public void DirectoryEntryPickerFormReturnsTheChosenAddress()
 		{
 			var timer = new Timer { Interval = 100 };

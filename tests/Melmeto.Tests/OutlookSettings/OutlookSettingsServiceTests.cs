@@ -16,9 +16,8 @@ namespace Melmeto.Tests.OutlookSettings
 	/// </summary>
 	public class OutlookSettingsServiceTests
 	{
-		private const string WaitsFor041 = "041's Settings is in Compile Remove (issue 17): it opens EditPanel and the template Editor (editor controls declared nowhere) and uses the template container API 048 lacks; not run yet";
 
-		[Fact(Skip = WaitsFor041)]
+		[Fact]
 		public void ServiceStartDeploysExSyncCfgIntoTheDeploymentFolder()
 		{
 			string root = Path.Combine(Path.GetTempPath(), "melmeto-outlooksettings-" + Guid.NewGuid().ToString("N"));
@@ -75,6 +74,15 @@ namespace Melmeto.Tests.OutlookSettings
 			return service;
 		}
 
+		private static bool SavedFolderIs(string deploymentFolder)
+		{
+			using (var client = new MelmetoInstallation())
+			{
+				return deploymentFolder.Equals(client.Configuration.Connectors[new Guid("0affc841-0fac-4eb9-81fe-35f9d4e4921d")].Settings
+					.Properties["Connectors.OutlookOptions.Settings.OSUCDeploymentFolder"].Value as string);
+			}
+		}
+
 		/// <summary>
 		/// P1 runs; a client sets the connector's deployment folder and saves; then the Outlook settings service starts.
 		/// </summary>
@@ -88,6 +96,8 @@ namespace Melmeto.Tests.OutlookSettings
 					.Properties["Connectors.OutlookOptions.Settings.OSUCDeploymentFolder"].Value = deploymentFolder;
 				client.SaveConfiguration(configuration, Guid.NewGuid());
 			}
+			// P1 saves in the background: wait until a fresh client sees the saved folder before the service starts.
+			for (int i = 0; i < 50 && !SavedFolderIs(deploymentFolder); i++) System.Threading.Thread.Sleep(200);
 			ServiceBase outlookSettingsService = Start("Melmeto.Connectors.OutlookSettings.Service", "Melmeto.Connectors.OutlookSettings.Service.OutlookSettingsConnectorService");
 			outlookSettingsService.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(outlookSettingsService, null);
 			configurationService.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(configurationService, null);

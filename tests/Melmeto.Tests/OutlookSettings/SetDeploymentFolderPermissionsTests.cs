@@ -9,7 +9,6 @@ namespace Melmeto.Tests.OutlookSettings
 	/// </summary>
 	public class SetDeploymentFolderPermissionsTests
 	{
-		private const string WaitsFor041 = "043 Program.cs is in Compile Remove until 041's Settings builds (issue 17: EditPanel, the template Editor and the template container API)";
 
 		private static readonly string Tool = Path.Combine(Path.GetDirectoryName(typeof(SetDeploymentFolderPermissionsTests).Assembly.Location),
 			"Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions.exe");
@@ -32,7 +31,7 @@ namespace Melmeto.Tests.OutlookSettings
 			}
 		}
 
-		[Fact(Skip = WaitsFor041)]
+		[Fact]
 		public void UsageExitsZero_BadArgumentExitsFive_NoConfigurationServiceExitsMinusTwo()
 		{
 			Assert.Equal(0, Run("/?", out var output, out var error));

@@ -1,15 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.Feature;
 using Xunit;
 
 namespace Melmeto.Tests.PolicyEngine
 {
 	/// <summary>
-	/// The declaration shipped beside the engine (054 MelmetoDeclaration.Config). It loads only once the product adaptor's
-	/// part (038) is in the build; then every connector, capability and condition class it names must be created.
+	/// The declaration shipped beside the engine (054 MelmetoDeclaration.Config): it loads, and every connector,
+	/// capability, condition, feature, scenario, service provider and job class it names is created from its assembly file.
 	/// </summary>
 	public class ShippedDeclarationTests
 	{
-		[Fact(Skip = "Until 038's ProductAdaptor and the declared connector parts build (issue 11).")]
+		/// <summary>
+		/// Declared assembly files, or class name beginnings, whose classes are still listed in their part's
+		/// Compile Remove: 027's features (issue 15); 019's Ethical walls wizard (issue 14), which needs 007's
+		/// Between and Correspondent conditions.
+		/// </summary>
+		private static readonly string[] Pending =
+		{
+			"Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard.EthicalWallsWizard",
+			"Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.",
+		};
+
+		private readonly List<string> m_failed = new List<string>();
+
+		private void Created( string assemblyFile, string className, Func<object> create )
+		{
+			if( string.IsNullOrEmpty( className ) || Pending.Any( p => p == assemblyFile || className.StartsWith( p ) ) )
+				return;
+			try
+			{
+				if( create() == null )
+					m_failed.Add( assemblyFile + ": " + className + " (not created)" );
+			}
+			catch( Exception e )
+			{
+				m_failed.Add( assemblyFile + ": " + className + " (" + e.GetBaseException().Message + ")" );
+			}
+		}
+
+		private void ConditionCreated( ConditionDeclaration condition )
+		{
+			// An implementation needs the condition of a policy (the pipeline makes it): its class is looked up.
+			Created( condition.AssemblyFile, condition.ConfigurationClass, () => condition.CreateConfiguration() );
+			Created( condition.AssemblyFile, condition.ImplementationClass,
+				() => typeof( ConditionImplementation ).IsAssignableFrom( condition.Assembly.GetType( condition.ImplementationClass, true ) ) ? condition : null );
+			foreach( ConditionDeclaration child in condition.ConditionDeclarations )
+				ConditionCreated( child );
+		}
+
+		private void FeatureCreated( FeatureDeclaration feature )
+		{
+			Created( feature.AssemblyFile, feature.ImplementationClass, () => feature.CreateFeatureImplementation() );
+			Created( feature.AssemblyFile, feature.ConfigurationClass, () => feature.CreateFeatureConfiguration( null ) );
+		}
+
+		[Fact]
 		public void ShippedDeclarationLoadsAndCreatesTheClassesItNames()
 		{
 			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
@@ -17,15 +65,36 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.NotNull( declaration.ProductAdaptorDeclaration.ProductAdaptor );
 			foreach( ConnectorDeclaration connector in declaration.ConnectorDeclarations )
 			{
-				Assert.NotNull( connector.CreateSettings() );
+				Created( connector.AssemblyFile, connector.SettingsClass, () => connector.CreateSettings() );
+				Created( connector.AssemblyFile, connector.SetupClass, () => connector.CreateSetup() );
+				Created( connector.AssemblyFile, connector.ImplementationClass, () => connector.CreateImplementation( null ) );
 				foreach( CapabilityDeclaration capability in connector.CapabilityDeclarations )
 				{
-					Assert.NotNull( capability.CreateSettings( (Capability)null ) );
-					Assert.NotNull( capability.CreateConfiguration( null ) );
+					Created( capability.AssemblyFile, capability.SettingsClass, () => capability.CreateSettings( (Capability)null ) );
+					Created( capability.AssemblyFile, capability.ConfigurationClass, () => capability.CreateConfiguration( null ) );
+					Created( capability.AssemblyFile, capability.SetupClass, () => capability.CreateSetup() );
+					Created( capability.AssemblyFile, capability.ImplementationClass, () => capability.CreateImplementation( null ) );
+					foreach( ScenarioDeclaration scenario in capability.Scenarios )
+						Created( scenario.AssemblyFile, scenario.Class, () => Melmeto.Common.ReflectionHelper.GetType( scenario.AssemblyFile, scenario.Class ) );
 				}
 				foreach( ConditionDeclaration condition in connector.ConditionDeclarations )
-					Assert.NotNull( condition.CreateConfiguration() );
+					ConditionCreated( condition );
+				foreach( FeatureDeclaration feature in connector.FeatureDeclarations )
+					FeatureCreated( feature );
 			}
+			foreach( ServiceProviderDeclaration provider in declaration.ServiceProviderDeclarations )
+				Created( provider.AssemblyFile, provider.ImplementationClass,
+					() => declaration.ServiceProviders.ContainsKey( provider.Id ) ? declaration.ServiceProviders[provider.Id] : null );
+			foreach( FeatureProviderDeclaration provider in declaration.FeatureProviderDeclarations )
+			{
+				Assert.NotNull( provider.Provider );
+				if( provider.FeatureDeclaration != null )
+					FeatureCreated( provider.FeatureDeclaration );
+			}
+			foreach( JobDefinitionDeclaration job in declaration.JobDefinitionDeclarations )
+				Created( job.AssemblyFileName, job.Class, () => job.CreateImplementation() );
+
+			Assert.True( m_failed.Count == 0, string.Join( "\n", m_failed ) );
 		}
 	}
 }

@@ -29,6 +29,13 @@ namespace Melmeto.Tests.PolicyEngine
 			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
 				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
 			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, xml, Encoding.UTF8 );
+			ForgetSerializer();
+		}
+
+		/// <summary>The engine keeps one configuration serializer per process, made for the first declaration it saw.</summary>
+		private static void ForgetSerializer()
+		{
+			typeof( MelmetoConfiguration ).GetField( "_xmlSerializer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 		}
 
 		public void Dispose()
@@ -37,6 +44,7 @@ namespace Melmeto.Tests.PolicyEngine
 				File.WriteAllBytes( MelmetoDeclaration.DeclarationFileName, m_shipped );
 			else
 				File.Delete( MelmetoDeclaration.DeclarationFileName );
+			ForgetSerializer();
 		}
 
 		public static readonly Guid ConnectorId = new Guid( "1c0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a11" );

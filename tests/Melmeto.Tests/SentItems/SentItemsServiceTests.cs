@@ -11,21 +11,19 @@ using Melmeto.Connectors.MailRules.Features.StoreUpdate;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Melmeto.PolicyProcessingEngine.Feature;
-using Melmeto.Tests.ConfigurationService;
 using Xunit;
 
 namespace Melmeto.Tests.SentItems
 {
 	/// <summary>
-	/// P3: P1 and the Sent Items update service run in a domain of their own, whose declaration keeps only the mail
-	/// rules connector with its Sent Items feature; the service starts as its host starts it (OnStart) and picks up
-	/// an .eml dropped into the cache folder the feature names.
+	/// P3: P1 and the Sent Items update service run in a domain of their own, with the shipped declaration (less the
+	/// parts still coming in); the service starts as its host starts it (OnStart) and picks up an .eml dropped into the
+	/// cache folder the feature names.
 	/// </summary>
 	public class SentItemsServiceTests
 	{
 		internal static readonly Guid MailRulesConnectorId = new Guid("67f3e891-bc84-4b7b-819f-4ef468b8f1a7");
 		internal static readonly Guid SentItemsFeatureId = new Guid("a8714075-a24c-40a8-8bb1-c8549bde16d7");
-		private static readonly Guid SentItemsProviderId = new Guid("7d65a8d3-f8d6-5bc4-9705-c3dfd7abc011");
 
 		private static int FreePort()
 		{
@@ -50,34 +48,18 @@ namespace Melmeto.Tests.SentItems
 			declaration.Load(Path.Combine(app, "MelmetoDeclaration.Config"));
 			declaration.DocumentElement["BaseFolder"].InnerText = Path.Combine(root, "data");
 			declaration.DocumentElement["ConfigurationServicePort"].InnerText = FreePort().ToString();
-			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
+			// The shipped declaration less the image analyzer's feature providers (027, still coming in) and the Outlook
+			// Settings connector (with it P1 can't make the configuration yet: 027 and 041 each have an XML type "Options",
+			// and the anti-spam features go on every connector).
+			foreach (XmlElement connector in declaration.SelectNodes("/*/ConnectorDeclarations/ConnectorDeclaration").Cast<XmlElement>().ToList())
 			{
-				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId)
-				{
-					connector.ParentNode.RemoveChild(connector);
-					continue;
-				}
-				// Only the feature: the connector's capabilities and conditions are not what P3 reads, and its settings
-				// class (007's Settings) is not built yet, so the tests' connector settings stand in for it.
-				connector["AssemblyFile"].InnerText = "Melmeto.Tests.dll";
-				connector["SettingsClass"].InnerText = typeof(Melmeto.Tests.PolicyEngine.TestConnectorSettings).FullName;
-				connector["SetupClass"].InnerText = string.Empty;
-				foreach (string name in new[] { "CapabilityDeclarations", "ConditionDeclarations" })
-				{
-					if (connector[name] != null) connector[name].RemoveAll();
-				}
-				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(feature["Id"].InnerText) != SentItemsFeatureId) feature.ParentNode.RemoveChild(feature);
-				}
+				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId) connector.ParentNode.RemoveChild(connector);
 			}
 			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
 			{
-				if (new Guid(provider["Id"].InnerText) != SentItemsProviderId) provider.ParentNode.RemoveChild(provider);
+				if (provider["FeatureDeclaration"] != null && provider["FeatureDeclaration"]["AssemblyFile"].InnerText == "Melmeto.Capabilities.MailRules.ImageAnalyzer.dll")
+					provider.ParentNode.RemoveChild(provider);
 			}
-			declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
-			declaration.DocumentElement["ProductAdaptorDeclaration"]["AssemblyFile"].InnerText = "Melmeto.Tests.dll";
-			declaration.DocumentElement["ProductAdaptorDeclaration"]["ImplementationClass"].InnerText = typeof(TestProductAdaptor).FullName;
 			declaration.Save(Path.Combine(app, "MelmetoDeclaration.Config"));
 
 			string sentItems = Path.Combine(root, "mailboxes", "alice@example.test", "Sent Items");

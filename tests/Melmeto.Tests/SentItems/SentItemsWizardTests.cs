@@ -16,7 +16,7 @@ namespace Melmeto.Tests.SentItems
 			Timer timer = new Timer { Interval = 500 };
 			timer.Tick += delegate
 			{
-				Form wizardForm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
+				Form wizardForm = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
 				if (wizardForm == null)
 					return;
 				timer.Stop();

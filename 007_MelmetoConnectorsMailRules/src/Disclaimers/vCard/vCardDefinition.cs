@@ -51,7 +51,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
 			properties.Add(nameCompany, new vCardCompanyProperty(Strings.vCardCategoryDetails,
 				Strings.vCardDisplayNameCompany, Strings.vCardDescriptionCompany, 2, "Company"));
 			properties.Add(nameJobTitle, new vCardProperty(Strings.vCardCategoryDetails,
-				Strings.vCardDisplayNameJobTitle, Strings.vCardDescriptionJobTitle, 3, "TITLE", "Job title"));
+				Strings.vCardDisplayNameJobTitle, Strings.vCardDescriptionJobTitle, 3, "TITLE", "Title"));
 
 			properties.Add(nameWorkAddress, new vCardWorkAddressProperty(Strings.vCardCategoryAddresses,
 				Strings.vCardDisplayNameAddressBusiness, Strings.vCardDescriptionAddressBusiness, 4));
@@ -67,7 +67,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
 				{ TelephoneType = vCardTelephoneType.Fax, Location = vCardTelephoneLocation.Work });
 
 			properties.Add(nameEmail, new vCardEMailProperty(Strings.vCardCategoryInternet,
-				Strings.vCardDisplayNameEmail, Strings.vCardDescriptionEmail, 8, "E-mail address") { PreferredAddress = true });
+				Strings.vCardDisplayNameEmail, Strings.vCardDescriptionEmail, 8, "E-mail") { PreferredAddress = true });
 			properties.Add(nameWebPage, new vCardProperty(Strings.vCardCategoryInternet,
 				Strings.vCardDisplayNameWebPageAddress, Strings.vCardDescriptionWebPageAddress, 9, "URL", "Web page"));
 		}

@@ -9,13 +9,11 @@ using System.CodeDom;
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml.Serialization;
-using Melmeto.Capabilities.MailRules.AutoResponders.Messaging;
-using Melmeto.Common.UI.Editors.Serialization;
 using Melmeto.Common.UI.Properties;
 using Melmeto.Connectors.MailRules.Resources;
 using Melmeto.DirectoryServices;
 using Melmeto.Messaging;
-using Melmeto.Messaging.TemplateIntegration.Components;
+using Melmeto.Data.Templates.Specialized.BaseComponents;
 using Melmeto.Data;
 using Melmeto.Data.Templates;
 using Microsoft.Exchange.Data.Common.ContentFilter;
@@ -104,6 +102,12 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates.Components
         }
 
         #endregion
+
+        // The base copies its settings through InternalCopyFrom.
+        protected override void InternalCopyFrom(object other)
+        {
+            CopyFrom(other as SenderADField);
+        }
 
         #region ADFieldBase members
 

@@ -250,7 +250,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates.UI
             }
             catch (Exception ex)
             {
-                new ExceptionMessageBox(ex).ShowDialog(parent);
+                ExceptionMessageBox.Show(parent, ex);
                 return DialogResult.Abort;
             }
         }
@@ -431,7 +431,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates.UI
             design.LoadDefaultPreviewMessages();
             // With any other status, or with no selected item, the default recipients stay as
             // loaded.
-            if (drToUser.DirectoryEntryResolution.ResolutionStatus.In(ResolutionStatus.EntryFound, ResolutionStatus.MultipleEntriesFound, ResolutionStatus.ResolvedViaFullNameMatch))
+            if (drToUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved || drToUser.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Ambiguous)
             {
                 if (drToUser.DirectoryEntryResolution.SelectedItem != null)
                 {
@@ -472,8 +472,8 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates.UI
             {
                 // Only found or multiple-found statuses enable the Enter shortcut; any other
                 // status, including a full-name match, clears it.
-                acceptAction = (resolution.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.EntryFound) ||
-                               (resolution.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.MultipleEntriesFound);
+                acceptAction = (resolution.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved) ||
+                               (resolution.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Ambiguous);
             }
         }
 

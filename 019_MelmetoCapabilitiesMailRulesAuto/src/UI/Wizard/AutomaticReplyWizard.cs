@@ -44,7 +44,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
         private bool ShowAdvancedSchedulePage()
         {
             return Owner.DatePattern.PatternStyle
-                   == NewDatePattern.DatePatternStyle.AdvanceSchedule;
+                   == NewDatePattern.DatePatternStyle.Advanced;
         }
 
 
@@ -111,7 +111,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
                 case ControlActions.Finish:
                     var datePattern = Owner.DatePattern;
                     if (datePattern.PatternStyle
-                        != NewDatePattern.DatePatternStyle.AdvanceSchedule)
+                        != NewDatePattern.DatePatternStyle.Advanced)
                     {
                         // Without this, the schedule added in InitializeOwner would be saved with
                         // a date pattern that does not use it.

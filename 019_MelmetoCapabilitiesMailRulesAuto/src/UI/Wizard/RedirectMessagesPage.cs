@@ -16,7 +16,6 @@ using Melmeto.Common.UI.Editors.Lightweight_Editors;
 using Melmeto.Common.UI.Wizard;
 using Melmeto.Console.Elements;
 using Melmeto.DirectoryServices;
-using Melmeto.DirectoryServices.UI.FindPeople;
 using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard

@@ -506,7 +506,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
 				{
 					IList<int> selection = this.GetSelectedRows();
 
-					long[] ids = selection.Convert(handle => GetDataRow(handle).ID).ToArray();
+					long[] ids = selection.Convert(handle => (long)GetDataRow(handle).ID).ToArray();
 
 				    // The worker shows a cancellable marquee progress dialog owned by this
 				    // control's handle; on completion it hands over to worker_RefreshData.
@@ -598,7 +598,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
 							// With 4 messages the loop reports 30, 50, 70 and 90.
 							double progress = ((double)(++count) * 80) / total;
 
-							worker.UpdateProgress(progress + 10);
+							worker.UpdateProgress((int)(progress + 10));
 
 							if (worker.CancellationPending)
 							{

@@ -635,7 +635,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
                     IList<int> rows = this.GetSelectedRows();
                     // IDs are read from the grid rows here on the UI thread; the worker receives
                     // only this array and loads the messages through its own data context.
-                    long[] idList = rows.Convert(handle => GetDataRow(handle).ID).ToArray();
+                    long[] idList = rows.Convert(handle => (long)GetDataRow(handle).ID).ToArray();
 
                     BackgroundWorkerWithProgress worker = new BackgroundWorkerWithProgress(
                         this.Handle, ProgressDialogFlags.CanCancel | ProgressDialogFlags.ProgressBarVisible);
@@ -709,7 +709,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
                             // IDs; with 4 IDs the bar reads 30, 50, 70, 90. If fewer messages come
                             // back, the bar stops short of 90 before jumping to 99.
                             double percents = (80.0 * ++c / idList.Length);
-                            worker.UpdateProgress(percents + 10);
+                            worker.UpdateProgress((int)(percents + 10));
 
                             // Cancelling mid-way stops the loop, but the deletions already made
                             // are still committed below.

@@ -20,14 +20,20 @@ using Melmeto.Connectors.MailRules;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Action = Melmeto.Console.Elements.Action;
+using PropertyTabAttribute = Melmeto.Console.PropertyTabAttribute;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
 {
+    // Inside the namespace, so it wins over this assembly's own Action enum.
+    using Action = Melmeto.Console.Elements.Action;
   [TreeNode("{EEF7A527-DE4C-4D08-9419-158B058E89A1}", "IA-EvidenceConfiguration", ParentId = ConnectorGuid)]
   [PropertyTab(typeof(FeatureEnabledDisabledPropertyTab), PropertyTab.GeneralTab)]
   [PropertyTab(typeof(AboutPropertyTab), PropertyTab.AboutTab)]
   public class EvidenceDatabaseConfiguration : FeatureConfigurationBase, IConsoleActionClient
   {
+    // The mail-rules connector's node id (Melmeto.Connectors.MailRules.Implementation.MRDefaultGuid).
+    const string ConnectorGuid = "{67F3E891-BC84-4B7B-819F-4EF468B8F1A7}";
+
     #region IPPEFeatureProperty Members
 
     protected override IPPEFeatureResource CreateResources()
@@ -102,7 +108,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
         "Monitored Image Report", "Monitored Image Report",
         Icons.Report, ConsoleActionType.Pane, OnGoToStatusAction)
                             {
-                              GroupId = Implementation.ConnectorGuid
+                              GroupId = Connectors.MailRules.Implementation.MRDefaultGuid
                             };
 
       actionList.Add(statusAction);

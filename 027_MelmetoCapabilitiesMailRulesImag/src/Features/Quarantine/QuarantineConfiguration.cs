@@ -10,8 +10,6 @@ using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Resources;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine;
-using Melmeto.PolicyProcessingEngine.OutputActions;
-using Melmeto.Console.PackageManagement;
 using DevExpress.Xpo;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Melmeto.Common.UI.DotNetBar;
-using Melmeto.Common.Information;
+using static Melmeto.Common.Information;
 using Melmeto.Common.UI;
 using Melmeto.Common.UI.Editors;
 using Melmeto.Data.Templates;
@@ -129,13 +129,12 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
             try
             {
                 Template = template;
-                Designer = template.Designer as SignatureTemplateDesigner;
+                Designer = template.Designer as SignatureTemplateDesigner ?? new SignatureTemplateDesigner(template);
                 return ShowDialog(parent);
             }
             catch (Exception exception)
             {
-                ExceptionMessageBox exceptionMessageBox = new ExceptionMessageBox(exception);
-                exceptionMessageBox.ShowDialog(parent);
+                ExceptionMessageBox.Show(parent, exception);
 
                 return DialogResult.Abort;
             }
@@ -336,8 +335,8 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
             {
                 // Enter applies the preview only once the resolver has resolved a user or a
                 // directory entry.
-                acceptAction = (resolverControl.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.UserResolved ||
-                                resolverControl.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.DirectoryResolved);
+                acceptAction = (resolverControl.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved ||
+                                resolverControl.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved);
             }
         }
 

@@ -39,6 +39,8 @@ using Action = Melmeto.Console.Elements.Action;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase.UI
 {
+    // Inside the namespace, so it wins over this assembly's own Action enum.
+    using Action = Melmeto.Console.Elements.Action;
 	public class TopOffendersPanel : PagePanel<Feature>
 	{
 		#region PeriodInformation
@@ -97,7 +99,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
 		private ButtonItem			biSaveAsXLS;
 		private ButtonItem			biSaveAsCSV;
 
-		public override PPEObject PanelOwner { get { return this.Owner.Configuration; } }
+		public override PPEObject PanelOwner { get { return this.Owner.Configuration as PPEObject; } }
 		#endregion
 
 		#region Constructor

@@ -29,6 +29,8 @@ using Action=Melmeto.Console.Elements.Action;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
 {
+    // Inside the namespace, so it wins over this assembly's own Action enum.
+    using Action = Melmeto.Console.Elements.Action;
     public class QuarantinedMessagesPanel : Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI.MessagesPanel
     {
         /// <summary>
@@ -240,7 +242,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                             // 40, reported as 50. Dividing by ids.Length assumes GetMessages
                             // returns one message per ID.
                             double progress = (80.0 * ++count) / ids.Length;
-                            bwp.UpdateProgress(progress + 10);
+                            bwp.UpdateProgress((int)(progress + 10));
                             if (bwp.CancellationPending)
                                 break;
                         }

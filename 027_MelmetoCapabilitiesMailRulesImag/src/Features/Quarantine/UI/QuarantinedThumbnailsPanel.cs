@@ -36,6 +36,8 @@ using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 
 namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
 {
+    // Inside the namespace, so it wins over this assembly's own Action enum.
+    using Action = Melmeto.Console.Elements.Action;
     public class QuarantinedThumbnailsPanel : Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI.ThumbnailsPanel
     {
         /// <summary>
@@ -244,7 +246,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                             // Example: with 5 IDs, after the third message 70*3/5 = 42, reported
                             // as 52.
                             double progress = (70.0 * ++count) / ids.Length;
-                            bwp.UpdateProgress(progress + 10);
+                            bwp.UpdateProgress((int)(progress + 10));
                             if (bwp.CancellationPending)
                                 break;
                         }

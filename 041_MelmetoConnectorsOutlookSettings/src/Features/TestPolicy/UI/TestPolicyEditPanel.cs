@@ -96,9 +96,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI
 			// half-typed name is never tested.
 			switch (drOutlookUser.DirectoryEntryResolution.ResolutionStatus)
 			{
-				case ResolutionStatus.NameResolved:
-				case ResolutionStatus.NamesResolved:
-				case ResolutionStatus.Valid:
+				case ResolutionStatus.Resolved:
 				TypedPanelOwner.DirectoryEntry = drOutlookUser.DirectoryEntryResolution.SelectedItem;
 				break;
 				default:

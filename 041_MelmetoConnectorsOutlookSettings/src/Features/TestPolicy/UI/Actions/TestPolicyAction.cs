@@ -39,7 +39,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Actions
             {
                 return (result.Validity == Validity.Invalid)
                         || (result.Validity == Validity.Invalid)
-                        || (result.Validity == Validity.Excluded);
+                        || (result.Validity == Validity.ShowInvalid);
             }
 
             #region Properties

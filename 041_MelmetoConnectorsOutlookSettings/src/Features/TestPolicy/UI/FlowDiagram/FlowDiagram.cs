@@ -6,6 +6,7 @@ using Melmeto.Common.UI;
 using Melmeto.Common.UI.Diagram;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.PipelineElements;
+using StartElement = Melmeto.PolicyProcessingEngine.PipelineElements.StartElement;
 using Melmeto.Diagnostics;
 
 namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram

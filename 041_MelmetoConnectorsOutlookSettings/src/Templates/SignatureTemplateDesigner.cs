@@ -1,0 +1,24 @@
+/*
+ * Own class, written from its caller (Templates.UI.Editor): the designer of a signature, campaign or disclaimer
+ * template. The editor's "From" user (PreviewUserDN) is handed to the imprint the preview renders, so the preview
+ * shows that user's directory fields.
+ */
+using Melmeto.Data.Templates;
+
+namespace Melmeto.Connectors.OutlookSettings.Templates
+{
+    public class SignatureTemplateDesigner : TemplateDesigner
+    {
+        public SignatureTemplateDesigner(Template template) : base(template) { }
+
+        /// <summary>Distinguished name of the user the preview renders for (empty: the imprint's own sample user).</summary>
+        public string PreviewUserDN { get; set; }
+
+        protected override void UpdateImprintForPreview(Imprint imprint, string previewMimeType)
+        {
+            RenderedImprint rendered = imprint as RenderedImprint;
+            if (rendered != null) rendered.PreviewUserDN = PreviewUserDN;
+            base.UpdateImprintForPreview(imprint, previewMimeType);
+        }
+    }
+}
