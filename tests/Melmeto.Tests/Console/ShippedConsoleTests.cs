@@ -46,7 +46,7 @@ namespace Melmeto.Tests.Console
 			return indent + node.Text + Environment.NewLine + string.Concat( node.Nodes.Cast<TreeNode>().Select( n => Dump( n, indent + "  " ) ) );
 		}
 
-		[Fact( Skip = "Waits for the classes the shipped declaration names in 027, 031 and 041 (e.g. ImageAnalyzer's QuarantineConfiguration): MelmetoConfiguration.Create throws TypeLoadException until they are built." )]
+		[Fact( Skip = "Waits for one declaration per product (issue 7): on the whole shipped declaration MelmetoConfiguration.Create fails, as 027's and 041's Options classes share one XML type name." )]
 		public void ConsoleStarts_WithTheShippedDeclaration_AndShowsTheMailRulesConnectorsTree()
 		{
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
