@@ -31,7 +31,7 @@ namespace Melmeto.Data.Templates
             Content = new ExpandableFieldPart();
         }
 
-        protected ExpandableField(IInsertableObject insertableObject, PartBase part) : base(insertableObject, part)
+        public ExpandableField(IInsertableObject insertableObject, PartBase part) : base(insertableObject, part)
         {
             Content = new ExpandableFieldPart();
         }
@@ -224,6 +224,13 @@ namespace Melmeto.Data.Templates
                 ClearSeperableFragments();
             _seperableFragments.Add(new KeyValuePair<ICanHasSmartSeparator, KeyValuePair<string, FragmentStyle>>(
                 fragment, new KeyValuePair<string, FragmentStyle>(separator, style)));
+        }
+
+        /// <summary>Takes back the last registration: that fragment gets no separator from this pass.</summary>
+        protected void UndoLastSeperableFragment()
+        {
+            if (_seperableFragments != null && _seperableFragments.Count > 0)
+                _seperableFragments.RemoveAt(_seperableFragments.Count - 1);
         }
 
         /// <summary>Gives each registered fragment but the last its separator; the last gets none.</summary>

@@ -14,33 +14,21 @@ namespace Melmeto.Data.Templates
     /// .NET date format.
     /// </summary>
     [Serializable]
-    public partial class FormatableDateFragment : ReplaceableFragment, IHaveTemplateField
+    public partial class FormatableDateFragment : TemplateFieldFragment
     {
         private DateTimeFormat _format;
         private string _customFormat;
 
         public FormatableDateFragment() { }
 
-        public FormatableDateFragment(TemplateField field, PartBase part) : base(part)
+        public FormatableDateFragment(TemplateField field, PartBase part) : base(field, part)
         {
-            Field = field;
-            InsertableObject = field;
         }
 
         public FormatableDateFragment(FormatableDateFragment other) : base(other)
         {
-            Field = other.Field;
             _format = other._format;
             _customFormat = other._customFormat;
-        }
-
-        public TemplateField Field { get; set; }
-
-        [XmlIgnore]
-        [Browsable(false)]
-        public TemplateField TemplateField
-        {
-            get { return Field; }
         }
 
         [LocalizedDisplayName(typeof(FormatableDateFragment), "FormatableDateFragment_Format_DisplayName")]
@@ -74,16 +62,6 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        public override string EditorDisplayName
-        {
-            get
-            {
-                if (Field != null && !string.IsNullOrEmpty(Field.DisplayName))
-                    return Field.DisplayName;
-                return base.EditorDisplayName;
-            }
-        }
-
         /// <summary>The date as the fragment writes it; no date gives an empty string.</summary>
         public static string FormatValue(object value, DateTimeFormat format, string customFormat)
         {
@@ -94,23 +72,13 @@ namespace Melmeto.Data.Templates
 
         public override void Compile(TemplateCompiler compiler)
         {
-            PropertyInfo property = Field.GetProperty(compiler.ImprintType);
-            if (property == null)
-                throw new InvalidOperationException(string.Format("The field {0} is not a property of {1}", Field.Name, compiler.ImprintType));
-            compiler.AddUsedProperty(property);
+            PropertyInfo property = CompileUsedProperty(compiler);
             CodeExpression value = new CodeMethodInvokeExpression(
                 new CodeTypeReferenceExpression(typeof(FormatableDateFragment)), "FormatValue",
                 new CodeCastExpression(typeof(object), new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), property.Name)),
                 new CodeFieldReferenceExpression(new CodeTypeReferenceExpression(typeof(DateTimeFormat)), _format.ToString()),
                 new CodePrimitiveExpression(_customFormat));
             compiler.CompileStyledOutput(value, CharacterStyle, false);
-        }
-
-        public override void Render(IMelmetoTextWriter writer)
-        {
-            CharacterStyle.Render(writer);
-            RenderDisplayNameForEditor(writer);
-            CharacterStyle.Unrender(writer);
         }
 
         public override object Clone()

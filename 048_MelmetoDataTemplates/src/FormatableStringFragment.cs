@@ -13,7 +13,7 @@ namespace Melmeto.Data.Templates
     /// format), trimmed, re-cased, formatted and with its line breaks replaced as set.
     /// </summary>
     [Serializable]
-    public partial class FormatableStringFragment : ReplaceableFragment, IHaveTemplateField, ICanHideIfBlank, IHavePrefix, IHaveSuffix
+    public partial class FormatableStringFragment : TemplateFieldFragment, ICanHideIfBlank, IHavePrefix, IHaveSuffix
     {
         /// <summary>Which ends of the value lose their white space.</summary>
         public enum EnumTrim
@@ -74,15 +74,12 @@ namespace Melmeto.Data.Templates
 
         public FormatableStringFragment() { }
 
-        public FormatableStringFragment(TemplateField field, PartBase part) : base(part)
+        public FormatableStringFragment(TemplateField field, PartBase part) : base(field, part)
         {
-            Field = field;
-            InsertableObject = field;
         }
 
         public FormatableStringFragment(FormatableStringFragment other) : base(other)
         {
-            Field = other.Field;
             _trim = other._trim;
             _case = other._case;
             _format = other._format;
@@ -97,15 +94,6 @@ namespace Melmeto.Data.Templates
             _outputIfEmpty = other._outputIfEmpty;
             _treatAsMarkup = other._treatAsMarkup;
             PrefixExcludesFieldStyle = other.PrefixExcludesFieldStyle;
-        }
-
-        public TemplateField Field { get; set; }
-
-        [XmlIgnore]
-        [Browsable(false)]
-        public TemplateField TemplateField
-        {
-            get { return Field; }
         }
 
         [Category("Content")]
@@ -279,22 +267,9 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        public override string EditorDisplayName
-        {
-            get
-            {
-                if (Field != null && !string.IsNullOrEmpty(Field.DisplayName))
-                    return Field.DisplayName;
-                return base.EditorDisplayName;
-            }
-        }
-
         public override void Compile(TemplateCompiler compiler)
         {
-            PropertyInfo property = Field.GetProperty(compiler.ImprintType);
-            if (property == null)
-                throw new InvalidOperationException(string.Format("The field {0} is not a property of {1}", Field.Name, compiler.ImprintType));
-            compiler.AddUsedProperty(property);
+            PropertyInfo property = CompileUsedProperty(compiler);
             CodeExpression value = new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), property.Name);
             // Text and simple values are formatted; anything else (a document, an image) is
             // handed to the writer as it is.
@@ -302,14 +277,6 @@ namespace Melmeto.Data.Templates
                 CompileFormattableString(compiler, value, OutputIfEmpty, DefaultValue, TreatAsMarkup, Format, Trim, Case, Prefix, Suffix, PrefixStyle, SuffixStyle, LineBreakReplacement, CharacterStyle);
             else
                 compiler.CompileStyledOutput(value, CharacterStyle, false);
-        }
-
-        /// <summary>In the designer a field shows as its name in braces, in its style.</summary>
-        public override void Render(IMelmetoTextWriter writer)
-        {
-            CharacterStyle.Render(writer);
-            RenderDisplayNameForEditor(writer);
-            CharacterStyle.Unrender(writer);
         }
 
         public override object Clone()

@@ -208,7 +208,9 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        protected bool ChangeNotificationsSuspended
+        [XmlIgnore]
+        [Browsable(false)]
+        public bool IgnoreChanges
         {
             get { return _suspendCount > 0; }
         }

@@ -32,13 +32,6 @@ namespace Melmeto.Data.Templates
 
     public partial class FormatableStringFragment
     {
-        public override void PreRenderFinal(RenderedImprint imprint)
-        {
-            PropertyInfo property = Field == null ? null : Field.PropInfo;
-            if (property != null && !imprint.UsedProperties.Contains(property))
-                imprint.UsedProperties.Add(property);
-        }
-
         /// <summary>
         /// The field's value, formatted, in the fragment's style between its prefix and suffix;
         /// an empty value gives the fallback value, or nothing at all when the field hides if blank.
@@ -88,13 +81,6 @@ namespace Melmeto.Data.Templates
 
     public partial class FormatableDateFragment
     {
-        public override void PreRenderFinal(RenderedImprint imprint)
-        {
-            PropertyInfo property = Field == null ? null : Field.PropInfo;
-            if (property != null && !imprint.UsedProperties.Contains(property))
-                imprint.UsedProperties.Add(property);
-        }
-
         public override void RenderFinal(IMelmetoTextWriter writer, RenderedImprint imprint)
         {
             PropertyInfo property = Field == null ? null : Field.PropInfo;

@@ -17,19 +17,25 @@ namespace Melmeto.Data.Templates
         protected InsertableComponent() { }
 
         /// <summary>
-        /// XML form of a text whose leading, trailing or only whitespace must survive the round trip
-        /// (the XML reader drops whitespace-only text): enclosed in square brackets.
+        /// XML form of a prefix, suffix or label, whose leading, trailing or only whitespace must
+        /// survive the round trip (the XML reader drops whitespace-only text): the form the
+        /// components' Prefix/Suffix serialization uses, "=?B?" + Base64 of the UTF-16 bytes + "?=".
+        /// An empty or null text is stored as an empty string.
         /// </summary>
         public static string GetFix(string text)
         {
-            return text == null ? null : "[" + text + "]";
+            return !string.IsNullOrEmpty(text)
+                ? string.Format("=?B?{0}?=", Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(text)))
+                : string.Empty;
         }
 
-        /// <summary>The text back from its XML form; a text without the brackets is taken as it is.</summary>
+        /// <summary>The text back from its XML form; a value without the markers is taken as plain text.</summary>
         public static string SetFix(string xml)
         {
-            if (xml != null && xml.Length >= 2 && xml[0] == '[' && xml[xml.Length - 1] == ']')
-                return xml.Substring(1, xml.Length - 2);
+            if (string.IsNullOrEmpty(xml))
+                return string.Empty;
+            if (xml.StartsWith("=?B?", StringComparison.Ordinal) && xml.EndsWith("?=", StringComparison.Ordinal))
+                return System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(xml.Substring(4, xml.Length - 6)));
             return xml;
         }
 

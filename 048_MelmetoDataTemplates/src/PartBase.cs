@@ -136,8 +136,11 @@ namespace Melmeto.Data.Templates
             return FindFragmentOfType(_fragments, typeOfFragment);
         }
 
-        /// <summary>A writer of this part's format over the given text writer.</summary>
-        protected abstract IMelmetoTextWriter CreateWriter(TextWriter writer);
+        /// <summary>A writer of this part's format (WriterType) over the given text writer.</summary>
+        protected IMelmetoTextWriter CreateWriter(TextWriter writer)
+        {
+            return (IMelmetoTextWriter)Activator.CreateInstance(WriterType, writer);
+        }
 
         /// <summary>The part as the designer shows it: each fragment drawn in turn (fields as their names).</summary>
         public override string ToString()
@@ -220,11 +223,6 @@ namespace Melmeto.Data.Templates
             get { return typeof(HtmlTextWriter); }
         }
 
-        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
-        {
-            return new HtmlTextWriter(writer);
-        }
-
         public override object Clone()
         {
             return new HtmlPart(this);
@@ -248,11 +246,6 @@ namespace Melmeto.Data.Templates
             get { return typeof(RtfTextWriter); }
         }
 
-        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
-        {
-            return new RtfTextWriter(writer);
-        }
-
         public override object Clone()
         {
             return new RtfPart(this);
@@ -274,11 +267,6 @@ namespace Melmeto.Data.Templates
         protected override Type WriterType
         {
             get { return typeof(PlainTextWriter); }
-        }
-
-        protected override IMelmetoTextWriter CreateWriter(TextWriter writer)
-        {
-            return new PlainTextWriter(writer);
         }
 
         public override object Clone()

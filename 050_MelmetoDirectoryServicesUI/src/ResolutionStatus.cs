@@ -45,7 +45,12 @@ namespace Melmeto.DirectoryServices.UI
     /// <summary>
     /// An error has occurred during the awaiting or processing stages of a resolution attempt.
     /// </summary>
-    Error
+    Error,
+
+    /// <summary>
+    /// The resolver is switched off and resolves nothing.
+    /// </summary>
+    Disabled
   }
 
  

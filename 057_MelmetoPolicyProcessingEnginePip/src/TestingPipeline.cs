@@ -28,6 +28,12 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			get { return false; }
 		}
 
+		/// <summary>A test runs only the test operand: no background processing of a timer-based connector.</summary>
+		protected override bool TimerBased
+		{
+			get { return false; }
+		}
+
 		/// <summary>True once the pipeline is disposed (a test result replaces its pipeline only once).</summary>
 		public bool IsDisposed { get; private set; }
 

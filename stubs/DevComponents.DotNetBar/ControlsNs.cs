@@ -145,17 +145,7 @@ namespace DevComponents.DotNetBar.Controls
         public bool FocusCuesEnabled { get; set; }
         public bool RenderBorder { get; set; }
     }
-}
 
-#if MELMETO_DOTNETBAR
-namespace Melmeto.Common.UI.DotNetBar.Controls
-{
-    using Melmeto.Common.UI.DotNetBar;
-#else
-namespace DevComponents.DotNetBar.Controls
-{
-    using DevComponents.DotNetBar;
-#endif
     /// <summary>A masked text box (MaskedTextBoxAdv) over the WinForms MaskedTextBox.</summary>
     [ToolboxItem(true)]
     public class MaskedTextBoxAdv : MaskedTextBox
@@ -163,17 +153,7 @@ namespace DevComponents.DotNetBar.Controls
         private readonly ElementStyle backgroundStyle = new ElementStyle();
         public ElementStyle BackgroundStyle { get { return backgroundStyle; } }
     }
-}
 
-#if MELMETO_DOTNETBAR
-namespace Melmeto.Common.UI.DotNetBar.Controls
-{
-    using Melmeto.Common.UI.DotNetBar;
-#else
-namespace DevComponents.DotNetBar.Controls
-{
-    using DevComponents.DotNetBar;
-#endif
     /// <summary>A list view (ListViewEx) with a border style.</summary>
     [ToolboxItem(true)]
     public class ListViewEx : ListView

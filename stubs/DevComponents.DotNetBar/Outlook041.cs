@@ -213,14 +213,7 @@ namespace DevComponents.DotNetBar
         public bool Expanded { get; set; }
         public bool HeaderExpands { get; set; }
     }
-}
 
-#if MELMETO_DOTNETBAR
-namespace Melmeto.Common.UI.DotNetBar
-#else
-namespace DevComponents.DotNetBar
-#endif
-{
     public enum ePopupSide { Default, Left, Right, Top, Bottom }
     public enum eHotTrackingStyle { Default, None, Color, Image }
 }

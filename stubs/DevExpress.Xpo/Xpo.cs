@@ -356,7 +356,19 @@ namespace DevExpress.Xpo
 
         public Session Session { get; set; }
         public Type ObjectType { get; set; }
-        public string FixedFilterString { get; set; }
+
+        /// <summary>A new filter reloads a list already handed out.</summary>
+        public string FixedFilterString
+        {
+            get { return m_FixedFilterString; }
+            set
+            {
+                m_FixedFilterString = value;
+                Reload();
+            }
+        }
+
+        string m_FixedFilterString;
 
         public void Reload()
         {
@@ -456,8 +468,12 @@ namespace DevExpress.Xpo.DB
     {
         readonly IDbConnection m_Connection;
 
+        /// <summary>Opens the connection (the provider keeps it open for the data layer and for callers that share it).</summary>
         public SQLiteConnectionProvider(IDbConnection connection, AutoCreateOption autoCreateOption)
-        { m_Connection = connection; AutoCreateOption = autoCreateOption; }
+        {
+            m_Connection = connection; AutoCreateOption = autoCreateOption;
+            if (m_Connection.State != ConnectionState.Open) m_Connection.Open();
+        }
 
         public AutoCreateOption AutoCreateOption { get; }
 

@@ -199,6 +199,8 @@ namespace DevExpress.XtraEditors
             combo.DropDown += delegate { FillItems(); };
             combo.SelectedIndexChanged += delegate
             {
+                if (applyingEditValue)
+                    return;
                 if (SelectedIndexChanged != null)
                     SelectedIndexChanged(this, EventArgs.Empty);
                 RaiseEditValueChanged();
@@ -215,20 +217,30 @@ namespace DevExpress.XtraEditors
 
         public object SelectedItem
         {
-            get { return combo.SelectedItem; }
+            get { FillItems(); return combo.SelectedItem; }
         }
+
+        /// <summary>The value set; it stays the value (and selects its item once the items hold it).</summary>
+        private object editValue;
+        private bool applyingEditValue;
 
         public override object EditValue
         {
-            get { return combo.SelectedItem; }
+            get { FillItems(); return combo.SelectedItem ?? editValue; }
             set
             {
+                editValue = value;
                 FillItems();
-                int index = properties.Items.IndexOf(value);
-                if (index < 0 && value != null)
-                    index = properties.Items.FindIndex(delegate(object item) { return item != null && item.ToString() == value.ToString(); });
-                combo.SelectedIndex = index;
+                combo.SelectedIndex = IndexOf(value);
             }
+        }
+
+        private int IndexOf(object value)
+        {
+            int index = properties.Items.IndexOf(value);
+            if (index < 0 && value != null)
+                index = properties.Items.FindIndex(delegate(object item) { return item != null && item.ToString() == value.ToString(); });
+            return index;
         }
 
         private void FillItems()
@@ -243,6 +255,13 @@ namespace DevExpress.XtraEditors
             }
             combo.Items.Clear();
             combo.Items.AddRange(properties.Items.ToArray());
+            // Items added after the value was set: the value's item is selected (the value itself is unchanged).
+            if (editValue != null && IndexOf(editValue) >= 0)
+            {
+                applyingEditValue = true;
+                try { combo.SelectedIndex = IndexOf(editValue); }
+                finally { applyingEditValue = false; }
+            }
         }
     }
 

@@ -54,6 +54,7 @@ namespace DevExpress.XtraGrid
         private object dataSource;
         private BaseView mainView;
         private int updateCount;
+        private bool initializing;
 
         public GridControl()
         {
@@ -131,8 +132,8 @@ namespace DevExpress.XtraGrid
             set
             {
                 dataSource = value;
-                if (updateCount == 0)
-                    RefreshDataSource();
+                if (updateCount == 0 && !initializing)
+                    BindDataSource();
             }
         }
 
@@ -186,6 +187,7 @@ namespace DevExpress.XtraGrid
 
         public void RefreshDataSource()
         {
+            bindPending = false;
             GridView view = mainView as GridView;
             grid.Columns.Clear();
             if (view != null)
@@ -222,12 +224,51 @@ namespace DevExpress.XtraGrid
                 view.SetFocusedRow(grid.CurrentCell != null ? grid.CurrentCell.RowIndex : (List != null && List.Count > 0 ? 0 : -1), -1);
         }
 
+        /// <summary>While the designer sets the grid up, the data source is bound only at EndInit (with its view and columns).</summary>
         public void BeginInit()
         {
+            initializing = true;
         }
 
         public void EndInit()
         {
+            initializing = false;
+            if (updateCount == 0)
+                BindDataSource();
+        }
+
+        /// <summary>
+        /// Shows the data source's rows; in server mode the rows are fetched once the grid's owner has finished
+        /// setting up (after the current message), as a server-mode grid fetches them when it is first shown.
+        /// </summary>
+        private void BindDataSource()
+        {
+            if (!ServerMode)
+            {
+                RefreshDataSource();
+                return;
+            }
+            bindPending = true;
+            if (IsHandleCreated)
+                BeginInvoke((MethodInvoker)BindPending);
+        }
+
+        private bool bindPending;
+
+        private void BindPending()
+        {
+            if (bindPending)
+            {
+                bindPending = false;
+                RefreshDataSource();
+            }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (bindPending)
+                BeginInvoke((MethodInvoker)BindPending);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stands in for System.Management.Automation.Runspaces of Windows PowerShell: a plain runspace that keeps
-// session variables and runs no cmdlets (no PowerShell engine and no snap-in is installed here).
+// session variables and runs no cmdlets (no PowerShell engine is installed here), but those of the Exchange
+// snap-in stand-in (ExchangeSnapIn.cs) when that is installed and loaded.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,9 +80,16 @@ namespace System.Management.Automation.Runspaces
 			return new RunspaceConfiguration();
 		}
 
+		internal readonly List<string> SnapIns = new List<string>();
+
 		public PSSnapInInfo AddPSSnapIn(string name, out PSSnapInException warning)
 		{
 			warning = null;
+			if (ExchangeSnapIn.IsInstalled(name))
+			{
+				SnapIns.Add(name);
+				return new PSSnapInInfo(name);
+			}
 			throw new PSArgumentException(string.Format("The Windows PowerShell snap-in '{0}' is not installed on this machine.", name), "name");
 		}
 	}
@@ -129,12 +137,14 @@ namespace System.Management.Automation.Runspaces
 	internal sealed class LocalRunspace : Runspace
 	{
 		private readonly RunspaceConnectionInfo _connectionInfo;
+		private readonly RunspaceConfiguration _configuration;
 		private readonly SessionStateProxy _sessionState = new SessionStateProxy();
 		private RunspaceState _state = RunspaceState.BeforeOpen;
 
-		internal LocalRunspace(RunspaceConnectionInfo connectionInfo)
+		internal LocalRunspace(RunspaceConnectionInfo connectionInfo, RunspaceConfiguration configuration = null)
 		{
 			_connectionInfo = connectionInfo;
+			_configuration = configuration;
 		}
 
 		public override RunspaceStateInfo RunspaceStateInfo
@@ -178,6 +188,16 @@ namespace System.Management.Automation.Runspaces
 			var results = new Collection<PSObject>();
 			foreach (var command in commands)
 			{
+				// The Exchange snap-in's cmdlets, when the runspace loaded it.
+				if (!command.IsScript && _configuration != null && _configuration.SnapIns.Any(ExchangeSnapIn.IsExchangeSnapIn))
+				{
+					PSObject output = ExchangeSnapIn.Invoke(command.CommandText);
+					if (output != null)
+					{
+						results.Add(output);
+						continue;
+					}
+				}
 				// No cmdlet, function or script engine exists here, so every command is unknown.
 				var name = command.IsScript ? command.CommandText.Trim().Split(' ', '\t', '\r', '\n', '|', ';')[0] : command.CommandText;
 				throw new CommandNotFoundException(string.Format("The term '{0}' is not recognized as the name of a cmdlet, function, script file, or operable program.", name)) { CommandName = name };
@@ -195,7 +215,7 @@ namespace System.Management.Automation.Runspaces
 
 		public static Runspace CreateRunspace(RunspaceConfiguration runspaceConfiguration)
 		{
-			return new LocalRunspace(null);
+			return new LocalRunspace(null, runspaceConfiguration);
 		}
 
 		public static Runspace CreateRunspace(RunspaceConnectionInfo connectionInfo)

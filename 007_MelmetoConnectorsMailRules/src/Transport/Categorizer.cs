@@ -11,6 +11,10 @@ using Melmeto.Common;
 using Melmeto.Diagnostics;
 using Melmeto.DirectoryServices;
 using Microsoft.Win32;
+// The internal domain search runs through 009's LdapSearcher, as LocalDirectoryEntrySet's do: Mono's DirectorySearcher fails.
+using DirectorySearcher = Melmeto.DirectoryServices.LdapSearcher;
+using SearchResultCollection = Melmeto.DirectoryServices.LdapSearchResultCollection;
+using SearchResult = Melmeto.DirectoryServices.LdapSearchResult;
 
 #endregion
 
@@ -761,7 +765,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                     {
                         {
                             searcher.PageSize = 1000;
-                            // Tombstone stays false, its default: Mono's DirectorySearcher has no Tombstone property.
+                            searcher.Tombstone = false;
                             searcher.CacheResults = false;
                             string pattern = string.Format("{0}:", Messaging.MailSystemType.SMTP.ToString()).ToLower();
 
@@ -779,7 +783,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                                 {
                                     foreach (SearchResult result in entries)
                                     {
-                                        foreach (string value in result.Properties[DirectoryAttributes.ProxyAddresses])
+                                        foreach (string value in LocalDirectoryEntry.Create(result, searcher.PropertiesToLoad).PropertyValues[DirectoryAttributes.ProxyAddresses])
                                         {
                                             // Lowercasing makes the prefix test case-insensitive,
                                             // so proxies whose type prefix is in upper or lower

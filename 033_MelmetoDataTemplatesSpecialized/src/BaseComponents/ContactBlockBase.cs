@@ -6,6 +6,7 @@
  * agree.
  */
 using Melmeto.Data.Templates.Components;
+using Melmeto.Data.Converters;
 using System;
 using System.ComponentModel;
 using System.Drawing;

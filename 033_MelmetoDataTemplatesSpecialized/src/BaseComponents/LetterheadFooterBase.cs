@@ -8,8 +8,9 @@
  * this zone through AdoptVariant.
  */
 using Melmeto.Common;
+using Melmeto.Data.Converters;
 using Melmeto.Data.Converters.FormatWriters;
-using Melmeto.Data.Templates.Components.StructuredLayout;
+using static Melmeto.Data.Templates.Components.StructuredLayout;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -47,7 +48,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
             int r = 0;
             Assets[(int)AssetIndex.PersonalBlock].Row = r;
             Assets[(int)AssetIndex.PersonalBlock].Column = 0;
-            Assets[(int)AssetIndex.PersonalBlock].CellFormat.Alignment.Vertical = Align.VerticalAlignment.Top;
+            Assets[(int)AssetIndex.PersonalBlock].CellFormat.Alignment.Vertical = Align.VerticalAlignment.top;
             // Clearing Same lets the sides differ, so only the top and right edges get the 1-wide
             // solid line set below.
             Assets[(int)AssetIndex.PersonalBlock].CellFormat.Border.Same = false;

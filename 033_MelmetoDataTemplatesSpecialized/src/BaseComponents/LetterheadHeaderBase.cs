@@ -12,7 +12,7 @@ using System.Drawing;
 using System.Xml.Serialization;
 using Melmeto.Common;
 using Melmeto.Data.Converters.FormatWriters;
-using Melmeto.Data.Templates.Components.StructuredLayout;
+using static Melmeto.Data.Templates.Components.StructuredLayout;
 
 namespace Melmeto.Data.Templates.Specialized.BaseComponents
 {

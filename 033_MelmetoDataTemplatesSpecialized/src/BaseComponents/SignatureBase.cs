@@ -14,7 +14,7 @@ using Melmeto.Common;
 using Melmeto.Data.Converters.FormatWriters;
 
 using Melmeto.Data.Templates;
-using Melmeto.Data.Templates.Components.StructuredLayout;
+using static Melmeto.Data.Templates.Components.StructuredLayout;
 
 namespace Melmeto.Data.Templates.Specialized.BaseComponents
 {

@@ -9,6 +9,7 @@
  */
 using System.Drawing;
 using Melmeto.Data.Templates.Components;
+using Melmeto.Data.Converters;
 using Melmeto.Data.Templates.Interfaces;
 using Melmeto.Data.Templates.Specialized.UI;
 using System;
@@ -116,7 +117,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
             Assets.Add(new Asset { Fragment = (ReplaceableFragment)Activator.CreateInstance(AddressBlockType, null, part) });
             Assets.Add(new Asset { Fragment = (ReplaceableFragment)Activator.CreateInstance(ContactBlockType, null, part) });
 
-            Assets.Add(new Asset { Fragment = new Components.Logo(null, part) });
+            Assets.Add(new Asset { Fragment = new Logo(null, part) });
             Assets.Add(new Asset { Fragment = new TextBlock(null, part) });
             Assets.Add(new Asset { Fragment = new ExpandableField(null, part) });
             // Subscribed once the logo exists at slot 3, so any logo change from here on reaches
@@ -284,7 +285,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
         [Browsable(false)]
         public ExpandableField ExpandableField
         {
-            get { return Assets[AssetIndex.ExpandableField].Fragment as Components.ExpandableField; }
+            get { return Assets[AssetIndex.ExpandableField].Fragment as ExpandableField; }
             set { Assets[AssetIndex.ExpandableField].Fragment = value; }
         }
 

@@ -13,7 +13,12 @@ namespace Melmeto.Data.Templates.Specialized
 
         public SignatureTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider) : base(provider) { }
 
-        public SignatureTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker) : base(provider, moniker) { }
+        /// <summary>A stored template, read from its package when the package exists (as MailRulesTemplate does).</summary>
+        public SignatureTemplate(Melmeto.Common.Gallery.Feature.ITemplateMonikerProvider provider, Melmeto.Common.Gallery.ItemMoniker moniker) : base(provider, moniker)
+        {
+            if (moniker != null && System.IO.File.Exists(moniker.Location))
+                Load(moniker.Location);
+        }
 
         protected virtual Type ImprintBase
         {

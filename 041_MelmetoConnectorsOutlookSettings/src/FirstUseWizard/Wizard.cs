@@ -192,7 +192,7 @@ namespace Melmeto.Connectors.OutlookSettings.FirstUseWizard
 
 			templatePreviewWizardPage = new WizardPagePanelHost<Policy>(
 				this.wizardPolicy,
-				new TemplatePreviewPanel() )
+				new MelmetoConsolePanelHost<Policy>( new TemplatePreviewPanel() ) )
 			{
 				Title       = "Template preview",
 				Description = "This is an example of how your signature will look."

@@ -115,6 +115,7 @@ namespace Melmeto.Console
     {
         private readonly T m_Owner;
         private readonly PagePanel<T> m_PagePanel;
+        private bool m_Shown;
 
         public WizardPagePanelHost(T owner, PagePanel<T> pagePanel)
         {
@@ -122,7 +123,6 @@ namespace Melmeto.Console
                 throw new ArgumentNullException("pagePanel");
             m_Owner = owner;
             m_PagePanel = pagePanel;
-            m_PagePanel.Owner = owner;
             m_PagePanel.Dock = DockStyle.Fill;
             Controls.Add(m_PagePanel);
             m_PagePanel.BringToFront();
@@ -141,18 +141,16 @@ namespace Melmeto.Console
             get { return m_PagePanel; }
         }
 
-        public override void Initialize()
-        {
-            base.Initialize();
-            m_PagePanel.Owner = m_Owner;
-            m_PagePanel.EnsureLoaded(UpdateHint.Load);
-        }
-
+        /// <summary>
+        /// The panel gets its owner and loads when the page is first shown, not when it is added: a later page
+        /// (a template preview) may need what an earlier one sets.
+        /// </summary>
         public override void Show(EventArgs e)
         {
             base.Show(e);
             m_PagePanel.Owner = m_Owner;
-            m_PagePanel.EnsureLoaded(UpdateHint.DefaultUIUpdate);
+            m_PagePanel.EnsureLoaded(m_Shown ? UpdateHint.DefaultUIUpdate : UpdateHint.Load);
+            m_Shown = true;
             m_PagePanel.Activate();
         }
 

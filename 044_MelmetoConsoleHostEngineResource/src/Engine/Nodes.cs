@@ -443,9 +443,17 @@ namespace Melmeto.Console.Elements
             set { }
         }
 
+        /// <summary>
+        /// The root's view is the diagnostics view: the operations of the configuration service,
+        /// when the console is connected to it.
+        /// </summary>
         public override IList<Control> CreatePanels()
         {
-            return new List<Control>();
+            List<Control> panels = new List<Control>();
+            Melmeto.Diagnostics.OperationMaster master = MMCSnapIn.ConfigurationManager == null ? null : MMCSnapIn.ConfigurationManager.OperationMaster;
+            if (master != null)
+                panels.Add(new Melmeto.Diagnostics.UI.OperationInspectorControl { Name = "Diagnostics", Text = "Diagnostics", Dock = DockStyle.Fill, Master = master });
+            return panels;
         }
     }
 

@@ -15,24 +15,15 @@ namespace Melmeto.Console
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class TreeNodeAttribute : Attribute
     {
-        private readonly string m_Id;
-        private readonly string m_Name;
-
         public TreeNodeAttribute(string id, string name)
         {
-            m_Id = id;
-            m_Name = name;
+            Id = id;
+            Name = name;
         }
 
-        public string Id
-        {
-            get { return m_Id; }
-        }
+        public string Id { get; }
 
-        public string Name
-        {
-            get { return m_Name; }
-        }
+        public string Name { get; }
 
         public string ParentId { get; set; }
     }
@@ -54,24 +45,15 @@ namespace Melmeto.Console
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public sealed class PropertyTabAttribute : Attribute
     {
-        private readonly Type m_TabType;
-        private readonly string m_Name;
-
         public PropertyTabAttribute(Type tabType, string name)
         {
-            m_TabType = tabType;
-            m_Name = name;
+            TabType = tabType;
+            Name = name;
         }
 
-        public Type TabType
-        {
-            get { return m_TabType; }
-        }
+        public Type TabType { get; }
 
-        public string Name
-        {
-            get { return m_Name; }
-        }
+        public string Name { get; }
     }
 
     /// <summary>

@@ -375,8 +375,8 @@ namespace Melmeto.Console.Host.Engine
             TreeNode node = FindTreeNode(tvConsole.Nodes, scopeNode);
             if (node != null)
                 tvConsole.SelectedNode = node;
-            else
-                ShowNode(scopeNode);
+            // The tree's AfterSelect does not always follow (Mono's tree, before its window shows).
+            ShowNode(scopeNode);
         }
 
         private void TreeView_AfterSelect(object sender, TreeViewEventArgs e)

@@ -88,6 +88,23 @@ namespace Melmeto.Data.Templates.Components
             set { _title = value; }
         }
 
+        /// <summary>
+        /// A plain hyperlink offers no smart tag; components built on it that have one override these.
+        /// </summary>
+        [XmlIgnore]
+        [Browsable(false)]
+        public virtual bool HasSmartTag
+        {
+            get { return false; }
+        }
+
+        [XmlIgnore]
+        [Browsable(false)]
+        public virtual bool ShowSmartTagOnNew
+        {
+            get { return false; }
+        }
+
         // The three contents are what a template stores and what the property grid edits.
         [Category("Content")]
         [DisplayName("Link")]
@@ -127,7 +144,15 @@ namespace Melmeto.Data.Templates.Components
             string uri = CompileToPlainText(compiler, _link, "twUri_" + sequence);
             string popup = CompileToPlainText(compiler, _title, "twHyperlinkPopup_" + sequence);
 
-            string hyperlink = "hyperlink_" + sequence;
+            CompileHyperlinkWriter(compiler, "hyperlink_" + sequence, text, uri, popup);
+        }
+
+        /// <summary>
+        /// Declares a HyperlinkWriter of the given name made of the text of the three plain text
+        /// writers, and writes it to the current output.
+        /// </summary>
+        internal static void CompileHyperlinkWriter(TemplateCompiler compiler, string hyperlink, string text, string uri, string popup)
+        {
             compiler.Statements.Add(new CodeVariableDeclarationStatement(typeof(HyperlinkWriter), hyperlink,
                 new CodeObjectCreateExpression(typeof(HyperlinkWriter),
                     new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(text), "ToString"),

@@ -166,15 +166,7 @@ namespace Melmeto.Data.Templates.Components
             }
             else
             {
-                string hyperlink = "imageHyperlink_" + sequence;
-                compiler.Statements.Add(new CodeVariableDeclarationStatement(typeof(HyperlinkWriter), hyperlink,
-                    new CodeObjectCreateExpression(typeof(HyperlinkWriter),
-                        new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(altText), "ToString"),
-                        new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(link), "ToString"),
-                        new CodePrimitiveExpression(""),
-                        new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(title), "ToString"),
-                        new CodePrimitiveExpression(""))));
-                compiler.Statements.Add(new CodeMethodInvokeExpression(output, "Write", new CodeVariableReferenceExpression(hyperlink)));
+                Hyperlink.CompileHyperlinkWriter(compiler, "imageHyperlink_" + sequence, altText, link, title);
             }
         }
 

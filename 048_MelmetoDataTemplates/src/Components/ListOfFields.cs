@@ -69,6 +69,16 @@ namespace Melmeto.Data.Templates.Components
             CustomLayout = false;
         }
 
+        public ListOfFields(IInsertableObject insertableObject, PartBase part)
+            : base(insertableObject, part)
+        {
+            DisplayName = _defaultDisplayName;
+            Layout = FieldLayout.GridLabel;
+            TableFormat = new TableFormat();
+            SeparatorStyle = new FragmentStyle();
+            CustomLayout = false;
+        }
+
         public ListOfFields(ListOfFields other)
             : base(other)
         {
@@ -493,12 +503,21 @@ namespace Melmeto.Data.Templates.Components
 
         protected static LabeledField FindLabeledField(LabeledFieldCollection fragments, string source, string name)
         {
+            return FindLabeledField(fragments, new TemplateField(source, name), name);
+        }
+
+        /// <summary>The field that shows the property <paramref name="name"/> of the imprint type <paramref name="source"/>.</summary>
+        protected static LabeledField FindLabeledField(LabeledFieldCollection fragments, System.Type source, string name)
+        {
+            return FindLabeledField(fragments, new TemplateField(source.GetProperty(name)), name);
+        }
+
+        private static LabeledField FindLabeledField(LabeledFieldCollection fragments, TemplateField theField, string name)
+        {
             if (fragments == null)
             {
                 return null;
             }
-
-            var theField = new TemplateField(source, name);
 
             return fragments.Where(field => theField.FragmentType.IsAssignableFrom(field.Fragment.GetType())).FirstOrDefault(field => field.TemplateField.PropInfo.Name.Equals(name));
         }
@@ -529,14 +548,25 @@ namespace Melmeto.Data.Templates.Components
 
         protected LabeledField AddLabeledField(LabeledFieldCollection fragments, string label, string source, string name)
         {
-            LabeledField field = FindLabeledField(fragments, source, name);
+            return AddLabeledField(fragments, label, new TemplateField(source, name), name);
+        }
+
+        /// <summary>Adds a field showing the property <paramref name="name"/> of the imprint type <paramref name="source"/>.</summary>
+        protected LabeledField AddLabeledField(LabeledFieldCollection fragments, string label, System.Type source, string name)
+        {
+            return AddLabeledField(fragments, label, new TemplateField(source.GetProperty(name)), name);
+        }
+
+        private LabeledField AddLabeledField(LabeledFieldCollection fragments, string label, TemplateField templateField, string name)
+        {
+            LabeledField field = FindLabeledField(fragments, templateField, name);
             if (field != null)
             {
                 fragments.Remove(field);
             }
             else
             {
-                var component = TemplateDesigner.CreateFragment(new TemplateField(source, name), (this.Part as FormatPartBase), false) as ReplaceableFragment;
+                var component = TemplateDesigner.CreateFragment(templateField, (this.Part as FormatPartBase), false) as ReplaceableFragment;
                 if (component != null)
                 {
                     field = new LabeledField(Part) { Fragment = component, Label = label };

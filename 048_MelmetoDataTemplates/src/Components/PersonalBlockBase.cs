@@ -8,15 +8,12 @@ using System.Xml.Serialization;
 using Melmeto.Common;
 using Melmeto.Common.UI;
 using Melmeto.Data.Converters;
-using Melmeto.Data.RSS;
 using Melmeto.Data.Templates.Components.Base;
 using Melmeto.Data.Templates.ComponentDesign;
 using Melmeto.Data.Templates.PartDesign;
 using Melmeto.Data.Templates.Resources;
 using Melmeto.DirectoryServices;
-using Melmeto.DirectoryServices.UI.Providers;
 using Melmeto.TemplateEditor.Templates;
-using Melmeto.TemplateEditor.Templates.Helpers;
 
 namespace Melmeto.Data.Templates.Components
 {

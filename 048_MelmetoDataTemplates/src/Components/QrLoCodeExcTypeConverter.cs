@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using Melmeto.Data.Converters;
-using Melmeto.Data.RSS;
 using Melmeto.Messaging;
 using Melmeto.QRCode;
 

@@ -51,6 +51,12 @@ namespace Melmeto.Data.Templates.Components
             DisplayName = _defaultDisplayName;
         }
 
+        public TextBlock(IInsertableObject insertableObject, PartBase part)
+            : base(insertableObject, part)
+        {
+            DisplayName = _defaultDisplayName;
+        }
+
         /// <summary>
         /// Copy Constructor.
         /// </summary>

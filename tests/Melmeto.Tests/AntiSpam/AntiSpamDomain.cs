@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Xml;
 
 namespace Melmeto.Tests.AntiSpam
 {
@@ -13,66 +9,21 @@ namespace Melmeto.Tests.AntiSpam
 	/// connector with the anti-spam capability and its features only. The configuration service runs in it, and the
 	/// agents load their pipeline from it as on the server.
 	/// </summary>
-	public sealed class AntiSpamDomain : IDisposable
+	public sealed class AntiSpamDomain : Shared.ProgramDomain
 	{
 		private const string MailRulesConnector = "67f3e891-bc84-4b7b-819f-4ef468b8f1a7";
 		private const string AntiSpamAssembly = "Melmeto.Capabilities.MailRules.AntiSpam.dll";
 
-		private readonly AppDomain m_Domain;
-
-		public AntiSpamDomain()
+		public AntiSpamDomain() : base("melmeto-antispam-")
 		{
 			// The agents sort addresses into the organisation's and outsiders through the test directory.
 			new DirectoryServices.DirectoryFixture();
-			Root = Path.Combine(Path.GetTempPath(), "melmeto-antispam-" + Guid.NewGuid().ToString("N"));
-			string appFolder = Path.Combine(Root, "app");
-			Directory.CreateDirectory(appFolder);
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-			{
-				File.Copy(file, Path.Combine(appFolder, Path.GetFileName(file)));
-			}
-
-			string declarationFile = Path.Combine(appFolder, "MelmetoDeclaration.Config");
-			var declaration = new XmlDocument();
-			declaration.Load(declarationFile);
-			XmlElement root = declaration.DocumentElement;
-			root["BaseFolder"].InnerText = Path.Combine(Root, "data");
-			root["ConfigurationServicePort"].InnerText = FreePort().ToString();
-			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (connector["Id"].InnerText != MailRulesConnector)
-				{
-					connector.ParentNode.RemoveChild(connector);
-					continue;
-				}
-				foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (capability["AssemblyFile"].InnerText != AntiSpamAssembly) capability.ParentNode.RemoveChild(capability);
-				}
-				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-				{
-					feature.ParentNode.RemoveChild(feature);
-				}
-			}
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (provider["FeatureDeclaration"] == null || provider["FeatureDeclaration"]["AssemblyFile"].InnerText != AntiSpamAssembly) provider.ParentNode.RemoveChild(provider);
-			}
-			root["JobDefinitionDeclarations"].RemoveAll();
-			declaration.Save(declarationFile);
-
-			var setup = new AppDomainSetup { ApplicationBase = appFolder };
-			string configFile = Path.Combine(appFolder, "Melmeto.Tests.dll.config");
-			if (File.Exists(configFile))
-			{
-				setup.ConfigurationFile = configFile;
-			}
-			m_Domain = AppDomain.CreateDomain("AntiSpam", null, setup);
-			Runner = (AntiSpamRunner)m_Domain.CreateInstanceAndUnwrap(typeof(AntiSpamRunner).Assembly.FullName, typeof(AntiSpamRunner).FullName);
+			WriteDeclaration(declaration => Keep(declaration, element => element.Name == "ConnectorDeclaration" ? element["Id"].InnerText == MailRulesConnector
+				: element.Name == "CapabilityDeclaration" ? element["AssemblyFile"].InnerText == AntiSpamAssembly
+				: element.Name == "FeatureProviderDeclaration" && element["FeatureDeclaration"] != null && element["FeatureDeclaration"]["AssemblyFile"].InnerText == AntiSpamAssembly));
+			Runner = Open<AntiSpamRunner>("AntiSpam", true);
 			Runner.Start();
 		}
-
-		public string Root { get; private set; }
 
 		public AntiSpamRunner Runner { get; private set; }
 
@@ -96,32 +47,9 @@ namespace Melmeto.Tests.AntiSpam
 			return folder;
 		}
 
-		private static int FreePort()
+		protected override void Stop()
 		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
-		public void Dispose()
-		{
-			try
-			{
-				Runner.Stop();
-				AppDomain.Unload(m_Domain);
-			}
-			catch (CannotUnloadAppDomainException)
-			{
-			}
-			try
-			{
-				Directory.Delete(Root, true);
-			}
-			catch (IOException)
-			{
-			}
+			Runner.Stop();
 		}
 	}
 }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.ServiceProcess;
-using System.Threading;
 using Melmeto.Capabilities.MailRules.AntiSpam;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification;
 using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greylisting;
@@ -18,7 +16,7 @@ namespace Melmeto.Tests.AntiSpam
 	/// Runs inside the AntiSpamDomain: starts the configuration service, sets the anti-spam configuration as the
 	/// console's scenario panel does and runs messages through the transport host with 031's agent factories.
 	/// </summary>
-	public class AntiSpamRunner : MarshalByRefObject
+	public class AntiSpamRunner : Shared.AgentRunner
 	{
 		private const string AntiSpamAssembly = "Melmeto.Capabilities.MailRules.AntiSpam";
 		private ServiceBase m_Service;
@@ -27,14 +25,12 @@ namespace Melmeto.Tests.AntiSpam
 		{
 			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
 			Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser = "alice";
-			m_Service = (ServiceBase)Assembly.Load("Melmeto.PolicyProcessingEngine.ConfigurationService")
-				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
-			m_Service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Service, new object[] { new string[0] });
+			m_Service = StartService();
 		}
 
 		public void Stop()
 		{
-			m_Service.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Service, null);
+			StopService(m_Service);
 		}
 
 		/// <summary>
@@ -85,11 +81,7 @@ namespace Melmeto.Tests.AntiSpam
 				}
 				settings.EndUpdate();
 				settings.ScenarioType = scenario;
-
-				var changed = new ManualResetEvent(false);
-				client.ClientConfigurationChanged += (sender, args) => changed.Set();
-				client.SaveConfiguration(configuration, Guid.NewGuid());
-				changed.WaitOne(60000);
+				Save(client, configuration);
 			}
 		}
 

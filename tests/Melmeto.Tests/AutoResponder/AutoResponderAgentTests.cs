@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.ServiceProcess;
-using System.Threading;
-using System.Xml;
 
 using Melmeto.Capabilities.MailRules.AutoResponders;
 using Melmeto.Capabilities.MailRules.AutoResponders.Templates;
 using Melmeto.Common.Gallery.Feature;
 using Melmeto.Data.Templates;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Xunit;
 
 namespace Melmeto.Tests.AutoResponder
@@ -65,91 +60,33 @@ namespace Melmeto.Tests.AutoResponder
 		/// <summary>Messages from Alice to Bob, one per subject, through the host; returns the files written, by name.</summary>
 		private static KeyValuePair<string, MimeKit.MimeMessage>[] Run(string[] subjects, int maxReplies, bool abortOriginal)
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-autoresponder-" + Guid.NewGuid().ToString("N"));
-			string app = Path.Combine(root, "app");
-			Directory.CreateDirectory(app);
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			using (var domain = new Shared.ProgramDomain("melmeto-autoresponder-"))
 			{
-				File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-			}
-			WriteDeclaration(Path.Combine(app, "MelmetoDeclaration.Config"), Path.Combine(root, "data"));
+				// The shipped declaration with the mail rules connector and its auto responder capability only, and the
+				// template gallery, which the capability keeps too (its settings are the host of the auto-response templates).
+				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, MailRulesConnectorId, AutoResponderCapabilityId,
+					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId));
 
-			string input = Directory.CreateDirectory(Path.Combine(root, "in")).FullName;
-			for (int i = 0; i < subjects.Length; i++)
-			{
-				var message = new MimeKit.MimeMessage();
-				message.From.Add(new MimeKit.MailboxAddress("Alice Green", "alice.green@melmeto.test"));
-				message.To.Add(new MimeKit.MailboxAddress("Bob", "bob@melmeto.test"));
-				message.Subject = subjects[i];
-				message.Body = new MimeKit.TextPart("html") { Text = "<html><body><p>Hello Bob</p></body></html>" };
-				message.WriteTo(Path.Combine(input, "message" + i + ".eml"));
-			}
+				string input = Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName;
+				for (int i = 0; i < subjects.Length; i++)
+				{
+					var message = new MimeKit.MimeMessage();
+					message.From.Add(new MimeKit.MailboxAddress("Alice Green", "alice.green@melmeto.test"));
+					message.To.Add(new MimeKit.MailboxAddress("Bob", "bob@melmeto.test"));
+					message.Subject = subjects[i];
+					message.Body = new MimeKit.TextPart("html") { Text = "<html><body><p>Hello Bob</p></body></html>" };
+					message.WriteTo(Path.Combine(input, "message" + i + ".eml"));
+				}
 
-			AppDomain domain = AppDomain.CreateDomain("AutoResponder", null, new AppDomainSetup { ApplicationBase = app });
-			try
-			{
-				var runner = (AutoResponderAgentRunner)domain.CreateInstanceAndUnwrap(typeof(AutoResponderAgentRunner).Assembly.FullName, typeof(AutoResponderAgentRunner).FullName);
-				string output = Path.Combine(root, "out");
-				runner.Run(input, output, maxReplies, abortOriginal);
+				string output = Path.Combine(domain.Root, "out");
+				domain.Open<AutoResponderAgentRunner>("AutoResponder").Run(input, output, maxReplies, abortOriginal);
 				return Directory.GetFiles(output).Select(f => new KeyValuePair<string, MimeKit.MimeMessage>(Path.GetFileName(f), MimeKit.MimeMessage.Load(f))).ToArray();
 			}
-			finally
-			{
-				AppDomain.Unload(domain);
-				try { Directory.Delete(root, true); } catch (IOException) { }
-			}
-		}
-
-		/// <summary>
-		/// The shipped declaration with the mail rules connector and its auto responder capability only, and the template
-		/// gallery, which the capability keeps too (its settings are the host of the auto-response templates); data under
-		/// the test folder, P1 on a free port.
-		/// </summary>
-		private static void WriteDeclaration(string file, string dataFolder)
-		{
-			var declaration = new XmlDocument();
-			declaration.Load(file);
-			declaration.DocumentElement["BaseFolder"].InnerText = dataFolder;
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
-			listener.Stop();
-			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId)
-				{
-					connector.ParentNode.RemoveChild(connector);
-					continue;
-				}
-				foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(capability["Id"].InnerText) != AutoResponderCapabilityId) capability.ParentNode.RemoveChild(capability);
-				}
-				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(feature["Id"].InnerText) != Melmeto.Common.Gallery.Feature.Configuration.FeatureId) feature.ParentNode.RemoveChild(feature);
-				}
-			}
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(provider["Id"].InnerText) != GalleryProviderId) provider.ParentNode.RemoveChild(provider);
-				else provider["Location"].InnerText = "Connector Capability";
-			}
-			declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
-			declaration.Save(file);
 		}
 	}
 
-	public class AutoResponderAgentRunner : MarshalByRefObject
+	public class AutoResponderAgentRunner : Shared.AgentRunner
 	{
-		private static ServiceBase Start()
-		{
-			var service = (ServiceBase)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melmeto.PolicyProcessingEngine.ConfigurationService.exe"))
-				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
-			service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
-			return service;
-		}
-
 		/// <summary>
 		/// P1 runs; a client adds an auto-response template to the capability's gallery and an all-mail policy that
 		/// replies with it to the sender (subject "Re: " and the original's), at most maxReplies times, and delivers or
@@ -158,15 +95,8 @@ namespace Melmeto.Tests.AutoResponder
 		/// </summary>
 		public void Run(string inputFolder, string outputFolder, int maxReplies, bool abortOriginal)
 		{
-			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
-			ServiceBase service = Start();
-			try
-			{
-				using (var client = new MelmetoInstallation())
+			Run("Melmeto.Connectors.MailRules", "Melmeto.Connectors.MailRules.Transport.Factory", inputFolder, outputFolder, configuration =>
 				{
-					var changed = new ManualResetEvent(false);
-					client.ClientConfigurationChanged += (sender, args) => changed.Set();
-					MelmetoConfiguration configuration = client.Configuration;
 					Connector connector = configuration.Connectors[AutoResponderAgentTests.MailRulesConnectorId];
 					Capability capability = connector[AutoResponderAgentTests.AutoResponderCapabilityId];
 					var gallery = (Melmeto.Common.Gallery.Feature.Configuration)capability.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
@@ -195,16 +125,8 @@ namespace Melmeto.Tests.AutoResponder
 					autoReply.AutoReplyOptions.ContentOption.Subject = "Re: {MessageSubject}";
 					autoReply.AutoReplyOptions.LoopDetectionOption.MaxAutoResponseCount = maxReplies;
 					if (abortOriginal) autoReply.OriginalMessageOptions.DeliveryOption = OriginalMessageDeliveryOption.Abort;
-					client.SaveConfiguration(configuration, Guid.NewGuid());
-					changed.WaitOne(60000);
-				}
-
-				TransportHost.Program.Run("Melmeto.Connectors.MailRules", "Melmeto.Connectors.MailRules.Transport.Factory", inputFolder, outputFolder);
-			}
-			finally
-			{
-				service.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
-			}
+					return null;
+				});
 		}
 	}
 }

@@ -71,7 +71,8 @@ namespace Melmeto.Tests.ConfigurationService
 
 					domain.Runner.Start("Melmeto.PolicyProcessingEngine.ConfigurationService", "Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
 
-					Assert.Equal("0", domain.Runner.ReadThroughClient());
+					// The configuration of the shipped declaration: its one connector.
+					Assert.Equal("1", domain.Runner.ReadThroughClient());
 					string published = File.ReadAllText(Path.Combine(domain.DataFolder, "Configs", "Configuration.Remoting.config"));
 					Assert.DoesNotContain("<Port>" + domain.Port + "</Port>", published);
 				}

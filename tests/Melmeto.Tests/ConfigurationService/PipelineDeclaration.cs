@@ -1,11 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
-using System.IO;
-using System.Text;
 using System.Windows.Forms;
 
-using Melmeto.Console.Host.Interfaces;
 using Melmeto.PolicyProcessingEngine;
 
 namespace Melmeto.Tests.ConfigurationService
@@ -16,70 +12,18 @@ namespace Melmeto.Tests.ConfigurationService
 	/// is in the build yet, so its connector, capability, operand and product adaptor classes are the small ones below;
 	/// its condition is the engine's own NoPolicy.
 	/// </summary>
-	public sealed class PipelineDeclaration : IDisposable
+	public sealed class PipelineDeclaration : Melmeto.Tests.PolicyEngine.TestDeclaration
 	{
-		private readonly byte[] m_shipped;
-
-		public PipelineDeclaration()
+		public PipelineDeclaration() : base( Xml )
 		{
-			if( File.Exists( MelmetoDeclaration.DeclarationFileName ) )
-				m_shipped = File.ReadAllBytes( MelmetoDeclaration.DeclarationFileName );
-			File.WriteAllText( MelmetoDeclaration.DeclarationFileName, Xml, Encoding.UTF8 );
 		}
 
-		public void Dispose()
-		{
-			if( m_shipped != null )
-				File.WriteAllBytes( MelmetoDeclaration.DeclarationFileName, m_shipped );
-			else
-				File.Delete( MelmetoDeclaration.DeclarationFileName );
-		}
+		public static new readonly Guid ConnectorId = new Guid( "6b5ba9fe-1a2b-4c3d-9e4f-0a1b2c3d4e66" );
+		public static new readonly Guid CapabilityId = new Guid( "7c6cbaff-2b3c-4d4e-8f50-1b2c3d4e5f77" );
 
-		public static readonly Guid ConnectorId = new Guid( "6b5ba9fe-1a2b-4c3d-9e4f-0a1b2c3d4e66" );
-		public static readonly Guid CapabilityId = new Guid( "7c6cbaff-2b3c-4d4e-8f50-1b2c3d4e5f77" );
-
-		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
-<MelmetoDeclaration>
-  <Version>1</Version>
-  <Id>8d7dcb00-3c4d-4e5f-9061-2c3d4e5f6088</Id>
-  <BaseFolder>MelmetoPipelineTests</BaseFolder>
-  <ConnectorDeclarations>
-    <ConnectorDeclaration>
-      <Id>6b5ba9fe-1a2b-4c3d-9e4f-0a1b2c3d4e66</Id>
-      <Name>Pipeline Test Connector</Name>
-      <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-      <SettingsClass>Melmeto.Tests.ConfigurationService.PipelineConnectorSettings</SettingsClass>
-      <ImplementationClass>Melmeto.Tests.ConfigurationService.PipelineConnector</ImplementationClass>
-      <CapabilityDeclarations>
-        <CapabilityDeclaration>
-          <Id>7c6cbaff-2b3c-4d4e-8f50-1b2c3d4e5f77</Id>
-          <Name>Pipeline Test Capability</Name>
-          <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-          <SettingsClass>Melmeto.Tests.ConfigurationService.PipelineCapabilitySettings</SettingsClass>
-          <ImplementationClass>Melmeto.Tests.ConfigurationService.PipelineCapability</ImplementationClass>
-          <ConfigurationClass>Melmeto.Tests.ConfigurationService.PipelineCapabilityConfiguration</ConfigurationClass>
-        </CapabilityDeclaration>
-      </CapabilityDeclarations>
-      <ConditionDeclarations>
-        <ConditionDeclaration>
-          <Id>9e8edc11-4d5e-4f60-a172-3d4e5f607199</Id>
-          <Name>No policy</Name>
-          <AssemblyFile>Melmeto.PolicyProcessingEngine.dll</AssemblyFile>
-          <ImplementationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Implementation</ImplementationClass>
-          <ConfigurationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Configuration</ConfigurationClass>
-        </ConditionDeclaration>
-      </ConditionDeclarations>
-    </ConnectorDeclaration>
-  </ConnectorDeclarations>
-  <ReleaseInformation>
-    <ReleaseId>af9fed22-5e6f-4071-b283-4e5f607182aa</ReleaseId>
-    <ReleaseFamily>Melmeto Pipeline Tests</ReleaseFamily>
-  </ReleaseInformation>
-  <ProductAdaptorDeclaration>
-    <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-    <ImplementationClass>Melmeto.Tests.ConfigurationService.PipelineProductAdaptor</ImplementationClass>
-  </ProductAdaptorDeclaration>
-</MelmetoDeclaration>";
+		private static readonly string Xml = Declaration( "Pipeline Test", "Melmeto Pipeline Tests", new[] { "8d7dcb00-3c4d-4e5f-9061-2c3d4e5f6088", ConnectorId.ToString(),
+			CapabilityId.ToString(), "9e8edc11-4d5e-4f60-a172-3d4e5f607199", "af9fed22-5e6f-4071-b283-4e5f607182aa" }, typeof( Melmeto.Tests.PolicyEngine.TestConnectorSettings ),
+			typeof( PipelineCapabilitySettings ), typeof( Melmeto.Tests.PolicyEngine.TestCapabilityConfiguration ), typeof( PipelineProductAdaptor ), typeof( PipelineConnector ), typeof( PipelineCapability ) );
 	}
 
 	/// <summary>
@@ -108,23 +52,10 @@ namespace Melmeto.Tests.ConfigurationService
 		public override string DisplayName { get { return "Test message"; } }
 	}
 
-	public class PipelineConnectorSettings : ConnectorSettings
-	{
-		public override Control EditPanel { get { return null; } }
-	}
-
 	public class PipelineCapabilitySettings : CapabilitySettings
 	{
 		public override CapabilityResources Resources { get { return new PipelineCapabilityResources(); } }
 		public override Control EditPanel { get { return null; } }
-	}
-
-	public class PipelineCapabilityConfiguration : CapabilityConfiguration
-	{
-		public override Control[] ConfigurationPanels { get { return new Control[0]; } }
-		public override Control[] WizardPanels { get { return new Control[0]; } }
-		public override Icon Icon { get { return null; } }
-		protected override void DefineProperties() { }
 	}
 
 	public class PipelineConnectorResources : ConnectorResources
@@ -195,20 +126,11 @@ namespace Melmeto.Tests.ConfigurationService
 		public override string EmptyPolicyListPrompt { get { return "EmptyPolicyListPrompt"; } }
 	}
 
-	public class PipelineProductAdaptor : ProductAdaptor
+	public class PipelineProductAdaptor : Melmeto.Tests.PolicyEngine.TestProductAdaptor
 	{
 		public override string ProductName { get { return "Pipeline Tests"; } }
 		public override string FullProductName { get { return "Melmeto Pipeline Tests"; } }
-		public override string SaveConfigurationMessage { get { return string.Empty; } }
 		public override Guid PrimaryConnector { get { return PipelineDeclaration.ConnectorId; } }
-		public override bool UsesRemoteDeployment { get { return false; } }
-		public override bool UsePickupFolderForStatusMails { get { return false; } }
-		public override bool HasConfigurationWizard { get { return false; } }
-		public override string SystemSender { get { return "system@example.test"; } }
-		public override void InitializeUI( IContainer container ) { }
-		public override IMelmetoSplashForm CreateSplashForm() { return null; }
-		public override IPPEConfigurationWizard CreateConfigurationWizard() { return null; }
 		public override ConnectorResources GetConnectorResources( Guid connectorId ) { return new PipelineConnectorResources(); }
-		protected override void DefineProperties() { }
 	}
 }

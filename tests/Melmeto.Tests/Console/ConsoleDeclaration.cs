@@ -21,37 +21,9 @@ namespace Melmeto.Tests.Console
 		public static new readonly Guid ConnectorId = new Guid( "6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61" );
 		public static new readonly Guid CapabilityId = new Guid( "7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72" );
 
-		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
-<MelmetoDeclaration>
-  <Version>1</Version>
-  <Id>8e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c83</Id>
-  <BaseFolder>MelmetoConsoleTests</BaseFolder>
-  <ConnectorDeclarations>
-    <ConnectorDeclaration>
-      <Id>6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61</Id>
-      <Name>Console Test Connector</Name>
-      <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-      <SettingsClass>Melmeto.Tests.Console.ActionConnectorSettings</SettingsClass>
-      <CapabilityDeclarations>
-        <CapabilityDeclaration>
-          <Id>7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72</Id>
-          <Name>Console Test Capability</Name>
-          <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-          <SettingsClass>Melmeto.Tests.PolicyEngine.TestCapabilitySettings</SettingsClass>
-          <ConfigurationClass>Melmeto.Tests.Console.PanelConfiguration</ConfigurationClass>
-        </CapabilityDeclaration>
-      </CapabilityDeclarations>
-    </ConnectorDeclaration>
-  </ConnectorDeclarations>
-  <ReleaseInformation>
-    <ReleaseId>9a4a98ed-bd4f-4f69-91d7-8d8c6fad7e95</ReleaseId>
-    <ReleaseFamily>Melmeto Console Tests</ReleaseFamily>
-  </ReleaseInformation>
-  <ProductAdaptorDeclaration>
-    <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-    <ImplementationClass>Melmeto.Tests.PolicyEngine.TestProductAdaptor</ImplementationClass>
-  </ProductAdaptorDeclaration>
-</MelmetoDeclaration>";
+		private static readonly string Xml = Declaration( "Console Test", "Melmeto Console Tests", new[] { "8e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c83", ConnectorId.ToString(),
+			CapabilityId.ToString(), null, "9a4a98ed-bd4f-4f69-91d7-8d8c6fad7e95" }, typeof( ActionConnectorSettings ), typeof( Melmeto.Tests.PolicyEngine.TestCapabilitySettings ),
+			typeof( PanelConfiguration ), typeof( Melmeto.Tests.PolicyEngine.TestProductAdaptor ) );
 	}
 
 	/// <summary>The connector's settings offer one action, in a titled group, whatever the console shows.</summary>

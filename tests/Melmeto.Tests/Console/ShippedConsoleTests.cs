@@ -3,27 +3,18 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 
 using Melmeto.Console;
 using Melmeto.Console.Host.Engine;
-using Melmeto.ManagementConsole;
-using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Xunit;
 
 namespace Melmeto.Tests.Console
 {
-	/// <summary>The console over the shipped declaration (bin/MelmetoDeclaration.Config), as the program starts it.</summary>
-	public class ShippedConsoleTests : IDisposable
+	/// <summary>The console over each product's declaration (the shipped one beside the engine, and those under Products/), as the program starts it.</summary>
+	public class ShippedConsoleTests : Melmeto.Tests.Shared.ConsoleTest
 	{
-		public void Dispose()
-		{
-			typeof( SnapInBase ).GetField( "s_SnapInInstance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-			MMCSnapIn.ConfigurationManager = null;
-		}
-
 		private static void Snapshot( Control control, string name )
 		{
 			string folder = Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath();
@@ -46,27 +37,29 @@ namespace Melmeto.Tests.Console
 			return indent + node.Text + Environment.NewLine + string.Concat( node.Nodes.Cast<TreeNode>().Select( n => Dump( n, indent + "  " ) ) );
 		}
 
-		[Fact( Skip = "Waits for one declaration per product (issue 7): on the whole shipped declaration MelmetoConfiguration.Create fails, as 027's and 041's Options classes share one XML type name." )]
-		public void ConsoleStarts_WithTheShippedDeclaration_AndShowsTheMailRulesConnectorsTree()
+		[Theory]
+		[InlineData( "", "Mail Disclaimers", "Disclaimers" )]
+		[InlineData( "ImageAnalyzer", "Image Analyzer", "Image Analyzer" )]
+		[InlineData( "OutlookSettings", "Signature Manager", "Outlook Signatures" )]
+		public void ConsoleStarts_WithTheProductsDeclaration_AndShowsItsConnectorsTree( string product, string connectorName, string capabilityName )
 		{
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
-			ConsoleHost host = new ConsoleHost( configuration );
-			MMCSnapIn.ConfigurationManager = host;
-			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();
-			using( MelmetoConsoleMDI window = new MelmetoConsoleMDI( host, snapIn ) )
+			using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( product ) )
+				Start( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ), product, connectorName, capabilityName );
+		}
+
+		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
+		{
+			RunConsole( configuration, snapIn =>
 			{
-				host.Start();
-				window.Show();
-				Application.DoEvents();
-				Snapshot( window, "ShippedConsole" );
+				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				Snapshot( window, "ShippedConsole" + product );
 
 				TreeNode root = window.ActiveConsole.Tree.Nodes.Cast<TreeNode>().Single();
 				string tree = Dump( root, "" );
-				File.WriteAllText( Path.Combine( Path.GetTempPath(), "ShippedConsole.txt" ), tree );
-				TreeNode mailRules = root.Nodes.Cast<TreeNode>().First( n => n.Text == "Mail Rules" );
-				Assert.Contains( "Disclaimers", mailRules.Nodes.Cast<TreeNode>().Select( n => n.Text ) );
-				window.SnapIn.IsModified = false;
-			}
+				File.WriteAllText( Path.Combine( Path.GetTempPath(), "ShippedConsole" + product + ".txt" ), tree );
+				TreeNode connector = root.Nodes.Cast<TreeNode>().Single( n => n.Text == connectorName );
+				Assert.Contains( capabilityName, connector.Nodes.Cast<TreeNode>().Select( n => n.Text ) );
+			} );
 		}
 	}
 }

@@ -20,30 +20,12 @@ namespace Melmeto.Tests.ImageAnalyzer
         private static readonly Guid RetentionJobId = new Guid("c0045c54-e0c4-47d9-98be-d8d61914e25b");
         private static readonly Guid EvidenceDatabaseProviderId = new Guid("cf886567-4681-4306-8f2c-5e828ce0f3ee");
 
-        /// <summary>The shipped declaration with the mail rules connector, its image analyzer capability and the evidence database only.</summary>
+        /// <summary>The image analyzer product's declaration with the mail rules connector, its image analyzer capability and the evidence database only.</summary>
         private static MelmetoConfiguration CreateConfiguration()
         {
             var xml = new XmlDocument();
-            xml.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MelmetoDeclaration.Config"));
-            foreach (XmlElement connector in xml.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
-            {
-                if (new Guid(connector["Id"].InnerText) != ImageAnalyzerAgentTests.MailRulesConnectorId)
-                {
-                    connector.ParentNode.RemoveChild(connector);
-                    continue;
-                }
-                foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
-                    if (new Guid(capability["Id"].InnerText) != ImageAnalyzerAgentTests.ImageAnalyzerCapabilityId) capability.ParentNode.RemoveChild(capability);
-                foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-                    feature.ParentNode.RemoveChild(feature);
-            }
-            foreach (XmlElement provider in xml.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-                if (new Guid(provider["Id"].InnerText) != EvidenceDatabaseProviderId) provider.ParentNode.RemoveChild(provider);
-                // The feature reads its settings from its parent as a Connector (and its console node hangs under the
-                // connector); the shipped declaration hosts it on the capability (Location Capability): see the report.
-                else provider["Location"].InnerText = "Connector";
-            foreach (XmlElement job in xml.SelectNodes("//JobDefinitionDeclaration").Cast<XmlElement>().ToList())
-                if (new Guid(job["Id"].InnerText) != RetentionJobId) job.ParentNode.RemoveChild(job);
+            xml.Load(PolicyEngine.ProductDeclaration.Path("ImageAnalyzer"));
+            Shared.ProgramDomain.Keep(xml, ImageAnalyzerAgentTests.MailRulesConnectorId, ImageAnalyzerAgentTests.ImageAnalyzerCapabilityId, EvidenceDatabaseProviderId, RetentionJobId);
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml.OuterXml)))
             {
                 return MelmetoConfiguration.Create(MelmetoDeclaration.Create(stream));

@@ -4,13 +4,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.ServiceProcess;
 using System.Threading;
-using System.Xml;
 
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Xunit;
 
 namespace Melmeto.Tests.ImageAnalyzer
@@ -98,58 +94,41 @@ namespace Melmeto.Tests.ImageAnalyzer
 		private static string s_App;
 
 		/// <summary>
-		/// The program folder (the test output with the shipped declaration), made once and kept: under Mono a later
-		/// AppDomain's template compiler still names the assembly files of the first one, so they must stay.
+		/// The program folder (the test output with the image analyzer product's declaration installed), made once and kept:
+		/// under Mono a later AppDomain's template compiler still names the assembly files of the first one, so they must stay.
 		/// </summary>
 		private static string App
 		{
 			get
 			{
 				if (s_App == null)
-				{
-					string app = Path.Combine(Path.GetTempPath(), "melmeto-ia-app-" + Guid.NewGuid().ToString("N"));
-					Directory.CreateDirectory(app);
-					foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-					{
-						File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-					}
-					File.Copy(Path.Combine(app, "MelmetoDeclaration.Config"), Path.Combine(app, "MelmetoDeclaration.Config.shipped"));
-					s_App = app;
-				}
-				File.Copy(Path.Combine(s_App, "MelmetoDeclaration.Config.shipped"), Path.Combine(s_App, "MelmetoDeclaration.Config"), true);
+					s_App = Shared.ProgramDomain.CopyBinaries(Path.Combine(Path.GetTempPath(), "melmeto-ia-app-" + Guid.NewGuid().ToString("N")));
+				File.Copy(PolicyEngine.ProductDeclaration.Path("ImageAnalyzer"), Path.Combine(s_App, "MelmetoDeclaration.Config"), true);
 				return s_App;
 			}
 		}
 
 		private static void Run(Melmeto.Capabilities.MailRules.ImageAnalyzer.Action action, Action<string[], string> check)
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-ia-" + Guid.NewGuid().ToString("N"));
-			string app = App;
-			WriteDeclaration(Path.Combine(app, "MelmetoDeclaration.Config"), Path.Combine(root, "data"));
-
-			// The evidence database as the installation ships it: created from the schema beside the assembly.
-			string data = Directory.CreateDirectory(Path.Combine(root, "data", "Data")).FullName;
-			using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
-			using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(app, "ImageAnalyzer.evdnc.sql")), connection))
+			using (var domain = new Shared.ProgramDomain("melmeto-ia-", App))
 			{
-				connection.Open();
-				command.ExecuteNonQuery();
-			}
+				// The product's declaration with the mail rules connector and its image analyzer capability only, and the template gallery.
+				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, MailRulesConnectorId, ImageAnalyzerCapabilityId,
+					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId));
 
-			string input = Directory.CreateDirectory(Path.Combine(root, "in")).FullName;
-			WriteMessage(Path.Combine(input, "suspect.eml"), "Holiday", Color.FromArgb(224, 172, 140));
-			WriteMessage(Path.Combine(input, "clean.eml"), "Blue sky", Color.FromArgb(40, 90, 200));
+				// The evidence database as the installation ships it: created from the schema beside the assembly.
+				string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;
+				using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
+				using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(domain.App, "ImageAnalyzer.evdnc.sql")), connection))
+				{
+					connection.Open();
+					command.ExecuteNonQuery();
+				}
 
-			AppDomain domain = AppDomain.CreateDomain("ImageAnalyzer", null, new AppDomainSetup { ApplicationBase = app });
-			try
-			{
-				var runner = (ImageAnalyzerAgentRunner)domain.CreateInstanceAndUnwrap(typeof(ImageAnalyzerAgentRunner).Assembly.FullName, typeof(ImageAnalyzerAgentRunner).FullName);
-				check(runner.Run(input, Path.Combine(root, "out"), action), data);
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-				try { Directory.Delete(root, true); } catch (IOException) { }
+				string input = Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName;
+				WriteMessage(Path.Combine(input, "suspect.eml"), "Holiday", Color.FromArgb(224, 172, 140));
+				WriteMessage(Path.Combine(input, "clean.eml"), "Blue sky", Color.FromArgb(40, 90, 200));
+				check(domain.Open<ImageAnalyzerAgentRunner>("ImageAnalyzer").Run(input, Path.Combine(domain.Root, "out"), action), data);
 			}
 		}
 
@@ -173,46 +152,9 @@ namespace Melmeto.Tests.ImageAnalyzer
 			message.Body = body.ToMessageBody();
 			message.WriteTo(file);
 		}
-
-		/// <summary>
-		/// The shipped declaration with the mail rules connector and its image analyzer capability only, and the
-		/// template gallery; data under the test folder, P1 on a free port.
-		/// </summary>
-		private static void WriteDeclaration(string file, string dataFolder)
-		{
-			var declaration = new XmlDocument();
-			declaration.Load(file);
-			declaration.DocumentElement["BaseFolder"].InnerText = dataFolder;
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
-			listener.Stop();
-			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId)
-				{
-					connector.ParentNode.RemoveChild(connector);
-					continue;
-				}
-				foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(capability["Id"].InnerText) != ImageAnalyzerCapabilityId) capability.ParentNode.RemoveChild(capability);
-				}
-				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(feature["Id"].InnerText) != Melmeto.Common.Gallery.Feature.Configuration.FeatureId) feature.ParentNode.RemoveChild(feature);
-				}
-			}
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(provider["Id"].InnerText) != GalleryProviderId) provider.ParentNode.RemoveChild(provider);
-			}
-			declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
-			declaration.Save(file);
-		}
 	}
 
-	public class ImageAnalyzerAgentRunner : MarshalByRefObject
+	public class ImageAnalyzerAgentRunner : Shared.AgentRunner
 	{
 		/// <summary>
 		/// P1 runs; a client adds an all-mail image analyzer policy with the given action, a header for monitored mail
@@ -221,17 +163,8 @@ namespace Melmeto.Tests.ImageAnalyzer
 		/// </summary>
 		public string[] Run(string inputFolder, string outputFolder, Melmeto.Capabilities.MailRules.ImageAnalyzer.Action action)
 		{
-			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
-			var service = (ServiceBase)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melmeto.PolicyProcessingEngine.ConfigurationService.exe"))
-				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
-			service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
-			try
-			{
-				using (var client = new MelmetoInstallation())
+			return Run("Melmeto.Capabilities.MailRules.ImageAnalyzer", "Melmeto.Capabilities.MailRules.ImageAnalyzer.IAFactory", inputFolder, outputFolder, configuration =>
 				{
-					var changed = new ManualResetEvent(false);
-					client.ClientConfigurationChanged += (sender, args) => changed.Set();
-					MelmetoConfiguration configuration = client.Configuration;
 					Connector connector = configuration.Connectors[ImageAnalyzerAgentTests.MailRulesConnectorId];
 					((Melmeto.Connectors.MailRules.Settings)connector.Settings).HandledMessageClasses.Add("IPM.Note");
 					Capability capability = connector[ImageAnalyzerAgentTests.ImageAnalyzerCapabilityId];
@@ -253,16 +186,8 @@ namespace Melmeto.Tests.ImageAnalyzer
 					// As the console's condition editor makes it for a policy on every message.
 					policy.Conditions.Add(new Condition(connector.Declaration.ConditionDeclarations[new Guid("4c642c09-fbfb-5743-aba0-d395ddb55a92")], policy));
 					capability.Policies.Add(policy);
-					client.SaveConfiguration(configuration, Guid.NewGuid());
-					changed.WaitOne(60000);
-				}
-
-				return TransportHost.Program.Run("Melmeto.Capabilities.MailRules.ImageAnalyzer", "Melmeto.Capabilities.MailRules.ImageAnalyzer.IAFactory", inputFolder, outputFolder).ToArray();
-			}
-			finally
-			{
-				service.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
-			}
+					return null;
+				});
 		}
 	}
 }

@@ -1,16 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.ServiceProcess;
-using System.Threading;
-using System.Xml;
 
 using Melmeto.Common.Gallery.Feature;
 using Melmeto.Connectors.MailRules.Templates;
 using Melmeto.Data.Templates;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Xunit;
 
 namespace Melmeto.Tests.MailRules
@@ -191,26 +186,15 @@ namespace Melmeto.Tests.MailRules
 		/// </summary>
 		internal static void RunAgent(string scenario, Action<string> writeMessages, Action<string[]> check)
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-mailrules-" + Guid.NewGuid().ToString("N"));
-			string app = Path.Combine(root, "app");
-			Directory.CreateDirectory(app);
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			using (var domain = new Shared.ProgramDomain("melmeto-mailrules-"))
 			{
-				File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-			}
-			WriteDeclaration(Path.Combine(app, "MelmetoDeclaration.Config"), Path.Combine(root, "data"), scenario == "testPolicy");
-			writeMessages(Directory.CreateDirectory(Path.Combine(root, "in")).FullName);
-
-			AppDomain domain = AppDomain.CreateDomain("MailRules", null, new AppDomainSetup { ApplicationBase = app });
-			try
-			{
-				var runner = (DisclaimerAgentRunner)domain.CreateInstanceAndUnwrap(typeof(DisclaimerAgentRunner).Assembly.FullName, typeof(DisclaimerAgentRunner).FullName);
-				check(runner.Run(Path.Combine(root, "in"), Path.Combine(root, "out"), scenario));
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-				try { Directory.Delete(root, true); } catch (IOException) { }
+				// The shipped declaration with the mail rules connector only, with its disclaimer capability, the template
+				// gallery and the Sent Items (and, for the Test Policy scenario, the Test Policy) feature.
+				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, new[] { MailRulesConnectorId, DisclaimerCapabilityId,
+					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId, SentItemsFeatureId, SentItemsProviderId }
+					.Concat(scenario == "testPolicy" ? new[] { TestPolicyFeatureId, TestPolicyProviderId } : new Guid[0]).ToArray()));
+				writeMessages(Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName);
+				check(domain.Open<DisclaimerAgentRunner>("MailRules").Run(Path.Combine(domain.Root, "in"), Path.Combine(domain.Root, "out"), scenario));
 			}
 		}
 
@@ -228,48 +212,9 @@ namespace Melmeto.Tests.MailRules
 			message.Body = body;
 			message.WriteTo(Path.Combine(folder, name + ".eml"));
 		}
-
-		/// <summary>
-		/// The shipped declaration with the mail rules connector only, with its disclaimer capability, its conditions and
-		/// the template gallery; data under the test folder, P1 on a free port.
-		/// </summary>
-		private static void WriteDeclaration(string file, string dataFolder, bool testPolicy)
-		{
-			var declaration = new XmlDocument();
-			declaration.Load(file);
-			declaration.DocumentElement["BaseFolder"].InnerText = dataFolder;
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
-			listener.Stop();
-			foreach (XmlElement connector in declaration.SelectNodes("//ConnectorDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId)
-				{
-					connector.ParentNode.RemoveChild(connector);
-					continue;
-				}
-				foreach (XmlElement capability in connector.SelectNodes("CapabilityDeclarations/CapabilityDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(capability["Id"].InnerText) != DisclaimerCapabilityId) capability.ParentNode.RemoveChild(capability);
-				}
-				foreach (XmlElement feature in connector.SelectNodes("FeatureDeclarations/FeatureDeclaration").Cast<XmlElement>().ToList())
-				{
-					if (new Guid(feature["Id"].InnerText) != Melmeto.Common.Gallery.Feature.Configuration.FeatureId && new Guid(feature["Id"].InnerText) != SentItemsFeatureId
-						&& !(testPolicy && new Guid(feature["Id"].InnerText) == TestPolicyFeatureId)) feature.ParentNode.RemoveChild(feature);
-				}
-			}
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(provider["Id"].InnerText) != GalleryProviderId && new Guid(provider["Id"].InnerText) != SentItemsProviderId
-					&& !(testPolicy && new Guid(provider["Id"].InnerText) == TestPolicyProviderId)) provider.ParentNode.RemoveChild(provider);
-			}
-			declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
-			declaration.Save(file);
-		}
 	}
 
-	public class DisclaimerAgentRunner : MarshalByRefObject
+	public class DisclaimerAgentRunner : Shared.AgentRunner
 	{
 		/// <summary>
 		/// As the console's Test Policy action: the composed message (a group member's mail) runs through the
@@ -311,31 +256,16 @@ namespace Melmeto.Tests.MailRules
 			}
 		}
 
-		private static ServiceBase Start()
-		{
-			var service = (ServiceBase)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melmeto.PolicyProcessingEngine.ConfigurationService.exe"))
-				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
-			service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
-			return service;
-		}
-
 		/// <summary>
-		/// P1 runs; a client adds a disclaimer template to the connector's gallery and a Sales Team policy that uses
+		/// P1 runs; a client adds a disclaimer template to the disclaimer capability's gallery and a Sales Team policy that uses
 		/// it, set as the scenario asks, and saves; then the transport host runs the input folder through 007's agent factory.
 		/// </summary>
 		public string[] Run(string inputFolder, string outputFolder, string scenario)
 		{
-			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
-			ServiceBase service = Start();
-			try
-			{
-				using (var client = new MelmetoInstallation())
+			return Run("Melmeto.Connectors.MailRules", "Melmeto.Connectors.MailRules.Transport.Factory", inputFolder, outputFolder, configuration =>
 				{
-					var changed = new ManualResetEvent(false);
-					client.ClientConfigurationChanged += (sender, args) => changed.Set();
-					MelmetoConfiguration configuration = client.Configuration;
 					Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
-					var gallery = (Melmeto.Common.Gallery.Feature.Configuration)connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+					var gallery = (Melmeto.Common.Gallery.Feature.Configuration)connector.Capabilities[DisclaimerAgentTests.DisclaimerCapabilityId].Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 						.First(f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId).Configuration;
 					var category = new Category("Disclaimers");
 					gallery.Categories.Add(category);
@@ -394,18 +324,8 @@ namespace Melmeto.Tests.MailRules
 						sentItems.FeatureSettings.CacheFolder = Directory.CreateDirectory(outputFolder + ".sentitems").FullName;
 						sentItems.FeatureSettings.Enabled = true;
 					}
-					if (scenario == "testPolicy")
-						return RunTestPolicy(connector);
-					client.SaveConfiguration(configuration, Guid.NewGuid());
-					changed.WaitOne(60000);
-				}
-
-				return TransportHost.Program.Run("Melmeto.Connectors.MailRules", "Melmeto.Connectors.MailRules.Transport.Factory", inputFolder, outputFolder).ToArray();
-			}
-			finally
-			{
-				service.GetType().GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
-			}
+					return scenario == "testPolicy" ? RunTestPolicy(connector) : null;
+				});
 		}
 	}
 }

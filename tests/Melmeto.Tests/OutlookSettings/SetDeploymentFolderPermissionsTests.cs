@@ -10,12 +10,12 @@ namespace Melmeto.Tests.OutlookSettings
 	public class SetDeploymentFolderPermissionsTests
 	{
 
-		private static readonly string Tool = Path.Combine(Path.GetDirectoryName(typeof(SetDeploymentFolderPermissionsTests).Assembly.Location),
+		internal static readonly string Tool = Path.Combine(Path.GetDirectoryName(typeof(SetDeploymentFolderPermissionsTests).Assembly.Location),
 			"Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions.exe");
 
-		private static int Run(string arguments, out string output, out string error)
+		internal static int Run(string arguments, out string output, out string error, string tool = null)
 		{
-			var start = new ProcessStartInfo("mono", "\"" + Tool + "\" " + arguments)
+			var start = new ProcessStartInfo("mono", "\"" + (tool ?? Tool) + "\" " + arguments)
 			{
 				UseShellExecute = false,
 				RedirectStandardOutput = true,

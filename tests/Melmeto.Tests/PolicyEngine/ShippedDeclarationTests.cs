@@ -8,27 +8,17 @@ using Xunit;
 namespace Melmeto.Tests.PolicyEngine
 {
 	/// <summary>
-	/// The declaration shipped beside the engine (054 MelmetoDeclaration.Config): it loads, and every connector,
-	/// capability, condition, feature, scenario, service provider and job class it names is created from its assembly file.
+	/// The declaration of each product (054's shipped beside the engine, 024's and 041's under Products/): it loads, and the
+	/// product adaptor and every connector, capability, condition, feature, scenario, service provider and job class it
+	/// names is created from its assembly file.
 	/// </summary>
 	public class ShippedDeclarationTests
 	{
-		/// <summary>
-		/// Declared assembly files, or class name beginnings, whose classes are still listed in their part's
-		/// Compile Remove: 027's features (issue 15); 019's Ethical walls wizard (issue 14), which needs 007's
-		/// Between and Correspondent conditions.
-		/// </summary>
-		private static readonly string[] Pending =
-		{
-			"Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard.EthicalWallsWizard",
-			"Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.",
-		};
-
 		private readonly List<string> m_failed = new List<string>();
 
 		private void Created( string assemblyFile, string className, Func<object> create )
 		{
-			if( string.IsNullOrEmpty( className ) || Pending.Any( p => p == assemblyFile || className.StartsWith( p ) ) )
+			if( string.IsNullOrEmpty( className ) )
 				return;
 			try
 			{
@@ -57,12 +47,21 @@ namespace Melmeto.Tests.PolicyEngine
 			Created( feature.AssemblyFile, feature.ConfigurationClass, () => feature.CreateFeatureConfiguration( null ) );
 		}
 
-		[Fact]
-		public void ShippedDeclarationLoadsAndCreatesTheClassesItNames()
+		[Theory]
+		[InlineData( "" )]
+		[InlineData( "ImageAnalyzer" )]
+		[InlineData( "OutlookSettings" )]
+		public void ProductDeclarationLoadsAndCreatesTheClassesItNames( string product )
 		{
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			using( new ProductDeclaration( product ) )
+				CreateAll( MelmetoDeclaration.Create() );
+			Assert.True( m_failed.Count == 0, string.Join( "\n", m_failed ) );
+		}
 
-			Assert.NotNull( declaration.ProductAdaptorDeclaration.ProductAdaptor );
+		private void CreateAll( MelmetoDeclaration declaration )
+		{
+			ProductAdaptorDeclaration adaptor = declaration.ProductAdaptorDeclaration;
+			Created( adaptor.AssemblyFile, adaptor.ImplementationClass, () => adaptor.ProductAdaptor );
 			foreach( ConnectorDeclaration connector in declaration.ConnectorDeclarations )
 			{
 				Created( connector.AssemblyFile, connector.SettingsClass, () => connector.CreateSettings() );
@@ -93,8 +92,6 @@ namespace Melmeto.Tests.PolicyEngine
 			}
 			foreach( JobDefinitionDeclaration job in declaration.JobDefinitionDeclarations )
 				Created( job.AssemblyFileName, job.Class, () => job.CreateImplementation() );
-
-			Assert.True( m_failed.Count == 0, string.Join( "\n", m_failed ) );
 		}
 	}
 }

@@ -50,47 +50,60 @@ namespace Melmeto.Tests.PolicyEngine
 		public static readonly Guid ConnectorId = new Guid( "1c0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a11" );
 		public static readonly Guid CapabilityId = new Guid( "2d1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b22" );
 
-		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
+		private static readonly string Xml = Declaration( "Test", "Melmeto Tests", new[] { "3e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c33", ConnectorId.ToString(), CapabilityId.ToString(),
+			"4f3f87dc-ac3e-4e58-80c6-7c7b5e9c6d44", "5a4a98ed-bd4f-4f69-91d7-8d8c6fad7e55" }, typeof( TestConnectorSettings ), typeof( TestCapabilitySettings ), typeof( TestCapabilityConfiguration ), typeof( TestProductAdaptor ) );
+
+		/// <summary>
+		/// A declaration of one connector ("{name} Connector") with one capability ("{name} Capability") and, where its id is
+		/// given, the engine's NoPolicy condition; the other classes are the tests'. ids: the declaration's, the connector's,
+		/// the capability's, the condition's (or null) and the release's. Its data folder: Melmeto{name less "Test"}Tests.
+		/// </summary>
+		protected static string Declaration( string name, string releaseFamily, string[] ids, Type connectorSettings, Type capabilitySettings, Type configuration,
+			Type productAdaptor, Type connector = null, Type capability = null )
+		{
+			return @"<?xml version=""1.0"" encoding=""utf-8""?>
 <MelmetoDeclaration>
   <Version>1</Version>
-  <Id>3e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c33</Id>
-  <BaseFolder>MelmetoTests</BaseFolder>
+  <Id>" + ids[0] + @"</Id>
+  <BaseFolder>Melmeto" + name.Replace( "Test", "" ).Trim() + @"Tests</BaseFolder>
   <ConnectorDeclarations>
     <ConnectorDeclaration>
-      <Id>1c0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a11</Id>
-      <Name>Test Connector</Name>
+      <Id>" + ids[1] + @"</Id>
+      <Name>" + name + @" Connector</Name>
       <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-      <SettingsClass>Melmeto.Tests.PolicyEngine.TestConnectorSettings</SettingsClass>
+      <SettingsClass>" + connectorSettings.FullName + "</SettingsClass>" + ( connector == null ? "" : @"
+      <ImplementationClass>" + connector.FullName + "</ImplementationClass>" ) + @"
       <CapabilityDeclarations>
         <CapabilityDeclaration>
-          <Id>2d1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b22</Id>
-          <Name>Test Capability</Name>
+          <Id>" + ids[2] + @"</Id>
+          <Name>" + name + @" Capability</Name>
           <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-          <SettingsClass>Melmeto.Tests.PolicyEngine.TestCapabilitySettings</SettingsClass>
-          <ConfigurationClass>Melmeto.Tests.PolicyEngine.TestCapabilityConfiguration</ConfigurationClass>
+          <SettingsClass>" + capabilitySettings.FullName + "</SettingsClass>" + ( capability == null ? "" : @"
+          <ImplementationClass>" + capability.FullName + "</ImplementationClass>" ) + @"
+          <ConfigurationClass>" + configuration.FullName + @"</ConfigurationClass>
         </CapabilityDeclaration>
-      </CapabilityDeclarations>
+      </CapabilityDeclarations>" + ( ids[3] == null ? "" : @"
       <ConditionDeclarations>
         <ConditionDeclaration>
-          <Id>4f3f87dc-ac3e-4e58-80c6-7c7b5e9c6d44</Id>
+          <Id>" + ids[3] + @"</Id>
           <Name>No policy</Name>
           <AssemblyFile>Melmeto.PolicyProcessingEngine.dll</AssemblyFile>
           <ImplementationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Implementation</ImplementationClass>
           <ConfigurationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Configuration</ConfigurationClass>
         </ConditionDeclaration>
-      </ConditionDeclarations>
+      </ConditionDeclarations>" ) + @"
     </ConnectorDeclaration>
   </ConnectorDeclarations>
   <ReleaseInformation>
-    <ReleaseId>5a4a98ed-bd4f-4f69-91d7-8d8c6fad7e55</ReleaseId>
-    <ReleaseFamily>Melmeto Tests</ReleaseFamily>
+    <ReleaseId>" + ids[4] + @"</ReleaseId>
+    <ReleaseFamily>" + releaseFamily + @"</ReleaseFamily>
   </ReleaseInformation>
   <ProductAdaptorDeclaration>
     <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-    <ImplementationClass>Melmeto.Tests.PolicyEngine.TestProductAdaptor</ImplementationClass>
+    <ImplementationClass>" + productAdaptor.FullName + @"</ImplementationClass>
   </ProductAdaptorDeclaration>
 </MelmetoDeclaration>";
-
+		}
 	}
 
 	public class TestConnectorSettings : ConnectorSettings

@@ -48,18 +48,6 @@ namespace Melmeto.Tests.SentItems
 			declaration.Load(Path.Combine(app, "MelmetoDeclaration.Config"));
 			declaration.DocumentElement["BaseFolder"].InnerText = Path.Combine(root, "data");
 			declaration.DocumentElement["ConfigurationServicePort"].InnerText = FreePort().ToString();
-			// The shipped declaration less the image analyzer's feature providers (027, still coming in) and the Outlook
-			// Settings connector (with it P1 can't make the configuration yet: 027 and 041 each have an XML type "Options",
-			// and the anti-spam features go on every connector).
-			foreach (XmlElement connector in declaration.SelectNodes("/*/ConnectorDeclarations/ConnectorDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(connector["Id"].InnerText) != MailRulesConnectorId) connector.ParentNode.RemoveChild(connector);
-			}
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (provider["FeatureDeclaration"] != null && provider["FeatureDeclaration"]["AssemblyFile"].InnerText == "Melmeto.Capabilities.MailRules.ImageAnalyzer.dll")
-					provider.ParentNode.RemoveChild(provider);
-			}
 			declaration.Save(Path.Combine(app, "MelmetoDeclaration.Config"));
 
 			string sentItems = Path.Combine(root, "mailboxes", "alice@example.test", "Sent Items");

@@ -136,5 +136,25 @@ namespace Melmeto.Tests.Templates
 			Assert.DoesNotContain("Fax: ", html);
 			Assert.DoesNotContain("Mobile: ", html);
 		}
+
+		/// <summary>The signature palette's contact block binds its rows to the Signature imprint's properties by type.</summary>
+		[Fact]
+		public void SignatureContactBlockShowsTheSendersNumbersAndAddress()
+		{
+			var template = new DisclaimerTemplate { Name = "Signature contact block" };
+			template.PlainTextPart = new PlainTextPart();
+			new TemplateDesigner(template);
+			var block = (NewContactBlock)new NewContactBlock().CreateFragment(template.PlainTextPart);
+			template.PlainTextPart.AddFragment(block);
+
+			var imprint = (Disclaimer)template.CreateImprint();
+			imprint.User = LocalDirectoryEntry.Create(DirectoryFixture.Alice, "telephoneNumber", "mail");
+
+			Assert.NotNull(block.TelephoneField);
+			string text = Render(imprint, new PlainTextWriter(new StringWriter()));
+			Assert.Contains("Tel: +44 20 7946 0002", text);
+			Assert.Contains("alice.green@melmeto.test", text);
+			Assert.DoesNotContain("Fax: ", text);
+		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 
 using Melmeto.Common.UI.Wizard;
@@ -9,65 +8,22 @@ using Melmeto.Connectors.MailRules.UI.Actions;
 using Melmeto.Connectors.MailRules.UI.Wizard;
 using Melmeto.Console;
 using Melmeto.Console.Elements;
-using Melmeto.Console.Host.Engine;
 using Melmeto.ManagementConsole;
-using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Xunit;
 
 namespace Melmeto.Tests.UI
 {
 	/// <summary>S1: a scenario wizard of the mail rules connector, launched from the console's action.</summary>
-	public class ScenarioWizardTests : IClassFixture<ScenarioDeclarationFixture>, IDisposable
+	public class ScenarioWizardTests : Melmeto.Tests.Shared.ConsoleTest, IClassFixture<ScenarioDeclarationFixture>
 	{
-		public void Dispose()
-		{
-			typeof( SnapInBase ).GetField( "s_SnapInInstance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-			MMCSnapIn.ConfigurationManager = null;
-		}
-
-		/// <summary>Runs the steps on the wizard form the console shows while <paramref name="open"/> runs.</summary>
-		private static void RunWizard( System.Action open, System.Action<Form> steps )
-		{
-			Exception failure = null;
-			Timer timer = new Timer { Interval = 100 };
-			timer.Tick += delegate
-			{
-				Form wizardForm = Application.OpenForms.OfType<WizardForm>().FirstOrDefault( f => f.Visible );
-				if( wizardForm == null )
-					return;
-				timer.Stop();
-				try
-				{
-					steps( wizardForm );
-				}
-				catch( Exception ex )
-				{
-					failure = ex;
-					wizardForm.Close();
-				}
-			};
-			timer.Start();
-			open();
-			timer.Dispose();
-			if( failure != null )
-				throw new Exception( "UI step failed: " + failure.Message, failure );
-		}
-
 		[Fact]
 		public void NewPolicyWizard_WithACondition_CreatesAPolicyThatJoinsTheTree()
 		{
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 			Capability capability = configuration.FindCapability( ScenarioDeclarationFixture.CapabilityId );
-			ConsoleHost host = new ConsoleHost( configuration );
-			MMCSnapIn.ConfigurationManager = host;
-			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();
-			using( MelmetoConsoleMDI window = new MelmetoConsoleMDI( host, snapIn ) )
+			RunConsole( configuration, snapIn =>
 			{
-				host.Start();
-				window.Show();
-				Application.DoEvents();
-
 				Policy created = null;
 				RunWizard( () => created = capability.Settings.CreatePolicy( snapIn ), wizardForm =>
 				{
@@ -84,8 +40,7 @@ namespace Melmeto.Tests.UI
 				Assert.Equal( "Weekend policy", policy.GeneralInfo.Name );
 				Assert.Equal( "No policy", policy.Conditions.Cast<Condition>().Single().Declaration.Name );
 				Assert.NotNull( snapIn.FindNode( policy ) );
-				snapIn.IsModified = false;
-			}
+			} );
 		}
 
 		[Fact]
@@ -102,49 +57,22 @@ namespace Melmeto.Tests.UI
 			};
 			scenario.PanelDeclarations.Add( new PanelDeclaration { AssemblyFile = "Melmeto.Tests.dll", Class = typeof( ScenarioNamePanel ).FullName } );
 
-			ConsoleHost host = new ConsoleHost( configuration );
-			MMCSnapIn.ConfigurationManager = host;
-			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();
-			using( MelmetoConsoleMDI window = new MelmetoConsoleMDI( host, snapIn ) )
+			RunConsole( configuration, snapIn =>
 			{
-				host.Start();
-				window.Show();
-				Application.DoEvents();
-
 				LaunchScenarioWizardAction action = new LaunchScenarioWizardAction( scenario, capability ) { SnapIn = snapIn };
 				Assert.Equal( "Footer scenario", action.Name );
 
-				Exception failure = null;
-				Timer timer = new Timer { Interval = 100 };
-				timer.Tick += delegate
+				RunWizard( action.Fire, wizardForm =>
 				{
-					Form wizardForm = Application.OpenForms.OfType<WizardForm>().FirstOrDefault( f => f.Visible );
-					if( wizardForm == null )
-						return;
-					timer.Stop();
-					try
-					{
-						UiScript.Find<TextBox>( wizardForm, "FooterName" ).Text = "Scenario footer";
-						UiScript.Click( wizardForm, "&Next >" );
-						UiScript.Click( wizardForm, "&Finish" );
-					}
-					catch( Exception ex )
-					{
-						failure = ex;
-						wizardForm.Close();
-					}
-				};
-				timer.Start();
-				action.Fire();
-				timer.Dispose();
-				if( failure != null )
-					throw new Exception( "UI step failed: " + failure.Message, failure );
+					UiScript.Find<TextBox>( wizardForm, "FooterName" ).Text = "Scenario footer";
+					UiScript.Click( wizardForm, "&Next >" );
+					UiScript.Click( wizardForm, "&Finish" );
+				} );
 
 				Policy policy = capability.Policies.Single();
 				Assert.Equal( "Scenario footer", policy.GeneralInfo.Name );
 				Assert.NotNull( snapIn.FindNode( policy ) );
-				snapIn.IsModified = false;
-			}
+			} );
 		}
 	}
 
@@ -197,45 +125,8 @@ namespace Melmeto.Tests.UI
 		{
 		}
 
-		private const string Xml = @"<?xml version=""1.0"" encoding=""utf-8""?>
-<MelmetoDeclaration>
-  <Version>1</Version>
-  <Id>8e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c83</Id>
-  <BaseFolder>MelmetoScenarioTests</BaseFolder>
-  <ConnectorDeclarations>
-    <ConnectorDeclaration>
-      <Id>6b0c54a9-7f0b-4b25-9d3f-4f4e2b6f3a61</Id>
-      <Name>Scenario Test Connector</Name>
-      <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-      <SettingsClass>Melmeto.Tests.Console.ActionConnectorSettings</SettingsClass>
-      <CapabilityDeclarations>
-        <CapabilityDeclaration>
-          <Id>7c1d65ba-8a1c-4c36-ae4a-5a5f3c7a4b72</Id>
-          <Name>Scenario Test Capability</Name>
-          <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-          <SettingsClass>Melmeto.Tests.UI.ScenarioCapabilitySettings</SettingsClass>
-          <ConfigurationClass>Melmeto.Tests.Console.PanelConfiguration</ConfigurationClass>
-        </CapabilityDeclaration>
-      </CapabilityDeclarations>
-      <ConditionDeclarations>
-        <ConditionDeclaration>
-          <Id>4f3f87dc-ac3e-4e58-80c6-7c7b5e9c6d44</Id>
-          <Name>No policy</Name>
-          <AssemblyFile>Melmeto.PolicyProcessingEngine.dll</AssemblyFile>
-          <ImplementationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Implementation</ImplementationClass>
-          <ConfigurationClass>Melmeto.PolicyProcessingEngine.UniversalConditions.NoPolicy.Configuration</ConfigurationClass>
-        </ConditionDeclaration>
-      </ConditionDeclarations>
-    </ConnectorDeclaration>
-  </ConnectorDeclarations>
-  <ReleaseInformation>
-    <ReleaseId>9a4a98ed-bd4f-4f69-91d7-8d8c6fad7e95</ReleaseId>
-    <ReleaseFamily>Melmeto Console Tests</ReleaseFamily>
-  </ReleaseInformation>
-  <ProductAdaptorDeclaration>
-    <AssemblyFile>Melmeto.Tests.dll</AssemblyFile>
-    <ImplementationClass>Melmeto.Tests.PolicyEngine.TestProductAdaptor</ImplementationClass>
-  </ProductAdaptorDeclaration>
-</MelmetoDeclaration>";
+		private static readonly string Xml = Declaration( "Scenario Test", "Melmeto Console Tests", new[] { "8e2e76cb-9b2d-4d47-bf5b-6b6a4d8b5c83",
+			Melmeto.Tests.Console.ConsoleDeclaration.ConnectorId.ToString(), CapabilityId.ToString(), "4f3f87dc-ac3e-4e58-80c6-7c7b5e9c6d44", "9a4a98ed-bd4f-4f69-91d7-8d8c6fad7e95" },
+			typeof( Melmeto.Tests.Console.ActionConnectorSettings ), typeof( ScenarioCapabilitySettings ), typeof( Melmeto.Tests.Console.PanelConfiguration ), typeof( Melmeto.Tests.PolicyEngine.TestProductAdaptor ) );
 	}
 }

@@ -19,7 +19,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Between
     /// <summary>
     /// Condition that matches a conversation between two parties, no matter their roles.
     /// </summary>
-    public class BetweenConditionImplementation : Implementation
+    public class BetweenConditionImplementation : Sender.Implementation
     {
         /// <summary>
         /// The four child conditions are created on first use and then reused for the life of this

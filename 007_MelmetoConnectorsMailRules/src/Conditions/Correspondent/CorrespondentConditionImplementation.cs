@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent
     /// <summary>
     /// Serves only as a container for the correspondent condition.
     /// </summary>
-    public class CorrespondentConditionImplementation : Melmeto.Connectors.MailRules.Conditions.People.Implementation
+    public class CorrespondentConditionImplementation : Melmeto.Connectors.MailRules.Conditions.Sender.Implementation
     {
     }
 }

@@ -4,7 +4,6 @@ using System;
 
 using Melmeto.Connectors.MailRules.Conditions.Recipient;
 using Melmeto.Connectors.MailRules.Conditions.Sender;
-using Melmeto.Connectors.MailRules.Messaging.TemplateIntegration;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Messaging;
 using Melmeto.Common;
@@ -46,6 +45,26 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent
                         return SenderTester.SubmittedTest(message, condition, ref summary);
                     case CorrespondentType.Recipient:
                         return RecipientTester.SubmittedTest(message, null, condition, ref summary);
+                }
+            }
+
+            throw new InvalidOperationException("Correspondent Type not supplied");
+        }
+
+        /// <summary>
+        /// Routed twin of SubmittedTest: the stored type selects the sender or recipient test.
+        /// </summary>
+        public static bool RoutedTest(PipelineRoutedMessage message, DirectoryCondition condition, ref string summary)
+        {
+            object value;
+            if (message.Properties.TryGetValue(propertyCorrespondentType, out value))
+            {
+                switch ((CorrespondentType)value)
+                {
+                    case CorrespondentType.Sender:
+                        return SenderTester.RoutedTest(message, condition, ref summary);
+                    case CorrespondentType.Recipient:
+                        return RecipientTester.RoutedTest(message, condition, ref summary);
                 }
             }
 

@@ -48,8 +48,9 @@ namespace Melmeto.Connectors.MailRules.Conditions.Sender
             MailUser testee;
 
             // When UseSenderAsFrom is false, the message From wins and the envelope sender is the
-            // fallback. When true, the order is reversed.
-            if (!settings.UseSenderAsFrom)
+            // fallback. When true, the order is reversed. Only the disclaimer capability has the setting;
+            // another capability's policy (image analyzer, auto responder) tests the From.
+            if (settings == null || !settings.UseSenderAsFrom)
             {
                 testee = sender ?? from;
             }

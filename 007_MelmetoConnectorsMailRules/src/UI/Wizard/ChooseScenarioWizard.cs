@@ -202,6 +202,13 @@ namespace Melmeto.Connectors.MailRules.UI.Wizard
                         m_CurrentWizard.Navigate(ControlActions.Back);
 
                     break;
+                case ControlActions.Finish:
+
+                    // The inner wizard finishes too, so its own finishing steps reach the policy.
+                    if (null != m_CurrentWizard)
+                        m_CurrentWizard.Navigate(ControlActions.Finish);
+
+                    break;
             }
 
             base.OnBeforeNavigate(e);

@@ -1,7 +1,6 @@
 using System.Text;
 using Melmeto.Connectors.MailRules.Conditions.People.Contact;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Contact
 {

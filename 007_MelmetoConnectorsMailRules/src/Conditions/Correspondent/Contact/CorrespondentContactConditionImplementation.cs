@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Contact
 	/// Contact test applied to the correspondent through CorrespondentTester, for both routed and
 	/// submitted messages.
 	/// </summary>
-	public class CorrespondentContactConditionImplementation : Implementation
+	public class CorrespondentContactConditionImplementation : People.Contact.Implementation
 	{
 		public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
 		{

@@ -5,7 +5,6 @@ using Melmeto.Connectors.MailRules.Conditions.People.Container;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.PipelineEngine;
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Container
 {
     /// <summary>

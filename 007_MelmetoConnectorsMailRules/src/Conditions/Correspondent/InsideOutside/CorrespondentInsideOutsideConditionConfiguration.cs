@@ -3,7 +3,6 @@ using Melmeto.Connectors.MailRules.Conditions.People.InsideOutside;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.PipelineEngine;
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.InsideOutside
 {
     /// <summary>

@@ -7,7 +7,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Manager
     /// Routed and submitted messages are both handed to CorrespondentTester along with this
     /// condition. The per-user match is the inherited manager test.
     /// </summary>
-    public class CorrespondentManagerConditionImplementation : Implementation
+    public class CorrespondentManagerConditionImplementation : People.Manager.Implementation
     {
         public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
         {

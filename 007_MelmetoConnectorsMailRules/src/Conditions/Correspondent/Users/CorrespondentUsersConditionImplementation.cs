@@ -7,7 +7,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Users
 	/// Both evaluation paths go through CorrespondentTester; membership in Users is the inherited
 	/// test.
 	/// </summary>
-	public class CorrespondentUsersConditionImplementation : Implementation
+	public class CorrespondentUsersConditionImplementation : People.Users.Implementation
 	{
 		#region Evaluation
 

@@ -1,7 +1,6 @@
 using Melmeto.Connectors.MailRules.Conditions.People.Address.Pattern;
 using Melmeto.Diagnostics;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Pattern
 {

@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Pattern
 	/// Both routed and submitted messages go through CorrespondentTester, passing this object so
 	/// the inherited pattern test is applied.
 	/// </summary>
-	public class CorrespondentAddressPatternConditionImplementation : Implementation
+	public class CorrespondentAddressPatternConditionImplementation : People.Address.Pattern.Implementation
 	{
 		public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
 		{

@@ -1,5 +1,4 @@
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Connectors.MailRules.Conditions.People.Address.Text;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Text

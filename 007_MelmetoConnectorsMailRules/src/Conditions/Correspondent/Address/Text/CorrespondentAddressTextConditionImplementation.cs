@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Text
 	/// Routes both message kinds through CorrespondentTester, which receives this object and so
 	/// applies the inherited text test.
 	/// </summary>
-	public class CorrespondentAddressTextConditionImplementation : Implementation
+	public class CorrespondentAddressTextConditionImplementation : People.Address.Text.Implementation
 	{
 		public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
 		{

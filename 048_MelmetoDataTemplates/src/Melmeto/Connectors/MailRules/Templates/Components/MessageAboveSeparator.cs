@@ -40,6 +40,12 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             DisplayName = DefaultDisplayName;
         }
 
+        public MessageAboveSeparator(IInsertableObject insertableObject, PartBase part)
+            : base(insertableObject, part)
+        {
+            DisplayName = DefaultDisplayName;
+        }
+
         public MessageAboveSeparator(MessageAboveSeparator other)
             : base(other)
         {

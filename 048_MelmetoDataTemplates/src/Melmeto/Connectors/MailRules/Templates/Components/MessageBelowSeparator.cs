@@ -56,6 +56,13 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             IncludeReplySeparator = true;
         }
 
+        public MessageBelowSeparator(IInsertableObject insertableObject, PartBase part)
+            : base(insertableObject, part)
+        {
+            DisplayName = DefaultDisplayName;
+            IncludeReplySeparator = true;
+        }
+
         /// <summary>
         /// Copies the flag explicitly here, because CopyFrom below calls only the base and does not
         /// carry it over.

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Melmeto.Console;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.Tests.UI;
+using Xunit;
+
+namespace Melmeto.Tests.ImageAnalyzer
+{
+	/// <summary>
+	/// The image analyzer product's first-use wizard (027, made by 024's product adaptor) as the console opens it on a
+	/// fresh configuration of the product: every page shows (a screenshot of the options page) and Finish keeps the
+	/// wizard's policy and marks the wizard done.
+	/// </summary>
+	public class ImageAnalyzerFirstUseWizardTests : Shared.ConsoleTest
+	{
+		[Fact]
+		public void FirstUseWizardOpensAndFinishKeepsItsPolicy()
+		{
+			// The image analyzer product's declaration (bin/Products/ImageAnalyzer), its data under a test folder.
+			var document = new XmlDocument();
+			document.Load(PolicyEngine.ProductDeclaration.Path("ImageAnalyzer"));
+			document.DocumentElement["BaseFolder"].InnerText = Path.Combine(Path.GetTempPath(), "melmeto-iaw-" + Guid.NewGuid().ToString("N"));
+			MelmetoDeclaration declaration;
+			using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(document.OuterXml)))
+				declaration = MelmetoDeclaration.Create(stream);
+			ProductAdaptor adaptor = declaration.ProductAdaptorDeclaration.ProductAdaptor;
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create(declaration);
+			string picture = null;
+			DialogResult result = DialogResult.None;
+			try
+			{
+				MMCSnapIn.ProductAdaptor = adaptor;
+				RunConsole(configuration, snapIn =>
+				{
+					Assert.True(adaptor.HasConfigurationWizard);
+					IPPEConfigurationWizard wizard = adaptor.CreateConfigurationWizard();
+					wizard.ConfigurationManager = MMCSnapIn.ConfigurationManager;
+					RunWizard(() => result = wizard.Show(), form =>
+					{
+						// Welcome, administrator mailbox, policy overview, conditions, then the options page.
+						for (int page = 0; page < 4; page++)
+							UiScript.Click(form, "&Next >");
+						picture = Screenshots.Save(form, Screenshots.Folder, "ImageAnalyzerFirstUseWizard");
+						UiScript.Click(form, "&Next >");
+						UiScript.Click(form, "&Next >");
+						UiScript.Click(form, "&Finish");
+					});
+				});
+			}
+			finally
+			{
+				MMCSnapIn.ProductAdaptor = null;
+			}
+
+			Assert.Equal(DialogResult.OK, result);
+			Assert.True(File.Exists(picture));
+			Capability capability = configuration.FindCapability(Melmeto.Capabilities.MailRules.ImageAnalyzer.Implementation.CapabilityId);
+			Assert.Equal("Wizard Generated Image Analyzer Policy", capability.Policies.Cast<Policy>().Single().GeneralInfo.Name);
+			Assert.True((bool)configuration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value);
+		}
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+using Melmeto.Console;
+using Melmeto.Console.Host.Engine;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.Tests.UI;
+using Xunit;
+
+namespace Melmeto.Tests.MailRules
+{
+	/// <summary>
+	/// The product's first-use wizard (005), as the console opens it on a configuration with no policy: every page
+	/// shows (a screenshot of the template page) and Finish keeps the wizard's disclaimer policy.
+	/// </summary>
+	public class FirstUseWizardTests : Melmeto.Tests.Shared.ConsoleTest, IClassFixture<MailRulesDeclaration>
+	{
+		[Fact]
+		public void FirstUseWizard_OpensOnAFreshConfiguration_AndFinishKeepsItsDisclaimerPolicy()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			ProductAdaptor adaptor = declaration.ProductAdaptorDeclaration.ProductAdaptor;
+			RunConsole( MelmetoConfiguration.Create( declaration ), snapIn =>
+			{
+				ConsoleHost host = (ConsoleHost)MMCSnapIn.ConfigurationManager;
+				Assert.True( adaptor.HasConfigurationWizard );
+				IPPEConfigurationWizard wizard = adaptor.CreateConfigurationWizard();
+				wizard.ConfigurationManager = host;
+				bool saved = false;
+				host.ConfigurationSaved += delegate { saved = true; };
+				string picture = Path.Combine( Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath(), "FirstUseWizard.png" );
+				File.Delete( picture );
+				DialogResult result = DialogResult.None;
+				RunWizard( () => result = wizard.Show(), form =>
+				{
+					// Welcome, administrator mailbox, disclaimer information, conditions, then the template page.
+					for( int page = 0; page < 4; page++ )
+						UiScript.Click( form, "&Next >" );
+					Assert.True( UiScript.Find<Control>( form, "templatesList" ).Visible );
+					Snapshot( form, picture );
+					UiScript.Click( form, "&Next >" );
+					UiScript.Click( form, "&Next >" );
+					UiScript.Click( form, "&Finish" );
+				} );
+
+				Assert.Equal( DialogResult.OK, result );
+				Assert.True( File.Exists( picture ) );
+				Capability disclaimers = host.MelmetoConfiguration.FindCapability( Melmeto.Connectors.MailRules.Disclaimers.Implementation.CapablityGuid );
+				Policy policy = disclaimers.Policies.Cast<Policy>().Single();
+				Assert.Equal( DisclaimerAgentTests.SenderConditionId, policy.Conditions.Cast<Condition>().Single().Declaration.Id );
+				Assert.True( (bool)host.MelmetoConfiguration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value );
+				Assert.True( saved );
+			} );
+		}
+
+		private static void Snapshot( Form form, string file )
+		{
+			for( int i = 0; i < 20; i++ )
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep( 10 );
+			}
+			Rectangle bounds = form.RectangleToScreen( form.ClientRectangle );
+			using( Bitmap bitmap = new Bitmap( bounds.Width, bounds.Height ) )
+			{
+				using( Graphics graphics = Graphics.FromImage( bitmap ) )
+					graphics.CopyFromScreen( bounds.Location, Point.Empty, bounds.Size );
+				bitmap.Save( file, ImageFormat.Png );
+			}
+		}
+	}
+}
