@@ -7,12 +7,17 @@ using System.Windows.Forms;
 
 using Melmeto.Console;
 using Melmeto.Console.Host.Engine;
+using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Xunit;
 
-namespace Melmeto.Tests.Console
+namespace Melmeto.Tests.ShippedConsole
 {
-	/// <summary>The console over each product's declaration (the shipped one beside the engine, and those under Products/), as the program starts it.</summary>
+	/// <summary>
+	/// The console over each product's declaration (the shipped one beside the engine, and those under Products/), as the
+	/// program starts it. A namespace (so a runner process) of its own: after the console tests connected to a P1 in
+	/// another domain, a later console window in the same Mono process could not create its handle.
+	/// </summary>
 	public class ShippedConsoleTests : Melmeto.Tests.Shared.ConsoleTest
 	{
 		private static void Snapshot( Control control, string name )
@@ -49,9 +54,14 @@ namespace Melmeto.Tests.Console
 
 		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
 		{
-			RunConsole( configuration, snapIn =>
+			ConsoleHost host = new ConsoleHost( configuration );
+			MMCSnapIn.ConfigurationManager = host;
+			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();
+			using( MelmetoConsoleMDI window = new MelmetoConsoleMDI( host, snapIn ) )
 			{
-				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				host.Start();
+				window.Show();
+				Application.DoEvents();
 				Snapshot( window, "ShippedConsole" + product );
 
 				TreeNode root = window.ActiveConsole.Tree.Nodes.Cast<TreeNode>().Single();
@@ -59,7 +69,8 @@ namespace Melmeto.Tests.Console
 				File.WriteAllText( Path.Combine( Path.GetTempPath(), "ShippedConsole" + product + ".txt" ), tree );
 				TreeNode connector = root.Nodes.Cast<TreeNode>().Single( n => n.Text == connectorName );
 				Assert.Contains( capabilityName, connector.Nodes.Cast<TreeNode>().Select( n => n.Text ) );
-			} );
+				window.SnapIn.IsModified = false;
+			}
 		}
 	}
 }
