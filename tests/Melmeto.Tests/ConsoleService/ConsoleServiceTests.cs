@@ -15,9 +15,10 @@ using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Melmeto.Tests.ConfigurationService;
+using Melmeto.Tests.Console;
 using Xunit;
 
-namespace Melmeto.Tests.Console
+namespace Melmeto.Tests.ConsoleService
 {
 	/// <summary>
 	/// The configuration service (P1) running in its own domain with the console test connector declared, and this
@@ -68,7 +69,11 @@ namespace Melmeto.Tests.Console
 		}
 	}
 
-	/// <summary>The console over the configuration service: what it saves reaches P1's clients, and it shows P1's operations.</summary>
+	/// <summary>
+	/// The console over the configuration service: what it saves reaches P1's clients, and it shows P1's operations. A
+	/// namespace (so a runner process) of its own: after it, later console windows of the same Mono process failed to
+	/// show or to register as open forms.
+	/// </summary>
 	public class ConsoleServiceTests : IClassFixture<ConsoleServiceFixture>, IDisposable
 	{
 		private readonly ConsoleHost m_host = new ConsoleHost( new MelmetoInstallation() );
