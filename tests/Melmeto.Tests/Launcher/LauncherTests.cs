@@ -26,9 +26,14 @@ namespace Melmeto.Tests.Launcher
 		}
 
 		[Fact]
-		public void MethodCallerReturnsTwoWhenTheMethodIsMissing()
+		public void LauncherReturnsTwoForATypeTheAssemblyLacks()
 		{
-			Assert.Equal(2, Melmeto.Launcher.MethodCaller.CallMethod(new FakeWizard(), "NoSuchMethod"));
+			string[] args =
+			{
+				"/assembly:\"" + typeof(FakeWizard).Assembly.Location + "\"",
+				"/type:Melmeto.Tests.Launcher.NoSuchWizard", "/location:960,540", "/mode:wizard", "/handle:0"
+			};
+			Assert.Equal(2, Melmeto.Launcher.Program.Main(args));
 		}
 	}
 }
