@@ -8,16 +8,18 @@ using System.Windows.Forms;
 using Melmeto.Console;
 using Melmeto.Console.Host.Engine;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.Tests.UI;
+using Melmeto.Tests.MailRules;
 using Xunit;
 
-namespace Melmeto.Tests.MailRules
+namespace Melmeto.Tests.UI
 {
 	/// <summary>
 	/// The product's first-use wizard (005), as the console opens it on a configuration with no policy: every page
-	/// shows (a screenshot of the template page) and Finish keeps the wizard's disclaimer policy.
+	/// shows (a screenshot of the template page) and Finish keeps the wizard's disclaimer policy. With the other console
+	/// tests, not the agent tests: a WinForms test in the agent tests' runner process crashed it at exit (a GDI+/X11
+	/// finalizer after the agents' AppDomains were unloaded).
 	/// </summary>
-	public class FirstUseWizardTests : Melmeto.Tests.Shared.ConsoleTest, IClassFixture<MailRulesDeclaration>
+	public class MailRulesFirstUseWizardTests : Melmeto.Tests.Shared.ConsoleTest, IClassFixture<MailRulesDeclaration>
 	{
 		[Fact]
 		public void FirstUseWizard_OpensOnAFreshConfiguration_AndFinishKeepsItsDisclaimerPolicy()
