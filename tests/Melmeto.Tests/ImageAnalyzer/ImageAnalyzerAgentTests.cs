@@ -94,27 +94,22 @@ namespace Melmeto.Tests.ImageAnalyzer
 		private static string s_App;
 
 		/// <summary>
-		/// The program folder (the test output with the image analyzer product's declaration installed), made once and kept:
-		/// under Mono a later AppDomain's template compiler still names the assembly files of the first one, so they must stay.
+		/// The program folder (a copy of the test output), made once and kept: under Mono a later AppDomain's template
+		/// compiler still names the assembly files of the first one, so they must stay.
 		/// </summary>
 		private static string App
 		{
-			get
-			{
-				if (s_App == null)
-					s_App = Shared.ProgramDomain.CopyBinaries(Path.Combine(Path.GetTempPath(), "melmeto-ia-app-" + Guid.NewGuid().ToString("N")));
-				File.Copy(PolicyEngine.ProductDeclaration.Path("ImageAnalyzer"), Path.Combine(s_App, "MelmetoDeclaration.Config"), true);
-				return s_App;
-			}
+			get { return s_App ?? (s_App = Shared.ProgramDomain.CopyBinaries(Path.Combine(Path.GetTempPath(), "melmeto-ia-app-" + Guid.NewGuid().ToString("N")))); }
 		}
 
 		private static void Run(Melmeto.Capabilities.MailRules.ImageAnalyzer.Action action, Action<string[], string> check)
 		{
 			using (var domain = new Shared.ProgramDomain("melmeto-ia-", App))
 			{
-				// The product's declaration with the mail rules connector and its image analyzer capability only, and the template gallery.
+				// The image analyzer product installed, its declaration with the mail rules connector and its image analyzer
+				// capability only, and the template gallery.
 				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, MailRulesConnectorId, ImageAnalyzerCapabilityId,
-					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId));
+					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId), "ImageAnalyzer");
 
 				// The evidence database as the installation ships it: created from the schema beside the assembly.
 				string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;

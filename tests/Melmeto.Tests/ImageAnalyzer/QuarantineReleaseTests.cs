@@ -74,60 +74,42 @@ namespace Melmeto.Tests.ImageAnalyzer
 
 		private static void Run(Action<QuarantineConsoleRunner, string, string> check)
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-iaq-" + Guid.NewGuid().ToString("N"));
-			string app = Directory.CreateDirectory(Path.Combine(root, "app")).FullName;
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
-				File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-			// The image analyzer product installed: its declaration beside the engine.
-			WriteDeclaration(PolicyEngine.ProductDeclaration.Path("ImageAnalyzer"), Path.Combine(app, "MelmetoDeclaration.Config"), Path.Combine(root, "data"));
-			string data = Directory.CreateDirectory(Path.Combine(root, "data", "Data")).FullName;
-			using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
-			using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(app, "ImageAnalyzer.evdnc.sql")), connection))
+			using (var domain = new Shared.ProgramDomain("melmeto-iaq-"))
 			{
-				connection.Open();
-				command.ExecuteNonQuery();
-			}
-			string replay = Directory.CreateDirectory(Path.Combine(root, "replay")).FullName;
+				// The image analyzer product installed (its declaration beside the engine), with the quarantine and evidence
+				// features only and no jobs.
+				domain.WriteDeclaration(declaration =>
+				{
+					foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
+					{
+						if (new Guid(provider["Id"].InnerText) != QuarantineProviderId && new Guid(provider["Id"].InnerText) != EvidenceProviderId)
+							provider.ParentNode.RemoveChild(provider);
+					}
+					declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
+				}, "ImageAnalyzer");
+				string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;
+				using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
+				using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(domain.App, "ImageAnalyzer.evdnc.sql")), connection))
+				{
+					connection.Open();
+					command.ExecuteNonQuery();
+				}
+				string replay = Directory.CreateDirectory(Path.Combine(domain.Root, "replay")).FullName;
 
-			// The Exchange 2010 server the transport server belongs to.
-			bool exchangeKeyMade = Registry.LocalMachine.OpenSubKey(ExchangeKey) == null;
-			if (exchangeKeyMade)
-				Registry.LocalMachine.CreateSubKey(ExchangeKey + @"\v14").Close();
-			AppDomain domain = AppDomain.CreateDomain("ImageAnalyzerQuarantine", null, new AppDomainSetup { ApplicationBase = app });
-			try
-			{
-				var runner = (QuarantineConsoleRunner)domain.CreateInstanceAndUnwrap(typeof(QuarantineConsoleRunner).Assembly.FullName, typeof(QuarantineConsoleRunner).FullName);
-				check(runner, replay, data);
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
+				// The Exchange 2010 server the transport server belongs to.
+				bool exchangeKeyMade = Registry.LocalMachine.OpenSubKey(ExchangeKey) == null;
 				if (exchangeKeyMade)
-					Registry.LocalMachine.DeleteSubKeyTree(ExchangeKey, false);
-				try { Directory.Delete(root, true); } catch (IOException) { }
+					Registry.LocalMachine.CreateSubKey(ExchangeKey + @"\v14").Close();
+				try
+				{
+					check(domain.Open<QuarantineConsoleRunner>("ImageAnalyzerQuarantine"), replay, data);
+				}
+				finally
+				{
+					if (exchangeKeyMade)
+						Registry.LocalMachine.DeleteSubKeyTree(ExchangeKey, false);
+				}
 			}
-		}
-
-		/// <summary>
-		/// The product's declaration with the quarantine and evidence features only and no jobs; data under the test
-		/// folder, P1 on a free port.
-		/// </summary>
-		private static void WriteDeclaration(string product, string file, string dataFolder)
-		{
-			var declaration = new XmlDocument();
-			declaration.Load(product);
-			declaration.DocumentElement["BaseFolder"].InnerText = dataFolder;
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
-			listener.Stop();
-			foreach (XmlElement provider in declaration.SelectNodes("//FeatureProviderDeclaration").Cast<XmlElement>().ToList())
-			{
-				if (new Guid(provider["Id"].InnerText) != QuarantineProviderId && new Guid(provider["Id"].InnerText) != EvidenceProviderId)
-					provider.ParentNode.RemoveChild(provider);
-			}
-			declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
-			declaration.Save(file);
 		}
 	}
 

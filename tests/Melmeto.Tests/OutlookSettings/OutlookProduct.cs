@@ -20,7 +20,7 @@ namespace Melmeto.Tests.OutlookSettings
 		public static XmlDocument Declaration(string baseFolder)
 		{
 			var document = new XmlDocument();
-			document.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Products", "OutlookSettings", "MelmetoDeclaration.Config"));
+			document.Load(PolicyEngine.ProductDeclaration.Path("OutlookSettings"));
 			document.DocumentElement["BaseFolder"].InnerText = baseFolder;
 			return document;
 		}

@@ -4,7 +4,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.ServiceProcess;
-using System.Xml;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Melmeto.Tests.DirectoryServices;
@@ -23,58 +22,45 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void ServiceStartDeploysExSyncCfgAndTheZipsOfTheGroupsUsers_AndThePermissionsToolReportsTheFolder()
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-outlooksettings-" + Guid.NewGuid().ToString("N"));
-			string app = Path.Combine(root, "app");
-			Directory.CreateDirectory(app);
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			using (var domain = new Shared.ProgramDomain("melmeto-outlooksettings-"))
 			{
-				File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-			}
-			// The product installed as its installer does it: its own declaration beside the engine.
-			XmlDocument declaration = OutlookProduct.Declaration(Path.Combine(root, "data"));
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString();
-			listener.Stop();
-			declaration.Save(Path.Combine(app, "MelmetoDeclaration.Config"));
-
-			AppDomain domain = AppDomain.CreateDomain("OutlookSettings", null, new AppDomainSetup { ApplicationBase = app });
-			var runner = (OutlookSettingsRunner)domain.CreateInstanceAndUnwrap(typeof(OutlookSettingsRunner).Assembly.FullName, typeof(OutlookSettingsRunner).FullName);
-			try
-			{
-				string deploymentFolder = Path.Combine(root, "deploy");
-				Directory.CreateDirectory(deploymentFolder);
-
-				runner.Run(deploymentFolder);
-
-				string cfg = Path.Combine(deploymentFolder, "ExSync.cfg");
-				Assert.True(File.Exists(cfg));
-				Assert.Contains("SignatureSource=" + deploymentFolder, File.ReadAllText(cfg));
-
-				// Only Alice is in the Sales Team: her zip, below her domain and OU, holds her settings with the
-				// signature rendered from her directory fields.
-				string[] zips = Directory.GetFiles(deploymentFolder, "*.zip", SearchOption.AllDirectories);
-				Assert.Equal(new[] { "Alice Green.zip" }, zips.Select(Path.GetFileName).ToArray());
-				using (ZipArchive zip = ZipFile.OpenRead(zips[0]))
+				// The product installed as its installer does it: its own declaration beside the engine.
+				domain.WriteDeclaration(declaration => { }, "OutlookSettings");
+				var runner = domain.Open<OutlookSettingsRunner>("OutlookSettings");
+				try
 				{
-					ZipArchiveEntry settings = zip.GetEntry("OutlookUser.xml");
-					Assert.NotNull(settings);
-					string xml = new StreamReader(settings.Open()).ReadToEnd();
-					Assert.Contains("Sales signature", xml);
-					Assert.Contains("Alice Green, Account Manager, Melmeto Test", xml);
-				}
+					string deploymentFolder = Path.Combine(domain.Root, "deploy");
+					Directory.CreateDirectory(deploymentFolder);
 
-				// P5 against the running P1: the tool reports the deployment folder it reads there, then its share permissions
-				// step calls netapi32 (Windows only), where the run ends under Mono.
-				SetDeploymentFolderPermissionsTests.Run("", out string output, out string error, Path.Combine(app, Path.GetFileName(SetDeploymentFolderPermissionsTests.Tool)));
-				Assert.Contains("Setting permissions for folder " + deploymentFolder, output);
-				Assert.Contains("netapi32", error);
-			}
-			finally
-			{
-				runner.Stop();
-				AppDomain.Unload(domain);
-				Directory.Delete(root, true);
+					runner.Run(deploymentFolder);
+
+					string cfg = Path.Combine(deploymentFolder, "ExSync.cfg");
+					Assert.True(File.Exists(cfg));
+					Assert.Contains("SignatureSource=" + deploymentFolder, File.ReadAllText(cfg));
+
+					// Only Alice is in the Sales Team: her zip, below her domain and OU, holds her settings with the
+					// signature rendered from her directory fields.
+					string[] zips = Directory.GetFiles(deploymentFolder, "*.zip", SearchOption.AllDirectories);
+					Assert.Equal(new[] { "Alice Green.zip" }, zips.Select(Path.GetFileName).ToArray());
+					using (ZipArchive zip = ZipFile.OpenRead(zips[0]))
+					{
+						ZipArchiveEntry settings = zip.GetEntry("OutlookUser.xml");
+						Assert.NotNull(settings);
+						string xml = new StreamReader(settings.Open()).ReadToEnd();
+						Assert.Contains("Sales signature", xml);
+						Assert.Contains("Alice Green, Account Manager, Melmeto Test", xml);
+					}
+
+					// P5 against the running P1: the tool reports the deployment folder it reads there, then its share permissions
+					// step calls netapi32 (Windows only), where the run ends under Mono.
+					SetDeploymentFolderPermissionsTests.Run("", out string output, out string error, Path.Combine(domain.App, Path.GetFileName(SetDeploymentFolderPermissionsTests.Tool)));
+					Assert.Contains("Setting permissions for folder " + deploymentFolder, output);
+					Assert.Contains("netapi32", error);
+				}
+				finally
+				{
+					runner.Stop();
+				}
 			}
 		}
 	}

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
-using System.Xml;
 using Melmeto.Connectors.MailRules.Features.StoreUpdate;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
@@ -37,43 +36,31 @@ namespace Melmeto.Tests.SentItems
 		[Fact]
 		public void ServiceReplacesTheSentItemsCopyOfAnEmlDroppedIntoTheCacheFolder()
 		{
-			string root = Path.Combine(Path.GetTempPath(), "melmeto-sentitems-" + Guid.NewGuid().ToString("N"));
-			string app = Path.Combine(root, "app");
-			Directory.CreateDirectory(app);
-			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			using (var domain = new Shared.ProgramDomain("melmeto-sentitems-"))
 			{
-				File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
-			}
-			var declaration = new XmlDocument();
-			declaration.Load(Path.Combine(app, "MelmetoDeclaration.Config"));
-			declaration.DocumentElement["BaseFolder"].InnerText = Path.Combine(root, "data");
-			declaration.DocumentElement["ConfigurationServicePort"].InnerText = FreePort().ToString();
-			declaration.Save(Path.Combine(app, "MelmetoDeclaration.Config"));
+				domain.WriteDeclaration(declaration => { });
+				string sentItems = Path.Combine(domain.Root, "mailboxes", "alice@example.test", "Sent Items");
+				Directory.CreateDirectory(sentItems);
+				File.WriteAllText(Path.Combine(sentItems, "1.eml"), SentItemsUpdateTests.Mime("Quarterly figures", "", "See attached."));
+				string previousRoot = Environment.GetEnvironmentVariable("EWS_MAILBOX_ROOT");
+				Environment.SetEnvironmentVariable("EWS_MAILBOX_ROOT", Path.Combine(domain.Root, "mailboxes"));
+				try
+				{
+					var runner = domain.Open<SentItemsServiceRunner>("SentItems");
+					string cache = Path.Combine(domain.Root, "cache");
 
-			string sentItems = Path.Combine(root, "mailboxes", "alice@example.test", "Sent Items");
-			Directory.CreateDirectory(sentItems);
-			File.WriteAllText(Path.Combine(sentItems, "1.eml"), SentItemsUpdateTests.Mime("Quarterly figures", "", "See attached."));
-			string previousRoot = Environment.GetEnvironmentVariable("EWS_MAILBOX_ROOT");
-			Environment.SetEnvironmentVariable("EWS_MAILBOX_ROOT", Path.Combine(root, "mailboxes"));
-			AppDomain domain = AppDomain.CreateDomain("SentItems", null, new AppDomainSetup { ApplicationBase = app });
-			try
-			{
-				var runner = (SentItemsServiceRunner)domain.CreateInstanceAndUnwrap(typeof(SentItemsServiceRunner).Assembly.FullName, typeof(SentItemsServiceRunner).FullName);
-				string cache = Path.Combine(root, "cache");
+					string sentCopy = runner.Run(cache, (uint)FreePort(), SentItemsUpdateTests.Mime("Quarterly figures",
+						"X-MELMETO-MD-BIFURCATION-INSTANCE: 0\r\nX-MELMETO-MD-ORIGINAL-SUBJECT: Quarterly figures\r\n",
+						"See attached.\r\n\r\nThis message is confidential."), Path.Combine(sentItems, "1.eml"));
 
-				string sentCopy = runner.Run(cache, (uint)FreePort(), SentItemsUpdateTests.Mime("Quarterly figures",
-					"X-MELMETO-MD-BIFURCATION-INSTANCE: 0\r\nX-MELMETO-MD-ORIGINAL-SUBJECT: Quarterly figures\r\n",
-					"See attached.\r\n\r\nThis message is confidential."), Path.Combine(sentItems, "1.eml"));
-
-				Assert.Contains("This message is confidential.", sentCopy);
-				Assert.Contains("Non-original Mail", sentCopy);
-				Assert.Empty(Directory.GetFiles(cache, "*.eml"));
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-				Environment.SetEnvironmentVariable("EWS_MAILBOX_ROOT", previousRoot);
-				Directory.Delete(root, true);
+					Assert.Contains("This message is confidential.", sentCopy);
+					Assert.Contains("Non-original Mail", sentCopy);
+					Assert.Empty(Directory.GetFiles(cache, "*.eml"));
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("EWS_MAILBOX_ROOT", previousRoot);
+				}
 			}
 		}
 	}

@@ -36,12 +36,15 @@ namespace Melmeto.Tests.Shared
 			return folder;
 		}
 
-		/// <summary>The program folder's declaration with its data under Root/data and P1 on a free port, as edit leaves it.</summary>
-		public void WriteDeclaration( Action<XmlDocument> edit )
+		/// <summary>
+		/// The program folder's declaration (or, given a product, that product's, installed in its place) with its data
+		/// under Root/data and P1 on a free port, as edit leaves it.
+		/// </summary>
+		public void WriteDeclaration( Action<XmlDocument> edit, string product = null )
 		{
 			string file = Path.Combine( App, "MelmetoDeclaration.Config" );
 			var declaration = new XmlDocument();
-			declaration.Load( file );
+			declaration.Load( product == null ? file : PolicyEngine.ProductDeclaration.Path( product ) );
 			declaration.DocumentElement["BaseFolder"].InnerText = Path.Combine( Root, "data" );
 			var listener = new TcpListener( IPAddress.Loopback, 0 );
 			listener.Start();
