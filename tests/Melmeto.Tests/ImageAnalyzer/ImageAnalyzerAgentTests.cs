@@ -102,6 +102,22 @@ namespace Melmeto.Tests.ImageAnalyzer
 			get { return s_App ?? (s_App = Shared.ProgramDomain.CopyBinaries(Path.Combine(Path.GetTempPath(), "melmeto-ia-app-" + Guid.NewGuid().ToString("N")))); }
 		}
 
+		/// <summary>
+		/// The evidence database as the installation ships it, created from the schema beside the assembly in the
+		/// domain's data folder; returns that Data folder.
+		/// </summary>
+		internal static string CreateEvidenceDatabase(Shared.ProgramDomain domain)
+		{
+			string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;
+			using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
+			using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(domain.App, "ImageAnalyzer.evdnc.sql")), connection))
+			{
+				connection.Open();
+				command.ExecuteNonQuery();
+			}
+			return data;
+		}
+
 		private static void Run(Melmeto.Capabilities.MailRules.ImageAnalyzer.Action action, Action<string[], string> check)
 		{
 			using (var domain = new Shared.ProgramDomain("melmeto-ia-", App))
@@ -111,15 +127,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, MailRulesConnectorId, ImageAnalyzerCapabilityId,
 					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, GalleryProviderId), "ImageAnalyzer");
 
-				// The evidence database as the installation ships it: created from the schema beside the assembly.
-				string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;
-				using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
-				using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(domain.App, "ImageAnalyzer.evdnc.sql")), connection))
-				{
-					connection.Open();
-					command.ExecuteNonQuery();
-				}
-
+				string data = CreateEvidenceDatabase(domain);
 				string input = Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName;
 				WriteMessage(Path.Combine(input, "suspect.eml"), "Holiday", Color.FromArgb(224, 172, 140));
 				WriteMessage(Path.Combine(input, "clean.eml"), "Blue sky", Color.FromArgb(40, 90, 200));

@@ -87,13 +87,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 					}
 					declaration.DocumentElement["JobDefinitionDeclarations"].RemoveAll();
 				}, "ImageAnalyzer");
-				string data = Directory.CreateDirectory(Path.Combine(domain.Root, "data", "Data")).FullName;
-				using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(data, "ImageAnalyzer.evdnc")))
-				using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(domain.App, "ImageAnalyzer.evdnc.sql")), connection))
-				{
-					connection.Open();
-					command.ExecuteNonQuery();
-				}
+				string data = ImageAnalyzerAgentTests.CreateEvidenceDatabase(domain);
 				string replay = Directory.CreateDirectory(Path.Combine(domain.Root, "replay")).FullName;
 
 				// The Exchange 2010 server the transport server belongs to.
