@@ -74,13 +74,13 @@ namespace Melmeto.Common.UI
 					SplashForm = splashForm;
 					bool isInTimeout = true;
 					// Monitor.Wait returns true only when Dispose pulses during the delay, which
-					// cancels the splash before it is ever shown; with a zero delay the form is
-					// shown at once.
+					// cancels the splash before it is ever shown (a Dispose before the wait has
+					// already set Disposed); with a zero delay the form is shown at once.
 					if (timeout > 0)
 					{
 						lock (m_TimeoutWait)
 						{
-							if (Monitor.Wait(m_TimeoutWait, timeout))
+							if (Disposed || Monitor.Wait(m_TimeoutWait, timeout))
 							{
 								isInTimeout = false;
 							}

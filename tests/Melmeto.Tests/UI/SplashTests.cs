@@ -35,6 +35,23 @@ namespace Melmeto.Tests.UI
 			}
 		}
 
+		/// <summary>A splash that is cancelled before it shows: no window is made, so no second thread draws text while the test's own thread does.</summary>
+		private sealed class UnshownSplash : ISplashForm
+		{
+			public bool SupportProgress { get { return true; } }
+			public int ProgressMinimum { get; set; }
+			public int ProgressMaximum { get; set; }
+			public int ProgressInterval { get; set; }
+			public Form Form { get { throw new InvalidOperationException("the splash was shown"); } }
+			public void ResetProgress() { }
+			public void UpdateProgress(int progressValue, string message) { }
+			public bool InvokeRequired { get { return false; } }
+			public IAsyncResult BeginInvoke(Delegate method, object[] args) { throw new NotSupportedException(); }
+			public object EndInvoke(IAsyncResult result) { throw new NotSupportedException(); }
+			public object Invoke(Delegate method, object[] args) { return method.DynamicInvoke(args); }
+			public void Dispose() { }
+		}
+
 		[Fact]
 		public void SplashManager_ShowsTheSplash_ReportsProgress_AndClosesAfterItsDuration()
 		{
@@ -67,7 +84,7 @@ namespace Melmeto.Tests.UI
 		[Fact]
 		public void ShowForm_RejectsANegativeDelayOrAnEmptyDuration_AndAnEndlessSplashCannotBeAwaited()
 		{
-			Func<ISplashForm> creator = () => new ProgressSplash();
+			Func<ISplashForm> creator = () => new UnshownSplash();
 			Assert.Throws<ArgumentOutOfRangeException>(() => SplashManager.ShowForm<ISplashForm>(TimeSpan.FromSeconds(-1), creator));
 			Assert.Throws<ArgumentOutOfRangeException>(() => SplashManager.ShowForm<ISplashForm>(TimeSpan.Zero, creator, TimeSpan.Zero));
 
