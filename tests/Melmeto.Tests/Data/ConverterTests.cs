@@ -121,6 +121,38 @@ namespace Melmeto.Tests.Data
 			Assert.Equal(png.Length, image.Stream.Length);
 		}
 
+		private static byte[] ZipOf(params (string Name, byte[] Data)[] entries)
+		{
+			var zip = new MemoryStream();
+			using (var archive = new System.IO.Compression.ZipArchive(zip, ZipArchiveMode.Create, true))
+			{
+				foreach (var (name, data) in entries)
+				{
+					using (var entry = archive.CreateEntry(name).Open())
+					{
+						entry.Write(data, 0, data.Length);
+					}
+				}
+			}
+			return zip.ToArray();
+		}
+
+		[Fact]
+		public void ImagesAreExtractedFromAZipAndTheZipsItHolds()
+		{
+			var png = new MemoryStream();
+			using (var bitmap = new Bitmap(4, 4))
+			{
+				bitmap.Save(png, ImageFormat.Png);
+			}
+
+			byte[] inner = ZipOf(("sunset.png", png.ToArray()));
+			var found = StreamExtractor.ExtractFrom(new MemoryStream(ZipOf(("beach.png", png.ToArray()), ("more.zip", inner))), "holiday.zip");
+
+			Assert.Equal(new[] { "beach.png in holiday.zip (PNG)", "sunset.png in more.zip in holiday.zip (PNG)" }, found.Select(image => image.Location).OrderBy(location => location));
+			Assert.All(found, image => Assert.Equal(png.Length, image.Stream.Length));
+		}
+
 		[Fact]
 		public void ImagesAreExtractedFromAPdf()
 		{
@@ -153,6 +185,100 @@ namespace Melmeto.Tests.Data
 			var image = Assert.Single(StreamExtractor.ExtractFrom(pdf, "report.pdf"));
 			Assert.Equal("Image 1 in PDF document in report.pdf", image.Location);
 			Assert.Equal(jpeg.Length, image.Stream.Length);
+		}
+
+		[Fact]
+		public void ImagesAreExtractedFromAWordDocument()
+		{
+			var png = new MemoryStream();
+			using (var bitmap = new Bitmap(4, 4))
+			{
+				bitmap.Save(png, ImageFormat.Png);
+			}
+
+			// WordDocument: the Fib (Word 97, fHasPic, fWhichTblStm), the text "\x01\r" at 1024, the CHPX FKP in page 3 (the paragraph mark's run has no formatting).
+			var word = Stream4096();
+			word.Write((ushort)0xA5EC); word.Write((ushort)0x00C1);
+			At(word, 10).Write((ushort)0x0208);
+			At(word, 32).Write((ushort)14);
+			At(word, 62).Write((ushort)22); word.Write(4096);
+			At(word, 76).Write(2);
+			At(word, 152).Write((ushort)0x5D);
+			At(word, 154 + 12 * 8).Write(32); word.Write(12);
+			At(word, 154 + 33 * 8).Write(0); word.Write(21);
+			At(word, 1024).Write(new byte[] { 1, 13 });
+			At(word, 1536).Write(1024); word.Write(1025); word.Write(1026); word.Write((byte)240); word.Write((byte)0);
+			At(word, 1536 + 480).Write((byte)9); word.Write((ushort)0x0855); word.Write((byte)1); word.Write((ushort)0x6A03); word.Write(0);
+			At(word, 1536 + 511).Write((byte)2);
+
+			// 1Table: the Clx with one compressed piece at byte 1024, and the PlcBteChpx pointing at page 3.
+			var table = Stream4096();
+			table.Write((byte)2); table.Write(16); table.Write(0); table.Write(2); table.Write((ushort)0); table.Write(2048 | 0x40000000); table.Write((ushort)0);
+			At(table, 32).Write(1024); table.Write(1026); table.Write(3);
+
+			// Data: the PICF, an empty OfficeArtSpContainer and an OfficeArtFBSE holding an OfficeArtBlipPNG.
+			var data = Stream4096();
+			int blip = 8 + 17 + (int)png.Length;
+			data.Write(68 + 8 + 44 + blip); data.Write((ushort)0x44); data.Write((ushort)0x64);
+			At(data, 68).Write((ushort)0xF); data.Write((ushort)0xF004); data.Write(0);
+			data.Write((ushort)0x62); data.Write((ushort)0xF007); data.Write(36 + blip); data.Write((byte)6); data.Write((byte)6); data.Write(new byte[16]);
+			data.Write((ushort)0xFF); data.Write(blip); data.Write(1); data.Write(new byte[8]);
+			data.Write((ushort)0x6E00); data.Write((ushort)0xF01E); data.Write(17 + (int)png.Length); data.Write(new byte[16]); data.Write((byte)0xFF); data.Write(png.ToArray());
+
+			var doc = CompoundFile(word, table, data);
+			var image = Assert.Single(StreamExtractor.ExtractFrom(doc, "letter.doc"));
+			Assert.Equal("Image 1 in Word 2003 document in letter.doc (PNG)", image.Location);
+			Assert.Equal(png.Length, image.Stream.Length);
+		}
+
+		private static BinaryWriter Stream4096()
+		{
+			return new BinaryWriter(new MemoryStream(new byte[4096]));
+		}
+
+		private static BinaryWriter At(BinaryWriter writer, int offset)
+		{
+			writer.Seek(offset, SeekOrigin.Begin);
+			return writer;
+		}
+
+		/// <summary>
+		/// A version 3 compound file: sector 0 the FAT, sector 1 the directory, then the streams WordDocument, 1Table
+		/// and Data. Each is 4096 bytes, so none goes to the mini stream. 1Table is the root's child, Data its left
+		/// and WordDocument its right sibling.
+		/// </summary>
+		private static MemoryStream CompoundFile(BinaryWriter word, BinaryWriter table, BinaryWriter data)
+		{
+			var file = new MemoryStream();
+			var w = new BinaryWriter(file);
+			w.Write(0xE11AB1A1E011CFD0); w.Write(new byte[16]); w.Write((ushort)0x3E); w.Write((ushort)3); w.Write((ushort)0xFFFE); w.Write((ushort)9); w.Write((ushort)6);
+			w.Write(new byte[10]); w.Write(1); w.Write(1); w.Write(0); w.Write(4096); w.Write(-2); w.Write(0); w.Write(-2); w.Write(0);
+			w.Write(0);
+			for (int i = 1; i < 109; i++)
+			{
+				w.Write(-1);
+			}
+			w.Write(-3); w.Write(-2);
+			for (int sector = 2; sector < 128; sector++)
+			{
+				w.Write(sector >= 26 ? -1 : sector % 8 == 1 ? -2 : sector + 1);
+			}
+			System.Action<string, byte, int, int, int, int, int> entry = (name, type, left, right, child, start, size) =>
+			{
+				var bytes = Encoding.Unicode.GetBytes(name + "\0");
+				w.Write(bytes); w.Write(new byte[64 - bytes.Length]); w.Write((ushort)bytes.Length); w.Write(type); w.Write((byte)1);
+				w.Write(left); w.Write(right); w.Write(child); w.Write(new byte[36]); w.Write(start); w.Write((long)size);
+			};
+			entry("Root Entry", 5, -1, -1, 2, -2, 0);
+			entry("WordDocument", 2, -1, -1, -1, 2, 4096);
+			entry("1Table", 2, 3, 1, -1, 10, 4096);
+			entry("Data", 2, -1, -1, -1, 18, 4096);
+			foreach (var stream in new[] { word, table, data })
+			{
+				w.Write(((MemoryStream)stream.BaseStream).ToArray());
+			}
+			file.Position = 0;
+			return file;
 		}
 	}
 }

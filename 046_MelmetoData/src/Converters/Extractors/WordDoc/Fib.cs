@@ -171,7 +171,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
         public UInt16 wFlags1 { get; set; }
 
         public bool hasPictures { get { return (wFlags1 & 0x0008) == 0x0008; } }
-        public bool fWhichTblStm { get { return (wFlags1 & 0x0020) == 0x0020; } }
+        public bool fWhichTblStm { get { return (wFlags1 & 0x0200) == 0x0200; } }
 
         public uint cbMac { get; private set; }
 

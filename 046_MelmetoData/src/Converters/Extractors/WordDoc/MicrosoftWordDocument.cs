@@ -178,6 +178,9 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 				//iterate through the rgchpx
 				for (int j = 0; j < chpxFkp.rgchpx.Length; j++)
 				{
+					// A run without formatting (rgb 0) has no CHPX and can hold no picture.
+					if (chpxFkp.rgchpx[j] == null)
+						continue;
 					//iterate through the prls looking for a PicLocation, and check the character is fContainsField
 					for (int k = 0; k < chpxFkp.rgchpx[j].grpprl.Length; k++)
 					{
