@@ -187,8 +187,10 @@ namespace Melmeto.Tests.Data
 			Assert.Equal(jpeg.Length, image.Stream.Length);
 		}
 
-		[Fact]
-		public void ImagesAreExtractedFromAWordDocument()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ImagesAreExtractedFromAWordDocument(bool unicodeText)
 		{
 			var png = new MemoryStream();
 			using (var bitmap = new Bitmap(4, 4))
@@ -196,25 +198,28 @@ namespace Melmeto.Tests.Data
 				bitmap.Save(png, ImageFormat.Png);
 			}
 
-			// WordDocument: the Fib (Word 97, fHasPic, fWhichTblStm), the text "\x01\r" at 1024, the CHPX FKP in page 3 (the paragraph mark's run has no formatting).
+			// WordDocument: the Fib (Word 97, fHasPic, fWhichTblStm), the text "A\x01\r" at 1024 in 8 or 16 bits a character,
+			// the CHPX FKP in page 3 (only the picture character's run has formatting).
+			int size = unicodeText ? 2 : 1;
 			var word = Stream4096();
 			word.Write((ushort)0xA5EC); word.Write((ushort)0x00C1);
 			At(word, 10).Write((ushort)0x0208);
 			At(word, 32).Write((ushort)14);
 			At(word, 62).Write((ushort)22); word.Write(4096);
-			At(word, 76).Write(2);
+			At(word, 76).Write(3);
 			At(word, 152).Write((ushort)0x5D);
 			At(word, 154 + 12 * 8).Write(32); word.Write(12);
 			At(word, 154 + 33 * 8).Write(0); word.Write(21);
-			At(word, 1024).Write(new byte[] { 1, 13 });
-			At(word, 1536).Write(1024); word.Write(1025); word.Write(1026); word.Write((byte)240); word.Write((byte)0);
+			At(word, 1024).Write(unicodeText ? Encoding.Unicode.GetBytes("A\x01\r") : new byte[] { 65, 1, 13 });
+			At(word, 1536).Write(1024); word.Write(1024 + size); word.Write(1024 + 2 * size); word.Write(1024 + 3 * size);
+			word.Write((byte)0); word.Write((byte)240); word.Write((byte)0);
 			At(word, 1536 + 480).Write((byte)9); word.Write((ushort)0x0855); word.Write((byte)1); word.Write((ushort)0x6A03); word.Write(0);
-			At(word, 1536 + 511).Write((byte)2);
+			At(word, 1536 + 511).Write((byte)3);
 
-			// 1Table: the Clx with one compressed piece at byte 1024, and the PlcBteChpx pointing at page 3.
+			// 1Table: the Clx with one piece at byte 1024 (compressed: 8-bit text), and the PlcBteChpx pointing at page 3.
 			var table = Stream4096();
-			table.Write((byte)2); table.Write(16); table.Write(0); table.Write(2); table.Write((ushort)0); table.Write(2048 | 0x40000000); table.Write((ushort)0);
-			At(table, 32).Write(1024); table.Write(1026); table.Write(3);
+			table.Write((byte)2); table.Write(16); table.Write(0); table.Write(3); table.Write((ushort)0); table.Write(unicodeText ? 1024 : 2048 | 0x40000000); table.Write((ushort)0);
+			At(table, 32).Write(1024); table.Write(1024 + 3 * size); table.Write(3);
 
 			// Data: the PICF, an empty OfficeArtSpContainer and an OfficeArtFBSE holding an OfficeArtBlipPNG.
 			var data = Stream4096();

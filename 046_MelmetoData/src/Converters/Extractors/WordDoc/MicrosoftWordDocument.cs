@@ -139,7 +139,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 				{
 					if (fcComp.fc <= fc)
 					{
-						return CharAtFcCompressed(fcComp, (int)(fc - fcComp.fc));
+						return CharAtFcCompressed(fcComp, (int)(fc - fcComp.fc) / 2);
 					}
 				}
 			}
