@@ -242,8 +242,8 @@ namespace Melmeto.Common
 
             // Compute the pattern: XmlSerializer.[Type full name]_[hash value].dll
             retVal.Append(CachedAssemblyFolder);
-            if (!CachedAssemblyFolder.EndsWith("\\", StringComparison.Ordinal))
-                retVal.Append("\\");
+            if (!CachedAssemblyFolder.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal))
+                retVal.Append(Path.DirectorySeparatorChar);
             retVal.Append("XmlSerializer.");
             // A generic type's FullName contains its argument list, so only the short name goes
             // into the file name; the hash keeps names apart. Example: XmlSerializer.List`1_<32

@@ -289,9 +289,9 @@ namespace Melmeto.Common.XmlSerialization
 
 			sb.Append( CachedAssemblyFolder );
 
-			if ( !CachedAssemblyFolder.EndsWith( "\\" , StringComparison.Ordinal ) )
+			if ( !CachedAssemblyFolder.EndsWith( Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal ) )
 			{
-				sb.Append( "\\" );
+				sb.Append( Path.DirectorySeparatorChar );
 			}
 
 			sb.Append( "XmlSerializer." );
