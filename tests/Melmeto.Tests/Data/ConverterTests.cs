@@ -89,36 +89,24 @@ namespace Melmeto.Tests.Data
 		[Fact]
 		public void ImagesAreExtractedFromAnOfficeOpenXmlDocument()
 		{
-			var png = new MemoryStream();
-			using (var bitmap = new Bitmap(4, 4))
-			{
-				bitmap.Save(png, ImageFormat.Png);
-			}
+			byte[] png = Image(4, ImageFormat.Png);
 
-			var docx = new MemoryStream();
-			using (var zip = new System.IO.Compression.ZipArchive(docx, ZipArchiveMode.Create, true))
-			{
-				using (var writer = new StreamWriter(zip.CreateEntry("[Content_Types].xml").Open()))
-				{
-					writer.Write("<Types/>");
-				}
-				using (var writer = new StreamWriter(zip.CreateEntry("word/document.xml").Open()))
-				{
-					writer.Write("<w:document/>");
-				}
-				using (var entry = zip.CreateEntry("word/media/image1.png").Open())
-				{
-					png.Position = 0;
-					png.CopyTo(entry);
-				}
-			}
-
-			docx.Position = 0;
-			var found = StreamExtractor.ExtractFrom(docx, "letter.docx");
+			byte[] docx = ZipOf(("[Content_Types].xml", Encoding.UTF8.GetBytes("<Types/>")), ("word/document.xml", Encoding.UTF8.GetBytes("<w:document/>")), ("word/media/image1.png", png));
+			var found = StreamExtractor.ExtractFrom(new MemoryStream(docx), "letter.docx");
 
 			var image = Assert.Single(found);
 			Assert.Equal("image1.png in letter.docx (PNG)", image.Location);
 			Assert.Equal(png.Length, image.Stream.Length);
+		}
+
+		private static byte[] Image(int side, ImageFormat format)
+		{
+			var image = new MemoryStream();
+			using (var bitmap = new Bitmap(side, side))
+			{
+				bitmap.Save(image, format);
+			}
+			return image.ToArray();
 		}
 
 		private static byte[] ZipOf(params (string Name, byte[] Data)[] entries)
@@ -140,14 +128,10 @@ namespace Melmeto.Tests.Data
 		[Fact]
 		public void ImagesAreExtractedFromAZipAndTheZipsItHolds()
 		{
-			var png = new MemoryStream();
-			using (var bitmap = new Bitmap(4, 4))
-			{
-				bitmap.Save(png, ImageFormat.Png);
-			}
+			byte[] png = Image(4, ImageFormat.Png);
 
-			byte[] inner = ZipOf(("sunset.png", png.ToArray()));
-			var found = StreamExtractor.ExtractFrom(new MemoryStream(ZipOf(("beach.png", png.ToArray()), ("more.zip", inner))), "holiday.zip");
+			byte[] inner = ZipOf(("sunset.png", png));
+			var found = StreamExtractor.ExtractFrom(new MemoryStream(ZipOf(("beach.png", png), ("more.zip", inner))), "holiday.zip");
 
 			Assert.Equal(new[] { "beach.png in holiday.zip (PNG)", "sunset.png in more.zip in holiday.zip (PNG)" }, found.Select(image => image.Location).OrderBy(location => location));
 			Assert.All(found, image => Assert.Equal(png.Length, image.Stream.Length));
@@ -156,11 +140,7 @@ namespace Melmeto.Tests.Data
 		[Fact]
 		public void ImagesAreExtractedFromAPdf()
 		{
-			var jpeg = new MemoryStream();
-			using (var bitmap = new Bitmap(8, 8))
-			{
-				bitmap.Save(jpeg, ImageFormat.Jpeg);
-			}
+			byte[] jpeg = Image(8, ImageFormat.Jpeg);
 
 			var pdf = new MemoryStream();
 			var offsets = new long[5];
@@ -170,8 +150,7 @@ namespace Melmeto.Tests.Data
 			offsets[2] = pdf.Position; write("2 0 obj\n<< /Type /Pages /Kids [3 0 R] /Count 1 >>\nendobj\n");
 			offsets[3] = pdf.Position; write("3 0 obj\n<< /Type /Page /Parent 2 0 R /MediaBox [0 0 10 10] /Resources << /XObject << /Im1 4 0 R >> >> >>\nendobj\n");
 			offsets[4] = pdf.Position; write("4 0 obj\n<< /Type /XObject /Subtype /Image /Width 8 /Height 8 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length " + jpeg.Length + " >>\nstream\n");
-			jpeg.Position = 0;
-			jpeg.CopyTo(pdf);
+			pdf.Write(jpeg, 0, jpeg.Length);
 			write("\nendstream\nendobj\n");
 			long xref = pdf.Position;
 			write("xref\n0 5\n0000000000 65535 f \n");
@@ -192,11 +171,7 @@ namespace Melmeto.Tests.Data
 		[InlineData(true)]
 		public void ImagesAreExtractedFromAWordDocument(bool unicodeText)
 		{
-			var png = new MemoryStream();
-			using (var bitmap = new Bitmap(4, 4))
-			{
-				bitmap.Save(png, ImageFormat.Png);
-			}
+			byte[] png = Image(4, ImageFormat.Png);
 
 			// WordDocument: the Fib (Word 97, fHasPic, fWhichTblStm), the text "A\x01\r" at 1024 in 8 or 16 bits a character,
 			// the CHPX FKP in page 3 (only the picture character's run has formatting).
@@ -223,12 +198,12 @@ namespace Melmeto.Tests.Data
 
 			// Data: the PICF, an empty OfficeArtSpContainer and an OfficeArtFBSE holding an OfficeArtBlipPNG.
 			var data = Stream4096();
-			int blip = 8 + 17 + (int)png.Length;
+			int blip = 8 + 17 + png.Length;
 			data.Write(68 + 8 + 44 + blip); data.Write((ushort)0x44); data.Write((ushort)0x64);
 			At(data, 68).Write((ushort)0xF); data.Write((ushort)0xF004); data.Write(0);
 			data.Write((ushort)0x62); data.Write((ushort)0xF007); data.Write(36 + blip); data.Write((byte)6); data.Write((byte)6); data.Write(new byte[16]);
 			data.Write((ushort)0xFF); data.Write(blip); data.Write(1); data.Write(new byte[8]);
-			data.Write((ushort)0x6E00); data.Write((ushort)0xF01E); data.Write(17 + (int)png.Length); data.Write(new byte[16]); data.Write((byte)0xFF); data.Write(png.ToArray());
+			data.Write((ushort)0x6E00); data.Write((ushort)0xF01E); data.Write(17 + png.Length); data.Write(new byte[16]); data.Write((byte)0xFF); data.Write(png);
 
 			var doc = CompoundFile(word, table, data);
 			var image = Assert.Single(StreamExtractor.ExtractFrom(doc, "letter.doc"));
