@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,6 +12,7 @@ using Melmeto.ManagementConsole;
 using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.AntiSpam
 {
@@ -130,12 +130,7 @@ namespace Melmeto.Tests.AntiSpam
 				{
 					var tabControl = sheet.Controls.OfType<DevComponents.DotNetBar.TabControl>().Single();
 					tabs = tabControl.Tabs.Cast<DevComponents.DotNetBar.TabItem>().Select( t => t.Text ).ToArray();
-					using( var bitmap = new Bitmap( sheet.Width, sheet.Height ) )
-					{
-						using( Graphics graphics = Graphics.FromImage( bitmap ) )
-							graphics.CopyFromScreen( sheet.Location, Point.Empty, sheet.Size );
-						bitmap.Save( picture, System.Drawing.Imaging.ImageFormat.Png );
-					}
+					Screenshots.SaveArea( sheet.Bounds, picture );
 				}
 				catch( Exception ex )
 				{

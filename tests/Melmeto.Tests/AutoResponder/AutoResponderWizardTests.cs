@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,6 +11,7 @@ using Melmeto.ManagementConsole;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Tests.UI;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.AutoResponder
 {
@@ -33,23 +32,6 @@ namespace Melmeto.Tests.AutoResponder
 				if( !control.Visible )
 					return false;
 			return true;
-		}
-
-		private static void Snapshot( Form form, string name )
-		{
-			string folder = Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath();
-			for( int i = 0; i < 20; i++ )
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep( 10 );
-			}
-			Rectangle bounds = form.Bounds;
-			using( Bitmap bitmap = new Bitmap( bounds.Width, bounds.Height ) )
-			{
-				using( Graphics graphics = Graphics.FromImage( bitmap ) )
-					graphics.CopyFromScreen( bounds.Location, Point.Empty, bounds.Size );
-				bitmap.Save( Path.Combine( folder, name + ".png" ), ImageFormat.Png );
-			}
 		}
 
 		[Fact]
@@ -76,7 +58,8 @@ namespace Melmeto.Tests.AutoResponder
 					Assert.NotNull( hours );
 					DataGridViewRow sunday = hours.Rows.Cast<DataGridViewRow>().Single( r => (DayOfWeek)r.Tag == DayOfWeek.Sunday );
 					sunday.Cells[12].Value = CheckState.Unchecked;
-					Snapshot( wizardForm, "autoresponder-wizard-advanced-schedule" );
+					Screenshots.Pump();
+					Screenshots.SaveArea( wizardForm.Bounds, Path.Combine( Screenshots.Folder, "autoresponder-wizard-advanced-schedule.png" ) );
 					UiScript.Click( wizardForm, "&Next >" );
 					UiScript.Click( wizardForm, "&Finish" );
 				} );

@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -30,7 +28,8 @@ namespace Melmeto.Tests.AutoResponder
 			{
 				// The notification page, then the template page (a notice goes out), then the finish page.
 				UiScript.Click( wizardForm, "&Next >" );
-				Snapshot( wizardForm, "autoresponder-wizard-ethical-walls" );
+				Screenshots.Pump();
+				Screenshots.SaveArea( wizardForm.Bounds, Path.Combine( Screenshots.Folder, "autoresponder-wizard-ethical-walls.png" ) );
 				UiScript.Click( wizardForm, "&Next >" );
 				UiScript.Click( wizardForm, "&Next >" );
 			} );
@@ -59,21 +58,6 @@ namespace Melmeto.Tests.AutoResponder
 
 			Assert.NotEqual( NewDatePattern.DatePatternStyle.Advanced, policy.DatePattern.PatternStyle );
 			Assert.Empty( policy.DatePattern.AdvancedSchedules.Cast<WeeklySchedule>() );
-		}
-
-		private static void Snapshot( Form form, string name )
-		{
-			for( int i = 0; i < 20; i++ )
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep( 10 );
-			}
-			using( Bitmap bitmap = new Bitmap( form.Width, form.Height ) )
-			{
-				using( Graphics graphics = Graphics.FromImage( bitmap ) )
-					graphics.CopyFromScreen( form.Location, Point.Empty, form.Size );
-				bitmap.Save( Path.Combine( Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath(), name + ".png" ), ImageFormat.Png );
-			}
 		}
 
 		/// <summary>

@@ -1,37 +1,15 @@
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.DirectoryServices
 {
 	public class DirectoryUITests : IClassFixture<DirectoryFixture>
 	{
-		/// <summary>Where the screens are saved to be looked at (MELMETO_SCREENSHOTS, else the temp folder).</summary>
-		private static void Snapshot(Control control, string name)
-		{
-			string folder = System.Environment.GetEnvironmentVariable("MELMETO_SCREENSHOTS") ?? Path.GetTempPath();
-			for (int i = 0; i < 20; i++)
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(10);
-			}
-			// A copy of the screen (Mono's DrawToBitmap leaves out child controls).
-			Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
-			using (var bitmap = new Bitmap(bounds.Width, bounds.Height))
-			{
-				using (var graphics = Graphics.FromImage(bitmap))
-				{
-					graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
-				}
-				bitmap.Save(Path.Combine(folder, name + ".png"), ImageFormat.Png);
-			}
-		}
-
 		[Fact]
 		public void AttributeQueryBuilderBuildsAFilterThatFindsTheUsers()
 		{
@@ -45,7 +23,7 @@ namespace Melmeto.Tests.DirectoryServices
 				row.Comparator = "({0}={1})";
 				row.Operand = "Sales";
 				Application.DoEvents();
-				Snapshot(form, "AttributeQueryBuilder");
+				Screenshots.Save(form, Screenshots.Folder, "AttributeQueryBuilder");
 
 				string filter = control.Builder.Filter;
 				Assert.Equal("(department=Sales)", filter);
@@ -76,7 +54,7 @@ namespace Melmeto.Tests.DirectoryServices
 				resolver.Text = "Carol";
 
 				Assert.True(PumpUntil(() => resolver.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved));
-				Snapshot(form, "DirectoryEntryResolver");
+				Screenshots.Save(form, Screenshots.Folder, "DirectoryEntryResolver");
 				Assert.Equal(DirectoryFixture.Carol, resolver.DirectoryEntryResolution.SelectedItem.DistinguishedName);
 			}
 		}
@@ -95,7 +73,7 @@ namespace Melmeto.Tests.DirectoryServices
 				editor.Text = "Carol";
 
 				Assert.True(PumpUntil(() => editor.DirectoryEntryResolution.ResolutionStatus == ResolutionStatus.Resolved));
-				Snapshot(form, "LightweightEditorWithDirectoryResolver");
+				Screenshots.Save(form, Screenshots.Folder, "LightweightEditorWithDirectoryResolver");
 				Assert.Equal(DirectoryFixture.Carol, editor.DirectoryEntryResolution.SelectedItem.DistinguishedName);
 				Assert.True(changes > 0);
 			}
@@ -122,7 +100,7 @@ namespace Melmeto.Tests.DirectoryServices
 				timer.Stop();
 				var bob = picker.Items.Cast<ListViewItem>().First(i => i.Text == "Bob Brown");
 				bob.Selected = true;
-				Snapshot(dialog, "DirectoryEntryPickerForm");
+				Screenshots.Save(dialog, Screenshots.Folder, "DirectoryEntryPickerForm");
 				dialog.DialogResult = DialogResult.OK;
 			};
 			timer.Start();
@@ -144,7 +122,7 @@ namespace Melmeto.Tests.DirectoryServices
 				var domain = tree.Nodes[0];
 				Assert.Equal(new[] { "Sales", "Support", "Users" }, domain.Nodes.Cast<TreeNode>().Select(n => n.Text));
 				tree.SelectedNode = domain.Nodes[0];
-				Snapshot(picker, "OUPickerForm");
+				Screenshots.Save(picker, Screenshots.Folder, "OUPickerForm");
 				picker.Controls.OfType<Button>().First(b => b.DialogResult == DialogResult.None).PerformClick();
 
 				Assert.Equal(DialogResult.OK, picker.DialogResult);

@@ -8,6 +8,7 @@ using Melmeto.Console;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Tests.UI;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.ImageAnalyzer
 {

@@ -20,6 +20,7 @@ using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.ConfigurationClient;
 using Microsoft.Win32;
 using Xunit;
+using Melmeto.Tests.Shared;
 using Feature = Melmeto.PolicyProcessingEngine.Feature.Feature;
 
 namespace Melmeto.Tests.ImageAnalyzer

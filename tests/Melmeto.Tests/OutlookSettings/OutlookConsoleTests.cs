@@ -9,8 +9,8 @@ using Melmeto.Console;
 using Melmeto.Console.Host.Engine;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Tests.DirectoryServices;
-using Melmeto.Tests.ImageAnalyzer;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.OutlookSettings
 {

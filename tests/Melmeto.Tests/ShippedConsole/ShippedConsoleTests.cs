@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,6 +8,7 @@ using Melmeto.Console.Host.Engine;
 using Melmeto.ManagementConsole.Internal;
 using Melmeto.PolicyProcessingEngine;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.ShippedConsole
 {
@@ -20,23 +19,6 @@ namespace Melmeto.Tests.ShippedConsole
 	/// </summary>
 	public class ShippedConsoleTests : Melmeto.Tests.Shared.ConsoleTest
 	{
-		private static void Snapshot( Control control, string name )
-		{
-			string folder = Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath();
-			for( int i = 0; i < 20; i++ )
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep( 10 );
-			}
-			Rectangle bounds = control.RectangleToScreen( control.ClientRectangle );
-			using( Bitmap bitmap = new Bitmap( bounds.Width, bounds.Height ) )
-			{
-				using( Graphics graphics = Graphics.FromImage( bitmap ) )
-					graphics.CopyFromScreen( bounds.Location, Point.Empty, bounds.Size );
-				bitmap.Save( Path.Combine( folder, name + ".png" ), ImageFormat.Png );
-			}
-		}
-
 		private static string Dump( TreeNode node, string indent )
 		{
 			return indent + node.Text + Environment.NewLine + string.Concat( node.Nodes.Cast<TreeNode>().Select( n => Dump( n, indent + "  " ) ) );
@@ -62,7 +44,7 @@ namespace Melmeto.Tests.ShippedConsole
 				host.Start();
 				window.Show();
 				Application.DoEvents();
-				Snapshot( window, "ShippedConsole" + product );
+				Screenshots.Save( window, Screenshots.Folder, "ShippedConsole" + product );
 
 				TreeNode root = window.ActiveConsole.Tree.Nodes.Cast<TreeNode>().Single();
 				string tree = Dump( root, "" );

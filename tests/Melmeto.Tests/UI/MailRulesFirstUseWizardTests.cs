@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,6 +8,7 @@ using Melmeto.Console.Host.Engine;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Tests.MailRules;
 using Xunit;
+using Melmeto.Tests.Shared;
 
 namespace Melmeto.Tests.UI
 {
@@ -34,7 +33,7 @@ namespace Melmeto.Tests.UI
 				wizard.ConfigurationManager = host;
 				bool saved = false;
 				host.ConfigurationSaved += delegate { saved = true; };
-				string picture = Path.Combine( Environment.GetEnvironmentVariable( "MELMETO_SCREENSHOTS" ) ?? Path.GetTempPath(), "FirstUseWizard.png" );
+				string picture = Path.Combine( Screenshots.Folder, "FirstUseWizard.png" );
 				File.Delete( picture );
 				DialogResult result = DialogResult.None;
 				RunWizard( () => result = wizard.Show(), form =>
@@ -43,7 +42,7 @@ namespace Melmeto.Tests.UI
 					for( int page = 0; page < 4; page++ )
 						UiScript.Click( form, "&Next >" );
 					Assert.True( UiScript.Find<Control>( form, "templatesList" ).Visible );
-					Snapshot( form, picture );
+					Screenshots.Save( form, Screenshots.Folder, "FirstUseWizard" );
 					UiScript.Click( form, "&Next >" );
 					UiScript.Click( form, "&Next >" );
 					UiScript.Click( form, "&Finish" );
@@ -57,22 +56,6 @@ namespace Melmeto.Tests.UI
 				Assert.True( (bool)host.MelmetoConfiguration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value );
 				Assert.True( saved );
 			} );
-		}
-
-		private static void Snapshot( Form form, string file )
-		{
-			for( int i = 0; i < 20; i++ )
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep( 10 );
-			}
-			Rectangle bounds = form.RectangleToScreen( form.ClientRectangle );
-			using( Bitmap bitmap = new Bitmap( bounds.Width, bounds.Height ) )
-			{
-				using( Graphics graphics = Graphics.FromImage( bitmap ) )
-					graphics.CopyFromScreen( bounds.Location, Point.Empty, bounds.Size );
-				bitmap.Save( file, ImageFormat.Png );
-			}
 		}
 	}
 }
