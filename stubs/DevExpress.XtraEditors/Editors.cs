@@ -256,10 +256,11 @@ namespace DevExpress.XtraEditors
             combo.Items.Clear();
             combo.Items.AddRange(properties.Items.ToArray());
             // Items added after the value was set: the value's item is selected (the value itself is unchanged).
-            if (editValue != null && IndexOf(editValue) >= 0)
+            int index = editValue == null ? -1 : IndexOf(editValue);
+            if (index >= 0)
             {
                 applyingEditValue = true;
-                try { combo.SelectedIndex = IndexOf(editValue); }
+                try { combo.SelectedIndex = index; }
                 finally { applyingEditValue = false; }
             }
         }
