@@ -243,7 +243,7 @@ namespace Melmeto.Tests.MailRules
 				diagram.AuditTrail = (System.Collections.Generic.Dictionary<Melmeto.Connectors.MailRules.Transport.PipelineSubmittedMessage, System.Collections.Generic.List<Melmeto.PolicyProcessingEngine.AuditItem>>)output["AuditTrails"];
 				diagram.PerformDiagramLayout();
 				System.Windows.Forms.Application.DoEvents();
-				string picture = Path.Combine(Environment.GetEnvironmentVariable("MELMETO_SCREENSHOTS") ?? Path.GetTempPath(), "TestPolicyFlowDiagram.png");
+				string picture = Path.Combine(Melmeto.Tests.Shared.Screenshots.Folder, "TestPolicyFlowDiagram.png");
 				using (var bitmap = new System.Drawing.Bitmap(Math.Max(diagram.Width, 1), Math.Max(diagram.Height, 1)))
 				{
 					diagram.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height));
