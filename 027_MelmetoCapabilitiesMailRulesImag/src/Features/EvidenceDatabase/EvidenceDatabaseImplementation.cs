@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Data;
 using Melmeto.Capabilities.MailRules.ImageAnalyzer.Resources;
 using Melmeto.Common;
@@ -53,7 +54,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
         if (!m_AddressMap.TryGetValue(address, out currentUserEntry))
         {
           currentUserEntry = LocalDirectoryEntry.Create(
-            m_SmtpAddressType, address, DirectoryAttributes.ProxyAddresses);
+            m_SmtpAddressType, address, new StringCollection { DirectoryAttributes.ProxyAddresses });
           if (currentUserEntry != null)
           {
             IList<object> currentAddresses = (List<object>)currentUserEntry.PropertyValues[DirectoryAttributes.ProxyAddresses];
