@@ -49,6 +49,7 @@ namespace System.Data.SQLite
     {
         internal readonly SqliteConnection Inner;
         string password;
+        Transactions.Transaction enlisted;
 
         public SQLiteConnection() : this(string.Empty) { }
         public SQLiteConnection(string connectionString) { Inner = new SqliteConnection(connectionString); }
@@ -59,12 +60,27 @@ namespace System.Data.SQLite
         public override string ServerVersion => Inner.ServerVersion;
         public override ConnectionState State => Inner.State;
         public override void ChangeDatabase(string databaseName) => Inner.ChangeDatabase(databaseName);
-        public override void Close() => Inner.Close();
+        public override void Close() => Release(Inner.Close);
+
+        /// <summary>
+        /// As System.Data.SQLite does, a connection opened inside a transaction scope is only let go when that
+        /// transaction ends, since its commit runs on the connection (Mono.Data.Sqlite's own hand-over fails).
+        /// </summary>
+        void Release(Action release)
+        {
+            if (enlisted != null)
+                enlisted.TransactionCompleted += (sender, e) => release();
+            else
+                release();
+        }
 
         public override void Open()
         {
             try { Inner.Open(); }
             catch (Exception ex) { throw SQLiteException.From(ex); }
+            enlisted = Transactions.Transaction.Current;
+            if (enlisted != null)
+                enlisted.TransactionCompleted += (sender, e) => enlisted = null;
         }
 
         /// <summary>Kept only: the system libsqlite3 cannot encrypt, so the database is not password-protected here.</summary>
@@ -92,7 +108,7 @@ namespace System.Data.SQLite
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) Inner.Dispose();
+            if (disposing) Release(Inner.Dispose);
             base.Dispose(disposing);
         }
     }
