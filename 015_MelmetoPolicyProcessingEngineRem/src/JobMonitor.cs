@@ -102,7 +102,10 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
 
                             implementation.Execute(operation);
 
-                            operation?.SetComplete();
+                            // Called through the proxy of P1's operation: Mono runs a ?. call on a remote
+                            // object here, on the proxy itself, and the process crashes.
+                            if (operation != null)
+                                operation.SetComplete();
 
                             sponsor?.Dispose();
                         }
