@@ -15,7 +15,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 {
     /// <summary>
     /// The evidence jobs of the installed Image Analyzer product (its shipped declaration), run by P2's JobMonitor
-    /// with P1 and P2 started in the installation's domain.
+    /// with P1 and P2 started in domains over the installation's program folder.
     /// </summary>
     public class EvidenceMaintenanceTests
     {
@@ -23,8 +23,11 @@ namespace Melmeto.Tests.ImageAnalyzer
         public void RemoteDeploymentServiceRunsTheDeclaredEvidenceJobs()
         {
             using (var domain = new Shared.ProgramDomain("melmeto-evidence-jobs-"))
+            // P1 in a domain of its own, as in its own process: P2 reaches P1's objects through proxies.
+            using (var configurationDomain = new Shared.ProgramDomain("melmeto-evidence-jobs-", domain.App))
             {
                 domain.WriteDeclaration(declaration => { }, "ImageAnalyzer");
+                var configurationService = configurationDomain.Open<ConfigurationService.ServiceRunner>("ConfigurationService", true);
                 var runner = domain.Open<EvidenceJobsRunner>("ImageAnalyzer", true);
                 try
                 {
@@ -32,7 +35,7 @@ namespace Melmeto.Tests.ImageAnalyzer
                     string recorded = runner.RecordEvidence();
                     Assert.Equal("90 days old, 1 days old | 2 files | alice@melmeto.local 3 0 3 | alice.green@melmeto.test none", recorded);
 
-                    runner.Start("Melmeto.PolicyProcessingEngine.ConfigurationService", "Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
+                    configurationService.Start("Melmeto.PolicyProcessingEngine.ConfigurationService", "Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
                     runner.Start("Melmeto.PolicyProcessingEngine.RemoteDeploymentService", "Melmeto.PolicyProcessingEngine.RemoteDeploymentService.RemoteDeploymentService");
 
                     // Retention (60 days by default) removes the old message and its image file; the statistics roll
@@ -52,6 +55,7 @@ namespace Melmeto.Tests.ImageAnalyzer
                 finally
                 {
                     runner.Stop();
+                    configurationService.Stop();
                 }
             }
         }
@@ -59,7 +63,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 
     /// <summary>
     /// Runs in the installation's domain: records evidence as the agent leaves it, in the evidence database made from
-    /// the schema beside 027 (as the README makes it), and reads back what is left; starts P1 and P2 as ServiceRunner does.
+    /// the schema beside 027 (as the README makes it), and reads back what is left; starts P2 as ServiceRunner does.
     /// </summary>
     public class EvidenceJobsRunner : ConfigurationService.ServiceRunner
     {
