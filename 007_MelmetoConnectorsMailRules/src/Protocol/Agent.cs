@@ -14,11 +14,8 @@ using Melmeto.PolicyProcessingEngine;
 using Melmeto.Data.Templates;
 using Melmeto.Messaging;
 using Melmeto.Common;
-using Melmeto.Connectors.MailRules.Pipeline;
+using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Connectors.MailRules.Conditions.Sender;
-using Melmeto.Connectors.MailRules.Conditions.Date;
-using Melmeto.Connectors.MailRules.Actions.Ignore;
-using Melmeto.Connectors.MailRules.Exchange.Transport;
 
 namespace Melmeto.Connectors.MailRules.Protocol
 {

@@ -1,6 +1,6 @@
 /*
  * Exchange uses this factory to build the receive agents. AgentContext.Acquire in the constructor
- * is paired with AgentContext.Release in Close, and CreateAgent reads AgentContext.Pipeline
+ * is paired with AgentContext.Release in Close, and CreateAgent reads AgentContext.GetPipeline
  * between those two calls. If building an agent fails, it returns an agent with no event handlers
  * instead of throwing.
  */
@@ -11,12 +11,10 @@ using Microsoft.Exchange.Data.Transport.Email;
 using System.Diagnostics;
 using Melmeto.Connectors.MailRules.Conditions;
 using Melmeto.Connectors.MailRules.Exchange;
-using Melmeto.Connectors.MailRules.States;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Common.Win32;
 using Melmeto.Common;
-using Melmeto.Connectors.MailRules.Pipeline;
-using Melmeto.Connectors.MailRules.Actions.Disclaimer;
+using Melmeto.PolicyProcessingEngine.Pipeline;
 using Melmeto.Connectors.MailRules.Conditions.Sender;
 
 namespace Melmeto.Connectors.MailRules.Protocol
@@ -30,7 +28,7 @@ namespace Melmeto.Connectors.MailRules.Protocol
         {
             try
             {
-                AgentContext.Acquire();
+                AgentContext.Acquire(Implementation.MRDefaultGuid);
             }
             catch (Exception ex)
             {
@@ -46,7 +44,7 @@ namespace Melmeto.Connectors.MailRules.Protocol
             try
             {
                 // Exceptions are swallowed, so Close always returns normally to Exchange.
-                AgentContext.Release();
+                AgentContext.Release(Implementation.MRDefaultGuid);
             }
             catch (Exception)
             {                
@@ -65,7 +63,7 @@ namespace Melmeto.Connectors.MailRules.Protocol
                 // A null pipeline passes through the cast as null and yields an agent with no
                 // subscriptions. A pipeline of another type throws InvalidCastException and takes
                 // the fallback below.
-                return new Agent((ProcessingPipeline)AgentContext.Pipeline, server);
+                return new Agent((ProcessingPipeline)AgentContext.GetPipeline(Implementation.MRDefaultGuid), server);
             }
             catch (Exception ex)
             {

@@ -256,6 +256,34 @@ namespace Melmeto.Tests.MailRules
 			}
 		}
 
+		/// <summary>Adds the "Confidential" disclaimer template (HTML, RTF and plain) to the disclaimer capability's gallery.</summary>
+		/// <param name="broken">Leaves out the RTF header before the message field, so merging an RTF body fails.</param>
+		internal static TemplateHolder AddTemplate(Connector connector, bool broken)
+		{
+			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)connector.Capabilities[DisclaimerAgentTests.DisclaimerCapabilityId].Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.First(f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId).Configuration;
+			var category = new Category("Disclaimers");
+			gallery.Categories.Add(category);
+			var holder = new TemplateHolder("Confidential");
+			category.Templates.Add(holder);
+			var template = (MailRulesTemplate)gallery.FindTemplate(holder.Id).GalleryEntry;
+			template.HtmlPart = new HtmlPart();
+			template.HtmlPart.AddFragment(new ConstantFragment("<HTML><BODY>"));
+			template.HtmlPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.HtmlPart));
+			template.HtmlPart.AddFragment(new ConstantFragment("<P>Confidential: do not forward</P></BODY></HTML>"));
+			template.RtfPart = new RtfPart();
+			// A broken template (no RTF header before the message field) fails when an RTF body is merged into it.
+			if (!broken)
+				template.RtfPart.AddFragment(new ConstantFragment("{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}}"));
+			template.RtfPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.RtfPart));
+			template.RtfPart.AddFragment(new ConstantFragment("\\par Confidential: do not forward\\par }"));
+			template.PlainTextPart = new PlainTextPart();
+			template.PlainTextPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.PlainTextPart));
+			template.PlainTextPart.AddFragment(new ConstantFragment("\r\nConfidential: do not forward\r\n"));
+			holder.Serialize(false);
+			return holder;
+		}
+
 		/// <summary>
 		/// P1 runs; a client adds a disclaimer template to the disclaimer capability's gallery and a Sales Team policy that uses
 		/// it, set as the scenario asks, and saves; then the transport host runs the input folder through 007's agent factory.
@@ -265,27 +293,7 @@ namespace Melmeto.Tests.MailRules
 			return Run("Melmeto.Connectors.MailRules", "Melmeto.Connectors.MailRules.Transport.Factory", inputFolder, outputFolder, configuration =>
 				{
 					Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
-					var gallery = (Melmeto.Common.Gallery.Feature.Configuration)connector.Capabilities[DisclaimerAgentTests.DisclaimerCapabilityId].Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
-						.First(f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId).Configuration;
-					var category = new Category("Disclaimers");
-					gallery.Categories.Add(category);
-					var holder = new TemplateHolder("Confidential");
-					category.Templates.Add(holder);
-					var template = (MailRulesTemplate)gallery.FindTemplate(holder.Id).GalleryEntry;
-					template.HtmlPart = new HtmlPart();
-					template.HtmlPart.AddFragment(new ConstantFragment("<HTML><BODY>"));
-					template.HtmlPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.HtmlPart));
-					template.HtmlPart.AddFragment(new ConstantFragment("<P>Confidential: do not forward</P></BODY></HTML>"));
-					template.RtfPart = new RtfPart();
-					// A broken template (no RTF header before the message field) fails when an RTF body is merged into it.
-					if (scenario != "fault")
-						template.RtfPart.AddFragment(new ConstantFragment("{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}}"));
-					template.RtfPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.RtfPart));
-					template.RtfPart.AddFragment(new ConstantFragment("\\par Confidential: do not forward\\par }"));
-					template.PlainTextPart = new PlainTextPart();
-					template.PlainTextPart.AddFragment(new FormatableStringFragment(new TemplateField("Message", "OriginalMessage"), template.PlainTextPart));
-					template.PlainTextPart.AddFragment(new ConstantFragment("\r\nConfidential: do not forward\r\n"));
-					holder.Serialize(false);
+					var holder = AddTemplate(connector, scenario == "fault");
 
 					((Melmeto.Connectors.MailRules.Settings)connector.Settings).HandledMessageClasses.Add(scenario == "signed" || scenario == "wrapped" ? "IPM.Note.*" : "IPM.Note");
 					Capability capability = connector[DisclaimerAgentTests.DisclaimerCapabilityId];

@@ -1,6 +1,5 @@
 using Melmeto.Connectors.MailRules.Conditions.People.Attributes;
 using Melmeto.PolicyProcessingEngine;
-using Melmeto.PolicyProcessingEngine.Pipeline.UI;
 using Melmeto.Diagnostics;
 
 namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Attributes

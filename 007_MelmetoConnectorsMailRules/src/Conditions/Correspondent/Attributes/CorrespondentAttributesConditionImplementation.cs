@@ -8,7 +8,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Attributes
 	/// Attribute condition evaluated for the correspondent through CorrespondentTester, for both
 	/// routed and submitted messages.
 	/// </summary>
-	public class CorrespondentAttributesConditionImplementation : Implementation
+	public class CorrespondentAttributesConditionImplementation : People.Attributes.Implementation
 	{
 		public override bool DoRoutedEvaluation(PipelineRoutedMessage message, RoutedMessageEventArgs args, ref string summary)
 		{

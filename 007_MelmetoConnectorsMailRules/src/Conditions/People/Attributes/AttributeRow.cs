@@ -36,9 +36,9 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes
 
         protected override void DefineProperties()
         {
-            // Defaults: Sense.Is and empty strings, so a new row has no field, comparator or
+            // Defaults: Sense.Add and empty strings, so a new row has no field, comparator or
             // operand.
-            DefineProperty(PropertyNames.Sense, typeof(Sense), Sense.Is);
+            DefineProperty(PropertyNames.Sense, typeof(Sense), Sense.Add);
             DefineProperty(PropertyNames.Field, typeof(string), string.Empty);
             DefineProperty(PropertyNames.Comparator, typeof(string), string.Empty);
             DefineProperty(PropertyNames.Operand, typeof(string), string.Empty);

@@ -106,11 +106,11 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes
 
 				using (MelmetoConsoleForm<Configuration> attributeConfigForm = new MelmetoConsoleForm<Configuration>())
 				{
-					// An empty row list gets a blank MatchAll row before the form opens. The row
+					// An empty row list gets a blank Add row before the form opens. The row
 					// stays in the list even if the dialog is cancelled.
 					if (AttributeRows.Count == 0)
 					{
-						AttributeRows.Add(new AttributeRow(Sense.MatchAll, "", "", ""));
+						AttributeRows.Add(new AttributeRow(Sense.Add, "", "", ""));
 					}
 					using (WaitCursor waiting2 = new WaitCursor())
 					{

@@ -397,7 +397,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes.UI
 			this.attributeQueryControl1.Margin = new System.Windows.Forms.Padding(3, 0, 3, 3);
 			this.attributeQueryControl1.Name = "attributeQueryControl1";
 			this.attributeQueryControl1.Size = new System.Drawing.Size(609, 196);
-			this.attributeQueryControl1.StartWith = Melmeto.DirectoryServices.UI.StartWith.Start;
+			this.attributeQueryControl1.StartWith = Melmeto.DirectoryServices.UI.StartWith.Noone;
 			this.attributeQueryControl1.TabIndex = 0;
 			// 
 			// lblLDAPQuery
