@@ -135,7 +135,8 @@ namespace DevComponents.DotNetBar.Controls
         public bool FocusHighlightEnabled { get; set; }
     }
 
-    /// <summary>A combo box (ComboBoxEx).</summary>
+    /// <summary>A combo box (ComboBoxEx). Set to draw its items itself (owner draw), it draws each item's text
+    /// unless DisableInternalDrawing is set; DrawItem handlers then draw over it.</summary>
     [ToolboxItem(true)]
     public class ComboBoxEx : ComboBox
     {
@@ -144,6 +145,17 @@ namespace DevComponents.DotNetBar.Controls
         public bool DisableInternalDrawing { get; set; }
         public bool FocusCuesEnabled { get; set; }
         public bool RenderBorder { get; set; }
+
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            if (!DisableInternalDrawing && e.Index >= 0 && e.Index < Items.Count)
+            {
+                e.DrawBackground();
+                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font ?? Font, e.Bounds,
+                    (e.State & DrawItemState.Selected) != 0 ? e.ForeColor : ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+            }
+            base.OnDrawItem(e);
+        }
     }
 
     /// <summary>A masked text box (MaskedTextBoxAdv) over the WinForms MaskedTextBox.</summary>

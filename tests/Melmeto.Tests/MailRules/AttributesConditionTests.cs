@@ -90,7 +90,7 @@ namespace Melmeto.Tests.MailRules
 			attributes.Name = department + " department";
 			attributes.Filter = "(department=" + department + ")";
 			attributes.AttributeRows.Add(new Melmeto.Connectors.MailRules.Conditions.People.Attributes.AttributeRow(
-				Melmeto.DirectoryServices.UI.Sense.Add, "department", "equals", department));
+				Melmeto.DirectoryServices.UI.Sense.Add, "department", "({0}={1})", department));
 			return condition;
 		}
 	}
@@ -134,6 +134,123 @@ namespace Melmeto.Tests.MailRules
 				((Melmeto.Connectors.MailRules.Disclaimers.Configuration)policy.Configuration).TemplateId = holder.Id;
 				return null;
 			});
+		}
+	}
+}
+
+namespace Melmeto.Tests.MailRules
+{
+	using System.Windows.Forms;
+	using Melmeto.Connectors.MailRules.Conditions;
+	using Melmeto.Connectors.MailRules.Conditions.People.Attributes.UI;
+	using Melmeto.Connectors.MailRules.Conditions.People.UI;
+	using Melmeto.DirectoryServices.UI;
+	using Melmeto.PolicyProcessingEngine.UI;
+
+	/// <summary>
+	/// S5 from a policy's conditions, as the console's conditions page shows them: the user ticks Sender, follows its link
+	/// to the sender's condition list, ticks Attributes and follows its link to the attribute form (050's query builder),
+	/// where a row makes the condition's directory filter.
+	/// </summary>
+	public class AttributesConditionFormTests : IClassFixture<MailRulesDeclaration>
+	{
+		[Fact]
+		public void AttributeForm_OpensFromTheSenderCondition_AndItsRowBecomesTheFilter()
+		{
+			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create(MelmetoDeclaration.Create());
+			Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
+			Policy policy = connector[DisclaimerAgentTests.DisclaimerCapabilityId].Settings.CreatePolicy("Departments");
+			string picture = null;
+			string[] listed = null;
+			using (var form = new Form { Width = 700, Height = 500 })
+			{
+				var conditions = new ConditionSelector { Dock = DockStyle.Fill };
+				form.Controls.Add(conditions);
+				form.Show();
+				conditions.Conditions = policy.Conditions;
+				Tick(conditions, DisclaimerAgentTests.SenderConditionId);
+				When<SenderConditionForm>(senderForm =>
+				{
+					Tick(senderForm, AttributesConditionTests.SenderAttributesConditionId);
+					When<AttributeConfigurationForm>(attributeForm =>
+					{
+						AttributeQueryBuilderRow row = Melmeto.Tests.UI.UiScript.Find<AttributeQueryControl>(attributeForm, "attributeQueryControl1").Builder.Rows.Single();
+						row.Field = "department";
+						row.Comparator = "({0}={1})";
+						row.Operand = "Sales";
+						// Test lists the mail users the query finds.
+						var found = Melmeto.Tests.UI.UiScript.Find<DirectoryEntryPicker>(attributeForm, "directoryEntryPicker");
+						Melmeto.Tests.UI.UiScript.Find<Button>(attributeForm, "btnTest").PerformClick();
+						var watch = System.Diagnostics.Stopwatch.StartNew();
+						while (found.Items.Count < 2 && watch.ElapsedMilliseconds < 10000)
+							Shared.Screenshots.Pump();
+						listed = found.Items.Cast<ListViewItem>().Select(item => item.Text).OrderBy(name => name).ToArray();
+						picture = Shared.Screenshots.Save(attributeForm.FindForm(), Shared.Screenshots.Folder, "AttributeConfigurationForm");
+					});
+					Link(senderForm, AttributesConfiguration.PropertyNames.Filter);
+				});
+				Link(conditions, "Conditions");
+			}
+			if (failure != null)
+				throw new Exception("UI step failed: " + failure.Message, failure);
+			var attributes = (AttributesConfiguration)policy.Conditions.Cast<Condition>().Single().Conditions.Cast<Condition>().Single().Configuration;
+			Assert.Equal("(department=Sales)", attributes.Filter);
+			Assert.Equal("department", attributes.AttributeRows.Cast<Melmeto.Connectors.MailRules.Conditions.People.Attributes.AttributeRow>().Single().ADField);
+			Assert.Equal(new[] { "Alice Green", "Bob Brown" }, listed);
+			Assert.True(new System.IO.FileInfo(picture).Length > 0);
+		}
+
+		/// <summary>Ticks the condition of that declaration in the selector's list (its first, or the one in the panel).</summary>
+		private static void Tick(Control parent, Guid declaration)
+		{
+			var list = Melmeto.Tests.UI.UiScript.Find<CheckedListBox>(parent, "lstConditions");
+			list.SetItemChecked(list.Items.Cast<ConditionDeclaration>().ToList().FindIndex(d => d.Id == declaration), true);
+		}
+
+		/// <summary>Follows the link of that name in the (only) condition shown under parent.</summary>
+		private static void Link(Control parent, string name)
+		{
+			Shared.Screenshots.Pump();
+			All(parent).OfType<MailRulesConditionEditPanel>().First().RaiseMarkupLinkClick(name, null);
+		}
+
+		private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in All(child))
+					yield return grandChild;
+			}
+		}
+
+		/// <summary>A step that failed in a dialog (which it closed).</summary>
+		private static Exception failure;
+
+		/// <summary>Once a dialog showing a T opens, runs the steps on the T and presses the dialog's OK.</summary>
+		private static void When<T>(Action<T> steps) where T : Control
+		{
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += (sender, e) =>
+			{
+				T page = Application.OpenForms.Cast<Form>().SelectMany(All).OfType<T>().FirstOrDefault();
+				if (page == null || !page.FindForm().Visible)
+					return;
+				timer.Stop();
+				Form dialog = page.FindForm();
+				try
+				{
+					steps(page);
+					dialog.AcceptButton.PerformClick();
+				}
+				catch (Exception ex)
+				{
+					failure = ex;
+					dialog.Close();
+				}
+			};
+			timer.Start();
 		}
 	}
 }
