@@ -21,6 +21,8 @@ namespace Melmeto.Tests.MailRules
 		internal static readonly Guid RecipientAttributesConditionId = new Guid("034d7982-1e1c-41e1-85bf-fab0aed9ce85");
 		internal static readonly Guid BetweenConditionId = new Guid("f7f7b393-dafd-4649-8a6b-b4ef2a9f68c9");
 		internal static readonly Guid CorrespondentAttributesConditionId = new Guid("d9eaf442-61d8-4f1e-8121-3ec69cc8981e");
+		internal static readonly Guid ToConditionId = new Guid("5d0f2a8e-3c1b-4e6f-9a7d-2b8c4e1f6a30");
+		internal static readonly Guid ToAttributesConditionId = new Guid("8b3e6c1d-7f2a-4d5e-b9c0-1a2f3e4d5c6b");
 
 		[Fact]
 		public void SenderAttributesCondition_DisclaimsMailFromTheSalesDepartmentOnly()
@@ -65,6 +67,24 @@ namespace Melmeto.Tests.MailRules
 			});
 		}
 
+		/// <summary>
+		/// The To condition, which no shipped declaration declares yet, is declared here with its Attributes condition:
+		/// mail to a Sales recipient is disclaimed, mail to an outside recipient is not.
+		/// </summary>
+		[Fact]
+		public void ToAttributesCondition_DisclaimsMailToTheSalesDepartmentOnly()
+		{
+			RunAgent("to", input =>
+			{
+				DisclaimerAgentTests.WriteMessage(input, "alice", DisclaimerAgentTests.Carol, Html("Ticket closed."), DisclaimerAgentTests.Alice);
+				DisclaimerAgentTests.WriteMessage(input, "bob", DisclaimerAgentTests.Carol, Html("Ticket closed."), DisclaimerAgentTests.Bob);
+			}, written =>
+			{
+				Assert.Contains("Confidential: do not forward", DisclaimerAgentTests.Output(written, "alice").HtmlBody);
+				Assert.DoesNotContain("Confidential", DisclaimerAgentTests.Output(written, "bob").HtmlBody);
+			});
+		}
+
 		private static MimeKit.TextPart Html(string text)
 		{
 			return new MimeKit.TextPart("html") { Text = "<html><body><p>" + text + "</p></body></html>" };
@@ -75,11 +95,23 @@ namespace Melmeto.Tests.MailRules
 		{
 			using (var domain = new Shared.ProgramDomain("melmeto-attributes-"))
 			{
-				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, DisclaimerAgentTests.MailRulesConnectorId, DisclaimerAgentTests.DisclaimerCapabilityId,
-					Melmeto.Common.Gallery.Feature.Configuration.FeatureId, DisclaimerAgentTests.GalleryProviderId));
+				domain.WriteDeclaration(declaration =>
+				{
+					Shared.ProgramDomain.Keep(declaration, DisclaimerAgentTests.MailRulesConnectorId, DisclaimerAgentTests.DisclaimerCapabilityId,
+						Melmeto.Common.Gallery.Feature.Configuration.FeatureId, DisclaimerAgentTests.GalleryProviderId);
+					declaration.SelectSingleNode("//ConnectorDeclaration/ConditionDeclarations").InnerXml += Declared(ToConditionId, "To", "To",
+						"<ConditionDeclarations>" + Declared(ToAttributesConditionId, "Attributes", "To.Attributes", "") + "</ConditionDeclarations>");
+				});
 				writeMessages(Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName);
 				check(domain.Open<AttributesAgentRunner>("MailRules").Run(Path.Combine(domain.Root, "in"), Path.Combine(domain.Root, "out"), scenario));
 			}
+		}
+
+		private static string Declared(Guid id, string name, string classes, string children)
+		{
+			return string.Format("<ConditionDeclaration><Version>0</Version><Id>{0}</Id><Name>{1}</Name><Description>{1}</Description>{3}"
+				+ "<AssemblyFile>Melmeto.Connectors.MailRules.dll</AssemblyFile><ImplementationClass>Melmeto.Connectors.MailRules.Conditions.{2}.Implementation</ImplementationClass>"
+				+ "<ConfigurationClass>Melmeto.Connectors.MailRules.Conditions.{2}.Configuration</ConfigurationClass></ConditionDeclaration>", id, name, classes, children);
 		}
 
 		/// <summary>Gives a new attribute condition of the declaration a department filter, as the form's OK leaves it.</summary>
@@ -120,6 +152,12 @@ namespace Melmeto.Tests.MailRules
 						sides.CorrespondentA.Declaration.ConditionDeclarations[AttributesConditionTests.CorrespondentAttributesConditionId], policy, "Sales"));
 					sides.CorrespondentB.Conditions.Add(AttributesConditionTests.Department(
 						sides.CorrespondentB.Declaration.ConditionDeclarations[AttributesConditionTests.CorrespondentAttributesConditionId], policy, "Support"));
+				}
+				else if (scenario == "to")
+				{
+					var to = new Condition(declarations[AttributesConditionTests.ToConditionId], policy);
+					to.Conditions.Add(AttributesConditionTests.Department(to.Declaration.ConditionDeclarations[AttributesConditionTests.ToAttributesConditionId], policy, "Sales"));
+					policy.Conditions.Add(to);
 				}
 				else
 				{
