@@ -222,33 +222,55 @@ namespace DevComponents.DotNetBar
         public bool AntiAlias { get; set; }
         public bool MarkupUsesStyleAlignment { get; set; }
 
-        /// <summary>Raised for a link in the panel's text; the panel shows its text as plain text, so only
-        /// callers raise it (RaiseMarkupLinkClick).</summary>
+        /// <summary>Raised when a link in the panel's markup text is clicked.</summary>
         public event MarkupLinkClickEventHandler MarkupLinkClick;
-
-        public void RaiseMarkupLinkClick(string name, string hRef)
-        {
-            OnMarkupLinkClick(new MarkupLinkClickEventArgs(name, hRef));
-        }
 
         protected virtual void OnMarkupLinkClick(MarkupLinkClickEventArgs e)
         {
             if (MarkupLinkClick != null) MarkupLinkClick(this, e);
         }
 
+        private MarkupText markup;
+
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        public override string Text { get { return base.Text; } set { base.Text = value; Invalidate(); } }
+        public override string Text { get { return base.Text; } set { base.Text = value; markup = string.IsNullOrEmpty(value) ? null : new MarkupText(value); Invalidate(); } }
+
+        private Rectangle TextBounds { get { return new Rectangle(Padding.Left, Padding.Top, Width - Padding.Horizontal, Height - Padding.Vertical); } }
+
+        /// <summary>With text, the panel's width (or the width offered) and the height of its text wrapped there.</summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            if (markup == null) return base.GetPreferredSize(proposedSize);
+            int width = proposedSize.Width > 1 && proposedSize.Width < int.MaxValue ? proposedSize.Width : Width;
+            Size text = markup.Layout(Font, Point.Empty, style.WordWrap ? width - Padding.Horizontal : int.MaxValue);
+            return new Size(style.WordWrap ? width : text.Width + Padding.Horizontal, text.Height + Padding.Vertical);
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            Invalidate();
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             StylePainter.Paint(e.Graphics, ClientRectangle, style);
-            if (!string.IsNullOrEmpty(Text))
-            {
-                TextFormatFlags flags = style.WordWrap ? TextFormatFlags.WordBreak : TextFormatFlags.SingleLine;
-                Color fore = style.ForeColor.Color.IsEmpty ? ForeColor : style.ForeColor.Color;
-                TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, fore, flags);
-            }
+            if (markup != null)
+                markup.Draw(e.Graphics, Font, style.ForeColor.Color.IsEmpty ? ForeColor : style.ForeColor.Color, TextBounds, style.WordWrap);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Cursor = markup != null && markup.LinkAt(Font, TextBounds, style.WordWrap, e.Location) != null ? Cursors.Hand : Cursors.Default;
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            MarkupLinkClickEventArgs link = markup == null || e.Button != MouseButtons.Left ? null : markup.LinkAt(Font, TextBounds, style.WordWrap, e.Location);
+            if (link != null) OnMarkupLinkClick(link);
         }
     }
 

@@ -70,9 +70,7 @@ namespace Melmeto.Capabilities.MailRules.MailDisclaimers.ConfigurationWizard
             this.conditionSelector = new Melmeto.PolicyProcessingEngine.UI.ConditionSelector();
             this.SuspendLayout();
             // conditionSelector
-            this.conditionSelector.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-            | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.conditionSelector.Dock = System.Windows.Forms.DockStyle.Fill;
             this.conditionSelector.BackColor = System.Drawing.Color.Transparent;
             this.conditionSelector.Conditions = null;
             this.conditionSelector.ExceptionMode = false;

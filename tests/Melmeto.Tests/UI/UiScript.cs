@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,6 +30,54 @@ namespace Melmeto.Tests.UI
 		public static TControl Find<TControl>(Control parent, string name) where TControl : Control
 		{
 			return (TControl)parent.Controls.Find(name, true).Single();
+		}
+
+		/// <summary>
+		/// Runs <paramref name="open"/>, which shows a modal form whose caption starts with the given one, and the steps on that form once it
+		/// shows; a failing step closes the form and is rethrown when <paramref name="open"/> returns.
+		/// </summary>
+		public static void OnModal(string caption, Action open, Action<Form> steps)
+		{
+			Exception failure = null;
+			using (var timer = new Timer { Interval = 100 })
+			{
+				timer.Tick += delegate
+				{
+					Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.Text.StartsWith(caption));
+					if (shown == null) return;
+					timer.Stop();
+					try { steps(shown); }
+					catch (Exception ex) { failure = ex; shown.Close(); }
+				};
+				timer.Start();
+				open();
+			}
+			if (failure != null)
+				throw new Exception("UI step failed on " + caption + ": " + failure.Message, failure);
+		}
+
+		/// <summary>
+		/// Clicks the first link the control shows, as the user sees it: the first point drawn in the link colour
+		/// (blue) on the screen.
+		/// </summary>
+		public static void ClickLink(Control control)
+		{
+			Melmeto.Tests.Shared.Screenshots.Pump();
+			Rectangle area = control.RectangleToScreen(control.ClientRectangle);
+			using (var bitmap = new Bitmap(area.Width, area.Height))
+			{
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+					graphics.CopyFromScreen(area.Location, Point.Empty, area.Size);
+				for (int y = 0; y < bitmap.Height; y++)
+					for (int x = 0; x < bitmap.Width; x++)
+						if (bitmap.GetPixel(x, y).ToArgb() == Color.Blue.ToArgb())
+						{
+							typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+								.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+							return;
+						}
+			}
+			throw new Exception("No link shows on " + control.Name);
 		}
 
 		public static void Click(Form form, string text)
