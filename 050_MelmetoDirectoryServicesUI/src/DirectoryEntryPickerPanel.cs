@@ -352,6 +352,7 @@ namespace Melmeto.DirectoryServices.UI
             // 
             // findTextBox
             // 
+            this.findTextBox.AutoSize = false;
             this.findTextBox.Name = "findTextBox";
             this.findTextBox.Size = new Size(100, 25);
             this.findTextBox.KeyPress += new KeyPressEventHandler(this.findTextBox_KeyPress);

@@ -5,6 +5,7 @@ using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Xunit;
 using Melmeto.Tests.Shared;
+using Melmeto.Tests.UI;
 
 namespace Melmeto.Tests.DirectoryServices
 {
@@ -80,36 +81,39 @@ namespace Melmeto.Tests.DirectoryServices
 		}
 
 		[Fact]
-		public void DirectoryEntryPickerFormReturnsTheChosenAddress()
+		public void DirectoryEntryPickerFormFindsTheTypedName_AndReturnsTheChosenAddress()
 		{
-			var timer = new Timer { Interval = 100 };
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			timer.Tick += (s, e) =>
-			{
-				var dialog = Application.OpenForms.OfType<DirectoryEntryPickerForm>().FirstOrDefault();
-				var picker = dialog == null ? null : dialog.PickerPanel.DirectoryEntryPicker;
-				if (picker == null || picker.Items.Count < 6)
-				{
-					if (dialog != null && watch.ElapsedMilliseconds > 15000)
-					{
-						timer.Stop();
-						dialog.DialogResult = DialogResult.Cancel;
-					}
-					return;
-				}
-				timer.Stop();
-				var bob = picker.Items.Cast<ListViewItem>().First(i => i.Text == "Bob Brown");
-				bob.Selected = true;
-				Screenshots.Save(dialog, Screenshots.Folder, "DirectoryEntryPickerForm");
-				dialog.DialogResult = DialogResult.OK;
-			};
-			timer.Start();
-
 			LocalDirectoryEntry searchRoot = null;
-			string address = DirectoryEntryPickerForm.BrowseForMailEnabledUser(ref searchRoot);
-			timer.Dispose();
+			string address = null;
+			UiScript.OnModal("Choose Item(s)", () => address = DirectoryEntryPickerForm.BrowseForMailEnabledUser(ref searchRoot), form =>
+			{
+				var picker = ((DirectoryEntryPickerForm)form).PickerPanel.DirectoryEntryPicker;
+				ToolStrip strip = ((DirectoryEntryPickerForm)form).PickerPanel.Controls.OfType<ToolStrip>().Single(t => t.Items.OfType<ToolStripTextBox>().Any());
+				ToolStripTextBox box = strip.Items.OfType<ToolStripTextBox>().Single();
+				int searches = 0;
+				picker.SearchStopped += delegate { searches++; };
+				System.Action<string> find = (name) =>
+				{
+					int before = searches;
+					strip.Items.Cast<ToolStripItem>().Single(i => i.Text == name).PerformClick();
+					Assert.True(PumpUntil(() => searches > before));
+					Assert.True(box.Width >= 100, "search box " + box.Width + " wide");
+				};
+				Assert.True(PumpUntil(() => picker.Items.Count >= 6));
 
-			Assert.Equal("bob.brown@melmeto.test", address);
+				box.Text = "Bob";
+				find("Fi&nd Now");
+				Assert.Equal(new[] { "Bob Brown" }, picker.Items.Cast<ListViewItem>().Select(i => i.Text));
+				find("Cl&ear");
+				Assert.True(picker.Items.Count >= 6);
+				box.Text = "Carol";
+				find("Fi&nd Now");
+				picker.Items.Cast<ListViewItem>().Single(i => i.Text == "Carol White").Selected = true;
+				Screenshots.Save(form, Screenshots.Folder, "DirectoryEntryPickerForm");
+				UiScript.Find<Button>(form, "btnOK").PerformClick();
+			});
+
+			Assert.Equal("carol.white@melmeto.test", address);
 		}
 
 		[Fact]
