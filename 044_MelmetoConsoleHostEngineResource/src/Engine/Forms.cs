@@ -111,7 +111,7 @@ namespace Melmeto.Console
     /// A wizard page that shows a console panel: the panel is filled when the page shows and its
     /// values are taken when the user moves on.
     /// </summary>
-    public class WizardPagePanelHost<T> : WizardPage
+    public class WizardPagePanelHost<T> : WizardPage, ICustomWizardPageSize
     {
         private readonly T m_Owner;
         private readonly PagePanel<T> m_PagePanel;
@@ -139,6 +139,12 @@ namespace Melmeto.Console
         public PagePanel<T> PagePanel
         {
             get { return m_PagePanel; }
+        }
+
+        /// <summary>The page size the panel asks the wizard for (none when it asks for none).</summary>
+        public Size CustomPageSize
+        {
+            get { ICustomWizardPageSize sized = m_PagePanel as ICustomWizardPageSize; return sized == null ? Size.Empty : sized.CustomPageSize; }
         }
 
         /// <summary>

@@ -75,6 +75,50 @@ namespace Melmeto.Tests.AutoResponder
 				Assert.NotNull( snapIn.FindNode( policy ) );
 			} );
 		}
+
+		[Fact]
+		public void AutomaticReplyScenarioAction_KeepsTheTypedAddressesAndSubject()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
+			Capability capability = configuration.FindCapability( AutoResponderAgentTests.AutoResponderCapabilityId );
+			ScenarioDeclaration scenario = capability.Declaration.Scenarios.Cast<ScenarioDeclaration>().Single( s => s.Name == "Automatic reply" );
+			RunConsole( configuration, snapIn =>
+			{
+				var action = new Melmeto.Connectors.MailRules.UI.Actions.LaunchScenarioWizardAction( scenario, capability ) { SnapIn = snapIn };
+				RunWizard( action.Fire, wizardForm =>
+				{
+					for( int page = 0; page < 12 && Shown( wizardForm, "txtSubject" ) == null; page++ )
+					{
+						Type( wizardForm, "cbThisAddress", "txtSenderAddress", "replies@melmeto.test" );
+						Type( wizardForm, "cbThisAddress", "txtRecipientAddress", "partner@example.org" );
+						UiScript.Click( wizardForm, "&Next >" );
+					}
+					Type( wizardForm, "cbUseSubject", "txtSubject", "Out of office" );
+					Screenshots.SaveArea( wizardForm.Bounds, Path.Combine( Screenshots.Folder, "autoresponder-scenario-subject.png" ) );
+					while( !wizardForm.Controls.OfType<Button>().Any( b => b.Text == "&Finish" && b.Visible ) )
+						UiScript.Click( wizardForm, "&Next >" );
+					UiScript.Click( wizardForm, "&Finish" );
+				} );
+
+				AutoReplyOptions options = ( (AutoResponderCapabilityConfiguration)capability.Policies.Cast<Policy>().Single().Configuration ).AutoReplyOptions;
+				Assert.Equal( "replies@melmeto.test", options.SenderOption.Sender );
+				Assert.Equal( "partner@example.org", options.RecipientOption.AdditionalTo );
+				Assert.Equal( "Out of office", options.ContentOption.Subject );
+			} );
+		}
+
+		/// <summary>Ticks the option of a text box shown on the wizard's page and types the text in the box.</summary>
+		private static void Type( Form form, string option, string box, string text )
+		{
+			Control shown = Shown( form, box );
+			if( shown == null )
+				return;
+			( (Melmeto.Common.UI.DotNetBar.Controls.CheckBoxX)Shown( form, option ) ).Checked = true;
+			Screenshots.Pump();
+			Assert.True( Math.Min( shown.Right, shown.Parent.ClientSize.Width ) - shown.Left >= 100, box + " at " + shown.Bounds + " in " + shown.Parent.ClientSize );
+			shown.Text = text;
+			Screenshots.Pump();
+		}
 	}
 
 	/// <summary>
