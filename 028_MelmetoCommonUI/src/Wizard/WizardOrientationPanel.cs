@@ -41,7 +41,7 @@ namespace Melmeto.Common.UI.Wizard
         /// <summary>
         /// Container for the labels that will be displayed in the panel area.
         /// </summary>
-        private List<LinkLabel> Controls = new List<LinkLabel>();
+        private List<Label> Controls = new List<Label>();
 
         /// <summary>
         /// Location for the columns of wizard page names
@@ -90,18 +90,17 @@ namespace Melmeto.Common.UI.Wizard
         /// <param name="index"></param>
         private void AddWizardPage(WizardPage page, int index)
         {
-            // An empty LinkArea leaves no clickable span, so the label draws as plain text, and
-            // UseMnemonic false shows an ampersand literally. MaximumSize caps the height at two
+            // The page names are plain text (a link label with an empty link area before: Mono's
+            // clipped its text by its left padding), and UseMnemonic false shows an ampersand literally. MaximumSize caps the height at two
             // lines of the default font plus 8 pixels, and its zero width sets no width limit. Tag
             // holds the page so it can be matched against the controller's current page.
-            var label = new LinkLabel
+            var label = new Label
             {
                 BackColor = Color.Transparent,
                 AutoEllipsis = true,
                 AutoSize = true,
                 ImageAlign = ContentAlignment.MiddleLeft,
                 Image = upcomingPageImage,
-                LinkArea = new LinkArea(0, 0),
                 MaximumSize = new Size(0, Control.DefaultFont.Height * 2 + DefaultLineHorizontalPadding + DefaultLineTopPadding),
                 Name = page.Name + "Label",
                 Padding = new Padding(20, 0, 0, 0),
