@@ -189,13 +189,40 @@ namespace DevComponents.DotNetBar
         public int PaddingLeft { get; set; }
         public int PaddingRight { get; set; }
 
-        /// <summary>Raised for a link in the label's text; the label shows its text as plain text, so only
-        /// callers raise it (RaiseMarkupLinkClick).</summary>
+        /// <summary>Raised when a link in the label's markup text is clicked.</summary>
         public event MarkupLinkClickEventHandler MarkupLinkClick;
 
-        public void RaiseMarkupLinkClick(string name, string hRef)
+        private MarkupText markup;
+
+        /// <summary>Text with a tag in it shows as markup (MarkupText), other text as a label's.</summary>
+        public override string Text { get { return base.Text; } set { base.Text = value; markup = value != null && value.IndexOf('<') >= 0 ? new MarkupText(value) : null; Invalidate(); } }
+
+        private Rectangle TextBounds { get { return new Rectangle(Padding.Left, Padding.Top, Width - Padding.Horizontal, Height - Padding.Vertical); } }
+
+        public override Size GetPreferredSize(Size proposedSize)
         {
-            if (MarkupLinkClick != null) MarkupLinkClick(this, new MarkupLinkClickEventArgs(name, hRef));
+            if (markup == null) return base.GetPreferredSize(proposedSize);
+            Size text = markup.Layout(Font, Point.Empty, WordWrap && proposedSize.Width > 1 && proposedSize.Width < int.MaxValue ? proposedSize.Width - Padding.Horizontal : int.MaxValue);
+            return new Size(text.Width + Padding.Horizontal, text.Height + Padding.Vertical);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (markup == null) base.OnPaint(e);
+            else markup.Draw(e.Graphics, Font, ForeColor, TextBounds, WordWrap);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Cursor = markup != null && markup.LinkAt(Font, TextBounds, WordWrap, e.Location) != null ? Cursors.Hand : Cursors.Default;
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            MarkupLinkClickEventArgs link = markup == null || e.Button != MouseButtons.Left ? null : markup.LinkAt(Font, TextBounds, WordWrap, e.Location);
+            if (link != null && MarkupLinkClick != null) MarkupLinkClick(this, link);
         }
 
         /// <summary>Text alignment as StringAlignment, mapped onto the label's ContentAlignment.</summary>

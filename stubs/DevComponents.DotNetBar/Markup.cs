@@ -1,4 +1,4 @@
-// Stand-in for DotNetBar's text markup, as PanelEx shows its Text: <b>, <i>, <u>, <font color>,
+// Stand-in for DotNetBar's text markup, as PanelEx and LabelX show their Text: <b>, <i>, <u>, <font color>,
 // line breaks (<br/>, <p/>, a new line), character entities and links (<a name=".." href="..">), drawn
 // underlined in blue; a click on a link gives its name and href.
 using System;
