@@ -250,7 +250,8 @@ namespace Melmeto.Tests.MailRules
 		private static void Link(Control parent, string name)
 		{
 			Shared.Screenshots.Pump();
-			All(parent).OfType<MailRulesConditionEditPanel>().First().RaiseMarkupLinkClick(name, null);
+			typeof(Melmeto.Common.UI.DotNetBar.PanelEx).GetMethod("OnMarkupLinkClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(All(parent).OfType<MailRulesConditionEditPanel>().First(), new object[] { new Melmeto.Common.UI.DotNetBar.MarkupLinkClickEventArgs(name, null) });
 		}
 
 		private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
