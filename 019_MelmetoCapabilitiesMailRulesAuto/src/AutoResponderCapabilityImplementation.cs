@@ -853,14 +853,15 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
         private sealed class LoopDetectionManager
         {
             /// <summary>
+            /// Serves as both the first delay and the period of the cleanup timer. It stands before
+            /// s_Instance, whose constructor reads it: static fields are set in the order written.
+            /// </summary>
+            private static readonly TimeSpan s_CheckInterval = TimeSpan.FromMinutes(10);
+            /// <summary>
             /// Created when the class is first used. The constructor subscribes to events and
             /// starts the cleanup timer.
             /// </summary>
             private static LoopDetectionManager s_Instance = new LoopDetectionManager();
-            /// <summary>
-            /// Serves as both the first delay and the period of the cleanup timer.
-            /// </summary>
-            private static readonly TimeSpan s_CheckInterval = TimeSpan.FromMinutes(10);
 
             private Timer m_GarbageCollector;
             /// <summary>
