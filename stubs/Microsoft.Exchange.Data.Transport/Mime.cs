@@ -558,9 +558,11 @@ namespace Microsoft.Exchange.Data.Mime
             Value = value;
         }
 
+        /// <summary>Made with no value, the header states the default type of a part, text/plain.</summary>
         ContentTypeHeader(string name, bool unused)
             : base(name)
         {
+            Value = "text/plain";
         }
 
         internal static ContentTypeHeader Named(string name)

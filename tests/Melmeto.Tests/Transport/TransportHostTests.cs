@@ -69,5 +69,21 @@ namespace Melmeto.Tests.Transport
             Assert.Equal("Figures attached.", result.TextBody.Trim());
             Assert.Equal("bob@example.com", result.Headers["X-Receiver"]);
         }
+
+        /// <summary>
+        /// A mail with headers only (no Content-Type, no body) from a Sales Team member, through the mail rules agent
+        /// (H1): the disclaimer becomes its body, a text part of its own type.
+        /// </summary>
+        [Fact]
+        public void AMailWithNoBodyGetsTheDisclaimerAsATextBody()
+        {
+            MailRules.DisclaimerAgentTests.RunAgent("sender", input => File.WriteAllText(Path.Combine(input, "alice.eml"),
+                "From: Alice Green <alice.green@melmeto.test>\r\nTo: Bob <bob@example.com>\r\nSubject: No body\r\n\r\n"), written =>
+            {
+                var body = (MimeKit.TextPart)MailRules.DisclaimerAgentTests.Output(written, "alice").Body;
+                Assert.Equal("text", body.ContentType.MediaType);
+                Assert.Contains("Confidential: do not forward", body.Text);
+            });
+        }
     }
 }
