@@ -21,8 +21,8 @@ namespace Melmeto.Tests.MailRules
 		internal static readonly Guid RecipientAttributesConditionId = new Guid("034d7982-1e1c-41e1-85bf-fab0aed9ce85");
 		internal static readonly Guid BetweenConditionId = new Guid("f7f7b393-dafd-4649-8a6b-b4ef2a9f68c9");
 		internal static readonly Guid CorrespondentAttributesConditionId = new Guid("d9eaf442-61d8-4f1e-8121-3ec69cc8981e");
-		internal static readonly Guid ToConditionId = new Guid("5d0f2a8e-3c1b-4e6f-9a7d-2b8c4e1f6a30");
-		internal static readonly Guid ToAttributesConditionId = new Guid("8b3e6c1d-7f2a-4d5e-b9c0-1a2f3e4d5c6b");
+		internal static readonly Guid ToConditionId = new Guid("6e9e4b77-52fe-4e73-9539-50ba07310a25");
+		internal static readonly Guid ToAttributesConditionId = new Guid("9e93c32b-27eb-497c-9a56-4b2e62530682");
 
 		[Fact]
 		public void SenderAttributesCondition_DisclaimsMailFromTheSalesDepartmentOnly()
@@ -68,8 +68,8 @@ namespace Melmeto.Tests.MailRules
 		}
 
 		/// <summary>
-		/// The To condition, which no shipped declaration declares yet, is declared here with its Attributes condition:
-		/// mail to a Sales recipient is disclaimed, mail to an outside recipient is not.
+		/// The To condition with its Attributes condition: mail to a Sales recipient is disclaimed, mail to an outside
+		/// recipient is not.
 		/// </summary>
 		[Fact]
 		public void ToAttributesCondition_DisclaimsMailToTheSalesDepartmentOnly()
@@ -95,23 +95,11 @@ namespace Melmeto.Tests.MailRules
 		{
 			using (var domain = new Shared.ProgramDomain("melmeto-attributes-"))
 			{
-				domain.WriteDeclaration(declaration =>
-				{
-					Shared.ProgramDomain.Keep(declaration, DisclaimerAgentTests.MailRulesConnectorId, DisclaimerAgentTests.DisclaimerCapabilityId,
-						Melmeto.Common.Gallery.Feature.Configuration.FeatureId, DisclaimerAgentTests.GalleryProviderId);
-					declaration.SelectSingleNode("//ConnectorDeclaration/ConditionDeclarations").InnerXml += Declared(ToConditionId, "To", "To",
-						"<ConditionDeclarations>" + Declared(ToAttributesConditionId, "Attributes", "To.Attributes", "") + "</ConditionDeclarations>");
-				});
+				domain.WriteDeclaration(declaration => Shared.ProgramDomain.Keep(declaration, DisclaimerAgentTests.MailRulesConnectorId,
+					DisclaimerAgentTests.DisclaimerCapabilityId, Melmeto.Common.Gallery.Feature.Configuration.FeatureId, DisclaimerAgentTests.GalleryProviderId));
 				writeMessages(Directory.CreateDirectory(Path.Combine(domain.Root, "in")).FullName);
 				check(domain.Open<AttributesAgentRunner>("MailRules").Run(Path.Combine(domain.Root, "in"), Path.Combine(domain.Root, "out"), scenario));
 			}
-		}
-
-		private static string Declared(Guid id, string name, string classes, string children)
-		{
-			return string.Format("<ConditionDeclaration><Version>0</Version><Id>{0}</Id><Name>{1}</Name><Description>{1}</Description>{3}"
-				+ "<AssemblyFile>Melmeto.Connectors.MailRules.dll</AssemblyFile><ImplementationClass>Melmeto.Connectors.MailRules.Conditions.{2}.Implementation</ImplementationClass>"
-				+ "<ConfigurationClass>Melmeto.Connectors.MailRules.Conditions.{2}.Configuration</ConfigurationClass></ConditionDeclaration>", id, name, classes, children);
 		}
 
 		/// <summary>Gives a new attribute condition of the declaration a department filter, as the form's OK leaves it.</summary>
@@ -186,14 +174,16 @@ namespace Melmeto.Tests.MailRules
 	using Melmeto.PolicyProcessingEngine.UI;
 
 	/// <summary>
-	/// S5 from a policy's conditions, as the console's conditions page shows them: the user ticks Sender, follows its link
-	/// to the sender's condition list, ticks Attributes and follows its link to the attribute form (050's query builder),
+	/// S5 from a policy's conditions, as the console's conditions page shows them: the user ticks Sender (or To), follows its
+	/// link to its condition list, ticks Attributes and follows its link to the attribute form (050's query builder),
 	/// where a row makes the condition's directory filter.
 	/// </summary>
 	public class AttributesConditionFormTests : IClassFixture<MailRulesDeclaration>
 	{
-		[Fact]
-		public void AttributeForm_OpensFromTheSenderCondition_AndItsRowBecomesTheFilter()
+		[Theory]
+		[InlineData("d206f7a7-133c-40ec-80ad-9466f2073576", "f6babbec-1686-49b2-a7a0-a4ef35d7855e")] // Sender, its Attributes
+		[InlineData("6e9e4b77-52fe-4e73-9539-50ba07310a25", "9e93c32b-27eb-497c-9a56-4b2e62530682")] // To, its Attributes
+		public void AttributeForm_OpensFromTheSenderAndToConditions_AndItsRowBecomesTheFilter(string people, string attributesCondition)
 		{
 			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create(MelmetoDeclaration.Create());
@@ -207,10 +197,10 @@ namespace Melmeto.Tests.MailRules
 				form.Controls.Add(conditions);
 				form.Show();
 				conditions.Conditions = policy.Conditions;
-				Tick(conditions, DisclaimerAgentTests.SenderConditionId);
+				Tick(conditions, new Guid(people));
 				When<SenderConditionForm>(senderForm =>
 				{
-					Tick(senderForm, AttributesConditionTests.SenderAttributesConditionId);
+					Tick(senderForm, new Guid(attributesCondition));
 					When<AttributeConfigurationForm>(attributeForm =>
 					{
 						AttributeQueryBuilderRow row = Melmeto.Tests.UI.UiScript.Find<AttributeQueryControl>(attributeForm, "attributeQueryControl1").Builder.Rows.Single();
