@@ -89,7 +89,7 @@ namespace Melmeto.PolicyProcessingEngine.UI
             if (this.DialogResult == DialogResult.OK)
             {
                 ValidationResult result = WIPProperty.Validate();
-                if (result.Validity == Validity.Fail)
+                if (result.Validity == Validity.Invalid)
                 {
                     MessageBox.Show(result.Description, result.Title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     // A failing value keeps the dialog open so the user can correct it.
