@@ -802,6 +802,16 @@ namespace Melmeto.Connectors.MailRules.Resources {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Icon.
         /// </summary>
+        public static System.Drawing.Icon SignatureBlock {
+            get {
+                object obj = ResourceManager.GetObject("SignatureBlock", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
         public static System.Drawing.Icon SignedMessage {
             get {
                 object obj = ResourceManager.GetObject("SignedMessage", resourceCulture);

@@ -21,7 +21,6 @@ using Melmeto.Data.Templates.Specialized;
 using Melmeto.Data.Templates.Specialized.BaseComponents;
 using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
-using Melmeto.Messaging.UI.ObjectList;
 using Melmeto.Connectors.MailRules.Resources;
 
 #endregion
