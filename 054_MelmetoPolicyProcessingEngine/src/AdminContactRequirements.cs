@@ -17,5 +17,9 @@ namespace Melmeto.PolicyProcessingEngine
         MailErrors = 0x02,
         /// <summary>Email to be sent upon a processing warning event.</summary>
         MailWarnings = 0x04,
+        /// <summary>The notification page must collect the recipients (set by 031's first-use wizard).</summary>
+        MailRecipients = 0x08,
+        /// <summary>The notification page must collect the sender (set by 031's first-use wizard).</summary>
+        MailSender = 0x10,
     }
 }

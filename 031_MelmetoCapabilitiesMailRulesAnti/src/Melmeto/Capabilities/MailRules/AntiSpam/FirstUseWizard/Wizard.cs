@@ -17,9 +17,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.FirstUseWizard
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.Content;
     using Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules;
     using Melmeto.Capabilities.MailRules.AntiSpam.UI;
+    using Melmeto.Capabilities.MailRules.ImageAnalyzer.FirstUseWizard;
     using Melmeto.Common;
     using Melmeto.Common.Extensions;
-    using Melmeto.Common.LifetimeManagement;
     using Melmeto.Common.UI;
     using Melmeto.Common.UI.Wizard;
     using Melmeto.Console;
@@ -237,7 +237,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.FirstUseWizard
             this.adminMailboxPage.Description = "Enter an email address to which Melmeto Anti-spam should send " +
                 "notification messages.";
 
-            this.scenarioPage = new WizardPagePanelHost<Connector>(this.ASConnector, new WizardScenarioPanel());
+            this.scenarioPage = new WizardPagePanelHost<Connector>(this.ASConnector, new ScenarioPanel());
             this.scenarioPage.Title = "Scenario";
             this.scenarioPage.Description = "Melmeto Anti-spam can be set up in one of four ways initially:";
 
@@ -260,7 +260,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.FirstUseWizard
                 // The load runs inside a Sponsor scope around this operation. After the scope
                 // ends, the operation is completed here unless the load has already completed it.
                 Operation powershellOperation = this.configurationManager.OperationMaster.CreateNew(@"Loading Powershell Data");
-                using (new Sponsor(powershellOperation))
+                using (LifetimeManagement.Sponsor(powershellOperation))
                 {
                     PowershellHelper.Load(this.ConfigurationManager.MelmetoConfiguration, powershellOperation);
                     PowershellHelper.Monitor(this.ConfigurationManager.MelmetoConfiguration);
