@@ -56,6 +56,38 @@ namespace DevComponents.DotNetBar
             if (Enabled && Click != null) Click(this, EventArgs.Empty);
         }
 
+        /// <summary>A new item of the same type with this item's settings.</summary>
+        public virtual BaseItem Copy()
+        {
+            BaseItem copy = (BaseItem)Activator.CreateInstance(GetType());
+            CopyToItem(copy);
+            return copy;
+        }
+
+        protected virtual void CopyToItem(BaseItem item)
+        {
+            if (item == null) return;
+            item.Name = Name;
+            item.Text = Text;
+            item.Tag = Tag;
+            item.Visible = Visible;
+            item.Enabled = Enabled;
+            item.BeginGroup = BeginGroup;
+            item.Tooltip = Tooltip;
+        }
+
+        protected virtual bool ShouldSerializeSubItems() { return SubItems.Count > 0; }
+
+        /// <summary>Closes the item's open popup.</summary>
+        public static void CollapseAll(BaseItem item)
+        {
+            ButtonItem button = item as ButtonItem;
+            if (button != null && button.openMenu != null) button.openMenu.Close();
+        }
+
+        /// <summary>Called when the item's command changes (the stand-in has no commands).</summary>
+        protected virtual void OnCommandChanged() { }
+
         /// <summary>The tool strip items that show this item on a bar.</summary>
         internal virtual IEnumerable<ToolStripItem> CreateToolStripItems()
         {
@@ -91,10 +123,17 @@ namespace DevComponents.DotNetBar
         public Color HotForeColor { get; set; }
         public bool HotFontUnderline { get; set; }
 
+        /// <summary>Called before the sub items pop up; setting Cancel keeps them closed.</summary>
+        protected virtual void OnPopupOpen(PopupOpenEventArgs e) { }
+
         /// <summary>Shows the sub items as a context menu at a screen location.</summary>
         public void Popup(Point screenLocation)
         {
+            PopupOpenEventArgs open = new PopupOpenEventArgs();
+            OnPopupOpen(open);
+            if (open.Cancel) return;
             ContextMenuStrip menu = new ContextMenuStrip();
+            openMenu = menu;
             foreach (BaseItem item in SubItems)
             {
                 if (!item.Visible) continue;
@@ -105,11 +144,13 @@ namespace DevComponents.DotNetBar
                 menuItem.Click += delegate { source.RaiseClick(); };
                 menu.Items.Add(menuItem);
             }
-            menu.Closed += delegate { menu.BeginInvoke((MethodInvoker)menu.Dispose); };
+            menu.Closed += delegate { openMenu = null; menu.BeginInvoke((MethodInvoker)menu.Dispose); };
             menu.Show(screenLocation);
         }
 
         public void Popup(int x, int y) { Popup(new Point(x, y)); }
+
+        internal ContextMenuStrip openMenu;
 
         /// <summary>Draws attention to the button a number of times (the tool strip button has no
         /// pulse animation; the request is kept in PulseCount).</summary>
@@ -172,6 +213,9 @@ namespace DevComponents.DotNetBar
     {
         public LabelItem() { }
         public LabelItem(string name, string text) { Name = name; Text = text; }
+        public eBorderSide BorderSide { get; set; }
+        public eBorderType BorderType { get; set; }
+        public Color SingleLineColor { get; set; }
 
         /// <summary>Raised for a link in the label's text; the item shows its text as plain text, so only
         /// callers raise it (RaiseMarkupLinkClick).</summary>
@@ -252,6 +296,9 @@ namespace DevComponents.DotNetBar
     {
         public ControlContainerItem() { }
         public ControlContainerItem(string name) { Name = name; }
+
+        /// <summary>Lays the hosted control out again after it changed size.</summary>
+        public void RecalcSize() { if (Control != null) Control.PerformLayout(); }
         public Control Control { get; set; }
         public bool AllowItemResize { get; set; }
         public eMenuVisibility MenuVisibility { get; set; }
@@ -269,6 +316,15 @@ namespace DevComponents.DotNetBar
     {
         public eOrientation LayoutOrientation { get; set; }
         public int ItemSpacing { get; set; }
+    }
+
+    /// <summary>The colours of the items; GetColor reads an RRGGBB hex string.</summary>
+    public class ColorScheme
+    {
+        public static Color GetColor(string rgb)
+        {
+            return Color.FromArgb(255, Color.FromArgb(int.Parse(rgb, System.Globalization.NumberStyles.HexNumber)));
+        }
     }
 
     /// <summary>Arguments of a popup that is about to open.</summary>

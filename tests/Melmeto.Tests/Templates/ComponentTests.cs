@@ -16,6 +16,9 @@ using Melmeto.Messaging.TemplateIntegration;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.Tests.DirectoryServices;
 using Xunit;
+using Disclaimer = Melmeto.Data.Templates.Specialized.Disclaimer;
+using NewContactBlock = Melmeto.Data.Templates.Specialized.Components.NewContactBlock;
+using NewReplyToSender = Melmeto.Data.Templates.Specialized.Components.NewReplyToSender;
 
 namespace Melmeto.Tests.Templates
 {
@@ -155,6 +158,32 @@ namespace Melmeto.Tests.Templates
 			Assert.Contains("Tel: +44 20 7946 0002", text);
 			Assert.Contains("alice.green@melmeto.test", text);
 			Assert.DoesNotContain("Fax: ", text);
+		}
+
+		/// <summary>The mail rules letterhead header lays out the sender's personal, address and contact blocks.</summary>
+		[Fact]
+		public void LetterheadHeaderShowsTheSendersContactBlock()
+		{
+			var template = new Template { Name = "Letterhead" };
+			template.CodeBehind.Bases.Insert(0, typeof(MailRulesImprint).FullName);
+			template.HtmlPart = new HtmlPart();
+			new TemplateDesigner(template);
+			template.HtmlPart.AddFragment((Fragment)new LetterheadHeader().CreateFragment(template.HtmlPart));
+
+			var source = new MimeKit.MimeMessage();
+			source.From.Add(new MimeKit.MailboxAddress("Alice", "alice@example.com"));
+			source.To.Add(new MimeKit.MailboxAddress("Bob", "bob@example.com"));
+			source.Body = new MimeKit.TextPart("plain") { Text = "Hello" };
+			var stream = new MemoryStream();
+			source.WriteTo(stream);
+			stream.Position = 0;
+			var imprint = (MailRulesImprint)template.CreateImprint();
+			imprint.Envelope = Envelope.Create(stream);
+			imprint.Categorizer = new CachedCategorizer(new Dictionary<string, object> { { "telephoneNumber", "+44 20 7946 0002" }, { "mail", "alice@example.com" } });
+
+			string html = Render(imprint, new HtmlTextWriter(new StringWriter()));
+			Assert.Contains("+44 20 7946 0002", html);
+			Assert.Contains("mailto:alice@example.com", html);
 		}
 	}
 }
