@@ -152,7 +152,11 @@ namespace Melmeto.Data.Templates
             return text.ToString();
         }
 
-        /// <summary>The text of the constant fragments.</summary>
+        /// <summary>
+        /// The text of the constant fragments, each field of the imprint in between as {Property}. Set, the text
+        /// replaces the fragments: each {Property} that names a text property of the imprint of the designer's
+        /// template becomes that field again, the rest constant text; the part is then dirty.
+        /// </summary>
         public override string Markup
         {
             get
@@ -161,16 +165,38 @@ namespace Melmeto.Data.Templates
                 foreach (ReplaceableFragment fragment in _fragments)
                 {
                     ConstantFragment constant = fragment as ConstantFragment;
+                    TemplateFieldFragment field = fragment as TemplateFieldFragment;
                     if (constant != null)
                         markup.Append(constant.Text);
+                    else if (field != null && field.Field != null && !field.Field.IsEmpty)
+                        markup.Append("{").Append(field.Field.Name).Append("}");
                 }
                 return markup.ToString();
             }
             set
             {
-                _fragments.Clear();
-                AddFragment(new ConstantFragment(value));
+                SetMarkup(value, Designer == null ? null : Designer.Template.ImprintType);
+                Dirty = true;
             }
+        }
+
+        /// <summary>Replaces the fragments by the text, each {Property} naming a text property of the imprint type a field.</summary>
+        internal void SetMarkup(string markup, Type imprintType)
+        {
+            _fragments.Clear();
+            int start = 0;
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(markup ?? string.Empty, @"\{(\w+)\}"))
+            {
+                System.Reflection.PropertyInfo property = imprintType == null ? null : imprintType.GetProperty(match.Groups[1].Value);
+                if (property == null || property.PropertyType != typeof(string))
+                    continue;
+                if (match.Index > start)
+                    AddFragment(new ConstantFragment(markup.Substring(start, match.Index - start)));
+                AddFragment(new FormatableStringFragment(new TemplateField(null, property.Name), this));
+                start = match.Index + match.Length;
+            }
+            if (start < (markup ?? string.Empty).Length || _fragments.Count == 0)
+                AddFragment(new ConstantFragment((markup ?? string.Empty).Substring(start)));
         }
 
         internal override void Compile(TemplateCompiler compiler)

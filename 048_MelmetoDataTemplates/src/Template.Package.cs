@@ -283,7 +283,7 @@ namespace Melmeto.Data.Templates
             byte[] markup = ReadBytes(archive, VersionFile(archive, markupFile));
             if (markup == null)
                 return null;
-            part.Markup = Encoding.UTF8.GetString(markup);
+            part.SetMarkup(Encoding.UTF8.GetString(markup), ImprintType);
             return part;
         }
 
@@ -341,6 +341,13 @@ namespace Melmeto.Data.Templates
 
         private void Save(string fileName)
         {
+            // An edited part is the template now: the compiled class the manifest names was made from the parts as
+            // they were, so the parts are compiled from here on.
+            if (IsEdited)
+            {
+                TemplateManifest.CompiledTypeName = null;
+                ResetCompiledType();
+            }
             if (_containerManifest == null)
                 _containerManifest = new ContainerManifest { DisplayName = DisplayName, CurrentVersion = 1 };
             if (_containerManifest.CurrentVersion <= 0)

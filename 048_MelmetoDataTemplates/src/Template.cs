@@ -121,6 +121,41 @@ namespace Melmeto.Data.Templates
             }
         }
 
+        /// <summary>The imprint class the template's class derives from (the code-behind's first base); null when it is not found.</summary>
+        public Type ImprintType
+        {
+            get
+            {
+                try
+                {
+                    return TemplateCompiler.FindCompiledType(CodeBehind.Bases.Count > 0 ? CodeBehind.Bases[0] : typeof(Imprint).FullName, CodeBehind);
+                }
+                catch (TypeLoadException)
+                {
+                    return null;
+                }
+            }
+        }
+
+        /// <summary>True when the template or one of its parts was changed since it was read.</summary>
+        internal bool IsEdited
+        {
+            get
+            {
+                foreach (PartBase part in new PartBase[] { HtmlPart, RtfPart, PlainTextPart })
+                {
+                    if (part != null && part.Dirty)
+                        return true;
+                }
+                return Dirty;
+            }
+        }
+
+        internal void ResetCompiledType()
+        {
+            _compiledType = null;
+        }
+
         /// <summary>The designer that edits this kind of template.</summary>
         public virtual TemplateDesigner Designer
         {

@@ -1,11 +1,13 @@
 // The template editor controls of Melmeto.Common.UI.Editors (own code missing from the slice, written from its callers) as the template editor forms (041, 019
 // Templates/UI/Editor) host them: each control edits one part of the TemplateDesigner's template (the HTML, RTF and
-// plain-text parts as their markup, the code-behind as its referenced assemblies and base classes) on an "Edit" panel,
+// plain-text parts as their markup (fields as {Property}), with a spelling check, the code-behind as its referenced assemblies and base classes) on an "Edit" panel,
 // with a "Preview" panel that renders the template; its ribbon bar switches panels and is merged onto the form's ribbon.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Text.RegularExpressions;
+using Melmeto.Common.Spelling;
 using Melmeto.Common.UI.DotNetBar;
 using Melmeto.Data.Templates;
 
@@ -49,6 +51,15 @@ namespace Melmeto.Common.UI.Editors
             viewBar.Items.AddRange(new BaseItem[] { edit, preview });
             ribbonContainer.Controls.Add(viewBar);
             ShowPanel(editPanel);
+        }
+
+        /// <summary>Adds a bar of the control's own commands to the bars merged onto the form's ribbon.</summary>
+        protected void AddRibbonBar(string text, params BaseItem[] items)
+        {
+            RibbonBar bar = new RibbonBar();
+            bar.Text = text;
+            bar.Items.AddRange(items);
+            ribbonContainer.Controls.Add(bar);
         }
 
         /// <summary>Raised when the control's ribbon bars change (the form merges them again).</summary>
@@ -131,17 +142,76 @@ namespace Melmeto.Common.UI.Editors
         protected abstract void SavePart();
     }
 
-    /// <summary>Edits a format part (HTML, RTF, plain text) of the template as its markup.</summary>
+    /// <summary>
+    /// Edits a format part (HTML, RTF, plain text) of the template as its markup, fields as {Property}; the Spelling
+    /// button (or F7) checks the text from the caret on.
+    /// </summary>
     public abstract class MarkupEditorControl : EditorBase
     {
+        // What the spelling check passes over besides tags and entities: fields and RTF control words.
+        private static readonly Regex NotText = new Regex(@"\{\w+\}|\\[a-z]+-?\d*|\\'[0-9a-f]{2}", RegexOptions.IgnoreCase);
+
         protected readonly TextBoxBase MarkupBox;
+        private readonly ContextMenuStrip suggestionsMenu = new ContextMenuStrip();
+        private Melmeto.Common.Spelling.Spelling speller;
 
         protected MarkupEditorControl(TextBoxBase markupBox)
         {
             MarkupBox = markupBox;
             MarkupBox.Dock = DockStyle.Fill;
             MarkupBox.Font = new Font(FontFamily.GenericMonospace, 9f);
+            MarkupBox.KeyDown += delegate(object sender, KeyEventArgs e)
+            {
+                if (e.KeyCode == Keys.F7 && e.Modifiers == Keys.None)
+                {
+                    CheckSpelling();
+                    e.Handled = true;
+                }
+            };
             EditPanel.Controls.Add(MarkupBox);
+            ButtonItem spelling = new ButtonItem("biSpelling", "Spelling");
+            spelling.Click += delegate { CheckSpelling(); };
+            AddRibbonBar("Proofing", spelling);
+        }
+
+        /// <summary>The suggestions offered for the misspelt word the last check selected.</summary>
+        public ContextMenuStrip SuggestionsMenu
+        {
+            get { return suggestionsMenu; }
+        }
+
+        /// <summary>
+        /// Selects the first misspelt word after the caret (markup, fields and RTF control words passed over) and offers
+        /// its suggestions (one replaces the word) and to add it to the user's words; false when the rest is spelt right.
+        /// </summary>
+        public bool CheckSpelling()
+        {
+            if (speller == null)
+                speller = new Melmeto.Common.Spelling.Spelling(LanguageType.EnglishUS);
+            int start = Math.Min(MarkupBox.SelectionStart + MarkupBox.SelectionLength, MarkupBox.TextLength);
+            string text = NotText.Replace(MarkupBox.Text.Substring(start), m => new string(' ', m.Length));
+            IList<MisspelledWord> errors = speller.SpellCheck(text);
+            if (errors.Count == 0)
+                return false;
+
+            MisspelledWord error = errors[0];
+            MarkupBox.Select(start + error.Index, error.Word.Length);
+            MarkupBox.ScrollToCaret();
+            suggestionsMenu.Items.Clear();
+            foreach (string suggestion in error.Suggestions)
+            {
+                string replacement = suggestion;
+                suggestionsMenu.Items.Add(replacement, null, delegate
+                {
+                    MarkupBox.SelectedText = replacement;
+                    MarkupBox.Modified = true;
+                });
+            }
+            suggestionsMenu.Items.Add(new ToolStripSeparator());
+            suggestionsMenu.Items.Add("Add to dictionary", null, delegate { speller.AddUserWord(error.Word); });
+            Point at = MarkupBox.GetPositionFromCharIndex(MarkupBox.SelectionStart);
+            suggestionsMenu.Show(MarkupBox, new Point(at.X, at.Y + MarkupBox.Font.Height));
+            return true;
         }
 
         protected abstract PartBase Part { get; }

@@ -124,11 +124,45 @@ namespace Melmeto.Common.Gallery.Feature
         /// <summary>Category of library packages whose manifest names none.</summary>
         public const string DefaultCategoryName = "General";
 
-        /// <summary>On first install the gallery lists the templates already in the library folder.</summary>
+        /// <summary>
+        /// On first install the templates the product ships for this kind of gallery go into the library folder,
+        /// and the gallery lists the templates there.
+        /// </summary>
         public override void DoInstall()
         {
             base.DoInstall();
+            AddShippedTemplates();
             AddLibraryTemplates();
+        }
+
+        /// <summary>
+        /// The folder of the packages the product ships for galleries of the given item type, beside its assemblies
+        /// ("Template Library\&lt;item type&gt;"), as the installer leaves them.
+        /// </summary>
+        public static string GetShippedTemplatesFolder(Guid itemType)
+        {
+            return Path.Combine(Path.Combine(Path.GetDirectoryName(typeof(Configuration).Assembly.Location), "Template Library"), itemType.ToString());
+        }
+
+        /// <summary>Copies each package shipped for the host's item type that the library folder does not hold yet.</summary>
+        private void AddShippedTemplates()
+        {
+            ITemplateGalleryHost host = Host;
+            string shipped = host == null ? null : GetShippedTemplatesFolder(host.ItemType);
+            if (shipped == null || !Directory.Exists(shipped))
+            {
+                return;
+            }
+
+            Directory.CreateDirectory(host.GalleryFolder);
+            foreach (string file in Directory.GetFiles(shipped, "*" + TemplateHolder.FileExtension))
+            {
+                string target = Path.Combine(host.GalleryFolder, Path.GetFileName(file));
+                if (!File.Exists(target))
+                {
+                    File.Copy(file, target);
+                }
+            }
         }
 
         /// <summary>

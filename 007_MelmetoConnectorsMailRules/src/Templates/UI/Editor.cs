@@ -1,22 +1,26 @@
 /*
  * Own class, written from its caller (Settings.EditGalleryEntry): the dialog that edits a mail rules
- * template of the gallery. Each of the template's parts (HTML, RTF, plain text) is edited as its
- * markup on a tab of its own; OK writes the edited markup back into the parts.
+ * template of the gallery. As the template editors of 019 and 041 do, each of the template's parts (HTML, RTF,
+ * plain text) is edited on a tab of its own by the editor control of Melmeto.Common.UI.Editors, over the template's
+ * designer; the selected control's ribbon bars (Edit/Preview, Spelling) show on the form's ribbon, and OK writes the
+ * controls' changes back into the parts.
  */
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Melmeto.Common.UI;
+using Melmeto.Common.UI.DotNetBar;
+using Melmeto.Common.UI.Editors;
 using Melmeto.Data.Templates;
 
 namespace Melmeto.Connectors.MailRules.Templates.UI
 {
     public class Editor : MelmetoForm
     {
-        private readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
-        private readonly TextBox htmlBox = NewMarkupBox();
-        private readonly TextBox rtfBox = NewMarkupBox();
-        private readonly TextBox plainTextBox = NewMarkupBox();
+        private readonly Panel editorHost = new Panel { Dock = DockStyle.Fill };
+        private readonly RibbonControl ribbonControl = new RibbonControl { Dock = DockStyle.Top, Height = 90 };
+        private readonly EditorBase[] editors = { new HtmlEditorControl(), new RtfEditorControl(), new PlainTextEditorControl() };
+        private readonly RibbonTabItem[] partTabs = new RibbonTabItem[3];
 
         public Editor()
         {
@@ -24,15 +28,27 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
             Button buttonCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(75, 23) };
             Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 37 };
 
-            this.ClientSize = new Size(640, 480);
+            this.ClientSize = new Size(720, 560);
             buttonOk.Location = new Point(buttons.Width - 168, 7);
             buttonCancel.Location = new Point(buttons.Width - 87, 7);
             buttons.Controls.Add(buttonOk);
             buttons.Controls.Add(buttonCancel);
-            AddTab("HTML", htmlBox);
-            AddTab("Rich Text", rtfBox);
-            AddTab("Plain Text", plainTextBox);
-            this.Controls.Add(this.tabs);
+            string[] captions = { "HTML", "Rich Text", "Plain Text" };
+            for (int i = 0; i < editors.Length; i++)
+            {
+                // Each part has its ribbon tab, onto which its editor's bars (Edit/Preview, Spelling) are merged.
+                partTabs[i] = new RibbonTabItem { Name = "rti" + i, Text = captions[i], Panel = new RibbonPanel() };
+                ribbonControl.Controls.Add(partTabs[i].Panel);
+                ribbonControl.Items.Add(partTabs[i]);
+                EditorBase editor = editors[i];
+                editor.Dock = DockStyle.Fill;
+                editor.Visible = false;
+                editor.RibbonModified += delegate { editor.MergeRibbonBars(ribbonControl); };
+                editorHost.Controls.Add(editor);
+            }
+            ribbonControl.SelectedRibbonTabChanged += delegate { ShowSelectedEditor(); };
+            this.Controls.Add(this.editorHost);
+            this.Controls.Add(this.ribbonControl);
             this.Controls.Add(buttons);
             this.AcceptButton = buttonOk;
             this.CancelButton = buttonCancel;
@@ -40,8 +56,14 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
             this.StartPosition = FormStartPosition.CenterParent;
         }
 
+        /// <summary>The editor control of the part whose ribbon tab is selected.</summary>
+        public EditorBase SelectedEditor
+        {
+            get { return editors[Math.Max(0, Array.IndexOf(partTabs, ribbonControl.SelectedRibbonTabItem))]; }
+        }
+
         /// <summary>
-        /// Shows the template's parts; on OK the edited markup replaces theirs. Any exception is shown to the user
+        /// Shows the template's parts; on OK the editors' changes go into them. Any exception is shown to the user
         /// and reported as Abort.
         /// </summary>
         public DialogResult EditGalleryEntry(MailRulesTemplate template, IWin32Window parent)
@@ -49,16 +71,16 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
             try
             {
                 this.Text = template.Name;
-                htmlBox.Text = template.HtmlPart == null ? string.Empty : template.HtmlPart.Markup;
-                rtfBox.Text = template.RtfPart == null ? string.Empty : template.RtfPart.Markup;
-                plainTextBox.Text = template.PlainTextPart == null ? string.Empty : template.PlainTextPart.Markup;
+                TemplateDesigner designer = template.Designer;
+                foreach (EditorBase editor in editors)
+                    editor.SetDesigner(designer);
+                ribbonControl.SelectedRibbonTabItem = partTabs[0];
 
                 DialogResult result = ShowDialog(parent);
                 if (result == DialogResult.OK)
                 {
-                    if (template.HtmlPart != null) template.HtmlPart.Markup = htmlBox.Text;
-                    if (template.RtfPart != null) template.RtfPart.Markup = rtfBox.Text;
-                    if (template.PlainTextPart != null) template.PlainTextPart.Markup = plainTextBox.Text;
+                    foreach (EditorBase editor in editors)
+                        editor.FlushChanges();
                 }
                 return result;
             }
@@ -69,16 +91,12 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
             }
         }
 
-        private void AddTab(string caption, TextBox box)
+        private void ShowSelectedEditor()
         {
-            TabPage page = new TabPage(caption);
-            page.Controls.Add(box);
-            tabs.TabPages.Add(page);
-        }
-
-        private static TextBox NewMarkupBox()
-        {
-            return new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, WordWrap = false, AcceptsReturn = true, AcceptsTab = true, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f) };
+            EditorBase selected = SelectedEditor;
+            foreach (EditorBase editor in editors)
+                editor.Visible = editor == selected;
+            selected.MergeRibbonBars(ribbonControl);
         }
     }
 }
