@@ -140,6 +140,14 @@ namespace Melmeto.Common.UI.Editors
 
         protected abstract void LoadPart();
         protected abstract void SavePart();
+
+        /// <summary>The ribbon bars are the control's own while they are not merged onto a form: they go with it.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ribbonContainer.Dispose();
+            base.Dispose(disposing);
+        }
     }
 
     /// <summary>
@@ -172,6 +180,13 @@ namespace Melmeto.Common.UI.Editors
             ButtonItem spelling = new ButtonItem("biSpelling", "Spelling");
             spelling.Click += delegate { CheckSpelling(); };
             AddRibbonBar("Proofing", spelling);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                suggestionsMenu.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>The suggestions offered for the misspelt word the last check selected.</summary>

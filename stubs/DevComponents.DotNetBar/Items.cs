@@ -294,6 +294,8 @@ namespace DevComponents.DotNetBar
         /// <summary>Shows each visible item as tool strip items.</summary>
         private void RebuildItems()
         {
+            List<ToolStripItem> old = new List<ToolStripItem>();
+            foreach (ToolStripItem stripItem in base.Items) old.Add(stripItem);
             base.Items.Clear();
             foreach (BaseItem item in items)
             {
@@ -302,6 +304,24 @@ namespace DevComponents.DotNetBar
                 foreach (ToolStripItem stripItem in item.CreateToolStripItems())
                     base.Items.Add(stripItem);
             }
+            // A control made for the old layout (a check box's) goes with it: left to the finalizer, its disposal runs
+            // after the display is gone and ends the process. A container item's own control stays.
+            foreach (ToolStripItem stripItem in old)
+            {
+                ToolStripControlHost host = stripItem as ToolStripControlHost;
+                if (host != null && !IsItemControl(host.Control))
+                    host.Dispose();
+            }
+        }
+
+        private bool IsItemControl(Control control)
+        {
+            foreach (BaseItem item in items)
+            {
+                ControlContainerItem container = item as ControlContainerItem;
+                if (container != null && container.Control == control) return true;
+            }
+            return false;
         }
         public string AccessibleDescriptionEx { get; set; }
         public eDotNetBarStyle Style { get; set; }

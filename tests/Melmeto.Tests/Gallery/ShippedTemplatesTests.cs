@@ -2,8 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 
 using Melmeto.Common.Gallery.Feature;
+using Melmeto.Common.UI.Editors;
+using Melmeto.Console;
+using Melmeto.Console.Elements;
+using Melmeto.ManagementConsole;
+using Melmeto.Console.Host.Engine;
+using Melmeto.ManagementConsole.Internal;
 using Melmeto.Connectors.MailRules.Templates;
 using Melmeto.Connectors.MailRules.Transport;
 using Melmeto.Data.Converters;
@@ -12,6 +19,8 @@ using Melmeto.Messaging;
 using Melmeto.Messaging.Transport.E2007;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.Tests.MailRules;
+using Melmeto.Tests.Shared;
+using Melmeto.Tests.UI;
 using Xunit;
 
 namespace Melmeto.Tests.Gallery
@@ -68,7 +77,132 @@ namespace Melmeto.Tests.Gallery
 			string html = Render( template, "alice@example.com" );
 			Assert.Contains( "Alice Green", html );
 			Assert.Contains( "mailto:alice@example.com", html );
-			File.WriteAllText( "/tmp/orbit.html", html );
+		}
+
+		/// <summary>
+		/// In the template editor (007's, as Edit opens it) the HTML part's "Tel:" label is retyped misspelt, the spelling
+		/// check selects the word and its suggestion "Phone" replaces it; OK. Gives the editor's picture.
+		/// </summary>
+		internal static void EditTelephoneLabel( Form editor, string picture )
+		{
+			Control html = Descendants( editor ).OfType<HtmlEditorControl>().Single();
+			TextBox box = Descendants( html ).OfType<TextBox>().Single( b => !b.ReadOnly );
+			Assert.Contains( "Tel: {Telephone}", box.Text );
+			box.Text = box.Text.Replace( "Tel: {Telephone}", "Phoen: {Telephone}" );
+			box.Modified = true;
+			box.Select( box.Text.IndexOf( "Phoen" ), 0 );
+			Assert.True( ( (HtmlEditorControl)html ).CheckSpelling() );
+			Assert.Equal( "Phoen", box.SelectedText );
+			Screenshots.Save( editor, Screenshots.Folder, picture );
+			( (HtmlEditorControl)html ).SuggestionsMenu.Items.Cast<ToolStripItem>().First( i => i.Text == "Phone" ).PerformClick();
+			( (HtmlEditorControl)html ).SuggestionsMenu.Close();
+			Assert.Contains( "Phone: {Telephone}", box.Text );
+			editor.AcceptButton.PerformClick();
+		}
+
+		internal static System.Collections.Generic.IEnumerable<Control> Descendants( Control control )
+		{
+			foreach( Control child in control.Controls )
+			{
+				yield return child;
+				foreach( Control descendant in Descendants( child ) )
+					yield return descendant;
+			}
+		}
+
+		/// <summary>Runs the steps on the dialog of type T once it shows (while the caller's modal call runs); a failing step closes it.</summary>
+		private static Func<Exception> OnDialog<T>( Action<T> steps ) where T : Form
+		{
+			Exception failure = null;
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault( f => f.Visible );
+				if( form == null )
+					return;
+				timer.Stop();
+				timer.Dispose();
+				try { steps( form ); }
+				catch( Exception ex ) { failure = ex; form.Close(); }
+			};
+			timer.Start();
+			return () => failure;
+		}
+
+		private static void Check( Func<Exception> failure )
+		{
+			if( failure() != null )
+				throw new Exception( "Editor step failed: " + failure().Message, failure() );
+		}
+
+		[Fact]
+		public void FirstUseWizard_PicksAShippedTemplate_TheEditorChangesItsText_AndThePolicysTemplateTabEditsItAgain()
+		{
+			MelmetoConfiguration configuration = FreshInstall();
+			RunConsole( configuration, snapIn =>
+			{
+				ConsoleHost host = (ConsoleHost)MMCSnapIn.ConfigurationManager;
+				IPPEConfigurationWizard wizard = MelmetoDeclaration.Create().ProductAdaptorDeclaration.ProductAdaptor.CreateConfigurationWizard();
+				wizard.ConfigurationManager = host;
+				DialogResult result = DialogResult.None;
+				RunWizard( () => result = wizard.Show(), form =>
+				{
+					for( int page = 0; page < 4; page++ )
+						UiScript.Click( form, "&Next >" );
+					// Template Selection: the library's categories and templates; the user picks the Orbit signature.
+					var templates = UiScript.Find<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>( form, "templatesList" );
+					Assert.Equal( new[] { "Auto Responses", "Disclaimers", "Signatures" }, templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().Select( n => n.Text ).OrderBy( n => n ) );
+					var orbit = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().SelectMany( n => n.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>() ).Single( n => n.Text == "Orbit Signature" );
+					templates.SelectNode( orbit, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse );
+					Screenshots.Save( form, Screenshots.Folder, "TemplateSelection" );
+					UiScript.Click( form, "&Next >" );
+					// Template Preview: Edit opens the template editor.
+					Screenshots.Save( form, Screenshots.Folder, "TemplatePreview" );
+					var edit = Descendants( form ).OfType<Melmeto.Common.UI.DotNetBar.Bar>().SelectMany( b => b.Items.Cast<Melmeto.Common.UI.DotNetBar.BaseItem>() )
+						.OfType<Melmeto.Common.UI.DotNetBar.ButtonItem>().Single( b => b.Name == "buttonEdit" );
+					Func<Exception> failure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor => EditTelephoneLabel( editor, "TemplateEditor" ) );
+					edit.RaiseClick();
+					Check( failure );
+					UiScript.Click( form, "&Next >" );
+					UiScript.Click( form, "&Finish" );
+				} );
+				Assert.Equal( DialogResult.OK, result );
+
+				// The library's package holds the change, and the template now renders from its parts.
+				Policy policy = host.MelmetoConfiguration.FindCapability( Melmeto.Connectors.MailRules.Disclaimers.Implementation.CapablityGuid ).Policies.Cast<Policy>().Single();
+				TemplateHolder holder = ( (Melmeto.Connectors.MailRules.Disclaimers.Configuration)policy.Configuration ).Template;
+				Assert.Equal( "Orbit Signature", holder.Name );
+				var saved = new MailRulesTemplate( holder, holder.Moniker );
+				Assert.Null( saved.TemplateManifest.CompiledTypeName );
+				string html = Render( saved, "alice@example.com" );
+				Assert.Contains( "Phone: ", html );
+				Assert.Contains( "Alice Green", html );
+
+			} );
+
+			// The console started again (the tree is built at start): the policy's Template tab, whose Edit Template opens
+			// the editor on the policy's template as saved.
+			Dispose();
+			RunConsole( configuration, snapIn =>
+			{
+				Policy policy = configuration.FindCapability( Melmeto.Connectors.MailRules.Disclaimers.Implementation.CapablityGuid ).Policies.Cast<Policy>().Single();
+				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				window.ActiveConsole.Select( snapIn.FindNode( policy ) );
+				var panels = ( (ViewControl)( (FormView)window.ActiveConsole.CurrentView ).Control ).Panels;
+				var tab = panels.OfType<Melmeto.Connectors.MailRules.UI.TemplatePreviewBase>().Single();
+				Screenshots.Save( window, Screenshots.Folder, "PolicyTemplateTab" );
+				Melmeto.Console.Elements.Action editTemplate = tab.Actions.Cast<object>().OfType<Melmeto.Console.Elements.Action>().Single( a => a.Name == "Edit Template" );
+				string shownText = null;
+				Func<Exception> tabFailure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor =>
+				{
+					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+					shownText = box.Text;
+					editor.CancelButton.PerformClick();
+				} );
+				snapIn.RunAction( editTemplate );
+				Check( tabFailure );
+				Assert.Contains( "Phone: {Telephone}", shownText );
+			} );
 		}
 
 		private sealed class FixedCategorizer : Categorizer
