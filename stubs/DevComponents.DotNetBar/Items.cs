@@ -163,7 +163,7 @@ namespace DevComponents.DotNetBar
         {
             CheckBox box = new CheckBox { Text = Text, Checked = isChecked, Enabled = Enabled, AutoSize = true, BackColor = Color.Transparent };
             box.CheckedChanged += delegate { Checked = box.Checked; };
-            yield return new ToolStripControlHost(box);
+            yield return new Bar.ItemControlHost(box);
         }
     }
 
@@ -243,7 +243,7 @@ namespace DevComponents.DotNetBar
 
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
-            yield return new ToolStripControlHost(textBox);
+            yield return new Bar.ItemControlHost(textBox);
         }
     }
 
@@ -260,7 +260,7 @@ namespace DevComponents.DotNetBar
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
             if (Control != null)
-                yield return new ToolStripControlHost(Control);
+                yield return new Bar.ItemControlHost(Control);
         }
     }
 
@@ -311,6 +311,21 @@ namespace DevComponents.DotNetBar
                 ToolStripControlHost host = stripItem as ToolStripControlHost;
                 if (host != null && !IsItemControl(host.Control))
                     host.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Hosts an item's control on the bar. Its control goes only with an explicit dispose: a finalizer's dispose
+        /// runs after the display may be gone and ends the process in Mono's X11 driver.
+        /// </summary>
+        internal class ItemControlHost : ToolStripControlHost
+        {
+            public ItemControlHost(Control control) : base(control) { }
+
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing)
+                    base.Dispose(disposing);
             }
         }
 
