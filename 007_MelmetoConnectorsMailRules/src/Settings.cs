@@ -24,7 +24,7 @@ namespace Melmeto.Connectors.MailRules
     /// opened, exported and imported through GalleryHelper with MailRulesTemplate as the entry
     /// type.
     /// </summary>
-    public class Settings : ConnectorSettings, ITemplateGalleryHost
+    public class Settings : ConnectorSettings, ITemplateGalleryHost2
     {
         public override Control  EditPanel
         {

@@ -154,7 +154,7 @@ namespace Melmeto.Data.Templates
 
         /// <summary>
         /// The text of the constant fragments, each field of the imprint in between as {Property}. Set, the text
-        /// replaces the fragments: each {Property} that names a text property of the imprint of the designer's
+        /// replaces the fragments: each {Property} that names a property of the imprint of the designer's
         /// template becomes that field again, the rest constant text; the part is then dirty.
         /// </summary>
         public override string Markup
@@ -180,7 +180,7 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        /// <summary>Replaces the fragments by the text, each {Property} naming a text property of the imprint type a field.</summary>
+        /// <summary>Replaces the fragments by the text, each {Property} naming a property of the imprint type a field.</summary>
         internal void SetMarkup(string markup, Type imprintType)
         {
             _fragments.Clear();
@@ -188,7 +188,7 @@ namespace Melmeto.Data.Templates
             foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(markup ?? string.Empty, @"\{(\w+)\}"))
             {
                 System.Reflection.PropertyInfo property = imprintType == null ? null : imprintType.GetProperty(match.Groups[1].Value);
-                if (property == null || property.PropertyType != typeof(string))
+                if (property == null)
                     continue;
                 if (match.Index > start)
                     AddFragment(new ConstantFragment(markup.Substring(start, match.Index - start)));

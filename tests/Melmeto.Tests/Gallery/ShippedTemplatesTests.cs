@@ -177,6 +177,7 @@ namespace Melmeto.Tests.Gallery
 				string html = Render( saved, "alice@example.com" );
 				Assert.Contains( "Phone: ", html );
 				Assert.Contains( "Alice Green", html );
+				Assert.DoesNotContain( "{MessageAboveSeparator}", html );
 
 			} );
 
