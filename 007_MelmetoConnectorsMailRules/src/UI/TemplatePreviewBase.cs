@@ -292,14 +292,17 @@ namespace Melmeto.Connectors.MailRules.UI
             }
         }
 
+        // As the first-use wizard's preview page does, a policy without a template has nothing to edit.
         private void buttonEdit_Click(object sender, EventArgs e)
         {
-            TemplateLibraryHelper.Edit(Template, this);
+            if (Template != null)
+                TemplateLibraryHelper.Edit(Template, this);
         }
 
         private void buttonProperties_Click(object sender, EventArgs e)
         {
-            TemplateLibraryHelper.ShowPropertiesDialog(Template, this);
+            if (Template != null)
+                TemplateLibraryHelper.ShowPropertiesDialog(Template, this);
         }
 
         private void buttonGallery_Click(object sender, EventArgs e)
