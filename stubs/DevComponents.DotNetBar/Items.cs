@@ -204,7 +204,7 @@ namespace DevComponents.DotNetBar
         {
             CheckBox box = new CheckBox { Text = Text, Checked = isChecked, Enabled = Enabled, AutoSize = true, BackColor = Color.Transparent };
             box.CheckedChanged += delegate { Checked = box.Checked; };
-            yield return new ToolStripControlHost(box);
+            yield return new Bar.ItemControlHost(box);
         }
     }
 
@@ -287,7 +287,7 @@ namespace DevComponents.DotNetBar
 
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
-            yield return new ToolStripControlHost(textBox);
+            yield return new Bar.ItemControlHost(textBox);
         }
     }
 
@@ -307,7 +307,7 @@ namespace DevComponents.DotNetBar
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
             if (Control != null)
-                yield return new ToolStripControlHost(Control);
+                yield return new Bar.ItemControlHost(Control);
         }
     }
 
@@ -350,6 +350,8 @@ namespace DevComponents.DotNetBar
         /// <summary>Shows each visible item as tool strip items.</summary>
         private void RebuildItems()
         {
+            List<ToolStripItem> old = new List<ToolStripItem>();
+            foreach (ToolStripItem stripItem in base.Items) old.Add(stripItem);
             base.Items.Clear();
             foreach (BaseItem item in items)
             {
@@ -358,6 +360,39 @@ namespace DevComponents.DotNetBar
                 foreach (ToolStripItem stripItem in item.CreateToolStripItems())
                     base.Items.Add(stripItem);
             }
+            // A control made for the old layout (a check box's) goes with it: left to the finalizer, its disposal runs
+            // after the display is gone and ends the process. A container item's own control stays.
+            foreach (ToolStripItem stripItem in old)
+            {
+                ToolStripControlHost host = stripItem as ToolStripControlHost;
+                if (host != null && !IsItemControl(host.Control))
+                    host.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Hosts an item's control on the bar. Its control goes only with an explicit dispose: a finalizer's dispose
+        /// runs after the display may be gone and ends the process in Mono's X11 driver.
+        /// </summary>
+        internal class ItemControlHost : ToolStripControlHost
+        {
+            public ItemControlHost(Control control) : base(control) { }
+
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing)
+                    base.Dispose(disposing);
+            }
+        }
+
+        private bool IsItemControl(Control control)
+        {
+            foreach (BaseItem item in items)
+            {
+                ControlContainerItem container = item as ControlContainerItem;
+                if (container != null && container.Control == control) return true;
+            }
+            return false;
         }
         public string AccessibleDescriptionEx { get; set; }
         public eDotNetBarStyle Style { get; set; }
