@@ -157,21 +157,27 @@ namespace Melmeto.Diagnostics
 			UpdateCount();
 		}
 
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			UpdateCount();
+		}
+
 		/// <summary>
-		/// Sizes the list to the query's count, on the control's thread.
+		/// Sizes the list to the query's count, on the control's thread. Until the control has its
+		/// window that thread is not known (a query event comes on a remoting thread while the master
+		/// holds the query's lock, so reading Count there would wait for ever): the list is sized when
+		/// the window is created.
 		/// </summary>
 		private void UpdateCount()
 		{
-			if (IsDisposed)
+			if (IsDisposed || !IsHandleCreated)
 			{
 				return;
 			}
 			if (InvokeRequired)
 			{
-				if (IsHandleCreated)
-				{
-					BeginInvoke(new MethodInvoker(UpdateCount));
-				}
+				BeginInvoke(new MethodInvoker(UpdateCount));
 				return;
 			}
 			var count = 0;

@@ -107,9 +107,16 @@ namespace Melmeto.Diagnostics.Persistance
 				operation.Complete += OnOperationComplete;
 			}
 			var row = m_stream.NormalizedRow(idx);
-			if (NewOperation != null)
+			var handler = NewOperation;
+			if (handler != null)
 			{
-				NewOperation.BeginInvoke(this, new NewPersistantOperationEventArgs(operation, row), null, null);
+				// Each subscriber (a query of each client) is told on a thread of its own, so one
+				// whose client went away stops none of the others.
+				var args = new NewPersistantOperationEventArgs(operation, row);
+				foreach (NewPersistantOperationHandler subscriber in handler.GetInvocationList())
+				{
+					subscriber.BeginInvoke(this, args, null, null);
+				}
 			}
 		}
 
