@@ -529,6 +529,14 @@ namespace Melmeto.Console.Elements
                 panels.Add(connector.Settings.EditPanel);
             else if (feature != null && feature.Configuration != null && feature.Configuration.ConfigurationPanels != null)
                 panels.AddRange(feature.Configuration.ConfigurationPanels.Where(p => p != null));
+            else if (feature != null && feature.Configuration != null)
+            {
+                // A feature without configuration panels is used through its screens: the input
+                // panels, then the output panels its actions fill.
+                foreach (IList<Control> screens in new[] { feature.Configuration.InputPanels, feature.Configuration.OutputPanels })
+                    if (screens != null)
+                        panels.AddRange(screens.Where(p => p != null));
+            }
             foreach (Control panel in panels)
                 PanelAdapter.SetOwner(panel, owner);
             return panels;
@@ -694,7 +702,25 @@ namespace Melmeto.Console.Elements
             {
                 foreach (Control panel in Node.CreatePanels())
                     ViewControl.AddPanel(panel);
+                Feature feature = Node.OwnerObject as Feature;
+                if (feature != null && feature.Configuration != null && feature.Configuration.Output != null)
+                {
+                    feature.Configuration.Output.OutputAvailable += delegate { ShowOutput(feature.Configuration.OutputPanels); };
+                    feature.Configuration.Output.OutputReset += delegate { ViewControl.RefreshAll(UpdateHint.Refresh); };
+                }
             }
+        }
+
+        /// <summary>
+        /// Fills the panels again from the feature's new output and turns to the first output panel.
+        /// </summary>
+        private void ShowOutput(IList<Control> outputPanels)
+        {
+            ViewControl.RefreshAll(UpdateHint.Refresh);
+            Type first = outputPanels == null ? null : outputPanels.Where(p => p != null).Select(p => p.GetType()).FirstOrDefault();
+            DevComponents.DotNetBar.TabItem tab = ViewControl.Tabs.Tabs.FirstOrDefault(t => t.AttachedControl != null && t.AttachedControl.GetType() == first);
+            if (tab != null)
+                ViewControl.Tabs.SelectedTab = tab;
         }
 
         /// <summary>

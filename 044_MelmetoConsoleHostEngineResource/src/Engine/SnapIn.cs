@@ -110,7 +110,7 @@ namespace Melmeto.Console
         /// <summary>
         /// The objects that offer actions whatever the console shows: the product adaptor, each
         /// connector's settings and implementation, each capability's settings and each feature's
-        /// configuration.
+        /// configuration and implementation.
         /// </summary>
         public IList<IConsoleActionClient> ActionClients
         {
@@ -130,9 +130,14 @@ namespace Melmeto.Console
                                 candidates.Add(connector.Declaration.CreateImplementation(connector));
                             foreach (Capability capability in connector.Capabilities)
                                 candidates.Add(capability.Settings);
+                            foreach (Melmeto.PolicyProcessingEngine.Feature.Feature feature in connector.Features)
+                                candidates.Add(CreateImplementation(feature));
                         }
                         foreach (Melmeto.PolicyProcessingEngine.Feature.Feature feature in configuration.Features)
+                        {
                             candidates.Add(feature.Configuration);
+                            candidates.Add(CreateImplementation(feature));
+                        }
                     }
                     foreach (object candidate in candidates)
                     {
@@ -143,6 +148,18 @@ namespace Melmeto.Console
                 }
                 return m_ActionClients;
             }
+        }
+
+        /// <summary>
+        /// The feature's implementation, bound to it (it offers the feature's actions, e.g. Test Policy's run).
+        /// </summary>
+        private static object CreateImplementation(Melmeto.PolicyProcessingEngine.Feature.Feature feature)
+        {
+            if (feature.Declaration == null || string.IsNullOrEmpty(feature.Declaration.ImplementationClass))
+                return null;
+            Melmeto.PolicyProcessingEngine.Feature.IPPEFeatureImplementation implementation = feature.Provider.CreateFeatureImplementation(feature.Parent);
+            implementation.Feature = feature;
+            return implementation;
         }
 
         /// <summary>
