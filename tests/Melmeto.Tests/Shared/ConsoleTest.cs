@@ -27,7 +27,12 @@ namespace Melmeto.Tests.Shared
 		/// <summary>Starts the console over the configuration and runs the test with its snap-in; the console then closes unmodified.</summary>
 		protected static void RunConsole( MelmetoConfiguration configuration, System.Action<MMCSnapIn> test )
 		{
-			ConsoleHost host = new ConsoleHost( configuration );
+			RunConsole( new ConsoleHost( configuration ), window => test( window.SnapIn ) );
+		}
+
+		/// <summary>Starts the console window over the host (e.g. over the configuration service) and runs the test with it; the console then closes unmodified.</summary>
+		protected static void RunConsole( ConsoleHost host, System.Action<MelmetoConsoleMDI> test )
+		{
 			MMCSnapIn.ConfigurationManager = host;
 			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();
 			using( MelmetoConsoleMDI window = new MelmetoConsoleMDI( host, snapIn ) )
@@ -35,9 +40,10 @@ namespace Melmeto.Tests.Shared
 				host.Start();
 				window.Show();
 				Application.DoEvents();
-				test( snapIn );
+				test( window );
 				snapIn.IsModified = false;
 			}
+			typeof( SnapInBase ).GetField( "s_SnapInInstance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		}
 
 		/// <summary>Runs the steps on the wizard form the console shows while <paramref name="open"/> runs.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -80,6 +81,48 @@ namespace Melmeto.Tests.Shared
 			return (T)m_Domain.CreateInstanceAndUnwrap( typeof( T ).Assembly.FullName, typeof( T ).FullName );
 		}
 
+		private Process m_Service;
+
+		/// <summary>
+		/// Starts a service of the program folder as the README does (mono-service, in a process of its own, so its
+		/// clients reach it over TCP only) and waits until it listens on port.
+		/// </summary>
+		public void StartService( string exe, int port )
+		{
+			m_Service = Process.Start( new ProcessStartInfo( "mono-service", "--no-daemon -l:\"" + Path.Combine( Root, exe + ".lock" ) + "\" -d:\"" + App + "\" " + exe )
+				{ UseShellExecute = false } );
+			for( int i = 0; i < 600; i++ )
+			{
+				try
+				{
+					using( new TcpClient( "127.0.0.1", port ) )
+						return;
+				}
+				catch( SocketException )
+				{
+					if( m_Service.HasExited )
+						break;
+					System.Threading.Thread.Sleep( 100 );
+				}
+			}
+			throw new InvalidOperationException( exe + " did not start listening on " + port );
+		}
+
+		/// <summary>Stops the service started: as the system does (SIGTERM, OnStop runs), or at once (killed, as a crash).</summary>
+		public void StopService( bool kill = false )
+		{
+			if( m_Service == null )
+				return;
+			if( kill )
+				m_Service.Kill();
+			else
+				using( Process term = Process.Start( new ProcessStartInfo( "kill", m_Service.Id.ToString() ) { UseShellExecute = false } ) )
+					term.WaitForExit();
+			m_Service.WaitForExit( 60000 );
+			m_Service.Dispose();
+			m_Service = null;
+		}
+
 		/// <summary>What runs in the domain stops before it is unloaded.</summary>
 		protected virtual void Stop()
 		{
@@ -87,6 +130,7 @@ namespace Melmeto.Tests.Shared
 
 		public void Dispose()
 		{
+			StopService( true );
 			try
 			{
 				if( m_Domain != null )

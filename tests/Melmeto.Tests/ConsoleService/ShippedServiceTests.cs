@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Threading;
+using System.Windows.Forms;
+
+using Melmeto.Console.Elements;
+using Melmeto.Console.Host.Engine;
+using Melmeto.Diagnostics;
+using Melmeto.Diagnostics.Persistance;
+using Melmeto.Diagnostics.UI;
+using Melmeto.ManagementConsole;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.PolicyProcessingEngine.ConfigurationClient;
+using Melmeto.Tests.Shared;
+using Xunit;
+using Feature = Melmeto.PolicyProcessingEngine.Feature.Feature;
+
+namespace Melmeto.Tests.ConsoleService
+{
+	/// <summary>
+	/// P1 started as the README starts it (mono-service, a process of its own) from a copy of the test binaries with the
+	/// shipped declaration (Mail Disclaimers), its data and port its own; this domain's declaration the same, so the
+	/// console connects to it as the program does.
+	/// </summary>
+	public sealed class ShippedServiceFixture : Melmeto.Tests.PolicyEngine.TestDeclaration, IDisposable
+	{
+		private const string Service = "Melmeto.PolicyProcessingEngine.ConfigurationService.exe";
+
+		public ShippedServiceFixture() : this( new ProgramDomain( "melmeto-console-p1-" ) )
+		{
+		}
+
+		private ShippedServiceFixture( ProgramDomain program ) : base( Declare( program ) )
+		{
+			Program = program;
+			Start();
+		}
+
+		private static string Declare( ProgramDomain program )
+		{
+			program.WriteDeclaration( declaration => { } );
+			return File.ReadAllText( Path.Combine( program.App, "MelmetoDeclaration.Config" ) );
+		}
+
+		public ProgramDomain Program { get; private set; }
+
+		public string DataFolder
+		{
+			get { return Path.Combine( Program.Root, "data" ); }
+		}
+
+		/// <summary>Starts P1 and waits until a client connects (it reads the remoting settings P1 writes as it starts).</summary>
+		public void Start()
+		{
+			Program.StartService( Service, MelmetoDeclaration.Create().ConfigurationServicePort );
+			for( int i = 0; ; i++ )
+			{
+				try
+				{
+					new MelmetoInstallation().Dispose();
+					return;
+				}
+				catch( MelmetoConfigurationCommunicationException ) when( i < 100 )
+				{
+					Thread.Sleep( 200 );
+				}
+			}
+		}
+
+		public void Stop( bool kill = false )
+		{
+			Program.StopService( kill );
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			Program.Dispose();
+		}
+	}
+
+	/// <summary>A console that went away: P1 can no longer reach what it subscribed.</summary>
+	public class GoneClient : MarshalByRefObject
+	{
+		public void CountChanged( object sender, QueryCountChangedArgs args )
+		{
+		}
+	}
+
+	public class ShippedServiceTests : ConsoleTest, IClassFixture<ShippedServiceFixture>
+	{
+		private readonly ShippedServiceFixture m_service;
+
+		public ShippedServiceTests( ShippedServiceFixture service )
+		{
+			m_service = service;
+		}
+
+		/// <summary>
+		/// Runs a step of the console; should it not end within a minute (the console waits for P1 for ever), P1 is killed,
+		/// which ends the wait, and the test fails.
+		/// </summary>
+		private void Responsive( System.Action step )
+		{
+			bool frozen = false;
+			using( new System.Threading.Timer( delegate { frozen = true; m_service.Stop( true ); }, null, 60000, Timeout.Infinite ) )
+				step();
+			Assert.False( frozen, "The console froze." );
+		}
+
+		private static void Pump( Func<bool> until )
+		{
+			for( int i = 0; i < 600 && !until(); i++ )
+			{
+				Application.DoEvents();
+				Thread.Sleep( 50 );
+			}
+		}
+
+		/// <summary>The operations the root's view lists, once it lists the saving one.</summary>
+		private void ShowRoot( MelmetoConsoleMDI window )
+		{
+			Responsive( () => window.ActiveConsole.Select( window.SnapIn.Root.ScopeNode ) );
+			OperationInspectorControl diagnostics = (OperationInspectorControl)((ViewControl)((FormView)window.ActiveConsole.CurrentView).Control).Panels.Single();
+			ListView operations = diagnostics.ListView;
+			Responsive( () => Pump( () => Enumerable.Range( 0, operations.VirtualListSize ).Any( n => operations.Items[n].SubItems[1].Text == "Saving updated configuration" ) ) );
+			Assert.Contains( "Saving updated configuration", Enumerable.Range( 0, operations.VirtualListSize ).Select( n => operations.Items[n].SubItems[1].Text ) );
+		}
+
+		[Fact]
+		public void Console_OnAFreshAndALaterStart_StaysResponsive_AndItsRootListsTheServicesOperations()
+		{
+			// Fresh: P1 with no data yet.
+			m_service.Stop();
+			Directory.Delete( m_service.DataFolder, true );
+			m_service.Start();
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				window.SnapIn.SaveNow();
+				ShowRoot( window );
+			} );
+			// Later: P1 started again over its data.
+			m_service.Stop();
+			m_service.Start();
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), ShowRoot );
+		}
+
+		[Fact]
+		public void ChangeSavedInTheConsole_AfterOtherConsolesCameAndWent_IsInTheServicesFile_AndSeenByAFreshStart()
+		{
+			// One console came and went as it closes; another went away with its query of P1's operations still open.
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window => { window.SnapIn.SaveNow(); ShowRoot( window ); } );
+			using( MelmetoInstallation other = new MelmetoInstallation() )
+			{
+				GoneClient gone = new GoneClient();
+				other.OperationMaster.QueryLogs( new OperationFilter() ).QueryCountChanged += gone.CountChanged;
+				RemotingServices.Disconnect( gone );
+			}
+
+			string folder = Path.Combine( m_service.Program.Root, "deploy-" + Guid.NewGuid().ToString( "N" ) );
+			string file = null;
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				ShowRoot( window );
+				window.SnapIn.Root.Owner.ConfigurationSettings.RemoteDeploymentFolder = folder;
+				Assert.True( window.Save() );
+				file = MelmetoDeclaration.Create().ConfigurationFileName;
+				Pump( () => File.ReadAllText( file ).Contains( folder ) );
+			} );
+			Assert.Contains( folder, File.ReadAllText( file ) );
+
+			m_service.Stop();
+			m_service.Start();
+			using( MelmetoInstallation fresh = new MelmetoInstallation() )
+				Assert.Equal( folder, fresh.Configuration.ConfigurationSettings.RemoteDeploymentFolder );
+		}
+	}
+}
