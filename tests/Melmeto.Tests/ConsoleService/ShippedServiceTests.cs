@@ -176,5 +176,46 @@ namespace Melmeto.Tests.ConsoleService
 			using( MelmetoInstallation fresh = new MelmetoInstallation() )
 				Assert.Equal( folder, fresh.Configuration.ConfigurationSettings.RemoteDeploymentFolder );
 		}
+
+		private static Control Find( Control control, Type type )
+		{
+			return type.IsInstanceOfType( control ) ? control : control.Controls.Cast<Control>().Select( child => Find( child, type ) ).FirstOrDefault( found => found != null );
+		}
+
+		[Fact]
+		public void TestPolicy_OffersItsRun_AndRunsATestMessageThroughToItsFlowDiagram()
+		{
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				Connector connector = window.SnapIn.Root.Owner.Connectors.Cast<Connector>().Single();
+				Feature feature = connector.Features.Cast<Feature>().Single( f => f.Declaration.Id == Melmeto.Tests.MailRules.DisclaimerAgentTests.TestPolicyFeatureId );
+				window.ActiveConsole.Select( window.SnapIn.FindNode( feature ) );
+				ViewControl view = (ViewControl)((FormView)window.ActiveConsole.CurrentView).Control;
+				Assert.Equal( new[] { "MailFormatEditPanel", "TestRulesPipelinePanel", "TestRulesResultsPanel" }, view.Panels.Select( p => p.GetType().Name ) );
+
+				// The user writes the message on the input panel and runs it from the action pane.
+				var input = feature.Configuration.Input;
+				input["From"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Alice.Address;
+				input["To"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Bob.Address;
+				input["Subject"] = "Figures";
+				// The administrator mailbox the first-use wizard asks for (the run checks the whole configuration first).
+				window.SnapIn.Root.Owner.ConfigurationSettings.AdminContact.Mailbox = Melmeto.DirectoryServices.LocalDirectoryEntry.Create(
+					"CN=Bob Brown,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties );
+				var results = new System.Collections.Generic.Dictionary<PPEProperty, ValidationResult>();
+				window.SnapIn.Root.Owner.Validate( results );
+				Assert.Equal( "", string.Join( "; ", results.Where( r => r.Value.Validity == Validity.Invalid || r.Value.Validity == Validity.ShowInvalid ).Select( r => r.Key.UserFriendlyName + ": " + r.Value.Description ) ) );
+				Melmeto.Console.Elements.Action run = window.ActiveConsole.ActionPane.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().SelectMany( g => g.ItemLinks.Cast<DevExpress.XtraNavBar.NavBarItemLink>() )
+					.Select( link => (Melmeto.Console.Elements.Action)link.Item.Tag ).Single( a => a is Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions.TestPolicyAction );
+				window.SnapIn.RunAction( run );
+				Application.DoEvents();
+
+				Control pipeline = view.Panels[1];
+				Assert.Same( pipeline, view.Tabs.SelectedTab.AttachedControl );
+				var diagram = (Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.FlowDiagram)Find( pipeline, typeof( Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.FlowDiagram ) );
+				Screenshots.Save( window, Screenshots.Folder, "ConsoleTestPolicy" );
+				var shapes = diagram.Rows.SelectMany( row => row ).Select( cell => cell.Shape ).Where( shape => shape != null ).Select( shape => shape.GetType().Name ).ToList();
+				Assert.Contains( "InputShape", shapes );
+			} );
+		}
 	}
 }
