@@ -34,6 +34,23 @@ namespace Melmeto.Tests.ShippedConsole
 				Start( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ), product, connectorName, capabilityName );
 		}
 
+		[Theory]
+		[InlineData( "" )]
+		[InlineData( "ImageAnalyzer" )]
+		public void Splash_OfTheProduct_ShowsEveryButtonInsideItsWindow( string product )
+		{
+			using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( product ) )
+			using( Form splash = (Form)MelmetoDeclaration.Create().ProductAdaptorDeclaration.ProductAdaptor.CreateSplashForm() )
+			{
+				splash.Show();
+				Application.DoEvents();
+				Screenshots.Save( splash, Screenshots.Folder, "Splash" + product );
+				Control[] buttons = splash.Controls.OfType<DevComponents.DotNetBar.ButtonX>().ToArray();
+				Assert.Equal( 5, buttons.Length );
+				Assert.All( buttons, button => Assert.True( splash.ClientRectangle.Contains( button.Bounds ), button.Text + " lies outside the splash" ) );
+			}
+		}
+
 		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
 		{
 			ConsoleHost host = new ConsoleHost( configuration );
