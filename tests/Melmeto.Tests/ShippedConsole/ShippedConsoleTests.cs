@@ -51,6 +51,50 @@ namespace Melmeto.Tests.ShippedConsole
 			}
 		}
 
+		/// <summary>The product's declaration in this domain with its data under the program folder's Root/data.</summary>
+		private sealed class InstalledProduct : Melmeto.Tests.PolicyEngine.TestDeclaration
+		{
+			public InstalledProduct( ProgramDomain program, string product ) : base( Declare( program, product ) )
+			{
+			}
+
+			private static string Declare( ProgramDomain program, string product )
+			{
+				program.WriteDeclaration( declaration => { }, product );
+				return File.ReadAllText( Path.Combine( program.App, "MelmetoDeclaration.Config" ) );
+			}
+		}
+
+		private static string[] ShowFeature( MelmetoConsoleMDI window, string configurationClass, out string[] panels )
+		{
+			Melmeto.PolicyProcessingEngine.Feature.Feature feature = window.SnapIn.Root.Owner.Connectors.Cast<Connector>().SelectMany( c => c.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>() )
+				.Single( f => f.Configuration.GetType().Name == configurationClass );
+			window.ActiveConsole.Select( window.SnapIn.FindNode( feature ) );
+			panels = ((Melmeto.Console.Elements.ViewControl)((Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView).Control).Panels.Select( p => p.GetType().Name ).ToArray();
+			Screenshots.Save( window, Screenshots.Folder, "ImageAnalyzerConsole" + configurationClass );
+			return window.ActiveConsole.ActionPane.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().SelectMany( g => g.ItemLinks.Cast<DevExpress.XtraNavBar.NavBarItemLink>() ).Select( l => l.Item.Caption ).ToArray();
+		}
+
+		[Fact]
+		public void ImageAnalyzerConsole_ShowsTheQuarantineGridWithRelease_AndTheEvidenceGridAndReport()
+		{
+			using( ProgramDomain program = new ProgramDomain( "melmeto-ia-console-" ) )
+			using( new InstalledProduct( program, "ImageAnalyzer" ) )
+			{
+				Melmeto.Tests.ImageAnalyzer.ImageAnalyzerAgentTests.CreateEvidenceDatabase( program );
+				RunConsole( new ConsoleHost( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ) ), window =>
+				{
+					string[] panels;
+					string[] actions = ShowFeature( window, "QuarantineConfiguration", out panels );
+					Assert.Equal( new[] { "QuarantinedMessagesPanel", "QuarantinedThumbnailsPanel" }, panels );
+					Assert.Contains( "Release", actions );
+					actions = ShowFeature( window, "EvidenceDatabaseConfiguration", out panels );
+					Assert.Equal( new[] { "EvidenceMessagesPanel", "ThumbnailViewPanel", "TopOffendersPanel" }, panels );
+					Assert.Contains( "Print", actions );
+				} );
+			}
+		}
+
 		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
 		{
 			ConsoleHost host = new ConsoleHost( configuration );
