@@ -129,6 +129,18 @@ namespace Melmeto.Tests.ConsoleService
 			Assert.Contains( "Saving updated configuration", Enumerable.Range( 0, operations.VirtualListSize ).Select( n => operations.Items[n].SubItems[1].Text ) );
 		}
 
+		/// <summary>File > Save, then waits until P1 has written the configuration (it tells its clients).</summary>
+		private static void Save( MelmetoConsoleMDI window )
+		{
+			using( MelmetoInstallation other = new MelmetoInstallation() )
+			using( ManualResetEvent changed = new ManualResetEvent( false ) )
+			{
+				other.ClientConfigurationChanged += delegate { changed.Set(); };
+				Assert.True( window.Save() );
+				Assert.True( changed.WaitOne( 60000 ) );
+			}
+		}
+
 		[Fact]
 		public void Console_OnAFreshAndALaterStart_StaysResponsive_AndItsRootListsTheServicesOperations()
 		{
@@ -138,7 +150,7 @@ namespace Melmeto.Tests.ConsoleService
 			m_service.Start();
 			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
 			{
-				window.SnapIn.SaveNow();
+				Save( window );
 				ShowRoot( window );
 			} );
 			// Later: P1 started again over its data.
@@ -151,7 +163,7 @@ namespace Melmeto.Tests.ConsoleService
 		public void ChangeSavedInTheConsole_AfterOtherConsolesCameAndWent_IsInTheServicesFile_AndSeenByAFreshStart()
 		{
 			// One console came and went as it closes; another went away with its query of P1's operations still open.
-			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window => { window.SnapIn.SaveNow(); ShowRoot( window ); } );
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window => { Save( window ); ShowRoot( window ); } );
 			using( MelmetoInstallation other = new MelmetoInstallation() )
 			{
 				GoneClient gone = new GoneClient();
@@ -159,15 +171,14 @@ namespace Melmeto.Tests.ConsoleService
 				RemotingServices.Disconnect( gone );
 			}
 
-			string folder = Path.Combine( m_service.Program.Root, "deploy-" + Guid.NewGuid().ToString( "N" ) );
+			string folder = Directory.CreateDirectory( Path.Combine( m_service.Program.Root, "deploy-" + Guid.NewGuid().ToString( "N" ) ) ).FullName;
 			string file = null;
 			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
 			{
 				ShowRoot( window );
 				window.SnapIn.Root.Owner.ConfigurationSettings.RemoteDeploymentFolder = folder;
-				Assert.True( window.Save() );
+				Save( window );
 				file = MelmetoDeclaration.Create().ConfigurationFileName;
-				Pump( () => File.ReadAllText( file ).Contains( folder ) );
 			} );
 			Assert.Contains( folder, File.ReadAllText( file ) );
 
