@@ -109,7 +109,8 @@ namespace Melmeto.Common.UI
         /// <summary>
         /// Gets or sets the flags that specify the options for the browse dialog
         /// </summary>
-        public NativeMethods.BrowseInfos Flags
+        // Internal as its type is: this assembly's NativeMethods stays internal beside 023's public one of the same name.
+        internal NativeMethods.BrowseInfos Flags
         {
             get
             {

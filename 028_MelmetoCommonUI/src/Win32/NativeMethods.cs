@@ -146,6 +146,31 @@ namespace Melmeto.Common.Win32
         }
         #endregion
 
+        #region Folder browsing (shell32)
+        /// <summary>
+        /// The ulFlags options of a BROWSEINFO; FolderBrowseDialog passes them on unchanged.
+        /// </summary>
+        [Flags]
+        public enum BrowseInfos
+        {
+        }
+
+        public delegate int BrowseCallbackProc(IntPtr hwnd, int msg, IntPtr lParam, IntPtr lpData);
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public class BROWSEINFO
+        {
+            public IntPtr hwndOwner;
+            public IntPtr pidlRoot;
+            public IntPtr pszDisplayName;
+            public string lpszTitle;
+            public int ulFlags;
+            public BrowseCallbackProc lpfn;
+            public IntPtr lParam;
+            public int iImage;
+        }
+        #endregion
+
         #region Word helpers
         public static int LOWORD(IntPtr value)
         {
@@ -195,6 +220,13 @@ namespace Melmeto.Common.Win32
         private static extern void ZeroMemory32(IntPtr dest, IntPtr size);
         [DllImport("uxtheme.dll", EntryPoint = "SetWindowTheme", CharSet = CharSet.Unicode)]
         private static extern int SetWindowTheme32(IntPtr hWnd, string pszSubAppName, string pszSubIdList);
+
+        [DllImport("shell32.dll", EntryPoint = "SHGetSpecialFolderLocation")]
+        private static extern int SHGetSpecialFolderLocation32(IntPtr hwndOwner, int nFolder, ref IntPtr ppidl);
+        [DllImport("shell32.dll", EntryPoint = "SHBrowseForFolder", CharSet = CharSet.Auto)]
+        private static extern IntPtr SHBrowseForFolder32([In, Out] BROWSEINFO lpbi);
+        [DllImport("shell32.dll", EntryPoint = "SHGetPathFromIDList", CharSet = CharSet.Auto)]
+        private static extern bool SHGetPathFromIDList32(IntPtr pidl, IntPtr pszPath);
 
         public static IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, int lParam)
         {
@@ -253,6 +285,17 @@ namespace Melmeto.Common.Win32
             for (long i = 0; i < length; i++)
                 Marshal.WriteByte(dest, (int)i, 0);
         }
+
+        /// <summary>
+        /// Where shell32 is absent no folder is found (E_FAIL) and no dialog shows, so the browse ends as cancelled.
+        /// </summary>
+        public static int SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, ref IntPtr ppidl)
+        {
+            return IsWin32 ? SHGetSpecialFolderLocation32(hwndOwner, nFolder, ref ppidl) : unchecked((int)0x80004005);
+        }
+
+        public static IntPtr SHBrowseForFolder(BROWSEINFO lpbi) { return IsWin32 ? SHBrowseForFolder32(lpbi) : IntPtr.Zero; }
+        public static bool SHGetPathFromIDList(IntPtr pidl, IntPtr pszPath) { return IsWin32 && SHGetPathFromIDList32(pidl, pszPath); }
 
         public static int SetWindowTheme(IntPtr hWnd, string pszSubAppName, string pszSubIdList)
         {
