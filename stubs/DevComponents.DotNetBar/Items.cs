@@ -280,13 +280,35 @@ namespace DevComponents.DotNetBar
     /// <summary>An item holding a text box.</summary>
     public class TextBoxItem : BaseItem
     {
-        private readonly TextBox textBox = new TextBox();
+        private readonly Controls.TextBoxX textBox = new Controls.TextBoxX();
+
+        public TextBoxItem()
+        {
+            textBox.ButtonCustomClick += (s, e) => { if (ButtonCustomClick != null) ButtonCustomClick(this, e); };
+        }
+
         public TextBox TextBox { get { return textBox; } }
         public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
         public int TextBoxWidth { get { return textBox.Width; } set { textBox.Width = value; } }
+        public string Caption { get; set; }
+        public bool AlwaysShowCaption { get; set; }
+        public Color WatermarkColor { get { return textBox.WatermarkColor; } set { textBox.WatermarkColor = value; } }
+
+        /// <summary>The text shown in the text box.</summary>
+        public string ControlText { get { return textBox.Text; } set { textBox.Text = value; } }
+
+#if MELMETO_DOTNETBAR
+        public global::Melmeto.Common.UI.Editors.InputButtonSettings ButtonCustom { get { return textBox.ButtonCustom; } }
+#else
+        public global::DevComponents.Editors.InputButtonSettings ButtonCustom { get { return textBox.ButtonCustom; } }
+#endif
+        /// <summary>Raised with this item as sender when the text box's custom button is clicked.</summary>
+        public event EventHandler ButtonCustomClick;
 
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
+            if (AlwaysShowCaption && !string.IsNullOrEmpty(Caption))
+                yield return new ToolStripLabel(Caption);
             yield return new ToolStripControlHost(textBox);
         }
     }
