@@ -162,7 +162,7 @@ namespace DevComponents.DotNetBar.Editors.DateTimeAdv
 
     /// <summary>A date/time editor over DateTimePicker.</summary>
     [ToolboxItem(true), DefaultEvent("ValueChanged")]
-    public class DateTimeInput : DateTimePicker
+    public class DateTimeInput : DateTimePicker, ISupportInitialize
     {
         private readonly ElementStyle backgroundStyle = new ElementStyle();
         private readonly InputButtonSettings buttonDropDown = new InputButtonSettings();
@@ -193,6 +193,9 @@ namespace DevComponents.DotNetBar.Editors.DateTimeAdv
             }
         }
 
+        public void BeginInit() { }
+        public void EndInit() { }
+
         /// <summary>The culture whose formats the editor shows.</summary>
         public static CultureInfo GetActiveCulture()
         {
@@ -209,6 +212,18 @@ namespace DevComponents.DotNetBar.SuperGrid
 {
     /// <summary>The grid control (imported by some files; no member is called).</summary>
     public class SuperGridControl : System.Windows.Forms.Control
+    {
+    }
+}
+
+#if MELMETO_DOTNETBAR
+namespace Melmeto.Common.UI.DotNetBar.Designer
+#else
+namespace DevComponents.DotNetBar.Designer
+#endif
+{
+    /// <summary>Only holds the namespace, which 028's YearlyAlgorithmPanel imports; it uses none of its types.</summary>
+    internal static class NamespaceHolder
     {
     }
 }

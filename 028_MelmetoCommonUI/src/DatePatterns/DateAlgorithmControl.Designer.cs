@@ -58,7 +58,7 @@ namespace Melmeto.Common.UI.DatePatterns {
             // 
             this.radYearly.AntiAlias = false;
             this.radYearly.AutoSize = true;
-            this.radYearly.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radYearly.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radYearly.Location = new System.Drawing.Point(3, 69);
             this.radYearly.Name = "radYearly";
             this.radYearly.Size = new System.Drawing.Size(54, 15);
@@ -72,7 +72,7 @@ namespace Melmeto.Common.UI.DatePatterns {
             // 
             this.radMonthly.AntiAlias = false;
             this.radMonthly.AutoSize = true;
-            this.radMonthly.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radMonthly.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radMonthly.Location = new System.Drawing.Point(3, 47);
             this.radMonthly.Name = "radMonthly";
             this.radMonthly.Size = new System.Drawing.Size(61, 15);
@@ -86,7 +86,7 @@ namespace Melmeto.Common.UI.DatePatterns {
             // 
             this.radWeekly.AntiAlias = false;
             this.radWeekly.AutoSize = true;
-            this.radWeekly.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radWeekly.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radWeekly.Location = new System.Drawing.Point(3, 25);
             this.radWeekly.Name = "radWeekly";
             this.radWeekly.Size = new System.Drawing.Size(59, 15);
@@ -100,7 +100,7 @@ namespace Melmeto.Common.UI.DatePatterns {
             // 
             this.radDaily.AntiAlias = false;
             this.radDaily.AutoSize = true;
-            this.radDaily.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radDaily.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radDaily.Checked = true;
             this.radDaily.CheckState = System.Windows.Forms.CheckState.Checked;
             this.radDaily.CheckValue = "Y";

@@ -30,7 +30,7 @@ namespace Melmeto.Common.UI.DatePatterns
             // 
             this.radNeverEnding.AntiAlias = false;
             this.radNeverEnding.AutoSize = true;
-            this.radNeverEnding.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radNeverEnding.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radNeverEnding.Location = new System.Drawing.Point(3, 3);
             this.radNeverEnding.Name = "radNeverEnding";
             this.radNeverEnding.Size = new System.Drawing.Size(95, 15);
@@ -44,7 +44,7 @@ namespace Melmeto.Common.UI.DatePatterns
             // 
             this.radEnding.AntiAlias = false;
             this.radEnding.AutoSize = true;
-            this.radEnding.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+            this.radEnding.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
             this.radEnding.Location = new System.Drawing.Point(3, 23);
             this.radEnding.Name = "radEnding";
             this.radEnding.Size = new System.Drawing.Size(76, 15);
@@ -70,8 +70,8 @@ namespace Melmeto.Common.UI.DatePatterns
             this.dtRangeEnd.ButtonDropDown.Visible = true;
             this.dtRangeEnd.CustomFormat = "dd/MMM/yyyy HH:mm:ss";
             this.dtRangeEnd.Enabled = false;
-            this.dtRangeEnd.FieldNavigation = Melmeto.Common.UI.Editors.eInputFieldNavigation.Arrow;
-            this.dtRangeEnd.Format = Melmeto.Common.UI.Editors.eDateTimePickerFormat.Short;
+            this.dtRangeEnd.FieldNavigation = DevComponents.Editors.eInputFieldNavigation.Arrow;
+            this.dtRangeEnd.Format = DevComponents.Editors.eDateTimePickerFormat.Short;
             this.dtRangeEnd.Location = new System.Drawing.Point(79, 23);
             this.dtRangeEnd.MonthCalendar.AnnuallyMarkedDates = new System.DateTime[0];
             this.dtRangeEnd.MonthCalendar.BackgroundStyle.BackColor = System.Drawing.SystemColors.Window;
@@ -99,8 +99,8 @@ namespace Melmeto.Common.UI.DatePatterns
             this.dtRangeStart.BackgroundStyle.Class = "DateTimeInputBackground";
             this.dtRangeStart.ButtonDropDown.Visible = true;
             this.dtRangeStart.CustomFormat = "dd/MMM/yyyy HH:mm:ss";
-            this.dtRangeStart.FieldNavigation = Melmeto.Common.UI.Editors.eInputFieldNavigation.Arrow;
-            this.dtRangeStart.Format = Melmeto.Common.UI.Editors.eDateTimePickerFormat.Short;
+            this.dtRangeStart.FieldNavigation = DevComponents.Editors.eInputFieldNavigation.Arrow;
+            this.dtRangeStart.Format = DevComponents.Editors.eDateTimePickerFormat.Short;
             this.dtRangeStart.Location = new System.Drawing.Point(64, 1);
             this.dtRangeStart.MonthCalendar.AnnuallyMarkedDates = new System.DateTime[0];
             this.dtRangeStart.MonthCalendar.BackgroundStyle.BackColor = System.Drawing.SystemColors.Window;

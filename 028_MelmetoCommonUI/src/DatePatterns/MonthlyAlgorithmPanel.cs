@@ -255,10 +255,10 @@ namespace Melmeto.Common.UI.DatePatterns
 		private void InitializeComponent()
 		{
 			this.iconType = new System.Windows.Forms.PictureBox();
-			this.radDay = new Melmeto.Common.UI.DatePatterns.MelmetoCheckBoxX();
+			this.radDay = new Melmeto.Common.UI.MelmetoCheckBoxX();
 			this.lblOfEvery = new System.Windows.Forms.Label();
 			this.lblMonths = new System.Windows.Forms.Label();
-			this.radThe = new Melmeto.Common.UI.DatePatterns.MelmetoCheckBoxX();
+			this.radThe = new Melmeto.Common.UI.MelmetoCheckBoxX();
 			this.lblMonths2 = new System.Windows.Forms.Label();
 			this.lblOfEvery2 = new System.Windows.Forms.Label();
 			this.intNOrdinalMonths = new Melmeto.Common.UI.Editors.IntegerInput();
@@ -299,7 +299,7 @@ namespace Melmeto.Common.UI.DatePatterns
 			// 
 			this.radDay.AntiAlias = false;
 			this.radDay.AutoSize = true;
-			this.radDay.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+			this.radDay.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
 			this.radDay.Location = new System.Drawing.Point(12, 41);
 			this.radDay.Name = "radDay";
 			this.radDay.Size = new System.Drawing.Size(42, 15);
@@ -331,7 +331,7 @@ namespace Melmeto.Common.UI.DatePatterns
 			// 
 			this.radThe.AntiAlias = false;
 			this.radThe.AutoSize = true;
-			this.radThe.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
+			this.radThe.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
 			this.radThe.Location = new System.Drawing.Point(12, 67);
 			this.radThe.Name = "radThe";
 			this.radThe.Size = new System.Drawing.Size(41, 15);

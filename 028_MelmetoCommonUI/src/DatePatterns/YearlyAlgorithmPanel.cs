@@ -358,7 +358,7 @@ namespace Melmeto.Common.UI.DatePatterns
 			// 
 			radThe.AntiAlias = false;
 			radThe.AutoSize = true;
-			radThe.CheckBoxStyle = eCheckBoxStyle.RadioButton;
+			radThe.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
 			radThe.Location = new Point(12, 67);
 			radThe.Name = "radThe";
 			radThe.Size = new Size(41, 15);
@@ -372,7 +372,7 @@ namespace Melmeto.Common.UI.DatePatterns
 			// 
 			radEvery.AntiAlias = false;
 			radEvery.AutoSize = true;
-			radEvery.CheckBoxStyle = eCheckBoxStyle.RadioButton;
+			radEvery.CheckBoxStyle = Melmeto.Common.UI.DotNetBar.eCheckBoxStyle.RadioButton;
 			radEvery.Location = new Point(12, 41);
 			radEvery.Name = "radEvery";
 			radEvery.Size = new Size(51, 15);
