@@ -115,24 +115,7 @@ namespace Melmeto.Tests.Templates
 		[Fact]
 		public void ContactBlockLeavesOutTheRowsOfBlankNumbers()
 		{
-			var template = new Template { Name = "Contact block" };
-			template.CodeBehind.Bases.Insert(0, typeof(MailRulesImprint).FullName);
-			template.HtmlPart = new HtmlPart();
-			new TemplateDesigner(template);
-			template.HtmlPart.AddFragment((Fragment)new ContactBlock().CreateFragment(template.HtmlPart));
-
-			var source = new MimeKit.MimeMessage();
-			source.From.Add(new MimeKit.MailboxAddress("Alice", "alice@example.com"));
-			source.To.Add(new MimeKit.MailboxAddress("Bob", "bob@example.com"));
-			source.Body = new MimeKit.TextPart("plain") { Text = "Hello" };
-			var stream = new MemoryStream();
-			source.WriteTo(stream);
-			stream.Position = 0;
-			var imprint = (MailRulesImprint)template.CreateImprint();
-			imprint.Envelope = Envelope.Create(stream);
-			imprint.Categorizer = new CachedCategorizer(new Dictionary<string, object> { { "telephoneNumber", "+44 20 7946 0002" }, { "mail", "alice@example.com" } });
-
-			string html = Render(imprint, new HtmlTextWriter(new StringWriter()));
+			string html = RenderForAlice("Contact block", new ContactBlock());
 			Assert.Contains("Tel: ", html);
 			Assert.Contains("+44 20 7946 0002", html);
 			Assert.Contains("mailto:alice@example.com", html);
@@ -164,11 +147,20 @@ namespace Melmeto.Tests.Templates
 		[Fact]
 		public void LetterheadHeaderShowsTheSendersContactBlock()
 		{
-			var template = new Template { Name = "Letterhead" };
+			string html = RenderForAlice("Letterhead", new LetterheadHeader());
+			Assert.Contains("+44 20 7946 0002", html);
+			Assert.Contains("mailto:alice@example.com", html);
+		}
+
+		/// <summary>Renders a mail rules template holding the component, as HTML, for a mail from Alice whose directory values are her
+		/// telephone number and address.</summary>
+		private static string RenderForAlice(string name, InsertableComponent component)
+		{
+			var template = new Template { Name = name };
 			template.CodeBehind.Bases.Insert(0, typeof(MailRulesImprint).FullName);
 			template.HtmlPart = new HtmlPart();
 			new TemplateDesigner(template);
-			template.HtmlPart.AddFragment((Fragment)new LetterheadHeader().CreateFragment(template.HtmlPart));
+			template.HtmlPart.AddFragment((Fragment)component.CreateFragment(template.HtmlPart));
 
 			var source = new MimeKit.MimeMessage();
 			source.From.Add(new MimeKit.MailboxAddress("Alice", "alice@example.com"));
@@ -181,9 +173,7 @@ namespace Melmeto.Tests.Templates
 			imprint.Envelope = Envelope.Create(stream);
 			imprint.Categorizer = new CachedCategorizer(new Dictionary<string, object> { { "telephoneNumber", "+44 20 7946 0002" }, { "mail", "alice@example.com" } });
 
-			string html = Render(imprint, new HtmlTextWriter(new StringWriter()));
-			Assert.Contains("+44 20 7946 0002", html);
-			Assert.Contains("mailto:alice@example.com", html);
+			return Render(imprint, new HtmlTextWriter(new StringWriter()));
 		}
 	}
 }
