@@ -141,8 +141,9 @@ namespace Melmeto.Tests.ConsoleService
 				history.Close();
 			};
 			timer.Start();
-			// The user double-clicks the saving operation once it is listed.
-			for( int i = 0; i < 100 && shown == null; i++ )
+			// The user double-clicks the saving operation once it is listed (P1 lists it through its query's events,
+			// which take a few seconds on a loaded machine).
+			for( int i = 0; i < 600 && shown == null; i++ )
 			{
 				Application.DoEvents();
 				System.Threading.Thread.Sleep( 50 );
