@@ -128,6 +128,12 @@ namespace Melmeto.Products.OutlookPictures
                     SplashManager.ShowForm<ISplashForm>(TimeSpan.Zero, () => new SplashScreen(), TimeSpan.FromSeconds(3));
                 
                 m_SplashManager.BeforeDurationComplete += HandleSplashBeforeDurationComplete;
+                // Mono's text drawing (libgdiplus over Pango) is not safe across threads, and the
+                // splash measures text while its window is made: the browser is built once the
+                // splash thread has made its window and turned to its message loop.
+                while (m_SplashManager.SplashForm == null || !m_SplashManager.SplashForm.Form.IsHandleCreated)
+                    System.Threading.Thread.Sleep(50);
+                m_SplashManager.SplashForm.Form.Invoke(new MethodInvoker(delegate { }));
                 m_Browser = new ADBrowser();
                 m_Browser.Shown += m_Browser_Shown;
 

@@ -17,13 +17,17 @@ namespace Melmeto.Products.OutlookPictures.UI
             ShowInTaskbar = false;
             BackColor = Color.FromArgb(194, 217, 247);
             ClientSize = new Size(400, 200);
-            Controls.Add(new Label
+            // The name is drawn once, into the background picture, while the form is made: Mono
+            // draws text (libgdiplus over Pango) unsafely across threads, and this form's thread
+            // draws no text once the browser is being built on the main thread.
+            var picture = new Bitmap(ClientSize.Width, ClientSize.Height);
+            using (var graphics = Graphics.FromImage(picture))
+            using (var font = new Font(Font.FontFamily, 16f, FontStyle.Bold))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {
-                Text = "Melmeto Outlook Photos",
-                Font = new Font(Font.FontFamily, 16f, FontStyle.Bold),
-                TextAlign = ContentAlignment.MiddleCenter,
-                Dock = DockStyle.Fill
-            });
+                graphics.DrawString("Melmeto Outlook Photos", font, Brushes.Black, new RectangleF(PointF.Empty, picture.Size), format);
+            }
+            BackgroundImage = picture;
         }
 
         public bool SupportProgress
