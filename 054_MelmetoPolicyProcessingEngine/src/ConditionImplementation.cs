@@ -110,18 +110,13 @@ namespace Melmeto.PolicyProcessingEngine
 				return false;
 			}
 
-			if (logic == Logic.Some)
-			{
-				// Some needs at least two matches; a single match gives false.
-				return matches > 1;
-			}
-
 			if (logic == Logic.All)
 			{
 				return true;
 			}
-		
-			return false;
+
+			// Some, and None, which is logged as Some: at least one of the conditions must be met.
+			return matches > 0;
 
 		}
 

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.IO;
 using System.Linq;
 
@@ -52,6 +52,21 @@ namespace Melmeto.Tests.MailRules
 				string other = Output(written, "carol").HtmlBody;
 				Assert.Contains("Ticket closed.", other);
 				Assert.DoesNotContain("Confidential", other);
+			});
+		}
+
+		/// <summary>The first-use wizards' policies: a list of one condition with the logic they set (None, logged and met as Some).</summary>
+		[Fact]
+		public void OneConditionListOfTheFirstUseWizardsLogicIsMetWhenItsConditionIs()
+		{
+			RunAgent("firstUseLogic", input =>
+			{
+				WriteMessage(input, "alice", Alice, new MimeKit.TextPart("html") { Text = "<html><body><p>Figures attached.</p></body></html>" }, Bob);
+				WriteMessage(input, "carol", Carol, new MimeKit.TextPart("html") { Text = "<html><body><p>Ticket closed.</p></body></html>" }, Bob);
+			}, written =>
+			{
+				Assert.Contains("Confidential: do not forward", Output(written, "alice").HtmlBody);
+				Assert.DoesNotContain("Confidential", Output(written, "carol").HtmlBody);
 			});
 		}
 
@@ -308,6 +323,8 @@ namespace Melmeto.Tests.MailRules
 						Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Sales Team,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties));
 					sender.Conditions.Add(groups);
 					policy.Conditions.Add(sender);
+					if (scenario == "firstUseLogic")
+						policy.Conditions.Logic = Logic.None;
 					capability.Policies.Add(policy);
 					var disclaimer = (Melmeto.Connectors.MailRules.Disclaimers.Configuration)policy.Configuration;
 					disclaimer.TemplateId = holder.Id;
