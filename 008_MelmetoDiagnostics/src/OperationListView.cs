@@ -1,6 +1,7 @@
 using System;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
 using Melmeto.Common;
 using Melmeto.Diagnostics.Persistance;
@@ -56,6 +57,7 @@ namespace Melmeto.Diagnostics
 						m_query = value.QueryLogs(new OperationFilter());
 						m_query.QueryCountChanged += OnQueryCountChanged;
 						m_query.QueryComplete += OnQueryComplete;
+						value.OperationCompleted += OnOperationCompleted;
 					}
 					catch (Exception ex)
 					{
@@ -157,6 +159,16 @@ namespace Melmeto.Diagnostics
 			UpdateCount();
 		}
 
+		/// <summary>
+		/// A listed operation completed: its row is drawn again with its new state. One way, so the master's
+		/// thread that completes the operation does not wait for the console.
+		/// </summary>
+		[OneWay]
+		public void OnOperationCompleted(object sender, OperationCompleteArgs args)
+		{
+			UpdateCount();
+		}
+
 		protected override void OnHandleCreated(EventArgs e)
 		{
 			base.OnHandleCreated(e);
@@ -207,6 +219,7 @@ namespace Melmeto.Diagnostics
 			{
 				m_query.QueryCountChanged -= OnQueryCountChanged;
 				m_query.QueryComplete -= OnQueryComplete;
+				m_master.OperationCompleted -= OnOperationCompleted;
 				m_query.Dispose();
 			}
 			catch (Exception ex)

@@ -6,7 +6,7 @@ namespace Melmeto.Common.Gallery.Feature
 {
     /// <summary>
     /// Edits the name of a template and moves it to another category of its gallery. OK is only
-    /// accepted with a name no other template of the chosen category has.
+    /// accepted with a name, one no other template of the chosen category has.
     /// </summary>
     internal class TemplatePropertiesForm : Form
     {
@@ -58,7 +58,7 @@ namespace Melmeto.Common.Gallery.Feature
                 (category != null && (name != _template.Name || category != _template.Category) &&
                  TemplateLibraryHelper.GenerateUniqueName(category, name) != name))
             {
-                MessageBox.Show(this, "Another template of this category has that name.", Text);
+                MessageBox.Show(this, name.Length == 0 ? "Enter a name for the template." : "Another template of this category has that name.", Text);
                 DialogResult = DialogResult.None;
                 return;
             }

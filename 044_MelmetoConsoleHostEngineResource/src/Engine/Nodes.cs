@@ -724,19 +724,19 @@ namespace Melmeto.Console.Elements
         }
 
         /// <summary>
-        /// The actions of the view: the node's and those of its panels.
+        /// The actions of the view: the node's and those of the panel on the shown tab (each panel
+        /// offers its own, e.g. a Release on its own grid's selection).
         /// </summary>
         public virtual ConsoleActionList Actions
         {
             get
             {
                 ConsoleActionList actions = Node == null ? new ConsoleActionList() : Node.GetActions();
-                foreach (Control panel in ViewControl.Panels)
-                {
-                    ConsoleActionList panelActions = PanelAdapter.GetActions(panel);
-                    if (panelActions != null)
-                        actions.AddRange(panelActions);
-                }
+                DevComponents.DotNetBar.TabItem tab = ViewControl.Tabs.SelectedTab;
+                Control panel = tab != null ? tab.AttachedControl : ViewControl.Panels.FirstOrDefault();
+                ConsoleActionList panelActions = panel == null ? null : PanelAdapter.GetActions(panel);
+                if (panelActions != null)
+                    actions.AddRange(panelActions);
                 return actions;
             }
         }

@@ -44,6 +44,9 @@ namespace Melmeto.Console.Host.Engine
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return 1;
             }
+            // The console's thread posts the completions of background work to itself (e.g. a grid's refresh after a
+            // release): made here, before the splash's thread shows, Mono's posting control is this thread's.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 return Run();

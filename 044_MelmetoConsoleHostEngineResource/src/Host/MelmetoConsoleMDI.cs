@@ -235,6 +235,7 @@ namespace Melmeto.Console.Host.Engine
         private ScopeNode m_Current;
         private bool m_Navigating;
         private ConsoleActionList m_ExtraActions = new ConsoleActionList();
+        private ConsoleActionList m_Shown = new ConsoleActionList();
 
         public event EventHandler NavigationChanged;
 
@@ -426,6 +427,9 @@ namespace Melmeto.Console.Host.Engine
                     view = null;
                 }
                 m_Views[scopeNode] = view;
+                ViewControl control = view is FormView ? ((FormView)view).Control as ViewControl : null;
+                if (control != null)
+                    control.Tabs.SelectedTabChanged += delegate { if (CurrentView == view) RefreshActions(); };
             }
             return view;
         }
@@ -435,7 +439,23 @@ namespace Melmeto.Console.Host.Engine
         /// </summary>
         public void RefreshActions()
         {
-            m_SnapIn.FillActionList(itpActions, m_Current, CurrentActions);
+            foreach (Action action in m_Shown)
+                action.ActionChanged -= Action_ActionChanged;
+            m_Shown = CurrentActions;
+            foreach (Action action in m_Shown)
+                action.ActionChanged += Action_ActionChanged;
+            m_SnapIn.FillActionList(itpActions, m_Current, m_Shown);
+        }
+
+        /// <summary>
+        /// A shown action was enabled or disabled (e.g. on a grid's selection): the pane shows it so.
+        /// </summary>
+        private void Action_ActionChanged(object sender, EventArgs e)
+        {
+            if (InvokeRequired)
+                BeginInvoke(new MethodInvoker(RefreshActions));
+            else
+                RefreshActions();
         }
 
         /// <summary>

@@ -26,9 +26,9 @@ using Feature = Melmeto.PolicyProcessingEngine.Feature.Feature;
 namespace Melmeto.Tests.ImageAnalyzer
 {
 	/// <summary>
-	/// Release as the console runs it: P1 serves the configuration; the quarantine feature's messages panel is opened in
-	/// the console's view control, the held row selected and Release run; the replay folder comes from the Exchange
-	/// transport server (the Exchange stand-in's replay folder setting points at a temp folder).
+	/// Release as the console runs it: P1 serves the configuration; the console shows the quarantine feature's node, the
+	/// held row is selected and Release run from the action pane; the replay folder comes from the Exchange transport
+	/// server (the Exchange stand-in's replay folder setting points at a temp folder).
 	/// </summary>
 	public class QuarantineReleaseTests
 	{
@@ -42,7 +42,8 @@ namespace Melmeto.Tests.ImageAnalyzer
 		{
 			Run((runner, replay, data) =>
 			{
-				Assert.Equal(new[] { "before: Holiday", "after: 0" }, runner.Release(replay));
+				// The pane lists the shown tab's Release once, enabled with the row selected; the grid then drops the row.
+				Assert.Equal(new[] { "before: Holiday", "Release: True", "after: 0" }, runner.Release(replay));
 				string released = Directory.GetFiles(replay, "*.eml").Single();
 				var message = MimeKit.MimeMessage.Load(released);
 				Assert.Equal("Holiday", message.Subject);
@@ -117,7 +118,14 @@ namespace Melmeto.Tests.ImageAnalyzer
 		public string[] Release(string replayFolder)
 		{
 			Environment.SetEnvironmentVariable("EXCHANGE_REPLAY_DIRECTORY", replayFolder);
-			return WithConsole(QuarantineReleaseTests.QuarantineProviderId, (form, view) => Release(view, replayFolder));
+			string[] rows = null;
+			WithService(() => ConsoleTest.RunConsole(new Melmeto.Console.Host.Engine.ConsoleHost(new MelmetoInstallation()), window =>
+			{
+				Feature feature = window.SnapIn.Root.Owner.Connectors[QuarantineReleaseTests.MailRulesConnectorId].Features.Single(f => f.Declaration.FeatureProviderId == QuarantineReleaseTests.QuarantineProviderId);
+				window.ActiveConsole.Select(window.SnapIn.FindNode(feature));
+				rows = Release(window, (ViewControl)((Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView).Control, replayFolder);
+			}));
+			return rows;
 		}
 
 		/// <summary>
@@ -161,13 +169,9 @@ namespace Melmeto.Tests.ImageAnalyzer
 
 		private string[] WithConsole(Guid providerId, Func<Form, ViewControl, string[]> steps)
 		{
-			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
-			var service = (ServiceBase)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melmeto.PolicyProcessingEngine.ConfigurationService.exe"))
-				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
-			service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
-			try
+			string[] shown = null;
+			WithService(() =>
 			{
-				HoldMessage();
 				using (var client = new MelmetoInstallation())
 				using (var form = new Form { ClientSize = new Size(900, 500) })
 				{
@@ -183,8 +187,25 @@ namespace Melmeto.Tests.ImageAnalyzer
 						view.AddPanel(input);
 					}
 					Application.DoEvents();
-					return steps(form, view);
+					shown = steps(form, view);
 				}
+			});
+			return shown;
+		}
+
+		/// <summary>
+		/// Runs the steps with P1 running and a message held.
+		/// </summary>
+		private static void WithService(System.Action steps)
+		{
+			Melmeto.DirectoryServices.DirectoryServerSettings.Server = "127.0.0.1:3890";
+			var service = (ServiceBase)Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melmeto.PolicyProcessingEngine.ConfigurationService.exe"))
+				.CreateInstance("Melmeto.PolicyProcessingEngine.ConfigurationService.MelmetoConfigurationService");
+			service.GetType().GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
+			try
+			{
+				HoldMessage();
+				steps();
 			}
 			finally
 			{
@@ -192,7 +213,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 			}
 		}
 
-		private static string[] Release(ViewControl view, string replayFolder)
+		private static string[] Release(Melmeto.Console.Host.Engine.MelmetoConsoleMDI window, ViewControl view, string replayFolder)
 		{
 			var panel = view.Panels.OfType<QuarantinedMessagesPanel>().Single();
 
@@ -202,9 +223,8 @@ namespace Melmeto.Tests.ImageAnalyzer
 			rows.SelectRow(0);
 			Application.DoEvents();
 
-			var release = panel.Actions.Single(a => a.Name == "Release");
-			if (!release.Enabled)
-				throw new InvalidOperationException("Release is not enabled with the held row selected.");
+			var releases = window.ActiveConsole.ActionPane.Groups.SelectMany(g => g.ItemLinks).Select(l => l.Item).Where(i => i.Caption == "Release").ToList();
+			var release = (Melmeto.Console.Elements.Action)releases.First().Tag;
 			string shown = null;
 			// The user answers the confirmation with Yes.
 			var answer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -220,7 +240,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 				}
 			};
 			answer.Start();
-			release.Fire();
+			window.SnapIn.RunAction(release);
 			for (int i = 0; i < 300 && (rows.RowCount > 0 || Directory.GetFiles(replayFolder).Length == 0); i++)
 			{
 				Application.DoEvents();
@@ -229,7 +249,7 @@ namespace Melmeto.Tests.ImageAnalyzer
 			answer.Stop();
 			if (shown != "Release messages")
 				throw new InvalidOperationException("The release asked no confirmation; it showed: " + shown);
-			return new[] { before, "after: " + rows.RowCount };
+			return new[] { before, "Release: " + string.Join(",", releases.Select(i => i.Enabled)), "after: " + rows.RowCount };
 		}
 
 		/// <summary>

@@ -31,7 +31,7 @@ namespace Melmeto.Tests.Shared
 		}
 
 		/// <summary>Starts the console window over the host (e.g. over the configuration service) and runs the test with it; the console then closes unmodified.</summary>
-		protected static void RunConsole( ConsoleHost host, System.Action<MelmetoConsoleMDI> test )
+		protected internal static void RunConsole( ConsoleHost host, System.Action<MelmetoConsoleMDI> test )
 		{
 			MMCSnapIn.ConfigurationManager = host;
 			MMCSnapIn snapIn = new SnapInLoader( host ).CreateSnapIn<MMCSnapIn>();

@@ -90,7 +90,11 @@ namespace Melmeto.Tests.ShippedConsole
 					Assert.Contains( "Release", actions );
 					actions = ShowFeature( window, "EvidenceDatabaseConfiguration", out panels );
 					Assert.Equal( new[] { "EvidenceMessagesPanel", "ThumbnailViewPanel", "TopOffendersPanel" }, panels );
-					Assert.Contains( "Print", actions );
+					// The pane lists the shown tab's actions: the report's with its tab.
+					Assert.DoesNotContain( "Print", actions );
+					var tabs = ((Melmeto.Console.Elements.ViewControl)((Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView).Control).Tabs;
+					tabs.SelectedTab = tabs.Tabs.Cast<DevComponents.DotNetBar.TabItem>().Last();
+					Assert.Contains( "Print", window.ActiveConsole.ActionPane.Groups.SelectMany( g => g.ItemLinks ).Select( l => l.Item.Caption ) );
 				} );
 			}
 		}
