@@ -193,15 +193,50 @@ namespace Melmeto.Console.Elements
                     client.AddActions(actions, owner);
             }
             Capability capability = OwnerObject as Capability;
-            if (capability != null && capability.Settings != null)
+            if (ShowsPolicyActions(capability, CapabilitySettings.ActionVisibility.NewPolicy))
             {
-                Icon policyIcon = capability.Settings.Resources != null ? capability.Settings.Resources.PolicyIcon : null;
-                actions.Add(new Action("New policy...", "Creates a policy with the new-policy wizard.", policyIcon, ConsoleActionType.Create,
+                CapabilityResources resources = capability.Settings.Resources;
+                actions.Add(new Action(resources.AddPolicyMenuCaption, resources.AddPolicyMenuTooltip, resources.AddPolicyIcon, ConsoleActionType.Create,
                     delegate { capability.Settings.CreatePolicy(SnapIn); }));
+            }
+            Policy policy = OwnerObject as Policy;
+            if (policy != null && ShowsPolicyActions(policy.Capability, CapabilitySettings.ActionVisibility.ManagePolicies))
+            {
+                CapabilityResources resources = policy.Capability.Settings.Resources;
+                actions.Add(new Action(EditPolicyCaption(resources), "Changes the policy's name, conditions, exclusions, date range and next policy.", resources.EditPolicyIcon,
+                    ConsoleActionType.EditAction, delegate { PolicyActions.EditPolicy(SnapIn, policy); }));
+                actions.Add(new Action(resources.ClonePolicyMenuCaption, resources.ClonePolicyMenuTooltip, resources.ClonePolicyIcon, ConsoleActionType.Create,
+                    delegate { PolicyActions.ClonePolicies(SnapIn, new[] { policy }); }));
+                actions.Add(new Action(resources.DeletePolicyMenuCaption, resources.DeletePolicyMenuTooltop, resources.DeletePolicyIcon, ConsoleActionType.EditAction,
+                    delegate { PolicyActions.DeletePolicies(SnapIn, new[] { policy }, resources.DeletePolicyMenuCaption); }));
             }
             if (SheetTypeInternal != null)
                 actions.Add(new Action("Properties", "Shows the properties of " + DisplayName, (Icon)null, ConsoleActionType.EditAction, delegate { ShowSheet(); }));
             return actions;
+        }
+
+        /// <summary>
+        /// Whether the capability's settings let the console offer its policy actions of that kind.
+        /// </summary>
+        private static bool ShowsPolicyActions(Capability capability, CapabilitySettings.ActionVisibility visibility)
+        {
+            return capability != null && capability.Settings != null && capability.Settings.Resources != null
+                && (capability.Settings.CapabilityActionVisibility & visibility) != 0;
+        }
+
+        /// <summary>
+        /// The edit wizard's title as the action's caption; a capability that gives no edit wording gets a plain one.
+        /// </summary>
+        private static string EditPolicyCaption(CapabilityResources resources)
+        {
+            try
+            {
+                return resources.EditPolicyTitle + "...";
+            }
+            catch (NotSupportedException)
+            {
+                return "Edit Policy...";
+            }
         }
 
         /// <summary>

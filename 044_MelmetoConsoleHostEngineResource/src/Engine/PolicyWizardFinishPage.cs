@@ -37,13 +37,26 @@ namespace Melmeto.Console
             CapabilityResources resources = Policy != null && Policy.Capability != null && Policy.Capability.Settings != null
                 ? Policy.Capability.Settings.Resources
                 : null;
-            if (resources != null)
+            // A capability may give no edit-wizard wording (NotSupportedException): the page keeps its own.
+            if (resources != null && (m_Mode == PolicyWizard.Mode.New || EditWordingOf(resources)))
             {
                 string description = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardDescription : resources.FinishEditPolicyWizardDescription;
                 string instructions = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardInstructions : resources.FinishEditPolicyWizardInstructions;
                 Description = string.IsNullOrEmpty(instructions) ? description : description + Environment.NewLine + instructions;
             }
             base.Show(e);
+        }
+
+        private static bool EditWordingOf(CapabilityResources resources)
+        {
+            try
+            {
+                return resources.FinishEditPolicyWizardDescription != null;
+            }
+            catch (NotSupportedException)
+            {
+                return false;
+            }
         }
     }
 }

@@ -362,8 +362,8 @@ namespace Melmeto.Console.Host.Engine
 
         private void SnapIn_TurnedTo(object sender, ScopeNodeEventArgs e)
         {
-            if (FindTreeNode(tvConsole.Nodes, e.Node) == null)
-                BuildTree();
+            // Built again: the action that turns to a node may have added, removed or renamed policies.
+            BuildTree();
             Select(e.Node);
         }
 
