@@ -140,9 +140,11 @@ namespace Melmeto.Console.Wizards
             WizardPage namePage = WizardPages.OfType<PolicyNamePage>().Single();
             namePage.Title = resources.WizardGeneralPageTitle;
             namePage.Description = resources.WizardGeneralPageDescription;
+            namePage.WizardName = namePage.Title;
             PolicyConditionPage conditionsPage = WizardPages.OfType<PolicyConditionPage>().Single();
             conditionsPage.Title = resources.WizardConditionsPageTitle;
             conditionsPage.Description = resources.WizardConditionsPageDescription;
+            conditionsPage.WizardName = conditionsPage.Title;
             conditionsPage.ConditionSelector.Resources = conditionResources;
             RemovePage(WizardPages.OfType<FinishWizardPage>().Single());
 

@@ -37,13 +37,15 @@ namespace Melmeto.Console
             CapabilityResources resources = Policy != null && Policy.Capability != null && Policy.Capability.Settings != null
                 ? Policy.Capability.Settings.Resources
                 : null;
-            // A capability may give no edit-wizard wording (NotSupportedException): the page keeps its own.
+            // A capability may give no edit-wizard wording (NotSupportedException): the page says what Finish does.
             if (resources != null && (m_Mode == PolicyWizard.Mode.New || EditWordingOf(resources)))
             {
                 string description = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardDescription : resources.FinishEditPolicyWizardDescription;
                 string instructions = m_Mode == PolicyWizard.Mode.New ? resources.FinishPolicyWizardInstructions : resources.FinishEditPolicyWizardInstructions;
                 Description = string.IsNullOrEmpty(instructions) ? description : description + Environment.NewLine + instructions;
             }
+            else if (m_Mode == PolicyWizard.Mode.Edit)
+                Description = "Click Finish to keep the changes to the policy.";
             base.Show(e);
         }
 
