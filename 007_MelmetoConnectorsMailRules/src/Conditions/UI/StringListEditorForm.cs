@@ -172,8 +172,8 @@ namespace Melmeto.Connectors.MailRules.Conditions.UI
 
 		private void StringListEditorForm_Load(object sender, EventArgs e)
 		{
-			// Focus starts in the add box so the user can type a word straight away.
-			ActiveControl = stringListEditor.AddText.TextBox;
+			// Focus goes to the add box once the form shows (OnShown): Mono refuses to activate the
+			// tool strip's text box before it is visible, and the exception ended the console.
 		}
 
 		private void StringListEditorForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -188,6 +188,10 @@ namespace Melmeto.Connectors.MailRules.Conditions.UI
         {
             // Runs once on display so visibility set before showing is reflected in the stacking.
             ArrangeOptions();
+            // Laid out again now the strip has its width: Mono sized the add box by the strip before, over the buttons.
+            stringListEditor.AddText.Owner.PerformLayout();
+            // Focus starts in the add box so the user can type a word straight away.
+            ActiveControl = stringListEditor.AddText.TextBox;
         }
 
 		/// <summary>
