@@ -218,7 +218,7 @@ namespace Melmeto.Console.Elements
         /// <summary>
         /// Whether the capability's settings let the console offer its policy actions of that kind.
         /// </summary>
-        private static bool ShowsPolicyActions(Capability capability, CapabilitySettings.ActionVisibility visibility)
+        internal static bool ShowsPolicyActions(Capability capability, CapabilitySettings.ActionVisibility visibility)
         {
             return capability != null && capability.Settings != null && capability.Settings.Resources != null
                 && (capability.Settings.CapabilityActionVisibility & visibility) != 0;
@@ -558,8 +558,13 @@ namespace Melmeto.Console.Elements
             Feature feature = owner as Feature;
             if (policy != null && policy.Configuration != null && policy.Configuration.ConfigurationPanels != null)
                 panels.AddRange(policy.Configuration.ConfigurationPanels.Where(p => p != null));
-            else if (capability != null && capability.Settings != null && capability.Settings.EditPanel != null)
-                panels.Add(capability.Settings.EditPanel);
+            else if (capability != null && capability.Settings != null)
+            {
+                if (capability.Settings.EditPanel != null)
+                    panels.Add(capability.Settings.EditPanel);
+                if (NodeBase.ShowsPolicyActions(capability, CapabilitySettings.ActionVisibility.ManagePolicies))
+                    panels.Add(new PolicyListPanel());
+            }
             else if (connector != null && connector.Settings != null && connector.Settings.EditPanel != null)
                 panels.Add(connector.Settings.EditPanel);
             else if (feature != null && feature.Configuration != null && feature.Configuration.ConfigurationPanels != null)

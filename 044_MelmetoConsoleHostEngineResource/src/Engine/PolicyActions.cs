@@ -74,6 +74,7 @@ namespace Melmeto.Console
             if (clones.Count > 0)
             {
                 snapIn.IsModified = true;
+                RefreshViews(snapIn, clones[0].Capability);
                 snapIn.TurnTo(clones[clones.Count - 1], null);
             }
             return clones;
@@ -101,16 +102,17 @@ namespace Melmeto.Console
                 policy.Kill();
             }
             snapIn.IsModified = true;
+            RefreshViews(snapIn, capability);
             snapIn.TurnTo(capability, null);
             return true;
         }
 
         /// <summary>
-        /// Fills the shown views of the policy again from it (the wizard changed it behind them).
+        /// Fills the shown views of the object again from it (an action changed it behind them).
         /// </summary>
-        private static void RefreshViews(MMCSnapIn snapIn, Policy policy)
+        private static void RefreshViews(MMCSnapIn snapIn, PPEObject owner)
         {
-            ConsoleScopeNode node = snapIn.FindNode(policy);
+            ConsoleScopeNode node = snapIn.FindNode(owner);
             foreach (Melmeto.ManagementConsole.FormView view in snapIn.CurrentViews)
             {
                 ViewControl control = view.ScopeNode == node ? view.Control as ViewControl : null;
@@ -230,6 +232,60 @@ namespace Melmeto.Console
                 matched.PolicyPointerType = PolicyPointerType.NextPolicyOfThisCapability;
             else if (matched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
                 matched.PolicyPointerType = PolicyPointerType.FirstPolicyOfNextCapability;
+        }
+    }
+}
+
+namespace Melmeto.Console
+{
+    using Melmeto.Console.Elements;
+
+    /// <summary>
+    /// The policies of a capability as a list (or the capability's prompt when it has none): the selected ones are
+    /// cloned or deleted at once.
+    /// </summary>
+    public class PolicyListPanel : PagePanel<Capability>
+    {
+        private ListView lstPolicies;
+        private Label lblEmpty;
+
+        public override string TabCaption
+        {
+            get { return "Policies"; }
+        }
+
+        public ListView PolicyList
+        {
+            get { return lstPolicies; }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            CapabilityResources resources = Owner.Settings.Resources;
+            lstPolicies = new ListView { Name = "lstPolicies", Dock = DockStyle.Fill, View = System.Windows.Forms.View.List, MultiSelect = true, HideSelection = false };
+            lblEmpty = new Label { Name = "lblEmpty", Dock = DockStyle.Fill, Padding = new Padding(6), Text = resources.EmptyPolicyListPrompt };
+            Controls.Add(lstPolicies);
+            Controls.Add(lblEmpty);
+            Actions.Add(new Action(resources.ClonePoliciesMenuCaption, resources.ClonePolicyMenuTooltip, resources.ClonePolicyIcon, ConsoleActionType.Create,
+                delegate(object sender, EventArgs e) { PolicyActions.ClonePolicies(((Action)sender).SnapIn, SelectedPolicies); }));
+            Actions.Add(new Action(resources.DeletePoliciesMenuCaption, resources.DeletePolicyMenuTooltop, resources.DeletePolicyIcon, ConsoleActionType.EditAction,
+                delegate(object sender, EventArgs e) { PolicyActions.DeletePolicies(((Action)sender).SnapIn, SelectedPolicies, resources.DeletePoliciesMenuCaption); }));
+        }
+
+        private IList<Policy> SelectedPolicies
+        {
+            get { return lstPolicies.SelectedItems.Cast<ListViewItem>().Select(i => (Policy)i.Tag).ToList(); }
+        }
+
+        public override void UIFromConfiguration(UpdateHint hint)
+        {
+            base.UIFromConfiguration(hint);
+            lstPolicies.Items.Clear();
+            foreach (Policy policy in Owner.Policies)
+                lstPolicies.Items.Add(new ListViewItem(policy.GeneralInfo.Name) { Tag = policy });
+            lblEmpty.Visible = lstPolicies.Items.Count == 0;
+            lstPolicies.Visible = !lblEmpty.Visible;
         }
     }
 }

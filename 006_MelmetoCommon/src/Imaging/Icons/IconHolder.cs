@@ -75,7 +75,11 @@ namespace Melmeto.Common.Imaging.Icons
         {
             Stream stream = this.BackingStream;
             stream.Position = 0;
-            return new Icon(stream);
+            // Mono's Icon closes the stream it reads: it reads a copy, so the holder can make the icon again.
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            return new Icon(copy);
         }
 
         /// <summary>
