@@ -9,10 +9,18 @@ namespace Melmeto.Common.UI
 
     public class MelmetoForm : Form
     {
+        /// <summary>
+        /// The dialogs and the pages they hold are laid out for a font of 6 x 13 pixels (their
+        /// AutoScaleDimensions) and scale by their font, the wizard's frame by DPI only. Mono's message box
+        /// font is 11pt DejaVu Sans (9 x 18), which grew every page by half, past its frame; its default font
+        /// at 7.5pt measures 6 x 13, so the dialogs keep the layout they were made with.
+        /// </summary>
+        private static readonly Font DialogFont = new Font(Control.DefaultFont.FontFamily, 7.5f);
+
         public MelmetoForm()
         {
             AutoScaleMode = AutoScaleMode.Font;
-            Font = SystemFonts.MessageBoxFont ?? Control.DefaultFont;
+            Font = DialogFont;
         }
 
         /// <summary>Lets the form lose activation to other open forms, so several can be visible at once

@@ -104,6 +104,8 @@ namespace Melmeto.Common.UI.Wizard
         internal WizardForm()
         {
             InitializeComponent();
+            foreach (Control button in new Control[] { helpButton, backButton, nextButton, finishButton, cancelButton })
+                buttonMargins[button] = new Size(ClientSize.Width - button.Left, ClientSize.Height - button.Top);
             // Double buffering with all painting in WM_PAINT, together with the WM_ERASEBKGND
             // handling in WndProc, keeps the stretched background image from flickering when pages
             // are swapped.
@@ -154,22 +156,43 @@ namespace Melmeto.Common.UI.Wizard
             switch (action)
             {
                 case ControlActions.Help:
-                    helpButton.Visible = show;
+                    ShowButton(helpButton, show);
                     break;
                 case ControlActions.Back:
-                    backButton.Visible = show;
+                    ShowButton(backButton, show);
                     break;
                 case ControlActions.Next:
-                    nextButton.Visible = show;
+                    ShowButton(nextButton, show);
                     break;
                 case ControlActions.Finish:
-                    finishButton.Visible = show;
+                    ShowButton(finishButton, show);
                     break;
                 case ControlActions.Cancel:
-                    cancelButton.Visible = show;
+                    ShowButton(cancelButton, show);
                     break;
             }
             ResumeLayout();
+        }
+
+        /// <summary>
+        /// Each button's distance from the form's right and bottom edges, as designed.
+        /// </summary>
+        private readonly Dictionary<Control, Size> buttonMargins = new Dictionary<Control, Size>();
+
+        /// <summary>
+        /// A button that is shown is put where its anchors hold it: Mono lays out only visible controls, so a
+        /// button hidden while the form grew for a larger page (Finish, until the last page) kept its old place,
+        /// under the page.
+        /// </summary>
+        private void ShowButton(Control button, bool show)
+        {
+            if (show)
+            {
+                Size margin = buttonMargins[button];
+                int left = (button.Anchor & AnchorStyles.Right) != 0 ? ClientSize.Width - margin.Width : button.Left;
+                button.Location = new Point(left, ClientSize.Height - margin.Height);
+            }
+            button.Visible = show;
         }
 
         internal void FocusAction(ControlActions action)

@@ -601,8 +601,11 @@ namespace Melmeto.Console.Elements
             if (!(panel.Tag is LoadedMark))
             {
                 panel.Tag = new LoadedMark();
-                Invoke(panel, "Initialize");
-                Invoke(panel, "LoadUI");
+                PanelLayout.StartAtOwnSize(panel, delegate
+                {
+                    Invoke(panel, "Initialize");
+                    Invoke(panel, "LoadUI");
+                });
             }
             Invoke(panel, "UIFromConfiguration", hint);
         }

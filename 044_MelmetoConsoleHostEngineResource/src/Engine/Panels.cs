@@ -155,8 +155,11 @@ namespace Melmeto.Console.Elements
             if (!m_Initialized)
             {
                 m_Initialized = true;
-                Initialize();
-                LoadUI();
+                PanelLayout.StartAtOwnSize(this, delegate
+                {
+                    Initialize();
+                    LoadUI();
+                });
             }
             UIFromConfiguration(hint);
             WatchPanelOwner();
@@ -183,6 +186,29 @@ namespace Melmeto.Console.Elements
         private void PanelOwner_ContentChanged(object sender, EventArgs e)
         {
             Modified = true;
+        }
+    }
+
+    /// <summary>
+    /// Runs a panel's first start (Initialize, LoadUI: where most panels build their controls) with the panel
+    /// laid out at its own size, then puts it back in its host's layout. Mono fixes a control's anchors against
+    /// its parent's size when the control is added: a panel built while docked in its host (a tab, a wizard
+    /// page), at whatever size the host had then, kept its right-anchored controls that far off its edge.
+    /// </summary>
+    internal static class PanelLayout
+    {
+        public static void StartAtOwnSize(Control panel, System.Action start)
+        {
+            DockStyle dock = panel.Dock;
+            panel.Dock = DockStyle.None;
+            try
+            {
+                start();
+            }
+            finally
+            {
+                panel.Dock = dock;
+            }
         }
     }
 
@@ -319,7 +345,11 @@ namespace Melmeto.Console
 
         public override void Initialize()
         {
-            m_Panel.Initialize();
+            Control control = m_Panel as Control;
+            if (control != null)
+                PanelLayout.StartAtOwnSize(control, m_Panel.Initialize);
+            else
+                m_Panel.Initialize();
             foreach (KeyValuePair<string, Control> pair in m_Panel.PropertyControlMap)
                 PropertyControlMap[pair.Key] = pair.Value;
         }
