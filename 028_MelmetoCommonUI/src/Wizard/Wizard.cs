@@ -492,22 +492,6 @@ namespace Melmeto.Common.UI.Wizard
         {
             if (CurrentPage != null)
             {
-                // With no owner given the active window owns the wizard, as Windows does for a dialog
-                // (Mono's ShowDialog takes none, and has no active window until one has the focus: then
-                // the last window opened); the wizard shows centred over it.
-                if (owner == null)
-                {
-                    owner = Form.ActiveForm;
-                    for (int i = Application.OpenForms.Count - 1; owner == null && i >= 0; i--)
-                    {
-                        Form open = Application.OpenForms[i];
-                        if (open != WizardForm && open.Visible)
-                        {
-                            owner = open;
-                        }
-                    }
-                }
-                WizardForm.StartPosition = owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
                 return WizardForm.ShowDialog( owner);
             }
 

@@ -38,6 +38,8 @@ namespace Melmeto.Console.Host.Engine
             IsMdiContainer = true;
             Text = Localize.MelmetoConsoleMDI_Text;
             Size = new Size(1024, 720);
+            // Centred on the screen, as the wizards it shows centre themselves (028 Wizard), so they show over it.
+            StartPosition = FormStartPosition.CenterScreen;
             if (snapIn.Icon != null)
                 Icon = snapIn.Icon;
 
