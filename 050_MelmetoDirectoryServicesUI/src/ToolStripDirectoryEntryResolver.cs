@@ -26,6 +26,7 @@ namespace Melmeto.DirectoryServices.UI
     private DirectoryEntryResolution  _directoryEntryResolution = new DirectoryEntryResolution() ;
     private bool _spring = true  ;
     private int _minWidth = 150  ;
+    private int _springWidth = 150 ;
     
     /// <summary>
     /// Default Constructor
@@ -82,7 +83,8 @@ namespace Melmeto.DirectoryServices.UI
         // For example, a 600 wide display area, other items totalling 200 with the reserve, owner
         // margins of 4 and grip margins of 6 give 390. The width never drops below MinWidth, even
         // if that overflows the strip.
-        this.Width = Math.Max(MinWidth, this.Owner.DisplayRectangle.Width - aWidth - (this.Owner.Margin.Left + this.Owner.Margin.Right) - (this.Owner.GripMargin.Left + this.Owner.GripMargin.Right));
+        _springWidth = Math.Max(MinWidth, this.Owner.DisplayRectangle.Width - aWidth - (this.Owner.Margin.Left + this.Owner.Margin.Right) - (this.Owner.GripMargin.Left + this.Owner.GripMargin.Right));
+        this.Width = _springWidth;
         this.Owner.Invalidate() ;
         this.Owner.Update() ;
 
@@ -113,6 +115,20 @@ namespace Melmeto.DirectoryServices.UI
     }
     #endregion
     #region Overrides
+
+    /// <summary>
+    /// The item asks its strip for the width worked out in Owner_OnLayout: Mono's tool strip sizes every item by
+    /// its preferred size, even with AutoSize off, and a hosted text box prefers no width at all.
+    /// </summary>
+    public override System.Drawing.Size GetPreferredSize( System.Drawing.Size constrainingSize )
+    {
+      System.Drawing.Size size = base.GetPreferredSize( constrainingSize );
+      if (Spring && !this.AutoSize)
+      {
+        size.Width = _springWidth;
+      }
+      return size;
+    }
 
     /// <summary>
     /// Overridden event that hooks up the ItemAdded event of the parent container so the browse button can be added
