@@ -130,7 +130,8 @@ namespace Melmeto.Console.Host.Engine
             wizard.ConfigurationManager = host;
             if (wizard.Show() == DialogResult.OK)
             {
-                snapIn.IsModified = true;
+                // The wizard saves what it set and marks the configuration unmodified.
+                snapIn.IsModified = host.MelmetoConfiguration.Modified;
                 IPPEConfigurationWizard2 wizard2 = wizard as IPPEConfigurationWizard2;
                 if (wizard2 != null && (wizard2.Result & ConfigurationWizardResult.NewPolicy) != 0)
                     adaptor.CreatePolicy(host, snapIn);

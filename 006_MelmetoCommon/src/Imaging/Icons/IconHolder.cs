@@ -75,7 +75,12 @@ namespace Melmeto.Common.Imaging.Icons
         {
             Stream stream = this.BackingStream;
             stream.Position = 0;
-            return new Icon(stream);
+            // The icon reads a copy: Mono's Icon closes the stream it is made from, and the backing
+            // stream serves every later read.
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            return new Icon(copy);
         }
 
         /// <summary>
