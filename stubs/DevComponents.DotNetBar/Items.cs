@@ -29,10 +29,24 @@ namespace DevComponents.DotNetBar
     public class BaseItem : Component
     {
         private readonly SubItemsCollection subItems = new SubItemsCollection();
+        private string text;
+        private bool visible = true;
         public string Name { get; set; }
-        public virtual string Text { get; set; }
+
+        public virtual string Text
+        {
+            get { return text; }
+            set { text = value; OnDisplayChanged(); }
+        }
+
         public object Tag { get; set; }
-        public bool Visible { get; set; } = true;
+
+        public bool Visible
+        {
+            get { return visible; }
+            set { visible = value; OnDisplayChanged(); }
+        }
+
         public bool BeginGroup { get; set; }
         public bool CanCustomize { get; set; }
         public bool Stretch { get; set; }
@@ -41,7 +55,7 @@ namespace DevComponents.DotNetBar
         public virtual bool Enabled
         {
             get { return enabled; }
-            set { enabled = value; }
+            set { enabled = value; OnDisplayChanged(); }
         }
         public string Tooltip { get; set; }
         public string GlobalName { get; set; }
@@ -88,6 +102,17 @@ namespace DevComponents.DotNetBar
         /// <summary>Called when the item's command changes (the stand-in has no commands).</summary>
         protected virtual void OnCommandChanged() { }
 
+        /// <summary>Raised when what a bar shows of the item (text, image, state) changes.</summary>
+        internal event EventHandler DisplayChanged;
+
+        protected void OnDisplayChanged()
+        {
+            if (DisplayChanged != null) DisplayChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Shows the item's state on the tool strip item made for it; false when that item must be made again.</summary>
+        internal virtual bool UpdateToolStripItem(ToolStripItem stripItem) { return false; }
+
         /// <summary>The tool strip items that show this item on a bar.</summary>
         internal virtual IEnumerable<ToolStripItem> CreateToolStripItems()
         {
@@ -95,19 +120,48 @@ namespace DevComponents.DotNetBar
             label.Enabled = Enabled;
             yield return label;
         }
+
+        /// <summary>Adds the visible sub items to a menu, as menu items that raise their Click.</summary>
+        internal void AddSubItems(ToolStripItemCollection menu)
+        {
+            foreach (BaseItem item in SubItems)
+            {
+                if (!item.Visible) continue;
+                if (item.BeginGroup && menu.Count > 0) menu.Add(new ToolStripSeparator());
+                BaseItem source = item;
+                ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Text, (item as ButtonItem) != null ? ((ButtonItem)item).Image : null);
+                menuItem.Enabled = item.Enabled;
+                menuItem.Click += delegate { source.RaiseClick(); };
+                menu.Add(menuItem);
+            }
+        }
     }
 
     public enum eItemAlignment { Near, Center, Far }
     public enum eMenuVisibility { VisibleAlways, VisibleIfRecentlyUsed }
 
-    /// <summary>A button, or a menu with SubItems that Popup shows as a context menu.</summary>
+    /// <summary>A button, or a menu with SubItems that Popup shows as a context menu; on a bar, a button with
+    /// SubItems drops them down, and with AutoExpandOnClick its click (RaiseClick) opens them.</summary>
     public class ButtonItem : BaseItem
     {
+        private Image image;
+        private bool isChecked;
+
         public ButtonItem() { }
         public ButtonItem(string name) { Name = name; }
         public ButtonItem(string name, string text) { Name = name; Text = text; }
-        public Image Image { get; set; }
-        public bool Checked { get; set; }
+
+        public Image Image
+        {
+            get { return image; }
+            set { image = value; OnDisplayChanged(); }
+        }
+
+        public bool Checked
+        {
+            get { return isChecked; }
+            set { isChecked = value; OnDisplayChanged(); }
+        }
         public bool AutoExpandOnClick { get; set; }
         public eButtonStyle ButtonStyle { get; set; }
         public eItemAlignment ItemAlignment { get; set; }
@@ -134,16 +188,7 @@ namespace DevComponents.DotNetBar
             if (open.Cancel) return;
             ContextMenuStrip menu = new ContextMenuStrip();
             openMenu = menu;
-            foreach (BaseItem item in SubItems)
-            {
-                if (!item.Visible) continue;
-                if (item.BeginGroup && menu.Items.Count > 0) menu.Items.Add(new ToolStripSeparator());
-                BaseItem source = item;
-                ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Text, (item as ButtonItem) != null ? ((ButtonItem)item).Image : null);
-                menuItem.Enabled = item.Enabled;
-                menuItem.Click += delegate { source.RaiseClick(); };
-                menu.Items.Add(menuItem);
-            }
+            AddSubItems(menu.Items);
             menu.Closed += delegate { openMenu = null; menu.BeginInvoke((MethodInvoker)menu.Dispose); };
             menu.Show(screenLocation);
         }
@@ -158,14 +203,50 @@ namespace DevComponents.DotNetBar
 
         public int PulseCount { get; private set; }
 
+        /// <summary>The drop-down button that shows the item on a bar, if it has sub items.</summary>
+        private ToolStripDropDownButton shownDropDown;
+
+        /// <summary>With AutoExpandOnClick, a button with sub items opens them instead of raising Click.</summary>
+        public override void RaiseClick()
+        {
+            if (!Enabled || !AutoExpandOnClick || SubItems.Count == 0)
+                base.RaiseClick();
+            else if (shownDropDown != null && shownDropDown.Owner != null && shownDropDown.Owner.Visible)
+                shownDropDown.ShowDropDown();
+            else
+                Popup(Cursor.Position);
+        }
+
+        internal override bool UpdateToolStripItem(ToolStripItem stripItem)
+        {
+            stripItem.Text = Text;
+            stripItem.Image = Image;
+            stripItem.Enabled = Enabled;
+            stripItem.ToolTipText = Tooltip;
+            ToolStripButton button = stripItem as ToolStripButton;
+            if (button != null) button.Checked = Checked;
+            return true;
+        }
+
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
-            ToolStripButton button = new ToolStripButton(Text, Image);
-            button.Enabled = Enabled;
-            button.Checked = Checked;
-            button.ToolTipText = Tooltip;
-            button.Click += delegate { RaiseClick(); };
-            yield return button;
+            ToolStripItem shown;
+            if (SubItems.Count > 0)
+            {
+                ToolStripDropDownButton dropDown = new ToolStripDropDownButton();
+                AddSubItems(dropDown.DropDownItems);
+                dropDown.DropDownOpening += delegate { dropDown.DropDownItems.Clear(); AddSubItems(dropDown.DropDownItems); };
+                dropDown.Click += delegate { if (!AutoExpandOnClick) RaiseClick(); };
+                shown = shownDropDown = dropDown;
+            }
+            else
+            {
+                shown = new ToolStripButton();
+                shown.Click += delegate { RaiseClick(); };
+            }
+            shown.Tag = this;
+            UpdateToolStripItem(shown);
+            yield return shown;
         }
     }
 
@@ -204,11 +285,11 @@ namespace DevComponents.DotNetBar
         {
             CheckBox box = new CheckBox { Text = Text, Checked = isChecked, Enabled = Enabled, AutoSize = true, BackColor = Color.Transparent };
             box.CheckedChanged += delegate { Checked = box.Checked; };
-            yield return new Bar.ItemControlHost(box);
+            yield return new Bar.ItemControlHost(box) { OwnsControl = true };
         }
     }
 
-    /// <summary>A text label item.</summary>
+    /// <summary>A text label item; on a bar its text shows as markup, each link a link label.</summary>
     public class LabelItem : BaseItem
     {
         public LabelItem() { }
@@ -217,9 +298,19 @@ namespace DevComponents.DotNetBar
         public eBorderType BorderType { get; set; }
         public Color SingleLineColor { get; set; }
 
-        /// <summary>Raised for a link in the label's text; the item shows its text as plain text, so only
-        /// callers raise it (RaiseMarkupLinkClick).</summary>
+        /// <summary>Raised when a link of the label's text is clicked on a bar, or by RaiseMarkupLinkClick.</summary>
         public event MarkupLinkClickEventHandler MarkupLinkClick;
+
+        internal override IEnumerable<ToolStripItem> CreateToolStripItems()
+        {
+            foreach (KeyValuePair<string, MarkupLinkClickEventArgs> run in new MarkupText(Text).Runs())
+            {
+                MarkupLinkClickEventArgs link = run.Value;
+                ToolStripLabel label = new ToolStripLabel(run.Key) { Enabled = Enabled, IsLink = link != null };
+                if (link != null) label.Click += delegate { RaiseMarkupLinkClick(link.Name, link.HRef); };
+                yield return label;
+            }
+        }
 
         public void RaiseMarkupLinkClick(string name, string hRef)
         {
@@ -365,6 +456,16 @@ namespace DevComponents.DotNetBar
             items.Changed = RebuildItems;
         }
 
+        /// <summary>An item's change shows on its tool strip item, or the items are shown again.</summary>
+        private void Item_DisplayChanged(object sender, EventArgs e)
+        {
+            BaseItem item = (BaseItem)sender;
+            if (!items.Contains(item)) return;
+            foreach (ToolStripItem stripItem in base.Items)
+                if (stripItem.Tag == item && item.Visible && item.UpdateToolStripItem(stripItem)) return;
+            RebuildItems();
+        }
+
         public Bar(string text) : this() { Text = text; }
 
         public new SubItemsCollection Items { get { return items; } }
@@ -377,17 +478,20 @@ namespace DevComponents.DotNetBar
             base.Items.Clear();
             foreach (BaseItem item in items)
             {
+                item.DisplayChanged -= Item_DisplayChanged;
+                item.DisplayChanged += Item_DisplayChanged;
                 if (!item.Visible) continue;
                 if (item.BeginGroup && base.Items.Count > 0) base.Items.Add(new ToolStripSeparator());
                 foreach (ToolStripItem stripItem in item.CreateToolStripItems())
                     base.Items.Add(stripItem);
             }
             // A control made for the old layout (a check box's) goes with it: left to the finalizer, its disposal runs
-            // after the display is gone and ends the process. A container item's own control stays.
+            // after the display is gone and ends the process. An item's own control (a text box's, a combo box's, a
+            // container's) stays.
             foreach (ToolStripItem stripItem in old)
             {
-                ToolStripControlHost host = stripItem as ToolStripControlHost;
-                if (host != null && !IsItemControl(host.Control))
+                ItemControlHost host = stripItem as ItemControlHost;
+                if (host != null && host.OwnsControl)
                     host.Dispose();
             }
         }
@@ -400,6 +504,9 @@ namespace DevComponents.DotNetBar
         {
             public ItemControlHost(Control control) : base(control) { }
 
+            /// <summary>Whether the control was made for this host alone.</summary>
+            public bool OwnsControl { get; set; }
+
             protected override void Dispose(bool disposing)
             {
                 if (disposing)
@@ -407,15 +514,6 @@ namespace DevComponents.DotNetBar
             }
         }
 
-        private bool IsItemControl(Control control)
-        {
-            foreach (BaseItem item in items)
-            {
-                ControlContainerItem container = item as ControlContainerItem;
-                if (container != null && container.Control == control) return true;
-            }
-            return false;
-        }
         public string AccessibleDescriptionEx { get; set; }
         public eDotNetBarStyle Style { get; set; }
         public bool CanHide { get; set; }
@@ -446,7 +544,9 @@ namespace DevComponents.DotNetBar
             PerformLayout();
         }
         public void BeginInit() { }
-        public void EndInit() { }
+
+        /// <summary>Shows the items as the designer left them.</summary>
+        public void EndInit() { RebuildItems(); }
     }
 
     public enum eBarType { Toolbar, MenuBar, StatusBar, DockWindow }

@@ -63,6 +63,25 @@ namespace DevComponents.DotNetBar
             }
         }
 
+        /// <summary>The text in runs, each inside one link or outside links (null); a line break reads as a space.</summary>
+        public IEnumerable<KeyValuePair<string, MarkupLinkClickEventArgs>> Runs()
+        {
+            string run = "";
+            MarkupLinkClickEventArgs link = null;
+            foreach (Word word in words)
+            {
+                MarkupLinkClickEventArgs wordLink = word == null ? null : word.Link;
+                if (run.Length > 0 && wordLink != link)
+                {
+                    yield return new KeyValuePair<string, MarkupLinkClickEventArgs>(run, link);
+                    run = "";
+                }
+                link = wordLink;
+                run += word == null ? " " : word.Text;
+            }
+            if (run.Length > 0) yield return new KeyValuePair<string, MarkupLinkClickEventArgs>(run, link);
+        }
+
         private static string Value(Match tag, string name)
         {
             foreach (Match a in Attribute.Matches(tag.Groups[3].Value))
