@@ -217,6 +217,10 @@ namespace Melmeto.Console.Elements
                     ?? SheetTypeInternal.GetProperties().First(p => p.Name == "Owner" && p.PropertyType != typeof(Form));
                 ownerProperty.SetValue(sheet, OwnerObject, null);
                 DialogResult result = SnapIn != null ? SnapIn.ShowDialog(sheet) : sheet.ShowDialog();
+                PropertyInfo failureProperty = SheetTypeInternal.GetProperty("LoadFailure");
+                Exception failure = failureProperty == null ? null : (Exception)failureProperty.GetValue(sheet, null);
+                if (failure != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
                 if (result == DialogResult.OK && SnapIn != null)
                     SnapIn.IsModified = true;
                 return result;
@@ -806,6 +810,11 @@ namespace Melmeto.Console.Elements
 
         public virtual int DefaultTab { get; set; }
 
+        /// <summary>
+        /// What stopped the sheet's panels from loading, if anything.
+        /// </summary>
+        public Exception LoadFailure { get; private set; }
+
         protected virtual string Caption
         {
             get { return Convert.ToString(m_Owner); }
@@ -839,7 +848,17 @@ namespace Melmeto.Console.Elements
                 m_Initialized = true;
                 Text = m_Caption.Text = Caption;
                 m_Picture.Image = Image;
-                Initialize();
+                try
+                {
+                    Initialize();
+                }
+                catch (Exception ex)
+                {
+                    // A sheet whose panels cannot load closes at once; ShowSheet hands the failure on.
+                    LoadFailure = ex;
+                    DialogResult = DialogResult.Cancel;
+                    return;
+                }
                 if (DefaultTab >= 0 && DefaultTab < m_Tabs.Tabs.Count)
                     m_Tabs.SelectedTabIndex = DefaultTab;
             }
