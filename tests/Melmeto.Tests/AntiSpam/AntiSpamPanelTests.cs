@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -60,7 +61,7 @@ namespace Melmeto.Tests.AntiSpam
 	/// <summary>
 	/// S: the anti-spam nodes in the console tree open their property sheets with the providers' panels.
 	/// </summary>
-	public class AntiSpamPanelTests : IClassFixture<AntiSpamConsoleDeclaration>
+	public class AntiSpamPanelTests : ConsoleTest, IClassFixture<AntiSpamConsoleDeclaration>
 	{
 		[Fact]
 		public void RulesAndClassificationNodesOpenTheirPanelsInTheConsole()
@@ -107,6 +108,104 @@ namespace Melmeto.Tests.AntiSpam
 				typeof( SnapInBase ).GetField( "s_SnapInInstance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 				MMCSnapIn.ConfigurationManager = null;
 			}
+		}
+
+		[Fact]
+		public void AntiSpamNodeOpensAgainAndAgain_AndTheListSheetsAddAnAllowedIPAndABlockedSender()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			var saved = new MemoryStream();
+			MelmetoConfiguration.Create( declaration ).Save( saved );
+			saved.Position = 0;
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
+			Connector connector = configuration.Connectors.Cast<Connector>().Single();
+			var features = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Select( f => f.Configuration ).ToList();
+			var allowList = features.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single()
+				.AllProviders.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPAllowListFilter>().Single();
+			var blockList = features.OfType<Capabilities.MailRules.AntiSpam.Features.Rules.Configuration>().Single()
+				.Providers.OfType<Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider>().Single();
+			RunConsole( new ConsoleHost( configuration ), window =>
+			{
+				ScopeNode antiSpam = window.SnapIn.FindNode( connector.Capabilities.Cast<Capability>().Single() );
+				for( int i = 0; i < 2; i++ )
+				{
+					window.ActiveConsole.Select( window.SnapIn.RootNode );
+					window.ActiveConsole.Select( antiSpam );
+					Assert.Contains( "New policy...", window.ActiveConsole.CurrentActions.Cast<Melmeto.Console.Elements.Action>().Select( a => a.Name ) );
+				}
+				Assert.False( window.SnapIn.IsModified );
+
+				AddThroughSheet( window, allowList, "Add", "IP Address...", "ipAddressEditor", "127.0.0.1" );
+				AddThroughSheet( window, blockList, "Add", null, "emailAddressEditor", "spammer@elsewhere.test" );
+			} );
+			Assert.Contains( "127.0.0.1", allowList.List.Cast<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRecord>().Select( r => r.IPRange ) );
+			Assert.Contains( "spammer@elsewhere.test", blockList.Accounts.Select( a => a.Address ) );
+		}
+
+		/// <summary>
+		/// Through the owner's sheet, as a user does: the toolbar's button (and the item it drops down), the address typed
+		/// into the dialog that opens, its OK, then the sheet's OK.
+		/// </summary>
+		private static void AddThroughSheet( MelmetoConsoleMDI window, PPEObject owner, string button, string item, string editor, string address )
+		{
+			Form sheet = null;
+			var steps = new Queue<Func<bool>>( new Func<bool>[]
+			{
+				() =>
+				{
+					sheet = Application.OpenForms.Cast<Form>().LastOrDefault( f => f.GetType().Name == "ProviderSheet" && f.Visible );
+					if( sheet == null )
+						return false;
+					ToolStripItem shown = Descendants( sheet ).OfType<Melmeto.Common.UI.DotNetBar.Bar>().SelectMany( b => ( (ToolStrip)b ).Items.Cast<ToolStripItem>() ).Single( i => i.Text == button );
+					ToolStripItem click = item == null ? shown : ( (ToolStripDropDownItem)shown ).DropDownItems.Cast<ToolStripItem>().Single( i => i.Text == item );
+					sheet.BeginInvoke( (MethodInvoker)click.PerformClick );
+					return true;
+				},
+				() =>
+				{
+					Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault( f => f.Visible && f != sheet && f.Modal );
+					if( dialog == null )
+						return false;
+					Descendants( dialog ).Single( c => c.Name == editor ).Text = address;
+					Descendants( dialog ).OfType<Button>().Single( b => b.Text == "OK" ).PerformClick();
+					return true;
+				},
+				() =>
+				{
+					if( Application.OpenForms.Cast<Form>().Any( f => f.Visible && f != sheet && f.Modal ) )
+						return false;
+					Descendants( sheet ).OfType<Button>().Single( b => b.Text == "OK" ).PerformClick();
+					return true;
+				},
+			} );
+			Exception failure = null;
+			var timer = new Timer { Interval = 300 };
+			timer.Tick += delegate
+			{
+				try
+				{
+					if( steps.Count > 0 && steps.Peek()() )
+						steps.Dequeue();
+				}
+				catch( Exception ex )
+				{
+					failure = ex;
+					steps.Clear();
+					foreach( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.Modal ).Reverse().ToList() )
+						form.DialogResult = DialogResult.Cancel;
+				}
+			};
+			timer.Start();
+			DialogResult result = window.SnapIn.FindNode( owner ).Node.ShowSheet();
+			timer.Dispose();
+			if( failure != null )
+				throw new InvalidOperationException( "Sheet of " + owner.GetType().Name, failure );
+			Assert.Equal( DialogResult.OK, result );
+		}
+
+		private static IEnumerable<Control> Descendants( Control parent )
+		{
+			return parent.Controls.Cast<Control>().SelectMany( c => new[] { c }.Concat( Descendants( c ) ) );
 		}
 
 		/// <summary>
