@@ -704,10 +704,15 @@ namespace DevExpress.XtraGrid.Views.Grid
             return list != null && rowHandle >= 0 && rowHandle < list.Count ? list[rowHandle] : null;
         }
 
+        /// <summary>Reloads the rows from the data source (a plain list tells the grid of no change) and repaints.</summary>
         public void RefreshData()
         {
-            if (GridControl != null)
-                GridControl.Grid.Refresh();
+            if (GridControl == null)
+                return;
+            DataGridView grid = GridControl.Grid;
+            if (grid.DataSource != null && grid.BindingContext != null)
+                ((CurrencyManager)grid.BindingContext[grid.DataSource]).Refresh();
+            grid.Refresh();
         }
 
         internal void SetFocusedRow(int rowHandle, int columnIndex)
