@@ -470,9 +470,13 @@ namespace DevComponents.DotNetBar
 
         public new SubItemsCollection Items { get { return items; } }
 
+        /// <summary>Set between BeginInit and EndInit: the items show once, as the designer leaves them.</summary>
+        private bool initializing;
+
         /// <summary>Shows each visible item as tool strip items.</summary>
         private void RebuildItems()
         {
+            if (initializing) return;
             List<ToolStripItem> old = new List<ToolStripItem>();
             foreach (ToolStripItem stripItem in base.Items) old.Add(stripItem);
             base.Items.Clear();
@@ -543,10 +547,14 @@ namespace DevComponents.DotNetBar
             RebuildItems();
             PerformLayout();
         }
-        public void BeginInit() { }
+        public void BeginInit() { initializing = true; }
 
         /// <summary>Shows the items as the designer left them.</summary>
-        public void EndInit() { RebuildItems(); }
+        public void EndInit()
+        {
+            initializing = false;
+            RebuildItems();
+        }
     }
 
     public enum eBarType { Toolbar, MenuBar, StatusBar, DockWindow }
