@@ -95,6 +95,21 @@ namespace Melmeto.Tests.ShippedConsole
 			}
 		}
 
+		/// <summary>The Sent Items Update node's view, as the console makes it on a visit: its settings and status panels.</summary>
+		[Fact]
+		public void SentItemsUpdateNode_OpensItsSettingsAndStatusPanels()
+		{
+			using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( "" ) )
+				RunConsole( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ), snapIn =>
+				{
+					Melmeto.PolicyProcessingEngine.Feature.Feature feature = snapIn.Root.Owner.Connectors.Cast<Connector>().SelectMany( c => c.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>() )
+						.Single( f => f.Configuration.GetType().FullName == "Melmeto.Connectors.MailRules.Features.StoreUpdate.Configuration" );
+					Melmeto.ManagementConsole.ScopeNode node = snapIn.FindNode( feature );
+					var view = (Melmeto.ManagementConsole.FormView)new SnapInLoader( (ConsoleHost)MMCSnapIn.ConfigurationManager ).CreateView( node.ViewDescriptions[0], snapIn, node );
+					Assert.Equal( new[] { "StoreUpdateSettingsPanel", "StoreUpdateStatusPanel" }, ((Melmeto.Console.Elements.ViewControl)view.Control).Panels.Select( p => p.GetType().Name ) );
+				} );
+		}
+
 		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
 		{
 			ConsoleHost host = new ConsoleHost( configuration );
