@@ -36,6 +36,22 @@ namespace Melmeto.Common.UI
         }
 
         /// <summary>
+        /// With no link the text is drawn as it is measured: Mono's link label draws it in pieces placed by
+        /// character ranges, which lose the letters after a character such as a bullet or a quotation mark.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (Links.Count > 0)
+            {
+                base.OnPaint(e);
+                return;
+            }
+            OnPaintBackground(e);
+            Rectangle bounds = new Rectangle(Padding.Left, Padding.Top, Width - Padding.Horizontal, Height - Padding.Vertical);
+            TextRenderer.DrawText(e.Graphics, Text, Font, bounds, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.WordBreak);
+        }
+
+        /// <summary>
         /// Measures the text wrapped at the current width and sets the height to fit it.
         /// </summary>
         private void AdjustHeight()
