@@ -20,7 +20,7 @@ namespace Melmeto.Common.UI.Wizard
         Next = 2,
         Finish = 3,
         Cancel = 4,
-        // A close action of its own; the wizard form has no button for it, so it changes no button.
+        // A close action of its own: the wizard form's Close button, which ends the wizard as Finish does.
         Close = 5,
         // Other names callers use for the same actions.
         Previous = Back,

@@ -34,6 +34,7 @@ namespace Melmeto.Common.UI.Wizard
         private System.Windows.Forms.PictureBox wizardIcon;
         private DevComponents.DotNetBar.ButtonX cancelButton;
         private DevComponents.DotNetBar.ButtonX finishButton;
+        private DevComponents.DotNetBar.ButtonX closeButton;
         private DevComponents.DotNetBar.ButtonX nextButton;
         private DevComponents.DotNetBar.ButtonX backButton;
         private System.Windows.Forms.Label title;
@@ -144,6 +145,9 @@ namespace Melmeto.Common.UI.Wizard
                 case ControlActions.Cancel:
                     cancelButton.Enabled = enable;
                     break;
+                case ControlActions.Close:
+                    closeButton.Enabled = enable;
+                    break;
             }
             ResumeLayout();
         }
@@ -167,6 +171,9 @@ namespace Melmeto.Common.UI.Wizard
                     break;
                 case ControlActions.Cancel:
                     cancelButton.Visible = show;
+                    break;
+                case ControlActions.Close:
+                    closeButton.Visible = show;
                     break;
             }
             ResumeLayout();
@@ -198,6 +205,9 @@ namespace Melmeto.Common.UI.Wizard
                 case ControlActions.Cancel:
                     focusControl = cancelButton;
                     break;
+                case ControlActions.Close:
+                    focusControl = closeButton;
+                    break;
             }
 
             if (focusControl != null)
@@ -222,6 +232,7 @@ namespace Melmeto.Common.UI.Wizard
             this.wizardIcon = new System.Windows.Forms.PictureBox();
             this.cancelButton = new DevComponents.DotNetBar.ButtonX();
             this.finishButton = new DevComponents.DotNetBar.ButtonX();
+            this.closeButton = new DevComponents.DotNetBar.ButtonX();
             this.nextButton = new DevComponents.DotNetBar.ButtonX();
             this.backButton = new DevComponents.DotNetBar.ButtonX();
             this.title = new System.Windows.Forms.Label();
@@ -271,6 +282,21 @@ namespace Melmeto.Common.UI.Wizard
             this.finishButton.TabIndex = 1;
             this.finishButton.Text = "&Finish";
             this.finishButton.Visible = false;
+            // 
+            // closeButton
+            // 
+            this.closeButton.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
+            this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.closeButton.AutoSize = true;
+            this.closeButton.BackColor = System.Drawing.Color.Transparent;
+            this.closeButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.closeButton.ForeColor = System.Drawing.SystemColors.WindowText;
+            this.closeButton.Location = new System.Drawing.Point(455, 516);
+            this.closeButton.Name = "closeButton";
+            this.closeButton.Size = new System.Drawing.Size(75, 23);
+            this.closeButton.TabIndex = 2;
+            this.closeButton.Text = "C&lose";
+            this.closeButton.Visible = false;
             // 
             // nextButton
             // 
@@ -363,6 +389,7 @@ namespace Melmeto.Common.UI.Wizard
             this.Controls.Add(this.backButton);
             this.Controls.Add(this.nextButton);
             this.Controls.Add(this.finishButton);
+            this.Controls.Add(this.closeButton);
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.helpButton);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;

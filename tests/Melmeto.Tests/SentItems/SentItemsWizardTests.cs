@@ -83,6 +83,45 @@ namespace Melmeto.Tests.SentItems
 			}
 		}
 
+		/// <summary>
+		/// "I have manually created the service account…" ticked ends the wizard on its first page: Next gives way to
+		/// Close, which ends the wizard with the choice kept for the feature's deployment.
+		/// </summary>
+		[Fact]
+		public void ManualConfigurationTicked_OffersClose_WhichEndsTheWizard()
+		{
+			string assembly = Path.Combine(Path.GetDirectoryName(typeof(SentItemsWizardTests).Assembly.Location),
+				"Melmeto.Connectors.MailRules.ExchangeUpdateService.exe");
+			bool nextShown = true, closeShown = false;
+			Timer timer = new Timer { Interval = 500 };
+			timer.Tick += delegate
+			{
+				Form wizardForm = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+				if (wizardForm == null)
+					return;
+				timer.Stop();
+				All(wizardForm).OfType<Melmeto.Common.UI.DotNetBar.Controls.CheckBoxX>().Single().Checked = true;
+				nextShown = All(wizardForm).OfType<Button>().Single(b => b.Text == "&Next >").Visible;
+				Button close = All(wizardForm).OfType<Button>().FirstOrDefault(b => b.Text == "C&lose" && b.Visible);
+				closeShown = close != null;
+				if (closeShown)
+					close.PerformClick();
+				else
+					wizardForm.Close();
+			};
+			timer.Start();
+			int rc = Melmeto.Launcher.Program.Main(new[] { "/assembly:\"" + assembly + "\"",
+				"/type:Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigWizard", "/location:100,100", "/mode:wizard", "/handle:0" });
+			timer.Dispose();
+
+			Assert.Equal(0, rc);
+			Assert.False(nextShown);
+			Assert.True(closeShown);
+			using (Microsoft.Win32.RegistryKey root = Melmeto.Common.Information.ReadOnlyLocalMachineRegistryRoot)
+			using (Microsoft.Win32.RegistryKey key = root.OpenSubKey("Sent Items Update"))
+				Assert.Equal(1, key.GetValue("ManualConfig"));
+		}
+
 		private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
 		{
 			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
