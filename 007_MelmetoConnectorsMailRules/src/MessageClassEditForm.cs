@@ -26,13 +26,14 @@ namespace Melmeto.Connectors.MailRules
 			btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(250, 45), Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
 			txtMessageClass.TextChanged += delegate { UpdateButtons(); };
 
+			// Sized before the controls are added: Mono fixes their anchors against the size the form has then.
+			ClientSize = new Size(337, 80);
 			Controls.Add(lblMessageClass);
 			Controls.Add(txtMessageClass);
 			Controls.Add(btnOK);
 			Controls.Add(btnCancel);
 			AcceptButton = btnOK;
 			CancelButton = btnCancel;
-			ClientSize = new Size(337, 80);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = false;
 			MinimizeBox = false;
