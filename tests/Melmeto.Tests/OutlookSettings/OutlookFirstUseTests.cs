@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Melmeto.Common.Gallery.Feature;
+using Melmeto.Console;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.Tests.DirectoryServices;
+using Melmeto.Tests.Shared;
+using Melmeto.Tests.UI;
+using Xunit;
+
+namespace Melmeto.Tests.OutlookSettings
+{
+	/// <summary>
+	/// A fresh install of the Outlook settings product (its shipped template packages in the library): the pipeline
+	/// built over a signature policy of a shipped template gives Alice her signature, and the console's first-use wizard
+	/// runs to Finish with a template chosen from its gallery and previewed.
+	/// </summary>
+	public class OutlookFirstUseTests : Shared.ConsoleTest, IClassFixture<DirectoryFixture>
+	{
+		private static MelmetoConfiguration FreshInstall(string name)
+		{
+			MelmetoConfiguration configuration = OutlookProduct.Configuration(name);
+			configuration.DoInstall();
+			return configuration;
+		}
+
+		private static IEnumerable<Control> Descendants(Control control)
+		{
+			return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
+		[Fact]
+		public void PipelineBuiltOverAShippedSignatureTemplate_GivesAliceHerSignature()
+		{
+			MelmetoConfiguration configuration = FreshInstall("melmeto-ospipeline");
+			Connector connector = OutlookProduct.Connector(configuration);
+			var gallery = (Configuration)connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
+			TemplateHolder sample = gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+			Capability capability = connector[Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId];
+			Policy policy = capability.Settings.CreatePolicy("Sales");
+			OutlookProduct.AddSalesTeamCondition(connector, policy);
+			capability.Policies.Add(policy);
+			((Melmeto.Connectors.OutlookSettings.Signatures.Configuration1)policy.Configuration).Template = sample;
+			policy.CompleteCreation();
+
+			// Test Policy for Alice builds the connector's pipeline (its capabilities ask the template for the directory
+			// fields it reads) and runs her through it.
+			var feature = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Single(f => f.Declaration.Name == "Test Policy");
+			((Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestOutlookUser)feature.Configuration.Input).DirectoryEntry =
+				Melmeto.DirectoryServices.LocalDirectoryEntry.Create(DirectoryFixture.Alice, Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
+			var implementation = feature.Provider.CreateFeatureImplementation(feature.Parent);
+			implementation.Feature = feature;
+			implementation.Execute();
+
+			var result = (Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestPolicyResult)feature.Configuration.Output;
+			Melmeto.Connectors.OutlookSettings.Signature signature = result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
+			Assert.StartsWith("Best regards,\r\nAlice Green\r\n", signature.TextPart);
+		}
+
+		[Fact]
+		public void FirstUseWizard_FinishesWithATemplateChosenFromItsGalleryAndPreviewed()
+		{
+			MelmetoConfiguration configuration = FreshInstall("melmeto-osfirstuse");
+			ProductAdaptor adaptor = configuration.Declaration.ProductAdaptorDeclaration.ProductAdaptor;
+			DialogResult result = DialogResult.None;
+			string previewed = null, picture = null;
+			try
+			{
+				MMCSnapIn.ProductAdaptor = adaptor;
+				RunConsole(configuration, snapIn =>
+				{
+					IPPEConfigurationWizard wizard = adaptor.CreateConfigurationWizard();
+					wizard.ConfigurationManager = MMCSnapIn.ConfigurationManager;
+					RunWizard(() => result = wizard.Show(), form =>
+					{
+						// Welcome, administrator mailbox, deployment share, new policy, conditions, then the gallery.
+						for (int page = 0; page < 5; page++)
+							UiScript.Click(form, "&Next >");
+						var templates = Descendants(form).OfType<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>().First(t => t.Visible);
+						Melmeto.Common.UI.DotNetBar.AdvTree.Node sample = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()
+							.SelectMany(category => category.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()).Single(node => node.Text == "Sample002");
+						templates.SelectNode(sample, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse);
+						UiScript.Click(form, "&Next >");
+						var preview = Descendants(form).OfType<Melmeto.Common.Gallery.Feature.UI.PreviewControl>().First(p => p.Visible);
+						previewed = preview.Template.Name;
+						picture = Screenshots.Save(form, Screenshots.Folder, "OutlookSettingsFirstUseWizardPreview");
+						UiScript.Click(form, "&Next >");
+						UiScript.Click(form, "&Finish");
+					});
+				});
+			}
+			finally
+			{
+				MMCSnapIn.ProductAdaptor = null;
+			}
+
+			Assert.Equal(DialogResult.OK, result);
+			Assert.Equal("Sample002", previewed);
+			Assert.True(File.Exists(picture));
+			Capability capability = configuration.FindCapability(Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId);
+			Policy policy = capability.Policies.Cast<Policy>().Single();
+			Assert.Equal("Wizard Generated Signature Policy", policy.GeneralInfo.Name);
+			Assert.Equal("Sample002", ((Melmeto.Connectors.OutlookSettings.Signatures.Configuration1)policy.Configuration).Template.Name);
+			Assert.True((bool)configuration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value);
+		}
+	}
+}
