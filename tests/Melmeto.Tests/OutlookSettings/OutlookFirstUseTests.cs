@@ -16,7 +16,8 @@ namespace Melmeto.Tests.OutlookSettings
 	/// <summary>
 	/// A fresh install of the Outlook settings product (its shipped template packages in the library): the pipeline
 	/// built over a signature policy of a shipped template gives Alice her signature, and the console's first-use wizard
-	/// runs to Finish with a template chosen from its gallery and previewed.
+	/// runs to Finish with a template chosen from its gallery and previewed, and "Create an Outlook signature..." makes a
+	/// second signature policy with a template of its own.
 	/// </summary>
 	public class OutlookFirstUseTests : Shared.ConsoleTest, IClassFixture<DirectoryFixture>
 	{
@@ -30,6 +31,15 @@ namespace Melmeto.Tests.OutlookSettings
 		private static IEnumerable<Control> Descendants(Control control)
 		{
 			return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
+		/// <summary>Picks the template in the gallery tree of the wizard's template page.</summary>
+		private static void SelectTemplate(Form form, string name)
+		{
+			var templates = Descendants(form).OfType<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>().First(t => t.Visible);
+			Melmeto.Common.UI.DotNetBar.AdvTree.Node template = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()
+				.SelectMany(category => category.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()).Single(node => node.Text == name);
+			templates.SelectNode(template, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse);
 		}
 
 		[Fact]
@@ -62,7 +72,7 @@ namespace Melmeto.Tests.OutlookSettings
 		}
 
 		[Fact]
-		public void FirstUseWizard_FinishesWithATemplateChosenFromItsGalleryAndPreviewed()
+		public void FirstUseWizard_FinishesWithATemplateChosenFromItsGalleryAndPreviewed_ThenASecondPolicyIsCreated()
 		{
 			MelmetoConfiguration configuration = FreshInstall("melmeto-osfirstuse");
 			ProductAdaptor adaptor = configuration.Declaration.ProductAdaptorDeclaration.ProductAdaptor;
@@ -80,14 +90,26 @@ namespace Melmeto.Tests.OutlookSettings
 						// Welcome, administrator mailbox, deployment share, new policy, conditions, then the gallery.
 						for (int page = 0; page < 5; page++)
 							UiScript.Click(form, "&Next >");
-						var templates = Descendants(form).OfType<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>().First(t => t.Visible);
-						Melmeto.Common.UI.DotNetBar.AdvTree.Node sample = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()
-							.SelectMany(category => category.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>()).Single(node => node.Text == "Sample002");
-						templates.SelectNode(sample, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse);
+						SelectTemplate(form, "Sample002");
 						UiScript.Click(form, "&Next >");
 						var preview = Descendants(form).OfType<Melmeto.Common.Gallery.Feature.UI.PreviewControl>().First(p => p.Visible);
 						previewed = preview.Template.Name;
 						picture = Screenshots.Save(form, Screenshots.Folder, "OutlookSettingsFirstUseWizardPreview");
+						UiScript.Click(form, "&Next >");
+						UiScript.Click(form, "&Finish");
+					});
+					// A second signature policy through "Create an Outlook signature...": name, conditions, then the
+					// capability's own pages (its template, the preview) and completion.
+					snapIn.BuildTree();
+					Capability signatures = configuration.FindCapability(Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId);
+					Melmeto.Console.Elements.Action create = snapIn.GetActions(snapIn.FindNode(signatures)).Cast<Melmeto.Console.Elements.Action>()
+						.Single(a => a.Name == "Create an Outlook signature...");
+					RunWizard(() => create.Fire(), form =>
+					{
+						UiScript.Click(form, "&Next >");
+						UiScript.Click(form, "&Next >");
+						SelectTemplate(form, "Melmeto Signature 2011");
+						UiScript.Click(form, "&Next >");
 						UiScript.Click(form, "&Next >");
 						UiScript.Click(form, "&Finish");
 					});
@@ -102,9 +124,8 @@ namespace Melmeto.Tests.OutlookSettings
 			Assert.Equal("Sample002", previewed);
 			Assert.True(File.Exists(picture));
 			Capability capability = configuration.FindCapability(Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId);
-			Policy policy = capability.Policies.Cast<Policy>().Single();
-			Assert.Equal("Wizard Generated Signature Policy", policy.GeneralInfo.Name);
-			Assert.Equal("Sample002", ((Melmeto.Connectors.OutlookSettings.Signatures.Configuration1)policy.Configuration).Template.Name);
+			Assert.Equal(new[] { "New Outlook Signature Policy:Melmeto Signature 2011", "Wizard Generated Signature Policy:Sample002" },
+				capability.Policies.Cast<Policy>().Select(p => p.GeneralInfo.Name + ":" + ((Melmeto.Connectors.OutlookSettings.Signatures.Configuration1)p.Configuration).Template.Name).OrderBy(n => n));
 			Assert.True((bool)configuration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value);
 		}
 	}

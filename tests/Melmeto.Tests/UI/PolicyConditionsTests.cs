@@ -30,6 +30,8 @@ namespace Melmeto.Tests.UI
 					MailRulesFirstUseWizardTests.SetSenderGroup( form, "Sales Team" );
 					Screenshots.Save( form, Screenshots.Folder, "NewPolicyWizardConditions" );
 					UiScript.Click( form, "&Next >" );
+					// The disclaimer capability's own page (its template), then the completion page.
+					UiScript.Click( form, "&Next >" );
 					UiScript.Click( form, "&Finish" );
 				} );
 
