@@ -131,7 +131,7 @@ namespace Melmeto.Tests.AntiSpam
 				{
 					window.ActiveConsole.Select( window.SnapIn.RootNode );
 					window.ActiveConsole.Select( antiSpam );
-					Assert.Contains( "New policy...", window.ActiveConsole.CurrentActions.Cast<Melmeto.Console.Elements.Action>().Select( a => a.Name ) );
+					Assert.Contains( connector.Capabilities.Cast<Capability>().Single().Settings.Resources.AddPolicyMenuCaption, window.ActiveConsole.CurrentActions.Cast<Melmeto.Console.Elements.Action>().Select( a => a.Name ) );
 				}
 				Assert.False( window.SnapIn.IsModified );
 
