@@ -191,10 +191,11 @@ namespace System.Management.Automation.Runspaces
 				// The Exchange snap-in's cmdlets, when the runspace loaded it.
 				if (!command.IsScript && _configuration != null && _configuration.SnapIns.Any(ExchangeSnapIn.IsExchangeSnapIn))
 				{
-					PSObject output = ExchangeSnapIn.Invoke(command.CommandText);
+					IList<PSObject> output = ExchangeSnapIn.Invoke(command);
 					if (output != null)
 					{
-						results.Add(output);
+						foreach (PSObject result in output)
+							results.Add(result);
 						continue;
 					}
 				}

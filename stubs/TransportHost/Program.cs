@@ -1,13 +1,17 @@
 // Stands in for the Exchange transport service that hosts agents. Usage:
-//   mono TransportHost.exe <assembly> <factory type> <input folder> <output folder>
+//   mono TransportHost.exe <assembly> <factory type> <input folder> <output folder> [remote IP of the SMTP sessions]
 // It loads the agent factory, reads each .eml of the input folder (an envelope may lead it as X-Sender/X-Receiver
 // lines), raises the routing agent events (submitted, resolved, routed, categorized) or, for an SMTP receive agent,
 // the protocol events of one external SMTP session, and writes what goes on (forked copies included) to the output
-// folder, the envelope leading each file; mail the agent submits through the server is written there too.
+// folder, the envelope leading each file; mail the agent submits through the server is written there too. As Exchange's
+// connection filtering, it marks the mail of a session whose remote IP (127.0.0.1 unless given) is on the IP allow list
+// of the Exchange snap-in stand-in as IsOnAllowList.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Management.Automation;
+using System.Management.Automation.Runspaces;
 using System.Net;
 using System.Reflection;
 using Microsoft.Exchange.Data.Transport;
@@ -21,17 +25,17 @@ namespace TransportHost
     {
         public static int Main(string[] args)
         {
-            if (args.Length != 4)
+            if (args.Length != 4 && args.Length != 5)
             {
-                Console.Error.WriteLine("Usage: TransportHost <assembly> <factory type> <input folder> <output folder>");
+                Console.Error.WriteLine("Usage: TransportHost <assembly> <factory type> <input folder> <output folder> [remote IP]");
                 return 1;
             }
-            Run(args[0], args[1], args[2], args[3]);
+            Run(args[0], args[1], args[2], args[3], args.Length == 5 ? IPAddress.Parse(args[4]) : IPAddress.Loopback);
             return 0;
         }
 
         /// <summary>Runs every .eml of the input folder through the agent; returns the files written.</summary>
-        public static IList<string> Run(string assemblyName, string factoryType, string inputFolder, string outputFolder)
+        public static IList<string> Run(string assemblyName, string factoryType, string inputFolder, string outputFolder, IPAddress remoteAddress = null)
         {
             var assembly = File.Exists(assemblyName) ? Assembly.LoadFrom(assemblyName) : Assembly.Load(assemblyName);
             var factory = Activator.CreateInstance(assembly.GetType(factoryType, true));
@@ -50,7 +54,7 @@ namespace TransportHost
                     var routing = factory as RoutingAgentFactory;
                     var receive = factory as SmtpReceiveAgentFactory;
                     var results = routing != null ? Route(routing.CreateAgent(server), item)
-                                : Receive(receive.CreateAgent(server), item, name);
+                                : Receive(receive.CreateAgent(server), item, name, remoteAddress ?? IPAddress.Loopback);
                     for (int i = 0; i < results.Count; i++)
                     {
                         server.Write(results[i], Path.Combine(outputFolder, name + (i == 0 ? "" : ".fork" + i) + ".eml"));
@@ -89,10 +93,14 @@ namespace TransportHost
             return items;
         }
 
-        /// <summary>One external SMTP session from 127.0.0.1; a rejection ends it and nothing is delivered.</summary>
-        static List<MailItem> Receive(SmtpReceiveAgent agent, MailItem item, string name)
+        /// <summary>One external SMTP session from the remote address; a rejection ends it and nothing is delivered.</summary>
+        static List<MailItem> Receive(SmtpReceiveAgent agent, MailItem item, string name, IPAddress remoteAddress)
         {
-            var session = new SmtpSession(new IPEndPoint(IPAddress.Loopback, 25), true);
+            var session = new SmtpSession(new IPEndPoint(remoteAddress, 25), true);
+            if (IsOnAllowList(remoteAddress))
+            {
+                item.Properties["Microsoft.Exchange.IsOnAllowList"] = true;
+            }
             var steps = new List<KeyValuePair<string, Func<ReceiveEventSource>>>
             {
                 Step("EHLO", () => agent.RaiseConnect(session)),
@@ -124,6 +132,32 @@ namespace TransportHost
             }
             agent.RaiseDisconnect(session);
             return delivered ? new List<MailItem> { item } : new List<MailItem>();
+        }
+
+        /// <summary>Whether the address is on the IP allow list the Exchange snap-in keeps (none when it is not installed).</summary>
+        static bool IsOnAllowList(IPAddress address)
+        {
+            var configuration = RunspaceConfiguration.Create();
+            PSSnapInException warning;
+            try
+            {
+                configuration.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out warning);
+            }
+            catch (PSArgumentException)
+            {
+                return false;
+            }
+            using (var runspace = RunspaceFactory.CreateRunspace(configuration))
+            {
+                runspace.Open();
+                using (var pipeline = runspace.CreatePipeline())
+                {
+                    var command = new Command("Get-IPAllowListEntry");
+                    command.Parameters.Add("IPAddress", address.ToString());
+                    pipeline.Commands.Add(command);
+                    return pipeline.Invoke().Count > 0;
+                }
+            }
         }
 
         static KeyValuePair<string, Func<ReceiveEventSource>> Step(string command, Func<ReceiveEventSource> raise)

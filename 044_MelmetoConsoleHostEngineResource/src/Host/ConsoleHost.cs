@@ -1,8 +1,10 @@
 // Own engine code (issue 13): the console host — it carries the snap-in, answers its dialogs,
-// and reads and saves the configuration through the configuration service (P1).
+// and reads and saves the configuration through the configuration service (P1); for a product that uses PowerShell,
+// it sends the changes to the Exchange objects (IP allow and block lists...) through their cmdlets when it saves.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Melmeto.Console.Host.Interfaces;
 using Melmeto.Diagnostics;
@@ -188,7 +190,13 @@ namespace Melmeto.Console.Host.Engine
             get
             {
                 if (m_Configuration == null && m_Installation != null)
+                {
                     m_Configuration = m_Installation.Configuration;
+                    // Additions and removals of the Exchange objects are recorded from here on, for the cmdlets
+                    // run on save.
+                    if (m_Configuration != null && m_Configuration.Declaration.UsesPowershell)
+                        PowershellHelper.Monitor(m_Configuration);
+                }
                 return m_Configuration;
             }
         }
@@ -199,6 +207,8 @@ namespace Melmeto.Console.Host.Engine
         public void SaveConfiguration(bool async)
         {
             MelmetoConfiguration configuration = MelmetoConfiguration;
+            if (configuration.Declaration.UsesPowershell)
+                SaveToExchange(configuration);
             if (m_Installation != null)
             {
                 if (async)
@@ -209,6 +219,31 @@ namespace Melmeto.Console.Host.Engine
             EventHandler handler = ConfigurationSaved;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Runs the cmdlets of the Exchange objects changed since the last save; a failure (no Exchange snap-in here)
+        /// is logged in the operation, and the configuration is saved all the same.
+        /// </summary>
+        private void SaveToExchange(MelmetoConfiguration configuration)
+        {
+            Operation operation = OperationMaster != null ? OperationMaster.CreateNew("Saving Exchange settings") : new Operation();
+            try
+            {
+                PowershellHelper.Save(configuration, true, operation);
+                // The changes are in Exchange: none is sent again with the next save.
+                foreach (PPEObject saved in PowershellHelper.GetPowershellSerializers(configuration, true).ToList())
+                    saved.Modified = false;
+            }
+            catch (Exception e)
+            {
+                operation.Error(e.Message, e.ToString());
+            }
+            finally
+            {
+                if (!operation.IsComplete)
+                    operation.SetComplete();
+            }
         }
 
         #endregion

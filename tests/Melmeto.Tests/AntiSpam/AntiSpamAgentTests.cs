@@ -76,6 +76,32 @@ namespace Melmeto.Tests.AntiSpam
 		}
 
 		[Fact]
+		public void MailFromAnIPTheConsoleAllowListedPassesTheRules()
+		{
+			// The Exchange stand-ins: the snap-in keeps its IP lists in a folder; the transport host reads them.
+			const string ExchangeKey = @"Software\Microsoft\ExchangeServer";
+			bool keyMade = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ExchangeKey) == null;
+			if (keyMade)
+				Microsoft.Win32.Registry.LocalMachine.CreateSubKey(ExchangeKey + @"\v14").Close();
+			Environment.SetEnvironmentVariable("EXCHANGE_IPLIST_DIRECTORY", System.IO.Path.Combine(m_Domain.Root, "iplists"));
+			try
+			{
+				m_Domain.Runner.Configure(ScenarioType.Deployed, null);
+				string spam = m_Domain.Drop(Outsider(), Recipient, "You have won", "Claim your prize now.", "X-MS-Exchange-Organization-SCL", "8");
+				Assert.Empty(m_Domain.Runner.Receive(spam));
+
+				m_Domain.Runner.AllowIP("127.0.0.1");
+				Assert.Single(m_Domain.Runner.Receive(spam));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("EXCHANGE_IPLIST_DIRECTORY", null);
+				if (keyMade)
+					Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(ExchangeKey, false);
+			}
+		}
+
+		[Fact]
 		public void AddressAUserMailedIsAllowListedAndItsMailPassesTheRules()
 		{
 			string partner = Outsider();

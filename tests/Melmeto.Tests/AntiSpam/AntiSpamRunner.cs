@@ -86,6 +86,29 @@ namespace Melmeto.Tests.AntiSpam
 		}
 
 		/// <summary>
+		/// Adds the address to the IP Allow List as its console sheet does and saves through the console host, which
+		/// runs the list's cmdlets and sends the configuration to the service.
+		/// </summary>
+		public void AllowIP(string address)
+		{
+			using (var installation = new MelmetoInstallation())
+			{
+				var host = new Melmeto.Console.Host.Engine.ConsoleHost(installation);
+				Connector connector = host.MelmetoConfiguration.Connectors.Cast<Connector>().Single();
+				var classification = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Select(f => f.Configuration)
+					.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single();
+				var list = classification.AllProviders.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPAllowListFilter>().Single().List;
+				var record = list.CreateIPAddressRecord();
+				record.IPRange = address;
+				list.Add(record);
+				var changed = new System.Threading.ManualResetEvent(false);
+				installation.ClientConfigurationChanged += (sender, args) => changed.Set();
+				host.SaveConfiguration(false);
+				changed.WaitOne(60000);
+			}
+		}
+
+		/// <summary>
 		/// One SMTP session per message of the folder through 031's SMTP receive agent; the names of the messages
 		/// that were accepted, and the headers each was delivered with.
 		/// </summary>
