@@ -60,7 +60,7 @@ namespace Melmeto.Data.Templates.Custom
 			output.BaseWriter.Write("</P>\r\n<P class=00e6f898-d6be-495f-b448-f63adbfd2ee3><BR />\r\n<TABLE class=00e6f898-d6be-495f-b448-f63adbfd2ee3Table style=\"BORDER-COLLAPSE: collapse\" height=88 cellSpacing=0 cols=4 cellPadding=0 width=493 border=0>\r\n  <TBODY>\r\n  <TR>\r\n    <TD width=150 height=88 rowSpan=3><A href=\"http://www.company.example\"><IMG id=IMG1 height=88 src=\"");
 			// The image source is a local file path, which Uri turns into a file URI; it is
 			// checked only when its scheme is file and ShouldValidateFile is set.
-			Uri logoUri = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\companylogo1 (2).png");
+			Uri logoUri = new Uri(LocalFile(@"companylogo1 (2).png"));
 			if (logoUri.Scheme == Uri.UriSchemeFile && ShouldValidateFile)
 			{
 				OnValidateFile(logoUri.LocalPath);
@@ -177,14 +177,14 @@ namespace Melmeto.Data.Templates.Custom
 			output.BaseWriter.Write("</SPAN></TD>\r\n    <TD vAlign=bottom width=151 bgColor=#cbd51b height=47><IMG id=IMG1 height=47 src=\"");
 			// The same check-then-write step is repeated for each image; a new image needs its own
 			// copy so it is validated too.
-			Uri rainbowUri = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\company_rainbow (2).png");
+			Uri rainbowUri = new Uri(LocalFile(@"company_rainbow (2).png"));
 			if (rainbowUri.Scheme == Uri.UriSchemeFile && ShouldValidateFile)
 			{
 				OnValidateFile(rainbowUri.LocalPath);
 			}
 			output.Write(rainbowUri);
 			output.BaseWriter.Write("\" width=151 border=0 /></TD>\r\n    <TD vAlign=bottom width=31 height=47><IMG id=IMG1 height=19 src=\"");
-			Uri rainbow2Uri = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\company_rainbow2 (2).png");
+			Uri rainbow2Uri = new Uri(LocalFile(@"company_rainbow2 (2).png"));
 			if (rainbow2Uri.Scheme == Uri.UriSchemeFile && ShouldValidateFile)
 			{
 				OnValidateFile(rainbow2Uri.LocalPath);

@@ -112,7 +112,7 @@ DIV.Section1 {
     <TD style=""WIDTH: 21px"" vAlign=bottom width=21 height=103 rowSpan=4><IMG id=IMG1 height=103 src=""");
 			// The source is an absolute Windows path, which Uri parses as a file-scheme URI, so
 			// the scheme test passes and only ShouldValidateFile decides whether validation runs.
-			Uri srcUri_IMG1 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\tapestry_06 (2).png");
+			Uri srcUri_IMG1 = new Uri(LocalFile(@"tapestry_06 (2).png"));
 			if (srcUri_IMG1.Scheme == Uri.UriSchemeFile && this.ShouldValidateFile)
 			{
 			    // OnValidateFile gets the plain local path rather than the URI text, and it runs
@@ -347,7 +347,7 @@ DIV.Section1 {
     <TD style=""TEXT-ALIGN: right"" width=157><IMG id=IMG1 height=25 src=""");
 			// The logo follows the same path-to-URI and optional validation steps as the first
 			// image before its src is written.
-			Uri srcUri_IMG1_2 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\tapestry_logo_01 (4).png");
+			Uri srcUri_IMG1_2 = new Uri(LocalFile(@"tapestry_logo_01 (4).png"));
 			if (srcUri_IMG1_2.Scheme == Uri.UriSchemeFile && this.ShouldValidateFile)
 			{
 			    this.OnValidateFile(srcUri_IMG1_2.LocalPath);
@@ -358,7 +358,7 @@ DIV.Section1 {
     <TD width=584 colSpan=2 rowSpan=2><IMG id=IMG1 height=28 src=""");
 			// The bottom image goes through the same steps; the coloured cells beside it form the
 			// bars under the block.
-			Uri srcUri_IMG1_3 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\tapestry_05new (2).png");
+			Uri srcUri_IMG1_3 = new Uri(LocalFile(@"tapestry_05new (2).png"));
 			if (srcUri_IMG1_3.Scheme == Uri.UriSchemeFile && this.ShouldValidateFile)
 			{
 			    this.OnValidateFile(srcUri_IMG1_3.LocalPath);

@@ -64,7 +64,7 @@ namespace Melmeto.Data.Templates.Custom {
       // file scheme and only when ShouldValidateFile is set. It is reported through OnValidateFile
       // before the reference is written, so a missing file is raised while the markup is still
       // half-built.
-      Uri uri = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\galmeza_footer_03 (2).png");
+      Uri uri = new Uri(LocalFile(@"galmeza_footer_03 (2).png"));
       if (((uri.Scheme == Uri.UriSchemeFile) 
                   && ShouldValidateFile)) {
         this.OnValidateFile(uri.LocalPath);
@@ -72,7 +72,7 @@ namespace Melmeto.Data.Templates.Custom {
       output.Write(uri);
       output.BaseWriter.Write("\" width=300 height=89 /></TD>\r\n    <TD bgColor=#dadbdc rowSpan=3 width=243><IMG " +
           "id=IMG1 border=0 src=\"");
-      Uri uri1 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\galmeza_footer_01 (2).png");
+      Uri uri1 = new Uri(LocalFile(@"galmeza_footer_01 (2).png"));
       if (((uri1.Scheme == Uri.UriSchemeFile) 
                   && ShouldValidateFile)) {
         this.OnValidateFile(uri1.LocalPath);
@@ -193,7 +193,7 @@ namespace Melmeto.Data.Templates.Custom {
       // rows to sit beside the contact block and the bottom strip.
       output.BaseWriter.Write("</SPAN></TD>\r\n    <TD bgColor=#dadbdc vAlign=bottom rowSpan=2 width=241><A hre" +
           "f=\"http://www.galmeza.example\"><IMG id=IMG1 border=0 src=\"");
-      Uri uri2 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\galmeza_logo_01 (2).png");
+      Uri uri2 = new Uri(LocalFile(@"galmeza_logo_01 (2).png"));
       if (((uri2.Scheme == Uri.UriSchemeFile) 
                   && ShouldValidateFile)) {
         this.OnValidateFile(uri2.LocalPath);
@@ -202,7 +202,7 @@ namespace Melmeto.Data.Templates.Custom {
       output.BaseWriter.Write("\" width=241 height=77 /></A></TD></TR>\r\n  <TR>\r\n    <TD style=\"HEIGHT: 28px\" bg" +
           "Color=#956337 width=20></TD>\r\n    <TD bgColor=#956337 vAlign=bottom width=285><IMG id=IMG1 b" +
           "order=0 src=\"");
-      Uri uri3 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\galmeza_footer_02 (2).png");
+      Uri uri3 = new Uri(LocalFile(@"galmeza_footer_02 (2).png"));
       if (((uri3.Scheme == Uri.UriSchemeFile) 
                   && ShouldValidateFile)) {
         this.OnValidateFile(uri3.LocalPath);

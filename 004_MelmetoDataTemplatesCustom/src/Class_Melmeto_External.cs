@@ -53,7 +53,7 @@ output.Write(this.Now.ToString("hh:mm:ss dddd, d MMMM yyyy"));
 // literal ends inside an open src="..." attribute, which the image URI fills and the next literal
 // closes.
 output.BaseWriter.Write(" -->\r\n<STYLE type=text/css>P.e65ce86e-253d-4bea-8be0-9e33299905d9 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nLI.e65ce86e-253d-4bea-8be0-9e33299905d9 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nDIV.e65ce86e-253d-4bea-8be0-9e33299905d9 {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nTABLE.e65ce86e-253d-4bea-8be0-9e33299905d9Table {\r\n\tMARGIN: 0cm 0cm 0pt\r\n}\r\nDIV.Section1 {\r\n\tpage: Section1\r\n}\r\n</STYLE>\r\n</HEAD>\r\n<BODY>\r\n<P class=e65ce86e-253d-4bea-8be0-9e33299905d9><IMG id=IMG1 height=89 src=\"");
-Uri localUri = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\melmeto_05 (1).png");
+Uri localUri = new Uri(LocalFile(@"melmeto_05 (1).png"));
 // The path is absolute and local, so its scheme is file. Validation then runs only when
 // ShouldValidateFile is set.
 if(localUri.Scheme == Uri.UriSchemeFile && ShouldValidateFile) 
@@ -203,7 +203,7 @@ output.Write((IFormatWriter)formatWriter1);
 fragmentStyle10.Unrender(output);
 // Closes the raw SPAN and opens a second image's src attribute, which the next URI fills.
 output.BaseWriter.Write(@"</SPAN><BR /><IMG id=IMG1 height=36 src=""");
-Uri localUri1 = new Uri(@"C:\ProgramData\Melmeto Ltd\Mail Disclaimers\Template Library\LocalFiles\melmeto_07 (1).png");
+Uri localUri1 = new Uri(LocalFile(@"melmeto_07 (1).png"));
 if(localUri1.Scheme == Uri.UriSchemeFile && ShouldValidateFile) 
 {
 	this.OnValidateFile(localUri1.LocalPath);

@@ -104,8 +104,8 @@ namespace Melmeto.Data.Templates.Custom
 					"    <TD style=\"WIDTH: 168px; HEIGHT: 106px\" vAlign=bottom width=168 height=106 rowSpan=3><A href=\"http://www.sample-org.example\"><IMG id=IMG1 height=106 src=\"");
 			// A Windows drive path parses as an absolute Uri whose scheme is file, so the check
 			// below depends only on ShouldValidateFile.
-			System.Uri localUri1 = new System.Uri("C:\\ProgramData\\Melmeto Ltd\\Mail Disclaimers\\Template Library\\LocalFiles\\NewGreenOrg (4)" +
-				".png");
+			System.Uri localUri1 = new System.Uri(LocalFile("NewGreenOrg (4)" +
+				".png"));
 			if (((localUri1.Scheme == System.Uri.UriSchemeFile) 
 						&& this.ShouldValidateFile))
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Melmeto.Data.Converters;
 
@@ -44,6 +45,15 @@ namespace Melmeto.Data.Templates
         protected virtual void OnValidateFile(string path)
         {
             ValidateFile?.Invoke(this, new ValidateFileArgs(path));
+        }
+
+        /// <summary>
+        /// A picture a shipped template shows: the product ships it in "Template Library\LocalFiles" beside its
+        /// assemblies, as it ships the templates' packages.
+        /// </summary>
+        protected static string LocalFile(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(typeof(Imprint).Assembly.Location), "Template Library", "LocalFiles", name);
         }
 
         protected virtual void OnValidateFolder(string folder)

@@ -46,7 +46,7 @@ namespace Melmeto.Tests.Gallery
 			return configuration;
 		}
 
-		internal static string Render( Template template, string from )
+		internal static string Render( Template template, string from, EventHandler<ValidateFileArgs> validateFile = null )
 		{
 			var source = new MimeKit.MimeMessage();
 			source.From.Add( new MimeKit.MailboxAddress( "Alice", from ) );
@@ -58,6 +58,8 @@ namespace Melmeto.Tests.Gallery
 			var imprint = (MailRulesImprint)template.CreateImprint();
 			imprint.Envelope = Envelope.Create( stream );
 			imprint.Categorizer = new FixedCategorizer( new Dictionary<string, object> { { "displayName", "Alice Green" }, { "title", "Account Manager" }, { "mail", from } } );
+			if( validateFile != null )
+				imprint.ValidateFile += validateFile;
 			var writer = new HtmlTextWriter( new StringWriter() );
 			writer.Write( imprint );
 			return writer.BaseWriter.ToString();
@@ -77,6 +79,21 @@ namespace Melmeto.Tests.Gallery
 			string html = Render( template, "alice@example.com" );
 			Assert.Contains( "Alice Green", html );
 			Assert.Contains( "mailto:alice@example.com", html );
+		}
+
+		/// <summary>
+		/// Each disclaimer and signature template of the wizard's gallery renders with each local picture it names checked, as
+		/// H1's Disclaimers Workhorse checks them (a missing one fails the policy with a FileNotFoundException): they are shipped.
+		/// </summary>
+		[Fact]
+		public void FreshInstall_EachShippedTemplate_FindsThePicturesItShows()
+		{
+			Configuration gallery = Gallery( FreshInstall() );
+			var checkedFiles = new List<string>();
+			foreach( TemplateHolder holder in gallery.Categories.Where( c => c.Name != "Auto Responses" ).SelectMany( c => c.Templates ) )
+				Render( (Template)holder.GalleryEntry, "alice@example.com", ( sender, args ) => checkedFiles.Add( args.Filename ) );
+			Assert.Equal( 13, checkedFiles.Count );
+			Assert.All( checkedFiles, file => Assert.True( File.Exists( file ), file ) );
 		}
 
 		/// <summary>
