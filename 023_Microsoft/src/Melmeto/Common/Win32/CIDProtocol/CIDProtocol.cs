@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using System.Drawing.Imaging;
 
 namespace Melmeto.Common.Win32.CIDProtocol
 {
@@ -61,11 +62,18 @@ namespace Melmeto.Common.Win32.CIDProtocol
 	public class CIDImage : IDisposable
 	{
 		/// <summary>
-		/// A new Content-ID is made for the image.
+		/// A new Content-ID is made for the image, named as a file of its format ("&lt;id&gt;.PNG@&lt;machine&gt;"): the
+		/// message's related part takes its content type from that extension (a format with no encoder is written as PNG).
 		/// </summary>
 		public CIDImage(Image image)
-			: this(image, CIDProtocol.Scheme + ":" + Guid.NewGuid().ToString("N") + "@" + Environment.MachineName.ToLowerInvariant())
+			: this(image, CIDProtocol.Scheme + ":" + Guid.NewGuid().ToString("N") + Extension(image) + "@" + Environment.MachineName.ToLowerInvariant())
 		{
+		}
+
+		private static string Extension(Image image)
+		{
+			ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == image.RawFormat.Guid);
+			return codec == null ? ".PNG" : codec.FilenameExtension.Split(';')[0].TrimStart('*');
 		}
 
 		/// <summary>
