@@ -31,6 +31,7 @@ namespace Melmeto.Connectors.OutlookSettings
     [Serializable]
     public partial class Settings :
         ConnectorSettings,
+        ITemplateGalleryHost2,
         ITemplateGalleryHost3,
         IEnvironmentScan,
         IRequireDeployment
@@ -1233,6 +1234,26 @@ namespace Melmeto.Connectors.OutlookSettings
         public IGalleryEntry CreateNewGalleryEntry(ITemplateMonikerProvider provider, Type type)
         {
             return GalleryHelper.CreateNewGalleryEntry(provider, this, typeof(SignatureTemplate));
+        }
+
+        /// <summary>The template rendered for the current directory user, as the template editor previews it.</summary>
+        public System.Drawing.Bitmap GetPreview(TemplateHolder holder)
+        {
+            LocalDirectoryEntry me = LocalDirectoryEntry.Me();
+            var designer = new Templates.SignatureTemplateDesigner(holder.GalleryEntry as Data.Templates.Template) { PreviewUserDN = me == null ? null : me.DistinguishedName };
+            using (var editor = new Melmeto.Common.UI.HtmlEditor.HtmlEditor())
+            using (Data.Converters.HtmlTextWriter html = designer.HtmlPreview)
+            {
+                editor.DesignModeEnabled = false;
+                editor.LoadHtml(html.ToString());
+                editor.AdjustToOptimumSize();
+                editor.SetBodyForIcon();
+                while (!editor.IsReady)
+                {
+                    Application.DoEvents();
+                }
+                return editor.GetBodyBitmap2();
+            }
         }
 
 

@@ -77,7 +77,8 @@ namespace Melmeto.Tests.OutlookSettings
 			MelmetoConfiguration configuration = FreshInstall("melmeto-osfirstuse");
 			ProductAdaptor adaptor = configuration.Declaration.ProductAdaptorDeclaration.ProductAdaptor;
 			DialogResult result = DialogResult.None;
-			string previewed = null, picture = null;
+			string previewed = null, picture = null, previewHtml = null;
+			bool inked = false;
 			try
 			{
 				MMCSnapIn.ProductAdaptor = adaptor;
@@ -94,6 +95,14 @@ namespace Melmeto.Tests.OutlookSettings
 						UiScript.Click(form, "&Next >");
 						var preview = Descendants(form).OfType<Melmeto.Common.Gallery.Feature.UI.PreviewControl>().First(p => p.Visible);
 						previewed = preview.Template.Name;
+						using (var drawn = new System.Drawing.Bitmap(preview.Width, preview.Height))
+						{
+							preview.DrawToBitmap(drawn, new System.Drawing.Rectangle(0, 0, drawn.Width, drawn.Height));
+							inked = Enumerable.Range(0, drawn.Width * drawn.Height).Any(i => drawn.GetPixel(i % drawn.Width, i / drawn.Width).GetBrightness() < 0.5f);
+						}
+						var designer = new Melmeto.Connectors.OutlookSettings.Templates.SignatureTemplateDesigner((Melmeto.Data.Templates.Template)preview.Template.GalleryEntry) { PreviewUserDN = DirectoryFixture.Alice };
+						using (var html = designer.HtmlPreview)
+							previewHtml = html.ToString();
 						picture = Screenshots.Save(form, Screenshots.Folder, "OutlookSettingsFirstUseWizardPreview");
 						UiScript.Click(form, "&Next >");
 						UiScript.Click(form, "&Finish");
@@ -122,6 +131,9 @@ namespace Melmeto.Tests.OutlookSettings
 
 			Assert.Equal(DialogResult.OK, result);
 			Assert.Equal("Sample002", previewed);
+			// The preview page draws the template, and a signature's preview renders its user's directory fields.
+			Assert.True(inked);
+			Assert.Contains("Alice Green", previewHtml);
 			Assert.True(File.Exists(picture));
 			Capability capability = configuration.FindCapability(Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId);
 			Assert.Equal(new[] { "New Outlook Signature Policy:Melmeto Signature 2011", "Wizard Generated Signature Policy:Sample002" },
