@@ -333,6 +333,9 @@ namespace DevComponents.DotNetBar
 
         public ComboBoxItem()
         {
+            // Its control goes only with an explicit dispose, as Bar.ItemControlHost's: a finalizer's dispose runs after
+            // the display may be gone and ends the process in Mono's X11 driver.
+            GC.SuppressFinalize(combo);
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             combo.SelectedIndexChanged += delegate { if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty); };
         }
