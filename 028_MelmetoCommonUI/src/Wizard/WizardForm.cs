@@ -105,7 +105,7 @@ namespace Melmeto.Common.UI.Wizard
         internal WizardForm()
         {
             InitializeComponent();
-            foreach (Control button in new Control[] { helpButton, backButton, nextButton, finishButton, cancelButton })
+            foreach (Control button in new Control[] { helpButton, backButton, nextButton, finishButton, closeButton, cancelButton })
                 buttonMargins[button] = new Size(ClientSize.Width - button.Left, ClientSize.Height - button.Top);
             // Double buffering with all painting in WM_PAINT, together with the WM_ERASEBKGND
             // handling in WndProc, keeps the stretched background image from flickering when pages
@@ -175,7 +175,7 @@ namespace Melmeto.Common.UI.Wizard
                     ShowButton(cancelButton, show);
                     break;
                 case ControlActions.Close:
-                    closeButton.Visible = show;
+                    ShowButton(closeButton, show);
                     break;
             }
             ResumeLayout();
