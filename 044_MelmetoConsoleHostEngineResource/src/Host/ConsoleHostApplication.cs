@@ -130,8 +130,13 @@ namespace Melmeto.Console.Host.Engine
             IPPEConfigurationWizard wizard = adaptor.CreateConfigurationWizard();
             if (wizard == null)
                 return;
+            // What the wizard's pages set (its policy is added as they are built) is reverted if it is cancelled.
+            host.MelmetoConfiguration.FlushRevertObject();
+            host.MelmetoConfiguration.RecordRevertObject();
             wizard.ConfigurationManager = host;
-            if (wizard.Show() == DialogResult.OK)
+            if (wizard.Show() != DialogResult.OK)
+                host.MelmetoConfiguration.Revert();
+            else
             {
                 // The wizard saves what it set and marks the configuration unmodified.
                 snapIn.IsModified = host.MelmetoConfiguration.Modified;

@@ -66,6 +66,28 @@ namespace Melmeto.Tests.UI
 		}
 
 		/// <summary>
+		/// The console's first-use step (on its window's Shown) with the wizard cancelled: the policy the wizard's pages
+		/// made is gone and the configuration is as it was, unmodified, so no later save keeps it and the next start
+		/// offers the wizard again.
+		/// </summary>
+		[Fact]
+		public void FirstUse_Cancelled_LeavesTheConfigurationAsItWas()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( declaration );
+			RunConsole( new ConsoleHost( configuration ), window =>
+			{
+				RunWizard( () => typeof( ConsoleHostApplication ).GetMethod( "FirstUse", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static )
+					.Invoke( null, new object[] { declaration.ProductAdaptorDeclaration.ProductAdaptor, MMCSnapIn.ConfigurationManager, window.SnapIn, window } ),
+					form => UiScript.Click( form, "&Cancel" ) );
+
+				Assert.Empty( configuration.Connectors.Cast<Connector>().SelectMany( c => c.Capabilities.Cast<Capability>() ).SelectMany( c => c.Policies.Cast<Policy>() ) );
+				Assert.False( configuration.Modified );
+				Assert.False( window.SnapIn.IsModified );
+			} );
+		}
+
+		/// <summary>
 		/// On a conditions page with the Sender condition: its underlined value opens the sender conditions, where the
 		/// group condition is ticked and its underlined value opens the group picker, where the group is typed.
 		/// </summary>
