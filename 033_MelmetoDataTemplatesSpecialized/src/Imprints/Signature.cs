@@ -26,6 +26,15 @@ namespace Melmeto.Data.Templates.Specialized
             return attribute != null ? attribute.ADFieldName : string.Empty;
         }
 
+        /// <summary>
+        /// The directory fields a signature reads: its properties that name an attribute (the compiled template's own
+        /// included), so its User is read with them; a compiled template adds the other properties it reads.
+        /// </summary>
+        public override List<PropertyInfo> UsedProperties
+        {
+            get { return new List<PropertyInfo>(Array.FindAll(GetType().GetProperties(), property => GetADFieldFrom(property).Length > 0)); }
+        }
+
         /// <summary>The first value of the user's attribute as text; empty when there is no user or value.</summary>
         protected string GetStringValue(string adFieldName)
         {

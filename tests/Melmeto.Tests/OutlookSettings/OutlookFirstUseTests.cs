@@ -68,7 +68,7 @@ namespace Melmeto.Tests.OutlookSettings
 
 			var result = (Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestPolicyResult)feature.Configuration.Output;
 			Melmeto.Connectors.OutlookSettings.Signature signature = result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
-			Assert.StartsWith("Best regards,\r\nAlice Green\r\n", signature.TextPart);
+			Assert.StartsWith("Best regards,\r\nAlice Green\r\n\r\nAccount Manager\r\nMelmeto Test\r\n", signature.TextPart);
 		}
 
 		[Fact]

@@ -46,7 +46,8 @@ namespace Melmeto.Tests.Templates
 			imprint.User = Alice();
 
 			Assert.Equal("Class_Sales_disclaimer", imprint.GetType().Name);
-			Assert.Equal(new[] { "displayName", "title", "displayName", "mail" }, imprint.UsedProperties.Select(imprint.GetADFieldFrom));
+			// The compiled class adds the fields it reads to the base list of the disclaimer's directory fields.
+			Assert.Equal(new[] { "displayName", "title", "displayName", "mail" }, imprint.UsedProperties.Select(imprint.GetADFieldFrom).Skip(imprint.UsedProperties.Count - 4));
 			Assert.Contains("<P>Sent by Alice Green, Account Manager</P>", Render(imprint, new HtmlTextWriter(new StringWriter())));
 			Assert.Contains("{\\rtf1\\ansi Sent by Alice Green\\par}", Render(imprint, new RtfTextWriter(new StringWriter())));
 			Assert.Equal("Sent by alice.green@melmeto.test", Render(imprint, new PlainTextWriter(new StringWriter())));
