@@ -114,6 +114,41 @@ namespace Melmeto.Tests.ShippedConsole
 				} );
 		}
 
+		/// <summary>The console's host, keeping the messages it is asked to show instead of showing them.</summary>
+		private sealed class MessageHost : ConsoleHost, Melmeto.Console.Host.Interfaces.IConsole
+		{
+			public readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+
+			public MessageHost( MelmetoConfiguration configuration ) : base( configuration )
+			{
+			}
+
+			public new DialogResult ShowDialog( string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon )
+			{
+				Messages.Add( text );
+				return DialogResult.OK;
+			}
+		}
+
+		/// <summary>Test Policy run while the configuration is invalid (no administrator mailbox yet) says what is invalid.</summary>
+		[Fact]
+		public void TestPolicy_RunWithNoAdministratorMailbox_NamesItInItsMessage()
+		{
+			using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( "" ) )
+			{
+				MessageHost host = new MessageHost( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ) );
+				RunConsole( host, window =>
+				{
+					window.ActiveConsole.Select( window.SnapIn.FindNode( window.SnapIn.Root.Owner.Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+						.Single( f => f.Configuration is Melmeto.Connectors.MailRules.Features.TestPolicy.TestPolicyConfiguration ) ) );
+					Melmeto.Console.Elements.Action run = window.ActiveConsole.ActionPane.Groups.SelectMany( g => g.ItemLinks ).Select( l => (Melmeto.Console.Elements.Action)l.Item.Tag )
+						.Single( a => a is Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions.TestPolicyAction );
+					window.SnapIn.RunAction( run );
+				} );
+				Assert.Contains( "Administrator mailbox", host.Messages.Single() );
+			}
+		}
+
 		private static void Start( MelmetoConfiguration configuration, string product, string connectorName, string capabilityName )
 		{
 			ConsoleHost host = new ConsoleHost( configuration );
