@@ -134,6 +134,12 @@ namespace Melmeto.Common.UI.Wizard
             // label to the form makes it display.
             Controls.Add(label);
             Wizard.Controls.Add(label);
+
+            // Sized to its name on one line, a long name ran on under the page (Mono's names are wider, and it
+            // does not wrap an auto-sized label): the name wraps within the column left of the page's line, in
+            // the two lines MaximumSize allows.
+            label.AutoSize = false;
+            label.Size = label.GetPreferredSize(new Size(Wizard.Controls["verticalLine"].Left - Location.X - label.Margin.Horizontal, 0));
         }
 
         /// <summary>
@@ -141,18 +147,17 @@ namespace Melmeto.Common.UI.Wizard
         /// </summary>
         private void LayoutControls()
         {
-            var y = 0;
+            var y = Location.Y;
 
             foreach (var ctrl in Controls)
             {
                 if (ctrl.Visible)
                 {
-                    // The offset is the count of visible rows so far times the label height plus
-                    // its margins, so hidden labels leave no gap. With height 26 and margins of 4,
-                    // the third visible label sits 68 pixels below Location.Y.
-                    ctrl.Location = new Point(Location.X + ctrl.Margin.Left,
-                                              Location.Y + y * (ctrl.Height + ctrl.Margin.Top + ctrl.Margin.Bottom));
-                    y++;
+                    // Each visible row goes under the rows before it with their heights and margins,
+                    // so hidden labels leave no gap. With heights of 26 and margins of 4, the third
+                    // visible label sits 68 pixels below Location.Y.
+                    ctrl.Location = new Point(Location.X + ctrl.Margin.Left, y);
+                    y += ctrl.Height + ctrl.Margin.Top + ctrl.Margin.Bottom;
                 }
             }
         }

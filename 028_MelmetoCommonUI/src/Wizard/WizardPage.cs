@@ -266,6 +266,33 @@ namespace Melmeto.Common.UI.Wizard
         {
             // This must run before any property that touches the title or description label.
             InitializeComponent();
+            descriptionBottom = pageDescription.Bottom;
+            pageDescription.SizeChanged += pageDescription_SizeChanged;
+        }
+
+        /// <summary>
+        /// The bottom of the description the pages are laid out under (its two placeholder lines), and how far
+        /// the controls below it are moved down.
+        /// </summary>
+        private readonly int descriptionBottom;
+        private int contentOffset;
+
+        /// <summary>
+        /// The description grows with its text (an AutoHeightLabel), while the pages place their controls under
+        /// two lines of it: the controls below it are kept as far below it as designed, so a longer description
+        /// (the image analyzer's first-use pages) does not run over them. They never move above their designed place.
+        /// </summary>
+        private void pageDescription_SizeChanged(object sender, EventArgs e)
+        {
+            int offset = Math.Max(0, pageDescription.Bottom - descriptionBottom);
+            foreach (Control control in Controls)
+            {
+                if (control != pageDescription && control.Dock == DockStyle.None && control.Top >= descriptionBottom + contentOffset)
+                {
+                    control.Top += offset - contentOffset;
+                }
+            }
+            contentOffset = offset;
         }
 
         #endregion

@@ -43,12 +43,15 @@ namespace Melmeto.Tests.ImageAnalyzer
 					wizard.ConfigurationManager = MMCSnapIn.ConfigurationManager;
 					RunWizard(() => result = wizard.Show(), form =>
 					{
-						// Welcome, administrator mailbox, policy overview, conditions, then the options page.
-						for (int page = 0; page < 4; page++)
+						// Welcome, administrator mailbox, policy overview, conditions, options (the screenshot), notifications.
+						for (int page = 0; page < 6; page++)
+						{
+							ShowsItsTextsApart(form);
+							if (page == 4)
+								picture = Screenshots.Save(form, Screenshots.Folder, "ImageAnalyzerFirstUseWizard");
 							UiScript.Click(form, "&Next >");
-						picture = Screenshots.Save(form, Screenshots.Folder, "ImageAnalyzerFirstUseWizard");
-						UiScript.Click(form, "&Next >");
-						UiScript.Click(form, "&Next >");
+						}
+						ShowsItsTextsApart(form);
 						UiScript.Click(form, "&Finish");
 					});
 				});
@@ -63,6 +66,20 @@ namespace Melmeto.Tests.ImageAnalyzer
 			Capability capability = configuration.FindCapability(Melmeto.Capabilities.MailRules.ImageAnalyzer.Implementation.CapabilityId);
 			Assert.Equal("Wizard Generated Image Analyzer Policy", capability.Policies.Cast<Policy>().Single().GeneralInfo.Name);
 			Assert.True((bool)configuration.Preferences["Melmeto.ConfigurationWizard.Completed"].Value);
+		}
+
+		/// <summary>
+		/// The page's texts and controls lie apart (a long description ran over them), none ends in the Designer comment's
+		/// truncation marker, and the names of the steps stay left of the page's line.
+		/// </summary>
+		private static void ShowsItsTextsApart(Form form)
+		{
+			Control page = form.Controls.Find("containerPage", false).Single().Controls.Cast<Control>().Single();
+			Control[] shown = page.Controls.Cast<Control>().Where(c => c.Visible && c.Dock == DockStyle.None).ToArray();
+			Assert.DoesNotContain(shown, c => c.Text.Contains("[rest of string was truncated]"));
+			Assert.DoesNotContain(shown, c => shown.Any(other => other != c && other.Bounds.IntersectsWith(c.Bounds)));
+			Control line = form.Controls.Find("verticalLine", false).Single();
+			Assert.All(form.Controls.OfType<Label>().Where(l => l.Tag is Melmeto.Common.UI.Wizard.WizardPage), step => Assert.True(step.Right <= line.Left, step.Text + " runs under the page"));
 		}
 	}
 }
