@@ -120,6 +120,10 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI
             lblContent.Image      = IconLibrary.ToSmallBitmap(Icons.Content);
             lblLoopDetection.Image = IconLibrary.ToSmallBitmap(Icons.LoopDetection);
             lblDeliveryOption.Image = IconLibrary.ToSmallBitmap(Icons.Delivery);
+            // The delivery options fill the width the designer gave them, in its font; a wider font (Mono's DejaVu Sans)
+            // runs their text past it, and the group would scroll over its second line. It takes the width they need,
+            // which is free beside it.
+            spnlDeliveryOption.Width = Math.Max(spnlDeliveryOption.Width, spnlDeliveryOption.PreferredSize.Width);
 
             PropertyControlMap.Add("AutoReplyOptions.Enabled", cbSendAutoResponse);
             // This matches the sub panels' enabled state to the checkbox before any configuration

@@ -904,6 +904,14 @@ namespace Melmeto.Console.Elements
                 }
                 if (DefaultTab >= 0 && DefaultTab < m_Tabs.Tabs.Count)
                     m_Tabs.SelectedTabIndex = DefaultTab;
+                // As a property sheet is as large as its largest page, the sheet grows until each tab shows its whole panel.
+                Size grow = Size.Empty;
+                foreach (PagePanel<T> panel in m_Panels)
+                {
+                    grow.Width = Math.Max(grow.Width, panel.PreferredSize.Width - m_Tabs.DisplayRectangle.Width);
+                    grow.Height = Math.Max(grow.Height, panel.PreferredSize.Height - m_Tabs.DisplayRectangle.Height);
+                }
+                Size += grow;
             }
             base.OnLoad(e);
         }

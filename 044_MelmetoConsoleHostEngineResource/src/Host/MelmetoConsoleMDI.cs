@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraNavBar;
 using Melmeto.Console.Elements;
@@ -30,6 +31,24 @@ namespace Melmeto.Console.Host.Engine
         private readonly ToolStripButton btnTBBack;
         private readonly ToolStripButton btnTBForward;
         private readonly ToolStripButton btnTBGoUp;
+
+        /// <summary>
+        /// The panels are laid out for a font of 6 x 13 pixels (their AutoScaleDimensions) and scale by their font.
+        /// Mono's default font (8.25pt DejaVu Sans) measures 7 x 14, so every panel grew by a sixth; and a panel made
+        /// inside another (019's Auto-Response groups, 008's operation list on the Sent Items status tab) scaled
+        /// itself as it was made, before its host gave it its designed size, and kept that size around its grown
+        /// controls (a small box with scroll bars, a grid short of its tab). The default font, which Mono keeps in
+        /// its theme, becomes the default family at 7.5pt, which measures 6 x 13 as 028 MelmetoForm's dialog font
+        /// does: nothing scales, and the panels keep the layout they were made with.
+        /// </summary>
+        static MelmetoConsoleMDI()
+        {
+            Type theme = typeof(Control).Assembly.GetType("System.Windows.Forms.Theme");
+            Type engine = typeof(Control).Assembly.GetType("System.Windows.Forms.ThemeEngine");
+            if (theme != null && engine != null)
+                theme.GetField("default_font", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(engine.GetProperty("Current").GetValue(null, null), new Font(Control.DefaultFont.FontFamily, 7.5f));
+        }
 
         public MelmetoConsoleMDI(ConsoleHost host, MMCSnapIn snapIn)
         {

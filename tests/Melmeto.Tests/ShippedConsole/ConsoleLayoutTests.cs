@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -17,12 +18,19 @@ namespace Melmeto.Tests.ShippedConsole
 	/// </summary>
 	public class ConsoleLayoutTests : ConsoleTest
 	{
-		private static void Run( System.Action<MelmetoConsoleMDI, Connector> test )
+		private static void Run( System.Action<MelmetoConsoleMDI, Connector> test, System.Action<Connector> prepare = null )
 		{
 			using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( "" ) )
 			{
-				MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
+				// As the console gets it from the configuration service: a new installation's configuration, saved and loaded.
+				MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+				var saved = new System.IO.MemoryStream();
+				MelmetoConfiguration.Create( declaration ).Save( saved );
+				saved.Position = 0;
+				MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
 				Connector connector = configuration.Connectors.Cast<Connector>().Single();
+				if( prepare != null )
+					prepare( connector );
 				RunConsole( new ConsoleHost( configuration ), window =>
 				{
 					window.ActiveConsole.Select( window.SnapIn.FindNode( connector ) );
@@ -73,6 +81,101 @@ namespace Melmeto.Tests.ShippedConsole
 				Policy policy = connector.Capabilities.Cast<Capability>().SelectMany( c => c.Policies.Cast<Policy>() ).Single();
 				Assert.NotNull( window.SnapIn.FindNode( policy ) );
 			} );
+		}
+
+		[Fact]
+		public void AutoResponseAndStoreUpdateStatusTabs_ShowEachBoxInsideItsGroup()
+		{
+			Policy policy = null;
+			Run( ( window, connector ) =>
+			{
+				Control autoResponse = ShowTab( window, policy, "Auto-Response" );
+				foreach( string box in new[] { "txtSenderAddress", "txtSubject", "cbPerRecipient" } )
+					AssertShown( autoResponse.Controls.Find( box, true ).Single() );
+
+				var storeUpdate = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+					.Single( f => f.Configuration is Melmeto.Connectors.MailRules.Features.StoreUpdate.Configuration );
+				Control status = ShowTab( window, storeUpdate, "Store Update Feature Status" );
+				Control retention = status.Controls.Find( "retentionPeriod", true ).Single();
+				AssertShown( retention );
+				Assert.True( retention.Width >= 46, "The retention box is " + retention.Width + " wide, less than designed" );
+				foreach( string label in new[] { "retentionLabel", "dayLabel" } )
+					Assert.False( retention.Bounds.IntersectsWith( status.Controls.Find( label, true ).Single().Bounds ), label + " covers the retention box" );
+				Assert.Equal( status.ClientSize.Width, status.Controls.Find( "operationInspectorControl1", true ).Single().Width );
+			}, connector =>
+			{
+				Capability autoResponder = connector[Melmeto.Tests.AutoResponder.AutoResponderAgentTests.AutoResponderCapabilityId];
+				policy = autoResponder.Settings.CreatePolicy( "Away" );
+				autoResponder.Policies.Add( policy );
+			} );
+		}
+
+		[Fact]
+		public void ContentFilteringAndSenderBlockListSheets_ShowTheRejectResponse_WhichTheSheetSaves()
+		{
+			Run( ( window, connector ) =>
+			{
+				var rules = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Select( f => f.Configuration )
+					.OfType<Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.Configuration>().Single();
+				foreach( var provider in new Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RulesProvider[] {
+					rules.Providers.OfType<Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFiltering.ContentFilteringRulesProvider>().Single(),
+					rules.Providers.OfType<Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider>().Single() } )
+				{
+					Exception failure = null;
+					Timer timer = new Timer { Interval = 300 };
+					timer.Tick += delegate
+					{
+						Form sheet = Application.OpenForms.Cast<Form>().LastOrDefault( f => f.GetType().Name == "ProviderSheet" && f.Visible );
+						if( sheet == null )
+							return;
+						timer.Stop();
+						try
+						{
+							AssertShown( sheet.Controls.Find( "replyCodeEditor", true ).Single() );
+							Control response = sheet.Controls.Find( "responseEditor", true ).Single();
+							AssertShown( response );
+							AssertShown( sheet.Controls.Find( "cbProcessNoMoreRules", true ).Single() );
+							response.Text = "554 Not welcome here";
+							sheet.AcceptButton.PerformClick();
+						}
+						catch( Exception ex )
+						{
+							failure = ex;
+							sheet.DialogResult = DialogResult.Cancel;
+						}
+					};
+					timer.Start();
+					window.SnapIn.FindNode( provider ).Node.ShowSheet();
+					timer.Dispose();
+					if( failure != null )
+						throw new Exception( provider.GetType().Name + ": " + failure.Message, failure );
+					Assert.Equal( "554 Not welcome here", ( (Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RejectMessageActionSettings)provider.ActionsList[0].Settings ).RejectResponce );
+				}
+			} );
+		}
+
+		/// <summary>Selects the object's node and the tab of that caption in its view, and gives the tab's panel.</summary>
+		private static Control ShowTab( MelmetoConsoleMDI window, PPEObject owner, string caption )
+		{
+			window.ActiveConsole.Select( window.SnapIn.FindNode( owner ) );
+			var view = (Melmeto.Console.Elements.ViewControl)( (Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView ).Control;
+			DevComponents.DotNetBar.TabItem tab = view.Tabs.Tabs.Single( t => t.Text == caption );
+			view.Tabs.SelectedTab = tab;
+			Screenshots.Pump();
+			return tab.AttachedControl;
+		}
+
+		/// <summary>The control has a size and lies whole inside each control that holds it, none of which scrolls.</summary>
+		private static void AssertShown( Control control )
+		{
+			Assert.True( control.Width > 0 && control.Height > 0, control.Name + " is " + control.Size );
+			for( Control parent = control.Parent; !( parent is Form ); parent = parent.Parent )
+			{
+				Rectangle bounds = parent.RectangleToClient( control.RectangleToScreen( control.ClientRectangle ) );
+				Assert.True( parent.ClientRectangle.Contains( bounds ), control.Name + " at " + bounds + " lies outside " + parent.GetType().Name + " " + parent.ClientRectangle );
+				ScrollableControl scrolled = parent as ScrollableControl;
+				Assert.False( scrolled != null && ( scrolled.HorizontalScroll.Visible || scrolled.VerticalScroll.Visible ), parent.GetType().Name + " around " + control.Name + " scrolls" );
+			}
 		}
 	}
 }

@@ -113,6 +113,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
             settingsPanel.Dock = DockStyle.Fill;
             settingsHost.Controls.Add(settingsPanel);
             settingsPanel.EnsureLoaded(hint);
+            // The rules pages give the picker a row as high as the picker (a table of auto-sized rows): it is as high
+            // as the settings panel it shows, and the rows under it move down.
+            if (Dock == DockStyle.None)
+                Height = actionTypeEditor.Height + settingsPanel.PreferredSize.Height;
         }
 
         private static AntiSpamAction CreateAction(AntiSpamActionType type, RulesProvider owner)

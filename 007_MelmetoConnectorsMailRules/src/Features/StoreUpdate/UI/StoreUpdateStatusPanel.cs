@@ -119,8 +119,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             // 
             // dayLabel
             // 
-            this.dayLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-                                                                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.dayLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.dayLabel.AutoSize = true;
             this.dayLabel.Location = new System.Drawing.Point(223, 426);
             this.dayLabel.Name = "dayLabel";
@@ -131,8 +130,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             // retentionPeriod
             // 
             this.retentionPeriod.AllowEmptyState = false;
-            this.retentionPeriod.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-                                                                                | System.Windows.Forms.AnchorStyles.Right)));
+            this.retentionPeriod.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             // 
             // 
             // 
@@ -148,8 +146,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             // 
             // retentionLabel
             // 
-            this.retentionLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-                                                                               | System.Windows.Forms.AnchorStyles.Right)));
+            this.retentionLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.retentionLabel.Location = new System.Drawing.Point(3, 426);
             this.retentionLabel.Name = "retentionLabel";
             this.retentionLabel.Padding = new System.Windows.Forms.Padding(20, 0, 0, 0);
