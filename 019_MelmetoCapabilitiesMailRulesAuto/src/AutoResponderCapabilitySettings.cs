@@ -37,7 +37,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
 
 	// This class defines the settings that are relevant to a configured instance of this capability.
 	[XmlRoot("Settings")]
-	public class AutoResponderCapabilitySettings : CapabilitySettings, ITemplateGalleryHost, IConsoleActionClient
+	public class AutoResponderCapabilitySettings : CapabilitySettings, ITemplateGalleryHost2, IConsoleActionClient
 	{
 		//
 		// Properties that exist only for building a Settings and don't require serialisation
@@ -238,6 +238,15 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders
 		public void Serialize(TemplateHolder item, bool fUpdateIcon)
 		{
 			GalleryHelper.Serialize(item, this, fUpdateIcon);
+		}
+
+		/// <summary>
+		/// The picture of the template, drawn by the connector's gallery host as it draws its own templates (the
+		/// template designer's HTML preview).
+		/// </summary>
+		public Bitmap GetPreview(TemplateHolder holder)
+		{
+			return ((ITemplateGalleryHost2)Capability.Connector.Settings).GetPreview(holder);
 		}
 
 		#endregion

@@ -27,6 +27,7 @@ namespace Melmeto.Data.Templates
         }
 
         /// <summary>The time stamp the template writes; set by the caller for one run.</summary>
+        [FragmentType(typeof(FormatableDateFragment))]
         public virtual DateTime Now
         {
             get { return _now; }

@@ -219,7 +219,9 @@ namespace DevComponents.DotNetBar
 
         internal override bool UpdateToolStripItem(ToolStripItem stripItem)
         {
-            stripItem.Text = Text;
+            // As the bar draws a button: the text's markup line breaks as lines, the image above them with ImagePosition Top.
+            stripItem.Text = Text == null ? null : Text.Replace("<br/>", "\n");
+            if (ImagePosition == eImagePosition.Top) stripItem.TextImageRelation = TextImageRelation.ImageAboveText;
             stripItem.Image = Image;
             stripItem.Enabled = Enabled;
             stripItem.ToolTipText = Tooltip;

@@ -1,0 +1,102 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+using Melmeto.Capabilities.MailRules.AutoResponders.UI;
+using Melmeto.Common.Gallery.Feature.UI;
+using Melmeto.Common.UI.DotNetBar.AdvTree;
+using Melmeto.Console.Elements;
+using Melmeto.Console.Host.Engine;
+using Melmeto.ManagementConsole;
+using Melmeto.PolicyProcessingEngine;
+using Melmeto.Tests.Gallery;
+using Melmeto.Tests.MailRules;
+using Melmeto.Tests.Shared;
+using Melmeto.Tests.UI;
+using Xunit;
+using Node = Melmeto.Common.UI.DotNetBar.AdvTree.Node;
+
+namespace Melmeto.Tests.AutoResponder
+{
+	/// <summary>
+	/// P6/S3: the auto responder's templates in the console of a fresh install: the Automatic reply wizard's template page
+	/// and the created policy's Template tab draw the chosen template.
+	/// </summary>
+	public class AutoResponderTemplateTests : ConsoleTest, IClassFixture<MailRulesDeclaration>
+	{
+		/// <summary>Whether the preview control draws anything dark (the template's text) on its white ground.</summary>
+		internal static bool Inked( PreviewControl preview )
+		{
+			using( var drawn = new Bitmap( preview.Width, preview.Height ) )
+			{
+				preview.DrawToBitmap( drawn, new Rectangle( 0, 0, drawn.Width, drawn.Height ) );
+				return Enumerable.Range( 0, drawn.Width * drawn.Height ).Any( i => drawn.GetPixel( i % drawn.Width, i / drawn.Width ).GetBrightness() < 0.5f );
+			}
+		}
+
+		[Fact]
+		public void AutomaticReplyWizard_PreviewsTheChosenTemplate_AsDoesThePolicysTemplateTab()
+		{
+			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
+			Capability capability = configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId );
+			ScenarioDeclaration scenario = capability.Declaration.Scenarios.Cast<ScenarioDeclaration>().Single( s => s.Name == "Automatic reply" );
+			RunConsole( configuration, snapIn =>
+			{
+				bool wizardInked = false;
+				var action = new Melmeto.Connectors.MailRules.UI.Actions.LaunchScenarioWizardAction( scenario, capability ) { SnapIn = snapIn };
+				RunWizard( action.Fire, form =>
+				{
+					AdvTree templates = null;
+					for( int page = 0; page < 8 && templates == null; page++ )
+					{
+						UiScript.Click( form, "&Next >" );
+						templates = ShippedTemplatesTests.Descendants( form ).OfType<AdvTree>().FirstOrDefault( t => t.Name == "templatesList" && t.Visible );
+					}
+					Node sales = templates.Nodes.Cast<Node>().SelectMany( n => n.Nodes.Cast<Node>() ).Single( n => n.Text == "Sales Auto Response" );
+					templates.SelectNode( sales, eTreeAction.Mouse );
+					Screenshots.Save( form, Screenshots.Folder, "AutomaticReplyTemplatePreview" );
+					wizardInked = Inked( ShippedTemplatesTests.Descendants( form ).OfType<PreviewControl>().Single( p => p.Visible ) );
+					while( !form.Controls.OfType<Button>().Any( b => b.Text == "&Finish" && b.Visible ) )
+						UiScript.Click( form, "&Next >" );
+					UiScript.Click( form, "&Finish" );
+				} );
+				Assert.True( wizardInked );
+
+				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				window.ActiveConsole.Select( snapIn.FindNode( capability.Policies.Cast<Policy>().Single() ) );
+				var view = (ViewControl)( (FormView)window.ActiveConsole.CurrentView ).Control;
+				var tab = view.Panels.OfType<AutoResponderTemplatePreviewPanel>().Single();
+				view.Tabs.SelectedTabIndex = view.Panels.IndexOf( tab );
+				Screenshots.Save( window, Screenshots.Folder, "AutoResponderPolicyTemplateTab" );
+				Assert.True( Inked( ShippedTemplatesTests.Descendants( tab ).OfType<PreviewControl>().Single() ) );
+			} );
+		}
+
+		/// <summary>
+		/// The auto responder's template editor (019) shows its Save &amp; Close on its Actions bar, and Save &amp; Close keeps the
+		/// edited text in the library's package.
+		/// </summary>
+		[Fact]
+		public void TemplateEditor_ShowsSaveAndClose_WhichKeepsTheEditedTextInTheLibrary()
+		{
+			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
+			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
+			var sales = gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
+			bool saved = false;
+			UiScript.OnModal( "Template Editor", () => saved = Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
+			{
+				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				box.Text = box.Text.Replace( "Thank you for contacting our", "Thank you for writing to our" );
+				box.Modified = true;
+				ToolStripItem saveClose = ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) );
+				Screenshots.Save( editor, Screenshots.Folder, "AutoResponseTemplateEditor" );
+				Assert.False( saveClose.IsOnOverflow, "Save & Close lies on its bar's overflow" );
+				saveClose.PerformClick();
+			} );
+			Assert.True( saved );
+			sales.GalleryEntry = null;
+			Assert.Contains( "Thank you for writing to our", ( (Melmeto.Data.Templates.Template)sales.GalleryEntry ).HtmlPart.ToString() );
+		}
+	}
+}
