@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using Melmeto.Common.Gallery;
+using Melmeto.Compression.FileSystem;
+using Melmeto.Compression.Zip;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Feature;
 using Melmeto.TemplateEditor.Templates;
@@ -186,12 +189,12 @@ namespace Melmeto.Common.Gallery.Feature
 
         /// <summary>
         /// Lists a package of the library folder under the name and category its manifest gives;
-        /// null when the package cannot be read.
+        /// null when the package cannot be read or holds another kind of item than the host's.
         /// </summary>
         private TemplateHolder AddPackage(string file)
         {
             var reader = new TemplateReader(file);
-            if (!reader.IsValid)
+            if (!reader.IsValid || !IsHostsKind(file))
             {
                 return null;
             }
@@ -211,6 +214,28 @@ namespace Melmeto.Common.Gallery.Feature
             category.Templates.Add(holder);
             holder.Category = category;
             return holder;
+        }
+
+        /// <summary>
+        /// Whether the package holds an item of the host's kind: the gallery item type its root manifest names is the
+        /// host's (one of them, for a host of several kinds), or it names none.
+        /// </summary>
+        private bool IsHostsKind(string file)
+        {
+            var archive = new ZipArchive(new DiskFile(file));
+            if (!TemplateReader.FileExists(archive, "manifest.xml"))
+            {
+                return true;
+            }
+            var manifest = new XmlDocument();
+            using (Stream stream = TemplateReader.OpenArchiveReadStream(archive, "manifest.xml"))
+            {
+                manifest.Load(stream);
+            }
+            XmlElement element = manifest.DocumentElement["GalleryItemType"];
+            Guid itemType = element == null ? Guid.Empty : new Guid(element.InnerText);
+            var host3 = Host as ITemplateGalleryHost3;
+            return itemType == Guid.Empty || Array.IndexOf(host3 != null ? host3.ItemTypes : new[] { Host.ItemType }, itemType) >= 0;
         }
 
         public Category FindCategory(string name)

@@ -65,12 +65,22 @@ namespace Melmeto.Tests.Gallery
 			return writer.BaseWriter.ToString();
 		}
 
+		/// <summary>
+		/// Each gallery lists the shipped templates of its kind (the item type of its host): the connector's, which disclaimer
+		/// policies pick from, no auto responses (opened as disclaimers, their preview threw), the auto responder's only those.
+		/// </summary>
 		[Fact]
 		public void FreshInstall_ListsTheShippedTemplates_WhichRenderWithTheSendersFields()
 		{
-			Configuration gallery = Gallery( FreshInstall() );
+			MelmetoConfiguration configuration = FreshInstall();
+			Configuration gallery = Gallery( configuration );
+			var autoResponses = (Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Configuration.FeatureId ).Configuration;
 
-			Assert.Equal( new[] { "Auto Responses", "Disclaimers", "Signatures" }, gallery.Categories.Select( c => c.Name ).OrderBy( n => n ) );
+			Assert.Equal( new[] { "Disclaimers", "Signatures" }, gallery.Categories.Select( c => c.Name ).OrderBy( n => n ) );
+			Assert.Equal( "Auto Responses", autoResponses.Categories.Single().Name );
+			Assert.Equal( new[] { "Blank Template", "CV Resume Acknowledgement", "Ethical Walls Template", "Sales Auto Response" },
+				autoResponses.Categories.Single().Templates.Select( t => t.Name ).OrderBy( n => n ) );
 			Assert.Equal( new[] { "Green Signature", "Melmeto External", "Orbit Signature", "Tapestry Signature", "galmeZa Signature" },
 				gallery.FindCategory( "Signatures" ).Templates.Select( t => t.Name ).OrderBy( n => n, StringComparer.Ordinal ) );
 			TemplateHolder orbit = gallery.FindCategory( "Signatures" ).Templates.Single( t => t.Name == "Orbit Signature" );
@@ -90,7 +100,7 @@ namespace Melmeto.Tests.Gallery
 		{
 			Configuration gallery = Gallery( FreshInstall() );
 			var checkedFiles = new List<string>();
-			foreach( TemplateHolder holder in gallery.Categories.Where( c => c.Name != "Auto Responses" ).SelectMany( c => c.Templates ) )
+			foreach( TemplateHolder holder in gallery.Categories.SelectMany( c => c.Templates ) )
 				Render( (Template)holder.GalleryEntry, "alice@example.com", ( sender, args ) => checkedFiles.Add( args.Filename ) );
 			Assert.Equal( 13, checkedFiles.Count );
 			Assert.All( checkedFiles, file => Assert.True( File.Exists( file ), file ) );
@@ -168,7 +178,7 @@ namespace Melmeto.Tests.Gallery
 						UiScript.Click( form, "&Next >" );
 					// Template Selection: the library's categories and templates; the user picks the Orbit signature.
 					var templates = UiScript.Find<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>( form, "templatesList" );
-					Assert.Equal( new[] { "Auto Responses", "Disclaimers", "Signatures" }, templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().Select( n => n.Text ).OrderBy( n => n ) );
+					Assert.Equal( new[] { "Disclaimers", "Signatures" }, templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().Select( n => n.Text ).OrderBy( n => n ) );
 					var orbit = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().SelectMany( n => n.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>() ).Single( n => n.Text == "Orbit Signature" );
 					templates.SelectNode( orbit, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse );
 					Screenshots.Save( form, Screenshots.Folder, "TemplateSelection" );
