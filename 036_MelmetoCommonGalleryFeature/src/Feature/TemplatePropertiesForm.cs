@@ -39,7 +39,7 @@ namespace Melmeto.Common.Gallery.Feature
             }
             _category.SelectedItem = template.Category;
 
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            var ok = new Button { Text = "OK" };
             ok.SetBounds(172, 84, 75, 23);
             ok.Click += OkClick;
             var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
@@ -59,7 +59,6 @@ namespace Melmeto.Common.Gallery.Feature
                  TemplateLibraryHelper.GenerateUniqueName(category, name) != name))
             {
                 MessageBox.Show(this, name.Length == 0 ? "Enter a name for the template." : "Another template of this category has that name.", Text);
-                DialogResult = DialogResult.None;
                 return;
             }
 
@@ -70,6 +69,9 @@ namespace Melmeto.Common.Gallery.Feature
                 _template.Category = category;
             }
             _template.Name = name;
+            // OK closes the dialog only with an accepted name: Mono closes a modal form as soon as its button's
+            // DialogResult is set, and setting it back to None in Click does not keep it open.
+            DialogResult = DialogResult.OK;
         }
     }
 }

@@ -103,6 +103,44 @@ namespace Melmeto.Tests.Gallery
 			}
 		}
 
+		/// <summary>
+		/// A template's Properties dialog: OK with the name cleared says that a name is needed and the dialog stays open, so
+		/// the name can be put right in place; OK with a name then takes it.
+		/// </summary>
+		[Fact]
+		public void PropertiesDialogStaysOpenWithoutAName_AndTakesTheNameGivenThen()
+		{
+			var category = new Category("Sales");
+			new Configuration { Host = new LibraryHost(_library) }.Categories.Add(category);
+			var holder = new TemplateHolder("Offer");
+			category.Templates.Add(holder);
+			int clicks = 0;
+			bool accepted;
+			using (var properties = new Timer { Interval = 100 })
+			using (var messages = new Timer { Interval = 100 })
+			{
+				// The user's steps: OK with no name, the message closed, OK with a name.
+				properties.Tick += delegate
+				{
+					Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Controls.OfType<TextBox>().Any());
+					if (form == null) return;
+					form.Controls.OfType<TextBox>().Single().Text = clicks++ == 0 ? "" : "Offer 2";
+					((Button)form.AcceptButton).PerformClick();
+				};
+				messages.Tick += delegate
+				{
+					Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !f.Controls.OfType<TextBox>().Any());
+					if (message != null) message.Close();
+				};
+				properties.Start();
+				messages.Start();
+				accepted = TemplateLibraryHelper.ShowPropertiesDialog(holder, null);
+			}
+			Assert.Equal(2, clicks);
+			Assert.True(accepted);
+			Assert.Equal("Offer 2", holder.Name);
+		}
+
 		// The gallery host of a connector, over one library folder.
 		private class LibraryHost : ITemplateGalleryHost
 		{
