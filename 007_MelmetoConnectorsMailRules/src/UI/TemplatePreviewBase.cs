@@ -295,14 +295,16 @@ namespace Melmeto.Connectors.MailRules.UI
         // As the first-use wizard's preview page does, a policy without a template has nothing to edit.
         private void buttonEdit_Click(object sender, EventArgs e)
         {
-            if (Template != null)
-                TemplateLibraryHelper.Edit(Template, this);
+            // The tab shows the template as saved (and below, as renamed): it hears only the changes of the template it
+            // had when its owner was set, not those of one picked since from the library.
+            if (Template != null && TemplateLibraryHelper.Edit(Template, this))
+                UIFromConfiguration(UpdateHint.Redraw);
         }
 
         private void buttonProperties_Click(object sender, EventArgs e)
         {
-            if (Template != null)
-                TemplateLibraryHelper.ShowPropertiesDialog(Template, this);
+            if (Template != null && TemplateLibraryHelper.ShowPropertiesDialog(Template, this))
+                UIFromConfiguration(UpdateHint.Redraw);
         }
 
         private void buttonGallery_Click(object sender, EventArgs e)

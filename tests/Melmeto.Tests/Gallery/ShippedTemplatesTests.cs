@@ -233,6 +233,61 @@ namespace Melmeto.Tests.Gallery
 			} );
 		}
 
+		/// <summary>
+		/// A disclaimer policy's Template tab after another template was picked from its Template Library: Edit Template
+		/// changes that template's text, and on OK the tab draws the template as saved.
+		/// </summary>
+		[Fact]
+		public void PolicysTemplateTab_DrawsATemplatePickedFromTheLibrary_AsEditedThen()
+		{
+			MelmetoConfiguration configuration = FreshInstall();
+			Capability capability = configuration.FindCapability( Melmeto.Connectors.MailRules.Disclaimers.Implementation.CapablityGuid );
+			Policy policy = capability.Settings.CreatePolicy( "Sales" );
+			capability.Policies.Add( policy );
+			( (Melmeto.Connectors.MailRules.Disclaimers.Configuration)policy.Configuration ).TemplateId = Gallery( configuration ).FindCategory( "Signatures" ).Templates.Single( t => t.Name == "Green Signature" ).Id;
+			RunConsole( configuration, snapIn =>
+			{
+				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				window.ActiveConsole.Select( snapIn.FindNode( policy ) );
+				var tab = ( (ViewControl)( (FormView)window.ActiveConsole.CurrentView ).Control ).Panels.OfType<Melmeto.Connectors.MailRules.UI.TemplatePreviewBase>().Single();
+				Func<string, Melmeto.Console.Elements.Action> action = name => tab.Actions.Cast<object>().OfType<Melmeto.Console.Elements.Action>().Single( a => a.Name == name );
+
+				Func<Exception> failure = OnDialog<MelmetoConsoleForm<Policy>>( form =>
+				{
+					var templates = UiScript.Find<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>( form, "templatesList" );
+					templates.SelectNode( templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().SelectMany( n => n.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>() )
+						.Single( n => n.Text == "Orbit Signature" ), Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse );
+					( (Button)form.AcceptButton ).PerformClick();
+				} );
+				snapIn.RunAction( action( "Template Library" ) );
+				Check( failure );
+				var preview = Descendants( tab ).OfType<Melmeto.Common.Gallery.Feature.UI.PreviewControl>().Single();
+				string picked = Picture( preview );
+
+				failure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor =>
+				{
+					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+					box.Text = box.Text.Replace( "Tel: {Telephone}", "Telephone number: {Telephone}" );
+					box.Modified = true;
+					editor.AcceptButton.PerformClick();
+				} );
+				snapIn.RunAction( action( "Edit Template" ) );
+				Check( failure );
+				Screenshots.Save( window, Screenshots.Folder, "PolicyTemplateTabEdited" );
+				Assert.NotEqual( picked, Picture( preview ) );
+			} );
+		}
+
+		/// <summary>The pixels the control draws, as text.</summary>
+		private static string Picture( Control control )
+		{
+			using( var drawn = new System.Drawing.Bitmap( control.Width, control.Height ) )
+			{
+				control.DrawToBitmap( drawn, new System.Drawing.Rectangle( 0, 0, drawn.Width, drawn.Height ) );
+				return string.Join( ",", Enumerable.Range( 0, drawn.Width * drawn.Height ).Select( i => drawn.GetPixel( i % drawn.Width, i / drawn.Width ).ToArgb() ) );
+			}
+		}
+
 		private sealed class FixedCategorizer : Categorizer
 		{
 			private readonly Dictionary<string, object> _values;
