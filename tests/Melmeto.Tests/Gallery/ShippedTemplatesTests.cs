@@ -65,12 +65,22 @@ namespace Melmeto.Tests.Gallery
 			return writer.BaseWriter.ToString();
 		}
 
+		/// <summary>
+		/// Each gallery lists the shipped templates of its kind (the item type of its host): the connector's, which disclaimer
+		/// policies pick from, no auto responses (opened as disclaimers, their preview threw), the auto responder's only those.
+		/// </summary>
 		[Fact]
 		public void FreshInstall_ListsTheShippedTemplates_WhichRenderWithTheSendersFields()
 		{
-			Configuration gallery = Gallery( FreshInstall() );
+			MelmetoConfiguration configuration = FreshInstall();
+			Configuration gallery = Gallery( configuration );
+			var autoResponses = (Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Configuration.FeatureId ).Configuration;
 
-			Assert.Equal( new[] { "Auto Responses", "Disclaimers", "Signatures" }, gallery.Categories.Select( c => c.Name ).OrderBy( n => n ) );
+			Assert.Equal( new[] { "Disclaimers", "Signatures" }, gallery.Categories.Select( c => c.Name ).OrderBy( n => n ) );
+			Assert.Equal( "Auto Responses", autoResponses.Categories.Single().Name );
+			Assert.Equal( new[] { "Blank Template", "CV Resume Acknowledgement", "Ethical Walls Template", "Sales Auto Response" },
+				autoResponses.Categories.Single().Templates.Select( t => t.Name ).OrderBy( n => n ) );
 			Assert.Equal( new[] { "Green Signature", "Melmeto External", "Orbit Signature", "Tapestry Signature", "galmeZa Signature" },
 				gallery.FindCategory( "Signatures" ).Templates.Select( t => t.Name ).OrderBy( n => n, StringComparer.Ordinal ) );
 			TemplateHolder orbit = gallery.FindCategory( "Signatures" ).Templates.Single( t => t.Name == "Orbit Signature" );
@@ -90,7 +100,7 @@ namespace Melmeto.Tests.Gallery
 		{
 			Configuration gallery = Gallery( FreshInstall() );
 			var checkedFiles = new List<string>();
-			foreach( TemplateHolder holder in gallery.Categories.Where( c => c.Name != "Auto Responses" ).SelectMany( c => c.Templates ) )
+			foreach( TemplateHolder holder in gallery.Categories.SelectMany( c => c.Templates ) )
 				Render( (Template)holder.GalleryEntry, "alice@example.com", ( sender, args ) => checkedFiles.Add( args.Filename ) );
 			Assert.Equal( 13, checkedFiles.Count );
 			Assert.All( checkedFiles, file => Assert.True( File.Exists( file ), file ) );
@@ -168,7 +178,7 @@ namespace Melmeto.Tests.Gallery
 						UiScript.Click( form, "&Next >" );
 					// Template Selection: the library's categories and templates; the user picks the Orbit signature.
 					var templates = UiScript.Find<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>( form, "templatesList" );
-					Assert.Equal( new[] { "Auto Responses", "Disclaimers", "Signatures" }, templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().Select( n => n.Text ).OrderBy( n => n ) );
+					Assert.Equal( new[] { "Disclaimers", "Signatures" }, templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().Select( n => n.Text ).OrderBy( n => n ) );
 					var orbit = templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().SelectMany( n => n.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>() ).Single( n => n.Text == "Orbit Signature" );
 					templates.SelectNode( orbit, Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse );
 					Screenshots.Save( form, Screenshots.Folder, "TemplateSelection" );
@@ -221,6 +231,61 @@ namespace Melmeto.Tests.Gallery
 				Check( tabFailure );
 				Assert.Contains( "Phone: {Telephone}", shownText );
 			} );
+		}
+
+		/// <summary>
+		/// A disclaimer policy's Template tab after another template was picked from its Template Library: Edit Template
+		/// changes that template's text, and on OK the tab draws the template as saved.
+		/// </summary>
+		[Fact]
+		public void PolicysTemplateTab_DrawsATemplatePickedFromTheLibrary_AsEditedThen()
+		{
+			MelmetoConfiguration configuration = FreshInstall();
+			Capability capability = configuration.FindCapability( Melmeto.Connectors.MailRules.Disclaimers.Implementation.CapablityGuid );
+			Policy policy = capability.Settings.CreatePolicy( "Sales" );
+			capability.Policies.Add( policy );
+			( (Melmeto.Connectors.MailRules.Disclaimers.Configuration)policy.Configuration ).TemplateId = Gallery( configuration ).FindCategory( "Signatures" ).Templates.Single( t => t.Name == "Green Signature" ).Id;
+			RunConsole( configuration, snapIn =>
+			{
+				MelmetoConsoleMDI window = Application.OpenForms.OfType<MelmetoConsoleMDI>().Single();
+				window.ActiveConsole.Select( snapIn.FindNode( policy ) );
+				var tab = ( (ViewControl)( (FormView)window.ActiveConsole.CurrentView ).Control ).Panels.OfType<Melmeto.Connectors.MailRules.UI.TemplatePreviewBase>().Single();
+				Func<string, Melmeto.Console.Elements.Action> action = name => tab.Actions.Cast<object>().OfType<Melmeto.Console.Elements.Action>().Single( a => a.Name == name );
+
+				Func<Exception> failure = OnDialog<MelmetoConsoleForm<Policy>>( form =>
+				{
+					var templates = UiScript.Find<Melmeto.Common.UI.DotNetBar.AdvTree.AdvTree>( form, "templatesList" );
+					templates.SelectNode( templates.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>().SelectMany( n => n.Nodes.Cast<Melmeto.Common.UI.DotNetBar.AdvTree.Node>() )
+						.Single( n => n.Text == "Orbit Signature" ), Melmeto.Common.UI.DotNetBar.AdvTree.eTreeAction.Mouse );
+					( (Button)form.AcceptButton ).PerformClick();
+				} );
+				snapIn.RunAction( action( "Template Library" ) );
+				Check( failure );
+				var preview = Descendants( tab ).OfType<Melmeto.Common.Gallery.Feature.UI.PreviewControl>().Single();
+				string picked = Picture( preview );
+
+				failure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor =>
+				{
+					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+					box.Text = box.Text.Replace( "Tel: {Telephone}", "Telephone number: {Telephone}" );
+					box.Modified = true;
+					editor.AcceptButton.PerformClick();
+				} );
+				snapIn.RunAction( action( "Edit Template" ) );
+				Check( failure );
+				Screenshots.Save( window, Screenshots.Folder, "PolicyTemplateTabEdited" );
+				Assert.NotEqual( picked, Picture( preview ) );
+			} );
+		}
+
+		/// <summary>The pixels the control draws, as text.</summary>
+		private static string Picture( Control control )
+		{
+			using( var drawn = new System.Drawing.Bitmap( control.Width, control.Height ) )
+			{
+				control.DrawToBitmap( drawn, new System.Drawing.Rectangle( 0, 0, drawn.Width, drawn.Height ) );
+				return string.Join( ",", Enumerable.Range( 0, drawn.Width * drawn.Height ).Select( i => drawn.GetPixel( i % drawn.Width, i / drawn.Width ).ToArgb() ) );
+			}
 		}
 
 		private sealed class FixedCategorizer : Categorizer
