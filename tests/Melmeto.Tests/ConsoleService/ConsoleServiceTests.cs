@@ -127,7 +127,7 @@ namespace Melmeto.Tests.ConsoleService
 			m_host.SaveConfiguration( false );
 			m_window.ActiveConsole.Select( m_window.SnapIn.Root.ScopeNode );
 			OperationInspectorControl diagnostics = (OperationInspectorControl)((ViewControl)((FormView)m_window.ActiveConsole.CurrentView).Control).Panels.Single();
-			ListView operations = diagnostics.ListView;
+			OperationListView operations = diagnostics.ListView;
 
 			string shown = null;
 			Timer timer = new Timer { Interval = 100 };
@@ -150,6 +150,12 @@ namespace Melmeto.Tests.ConsoleService
 				ListViewItem saving = Enumerable.Range( 0, operations.VirtualListSize ).Select( n => operations.Items[n] ).FirstOrDefault( item => item.SubItems[1].Text == "Saving updated configuration" );
 				if( saving == null )
 					continue;
+				// The user pauses the busy list first: an operation stored meanwhile (the save's backup) moves its rows.
+				if( !operations.Paused )
+				{
+					operations.Paused = true;
+					continue;
+				}
 				operations.FocusedItem = saving;
 				typeof( Control ).GetMethod( "OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( operations, new object[] { EventArgs.Empty } );
 			}
