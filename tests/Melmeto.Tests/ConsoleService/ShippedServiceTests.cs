@@ -119,13 +119,17 @@ namespace Melmeto.Tests.ConsoleService
 			}
 		}
 
-		/// <summary>The operations the root's view lists, once it lists the saving one.</summary>
+		/// <summary>
+		/// The operations the root's view lists, once it lists the saving one and none still runs (P1, stopped next, keeps
+		/// no record of an operation it stops in: the later start would list it blank).
+		/// </summary>
 		private void ShowRoot( MelmetoConsoleMDI window )
 		{
 			Responsive( () => window.ActiveConsole.Select( window.SnapIn.Root.ScopeNode ) );
 			OperationInspectorControl diagnostics = (OperationInspectorControl)((ViewControl)((FormView)window.ActiveConsole.CurrentView).Control).Panels.Single();
 			ListView operations = diagnostics.ListView;
-			Responsive( () => Pump( () => Enumerable.Range( 0, operations.VirtualListSize ).Any( n => operations.Items[n].SubItems[1].Text == "Saving updated configuration" ) ) );
+			Responsive( () => Pump( () => Enumerable.Range( 0, operations.VirtualListSize ).Any( n => operations.Items[n].SubItems[1].Text == "Saving updated configuration" )
+				&& Enumerable.Range( 0, operations.VirtualListSize ).All( n => operations.Items[n].SubItems[2].Text != "Started" ) ) );
 			Assert.Contains( "Saving updated configuration", Enumerable.Range( 0, operations.VirtualListSize ).Select( n => operations.Items[n].SubItems[1].Text ) );
 		}
 
