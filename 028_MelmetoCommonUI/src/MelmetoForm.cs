@@ -15,7 +15,7 @@ namespace Melmeto.Common.UI
         /// font is 11pt DejaVu Sans (9 x 18), which grew every page by half, past its frame; its default font
         /// at 7.5pt measures 6 x 13, so the dialogs keep the layout they were made with.
         /// </summary>
-        private static readonly Font DialogFont = new Font(Control.DefaultFont.FontFamily, 7.5f);
+        public static readonly Font DialogFont = new Font(Control.DefaultFont.FontFamily, 7.5f);
 
         public MelmetoForm()
         {

@@ -38,8 +38,8 @@ namespace Melmeto.Console.Host.Engine
         /// inside another (019's Auto-Response groups, 008's operation list on the Sent Items status tab) scaled
         /// itself as it was made, before its host gave it its designed size, and kept that size around its grown
         /// controls (a small box with scroll bars, a grid short of its tab). The default font, which Mono keeps in
-        /// its theme, becomes the default family at 7.5pt, which measures 6 x 13 as 028 MelmetoForm's dialog font
-        /// does: nothing scales, and the panels keep the layout they were made with.
+        /// its theme, becomes 028 MelmetoForm's dialog font (the default family at 7.5pt, 6 x 13): nothing scales,
+        /// and the panels keep the layout they were made with.
         /// </summary>
         static MelmetoConsoleMDI()
         {
@@ -47,7 +47,7 @@ namespace Melmeto.Console.Host.Engine
             Type engine = typeof(Control).Assembly.GetType("System.Windows.Forms.ThemeEngine");
             if (theme != null && engine != null)
                 theme.GetField("default_font", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(engine.GetProperty("Current").GetValue(null, null), new Font(Control.DefaultFont.FontFamily, 7.5f));
+                    .SetValue(engine.GetProperty("Current").GetValue(null, null), Melmeto.Common.UI.MelmetoForm.DialogFont);
         }
 
         public MelmetoConsoleMDI(ConsoleHost host, MMCSnapIn snapIn)
