@@ -125,6 +125,45 @@ namespace Melmeto.Tests.OutlookSettings
 			}
 		}
 
+		/// <summary>
+		/// Test Policy run again after its Output tab was shown (issue 48): the console stays up and the Output tab lists
+		/// the signature of the latest run (the Output tab's list had kept the signatures the run disposed and painted them).
+		/// </summary>
+		[Fact]
+		public void TestPolicy_RunAgainAfterItsOutputWasShown_OutputListsTheLatestRun()
+		{
+			MelmetoConfiguration configuration = OutlookProduct.Configuration("melmeto-osrerun");
+			Connector connector = OutlookProduct.Connector(configuration);
+			OutlookProduct.AddSalesSignaturePolicy(connector, "{Display name}, {Job title}", false);
+			var feature = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Single(f => f.Declaration.Name == "Test Policy");
+			((Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestOutlookUser)feature.Configuration.Input).DirectoryEntry =
+				Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Alice Green,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
+			RunConsole(new ConsoleHost(configuration), window =>
+			{
+				window.ActiveConsole.Select(window.SnapIn.FindNode(feature));
+				var view = (Melmeto.Console.Elements.ViewControl)((Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView).Control;
+				DevComponents.DotNetBar.TabItem test = view.Tabs.SelectedTab;
+				DevComponents.DotNetBar.TabItem output = view.Tabs.Tabs.Cast<DevComponents.DotNetBar.TabItem>()
+					.Single(t => t.AttachedControl is Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.TestRulesResultsPanel);
+				Melmeto.Console.Elements.Action run = window.SnapIn.GetActions(window.SnapIn.FindNode(feature)).Cast<Melmeto.Console.Elements.Action>()
+					.Single(a => a is Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Actions.TestPolicyAction);
+				window.SnapIn.RunAction(run);
+				view.Tabs.SelectedTab = output;
+				Application.DoEvents();
+				view.Tabs.SelectedTab = test;
+				window.SnapIn.RunAction(run);
+				Application.DoEvents();
+				view.Tabs.SelectedTab = output;
+				Application.DoEvents();
+
+				Assert.Contains(window, Application.OpenForms.Cast<Form>());
+				var result = (Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestPolicyResult)feature.Configuration.Output;
+				var list = Descendants(output.AttachedControl).OfType<Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer.OutlookUserListBox>().Single();
+				Assert.Equal(result.OutputOutlookUser.Signatures.Cast<object>(), list.Items.OfType<Melmeto.Connectors.OutlookSettings.Signature>());
+				Assert.True(File.Exists(Screenshots.Save(window, Screenshots.Folder, "OutlookSettingsTestPolicyOutputRerun")));
+			});
+		}
+
 		private static IEnumerable<Control> Descendants(Control control)
 		{
 			return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));

@@ -56,8 +56,12 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI
 			viewerPanel.Location = new Point(0, 0);
 			viewerPanel.Margin = new Padding(0);
 			// A new viewer replaces the old one on every load, so results from an earlier run
-			// never stay on screen.
-			Controls.Clear();
+			// never stay on screen. The old one is disposed: it lists the signatures of an output
+			// user that a new run disposes, and a viewer only taken out would still be painted.
+			while (Controls.Count > 0)
+			{
+				Controls[0].Dispose();
+			}
 			Controls.Add(viewerPanel);
 			OutlookUser OutputOutlookUser = (OutlookUser)Owner.Configuration.Output["OutputOutlookUser"];
 			// The viewer is bound to the output user only, not the original, so it shows the
