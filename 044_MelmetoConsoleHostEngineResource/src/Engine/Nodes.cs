@@ -181,7 +181,8 @@ namespace Melmeto.Console.Elements
         }
 
         /// <summary>
-        /// The actions of the node: those of the objects that add actions, then the node's own.
+        /// The actions of the node: those of the objects that add actions (a connector's implementation
+        /// only on its own policies' nodes), then the node's own.
         /// </summary>
         public virtual ConsoleActionList GetActions()
         {
@@ -190,7 +191,8 @@ namespace Melmeto.Console.Elements
             if (SnapIn != null)
             {
                 foreach (IConsoleActionClient client in SnapIn.ActionClients)
-                    client.AddActions(actions, owner);
+                    if (!(client is ConnectorImplementation) || owner is Policy && ((Policy)owner).Capability.Connector == ((ConnectorImplementation)client).Connector)
+                        client.AddActions(actions, owner);
             }
             Capability capability = OwnerObject as Capability;
             if (ShowsPolicyActions(capability, CapabilitySettings.ActionVisibility.NewPolicy))
