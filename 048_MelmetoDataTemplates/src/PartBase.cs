@@ -180,9 +180,22 @@ namespace Melmeto.Data.Templates
             }
         }
 
-        /// <summary>Replaces the fragments by the text, each {Property} naming a property of the imprint type a field.</summary>
+        /// <summary>
+        /// Replaces the fragments by the text, each {Property} naming a property of the imprint type a field: the part's
+        /// next field of that name as it was (its format, prefix, style), else a new one.
+        /// </summary>
         internal void SetMarkup(string markup, Type imprintType)
         {
+            Dictionary<string, Queue<TemplateFieldFragment>> fields = new Dictionary<string, Queue<TemplateFieldFragment>>();
+            foreach (ReplaceableFragment fragment in _fragments)
+            {
+                TemplateFieldFragment field = fragment as TemplateFieldFragment;
+                if (field == null || field.Field == null || field.Field.IsEmpty)
+                    continue;
+                if (!fields.ContainsKey(field.Field.Name))
+                    fields[field.Field.Name] = new Queue<TemplateFieldFragment>();
+                fields[field.Field.Name].Enqueue(field);
+            }
             _fragments.Clear();
             int start = 0;
             foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(markup ?? string.Empty, @"\{(\w+)\}"))
@@ -192,7 +205,9 @@ namespace Melmeto.Data.Templates
                     continue;
                 if (match.Index > start)
                     AddFragment(new ConstantFragment(markup.Substring(start, match.Index - start)));
-                AddFragment(new FormatableStringFragment(new TemplateField(null, property.Name), this));
+                Queue<TemplateFieldFragment> same;
+                AddFragment(fields.TryGetValue(property.Name, out same) && same.Count > 0
+                    ? (Fragment)same.Dequeue() : new FormatableStringFragment(new TemplateField(null, property.Name), this));
                 start = match.Index + match.Length;
             }
             if (start < (markup ?? string.Empty).Length || _fragments.Count == 0)

@@ -1,5 +1,7 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using Melmeto.Capabilities.MailRules.AutoResponders.UI;
@@ -97,6 +99,56 @@ namespace Melmeto.Tests.AutoResponder
 			Assert.True( saved );
 			sales.GalleryEntry = null;
 			Assert.Contains( "Thank you for writing to our", ( (Melmeto.Data.Templates.Template)sales.GalleryEntry ).HtmlPart.ToString() );
+		}
+
+		/// <summary>
+		/// Sales Auto Response edited (a word added on its HTML tab, Save &amp; Close) is compiled from its package from then
+		/// on, and its reply to a mail without CC reads as the compiled class's did: the date long, the time short, no CC line.
+		/// </summary>
+		[Fact]
+		public void EditedSalesAutoResponse_RepliesWithTheDateTimeAndLinesOfItsCompiledClass()
+		{
+			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
+			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
+			var sales = gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
+			string compiled = Reply( (Melmeto.Data.Templates.Template)sales.GalleryEntry );
+			UiScript.OnModal( "Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
+			{
+				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				box.Text = box.Text.Replace( "Sales department.", "Sales department today." );
+				box.Modified = true;
+				ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) ).PerformClick();
+			} );
+			sales.GalleryEntry = null;
+			var edited = (Melmeto.Data.Templates.Template)sales.GalleryEntry;
+			Assert.Null( edited.TemplateManifest.CompiledTypeName );
+			Assert.Equal( Text( compiled ).Replace( "Sales department.", "Sales department today." ), Text( Reply( edited ) ) );
+		}
+
+		/// <summary>The template's HTML reply to Dave's mail of Sat, 19 Dec 2026 17:20 (no CC).</summary>
+		private static string Reply( Melmeto.Data.Templates.Template template )
+		{
+			var mail = new MimeKit.MimeMessage();
+			mail.From.Add( new MimeKit.MailboxAddress( "Alice Green", "alice.green@melmeto.test" ) );
+			mail.To.Add( new MimeKit.MailboxAddress( "Dave Black", "dave@melmeto.test" ) );
+			mail.Date = new System.DateTimeOffset( 2026, 12, 19, 17, 20, 0, System.TimeSpan.Zero );
+			mail.Subject = "Prices";
+			mail.Body = new MimeKit.TextPart( "plain" ) { Text = "Hello Dave" };
+			var stream = new MemoryStream();
+			mail.WriteTo( stream );
+			stream.Position = 0;
+			var imprint = (Melmeto.Capabilities.MailRules.AutoResponders.Templates.AutoResponseImprint)template.CreateImprint();
+			imprint.Envelope = Melmeto.Messaging.Transport.E2007.Envelope.Create( stream );
+			var writer = new Melmeto.Data.Converters.HtmlTextWriter( new StringWriter() );
+			writer.Write( imprint );
+			return writer.BaseWriter.ToString();
+		}
+
+		/// <summary>The reply's text without its tags (and the generation comment), lines ended as the package's fields keep them.</summary>
+		private static string Text( string html )
+		{
+			return Regex.Replace( html, "<[^>]*>", "" ).Replace( "\r\n", "\n" ).Replace( "&nbsp;", " " );
 		}
 	}
 }
