@@ -81,10 +81,7 @@ namespace Melmeto.Tests.AutoResponder
 		[Fact]
 		public void TemplateEditor_ShowsSaveAndClose_WhichKeepsTheEditedTextInTheLibrary()
 		{
-			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
-			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
-				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
-			var sales = gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
+			var sales = SalesAutoResponse();
 			bool saved = false;
 			UiScript.OnModal( "Template Editor", () => saved = Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
 			{
@@ -108,10 +105,7 @@ namespace Melmeto.Tests.AutoResponder
 		[Fact]
 		public void EditedSalesAutoResponse_RepliesWithTheDateTimeAndLinesOfItsCompiledClass()
 		{
-			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
-			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
-				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
-			var sales = gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
+			var sales = SalesAutoResponse();
 			string compiled = Reply( (Melmeto.Data.Templates.Template)sales.GalleryEntry );
 			UiScript.OnModal( "Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
 			{
@@ -124,6 +118,15 @@ namespace Melmeto.Tests.AutoResponder
 			var edited = (Melmeto.Data.Templates.Template)sales.GalleryEntry;
 			Assert.Null( edited.TemplateManifest.CompiledTypeName );
 			Assert.Equal( Text( compiled ).Replace( "Sales department.", "Sales department today." ), Text( Reply( edited ) ) );
+		}
+
+		/// <summary>Sales Auto Response in the auto responder's gallery of a fresh install.</summary>
+		private static Melmeto.Common.Gallery.Feature.TemplateHolder SalesAutoResponse()
+		{
+			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
+			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
+			return gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
 		}
 
 		/// <summary>The template's HTML reply to Dave's mail of Sat, 19 Dec 2026 17:20 (no CC).</summary>

@@ -99,13 +99,8 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void TestPolicy_ShowsTheFlowDiagramWithTheSignatureApplied()
 		{
-			MelmetoConfiguration configuration = OutlookProduct.Configuration("melmeto-ostest");
-			Connector connector = OutlookProduct.Connector(configuration);
-			OutlookProduct.AddSalesSignaturePolicy(connector, "{Display name}, {Job title}", false);
-
-			var feature = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Single(f => f.Declaration.Name == "Test Policy");
-			((Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestOutlookUser)feature.Configuration.Input).DirectoryEntry =
-				Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Alice Green,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
+			MelmetoConfiguration configuration;
+			var feature = TestPolicyForAlice("melmeto-ostest", out configuration);
 			var implementation = feature.Provider.CreateFeatureImplementation(feature.Parent);
 			implementation.Feature = feature;
 			implementation.Execute();
@@ -132,12 +127,8 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void TestPolicy_RunAgainAfterItsOutputWasShown_OutputListsTheLatestRun()
 		{
-			MelmetoConfiguration configuration = OutlookProduct.Configuration("melmeto-osrerun");
-			Connector connector = OutlookProduct.Connector(configuration);
-			OutlookProduct.AddSalesSignaturePolicy(connector, "{Display name}, {Job title}", false);
-			var feature = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Single(f => f.Declaration.Name == "Test Policy");
-			((Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestOutlookUser)feature.Configuration.Input).DirectoryEntry =
-				Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Alice Green,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
+			MelmetoConfiguration configuration;
+			var feature = TestPolicyForAlice("melmeto-osrerun", out configuration);
 			RunConsole(new ConsoleHost(configuration), window =>
 			{
 				window.ActiveConsole.Select(window.SnapIn.FindNode(feature));
@@ -162,6 +153,18 @@ namespace Melmeto.Tests.OutlookSettings
 				Assert.Equal(result.OutputOutlookUser.Signatures.Cast<object>(), list.Items.OfType<Melmeto.Connectors.OutlookSettings.Signature>());
 				Assert.True(File.Exists(Screenshots.Save(window, Screenshots.Folder, "OutlookSettingsTestPolicyOutputRerun")));
 			});
+		}
+
+		/// <summary>The Test Policy feature of a configuration with a Sales Team signature policy, its Outlook user Alice Green.</summary>
+		private static Melmeto.PolicyProcessingEngine.Feature.Feature TestPolicyForAlice(string name, out MelmetoConfiguration configuration)
+		{
+			configuration = OutlookProduct.Configuration(name);
+			Connector connector = OutlookProduct.Connector(configuration);
+			OutlookProduct.AddSalesSignaturePolicy(connector, "{Display name}, {Job title}", false);
+			var feature = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Single(f => f.Declaration.Name == "Test Policy");
+			((Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestOutlookUser)feature.Configuration.Input).DirectoryEntry =
+				Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Alice Green,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
+			return feature;
 		}
 
 		private static IEnumerable<Control> Descendants(Control control)
