@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -121,34 +120,15 @@ namespace Melmeto.Tests.ShippedConsole
 					rules.Providers.OfType<Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFiltering.ContentFilteringRulesProvider>().Single(),
 					rules.Providers.OfType<Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider>().Single() } )
 				{
-					Exception failure = null;
-					Timer timer = new Timer { Interval = 300 };
-					timer.Tick += delegate
+					UiScript.OnModal( provider.Title, () => window.SnapIn.FindNode( provider ).Node.ShowSheet(), sheet =>
 					{
-						Form sheet = Application.OpenForms.Cast<Form>().LastOrDefault( f => f.GetType().Name == "ProviderSheet" && f.Visible );
-						if( sheet == null )
-							return;
-						timer.Stop();
-						try
-						{
-							AssertShown( sheet.Controls.Find( "replyCodeEditor", true ).Single() );
-							Control response = sheet.Controls.Find( "responseEditor", true ).Single();
-							AssertShown( response );
-							AssertShown( sheet.Controls.Find( "cbProcessNoMoreRules", true ).Single() );
-							response.Text = "554 Not welcome here";
-							sheet.AcceptButton.PerformClick();
-						}
-						catch( Exception ex )
-						{
-							failure = ex;
-							sheet.DialogResult = DialogResult.Cancel;
-						}
-					};
-					timer.Start();
-					window.SnapIn.FindNode( provider ).Node.ShowSheet();
-					timer.Dispose();
-					if( failure != null )
-						throw new Exception( provider.GetType().Name + ": " + failure.Message, failure );
+						AssertShown( sheet.Controls.Find( "replyCodeEditor", true ).Single() );
+						Control response = sheet.Controls.Find( "responseEditor", true ).Single();
+						AssertShown( response );
+						AssertShown( sheet.Controls.Find( "cbProcessNoMoreRules", true ).Single() );
+						response.Text = "554 Not welcome here";
+						sheet.AcceptButton.PerformClick();
+					} );
 					Assert.Equal( "554 Not welcome here", ( (Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RejectMessageActionSettings)provider.ActionsList[0].Settings ).RejectResponce );
 				}
 			} );
