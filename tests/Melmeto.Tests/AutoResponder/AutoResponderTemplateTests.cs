@@ -123,10 +123,7 @@ namespace Melmeto.Tests.AutoResponder
 		/// <summary>Sales Auto Response in the auto responder's gallery of a fresh install.</summary>
 		private static Melmeto.Common.Gallery.Feature.TemplateHolder SalesAutoResponse()
 		{
-			MelmetoConfiguration configuration = ShippedTemplatesTests.FreshInstall();
-			var gallery = (Melmeto.Common.Gallery.Feature.Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
-				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Melmeto.Common.Gallery.Feature.Configuration.FeatureId ).Configuration;
-			return gallery.Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
+			return ShippedTemplatesTests.AutoResponderGallery( ShippedTemplatesTests.FreshInstall() ).Categories.Single().Templates.Single( t => t.Name == "Sales Auto Response" );
 		}
 
 		/// <summary>The template's HTML reply to Dave's mail of Sat, 19 Dec 2026 17:20 (no CC).</summary>

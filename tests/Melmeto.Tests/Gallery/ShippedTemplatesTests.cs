@@ -35,6 +35,13 @@ namespace Melmeto.Tests.Gallery
 				.First( f => f.Declaration.Id == Configuration.FeatureId ).Configuration;
 		}
 
+		/// <summary>The auto responder's template gallery.</summary>
+		internal static Configuration AutoResponderGallery( MelmetoConfiguration configuration )
+		{
+			return (Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
+				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Configuration.FeatureId ).Configuration;
+		}
+
 		/// <summary>A fresh configuration as P1's first start installs it.</summary>
 		internal static MelmetoConfiguration FreshInstall()
 		{
@@ -74,8 +81,7 @@ namespace Melmeto.Tests.Gallery
 		{
 			MelmetoConfiguration configuration = FreshInstall();
 			Configuration gallery = Gallery( configuration );
-			var autoResponses = (Configuration)configuration.FindCapability( MailRulesDeclaration.AutoResponderCapabilityId ).Features
-				.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().First( f => f.Declaration.Id == Configuration.FeatureId ).Configuration;
+			Configuration autoResponses = AutoResponderGallery( configuration );
 
 			Assert.Equal( new[] { "Disclaimers", "Signatures" }, gallery.Categories.Select( c => c.Name ).OrderBy( n => n ) );
 			Assert.Equal( "Auto Responses", autoResponses.Categories.Single().Name );
