@@ -108,12 +108,12 @@ namespace Melmeto.Console
         }
 
         /// <summary>
-        /// Fills the shown views of the object again from it (an action changed it behind them).
+        /// Fills the views of the object again from it, shown or kept for later (an action changed it behind them).
         /// </summary>
-        private static void RefreshViews(MMCSnapIn snapIn, PPEObject owner)
+        internal static void RefreshViews(MMCSnapIn snapIn, PPEObject owner)
         {
             ConsoleScopeNode node = snapIn.FindNode(owner);
-            foreach (Melmeto.ManagementConsole.FormView view in snapIn.CurrentViews)
+            foreach (Melmeto.ManagementConsole.FormView view in snapIn.Views)
             {
                 ViewControl control = view.ScopeNode == node ? view.Control as ViewControl : null;
                 if (control != null)

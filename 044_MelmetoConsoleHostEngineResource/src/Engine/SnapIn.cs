@@ -253,6 +253,16 @@ namespace Melmeto.Console
             get { return m_CurrentViews; }
         }
 
+        private readonly List<FormView> m_Views = new List<FormView>();
+
+        /// <summary>
+        /// Every view the host has made, shown or not (it keeps them for the nodes shown again); kept by the host.
+        /// </summary>
+        public IList<FormView> Views
+        {
+            get { return m_Views; }
+        }
+
         /// <summary>
         /// Finds the node of a configuration object.
         /// </summary>
@@ -310,6 +320,7 @@ namespace Melmeto.Console
                 capabilityNode.Children.Insert(0, node.ScopeNode);
                 node.BuildChildren(this);
             }
+            PolicyActions.RefreshViews(this, newPolicy.Capability);
             IsModified = true;
         }
 

@@ -448,6 +448,8 @@ namespace Melmeto.Console.Host.Engine
                     view = null;
                 }
                 m_Views[scopeNode] = view;
+                if (view is FormView)
+                    m_SnapIn.Views.Add((FormView)view);
                 ViewControl control = view is FormView ? ((FormView)view).Control as ViewControl : null;
                 if (control != null)
                     control.Tabs.SelectedTabChanged += delegate { if (CurrentView == view) RefreshActions(); };

@@ -63,22 +63,38 @@ namespace Melmeto.Tests.ShippedConsole
 		{
 			Run( ( window, connector ) =>
 			{
-				LinkLabel action = window.ActiveConsole.ActionPane.Controls.OfType<LinkLabel>().Single( l => l.Text == "Automatic reply" );
-				RunWizard( () => typeof( LinkLabel ).GetMethod( "OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance )
-					.Invoke( action, new object[] { new LinkLabelLinkClickedEventArgs( action.Links[0] ) } ), wizardForm =>
+				FinishAutomaticReply( window, ( wizardForm, finish ) =>
 				{
-					Button finish = wizardForm.Controls.OfType<Button>().Single( b => b.Text == "&Finish" );
-					for( int page = 0; page < 10 && !finish.Visible; page++ )
-						UiScript.Click( wizardForm, "&Next >" );
 					Screenshots.Save( wizardForm, Screenshots.Folder, "AutomaticReplyWizardFinish" );
 					Point centre = new Point( finish.Left + finish.Width / 2, finish.Top + finish.Height / 2 );
 					Assert.True( wizardForm.ClientRectangle.Contains( finish.Bounds ), "Finish at " + finish.Bounds + " lies outside the wizard" );
 					Assert.Same( finish, wizardForm.GetChildAtPoint( centre, GetChildAtPointSkip.Invisible ) );
-					finish.PerformClick();
 				} );
 
 				Policy policy = connector.Capabilities.Cast<Capability>().SelectMany( c => c.Policies.Cast<Policy>() ).Single();
 				Assert.NotNull( window.SnapIn.FindNode( policy ) );
+			} );
+		}
+
+		/// <summary>
+		/// Issue 53: the Auto Responder's Policies tab, shown before, lists at once the policy the action pane's Automatic reply
+		/// made and its clone made on its node, as the tree does (the console keeps the capability's view).
+		/// </summary>
+		[Fact]
+		public void PoliciesTab_ShownBefore_ListsThePoliciesMadeAndClonedMeanwhile()
+		{
+			Run( ( window, connector ) =>
+			{
+				Capability capability = connector[Melmeto.Tests.AutoResponder.AutoResponderAgentTests.AutoResponderCapabilityId];
+				ListView list = ( (Melmeto.Console.PolicyListPanel)ShowTab( window, capability, "Policies" ) ).PolicyList;
+				window.ActiveConsole.Select( window.SnapIn.FindNode( connector ) );
+				FinishAutomaticReply( window, ( wizardForm, finish ) => { } );
+				Melmeto.Console.Elements.ConsoleScopeNode node = window.SnapIn.FindNode( capability.Policies.Cast<Policy>().Single() );
+				window.SnapIn.RunAction( window.SnapIn.GetActions( node ).Single( a => a.Name == capability.Settings.Resources.ClonePolicyMenuCaption ) );
+
+				ShowTab( window, capability, "Policies" );
+				Assert.Equal( window.SnapIn.FindNode( capability ).Children.Cast<Melmeto.ManagementConsole.ScopeNode>().Select( n => n.DisplayName ), list.Items.Cast<ListViewItem>().Select( i => i.Text ) );
+				Assert.Equal( 2, list.Items.Count );
 			} );
 		}
 
@@ -131,6 +147,21 @@ namespace Melmeto.Tests.ShippedConsole
 					} );
 					Assert.Equal( "554 Not welcome here", ( (Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RejectMessageActionSettings)provider.ActionsList[0].Settings ).RejectResponce );
 				}
+			} );
+		}
+
+		/// <summary>Clicks the action pane's Automatic reply and takes its wizard with its defaults to its last page, there checked, and Finish.</summary>
+		private static void FinishAutomaticReply( MelmetoConsoleMDI window, System.Action<Form, Button> lastPage )
+		{
+			LinkLabel action = window.ActiveConsole.ActionPane.Controls.OfType<LinkLabel>().Single( l => l.Text == "Automatic reply" );
+			RunWizard( () => typeof( LinkLabel ).GetMethod( "OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance )
+				.Invoke( action, new object[] { new LinkLabelLinkClickedEventArgs( action.Links[0] ) } ), wizardForm =>
+			{
+				Button finish = wizardForm.Controls.OfType<Button>().Single( b => b.Text == "&Finish" );
+				for( int page = 0; page < 10 && !finish.Visible; page++ )
+					UiScript.Click( wizardForm, "&Next >" );
+				lastPage( wizardForm, finish );
+				finish.PerformClick();
 			} );
 		}
 
