@@ -153,9 +153,10 @@ namespace Melmeto.Data.Templates
         }
 
         /// <summary>
-        /// The text of the constant fragments, each field of the imprint in between as {Property}. Set, the text
-        /// replaces the fragments: each {Property} that names a property of the imprint of the designer's
-        /// template becomes that field again, the rest constant text; the part is then dirty.
+        /// The text of the constant fragments, each field of the imprint in between as {Property}, each component
+        /// as {its name in the editors}. Set, the text replaces the fragments: each {Property} that names a property
+        /// of the imprint of the designer's template becomes that field again, the rest constant text; the part is
+        /// then dirty.
         /// </summary>
         public override string Markup
         {
@@ -165,11 +166,10 @@ namespace Melmeto.Data.Templates
                 foreach (ReplaceableFragment fragment in _fragments)
                 {
                     ConstantFragment constant = fragment as ConstantFragment;
-                    TemplateFieldFragment field = fragment as TemplateFieldFragment;
                     if (constant != null)
                         markup.Append(constant.Text);
-                    else if (field != null && field.Field != null && !field.Field.IsEmpty)
-                        markup.Append("{").Append(field.Field.Name).Append("}");
+                    else if (MarkupName(fragment) != null)
+                        markup.Append("{").Append(MarkupName(fragment)).Append("}");
                 }
                 return markup.ToString();
             }
@@ -180,34 +180,44 @@ namespace Melmeto.Data.Templates
             }
         }
 
+        /// <summary>The name a fragment stands under in the markup: a field's property, a component's name in the editors; null for none.</summary>
+        private static string MarkupName(ReplaceableFragment fragment)
+        {
+            TemplateFieldFragment field = fragment as TemplateFieldFragment;
+            if (field != null)
+                return field.Field == null || field.Field.IsEmpty ? null : field.Field.Name;
+            return fragment is ConstantFragment ? null : fragment.EditorDisplayName;
+        }
+
         /// <summary>
-        /// Replaces the fragments by the text, each {Property} naming a property of the imprint type a field: the part's
-        /// next field of that name as it was (its format, prefix, style), else a new one.
+        /// Replaces the fragments by the text: each {name} of one of the part's fields or components is the part's
+        /// next fragment of that name as it was (its format, prefix, style), each other {Property} naming a property of
+        /// the imprint type a new field.
         /// </summary>
         internal void SetMarkup(string markup, Type imprintType)
         {
-            Dictionary<string, Queue<TemplateFieldFragment>> fields = new Dictionary<string, Queue<TemplateFieldFragment>>();
+            Dictionary<string, Queue<ReplaceableFragment>> fields = new Dictionary<string, Queue<ReplaceableFragment>>();
             foreach (ReplaceableFragment fragment in _fragments)
             {
-                TemplateFieldFragment field = fragment as TemplateFieldFragment;
-                if (field == null || field.Field == null || field.Field.IsEmpty)
+                string name = MarkupName(fragment);
+                if (name == null)
                     continue;
-                if (!fields.ContainsKey(field.Field.Name))
-                    fields[field.Field.Name] = new Queue<TemplateFieldFragment>();
-                fields[field.Field.Name].Enqueue(field);
+                if (!fields.ContainsKey(name))
+                    fields[name] = new Queue<ReplaceableFragment>();
+                fields[name].Enqueue(fragment);
             }
             _fragments.Clear();
             int start = 0;
-            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(markup ?? string.Empty, @"\{(\w+)\}"))
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(markup ?? string.Empty, @"\{([^{}]+)\}"))
             {
+                Queue<ReplaceableFragment> same;
+                bool kept = fields.TryGetValue(match.Groups[1].Value, out same) && same.Count > 0;
                 System.Reflection.PropertyInfo property = imprintType == null ? null : imprintType.GetProperty(match.Groups[1].Value);
-                if (property == null)
+                if (!kept && property == null)
                     continue;
                 if (match.Index > start)
                     AddFragment(new ConstantFragment(markup.Substring(start, match.Index - start)));
-                Queue<TemplateFieldFragment> same;
-                AddFragment(fields.TryGetValue(property.Name, out same) && same.Count > 0
-                    ? (Fragment)same.Dequeue() : new FormatableStringFragment(new TemplateField(null, property.Name), this));
+                AddFragment(kept ? (Fragment)same.Dequeue() : new FormatableStringFragment(new TemplateField(null, property.Name), this));
                 start = match.Index + match.Length;
             }
             if (start < (markup ?? string.Empty).Length || _fragments.Count == 0)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Melmeto.Data.Converters;
 using Melmeto.Data.Converters.FormatWriters;
 using Microsoft.CSharp;
@@ -106,11 +107,35 @@ namespace Melmeto.Data.Templates
             Statements.Add(new CodeCommentStatement(text));
         }
 
-        /// <summary>Writes fixed text straight to the output's base writer (no escaping).</summary>
+        /// <summary>
+        /// Writes fixed text straight to the output's base writer (no escaping). In HTML each local picture
+        /// (src="file:...") is written as the compiled templates write theirs: checked (OnValidateFile) when
+        /// ShouldValidateFile, then through the output, which embeds it; a picture of a template library's
+        /// LocalFiles folder is the one the product ships there (Imprint.LocalFile).
+        /// </summary>
         public void CompileBaseWriterConstant(string text)
         {
             if (string.IsNullOrEmpty(text))
                 return;
+            Match picture = typeof(HtmlTextWriter).IsAssignableFrom(_outputNameStack.Peek().Type)
+                ? Regex.Match(text, "(?<=src=\")file:[^\"]*", RegexOptions.IgnoreCase) : Match.Empty;
+            if (picture.Success)
+            {
+                CompileBaseWriterConstant(text.Substring(0, picture.Index));
+                Match shipped = Regex.Match(picture.Value, @"Template Library[/\\]LocalFiles[/\\]([^/\\]+)$", RegexOptions.IgnoreCase);
+                CodeVariableReferenceExpression uri = new CodeVariableReferenceExpression(string.Format("uri{0}", GetNextSequence()));
+                Statements.Add(new CodeVariableDeclarationStatement(typeof(Uri), uri.VariableName, new CodeObjectCreateExpression(typeof(Uri), shipped.Success
+                    ? new CodeMethodInvokeExpression(new CodeTypeReferenceExpression(typeof(Imprint)), "LocalFile", new CodePrimitiveExpression(Uri.UnescapeDataString(shipped.Groups[1].Value)))
+                    : (CodeExpression)new CodePrimitiveExpression(picture.Value))));
+                Statements.Add(new CodeConditionStatement(new CodeBinaryOperatorExpression(
+                    new CodeBinaryOperatorExpression(new CodePropertyReferenceExpression(uri, "Scheme"), CodeBinaryOperatorType.ValueEquality,
+                        new CodeFieldReferenceExpression(new CodeTypeReferenceExpression(typeof(Uri)), "UriSchemeFile")),
+                    CodeBinaryOperatorType.BooleanAnd, new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), "ShouldValidateFile")),
+                    new CodeExpressionStatement(new CodeMethodInvokeExpression(new CodeThisReferenceExpression(), "OnValidateFile", new CodePropertyReferenceExpression(uri, "LocalPath")))));
+                Statements.Add(new CodeMethodInvokeExpression(new CodeVariableReferenceExpression(OutputName), "Write", uri));
+                CompileBaseWriterConstant(text.Substring(picture.Index + picture.Length));
+                return;
+            }
             Statements.Add(
                 new CodeMethodInvokeExpression(
                     new CodePropertyReferenceExpression(new CodeVariableReferenceExpression(OutputName), "BaseWriter"),
