@@ -243,17 +243,22 @@ namespace Melmeto.Common.UI.Editors
         protected override void SavePart()
         {
             if (Part == null || !MarkupBox.Modified) return;
-            Part.Markup = MarkupBox.Text;
+            Part.Markup = EditedMarkup;
             Part.Dirty = true;
             Designer.Template.Dirty = true;
             MarkupBox.Modified = false;
         }
+
+        /// <summary>The part's markup as the box holds it.</summary>
+        protected virtual string EditedMarkup { get { return MarkupBox.Text; } }
     }
 
     public class HtmlEditorControl : MarkupEditorControl
     {
         public HtmlEditorControl() : base(new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, WordWrap = false, AcceptsTab = true, AcceptsReturn = true }) { }
         protected override PartBase Part { get { return Designer.HtmlPart; } }
+        /// <summary>An HTML document keeps its BODY: the box cleared of all its text gives an empty document, not none.</summary>
+        protected override string EditedMarkup { get { return MarkupBox.Text.Trim().Length == 0 ? "<HTML><BODY></BODY></HTML>" : MarkupBox.Text; } }
         public static new void LoadAssemblies() { }
     }
 

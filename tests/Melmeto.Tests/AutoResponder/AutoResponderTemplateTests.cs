@@ -120,6 +120,28 @@ namespace Melmeto.Tests.AutoResponder
 			Assert.Equal( Text( compiled ).Replace( "Sales department.", "Sales department today." ), Text( Reply( edited ) ) );
 		}
 
+		/// <summary>
+		/// Sales Auto Response's HTML text cleared: Save &amp; Close asks whether the empty HTML part is meant (it threw), a No
+		/// returns to the editor, a Yes saves.
+		/// </summary>
+		[Fact]
+		public void TemplateEditor_SaveAndCloseOnAClearedHtmlPart_AsksBeforeSaving()
+		{
+			var sales = SalesAutoResponse();
+			bool saved = false;
+			UiScript.OnModal( "Template Editor", () => saved = Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
+			{
+				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				box.Text = "";
+				box.Modified = true;
+				ToolStripItem saveClose = ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) );
+				Assert.Equal( 1, UiScript.Answering( DialogResult.No, saveClose.PerformClick ) );
+				Assert.True( editor.Visible );
+				Assert.Equal( 1, UiScript.Answering( DialogResult.Yes, saveClose.PerformClick ) );
+			} );
+			Assert.True( saved );
+		}
+
 		/// <summary>Sales Auto Response in the auto responder's gallery of a fresh install.</summary>
 		private static Melmeto.Common.Gallery.Feature.TemplateHolder SalesAutoResponse()
 		{

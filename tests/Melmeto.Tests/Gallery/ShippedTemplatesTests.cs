@@ -284,6 +284,29 @@ namespace Melmeto.Tests.Gallery
 			} );
 		}
 
+		/// <summary>
+		/// Melmeto External's HTML text cleared in its editor (007's, as Edit opens it): OK asks the template's questions, a No
+		/// keeps the editor open, a Yes to each saves the empty part into the library.
+		/// </summary>
+		[Fact]
+		public void TemplateEditor_OkOnAClearedHtmlPart_AsksBeforeSaving()
+		{
+			TemplateHolder external = Gallery( FreshInstall() ).FindCategory( "Signatures" ).Templates.Single( t => t.Name == "Melmeto External" );
+			bool saved = false;
+			UiScript.OnModal( "Melmeto External", () => saved = TemplateLibraryHelper.Edit( external, null ), editor =>
+			{
+				TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				box.Text = "";
+				box.Modified = true;
+				Assert.Equal( 1, UiScript.Answering( DialogResult.No, editor.AcceptButton.PerformClick ) );
+				Assert.True( editor.Visible );
+				Assert.NotEqual( 0, UiScript.Answering( DialogResult.Yes, editor.AcceptButton.PerformClick ) );
+			} );
+			Assert.True( saved );
+			external.GalleryEntry = null;
+			Assert.Equal( "", new Melmeto.Data.DOM.Html.HtmlDocument( ( (Template)external.GalleryEntry ).HtmlPart.ToString() ).BODY.Text.Trim() );
+		}
+
 		/// <summary>The pixels the control draws, as text.</summary>
 		private static string Picture( Control control )
 		{

@@ -56,6 +56,26 @@ namespace Melmeto.Tests.UI
 				throw new Exception("UI step failed on " + caption + ": " + failure.Message, failure);
 		}
 
+		/// <summary>Runs <paramref name="open"/>, giving each question it asks (a "Warning" message box) the answer; how many it asked.</summary>
+		public static int Answering(DialogResult answer, Action open)
+		{
+			int asked = 0;
+			using (var timer = new Timer { Interval = 100 })
+			{
+				timer.Tick += delegate
+				{
+					foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.Text == "Warning" && f.DialogResult == DialogResult.None).ToList())
+					{
+						asked++;
+						box.DialogResult = answer;
+					}
+				};
+				timer.Start();
+				open();
+			}
+			return asked;
+		}
+
 		/// <summary>
 		/// Clicks the first link the control shows, as the user sees it: the first point drawn in the link colour
 		/// (blue) on the screen.

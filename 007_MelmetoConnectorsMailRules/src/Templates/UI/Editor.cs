@@ -3,7 +3,7 @@
  * template of the gallery. As the template editors of 019 and 041 do, each of the template's parts (HTML, RTF,
  * plain text) is edited on a tab of its own by the editor control of Melmeto.Common.UI.Editors, over the template's
  * designer; the selected control's ribbon bars (Edit/Preview, Spelling) show on the form's ribbon, and OK writes the
- * controls' changes back into the parts.
+ * controls' changes back into the parts and has the designer validate them.
  */
 using System;
 using System.Drawing;
@@ -63,8 +63,8 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
         }
 
         /// <summary>
-        /// Shows the template's parts; on OK the editors' changes go into them. Any exception is shown to the user
-        /// and reported as Abort.
+        /// Shows the template's parts; on OK the editors' changes go into them and the designer validates them. Any
+        /// exception is shown to the user and reported as Abort.
         /// </summary>
         public DialogResult EditGalleryEntry(MailRulesTemplate template, IWin32Window parent)
         {
@@ -75,14 +75,16 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
                 foreach (EditorBase editor in editors)
                     editor.SetDesigner(designer);
                 ribbonControl.SelectedRibbonTabItem = partTabs[0];
-
-                DialogResult result = ShowDialog(parent);
-                if (result == DialogResult.OK)
+                FormClosing += delegate(object sender, FormClosingEventArgs e)
                 {
+                    if (DialogResult != DialogResult.OK)
+                        return;
                     foreach (EditorBase editor in editors)
                         editor.FlushChanges();
-                }
-                return result;
+                    // As 019's and 041's editors do: the designer checks what the editors wrote, and a No keeps the editor open.
+                    e.Cancel = !designer.Validate();
+                };
+                return ShowDialog(parent);
             }
             catch (Exception exception)
             {

@@ -479,9 +479,9 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates.UI
 
         private void biSaveClose_Click(object sender, EventArgs e)
         {
-            // Setting OK before Close sends the closing handler down the flush and validate path.
+            // Setting OK closes the modal editor through the closing handler's flush and validate path, and a No there keeps
+            // it open (Mono raises the closing events in the setter, so a Close after it would end the editor all the same).
             DialogResult = DialogResult.OK;
-            Close();
         }
 
         private void superTooltip_MarkupLinkClick(object sender, MarkupLinkClickEventArgs e)
