@@ -130,7 +130,8 @@ namespace Melmeto.Tests.Gallery
 			( (HtmlEditorControl)html ).SuggestionsMenu.Items.Cast<ToolStripItem>().First( i => i.Text == "Phone" ).PerformClick();
 			( (HtmlEditorControl)html ).SuggestionsMenu.Close();
 			Assert.Contains( "Phone: {Telephone}", box.Text );
-			editor.AcceptButton.PerformClick();
+			// The shipped RTF and plain-text parts are the designer's defaults, which OK asks about.
+			UiScript.Answering( DialogResult.Yes, editor.AcceptButton.PerformClick );
 		}
 
 		internal static System.Collections.Generic.IEnumerable<Control> Descendants( Control control )
@@ -275,7 +276,7 @@ namespace Melmeto.Tests.Gallery
 					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
 					box.Text = box.Text.Replace( "Tel: {Telephone}", "Telephone number: {Telephone}" );
 					box.Modified = true;
-					editor.AcceptButton.PerformClick();
+					UiScript.Answering( DialogResult.Yes, editor.AcceptButton.PerformClick );
 				} );
 				snapIn.RunAction( action( "Edit Template" ) );
 				Check( failure );
