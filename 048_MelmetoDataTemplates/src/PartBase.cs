@@ -166,10 +166,11 @@ namespace Melmeto.Data.Templates
                 foreach (ReplaceableFragment fragment in _fragments)
                 {
                     ConstantFragment constant = fragment as ConstantFragment;
+                    string name = MarkupName(fragment);
                     if (constant != null)
                         markup.Append(constant.Text);
-                    else if (MarkupName(fragment) != null)
-                        markup.Append("{").Append(MarkupName(fragment)).Append("}");
+                    else if (name != null)
+                        markup.Append("{").Append(name).Append("}");
                 }
                 return markup.ToString();
             }

@@ -85,7 +85,7 @@ namespace Melmeto.Tests.AutoResponder
 			bool saved = false;
 			UiScript.OnModal( "Template Editor", () => saved = Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
 			{
-				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				TextBox box = ShippedTemplatesTests.HtmlBox( editor );
 				box.Text = box.Text.Replace( "Thank you for contacting our", "Thank you for writing to our" );
 				box.Modified = true;
 				ToolStripItem saveClose = ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) );
@@ -109,7 +109,7 @@ namespace Melmeto.Tests.AutoResponder
 			string compiled = Reply( (Melmeto.Data.Templates.Template)sales.GalleryEntry );
 			UiScript.OnModal( "Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
 			{
-				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				TextBox box = ShippedTemplatesTests.HtmlBox( editor );
 				box.Text = box.Text.Replace( "Sales department.", "Sales department today." );
 				box.Modified = true;
 				ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) ).PerformClick();
@@ -131,7 +131,7 @@ namespace Melmeto.Tests.AutoResponder
 			bool saved = false;
 			UiScript.OnModal( "Template Editor", () => saved = Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit( sales, null ), editor =>
 			{
-				TextBox box = ShippedTemplatesTests.Descendants( editor ).OfType<Melmeto.Common.UI.Editors.HtmlEditorControl>().SelectMany( ShippedTemplatesTests.Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				TextBox box = ShippedTemplatesTests.HtmlBox( editor );
 				box.Text = "";
 				box.Modified = true;
 				ToolStripItem saveClose = ShippedTemplatesTests.Descendants( editor ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Text.Contains( "Close" ) );

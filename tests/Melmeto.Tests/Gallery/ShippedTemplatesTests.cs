@@ -134,6 +134,12 @@ namespace Melmeto.Tests.Gallery
 			UiScript.Answering( DialogResult.Yes, editor.AcceptButton.PerformClick );
 		}
 
+		/// <summary>The text box of the template editor's HTML tab, the markup as the user types it.</summary>
+		internal static TextBox HtmlBox( Form editor )
+		{
+			return Descendants( editor ).OfType<HtmlEditorControl>().SelectMany( Descendants ).OfType<TextBox>().Single( b => !b.ReadOnly );
+		}
+
 		internal static System.Collections.Generic.IEnumerable<Control> Descendants( Control control )
 		{
 			foreach( Control child in control.Controls )
@@ -230,7 +236,7 @@ namespace Melmeto.Tests.Gallery
 				string shownText = null;
 				Func<Exception> tabFailure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor =>
 				{
-					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+					TextBox box = HtmlBox( editor );
 					shownText = box.Text;
 					editor.CancelButton.PerformClick();
 				} );
@@ -273,7 +279,7 @@ namespace Melmeto.Tests.Gallery
 
 				failure = OnDialog<Melmeto.Connectors.MailRules.Templates.UI.Editor>( editor =>
 				{
-					TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+					TextBox box = HtmlBox( editor );
 					box.Text = box.Text.Replace( "Tel: {Telephone}", "Telephone number: {Telephone}" );
 					box.Modified = true;
 					UiScript.Answering( DialogResult.Yes, editor.AcceptButton.PerformClick );
@@ -296,7 +302,7 @@ namespace Melmeto.Tests.Gallery
 			bool saved = false;
 			UiScript.OnModal( "Melmeto External", () => saved = TemplateLibraryHelper.Edit( external, null ), editor =>
 			{
-				TextBox box = Descendants( Descendants( editor ).OfType<HtmlEditorControl>().Single() ).OfType<TextBox>().Single( b => !b.ReadOnly );
+				TextBox box = HtmlBox( editor );
 				box.Text = "";
 				box.Modified = true;
 				Assert.Equal( 1, UiScript.Answering( DialogResult.No, editor.AcceptButton.PerformClick ) );
