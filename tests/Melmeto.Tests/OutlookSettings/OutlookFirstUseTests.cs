@@ -45,11 +45,40 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void PipelineBuiltOverAShippedSignatureTemplate_GivesAliceHerSignature()
 		{
+			Melmeto.Connectors.OutlookSettings.Signature signature = AliceSignature(null);
+			Assert.StartsWith("Best regards,\r\nAlice Green\r\n\r\nAccount Manager\r\nMelmeto Test\r\n", signature.TextPart);
+		}
+
+		/// <summary>
+		/// Sample002 saved from the template editor (a paragraph added on its HTML tab; compiled from its library package
+		/// from then on) still writes Alice's directory fields into its RTF part, as its compiled class does.
+		/// </summary>
+		[Fact]
+		public void EditedShippedSignatureTemplate_GivesAliceHerFieldsInTheRtfPart()
+		{
+			string rtf = AliceSignature(holder =>
+			{
+				Melmeto.Data.Templates.TemplateDesigner designer = ((Melmeto.Data.Templates.Template)holder.GalleryEntry).Designer;
+				designer.HtmlPart.Markup = designer.HtmlPart.Markup.Replace("</BODY>", "<P>Zephyrix</P></BODY>");
+				holder.Serialize(true);
+				holder.GalleryEntry = null;
+			}).RTFPart;
+			Assert.Contains("Alice Green", rtf);
+			Assert.Contains("Account Manager", rtf);
+			Assert.Contains("Melmeto Test", rtf);
+			Assert.Contains("Tel. +44 20 7946 0002", rtf);
+		}
+
+		/// <summary>Alice's signature as Test Policy gives it under a Sales Team policy of Sample002 (edited first when given).</summary>
+		private static Melmeto.Connectors.OutlookSettings.Signature AliceSignature(Action<TemplateHolder> edit)
+		{
 			MelmetoConfiguration configuration = FreshInstall("melmeto-ospipeline");
 			Connector connector = OutlookProduct.Connector(configuration);
 			var gallery = (Configuration)connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
 			TemplateHolder sample = gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+			if (edit != null)
+				edit(sample);
 			Capability capability = connector[Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId];
 			Policy policy = capability.Settings.CreatePolicy("Sales");
 			OutlookProduct.AddSalesTeamCondition(connector, policy);
@@ -67,8 +96,7 @@ namespace Melmeto.Tests.OutlookSettings
 			implementation.Execute();
 
 			var result = (Melmeto.Connectors.OutlookSettings.Features.TestPolicy.TestPolicyResult)feature.Configuration.Output;
-			Melmeto.Connectors.OutlookSettings.Signature signature = result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
-			Assert.StartsWith("Best regards,\r\nAlice Green\r\n\r\nAccount Manager\r\nMelmeto Test\r\n", signature.TextPart);
+			return result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
 		}
 
 		[Fact]
