@@ -62,7 +62,7 @@ namespace Melmeto.Common.UI.Editors
             ribbonContainer.Controls.Add(bar);
         }
 
-        /// <summary>Raised when the control's ribbon bars change (the form merges them again).</summary>
+        /// <summary>Raised when the control is shown or its ribbon bars change (the form merges them again).</summary>
         public event EventHandler RibbonModified;
 
         protected TemplateDesigner Designer { get; private set; }
@@ -84,7 +84,25 @@ namespace Melmeto.Common.UI.Editors
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            if (Visible && !loaded && Designer != null) LoadFromDesigner();
+            OnShown();
+        }
+
+        /// <summary>
+        /// A control added already visible to a shown form gets no VisibleChanged: it is first shown when it is created, and
+        /// loads once the form has laid it out (a text box filled at its first small size keeps a scroll offset).
+        /// </summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            BeginInvoke((MethodInvoker)OnShown);
+        }
+
+        /// <summary>Once shown, the control loads its part (the first time) and has the form merge its bars onto the tab shown.</summary>
+        private void OnShown()
+        {
+            if (!Visible) return;
+            if (!loaded && Designer != null) LoadFromDesigner();
+            if (RibbonModified != null) RibbonModified(this, EventArgs.Empty);
         }
 
         private void LoadFromDesigner()

@@ -71,6 +71,35 @@ namespace Melmeto.Tests.OutlookSettings
 			Assert.StartsWith("Best regards,\r\nAlice Green\r\n\r\nAccount Manager\r\nMelmeto Test\r\n", signature.TextPart);
 		}
 
+		/// <summary>
+		/// Sample002 in 041's template editor, as the library's Edit opens it: the Rich Text and Plain Text tabs show their
+		/// part's markup on their first visit, with the editor's View (Edit, Preview) and Proofing bars on the tab.
+		/// </summary>
+		[Fact]
+		public void TemplateEditor_ShowsEachTabsMarkupAndBars_OnItsFirstVisit()
+		{
+			MelmetoConfiguration configuration = FreshInstall("melmeto-oseditor");
+			var gallery = (Configuration)OutlookProduct.Connector(configuration).Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
+			TemplateHolder sample = gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+			UiScript.OnModal("Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit(sample, null), editor =>
+			{
+				var ribbon = Descendants(editor).OfType<Melmeto.Common.UI.DotNetBar.RibbonControl>().Single();
+				foreach (string name in new[] { "rtfTab", "plainTextTab" })
+				{
+					var tab = ribbon.Items.Cast<Melmeto.Common.UI.DotNetBar.BaseItem>().OfType<Melmeto.Common.UI.DotNetBar.RibbonTabItem>().Single(t => t.Name == name);
+					ribbon.SelectedRibbonTabItem = tab;
+					Application.DoEvents();
+					var shown = Descendants(editor).OfType<Melmeto.Common.UI.Editors.MarkupEditorControl>().Single(c => c.Visible);
+					Assert.Contains("DisplayName", Descendants(shown).OfType<TextBox>().Single(b => !b.ReadOnly).Text);
+					var bars = Descendants(tab.Panel).OfType<Melmeto.Common.UI.DotNetBar.RibbonBar>().Select(b => b.Text).ToList();
+					Assert.Contains("View", bars);
+					Assert.Contains("Proofing", bars);
+				}
+				editor.Close();
+			});
+		}
+
 		[Fact]
 		public void FirstUseWizard_FinishesWithATemplateChosenFromItsGalleryAndPreviewed_ThenASecondPolicyIsCreated()
 		{
