@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Xml;
 using System.Xml.Serialization;
 using Melmeto.Common.Gallery;
 using Melmeto.Compression.FileSystem;
@@ -272,7 +273,19 @@ namespace Melmeto.Data.Templates
             byte[] fields = ReadBytes(archive, VersionFile(archive, fieldsFile));
             if (fields != null && fields.Length > 0)
             {
-                FragmentCollection<ReplaceableFragment> fragments = (FragmentCollection<ReplaceableFragment>)Serializer.Deserialize(new MemoryStream(fields));
+                // The serializer reads a text of only white space (a line break between two fields, a prefix of one space)
+                // as nothing, a CDATA section whole: such a text, the last of its element and told from the indentation of
+                // the element's end tag by the indentation before its start tag, is read as CDATA.
+                XmlDocument document = new XmlDocument { PreserveWhitespace = true };
+                document.Load(new MemoryStream(fields));
+                XmlNodeList lasts = document.SelectNodes("/*//*/node()[last()]");
+                for (int i = 0; i < lasts.Count; i++)
+                {
+                    XmlNode indentation = lasts[i].ParentNode.PreviousSibling;
+                    if (lasts[i] is XmlWhitespace && (indentation == null || lasts[i].Value != indentation.Value))
+                        lasts[i].ParentNode.ReplaceChild(document.CreateCDataSection(lasts[i].Value), lasts[i]);
+                }
+                FragmentCollection<ReplaceableFragment> fragments = (FragmentCollection<ReplaceableFragment>)Serializer.Deserialize(new XmlNodeReader(document));
                 foreach (ReplaceableFragment fragment in fragments)
                 {
                     part.AddFragment(fragment);

@@ -55,6 +55,30 @@ namespace Melmeto.Tests.Templates
 			}
 		}
 
+		/// <summary>
+		/// Sample002 written back to its package (its parts' fragments into fields files, as the editor's Save &amp; Close does)
+		/// and read again (as a console restart does): its plain text keeps the blank line and line break between its fields.
+		/// </summary>
+		[Fact]
+		public void SavedAndReloadedPackageKeepsWhiteSpaceOnlyTextBetweenFields()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template Library", "b474572d-a903-4158-a2d3-8340bae72e2a", "68370d36-e56f-5812-83fc-6805f25d6e6f.zip"), path);
+			try
+			{
+				var template = new SignatureTemplate(null, new ItemMoniker(path));
+				string shipped = template.PlainTextPart.Markup;
+				Assert.Contains("{DisplayName}\n\n{JobTitle}\n{CompanyName}", shipped);
+				template.Serialize(true);
+
+				Assert.Equal(shipped, new SignatureTemplate(null, new ItemMoniker(path)).PlainTextPart.Markup);
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
 		[Fact]
 		public void ComponentThatOnlyRendersItselfIsWrittenByTheCompiledTemplate()
 		{
