@@ -417,7 +417,13 @@ namespace DevComponents.DotNetBar
 
         /// <summary>Lays the hosted control out again after it changed size.</summary>
         public void RecalcSize() { if (Control != null) Control.PerformLayout(); }
-        public Control Control { get; set; }
+        private Control control;
+
+        public Control Control
+        {
+            get { return control; }
+            set { control = value; OnDisplayChanged(); }
+        }
         public bool AllowItemResize { get; set; }
         public eMenuVisibility MenuVisibility { get; set; }
         public eItemAlignment ItemAlignment { get; set; }
@@ -425,7 +431,7 @@ namespace DevComponents.DotNetBar
         internal override IEnumerable<ToolStripItem> CreateToolStripItems()
         {
             if (Control != null)
-                yield return new Bar.ItemControlHost(Control);
+                yield return new Bar.ItemControlHost(Control) { AutoSize = false, Stretch = Stretch };
         }
     }
 
@@ -516,9 +522,34 @@ namespace DevComponents.DotNetBar
             /// <summary>Whether the control was made for this host alone.</summary>
             public bool OwnsControl { get; set; }
 
+            /// <summary>The bar's background behind the control (the control's own colour would fill the whole item).</summary>
+            public override Color BackColor { get { return Control.DefaultBackColor; } set { base.BackColor = value; } }
+
+            /// <summary>Whether the host takes the room the bar's other items leave (a stretched item's).</summary>
+            public bool Stretch { get; set; }
+
+            /// <summary>The tool strip lays its items out at this size: a host not sized automatically keeps its own.</summary>
+            public override Size GetPreferredSize(Size constrainingSize)
+            {
+                if (AutoSize) return base.GetPreferredSize(constrainingSize);
+                if (!Stretch || Owner == null) return Size;
+                int room = Owner.DisplayRectangle.Width - Margin.Horizontal;
+                foreach (ToolStripItem item in Owner.Items)
+                    if (item != this && item.Available) room -= item.GetPreferredSize(Size.Empty).Width + item.Margin.Horizontal;
+                return new Size(Math.Max(room, 0), Size.Height);
+            }
+
+            /// <summary>A stretched host's control is as wide as the room it takes.</summary>
+            protected override void OnBoundsChanged()
+            {
+                if (Stretch) Control.Width = Width;
+                base.OnBoundsChanged();
+            }
+
             protected override void Dispose(bool disposing)
             {
-                if (disposing)
+                // A control its form disposed first stays as it is: taken off the bar, Mono's text box draws itself and throws.
+                if (disposing && !Control.IsDisposed)
                     base.Dispose(disposing);
             }
         }

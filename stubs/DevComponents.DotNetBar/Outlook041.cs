@@ -119,6 +119,8 @@ namespace DevComponents.DotNetBar
             Controls.Add(bar);
             Controls.Add(title);
             Width = 150;
+            // As the ribbon lays its bars out: a bar is at least as wide as its items need.
+            bar.Layout += delegate { Width = Math.Max(Width, bar.PreferredSize.Width); };
         }
 
         public SubItemsCollection Items { get { return bar.Items; } }

@@ -33,7 +33,7 @@ namespace Melmeto.Tests.DirectoryServices
 			}
 		}
 
-		private static bool PumpUntil(System.Func<bool> done)
+		internal static bool PumpUntil(System.Func<bool> done)
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
 			while (!done() && watch.ElapsedMilliseconds < 10000)

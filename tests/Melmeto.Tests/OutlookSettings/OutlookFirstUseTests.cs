@@ -99,6 +99,14 @@ namespace Melmeto.Tests.OutlookSettings
 			return result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
 		}
 
+		/// <summary>Sample002 in the template library of a fresh install.</summary>
+		private static TemplateHolder Sample002(string name)
+		{
+			var gallery = (Configuration)OutlookProduct.Connector(FreshInstall(name)).Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
+			return gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+		}
+
 		/// <summary>
 		/// Sample002 in 041's template editor, as the library's Edit opens it: the Rich Text and Plain Text tabs show their
 		/// part's markup on their first visit, with the editor's View (Edit, Preview) and Proofing bars on the tab.
@@ -106,10 +114,7 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void TemplateEditor_ShowsEachTabsMarkupAndBars_OnItsFirstVisit()
 		{
-			MelmetoConfiguration configuration = FreshInstall("melmeto-oseditor");
-			var gallery = (Configuration)OutlookProduct.Connector(configuration).Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
-				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
-			TemplateHolder sample = gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+			TemplateHolder sample = Sample002("melmeto-oseditor");
 			UiScript.OnModal("Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit(sample, null), editor =>
 			{
 				var ribbon = Descendants(editor).OfType<Melmeto.Common.UI.DotNetBar.RibbonControl>().Single();
@@ -126,6 +131,41 @@ namespace Melmeto.Tests.OutlookSettings
 				}
 				editor.Close();
 			});
+		}
+
+		/// <summary>
+		/// Sample002 in 041's template editor, on Preview: the Preview Message bar shows its From box, as wide as the editor
+		/// lays it out, and its Apply, and the user typed there and applied is the one the preview renders, with her
+		/// directory fields.
+		/// </summary>
+		[Fact]
+		public void TemplateEditor_PreviewsTheTemplateForTheUserTypedInFrom()
+		{
+			TemplateHolder sample = Sample002("melmeto-ospreview");
+			string preview = null;
+			UiScript.OnModal("Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit(sample, null), editor =>
+			{
+				var panel = Descendants(editor).OfType<Melmeto.Common.UI.DotNetBar.RibbonControl>().Single().SelectedRibbonTabItem.Panel;
+				Descendants(panel).OfType<Melmeto.Common.UI.DotNetBar.RibbonBar>().Single(b => b.Text == "View").Items.Single(i => i.Text == "Preview").RaiseClick();
+				Application.DoEvents();
+				var from = Descendants(panel).OfType<Melmeto.DirectoryServices.UI.DirectoryEntryResolver>().Single();
+				// Nothing lies over the middle of the box, which keeps the width the editor's designer gives it.
+				System.Drawing.Point middle = from.PointToScreen(new System.Drawing.Point(from.Width / 2, from.Height / 2));
+				Control shown = editor;
+				for (Control child; (child = shown.GetChildAtPoint(shown.PointToClient(middle), GetChildAtPointSkip.Invisible)) != null; )
+					shown = child;
+				Assert.Same(from, shown);
+				Assert.Equal(244, from.Width);
+				from.Text = "Alice";
+				Assert.True(DirectoryUITests.PumpUntil(() => from.DirectoryEntryResolution.ResolutionStatus == Melmeto.DirectoryServices.UI.ResolutionStatus.Resolved));
+				ToolStripItem apply = ((ToolStrip)from.Parent).Items.Cast<ToolStripItem>().Single(i => i.Text == "Apply");
+				Assert.False(apply.IsOnOverflow, "Apply lies on its bar's overflow");
+				apply.PerformClick();
+				preview = Descendants(editor).OfType<TextBox>().Single(b => b.Visible && b.ReadOnly).Text;
+				editor.Close();
+			});
+			Assert.Contains(">Alice Green<", preview);
+			Assert.Contains(">Account Manager<", preview);
 		}
 
 		[Fact]

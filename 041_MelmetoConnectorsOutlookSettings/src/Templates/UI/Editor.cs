@@ -330,7 +330,7 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
 
         void DirectoryEntryResolution_ResolutionStatusChange(object sender, EventArgs args)
         {
-            DirectoryEntryResolver resolverControl = sender as DirectoryEntryResolver;
+            DirectoryEntryResolver resolverControl = drFromUser;
             if (resolverControl != null)
             {
                 // Enter applies the preview only once the resolver has resolved a user or a
