@@ -74,9 +74,7 @@ namespace Melmeto.Tests.OutlookSettings
 		{
 			MelmetoConfiguration configuration = FreshInstall("melmeto-ospipeline");
 			Connector connector = OutlookProduct.Connector(configuration);
-			var gallery = (Configuration)connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
-				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
-			TemplateHolder sample = gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
+			TemplateHolder sample = Sample002(configuration);
 			if (edit != null)
 				edit(sample);
 			Capability capability = connector[Melmeto.Connectors.OutlookSettings.Signatures.Implementation.SignatureCapabilityId];
@@ -99,10 +97,10 @@ namespace Melmeto.Tests.OutlookSettings
 			return result.OutputOutlookUser.Signatures.Cast<Melmeto.Connectors.OutlookSettings.Signature>().Single();
 		}
 
-		/// <summary>Sample002 in the template library of a fresh install.</summary>
-		private static TemplateHolder Sample002(string name)
+		/// <summary>Sample002 in the configuration's template library.</summary>
+		private static TemplateHolder Sample002(MelmetoConfiguration configuration)
 		{
-			var gallery = (Configuration)OutlookProduct.Connector(FreshInstall(name)).Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+			var gallery = (Configuration)OutlookProduct.Connector(configuration).Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 				.First(f => f.Declaration.Id == Configuration.FeatureId).Configuration;
 			return gallery.FindCategory("Signatures").Templates.Single(t => t.Name == "Sample002");
 		}
@@ -114,7 +112,7 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void TemplateEditor_ShowsEachTabsMarkupAndBars_OnItsFirstVisit()
 		{
-			TemplateHolder sample = Sample002("melmeto-oseditor");
+			TemplateHolder sample = Sample002(FreshInstall("melmeto-oseditor"));
 			UiScript.OnModal("Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit(sample, null), editor =>
 			{
 				var ribbon = Descendants(editor).OfType<Melmeto.Common.UI.DotNetBar.RibbonControl>().Single();
@@ -141,7 +139,7 @@ namespace Melmeto.Tests.OutlookSettings
 		[Fact]
 		public void TemplateEditor_PreviewsTheTemplateForTheUserTypedInFrom()
 		{
-			TemplateHolder sample = Sample002("melmeto-ospreview");
+			TemplateHolder sample = Sample002(FreshInstall("melmeto-ospreview"));
 			string preview = null;
 			UiScript.OnModal("Template Editor", () => Melmeto.Common.Gallery.Feature.TemplateLibraryHelper.Edit(sample, null), editor =>
 			{
