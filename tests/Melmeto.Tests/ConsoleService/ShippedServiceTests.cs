@@ -197,39 +197,86 @@ namespace Melmeto.Tests.ConsoleService
 			return type.IsInstanceOfType( control ) ? control : control.Controls.Cast<Control>().Select( child => Find( child, type ) ).FirstOrDefault( found => found != null );
 		}
 
+		/// <summary>
+		/// Shows the Test Policy node, writes Alice's message to Bob on its Test tab (the body in the format picked there) and runs it
+		/// from the action pane.
+		/// </summary>
+		private static ViewControl RunTestPolicy( MelmetoConsoleMDI window, Melmeto.Messaging.BodyFormat format, string body )
+		{
+			Connector connector = window.SnapIn.Root.Owner.Connectors.Cast<Connector>().Single();
+			Feature feature = connector.Features.Cast<Feature>().Single( f => f.Declaration.Id == Melmeto.Tests.MailRules.DisclaimerAgentTests.TestPolicyFeatureId );
+			window.ActiveConsole.Select( window.SnapIn.FindNode( feature ) );
+			ViewControl view = (ViewControl)((FormView)window.ActiveConsole.CurrentView).Control;
+			Assert.Equal( new[] { "MailFormatEditPanel", "TestRulesPipelinePanel", "TestRulesResultsPanel" }, view.Panels.Select( p => p.GetType().Name ) );
+
+			// The user writes the message on the input panel and runs it from the action pane.
+			var input = feature.Configuration.Input;
+			input["From"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Alice.Address;
+			input["To"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Bob.Address;
+			input["Subject"] = "Figures";
+			var formats = (ComboBox)Find( view.Panels[0], typeof( Melmeto.Common.UI.DotNetBar.Controls.ComboBoxEx ) );
+			formats.SelectedItem = formats.Items.Cast<Melmeto.Common.UI.Editors.ComboItem>().Single( item => (Melmeto.Messaging.BodyFormat)item.Tag == format );
+			((Melmeto.Common.UI.Editors.MultiEditorPanel)Find( view.Panels[0], typeof( Melmeto.Common.UI.Editors.MultiEditorPanel ) )).ContentText = body;
+			// The administrator mailbox the first-use wizard asks for (the run checks the whole configuration first).
+			window.SnapIn.Root.Owner.ConfigurationSettings.AdminContact.Mailbox = Melmeto.DirectoryServices.LocalDirectoryEntry.Create(
+				"CN=Bob Brown,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties );
+			var results = new System.Collections.Generic.Dictionary<PPEProperty, ValidationResult>();
+			window.SnapIn.Root.Owner.Validate( results );
+			Assert.Equal( "", string.Join( "; ", results.Where( r => r.Value.Validity == Validity.Invalid || r.Value.Validity == Validity.ShowInvalid ).Select( r => r.Key.UserFriendlyName + ": " + r.Value.Description ) ) );
+			Melmeto.Console.Elements.Action run = window.ActiveConsole.ActionPane.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().SelectMany( g => g.ItemLinks.Cast<DevExpress.XtraNavBar.NavBarItemLink>() )
+				.Select( link => (Melmeto.Console.Elements.Action)link.Item.Tag ).Single( a => a is Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions.TestPolicyAction );
+			window.SnapIn.RunAction( run );
+			Application.DoEvents();
+			return view;
+		}
+
+		/// <summary>The body the Mail Results tab shows for the entry in the given row of its message list.</summary>
+		private static string MailResultsBody( ViewControl view, int row )
+		{
+			view.Tabs.SelectedTab = view.Tabs.Tabs.Cast<DevComponents.DotNetBar.TabItem>().Single( tab => tab.AttachedControl == view.Panels[2] );
+			Application.DoEvents();
+			((ListBox)Find( view.Panels[2], typeof( Melmeto.Messaging.UI.MessageListControl ) )).SelectedIndex = row;
+			Application.DoEvents();
+			return Find( Find( view.Panels[2], typeof( Melmeto.Messaging.UI.MessageViewerControl ) ), typeof( TextBox ) ).Text;
+		}
+
 		[Fact]
 		public void TestPolicy_OffersItsRun_AndRunsATestMessageThroughToItsFlowDiagram()
 		{
 			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
 			{
-				Connector connector = window.SnapIn.Root.Owner.Connectors.Cast<Connector>().Single();
-				Feature feature = connector.Features.Cast<Feature>().Single( f => f.Declaration.Id == Melmeto.Tests.MailRules.DisclaimerAgentTests.TestPolicyFeatureId );
-				window.ActiveConsole.Select( window.SnapIn.FindNode( feature ) );
-				ViewControl view = (ViewControl)((FormView)window.ActiveConsole.CurrentView).Control;
-				Assert.Equal( new[] { "MailFormatEditPanel", "TestRulesPipelinePanel", "TestRulesResultsPanel" }, view.Panels.Select( p => p.GetType().Name ) );
-
-				// The user writes the message on the input panel and runs it from the action pane.
-				var input = feature.Configuration.Input;
-				input["From"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Alice.Address;
-				input["To"] = Melmeto.Tests.MailRules.DisclaimerAgentTests.Bob.Address;
-				input["Subject"] = "Figures";
-				// The administrator mailbox the first-use wizard asks for (the run checks the whole configuration first).
-				window.SnapIn.Root.Owner.ConfigurationSettings.AdminContact.Mailbox = Melmeto.DirectoryServices.LocalDirectoryEntry.Create(
-					"CN=Bob Brown,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties );
-				var results = new System.Collections.Generic.Dictionary<PPEProperty, ValidationResult>();
-				window.SnapIn.Root.Owner.Validate( results );
-				Assert.Equal( "", string.Join( "; ", results.Where( r => r.Value.Validity == Validity.Invalid || r.Value.Validity == Validity.ShowInvalid ).Select( r => r.Key.UserFriendlyName + ": " + r.Value.Description ) ) );
-				Melmeto.Console.Elements.Action run = window.ActiveConsole.ActionPane.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().SelectMany( g => g.ItemLinks.Cast<DevExpress.XtraNavBar.NavBarItemLink>() )
-					.Select( link => (Melmeto.Console.Elements.Action)link.Item.Tag ).Single( a => a is Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions.TestPolicyAction );
-				window.SnapIn.RunAction( run );
-				Application.DoEvents();
-
+				ViewControl view = RunTestPolicy( window, Melmeto.Messaging.BodyFormat.PlainText, "Hello Bob, figures attached." );
 				Control pipeline = view.Panels[1];
 				Assert.Same( pipeline, view.Tabs.SelectedTab.AttachedControl );
 				var diagram = (Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.FlowDiagram)Find( pipeline, typeof( Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.FlowDiagram ) );
 				Screenshots.Save( window, Screenshots.Folder, "ConsoleTestPolicy" );
 				var shapes = diagram.Rows.SelectMany( row => row ).Select( cell => cell.Shape ).Where( shape => shape != null ).Select( shape => shape.GetType().Name ).ToList();
 				Assert.Contains( "InputShape", shapes );
+			} );
+		}
+
+		[Fact]
+		public void TestPolicy_MailResults_ShowTheOriginalMessageAsTyped()
+		{
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				ViewControl view = RunTestPolicy( window, Melmeto.Messaging.BodyFormat.HTML, "<P>Hello Bob, figures attached.</P>" );
+				Assert.Equal( "Hello Bob, figures attached.", MailResultsBody( view, 1 ) );
+				Assert.Contains( "Hello Bob, figures attached.", MailResultsBody( view, 3 ) );
+			} );
+		}
+
+		[Fact]
+		public void TestPolicy_MailResults_ShowAnRtfBodyAsItsText()
+		{
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				ViewControl view = RunTestPolicy( window, Melmeto.Messaging.BodyFormat.RTF, "Hello Bob, figures attached." );
+				string output = MailResultsBody( view, 3 );
+				Screenshots.Save( window, Screenshots.Folder, "ConsoleTestPolicyRtf" );
+				Assert.DoesNotContain( @"{\rtf", output );
+				Assert.Contains( "Hello Bob, figures attached.", output );
+				Assert.Equal( "Hello Bob, figures attached.", MailResultsBody( view, 1 ).Trim() );
 			} );
 		}
 	}

@@ -702,8 +702,12 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 					if (this.m_Data != null)
 					{
 						// Only storage that already exists is copied. An untouched body clones
-						// with no storage at all.
+						// with no storage at all. The copy reads the whole data, from its start,
+						// and leaves the source where it was.
+						long position = this.m_Data.Position;
+						this.m_Data.Position = 0;
 						this.m_Data.CopyTo(newBody.Data);
+						this.m_Data.Position = position;
 					}
 
 					return newBody;
