@@ -84,6 +84,9 @@ namespace Melmeto.Tests.ShippedConsole
 				Melmeto.Tests.ImageAnalyzer.ImageAnalyzerAgentTests.CreateEvidenceDatabase( program );
 				RunConsole( new ConsoleHost( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ) ), window =>
 				{
+					// The product's registry key, which P1 makes as it starts (054 ServiceRegistrySettings); the evidence
+					// report's categorizer reads its settings there.
+					Melmeto.Common.Information.LocalMachineRegistryRoot.Dispose();
 					string[] panels;
 					string[] actions = ShowFeature( window, "QuarantineConfiguration", out panels );
 					Assert.Equal( new[] { "QuarantinedMessagesPanel", "QuarantinedThumbnailsPanel" }, panels );
