@@ -103,7 +103,13 @@ namespace Melmeto.Capabilities.MailRules.MailDisclaimers.ConfigurationWizard
                     }
                 }
 
+                var previousWriter = htmlWriter;
                 htmlWriter = designer.HtmlPreview;
+                if (previousWriter != null && !ReferenceEquals(previousWriter, htmlWriter))
+                {
+                    GC.ReRegisterForFinalize(previousWriter);
+                    previousWriter.Dispose();
+                }
                 htmlPreviewPanel.HtmlPreview = htmlWriter.ToString();
                 // The writer stays alive after this call, so its finalizer is suppressed here;
                 // Dispose re-registers it before disposing so the same writer is not disposed
