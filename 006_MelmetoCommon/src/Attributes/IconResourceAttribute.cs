@@ -35,6 +35,8 @@ namespace Melmeto.Common.Attributes
 				// the next read.
 				if (_icon != null)
 					return _icon;
+				if (_type == null)
+					return null;
 
 				lock (StaticCache)
 				{
