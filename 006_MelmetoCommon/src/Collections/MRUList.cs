@@ -150,8 +150,8 @@ namespace Melmeto.Common.Collections
                     case MRUPurgeAction.Cancel:
                         purgeAction = MRUPurgeAction.Cancel;
                         // This break leaves only the switch. The check below sees needsPurging
-                        // still true, so the scan carries on to older-than-newest entries, and
-                        // Cancel is returned once the whole list has been walked.
+                        // false, so the scan stops here and Cancel is returned.
+                        needsPurging = false;
                         break;
                     case MRUPurgeAction.Continue:
                         // Inside a switch, continue moves on to the next loop iteration, so the
@@ -175,11 +175,11 @@ namespace Melmeto.Common.Collections
                 }
             }
 
-            // Purged is raised before Remove, so handlers run while the item is still in the list.
+            // Purged is raised after Remove, so handlers run once the item has left the list.
             foreach (MRUData item in purgeItems)
             {
-                OnPurged(new MRUPurgedEventArgs<T>(item.Value, item.LastAccessed));
                 Remove(item.Value);
+                OnPurged(new MRUPurgedEventArgs<T>(item.Value, item.LastAccessed));
             }
 
             return purgeAction;
@@ -362,7 +362,7 @@ namespace Melmeto.Common.Collections
         /// <returns><value>true</value> if <paramref name="item"/> is found in the MRU list; otherwise <value>false</value>.</returns>
         public bool Contains(T item)
         {
-            return m_MRUItemMap.ContainsKey(item);
+            return item != null && m_MRUItemMap.ContainsKey(item);
         }
 
         /// <summary>
