@@ -136,8 +136,7 @@ namespace Melmeto.Common.Collections
         /// </summary>
         public void Clear()
         {
-            // Clear throws like the other mutators, unlike TypeDictionary, which allows Clear in
-            // its read-only mode.
+            // Clear throws like the other mutators.
             throw new NotSupportedException();
         }
 

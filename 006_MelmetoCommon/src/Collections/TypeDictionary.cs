@@ -25,8 +25,8 @@ namespace Melmeto.Common.Collections
         /// </summary>
         private readonly IDictionary<Type, TValue> m_TypeValues;
         /// <summary>
-        /// Created on first use of Keys and cached, because the read-only form makes a snapshot
-        /// each time it is built.
+        /// Created on first use of Keys and cached on a writable instance. The read-only form
+        /// makes a fresh snapshot on each read of Keys.
         /// </summary>
         private ICollection<Type> m_Keys;
         private ICollection<TValue> m_Values;
@@ -135,8 +135,8 @@ namespace Melmeto.Common.Collections
         {
             if (m_ReadOnly)
             {
-                // On a read-only instance this returns a snapshot taken on first access. Because
-                // Keys caches it, keys added to the original later do not appear here.
+                // On a read-only instance this returns a snapshot of the current keys. Keys builds
+                // a new one on each read, so later changes to the original appear.
                 return new ReadOnlyCollection<Type>(m_TypeValues.Keys.ToArray());
             }
             // On a writable instance this is the live keys collection of the inner dictionary.
@@ -236,7 +236,7 @@ namespace Melmeto.Common.Collections
         /// </summary>
         public ICollection<Type> Keys
         {
-            get { return m_Keys ?? (m_Keys = GetKeysCollection()); }
+            get { return m_ReadOnly ? GetKeysCollection() : (m_Keys ?? (m_Keys = GetKeysCollection())); }
         }
 
         /// <summary>
@@ -406,8 +406,8 @@ namespace Melmeto.Common.Collections
         /// </summary>
         public void Clear()
         {
-            // Clear does not call CheckReadOnly. Because a read-only instance shares storage with
-            // its original, clearing it empties the original too.
+            // A read-only instance shares storage with its original, so it must refuse to clear.
+            CheckReadOnly();
             m_TypeValues.Clear();
         }
 
