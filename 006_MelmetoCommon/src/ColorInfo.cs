@@ -48,13 +48,13 @@ namespace Melmeto.Common
 
                 // Empty color always comes first
                 if (value.IsEmpty != IsEmpty)
-                    return -1;
+                    return IsEmpty ? -1 : 1;
 
                 // Both are empty, so they are identical.
                 if (IsEmpty)
                     return 0;
 
-                return string.Compare(value.Color, Color, StringComparison.Ordinal);
+                return string.Compare(Color, value.Color, StringComparison.Ordinal);
             }
 
             return 1;
