@@ -28,8 +28,8 @@ namespace Melmeto.Common.ConcurrentCollections
         private Node tail;
         private readonly object syncRoot = new object();
 		/// <summary>
-		/// Shared by every queue of the same T, so nodes released by one queue can be reused by
-		/// another.
+		/// Shared by every queue of the same T. New nodes are taken from it; dequeued nodes are not
+		/// returned, since another thread may still hold them.
 		/// </summary>
 		private static readonly NodeObjectPool pool = new NodeObjectPool();
         /// <summary>
@@ -68,8 +68,8 @@ namespace Melmeto.Common.ConcurrentCollections
         private IEnumerator<T> InternalGetEnumerator()
         {
             var myHead = head;
-            // Walks the live links without taking a snapshot. Nodes dequeued and recycled during
-            // the walk can end it early or let it wander.
+            // Walks the live links without taking a snapshot, so items added or removed during
+            // the walk may or may not be seen.
             while ((myHead = myHead.Next) != null)
             {
                 yield return myHead.Value;
@@ -150,9 +150,10 @@ namespace Melmeto.Common.ConcurrentCollections
         void ICollection.CopyTo(Array array, int index)
         {
             var dest = array as T[];
-            // An array that is not a T[] is silently ignored instead of throwing the exceptions
+            // An array that is not a T[] is filled from a snapshot, which throws the exceptions
             // listed above.
             if (dest != null) CopyTo(dest, index);
+            else ToArray().CopyTo(array, index);
         }
 
         bool ICollection.IsSynchronized
@@ -237,10 +238,8 @@ namespace Melmeto.Common.ConcurrentCollections
         /// <returns>A new array containing a snapshot of elements copied from the ConcurrentQueue{T}.</returns>
         public T[] ToArray()
         {
-            // The size is read before copying, so an enqueue made in between makes CopyTo overrun
-            // the array.
-            var dest = new T[count];
-            CopyTo(dest, 0);
+            // The items are gathered first, so the array size always matches what was walked.
+            var dest = new List<T>(this).ToArray();
             return dest;
         }
 
@@ -331,14 +330,11 @@ namespace Melmeto.Common.ConcurrentCollections
                     value = default(T);
                     return false;
                 }
-                // The value is read before the CAS, because once head moves another thread can
-                // recycle or reuse the node.
+                // The value is read before the CAS, while myNext is still the first item.
                 value = myNext.Value;
                 // After the CAS succeeds, myNext becomes the new sentinel and the old head is
-                // handed back to the pool.
+                // left to the garbage collector, so it is never reused while others hold it.
                 successful = Interlocked.CompareExchange(ref head, myNext, myHead) == myHead;
-                if (successful)
-                    pool.Release(DeRez(myHead));
             }
 
             Interlocked.Decrement(ref count);
@@ -358,14 +354,13 @@ namespace Melmeto.Common.ConcurrentCollections
         /// </returns>  
         public bool TryPeek(out T value)
         {
-            // Uses Count rather than the links. Since the count is updated after linking, a Clear
-            // or a dequeue racing with this call can leave head.Next null here.
-            if (IsEmpty)
+            // Uses the links rather than Count, since the count is updated after linking.
+            var myNext = head.Next;
+            if (myNext == null)
             {
                 value = default(T);
                 return false;
             }
-            var myNext = head.Next;
             value = myNext.Value;
             return true;
         }
@@ -375,10 +370,9 @@ namespace Melmeto.Common.ConcurrentCollections
         /// </summary>
         public void Clear()
         {
-            count = 0;
-            // Swaps in a fresh sentinel without using Interlocked, and the old nodes are not
-            // returned to the pool.
-            tail = head = new Node();
+            T ignored;
+            // Dequeues item by item so concurrent writers and the count stay consistent.
+            while (TryDequeue(out ignored)) { }
         }
 
         #region Nested type: NodeObjectPool
