@@ -23,6 +23,10 @@ namespace Melmeto.Common.ConcurrentCollections
         /// claims a slot and cleared once the slot has been written.
         /// </summary>
         private const int bit = 1 << 27;
+        /// <summary>
+        /// Both indices wrap at this multiple of capacity, so they stay below the flag bit.
+        /// </summary>
+        private const int span = bit - bit % capacity;
 
         private readonly T[] buffer;
 
@@ -63,7 +67,7 @@ namespace Melmeto.Common.ConcurrentCollections
             // NOTE: It's important to consider wrap-around. Mask off the high bit in 'addIndex'
 
 
-            if ((addIndex & ~bit) - 1 == removeIndex)
+            if (((addIndex & ~bit) + span - 1) % span == removeIndex)
             {
                 // When the pool looks empty, a new object is created rather than waiting.
                 return Creator();
@@ -74,7 +78,7 @@ namespace Melmeto.Common.ConcurrentCollections
             for (var i = 3; ; i--)
             {
                 var ri = removeIndex;
-                if ((addIndex & ~bit) - 1 == ri || i == 0)
+                if (((addIndex & ~bit) + span - 1) % span == ri || i == 0)
                 {
                     return Creator();
                 }
@@ -83,7 +87,7 @@ namespace Melmeto.Common.ConcurrentCollections
                     // The slot is read before claiming it, and it is returned only if the CAS on
                     // removeIndex succeeds.
                     var result = buffer[ri % capacity];
-                    if (Interlocked.CompareExchange(ref removeIndex, ri + 1, ri) == ri)
+                    if (Interlocked.CompareExchange(ref removeIndex, (ri + 1) % span, ri) == ri)
                     {
                         return result;
                     }
@@ -112,14 +116,14 @@ namespace Melmeto.Common.ConcurrentCollections
                 // retry budget.
                 if ((ai & bit) <= 0)
                 {
-                    if (ai - removeIndex >= capacity - 1)
+                    if ((ai - removeIndex + span) % span >= capacity - 1)
                     {
                         return;
                     }
 
                     // Claims the slot and sets the flag bit in a single CAS, so no other Release
                     // can claim a slot until this one has finished writing.
-                    if (Interlocked.CompareExchange(ref addIndex, ai + 1 + bit, ai) == ai)
+                    if (Interlocked.CompareExchange(ref addIndex, (ai + 1) % span + bit, ai) == ai)
                     {
                         break;
                     }
