@@ -27,7 +27,7 @@ namespace Melmeto.Common.DatePatterns
         private TimeSpan _algorithmDuration = TimeSpan.FromDays(1);
 
 
-        protected AlgorithmicDate() { }
+        protected AlgorithmicDate() { AlgorithmRange = new DateRange(); }
 
         protected AlgorithmicDate(DateRange algorithmRange, TimeSpan algorithmDuration)
         {

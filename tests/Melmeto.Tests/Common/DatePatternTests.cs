@@ -62,5 +62,17 @@ namespace Melmeto.Tests.Common
 			Assert.False(pattern.IsApplicable(new DateTime(2023, 12, 29, 10, 0, 0)));
 			Assert.True(pattern.IsApplicable(new DateTime(2024, 1, 2, 10, 0, 0)));
 		}
+
+		/// <summary>A new policy's default pattern (its schedule's range starts today) says why yesterday does not apply.</summary>
+		[Fact]
+		public void DefaultPatternGivesTheReasonADateBeforeItsRangeDoesNotApply()
+		{
+			var pattern = new DatePattern();
+			var reasons = new List<string>();
+			pattern.ApplicabilityCheck += (sender, e) => reasons.Add(e.Reason);
+
+			Assert.False(pattern.IsApplicable(DateTime.Now.Date.AddDays(-1).AddHours(10)));
+			Assert.Contains(reasons, reason => reason.Contains("before the start of the range"));
+		}
 	}
 }
