@@ -235,8 +235,8 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 		#region IComparable<OrdinalDayOfMonth> Members
 
 		/// <summary>
-		/// Orders by Ordinal, then OrdinalDay, then Month, then Year. A null or non-matching other
-		/// makes this instance sort first.
+		/// Orders by Ordinal, then OrdinalDay, then Month, then Year. A null other makes this
+		/// instance sort first, and a set Month or Year sorts before an unset one.
 		/// </summary>
 		public int CompareTo(OrdinalDayOfMonth other)
 		{
@@ -254,14 +254,14 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 				return result;
 			
 			if (Month.HasValue != other.Month.HasValue)
-				return -1;
+				return Month.HasValue ? -1 : 1;
 			if (Month.HasValue)
 				result = Month.Value.CompareTo(other.Month.Value);
 			if (result != 0)
 				return result;
 
 			if (Year.HasValue != other.Year.HasValue)
-				return -1;
+				return Year.HasValue ? -1 : 1;
 			if (Year.HasValue)
 				result = Year.Value.CompareTo(other.Year.Value);
 
