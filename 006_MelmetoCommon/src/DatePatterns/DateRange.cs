@@ -402,7 +402,8 @@ namespace Melmeto.Common.DatePatterns
         {
             get
             {
-                return new DateRange();
+                DateTime today = DateTime.Now.Date;
+                return new DateRange(today, today.AddDays(1));
             }
         }
 
