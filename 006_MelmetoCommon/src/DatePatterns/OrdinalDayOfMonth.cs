@@ -193,6 +193,8 @@ namespace Melmeto.Common.DatePatterns
 
         public int CompareTo(Object obj)
         {
+            if (obj != null && !(obj is OrdinalDayOfMonth))
+                throw new ArgumentException("Object is not an OrdinalDayOfMonth.", "obj");
             return CompareTo(obj as OrdinalDayOfMonth);
         }
 
@@ -203,7 +205,7 @@ namespace Melmeto.Common.DatePatterns
         public int CompareTo(OrdinalDayOfMonth other)
         {
             if (other == null)
-                return -1;
+                return 1;
 
             int c = Ordinal.CompareTo(other.Ordinal);
             if (c != 0) return c;
@@ -211,13 +213,12 @@ namespace Melmeto.Common.DatePatterns
             c = OrdinalDay.CompareTo(other.OrdinalDay);
             if (c != 0) return c;
 
-            // When exactly one side has a month, the result is -1 whichever side it is, so this
-            // ordering is not symmetric.
-            if (Month.HasValue != other.Month.HasValue) return -1;
+            // When exactly one side has a month, the side without one sorts first.
+            if (Month.HasValue != other.Month.HasValue) return Month.HasValue ? 1 : -1;
             if (Month.HasValue) c = Month.Value.CompareTo(other.Month.Value);
             if (c != 0) return c;
 
-            if (Year.HasValue != other.Year.HasValue) return -1;
+            if (Year.HasValue != other.Year.HasValue) return Year.HasValue ? 1 : -1;
             if (Year.HasValue) c = Year.Value.CompareTo(other.Year.Value);
             if (c != 0) return c;
 
