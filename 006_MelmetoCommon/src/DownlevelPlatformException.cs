@@ -36,9 +36,10 @@ namespace Melmeto.Common
 		/// <exception cref="T:System.Runtime.Serialization.SerializationException">The class name is null or <see cref="P:System.Exception.HResult" /> is zero (0).</exception>
 		[PublicAPI]
 		protected DownlevelPlatformException( SerializationInfo info, StreamingContext context )
+			: base( info, context )
 		{
-			// A null info leaves both flags false rather than throwing, so a failed
-			// deserialization reads as "no upgrade needed".
+			// The base constructor already rejects a null info, so this check only guards the
+			// reads below.
 			if ( info == null )
 			{
 				return;
