@@ -86,8 +86,11 @@ namespace Melmeto.Common
         /// <returns>The description, or the value's name if it has none.</returns>
         public static string Description(object value)
         {
-            // A value with no named member makes GetName return null, and GetField then throws.
-            FieldInfo fi = typeof(T).GetField(Enum.GetName(typeof(T), value));
+            // A value with no named member makes GetName return null, so its text is returned.
+            string name = Enum.GetName(typeof(T), value);
+            if (name == null)
+                return value.ToString();
+            FieldInfo fi = typeof(T).GetField(name);
             DescriptionAttribute attrib = (attrib = Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute)) as DescriptionAttribute) != null ? attrib : null;
             if (attrib != null)
                 return attrib.Description;
