@@ -275,7 +275,7 @@ namespace Melmeto.Common
 				m_Method = realhandler.Method;
 
 				object target = null;
-				if (handler.Target != null)
+				if (realhandler.Target != null)
 				{
 					target = realhandler.Target;
 					m_WeakTarget = new WeakReference(target);
