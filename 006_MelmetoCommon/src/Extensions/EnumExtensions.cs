@@ -14,10 +14,14 @@ namespace Melmeto.Common.Extensions
 		{
 			Type type = value.GetType();
 			string name = Enum.GetName(type, value);
+			if (name == null)
+			{
+				return value.ToString();
+			}
 			FieldInfo field = type.GetField(name);
 
 			// Enum.GetName returns null for a value with no named member, such as a combined flags
-			// value, so GetField on it throws before this check.
+			// value, so that case is handled before GetField is called.
 			if (field == null)
 			{
 				return Enum.GetName(value.GetType(), value);
