@@ -37,10 +37,10 @@ namespace Melmeto.Common.Extensions
 
 				Point point;
 
-				// The branch is chosen by the source orientation alone, so a wide source inside a
-				// wider box can end up filling the height instead. For example, 400x200 into
+				// The branch is chosen by comparing the source and box aspect ratios, so the scaled
+				// image always fits inside the box. For example, 400x200 into
 				// 100x100 gives 100x50 drawn at (0, 25).
-				if (originalImage.Width > originalImage.Height)
+				if (sourceAspect > destAspect)
 				{
 					destWidth = thumbnailWidth;
 					destHeight = (int) Math.Round(thumbnailWidth / sourceAspect, MidpointRounding.AwayFromZero);
