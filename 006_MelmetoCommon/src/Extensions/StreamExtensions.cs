@@ -210,8 +210,10 @@ namespace Melmeto.Common.Extensions
             int compareBytesRead = 0;
             do
             {
-                originalBytesRead = original.Read(bufferOriginal, 0, 4096);
-                compareBytesRead = compare.Read(bufferCompare, 0, 4096);
+                bufferOriginal = original.ReadBytes(4096);
+                originalBytesRead = bufferOriginal.Length;
+                bufferCompare = compare.ReadBytes(4096);
+                compareBytesRead = bufferCompare.Length;
 
                 // They have different lengths, so they can't be equal.
                 if (originalBytesRead != compareBytesRead)
@@ -252,8 +254,7 @@ namespace Melmeto.Common.Extensions
             if (stream.CanSeek)
             {
                 var length = (int)(stream.Length - stream.Position);
-                result = new byte[length];
-                stream.Read(result, 0, length);
+                result = stream.ReadBytes(length);
             }
             else
             {
@@ -340,7 +341,7 @@ namespace Melmeto.Common.Extensions
                 {
                     yield return buffer[i];
                 }
-            } while (bytesRead == 4096);
+            } while (bytesRead > 0);
 
             if (oldPosition != null)
             {
