@@ -76,7 +76,13 @@ namespace Melmeto.Common
                                 ? ColorModel.GetNearestColorName(closestColorMatch, ColorModel.ColorNameGuides.None)
                                 : Color.Color;
 
-            var returnString = string.Format("{0}, {1}pt, {2}", Font.Name, Math.Round(Font.ToFont().SizeInPoints, 0, MidpointRounding.AwayFromZero),
+            float fontSize;
+            using (var font = Font.ToFont())
+            {
+                fontSize = font.SizeInPoints;
+            }
+
+            var returnString = string.Format("{0}, {1}pt, {2}", Font.Name, Math.Round(fontSize, 0, MidpointRounding.AwayFromZero),
                                              colorName);
 
             if (Font.Style != FontStyle.Regular)
