@@ -93,14 +93,16 @@ namespace Melmeto.Common.Imaging
         {
             // The hash reads from the current position to the end and leaves the stream at the
             // end. Readers must rewind before use, as CreateObject does.
-            MD5 md5 = MD5.Create();
-            md5.ComputeHash(_backingStream);
-            StringBuilder sb = new StringBuilder();
-            foreach (byte b in md5.Hash)
+            using (MD5 md5 = MD5.Create())
             {
-                sb.AppendFormat("{0:X2}", b);
+                md5.ComputeHash(_backingStream);
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.Hash)
+                {
+                    sb.AppendFormat("{0:X2}", b);
+                }
+                return sb.ToString();
             }
-            return sb.ToString();
         }
 
         /// <summary>
@@ -161,8 +163,8 @@ namespace Melmeto.Common.Imaging
         /// <returns>Integer value of hash code for the image</returns>
         public override int GetHashCode()
         {
-            // Throws when Id is null, for example on an empty holder with no stream.
-            return Id.GetHashCode();
+            // A null Id, for example on an empty holder with no stream, gives zero.
+            return Id == null ? 0 : Id.GetHashCode();
         }
 
         /// <summary>
@@ -175,8 +177,8 @@ namespace Melmeto.Common.Imaging
             if (other == null)
                 return false;
             // Two holders with equal Ids are equal whatever their streams hold. Content-hash Ids
-            // make identical images compare equal.
-            return Id.Equals(other.Id);
+            // make identical images compare equal. A holder with no Id equals only itself.
+            return Id == null ? ReferenceEquals(this, other) : Id.Equals(other.Id);
         }
 
         /// <summary>
@@ -441,11 +443,11 @@ namespace Melmeto.Common.Imaging
                         }
                     }
                 }
-                if (String.IsNullOrEmpty(mimeType))
+                if (String.IsNullOrEmpty(mimeType) && OriginalUri != null)
                 {
                     // Used when the format gives no registered type. This throws if OriginalUri is
-                    // null or relative.
-                    if (OriginalUri.Scheme.Equals(Uri.UriSchemeFile))
+                    // relative.
+                    if (OriginalUri.Scheme.Equals(Uri.UriSchemeFile) && OriginalUri.LocalPath.LastIndexOf('.') >= 0)
                     {
                         mimeType = GetMimeTypeFromRegistry(OriginalUri.LocalPath.Substring(OriginalUri.LocalPath.LastIndexOf('.')));
                     }
@@ -454,7 +456,8 @@ namespace Melmeto.Common.Imaging
                     if (OriginalUri.Scheme.Equals("cid") && OriginalUri.LocalPath.Contains("@"))
                     {
                         string filename = OriginalUri.LocalPath.Substring(0, OriginalUri.LocalPath.IndexOf('@'));
-                        mimeType = GetMimeTypeFromRegistry(filename.Substring(filename.LastIndexOf('.')));
+                        if (filename.LastIndexOf('.') >= 0)
+                            mimeType = GetMimeTypeFromRegistry(filename.Substring(filename.LastIndexOf('.')));
                     }
                 }
                 if (String.IsNullOrEmpty(mimeType))
