@@ -20,8 +20,9 @@ namespace Melmeto.Common.Imaging.Icons
             if (iconHolder.Modifier != null)
             {
                 using (var graphics = Graphics.FromImage(mainBitmap))
+                using (var modifierBitmap = iconHolder.Modifier.ToBitmap(imageSize))
                 {
-                    graphics.DrawImageUnscaled(iconHolder.Modifier.ToBitmap(imageSize), Point.Empty);
+                    graphics.DrawImageUnscaled(modifierBitmap, Point.Empty);
                     graphics.Flush();
                 }
             }
