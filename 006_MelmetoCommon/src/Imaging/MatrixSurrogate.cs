@@ -15,7 +15,7 @@ namespace Melmeto.Common.Imaging
         // Need the default constructor.
         public MatrixSurrogate()
         {
-            Matrix = new Matrix();
+            using (var identity = new Matrix()) Matrix = identity;
         }
 
         // Helper constructor to make converting back and forth easy.
@@ -26,7 +26,7 @@ namespace Melmeto.Common.Imaging
 
         public MatrixSurrogate(MatrixSurrogate other)
         {
-            Matrix = other.Matrix;
+            using (var source = other.Matrix) Matrix = source;
         }
 
         // This is where we actually do the "magic".
