@@ -94,6 +94,7 @@ namespace Melmeto.Common
 
 		private bool ConnectWithLocalPowerShell( string username, SecureString password )
 		{
+			PowerShell powershell = null;
 			try
 			{
 				PSCredential cred = ExchangeCredentials( username, password );
@@ -101,7 +102,7 @@ namespace Melmeto.Common
 				_exchangeRunspace = RunspaceFactory.CreateRunspace();
 
 
-				PowerShell powershell = PowerShell.Create();
+				powershell = PowerShell.Create();
 				PSCommand cmd = new PSCommand();
 
 				cmd.AddCommand( "New-PSSession" );
@@ -134,6 +135,7 @@ namespace Melmeto.Common
 				}
 
 				// assign the connection to a session variable wit the name 'ra'
+				powershell.Dispose();
 				powershell = PowerShell.Create();
 				cmd = new PSCommand();
 
@@ -178,6 +180,13 @@ namespace Melmeto.Common
 			{
 				LogError( ex.Message );
 				return false;
+			}
+			finally
+			{
+				if ( powershell != null )
+				{
+					powershell.Dispose();
+				}
 			}
 			return true;
 		}
@@ -259,14 +268,16 @@ namespace Melmeto.Common
 		{
 			try
 			{
-				PowerShell powershell = PowerShell.Create();
-				powershell.Runspace = _exchangeRunspace;
-				PSCommand cmd = new PSCommand();
+				using ( PowerShell powershell = PowerShell.Create() )
+				{
+					powershell.Runspace = _exchangeRunspace;
+					PSCommand cmd = new PSCommand();
 
-				cmd.AddScript( script );
-				powershell.Commands = cmd;
-				// Always returns a collection, so the Where in RunRemoteScript never sees null.
-				return InvokeAndReport( powershell ) ?? new Collection<object>();
+					cmd.AddScript( script );
+					powershell.Commands = cmd;
+					// Always returns a collection, so the Where in RunRemoteScript never sees null.
+					return InvokeAndReport( powershell ) ?? new Collection<object>();
+				}
 			}
 			catch ( Exception ex )
 			{
