@@ -132,6 +132,7 @@ namespace Melmeto.Common.WorkerPool
             // a normal exit returns through the finally.
             while (true)
             {
+                var retrying = false;
                 try
                 {
                     ExDebug.Print("save.worker", () => string.Format("{0}.{1} worker started", parent.Name, parent.Index));
@@ -193,16 +194,20 @@ namespace Melmeto.Common.WorkerPool
                     Thread.Sleep(500);
                     if (--noOfTriesLeft <= 0)
                         throw;
+                    retrying = true;
                 }
 
                 finally
                 {
-                    // This runs on every pass, including the one before a retry, so the owner is
-                    // notified even though the loop may continue.
-                    parent.isRunning = false;
-                    // its over so notify the owner
-                    ExDebug.Print("save.worker", () => string.Format("{0}.{1} worker expired", parent.Name, parent.Index));
-                    parent.ExpiryCallback(parent);
+                    // The owner is notified only when the thread is about to end, not before a
+                    // retry.
+                    if (!retrying)
+                    {
+                        parent.isRunning = false;
+                        // its over so notify the owner
+                        ExDebug.Print("save.worker", () => string.Format("{0}.{1} worker expired", parent.Name, parent.Index));
+                        parent.ExpiryCallback(parent);
+                    }
                 }
 
             }
