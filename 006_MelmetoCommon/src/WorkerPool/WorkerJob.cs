@@ -93,11 +93,12 @@ namespace Melmeto.Common.WorkerPool
         // flag the job as not done so can retry
         public void NotDone()
         {
-            // Reset to New first so the job is picked up again unless this failure goes over the
+            if (this.IsAborted())
+                return;
+
+            // Reset to New so the job is picked up again unless this failure goes over the
             // limit. Example: failCount 3 to 4 is more than 3, so the job becomes Failed.
-            State = (int)States.New;
-            if (++failCount > MaxFailCount)
-                State = (int)States.Failed;
+            State = ++failCount > MaxFailCount ? (int)States.Failed : (int)States.New;
         }
 
         public abstract object Do(Worker parent);
