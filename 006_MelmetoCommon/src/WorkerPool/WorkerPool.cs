@@ -58,9 +58,15 @@ namespace Melmeto.Common.WorkerPool
                 return;
 
             // worker will remove itself from Workers when done so keep joining until list is empty
-            while (Workers.Any())
+            while (true)
             {
-                var worker = Workers.First();
+                Worker worker;
+                lock (Workers)
+                {
+                    if (!Workers.Any())
+                        break;
+                    worker = Workers.First();
+                }
                 if (worker != null)
                 {
                     worker.Join(stop);
@@ -111,7 +117,7 @@ namespace Melmeto.Common.WorkerPool
                 // ones are added.
                 foreach (var job in Workers.Where(j => !j.IsRunning()).ToList())
                     Workers.Remove(job);
-                for (var i = 0; i < effective; i++)
+                for (var i = Workers.Count; i < effective; i++)
                 {
                     ExDebug.Print("wp", () => Name + " creating worker " + i);
                     var worker = makeNewWorker(i);
