@@ -102,7 +102,7 @@ namespace Melmeto.Common.XmlSerialization
 		}
 
 		/// <summary>
-		/// Each generic argument is recursed into; only non-generic types add their assembly's
+		/// Each generic argument is recursed into; every type, generic or not, adds its assembly's
 		/// creation and write ticks, so rebuilding that assembly changes the name.
 		/// </summary>
 		private static void AddTypeInfo( StreamWriter sw, Type theType, bool includeAssemblyTimeStamps )
@@ -116,14 +116,12 @@ namespace Melmeto.Common.XmlSerialization
 					AddTypeInfo( sw, innerType, includeAssemblyTimeStamps );
 				}
 			}
-			else
+
+			if ( includeAssemblyTimeStamps )
 			{
-				if ( includeAssemblyTimeStamps )
-				{
-					FileInfo fileInfo = new FileInfo( theType.Assembly.Location );
-					sw.Write( fileInfo.CreationTime.Ticks );
-					sw.Write( fileInfo.LastWriteTime.Ticks );
-				}
+				FileInfo fileInfo = new FileInfo( theType.Assembly.Location );
+				sw.Write( fileInfo.CreationTime.Ticks );
+				sw.Write( fileInfo.LastWriteTime.Ticks );
 			}
 		}
 
@@ -134,9 +132,11 @@ namespace Melmeto.Common.XmlSerialization
 			Monitor.Enter( lockTarget );
 			try
 			{
-				// The key covers only the type and extraTypes, not overrides, root or
-				// defaultNamespace, so the first serializer built for a type is returned for every
-				// later call with that type.
+				// The key covers only the type and extraTypes, so calls that pass overrides, root or
+				// defaultNamespace get a serializer built for their own options, outside the cache.
+				if ( overrides != null || root != null || defaultNamespace != null )
+					return new XmlSerializer( type, overrides, extraTypes == null ? new Type[0] : extraTypes, root, defaultNamespace );
+
 				string key = GenerateSerializerKey( type, extraTypes, false );
 				
 				if ( !_cache.ContainsKey( key ) )
@@ -222,10 +222,10 @@ namespace Melmeto.Common.XmlSerialization
 					return serializer;
 
 				Hashtable serializers = contract.TypedSerializers;
-				// More than one candidate is ambiguous, so null is returned and the null is stored
-				// in the cache for this key.
+				// More than one candidate is ambiguous, so a standard runtime-built XmlSerializer
+				// is returned instead.
 				if ( serializers.Count != 1 )
-					return null;
+					return new XmlSerializer(type, overrides, extraTypes == null ? new Type[0] : extraTypes, root, defaultNamespace, location, evidence);
 
 				IEnumerator en = serializers.Values.GetEnumerator();
 				en.MoveNext();
