@@ -150,9 +150,15 @@ namespace Melmeto.Common
         {
             lock (_cache)
             {
-                // The key covers only the type and extraTypes. A later call for the same types
-                // with other overrides, root or namespace gets the serializer built first.
+                // The key covers the type, extraTypes, root and default namespace. Overrides have
+                // no value identity, so calls with overrides are built each time.
+                if (overrides != null)
+                    return GenerateSerializer(type, overrides, extraTypes, root, defaultNamespace, null, null);
                 var key = GenerateSerializerKey(type, extraTypes, false); // get cache key
+                if (root != null)
+                    key += "\0root\0" + root.ElementName + "\0" + (root.Namespace ?? "\u0001") + "\0" + root.DataType + "\0" + root.IsNullable;
+                if (defaultNamespace != null)
+                    key += "\0ns\0" + defaultNamespace;
                 // Generation runs inside the lock, so concurrent callers wait rather than each
                 // building the same assembly.
                 if (!_cache.ContainsKey(key)) // wake up the cache if we don't have it
@@ -164,7 +170,7 @@ namespace Melmeto.Common
 
         /// <summary>
         /// Writes the assembly-qualified name, then the name of each generic argument recursively.
-        /// Timestamps are added only for non-generic types, using the file times of the declaring
+        /// Timestamps are added for every type, using the file times of the declaring
         /// assembly.
         /// </summary>
         private static void AddTypeInfo(StreamWriter sw, Type theType, bool includeAssemblyTimeStamps)
@@ -176,16 +182,13 @@ namespace Melmeto.Common
                 foreach (var genericParameter in genericParameters)
                     AddTypeInfo(sw, genericParameter, includeAssemblyTimeStamps);
             }
-            else
+            if (includeAssemblyTimeStamps)
             {
-                if (includeAssemblyTimeStamps)
-                {
-                    var asmInfo = new FileInfo(theType.Assembly.Location);
-                    DateTime creationTime = asmInfo.CreationTime;
-                    DateTime lastWriteTime = asmInfo.LastWriteTime;
-                    sw.Write(creationTime.Ticks);
-                    sw.Write(lastWriteTime.Ticks);
-                }
+                var asmInfo = new FileInfo(theType.Assembly.Location);
+                DateTime creationTime = asmInfo.CreationTime;
+                DateTime lastWriteTime = asmInfo.LastWriteTime;
+                sw.Write(creationTime.Ticks);
+                sw.Write(lastWriteTime.Ticks);
             }
         }
 
@@ -212,8 +215,9 @@ namespace Melmeto.Common
                 // The stream must be rewound after Flush, or the hash would read nothing and every
                 // key would be the same.
                 ms.Position = 0;
-                var md5 = new MD5CryptoServiceProvider();
-                var hashValue = md5.ComputeHash(ms);
+                byte[] hashValue;
+                using (var md5 = new MD5CryptoServiceProvider())
+                    hashValue = md5.ComputeHash(ms);
 
                 // Next, we turn the hash value into a string
                 var sb = new StringBuilder();
@@ -274,6 +278,11 @@ namespace Melmeto.Common
         {
             try
             {
+                // The on-disk file name covers only the types, so requests with overrides, root or
+                // namespace are built in memory.
+                if (overrides != null || root != null || defaultNamespace != null)
+                    return new XmlSerializer(type, overrides, extraTypes ?? new Type[0], root, defaultNamespace, location,
+                                             evidence);
                 var serializerPath = GenerateSerializerName(type, extraTypes);
                 Assembly serializerAssembly = null;
 

@@ -31,6 +31,16 @@ namespace Melmeto.Tests.Common
 			public void WriteXml(XmlWriter writer) { new CustomXmlSerializationHelper<Settings>().Serialize(writer, this); }
 		}
 
+		public class Leave : IXmlSerializable
+		{
+			public DateRange Booked { get; set; }
+			public DateRange Taken { get; set; }
+
+			public XmlSchema GetSchema() { return null; }
+			public void ReadXml(XmlReader reader) { new CustomXmlSerializationHelper<Leave>().Deserialize(reader, this); }
+			public void WriteXml(XmlWriter writer) { new CustomXmlSerializationHelper<Leave>().Serialize(writer, this); }
+		}
+
 		[Fact]
 		public void SettingsSurviveARoundTripThroughBothFactories()
 		{
@@ -57,6 +67,24 @@ namespace Melmeto.Tests.Common
 			var schedule = Assert.IsType<Daily_EveryNDays>(copy.Schedule);
 			Assert.Equal(3, schedule.NDays);
 			Assert.Equal(new[] { "a", "b" }, copy.Tags);
+		}
+
+		[Fact]
+		public void TwoPropertiesOfOneTypeKeepTheirOwnElements()
+		{
+			var original = new Leave
+			{
+				Booked = new DateRange(new DateTime(2024, 3, 1), new DateTime(2024, 3, 8)),
+				Taken = new DateRange(new DateTime(2024, 3, 4), new DateTime(2024, 3, 6)),
+			};
+
+			var serializer = new XmlSerializer(typeof(Leave));
+			var text = new StringWriter();
+			serializer.Serialize(text, original);
+			var copy = (Leave)serializer.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Equal(original.Booked, copy.Booked);
+			Assert.Equal(original.Taken, copy.Taken);
 		}
 	}
 }
