@@ -19,8 +19,8 @@ namespace Melmeto.Connectors.MailRules.Conditions.Appointment
 		public override bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary)
 		{
 			// Lowercased so that the prefix tests below ignore case.
-			string messageClass = message.Envelope.Message.MessageClass.ToLower();
-			return (messageClass.StartsWith("ipm.schedule") || messageClass.StartsWith("ipm.appointment"));
+			string messageClass = message.Envelope.Message.MessageClass.ToLowerInvariant();
+			return (messageClass.StartsWith("ipm.schedule", StringComparison.Ordinal) || messageClass.StartsWith("ipm.appointment", StringComparison.Ordinal));
 		}
 	}
 }
