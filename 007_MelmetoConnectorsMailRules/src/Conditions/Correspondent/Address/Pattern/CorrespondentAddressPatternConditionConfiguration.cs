@@ -77,11 +77,11 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Pattern
 			{
 				if (Logic == Logic.And)
 				{
-					return string.Format("The sender address matches ALL of the following patterns: ", EntityName);
+					return string.Format("Correspondent {0}'s address matches ALL of the following patterns: ", EntityName);
 				}
 				else
 				{
-					return string.Format("The sender address matches ANY of the following patterns: ", EntityName);
+					return string.Format("Correspondent {0}'s address matches ANY of the following patterns: ", EntityName);
 				}
 			}
 		}
