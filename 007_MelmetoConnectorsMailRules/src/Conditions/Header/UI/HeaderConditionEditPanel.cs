@@ -215,6 +215,10 @@ namespace Melmeto.Connectors.MailRules.Conditions.Header.UI
             Parent.Panel.Controls.Remove(txtHeader);
             Parent.Panel.Controls.Remove(cbOperator);
             Parent.Panel.Controls.Remove(txtValue);
+            btnRemove.Dispose();
+            txtHeader.Dispose();
+            cbOperator.Dispose();
+            txtValue.Dispose();
         }
 
         private int _rowIndex;
