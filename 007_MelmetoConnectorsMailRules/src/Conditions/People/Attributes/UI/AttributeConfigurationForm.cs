@@ -226,6 +226,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Attributes.UI
 				if (String.IsNullOrEmpty(msg))
 				{
 					directoryEntryPicker.Filter = StandardQueries.AND(StandardQueries.MailRulesUser, txtLDAPQuery.Text);
+					directoryEntryPicker.SearchRoot = Owner.Container;
 					directoryEntryPicker.FillList();
 				}
 				else
