@@ -38,6 +38,25 @@ namespace Melmeto.Tests.MailRules
 			Assert.False( Matched( connector, DisclaimerAgentTests.Carol.Address, DisclaimerAgentTests.Bob.Address ) );
 		}
 
+		/// <summary>A bounce from postmaster has no sender to test: the condition is not met, and the run does not fail.</summary>
+		[Fact]
+		public void SenderGroupsCondition_OnABounceFromPostmaster_IsNotMet()
+		{
+			DirectoryServerSettings.Server = "127.0.0.1:3890";
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
+			Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
+			( (Melmeto.Connectors.MailRules.Settings)connector.Settings ).HandledMessageClasses.Add( "IPM.Note" );
+			Capability capability = connector[MailRulesDeclaration.AutoResponderCapabilityId];
+			Policy policy = capability.Settings.CreatePolicy( "Sales" );
+			ConditionDeclaration senderDeclaration = connector.Declaration.ConditionDeclarations[DisclaimerAgentTests.SenderConditionId];
+			Condition sender = new Condition( senderDeclaration, policy );
+			sender.Conditions.Add( new Condition( senderDeclaration.ConditionDeclarations[DisclaimerAgentTests.SenderGroupsConditionId], policy ) );
+			policy.Conditions.Add( sender );
+			capability.Policies.Add( policy );
+
+			Assert.False( Matched( connector, "postmaster@melmeto.test", DisclaimerAgentTests.Bob.Address ) );
+		}
+
 		/// <summary>Runs a message through the Test Policy feature; true when every decision on the policy's path was met.</summary>
 		internal static bool Matched( Connector connector, string from, string to )
 		{

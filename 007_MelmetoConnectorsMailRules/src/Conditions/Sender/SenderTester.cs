@@ -16,6 +16,13 @@ namespace Melmeto.Connectors.MailRules.Conditions.Sender
 
            MailUser testee = GetTestee(message);
 
+           // A message without a sender (blank or postmaster, e.g. a bounce) has no one to test.
+           if (testee == null)
+           {
+               summary = string.Format("The message has no sender to meet the condition {0}", condition.Configuration.ToString());
+               return false;
+           }
+
            if (condition.Test(testee, message))
            {
                // The summary names the testee by display name and quotes the configuration's
