@@ -11,12 +11,12 @@ namespace Melmeto.Connectors.MailRules.Conditions.SignedEncrypted
 
 		private bool IsEncrypted( IMessage message )
 		{
-			return message.SecurityType == Melmeto.Messaging.SecurityType.Encrypted;
+			return message.SecurityType == Melmeto.Messaging.SecurityType.Encrypted || message.SecurityType == Melmeto.Messaging.SecurityType.SignedAndEncrypted;
 		}
 
 		private bool IsSigned( IMessage message )
 		{
-			// SignedAndEncrypted counts as signed here, while IsEncrypted matches Encrypted alone.
+			// SignedAndEncrypted counts as signed here, as it counts as encrypted in IsEncrypted.
 			return message.SecurityType == Melmeto.Messaging.SecurityType.Signed || message.SecurityType == Melmeto.Messaging.SecurityType.SignedAndEncrypted;
 		}
 
@@ -30,8 +30,8 @@ namespace Melmeto.Connectors.MailRules.Conditions.SignedEncrypted
 			if( IsSigned( message.Envelope.Message ) && Configuration.MessageSecurityType == Configuration.SecurityType.Signed )
 				return true;
 
-			// Example: a message reported as SignedAndEncrypted matches Signed and
-			// SignedOrEncrypted, but not Encrypted or None.
+			// Example: a message reported as SignedAndEncrypted matches Signed, Encrypted and
+			// SignedOrEncrypted, but not None.
 			if( ( IsSigned( message.Envelope.Message ) || IsEncrypted( message.Envelope.Message ) ) && Configuration.MessageSecurityType == Configuration.SecurityType.SignedOrEncrypted )
 				return true;
 
