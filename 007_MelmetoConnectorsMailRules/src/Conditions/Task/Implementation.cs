@@ -14,7 +14,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Task
         public override bool DoSubmittedEvaluation(PipelineSubmittedMessage message, SubmittedMessageEventArgs args, ref string summary)
         {
             var messageClassOriginal = message.Envelope.Message.MessageClass;
-            var messageClassLowered = messageClassOriginal.ToLower();
+            var messageClassLowered = messageClassOriginal.ToLowerInvariant();
 
             // A prefix test covers subclasses too: "IPM.TaskRequest" lowers to "ipm.taskrequest",
             // which starts with "ipm.task".
