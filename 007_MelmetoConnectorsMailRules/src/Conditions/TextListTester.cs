@@ -83,6 +83,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
             foreach (var candidate in configuration.List)
             {
                 var candidatePosition = -1;
+                var matchedText = candidate;
 
                 if (configuration.OnlyMatchWholeWordsOrPhrases)
                 {
@@ -91,6 +92,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
                     if (match.Success)
                     {
                         candidatePosition = match.Index;
+                        matchedText = match.Value;
                     }
                 }
                 else
@@ -108,7 +110,7 @@ namespace Melmeto.Connectors.MailRules.Conditions
                     // Under OR, only the first matching candidate is removed, at the position that
                     // was found.
                     if (configuration.RemoveTrigger)
-                        updatedSample = RemoveTrigger(sample, candidate, candidatePosition);
+                        updatedSample = RemoveTrigger(sample, matchedText, candidatePosition);
 
                     return true; //because we don't need ALL to match
                 }
@@ -123,14 +125,20 @@ namespace Melmeto.Connectors.MailRules.Conditions
             //if we required ALL to match, then success
             if (isAND)
             {
-                // Removal re-locates each candidate by plain substring search in the text already
+                // Removal re-locates each candidate with the same matching mode in the text already
                 // shortened by earlier removals. A candidate no longer found is skipped.
                 if (configuration.RemoveTrigger)
                 {
                     updatedSample = sample;
                     foreach (var candidate in configuration.List)
                     {
-                        updatedSample = RemoveTrigger(updatedSample, candidate, updatedSample.IndexOf(candidate, compareType));
+                        if (configuration.OnlyMatchWholeWordsOrPhrases)
+                        {
+                            var match = Regex.Match(updatedSample, TextListTester.ConvertCandidateToRegExPattern(candidate, configuration.IgnoreCase));
+                            updatedSample = RemoveTrigger(updatedSample, match.Value, match.Success ? match.Index : -1);
+                        }
+                        else
+                            updatedSample = RemoveTrigger(updatedSample, candidate, updatedSample.IndexOf(candidate, compareType));
                     }
                 }
 
