@@ -94,7 +94,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
 
             // Appended after the whole list, not per child.
             if (ApplyOnlyAllUsers)
-                builder.Append(". Policy will apply only when the message is exclusively To/Cc recipients that meet the condition(s)");
+                builder.Append(string.Format(". Policy will apply only when the message is exclusively {0} recipients that meet the condition(s)", ToHelper.GetLabel(this)));
 
 			return builder.ToString();
 		}
