@@ -173,7 +173,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
 			}
 
 			// Handle when every recipient met the condition
-			if ( successful.Count == recipients.Count ) {
+			if ( successful.Count == results.Count ) {
 				if ( Configuration.AddressType == AddressType.ToOrCc ) {
 					summary = String.Format( "All of the people the message was To/Cc met the condition: {0}", Configuration.ToString());
 				}
