@@ -69,10 +69,10 @@ namespace Melmeto.Connectors.MailRules.Conditions.To
 						toConfiguration.AddressType = (AddressType)form.SelectedItem;
 						// Child summaries include the parent's label through GetLabel, so each
 						// child must also raise a change to refresh its text.
-						configuration.FireObjectChange();
+						toConfiguration.FireObjectChange();
 
 						// Cascade the update to the children
-						foreach ( Condition child in configuration.Condition.ConditionList ) {
+						foreach ( Condition child in toConfiguration.Condition.ConditionList ) {
 							( child.Configuration as MailRulesConditionConfiguration ).FireObjectChange();
 						}
 						return DialogResult.OK;
