@@ -188,6 +188,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.UI
         {
             // Runs once on display so visibility set before showing is reflected in the stacking.
             ArrangeOptions();
+            base.OnShown(e);
             // Laid out again now the strip has its width: Mono sized the add box by the strip before, over the buttons.
             stringListEditor.AddText.Owner.PerformLayout();
             // Focus starts in the add box so the user can type a word straight away.
