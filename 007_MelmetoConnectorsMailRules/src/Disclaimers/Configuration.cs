@@ -49,6 +49,10 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
         /// </summary>
         public void CompleteClone()
         {
+            if (Template == null)
+            {
+                return;
+            }
             TemplateHolder templateHolder = (TemplateHolder)Template.Clone();
             Template.Category.Templates.Add(templateHolder);
             Template = templateHolder;
