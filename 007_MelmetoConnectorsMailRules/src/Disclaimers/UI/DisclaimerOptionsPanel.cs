@@ -94,7 +94,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.UI
 			this.LoadOpaqueActions(this.signedMessageActionComboBox);
 
 			this.PropertyControlMap[DisclaimerOptions.PropertyNames.DontAddIfPresent]			    = this.cbDontAddIfPresent;
-			this.PropertyControlMap[DisclaimerOptions.PropertyNames.AttachvCard]					  = this.llCustomizevCard;
+			this.PropertyControlMap[DisclaimerOptions.PropertyNames.AttachvCard]					  = this.cbAttachvCard;
 			this.PropertyControlMap[DisclaimerOptions.PropertyNames.HtmlEncoding] 					= this.htmlCharacterSetComboBox;
 			this.PropertyControlMap[DisclaimerOptions.PropertyNames.TextEncoding] 					= this.textCharacterSetComboBox;
 			this.PropertyControlMap[DisclaimerOptions.PropertyNames.NormalMessageAction]		= this.normalMessageActionComboBox;
