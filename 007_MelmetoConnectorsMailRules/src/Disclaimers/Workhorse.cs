@@ -327,7 +327,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
 
         private void CheckForVariousRights(AuthorizationRuleCollection Rules, MailRulesImprint imprint, string FileSystemObject)
         {
-            //Access is accepted when a rule exists for Everyone (well known SID: S-1-1-0), NETWORK SERVICE (well known SID: S-1-5-20)
+            //Access is accepted when an allow rule exists for Everyone (well known SID: S-1-1-0), NETWORK SERVICE (well known SID: S-1-5-20)
             //or the SERVICE group (well known SID: S-1-5-6). Otherwise a warning is raised.
 
             SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
@@ -336,9 +336,11 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
 
             foreach (AuthorizationRule Rule in Rules)
             {
-                if (Rule.IdentityReference.Value == everyone.Value
+                AccessRule accessRule = Rule as AccessRule;
+                if (accessRule != null && accessRule.AccessControlType == AccessControlType.Allow
+                    && (Rule.IdentityReference.Value == everyone.Value
                     || Rule.IdentityReference.Value == serviceGroup.Value
-                    || Rule.IdentityReference.Value == networkAccount.Value)
+                    || Rule.IdentityReference.Value == networkAccount.Value))
                 {
                     //We found one of our accounts; we're done
                     return;
