@@ -67,7 +67,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
             properties.Add(nameCountry, new vCardPartialProperty(
                 Strings.vCardCategoryAddresses,
                 Strings.vCardDisplayNameAddressCountry,
-                Strings.vCardDescriptionAddressStreet, 5));
+                Strings.vCardDescriptionAddressCountry, 5));
         }
 
         protected IEnumerable<string> GetAddressValues(IvCardContext context)
