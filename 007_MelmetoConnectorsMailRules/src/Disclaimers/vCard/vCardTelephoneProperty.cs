@@ -164,6 +164,8 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
 				var builder = new StringBuilder( 64 );
                 foreach( String telephoneValue in GetTelephoneValues( context ) )
 				{
+					if( String.IsNullOrEmpty( telephoneValue ) )
+						continue;
 					builder.Append( telephoneValue );
 					builder.Append( ' ' );
 				}
