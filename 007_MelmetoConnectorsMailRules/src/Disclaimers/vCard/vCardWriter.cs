@@ -113,7 +113,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
                 // unchanged.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    byte[] temp = m_Writer.Encoding.GetBytes(value);
+                    byte[] temp = (m_ValueEncoding ?? m_Writer.Encoding).GetBytes(value);
                     InternalWriteBinaryValue(temp, 0, temp.Length);
                 }
             }
@@ -176,10 +176,23 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
                 if (buffer != null)
                 {
                     Array.Copy(buffer, offset, m_BinaryRemainder, m_BinaryRemainderLength, requiredBytes);
+
+                    if (m_BinaryRemainderLength + requiredBytes < base64GroupSize)
+                    {
+                        m_BinaryRemainderLength += requiredBytes;
+                        offset += requiredBytes;
+                        count -= requiredBytes;
+                        return;
+                    }
                 }
 
                 string base64Encoded = Convert.ToBase64String(m_BinaryRemainder, 0, m_BinaryRemainderLength + requiredBytes);
-                InternalWriteBase64Value(base64Encoded);
+                int split = Math.Min(maxBinaryValueLength - m_CurrentValueLength, base64Encoded.Length);
+                InternalWriteBase64Value(base64Encoded.Substring(0, split));
+                if (split < base64Encoded.Length)
+                {
+                    InternalWriteBase64Value(base64Encoded.Substring(split));
+                }
 
                 m_BinaryRemainderLength = 0;
 
@@ -522,12 +535,12 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
         {
             // The mode can be set once per property; writing the next property resets it to
             // Normal.
-            return CanWriteProperty() && m_ValueWriteMode == vCardWriterValueWriteMode.Normal;
+            return m_WriterState == WriterState.Property && m_ValueWriteMode == vCardWriterValueWriteMode.Normal;
         }
 
         private bool CanChangeValueEncoding()
         {
-            return CanWriteProperty() && m_ValueEncoding == null;
+            return m_WriterState == WriterState.Property && m_ValueEncoding == null;
         }
 
         private bool WriterSupportsMuitipleEncodings
@@ -643,6 +656,14 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
                 throw new ArgumentNullException("buffer");
             }
 
+            CheckDisposed();
+
+            if (!CanWriteBinaryValue())
+            {
+                throw new InvalidOperationException(
+                    string.Format("Unable to write binary value in state {0}", m_WriterState));
+            }
+
             InternalWriteBinaryValue(buffer, 0, buffer.Length);
         }
 
@@ -723,8 +744,8 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
             m_ValueWriteMode = valueWriteMode;
 
             // The parameter goes through InternalWriteProperty, so this must run while the
-            // property has no value yet. Called after a value, it would start a new line and reset
-            // the mode just set.
+            // property has no value yet; after a value, CanChangeValueWriteMode refuses the call,
+            // as InternalWriteProperty would start a new line and reset the mode just set.
             if (WriteValueQuotedPrintable)
             {
                 InternalWriteProperty("ENCODING=QUOTED-PRINTABLE");
