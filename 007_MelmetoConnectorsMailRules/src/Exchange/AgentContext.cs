@@ -32,9 +32,12 @@ namespace Melmeto.Connectors.MailRules.Exchange
         /// <returns></returns>
         public static RemotablePipeline GetPipeline(Guid connectorGuid)
         {
-            // Read without the lock; throws KeyNotFoundException unless the guid has been acquired
+            // Read under the lock; throws KeyNotFoundException unless the guid has been acquired
             // and not fully released.
-            return pipelines[connectorGuid];
+            lock (pipelineLock)
+            {
+                return pipelines[connectorGuid];
+            }
         }
 
         /// <summary>
