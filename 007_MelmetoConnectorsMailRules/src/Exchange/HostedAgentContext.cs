@@ -237,7 +237,11 @@ namespace Melmeto.Connectors.MailRules.Exchange
                     if (!string.IsNullOrEmpty(exchangeOU))
                     {
                         LocalDirectoryEntry exchangeLe = LocalDirectoryEntry.Create(exchangeOU);
-                        return exchangeLe.ObjectGuid;
+                        if (exchangeLe != null)
+                        {
+                            return exchangeLe.ObjectGuid;
+                        }
+                        Log.LogWarning(string.Format("Unable to resolve organization unit {0}.", exchangeOU));
                     }
                     else
                     {
