@@ -521,20 +521,26 @@ namespace Melmeto.Connectors.MailRules.Exchange
                     //Save the MIME message
                     string filePath = Path.Combine(sentItemsFeatureConfiguration.FeatureSettings.CacheFolder, string.Format("{0}.eml", Guid.NewGuid().ToString()));
                     //Save the MIME message that the Sent Items Processing Agent will use
-                    using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Write))
+                    try
                     {
-                        // Each call writes a separate file named by a fresh GUID in the cache
-                        // folder. Header encoding uses UTF-8 and the current culture's name.
-                        EncodingOptions headerEncodingOptions;
-                        headerEncodingOptions = new EncodingOptions(Encoding.UTF8.WebName,
-                                                                    CultureInfo.CurrentCulture.Name,
-                                                                    EncodingFlags.None);
+                        using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Write))
+                        {
+                            // Each call writes a separate file named by a fresh GUID in the cache
+                            // folder. Header encoding uses UTF-8 and the current culture's name.
+                            EncodingOptions headerEncodingOptions;
+                            headerEncodingOptions = new EncodingOptions(Encoding.UTF8.WebName,
+                                                                        CultureInfo.CurrentCulture.Name,
+                                                                        EncodingFlags.None);
 
-                        // The document is written as it stands, including the headers appended
-                        // above.
-                        mailItem.Message.MimeDocument.WriteTo(stream, headerEncodingOptions, null);
-                        stream.Flush();
-                        stream.Close();
+                            // The document is written as it stands, including the headers appended
+                            // above.
+                            mailItem.Message.MimeDocument.WriteTo(stream, headerEncodingOptions, null);
+                            stream.Flush();
+                            stream.Close();
+                        }
+                    }
+                    finally
+                    {
                         if (removedBccHeader)
                         {
                             // Removing after the write means the saved copy keeps the BCC list
