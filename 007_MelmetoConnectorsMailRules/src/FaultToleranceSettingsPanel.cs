@@ -166,7 +166,10 @@ namespace Melmeto.Connectors.MailRules
             if (m_UpdatingUI) { return; }
 
             // The button's Tag string is parsed as the enum member name.
-            TypedPanelOwner.DeliveryOption = GetControlEnumTag<FaultToleranceDeliveryOption>((Control)sender);
+            if (((MelmetoCheckBoxX)sender).Checked)
+            {
+                TypedPanelOwner.DeliveryOption = GetControlEnumTag<FaultToleranceDeliveryOption>((Control)sender);
+            }
 
 
             UpdateUI();
@@ -176,7 +179,10 @@ namespace Melmeto.Connectors.MailRules
         {
             if (m_UpdatingUI) { return; }
 
-            TypedPanelOwner.QuarantineFailureOption = GetControlEnumTag<FaultToleranceQuarantineFailureOption>((Control)sender);
+            if (((MelmetoCheckBoxX)sender).Checked)
+            {
+                TypedPanelOwner.QuarantineFailureOption = GetControlEnumTag<FaultToleranceQuarantineFailureOption>((Control)sender);
+            }
 
             UpdateUI();
         }
