@@ -345,6 +345,10 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         private string GetDomain(string fullName)
         {
             int slashPos = fullName.IndexOf('\\');
+            if (slashPos < 0)
+            {
+                return string.Empty;
+            }
             return fullName.Substring(0, slashPos);
         }
 
@@ -359,7 +363,8 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
                 }
 
                 Byte[] encryptedBytes = System.Convert.FromBase64String(password);              
-                DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
+                using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
+                {
                 Byte[] tmpBytes = FeatureId.ToByteArray();
 
                 byte[] key = new byte[8];
@@ -367,13 +372,16 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
                 Array.Copy(tmpBytes, key, 8);
                 Array.Copy(tmpBytes, 8, iv, 0, 8);
 
-                MemoryStream OutStream = new MemoryStream();
-
-                CryptoStream inputFile = new CryptoStream(OutStream, cryptoProvider.CreateDecryptor(key, iv), CryptoStreamMode.Write);
+                using (MemoryStream OutStream = new MemoryStream())
+                using (ICryptoTransform decryptor = cryptoProvider.CreateDecryptor(key, iv))
+                using (CryptoStream inputFile = new CryptoStream(OutStream, decryptor, CryptoStreamMode.Write))
+                {
                 inputFile.Write(encryptedBytes, 0, encryptedBytes.Length);
                 inputFile.FlushFinalBlock();
 
                 return System.Text.UnicodeEncoding.Unicode.GetString(OutStream.ToArray());
+                }
+                }
             }
             catch (Exception)
             {
@@ -432,6 +440,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
                 }
                 catch(Exception)
                 {
+                    throw;
                 }
             }   
         }
