@@ -499,7 +499,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
                 {
                     if (installKey != null)
                     {
-                        if (installKey.GetValue("Install").ToString() == "1")
+                        if (Convert.ToString(installKey.GetValue("Install")) == "1")
                         {
                             installed = true;
                         }
