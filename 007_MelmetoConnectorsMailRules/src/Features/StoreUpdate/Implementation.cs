@@ -110,8 +110,9 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
 
                 if (form != null)
                 {
-                    // Centre of the owning form, passed as /location in the form "X,Y".
-                    point = form.PointToScreen(form.Location);
+                    // Centre of the owning form, passed as /location in the form "X,Y". The
+                    // location of an MDI child is in its MDI client's coordinates.
+                    point = form.Parent != null ? form.Parent.PointToScreen(form.Location) : form.Location;
                     point.Offset(form.Width / 2, form.Height / 2);
                 }
             }
