@@ -113,6 +113,10 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 		{
 			// SetBody always starts from a fresh MessageBody, so format, charset and content from
 			// an earlier body never carry over.
+			if (m_Body != null)
+			{
+				m_Body.Dispose();
+			}
 			m_Body = new MessageBody();
 			m_Body.BodyFormat = format;
 			m_Body.CharsetName = charset;
@@ -569,6 +573,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
 			public Stream GetContentWriteStream(string charsetName)
 			{
+				this.CharsetName = charsetName;
 				return m_Content.GetWriteStream();
 			}
 
