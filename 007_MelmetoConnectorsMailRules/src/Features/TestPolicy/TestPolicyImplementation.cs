@@ -289,6 +289,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
             List<IEnvelope> outputMessages = new List<IEnvelope>();
             Dictionary<PipelineSubmittedMessage, List<AuditItem>> auditTrails = new Dictionary<PipelineSubmittedMessage, List<AuditItem>>();
             TestingPipeline pipelineOutput = null;
+            bool pipelineHandedOver = false;
 
             try
             {
@@ -335,6 +336,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                             { "PipelineOutput", pipelineOutput }
                         };
                         effeatureOutput.SetOutput(outputParams);
+                        pipelineHandedOver = true;
                     }
                 }
                 catch (RemotingException error)
@@ -362,8 +364,20 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                         pipelineOutput.Dispose();
                     }
                     catch { /* We can't do anything about that */ }
+                    pipelineOutput = null;
                 }
                 ExceptionMessageBox.Show(ex);
+            }
+            finally
+            {
+                if (!pipelineHandedOver && pipelineOutput != null)
+                {
+                    try
+                    {
+                        pipelineOutput.Dispose();
+                    }
+                    catch { /* We can't do anything about that */ }
+                }
             }
         }
 
