@@ -65,6 +65,12 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
             try
             {
                 this.PipelineOutput = null;
+            }
+            catch (ObjectDisposedException)
+            { }
+
+            try
+            {
                 this.Messages = null;
             }
             catch (ObjectDisposedException)
