@@ -87,7 +87,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
 
             LinePath.ClearMarkers();
 
-            // This branch reads Start.Shape, so it needs a shape in the start cell.
+            // With no shape in the start cell, this branch enters at the start point's height.
             if (CrossedCells.Count > 0)
             {
                 int size = Site.Convert(new SizeF(RoundCornerSize * 2, RoundCornerSize * 2)).Width;
@@ -95,7 +95,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                 firstCell = CrossedCells[0];
                 lastCell = CrossedCells[CrossedCells.Count - 1];
 
-                float entryY = Start.Bounds.Y + Start.Bounds.Height / 2 - Start.Shape.Size.Height / 2 + Start.Shape.RightAnchor.Location.Y;
+                float entryY = Start.Shape == null ? startPoint.Y : Start.Bounds.Y + Start.Bounds.Height / 2 - Start.Shape.Size.Height / 2 + Start.Shape.RightAnchor.Location.Y;
 
                 // The detour runs to just before the first crossed cell, curves up, climbs above
                 // the row and turns right; with the first crossed cell at x 20, entryY 12 and row
@@ -192,9 +192,8 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
         private List<Cell> GetIntersectingCells(PointF startPoint, PointF endPoint)
         {
             // The 0.1 padding makes a segment lying exactly on a cell's left or top edge still
-            // count for that cell; width and height are end minus start, so they are positive only
-            // when the end lies right of and below the start.
-            return GetIntersectingCells(new RectangleF(startPoint.X, startPoint.Y, endPoint.X - startPoint.X + 0.1f, endPoint.Y - startPoint.Y + 0.1f));
+            // count for that cell; the rectangle spans both points whichever way the segment runs.
+            return GetIntersectingCells(new RectangleF(Math.Min(startPoint.X, endPoint.X), Math.Min(startPoint.Y, endPoint.Y), Math.Abs(endPoint.X - startPoint.X) + 0.1f, Math.Abs(endPoint.Y - startPoint.Y) + 0.1f));
         }
 
         private List<Cell> GetIntersectingCells(RectangleF rect)
