@@ -86,6 +86,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
                         gr.TranslateTransform(bounds.Width, bounds.Height);
                         gr.RotateTransform(180);
                         gr.DrawString(Caption, SystemFonts.CaptionFont, SystemBrushes.WindowText, bounds, format);
+                        format.Dispose();
                         gr.TranslateTransform(-bounds.Width, -bounds.Height);
                     
                         g.DrawImageUnscaled(bmp, r.Location);
