@@ -48,7 +48,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.Shapes
             {
                 AddValue(sb,
                     string.Format(
-                        "{0}Read receipts will be suppressed from these recipients{0}.",
+                        "{0}Read receipts will be suppressed from these recipients.{0}",
                         Environment.NewLine));
             }
 
