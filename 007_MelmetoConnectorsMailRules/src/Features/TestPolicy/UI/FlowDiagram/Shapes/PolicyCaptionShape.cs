@@ -80,6 +80,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.Shapes
                         // DrawString uses.
                         var trimmedCaption = TrimVerticalStringToFit(backgroundRectangleGraphics, rect, textFormat, Caption);
                         backgroundRectangleGraphics.DrawString(trimmedCaption, SystemFonts.CaptionFont, SystemBrushes.WindowText, rect, textFormat);
+                        textFormat.Dispose();
                         backgroundRectangleGraphics.TranslateTransform(-rect.Width, -rect.Height);
 
                         g.DrawImageUnscaled(bmp, backgroundBounds.Location);
