@@ -52,7 +52,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
         {
             get
             {
-                return this.txtHaveRepliesSentTo.Text;
+                return this.chkRepliesSentTo.Checked ? this.txtHaveRepliesSentTo.Text : string.Empty;
             }
             set
             {
