@@ -116,7 +116,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
             diagram.AuditTrail = (Dictionary<PipelineSubmittedMessage, List<AuditItem>>)Owner.Configuration.Output[TestRulesPipelinePanel.outputPropertyAuditTrails];
 
             // The scroll position is reset so that a new result starts at the top-left corner.
-            diagramHost.AutoScrollOffset = new System.Drawing.Point(0, 0);
+            diagramHost.AutoScrollPosition = new System.Drawing.Point(0, 0);
 
             diagram.PerformDiagramLayout();           
         }
