@@ -256,6 +256,19 @@ namespace Melmeto.Tests.ConsoleService
 		}
 
 		[Fact]
+		public void TestPolicy_MailResults_PreviewTheFirstOutputMessageAtOnce()
+		{
+			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>
+			{
+				ViewControl view = RunTestPolicy( window, Melmeto.Messaging.BodyFormat.PlainText, "Hello Bob, figures attached." );
+				view.Tabs.SelectedTab = view.Tabs.Tabs.Cast<DevComponents.DotNetBar.TabItem>().Single( tab => tab.AttachedControl == view.Panels[2] );
+				Application.DoEvents();
+				Assert.Equal( 3, ((ListBox)Find( view.Panels[2], typeof( Melmeto.Messaging.UI.MessageListControl ) )).SelectedIndex );
+				Assert.Contains( "Hello Bob, figures attached.", Find( Find( view.Panels[2], typeof( Melmeto.Messaging.UI.MessageViewerControl ) ), typeof( TextBox ) ).Text );
+			} );
+		}
+
+		[Fact]
 		public void TestPolicy_MailResults_ShowTheOriginalMessageAsTyped()
 		{
 			RunConsole( new ConsoleHost( new MelmetoInstallation() ), window =>

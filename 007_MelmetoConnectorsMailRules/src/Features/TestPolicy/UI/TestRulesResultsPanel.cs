@@ -257,8 +257,8 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
 			this.m_Messages = (IList<IEnvelope>)this.Owner.Configuration.Output[outputMessages];
 			this.m_ExtraMessages = this.GetExtraMessages();
 			LoadData();
-			if (this.messageList.Items.Count > 0)
-				this.messageList.SelectedIndex = 0;
+			if (this.messageList.Items.Count > 1 && this.messageList.SelectedIndex < 0)
+				this.messageList.SelectedIndex = 1;
 		}
 
 		public override void LoadUI()
@@ -398,7 +398,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
 				{
 					IMessage message = this.m_MessageEnvelope.Message;
 					builder.AppendFormat("Message from: {0}<br/>", m_MessageEnvelope.Sender.MailAddress.DisplayName.HtmlEncode());
-					builder.AppendFormat("Received on : {0:g}<br/>", m_MessageEnvelope.DateTimeReceived.ToString().HtmlEncode());
+					builder.AppendFormat("Received on : {0}<br/>", m_MessageEnvelope.DateTimeReceived.ToString("g").HtmlEncode());
 					builder.AppendFormat("Subject: {0}<br/>", message.Subject.HtmlEncode());
 					builder.AppendFormat("Size: {0}", m_MessageEnvelope.MimeStreamLength.FormatSize().HtmlEncode());
 				}
