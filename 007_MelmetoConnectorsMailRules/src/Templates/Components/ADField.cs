@@ -64,8 +64,8 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             LineBreakReplacement = other.LineBreakReplacement;
 			// Cloned styles give the copy its own style objects. The setter then subscribes the
 			// copy to its own StyleChanged events rather than sharing the source's.
-			PrefixStyle = other.PrefixStyle.Clone() as FragmentStyle;
-			SuffixStyle = other.SuffixStyle.Clone() as FragmentStyle;
+			PrefixStyle = other.PrefixStyle == null ? null : other.PrefixStyle.Clone() as FragmentStyle;
+			SuffixStyle = other.SuffixStyle == null ? null : other.SuffixStyle.Clone() as FragmentStyle;
 			TreatAsMarkup = other.TreatAsMarkup;
         }
 
