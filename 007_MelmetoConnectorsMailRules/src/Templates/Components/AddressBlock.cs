@@ -58,6 +58,7 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
 			// copied by the base constructor is left untouched.
 			SingleLine = other.SingleLine;
 			SinglelineFieldSeparator = other.SinglelineFieldSeparator;
+			IncludeCountry = other.IncludeCountry;
 			Format = other.Format;
 		}
 
