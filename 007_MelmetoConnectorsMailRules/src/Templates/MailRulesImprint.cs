@@ -240,7 +240,11 @@ namespace Melmeto.Connectors.MailRules.Templates
         [CategorySort("000")]
         public string MessageSender
         {
-            get { return FromOrSender.ToString(); }
+            get
+            {
+                MailUser sender = FromOrSender;
+                return sender != null ? sender.ToString() : string.Empty;
+            }
         }
 
         [DisplayName("Message Subject")]

@@ -67,6 +67,28 @@ namespace Melmeto.Tests.Templates
 			Assert.DoesNotContain("Fax: ", html);
 		}
 
+		/// <summary>A bounce (no envelope sender, From the postmaster) renders the message sender field empty, and the template still renders.</summary>
+		[Fact]
+		public void MessageSenderFieldIsEmptyForABounceFromThePostmaster()
+		{
+			var template = new Template { Name = "Message sender" };
+			template.CodeBehind.Bases.Insert(0, typeof(MailRulesImprint).FullName);
+			template.PlainTextPart = new PlainTextPart();
+			template.PlainTextPart.AddFragment(new ConstantFragment("From: ["));
+			var block = new ExpandableField();
+			template.PlainTextPart.AddFragment(block);
+			block.AddField(typeof(MailRulesImprint), "MessageSender");
+			template.PlainTextPart.AddFragment(new ConstantFragment("]"));
+			var stream = new MemoryStream(System.Text.Encoding.ASCII.GetBytes("From: Postmaster <postmaster@example.com>\r\nTo: bob@example.com\r\nSubject: Undeliverable\r\n\r\nHello\r\n"));
+
+			var imprint = (MailRulesImprint)template.CreateImprint();
+			imprint.Envelope = Envelope.Create(stream);
+
+			var writer = new PlainTextWriter(new StringWriter());
+			writer.Write(imprint);
+			Assert.Equal("From: []", writer.BaseWriter.ToString());
+		}
+
 		private sealed class FixedCategorizer : Categorizer
 		{
 			private readonly Dictionary<string, object> _values;
