@@ -42,6 +42,10 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
             }
             set
             {
+                if (previewImage != null && previewImage != value)
+                {
+                    previewImage.Dispose();
+                }
                 previewImage = value;
                 // The height is recalculated before invalidating, so the repaint uses the new
                 // size.
@@ -68,7 +72,7 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
         /// </summary>
         private void GeneratePreview()
         {
-            Melmeto.Common.UI.HtmlEditor.HtmlEditor htmlEditor = new Melmeto.Common.UI.HtmlEditor.HtmlEditor();
+            using (Melmeto.Common.UI.HtmlEditor.HtmlEditor htmlEditor = new Melmeto.Common.UI.HtmlEditor.HtmlEditor())
 
             //Show the wait cursor while the signature is rendered
             using (WaitCursor cursor = new WaitCursor())
@@ -173,6 +177,8 @@ namespace Melmeto.Connectors.MailRules.Templates.UI
         /// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
+
             // Resizes caused by AutoSizeControl itself are ignored; all others recalculate the
             // height for the new width.
             if (resizing)
