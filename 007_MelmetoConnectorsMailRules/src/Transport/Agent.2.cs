@@ -191,25 +191,27 @@ namespace Melmeto.Connectors.MailRules.Transport
                 var recipientList = new List<string>();
                 foreach (var recipient in mailItem.Recipients)
                 {
-                    // Addresses are kept as plain strings, so the removals below use ordinal,
-                    // case-sensitive List comparisons, and each Remove drops one occurrence.
+                    // Addresses are kept as plain strings, so the removals below compare them
+                    // ordinally ignoring case, and each removal drops one occurrence.
                     recipientList.Add(recipient.Address.ToString());
                 }
 
                 // Remove recipients that already exist in To and CC lists
                 foreach (var to in mailItem.Message.To)
                 {
-                    if (recipientList.Contains(to.SmtpAddress))
+                    int index = recipientList.FindIndex(r => string.Equals(r, to.SmtpAddress, StringComparison.OrdinalIgnoreCase));
+                    if (index >= 0)
                     {
-                        recipientList.Remove(to.SmtpAddress);
+                        recipientList.RemoveAt(index);
                     }
                 }
 
                 foreach (var cc in mailItem.Message.Cc)
                 {
-                    if (recipientList.Contains(cc.SmtpAddress))
+                    int index = recipientList.FindIndex(r => string.Equals(r, cc.SmtpAddress, StringComparison.OrdinalIgnoreCase));
+                    if (index >= 0)
                     {
-                        recipientList.Remove(cc.SmtpAddress);
+                        recipientList.RemoveAt(index);
                     }
                 }
 
@@ -530,7 +532,8 @@ namespace Melmeto.Connectors.MailRules.Transport
         /// Categorized-phase handler. Only wrapped envelopes are processed here, with Wrapped set
         /// and without the duplicate check, BCC step or diagnostics of the submit path. The class
         /// check is quiet, so an unhandled class is reported only by the submit handler. Every
-        /// exception, including a lock timeout, is discarded.
+        /// exception, including a lock timeout, is logged, and an exception while logging is
+        /// itself swallowed.
         /// </summary>
         protected virtual void HandleCategorizedMessage(CategorizedMessageEventSource source, QueuedMessageEventArgs e)
         {
@@ -595,7 +598,14 @@ namespace Melmeto.Connectors.MailRules.Transport
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception x)
+            {
+                try
+                {
+                    Log.LogError(x, "Transport Agent Categorized Handler");
+                }
+                catch (Exception) { }
+            }
         }
 
         /// <summary>
