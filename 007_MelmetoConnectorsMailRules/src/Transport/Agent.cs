@@ -133,8 +133,16 @@ namespace Melmeto.Connectors.MailRules.Transport
                     Pipeline.PipelineLock.ReleaseReaderLock();
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                try
+                {
+                    // attempt an error log
+                    Log.LogError(exception, "Transport Agent Categorisation Handler");
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
