@@ -412,14 +412,15 @@ namespace Melmeto.Connectors.MailRules.Transport
 
             // A lookup is needed only for users already in LookupData whose properties have not
             // been fetched yet. Users whose serial is unknown are left alone.
-            bool lookupRequired = LookupData.ContainsKey(mailUser.CategorizerSerial);
+            bool lookupRequired = true;
             if (lookupRequired)
             {
                 ExDebug.Print("cat", () => "locking LookupData...");
                 lock (LookupData)
                 {
                     ExDebug.Print("cat", () => "locked LookupData");
-                    lookupRequired = null == LookupData[mailUser.CategorizerSerial].Properties;
+                    CategorizerData data;
+                    lookupRequired = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
                 }
 
                 ExDebug.Print("cat", () => "unlocked LookupData");
@@ -451,7 +452,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                 if (ExternalSerial == mailUser.CategorizerSerial)
                 {
                     ExDebug.Print("cat", () => "external");
-                    return;
+                    continue;
                 }
 
                 if (!CachedPropertiesRequested)
@@ -460,14 +461,15 @@ namespace Melmeto.Connectors.MailRules.Transport
                     return;
                 }
 
-                bool looknessRequirement = LookupData.ContainsKey(mailUser.CategorizerSerial);
+                bool looknessRequirement = true;
                 if (looknessRequirement)
                 {
                     ExDebug.Print("cat", () => "locking LookupData...");
                     lock (LookupData)
                     {
                         ExDebug.Print("cat", () => "locked LookupData");
-                        looknessRequirement = null == LookupData[mailUser.CategorizerSerial].Properties;
+                        CategorizerData data;
+                        looknessRequirement = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
                     }
 
                     ExDebug.Print("cat", () => "unlocked LookupData");
@@ -602,6 +604,10 @@ namespace Melmeto.Connectors.MailRules.Transport
                 {
                     ExDebug.Print("cat", () => "uncategorized...");
                     Categorize(mailUser);
+                    if (ExternalSerial == mailUser.CategorizerSerial)
+                    {
+                        continue;
+                    }
                 }
 
                 batch.Add(mailUser);
@@ -779,10 +785,12 @@ namespace Melmeto.Connectors.MailRules.Transport
                                 DateTime findBefore = DateTime.Now;
                                 SearchResultCollection entries = searcher.FindAll();
                                 TimeSpan findElapsed = DateTime.Now - findBefore;
+                                int entryCount = 0;
                                 using (entries)
                                 {
                                     foreach (SearchResult result in entries)
                                     {
+                                        entryCount++;
                                         foreach (string value in LocalDirectoryEntry.Create(result, searcher.PropertiesToLoad).PropertyValues[DirectoryAttributes.ProxyAddresses])
                                         {
                                             // Lowercasing makes the prefix test case-insensitive,
@@ -817,7 +825,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                                     LogOperation();
                                 }
 
-                                ExDebug.Print("cat", () => "CacheInternalDomains - found " + entries.Count + " entries in " + findElapsed.TotalMilliseconds + " ms (and OperationMaster is " + (OperationMaster == null ? "NULL" : "not-null") + ")");
+                                ExDebug.Print("cat", () => "CacheInternalDomains - found " + entryCount + " entries in " + findElapsed.TotalMilliseconds + " ms (and OperationMaster is " + (OperationMaster == null ? "NULL" : "not-null") + ")");
                             }
 
                             // This is also reached when the stop event broke out of the result
@@ -1034,7 +1042,10 @@ namespace Melmeto.Connectors.MailRules.Transport
             {
                 operation.Info("Unable to lock the categorizer for garbage collection after waiting for 60 seconds.");
                 operation.SetComplete();
-                OperationMaster.CreateNew(operation);
+                if (OperationMaster != null)
+                {
+                    OperationMaster.CreateNew(operation);
+                }
                 ExDebug.Print("cat", () => "GarbageCollect could not lock");
                 return;
             }
@@ -1059,7 +1070,7 @@ namespace Melmeto.Connectors.MailRules.Transport
                 // The operation is published only when something was purged, trimmed or failed. A
                 // quiet run, including one where the cache was within size, adds nothing to the
                 // log.
-                if (hasDetail)
+                if (hasDetail && OperationMaster != null)
                 {
                     operation.SetComplete();
                     OperationMaster.CreateNew(operation);
