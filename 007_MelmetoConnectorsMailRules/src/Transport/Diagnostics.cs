@@ -129,11 +129,12 @@ namespace Melmeto.Connectors.MailRules.Transport
                     string[] recipients = MatchRecipients.Split(';');
                     foreach (string item in recipients)
                     {
+                        if (item.Trim().Length == 0) continue;
                         foreach (MailUser user in message.Envelope.Recipients)
                         {
                             // This is a substring test, not equality, so an entry of "example.com"
                             // matches every recipient at that domain.
-                            if (user.MailAddress.Address.IndexOf(item, StringComparison.CurrentCultureIgnoreCase) != -1)
+                            if (user.MailAddress.Address.IndexOf(item.Trim(), StringComparison.CurrentCultureIgnoreCase) != -1)
                             {
                                 found = true;
                                 break;
@@ -163,9 +164,10 @@ namespace Melmeto.Connectors.MailRules.Transport
 
                     foreach (string item in senders)
                     {
+                        if (item.Trim().Length == 0) continue;
                         // Same substring rule as recipients: the entry only needs to occur
                         // somewhere in the sender address.
-                        if(sender.MailAddress.Address.IndexOf(item, StringComparison.CurrentCultureIgnoreCase)!=-1)
+                        if(sender.MailAddress.Address.IndexOf(item.Trim(), StringComparison.CurrentCultureIgnoreCase)!=-1)
                         {
                             found = true;
                             break;
@@ -311,10 +313,11 @@ namespace Melmeto.Connectors.MailRules.Transport
             IMessage message = MailHelper.CreateSystemGeneratedMessage(BodyFormat.Html, sender);
             string attachmentExtension = TidyExtension(config.AttachmentExtension);
             message.To.AddRange(recipients);
+            IMessage subjectSource = originalMessage ?? processedMessage.Envelope.Message;
             message.Subject = string.Format(Strings.subjectDiagnostics,
                                             connector.MelmetoConfiguration.Declaration.ProductAdaptorDeclaration.ProductAdaptor.ProductName,
-                                            originalMessage.MessageId,
-                                            originalMessage.SentDate);
+                                            subjectSource.MessageId,
+                                            subjectSource.SentDate);
 
             //write operation details
             IBody body = message.Body;
@@ -595,7 +598,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             writer.WriteLine();
             foreach (var driveInfo in info.DriveSpace)
             {
-                writer.WriteLine("Drive: {0}, Total Space: {1}, Used Space: {2}", driveInfo.Name,driveInfo.TotalSize,driveInfo.TotalFreeSpace);
+                writer.WriteLine("Drive: {0}, Total Space: {1}, Used Space: {2}", driveInfo.Name,driveInfo.TotalSize,driveInfo.TotalSize - driveInfo.TotalFreeSpace);
             }
             writer.WriteLine();
             writer.Write("Server Roles: ");
