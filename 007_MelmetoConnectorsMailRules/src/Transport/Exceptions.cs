@@ -89,6 +89,17 @@ namespace Melmeto.Connectors.MailRules.Transport
 		protected FaultToleranceException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
+			this.m_MessageResult = (FaultToleranceResult)info.GetValue("MessageResult", typeof(FaultToleranceResult));
+		}
+
+		/// <summary>
+		/// Sets the <see cref="SerializationInfo"/> with information about the exception.
+		/// </summary>
+		[SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("MessageResult", this.m_MessageResult, typeof(FaultToleranceResult));
 		}
 
 		/// <summary>
@@ -180,6 +191,17 @@ namespace Melmeto.Connectors.MailRules.Transport
 		protected QuarantineFailureException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
+			this.m_FailureReason = (QuarantineFailureReason)info.GetValue("FailureReason", typeof(QuarantineFailureReason));
+		}
+
+		/// <summary>
+		/// Sets the <see cref="SerializationInfo"/> with information about the exception.
+		/// </summary>
+		[SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("FailureReason", this.m_FailureReason, typeof(QuarantineFailureReason));
 		}
 
 		/// <summary>
