@@ -49,10 +49,18 @@ namespace Melmeto.Connectors.MailRules.Transport
         {
             try
             {
-                // Any exception from Release is discarded, so Close always returns normally.
+                // Any exception from Release is logged and not rethrown, and a failure to log it
+                // is discarded, so Close always returns normally.
                 HostedAgentContext.Release(this.ConnectorGuid);
             }
-            catch(Exception) { }
+            catch(Exception ex)
+            {
+                try
+                {
+                    Log.LogError(ex, "Failed Closing Transport Agent Hosted Factory");
+                }
+                catch (Exception) { }
+            }
    
         }
 
