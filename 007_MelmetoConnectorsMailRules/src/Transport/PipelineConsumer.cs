@@ -40,15 +40,18 @@ namespace Melmeto.Connectors.MailRules.Transport
 
         public void Bifurcate(PipelineSubmittedMessage message, IEnumerable<MailUser> retainedRecipients, long bifurcationInstance)
         {
-            // A second bifurcation with the same instance overwrites the earlier entry.
-            PolicyImplementations[bifurcationInstance] = message.CurrentPolicy;
-
-            // This is a new list, so later changes to message.PoliciesApplied do not alter the
-            // snapshot.
-            AppliedPolicies[bifurcationInstance] = new List<Policy>();
-            foreach (Policy policy in message.PoliciesApplied)
+            lock (_policyImplementations)
             {
-                AppliedPolicies[bifurcationInstance].Add(policy);
+                // A second bifurcation with the same instance overwrites the earlier entry.
+                PolicyImplementations[bifurcationInstance] = message.CurrentPolicy;
+
+                // This is a new list, so later changes to message.PoliciesApplied do not alter the
+                // snapshot.
+                AppliedPolicies[bifurcationInstance] = new List<Policy>();
+                foreach (Policy policy in message.PoliciesApplied)
+                {
+                    AppliedPolicies[bifurcationInstance].Add(policy);
+                }
             }
         }
 
