@@ -379,6 +379,10 @@ namespace Melmeto.Connectors.MailRules.UI
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Owner = null;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
