@@ -198,6 +198,14 @@ namespace Melmeto.Connectors.MailRules.UI
 
                 // Drops whichever view was shown last; the gallery is re-added below, while a new
                 // preview is built on each template selection.
+                for (int i = this.borderPanel.Controls.Count - 1; i >= 0; i--)
+                {
+                    Control shown = this.borderPanel.Controls[i];
+                    if (shown != this.galleryBrowser)
+                    {
+                        shown.Dispose();
+                    }
+                }
                 this.borderPanel.Controls.Clear();
 
                 // Only category nodes have children, because empty categories are never added; any
@@ -290,7 +298,7 @@ namespace Melmeto.Connectors.MailRules.UI
                     // is shown instead of the preview.
                     if (defaultToCategoryView == true)
                     {
-                        this.templatesList.SelectNode(node.Parent,
+                        this.templatesList.SelectNode(node.Parent ?? node,
                             eTreeAction.Code);
                     }
                     else
