@@ -40,7 +40,7 @@ namespace Melmeto.Connectors.MailRules.UI.Wizard
 
             WizardPage wizardPage;
 
-            if (m_ScenarioPages.TryGetValue(declaration, out wizardPage))
+            if (null != declaration && m_ScenarioPages.TryGetValue(declaration, out wizardPage))
             {
                 m_ScenarioPages.Remove(declaration);
                 RemovePage(wizardPage);
@@ -247,8 +247,11 @@ namespace Melmeto.Connectors.MailRules.UI.Wizard
         {
             if (null != m_CurrentWizard)
             {
+                HookWizardEvents(m_CurrentWizard, false);
                 m_CurrentWizard.Dispose();
             }
+
+            base.Dispose();
         }
 
         public override void Initialize(ScenarioDeclaration declaration)
