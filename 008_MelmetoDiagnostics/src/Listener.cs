@@ -148,7 +148,10 @@ namespace Melmeto.Diagnostics
                 OperationMaster.OperationCompleted -= new Operation.CompleteHandler(
                     operationMaster_OperationCompleted);
             }
-            History.Clear();
+            lock (History)
+            {
+                History.Clear();
+            }
         }
 
         /// <summary>
