@@ -257,54 +257,56 @@ namespace Melmeto.Diagnostics
 
             if (UseLocalE2007PickupFolder && 0 == string.Compare(Server, Environment.MachineName, true) && false == string.IsNullOrEmpty(pickupFolder))
             {
-                SmtpClient smtpClient = new SmtpClient(Server, Port);
-
-                // Writing to a pickup directory does not open a network connection, so the
-                // EnableSSL setting is not applied on this path.
-                smtpClient.EnableSsl = false;
-                smtpClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
-                smtpClient.PickupDirectoryLocation = pickupFolder;
-
-                MailMessage mm = new MailMessage();
-                mm.Body = body;
-                mm.From = new MailAddress(Sender);
-                mm.Sender = new MailAddress(Sender);
-                mm.Headers.Add("X-MELMETO-MD-GENERATED", "true");
-                mm.To.Add(new MailAddress(Recipient));
-                // The machine name is appended so that mail from several servers with the same
-                // Subject can be told apart.
-                mm.Subject = string.Format("{0} ({1})",Subject,Environment.MachineName);
-
-                // Default Windows credentials are used unless explicit credentials are configured.
-                smtpClient.UseDefaultCredentials = !UseCredentials;
-                if (UseCredentials)
+                using (SmtpClient smtpClient = new SmtpClient(Server, Port))
+                using (MailMessage mm = new MailMessage())
                 {
-                    smtpClient.Credentials = Credentials;
+                    // Writing to a pickup directory does not open a network connection, so the
+                    // EnableSSL setting is not applied on this path.
+                    smtpClient.EnableSsl = false;
+                    smtpClient.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                    smtpClient.PickupDirectoryLocation = pickupFolder;
+
+                    mm.Body = body;
+                    mm.From = new MailAddress(Sender);
+                    mm.Sender = new MailAddress(Sender);
+                    mm.Headers.Add("X-MELMETO-MD-GENERATED", "true");
+                    mm.To.Add(new MailAddress(Recipient));
+                    // The machine name is appended so that mail from several servers with the same
+                    // Subject can be told apart.
+                    mm.Subject = string.Format("{0} ({1})",Subject,Environment.MachineName);
+
+                    // Default Windows credentials are used unless explicit credentials are configured.
+                    smtpClient.UseDefaultCredentials = !UseCredentials;
+                    if (UseCredentials)
+                    {
+                        smtpClient.Credentials = Credentials;
+                    }
+                    smtpClient.Send(mm);
                 }
-                smtpClient.Send(mm);
 
             }
             else
             {
-                SmtpClient smtpClient = new SmtpClient(Server, Port);
-
-                smtpClient.EnableSsl = EnableSSL;
-                smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
-
-                MailMessage mm = new MailMessage();
-                mm.Body = body;
-                mm.From = new MailAddress(Sender);
-                mm.Sender = new MailAddress(Sender);
-                mm.Headers.Add("X-MELMETO-MD-GENERATED", "true");
-                mm.To.Add(new MailAddress(Recipient));
-                mm.Subject = string.Format("{0} ({1})", Subject, Environment.MachineName);
-
-                smtpClient.UseDefaultCredentials = !UseCredentials;
-                if (UseCredentials)
+                using (SmtpClient smtpClient = new SmtpClient(Server, Port))
+                using (MailMessage mm = new MailMessage())
                 {
-                    smtpClient.Credentials = Credentials;
+                    smtpClient.EnableSsl = EnableSSL;
+                    smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+                    mm.Body = body;
+                    mm.From = new MailAddress(Sender);
+                    mm.Sender = new MailAddress(Sender);
+                    mm.Headers.Add("X-MELMETO-MD-GENERATED", "true");
+                    mm.To.Add(new MailAddress(Recipient));
+                    mm.Subject = string.Format("{0} ({1})", Subject, Environment.MachineName);
+
+                    smtpClient.UseDefaultCredentials = !UseCredentials;
+                    if (UseCredentials)
+                    {
+                        smtpClient.Credentials = Credentials;
+                    }
+                    smtpClient.Send(mm);
                 }
-                smtpClient.Send(mm);
             }
         }
 
