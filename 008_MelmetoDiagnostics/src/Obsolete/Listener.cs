@@ -232,8 +232,8 @@ namespace Melmeto.Diagnostics.Obsolete
 
 			lock (History)
 			{
-				// Once full, further operations are discarded, not queued.
-				if (History.Count >= MaxHistorySize) return; // DO NOT add any more operations - it will cause timing fault.
+				// Once full, further non-reporting operations are discarded, not queued.
+				if (History.Count >= MaxHistorySize && !(args.Operation is ReportingOperation)) return; // DO NOT add any more operations - it will cause timing fault.
 
 				if (args.Operation is ReportingOperation)
 				{
