@@ -139,6 +139,7 @@ namespace Melmeto.Diagnostics
                 // already complete.
                 using (var op = new Operation(caption))
                 {
+                    op.EventID = eventId;
                     op.SetComplete();
                 }
             }
