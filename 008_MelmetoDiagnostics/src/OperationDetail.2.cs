@@ -191,9 +191,12 @@ namespace Melmeto.Diagnostics
             // is how the operation's CurrentState learns of it.
             while (target != null)
             {
-                // This overwrites the existing type, so a Warning logged after an Error lowers
-                // that chain from Error to Warning.
-                target.Type = DetailType.Warning;
+                // An existing Error type is kept, so a Warning logged after an Error does not
+                // lower that chain from Error to Warning.
+                if (target.Type != DetailType.Error)
+                {
+                    target.Type = DetailType.Warning;
+                }
                 target = target.Parent;
             }
             return returnValue;

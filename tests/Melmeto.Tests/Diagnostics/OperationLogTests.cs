@@ -75,6 +75,24 @@ namespace Melmeto.Tests.Diagnostics
 		}
 
 		[Fact]
+		public void WarningAfterAnErrorLeavesTheOperationInError()
+		{
+			var master = new OperationMaster("Configuration Service");
+			try
+			{
+				var operation = master.CreateNew("Saving configuration");
+				operation.Info("Writing backup").Error("Disk full", "System.IO.IOException: Disk full");
+				operation.Warning("Backup skipped");
+				operation.SetComplete();
+				Assert.Equal(Operation.State.Error, operation.CurrentState);
+			}
+			finally
+			{
+				master.Dispose();
+			}
+		}
+
+		[Fact]
 		public void RunningOperationIsServedUntilItCompletesThenKeptInTheFile()
 		{
 			var master = new OperationMaster("Remote Deployment");
