@@ -65,9 +65,14 @@ namespace Melmeto.Diagnostics.Persistance
                 // their own row.
                 itemNumber = m_colOperations.Count - 1;
             }
-            if (NewOperation != null)
+            NewPersistantOperationHandler handlers = NewOperation;
+            if (handlers != null)
             {
-                NewOperation.BeginInvoke(this, new NewPersistantOperationEventArgs(item, itemNumber),null,null);
+                NewPersistantOperationEventArgs args = new NewPersistantOperationEventArgs(item, itemNumber);
+                foreach (NewPersistantOperationHandler handler in handlers.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, args, null, null);
+                }
             }
         }
 
