@@ -26,8 +26,8 @@ namespace Melmeto.Diagnostics.Persistance
 		private Dictionary<Operation, int> m_colIncompleteOperations = 
 		    new Dictionary<Operation,int>();
 		/// <summary>
-		/// Starts signalled because no background filter is running; IsBusy reads it as unsignalled
-		/// while DoWork runs.
+		/// Starts signalled because no background filter is running; RunAsync resets it when it
+		/// queues DoWork, so IsBusy reads it as unsignalled until that pass has finished.
 		/// </summary>
 		private ManualResetEvent m_workComplete = new ManualResetEvent(true);
 		private ManualResetEvent m_abortWork = new ManualResetEvent(false);
@@ -112,9 +112,8 @@ namespace Melmeto.Diagnostics.Persistance
 		public void OnOperationComplete (object sender, OperationCompleteArgs args)
 		{
 		    int? nCount = null;
-			// This locks on the instance rather than _syncObject, so it is not serialized against
-			// the other cache updates.
-			lock (this)
+			// This locks on _syncObject, so it is serialized against the other cache updates.
+			lock (_syncObject)
 			{
 				if (m_colIncompleteOperations.ContainsKey(args.Operation)) 
 				{
@@ -166,6 +165,7 @@ namespace Melmeto.Diagnostics.Persistance
 					if (Filter.IsRestrictive)
 					{
 					    m_abortWork.Reset();
+					    m_workComplete.Reset();
 						callback = new WaitCallback(DoWork);
     					ThreadPool.QueueUserWorkItem(callback);
 					}
@@ -218,6 +218,7 @@ namespace Melmeto.Diagnostics.Persistance
 			set
 			{
 				bool change = false;
+				bool resume = false;
                 lock (_syncObject)
 				{
 					if (value != Paused)
@@ -227,11 +228,13 @@ namespace Melmeto.Diagnostics.Persistance
 						else
 						{
 							m_LastIndex = null;
-							RunAsync();
+							resume = true;
 						}
 						change = true;
 					}
 				}
+				if (resume)
+					RunAsync();
 				if (change && QueryPausedChanged != null)
 				    QueryPausedChanged(this, new MelmetoEventArgs());
 			}
@@ -255,8 +258,19 @@ namespace Melmeto.Diagnostics.Persistance
 		public virtual void Dispose ()
 		{
 		    m_abortWork.Set();
-			m_workComplete.WaitOne(10000, false);
+			bool bIdle = m_workComplete.WaitOne(10000, false);
 			m_persist.NewOperation -= new NewPersistantOperationHandler(OnNewOperation);
+			lock (_syncObject)
+			{
+				foreach (Operation op in m_colIncompleteOperations.Keys)
+					op.Complete -= new Operation.CompleteHandler(OnOperationComplete);
+				m_colIncompleteOperations.Clear();
+			}
+			if (bIdle)
+			{
+				m_workComplete.Close();
+				m_abortWork.Close();
+			}
 			LifetimeManagement.Disconnect(this);
 		}
 
@@ -314,7 +328,6 @@ namespace Melmeto.Diagnostics.Persistance
 
 		public void DoWork(object state)
 		{
-			m_workComplete.Reset();
 			try 
 			{
 				//Refresh index count for dynamic index.
@@ -323,7 +336,7 @@ namespace Melmeto.Diagnostics.Persistance
 				for(int i = 0; i < iIndexCount; i++)
 				{
 				    // Scans from newest to oldest so the cache comes out newest first.
-				    int nPos = Invert(i);
+				    int nPos = (iIndexCount - i) - 1;
 					Operation op = GetOperation(nPos);
 				
 					//If it's a corrupt operation or the work was aborted, stop
