@@ -104,7 +104,10 @@ namespace Melmeto.DirectoryServices
 
                     // Uses the timeout in force at insertion. Changing TimeOut later affects only
                     // entries added after the change.
-                    GroupCacheManager.Add(key, returnValue, CacheItemPriority.Normal, null, new AbsoluteTime(_cacheTimeout));
+                    if (returnValue.CacheValid)
+                    {
+                        GroupCacheManager.Add(key, returnValue, CacheItemPriority.Normal, null, new AbsoluteTime(_cacheTimeout));
+                    }
                 }
 
                 return returnValue;
