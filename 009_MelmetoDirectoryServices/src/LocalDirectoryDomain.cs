@@ -128,7 +128,7 @@ namespace Melmeto.DirectoryServices
 			{
 				// Returns the parent domain, or null at a tree root or when the domain could not
 				// be resolved.
-				return new LocalDirectoryDomain(DomainObject.Parent, null);
+				return new LocalDirectoryDomain(DomainObject.Parent, requiredProperties);
 			}
 
 			return null;
