@@ -181,9 +181,8 @@ namespace Melmeto.DirectoryServices
             {
                 // The original set's distinguished-name clause is ANDed with the new query, so the
                 // search returns only entries of the original set that also match.
-                StringBuilder sb = new StringBuilder("(&(");
+                StringBuilder sb = new StringBuilder("(&");
                 sb.Append(originalLDESet.BuilderLDAPQuery);
-                sb.Append(")");
                 sb.Append(ldapQuery);
                 sb.Append(")");
                 lde = Create(searchRoot, sb.ToString(), requiredProperties, true, sortOption, int.MaxValue);
@@ -386,7 +385,14 @@ namespace Melmeto.DirectoryServices
                 return Localize.LocalDirectoryEntrySet_ValidateFilter_Opening_and_closing_parentheses_are_not_correctly_matched;
             }
             int pos = 0;
-            return ProcessClause(filter, ref pos);
+            string result = ProcessClause(filter, ref pos);
+            // With extra parentheses allowed, a doubled parenthesis ends the walk early, so the
+            // rest is checked only at the normal level.
+            if (String.IsNullOrEmpty(result) && pos < filter.Length && validationLevel != LdapValidationLevel.IgnoreAdditionalParenthesis)
+            {
+                return Localize.LocalDirectoryEntrySet_ValidateFilter_Opening_and_closing_parentheses_are_not_correctly_matched;
+            }
+            return result;
         }
 
         public delegate void DirectoryEntryFound
@@ -734,10 +740,12 @@ namespace Melmeto.DirectoryServices
                     {
                         try
                         {
-                            DirectoryEntry patheticInvalidNamingContextPiece_of_shitThing = new DirectoryEntry("LDAP://rootDSE");
-
-                            var cachedValue =
-                                (string) patheticInvalidNamingContextPiece_of_shitThing.Properties["defaultNamingContext"].Value;
+                            string cachedValue;
+                            using (DirectoryEntry patheticInvalidNamingContextPiece_of_shitThing = new DirectoryEntry("LDAP://rootDSE"))
+                            {
+                                cachedValue =
+                                    (string) patheticInvalidNamingContextPiece_of_shitThing.Properties["defaultNamingContext"].Value;
+                            }
 
                             _rootDSESearchRoot = new DirectoryEntry("LDAP://" + cachedValue);
 
@@ -750,9 +758,8 @@ namespace Melmeto.DirectoryServices
                             _rootDSESearchRoot = null;
                         }
                     }
+                    return _rootDSESearchRoot;
                 }
-
-                return _rootDSESearchRoot;
             }
         }
 
@@ -872,7 +879,10 @@ namespace Melmeto.DirectoryServices
 
                         // Dropping the cached root makes RootDSESearchRoot rebuild it from rootDSE
                         // on its next read.
-                        _rootDSESearchRoot = null;
+                        lock (_rootDSELock)
+                        {
+                            _rootDSESearchRoot = null;
+                        }
 
                         // Back-off grows with the square of the attempt: 500 ms, then 2000, 4500
                         // and 8000 ms. That is five attempts in all and about 15 s of waiting
