@@ -126,11 +126,13 @@ namespace Melmeto.DirectoryServices
                     {
                         try
                         {
-                            // first we should look in rootDSE to find the default naming context
-                            DirectoryEntry rootDSE = new DirectoryEntry("LDAP://rootDSE");
-                            string defaultNamingContext = (string)rootDSE.Properties["defaultNamingContext"].Value;
-                            // we can then use the DN to bind to the Configuration container
-                            _configurationContainer = LocalDirectoryEntry.Create("CN=Configuration," + defaultNamingContext);
+                            // first we should look in rootDSE to find the configuration naming context
+                            using (DirectoryEntry rootDSE = new DirectoryEntry("LDAP://rootDSE"))
+                            {
+                                string configurationNamingContext = (string)rootDSE.Properties["configurationNamingContext"].Value;
+                                // we can then use the DN to bind to the Configuration container
+                                _configurationContainer = LocalDirectoryEntry.Create(configurationNamingContext);
+                            }
                             // The timestamp is only reset on success. After a failure the cache is
                             // null, so the next call tries again.
                             birthday = Environment.TickCount;
