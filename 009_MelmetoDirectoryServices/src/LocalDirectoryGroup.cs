@@ -103,7 +103,7 @@ namespace Melmeto.DirectoryServices
 							// A query-based subgroup cannot be expressed as a memberOf clause. Its
 							// members are fetched by a separate recursive search and merged
 							// directly into the result.
-							foreach(LocalDirectoryEntry subGroupMemberLDE in subGroup.GetMembers(String.Empty, requiredProperties, true, sortOption))
+							foreach(LocalDirectoryEntry subGroupMemberLDE in subGroup.GetMembers(ldapQuery, requiredProperties, true, sortOption))
 							{
 								memberSet.Add(subGroupMemberLDE);
 							}
@@ -206,9 +206,8 @@ namespace Melmeto.DirectoryServices
 		public virtual LocalDirectoryEntrySet GetChildGroups( StringCollection requiredProperties )
 		{
 			// Lists groups and query-based lists that name this group in memberOf. The
-			// requiredProperties argument is not used; this group's own RequiredProperties are
-			// passed instead.
-			return LocalDirectoryEntrySet.Create( String.Format( "(&(memberOf={0})(|(objectClass=group)(objectClass=msExchDynamicDistributionList)))", LocalDirectoryEntrySet.EscapeForLDAPQuery( this.DistinguishedName, true ) ), this.RequiredProperties, null );
+			// requested properties are retrieved for each resulting group.
+			return LocalDirectoryEntrySet.Create( String.Format( "(&(memberOf={0})(|(objectClass=group)(objectClass=msExchDynamicDistributionList)))", LocalDirectoryEntrySet.EscapeForLDAPQuery( this.DistinguishedName, true ) ), requiredProperties, null );
 		}
 		#endregion
 
