@@ -149,9 +149,9 @@ namespace Melmeto.DirectoryServices
 			return
 				LocalDirectoryEntrySet.Create( this.BaseDN,
 											   String.Format(
-												   "(&({0})(|(objectClass=group)(objectClass=msExchDynamicDistributionList)))",
+												   "(&{0}(|(objectClass=group)(objectClass=msExchDynamicDistributionList)))",
 												   this.BuilderLDAPQuery ),
-											   this.RequiredProperties,
+											   requiredProperties,
 											   true,
 											   null );
 		}
