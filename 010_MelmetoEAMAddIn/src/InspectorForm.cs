@@ -316,6 +316,7 @@ namespace Melmeto.EAM.AddIn
 			var inboxFolder = nsp.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
 			if (inboxFolder == null) {
 				Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "GetDefaultFolder(OlDefaultFolders.olFolderInbox) returned null");
+				AddinModule.SafeComRelease(mailItemParent);
 				AddinModule.SafeComRelease(nsp);
 				return false;
 			}
@@ -323,9 +324,9 @@ namespace Melmeto.EAM.AddIn
 			Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "MailItem ReceivedByName '{0}'", mailItem.ReceivedByName);
 			Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Inbox Folder Name: '{0}'  EntryID: '{1}'", inboxFolder.Name, inboxFolder.EntryID);
 			Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Mail item's parent folder name: '{0}'  EntryID: '{1}'", mailItemParent.Name, mailItemParent.EntryID);
-			// Both folders are released right after the comparison. The parent folder is not
-			// released here.
+			// Both folders are released right after the comparison.
 			var mailItemIsFromInbox = IsInboxItem(mailItem, mailItemParent, inboxFolder);
+			AddinModule.SafeComRelease(mailItemParent);
 			AddinModule.SafeComRelease(inboxFolder);
 			AddinModule.SafeComRelease(nsp);
 			if (!mailItemIsFromInbox) {
@@ -533,8 +534,9 @@ namespace Melmeto.EAM.AddIn
 					return null;
 				}
 				return currentMailItem;
-			} finally {
+			} catch {
 				AddinModule.SafeComRelease(currentMailItem);
+				throw;
 			}
 		}
 
