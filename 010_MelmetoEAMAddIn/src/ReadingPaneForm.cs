@@ -82,8 +82,8 @@ namespace Melmeto.EAM.AddIn
             Logger.DebugMessage("IdentityManager.OutlookAddIn.PaneSendAsRegion",
                 "ReadingPaneSendAsForm constructing ...");
             InitializeComponent();
-            // These subscriptions are never removed here, so the AddinModule instance keeps this
-            // form reachable.
+            // These subscriptions are removed in Dispose, so the AddinModule instance does not keep
+            // this form reachable.
             AddinModuleInstance.InlineResponseStarted += InlineReplyStarted;
             AddinModuleInstance.InlineResponseClosed += InlineReplyClosed;
             Logger.DebugMessage("IdentityManager.OutlookAddIn.PaneSendAsRegion",
@@ -623,6 +623,11 @@ namespace Melmeto.EAM.AddIn
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (null != AddinModuleInstance))
+            {
+                AddinModuleInstance.InlineResponseStarted -= InlineReplyStarted;
+                AddinModuleInstance.InlineResponseClosed -= InlineReplyClosed;
+            }
             if (disposing && (null != components))
                 components.Dispose();
             base.Dispose(disposing);
