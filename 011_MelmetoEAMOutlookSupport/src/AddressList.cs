@@ -80,9 +80,10 @@ namespace Melmeto.EAM.OutlookSupport
         {
             Melmeto.IdentityManager.Core.Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Arranging address list. {0} addresses found.", addressesForCombo.Addresses.Count);
 
-            // Remove drops only the first exact-case match, but the later Distinct and the Insert
-            // still leave the primary at index 0.
-            addressesForCombo.Addresses.Remove(addressesForCombo.PrimaryAddress);
+            // Every case variant of the primary is removed, so the Insert below leaves it only at
+            // index 0.
+            var primaryAddress = addressesForCombo.PrimaryAddress;
+            addressesForCombo.Addresses.RemoveAll(address => string.Equals(address, primaryAddress, StringComparison.InvariantCultureIgnoreCase));
 
             addressesForCombo.Addresses = addressesForCombo.Addresses.Distinct(StringComparer.InvariantCultureIgnoreCase).ToList();
 
@@ -194,10 +195,11 @@ namespace Melmeto.EAM.OutlookSupport
             catch (Exception)
             {
                 // Any failure falls back to the first cached list that holds the primary address;
-                // with no such list, the addresses set before the call stay as they are.
+                // with no such list, only the primary address is offered.
                 Melmeto.IdentityManager.Core.Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Couldn't get user's addresses from the AD: using the cached list of SMTP addresses for the user with address '{0}'", primarySmtpAddress);
 
                 addressesForCombo.PrimaryAddress = primarySmtpAddress;
+                addressesForCombo.Addresses = new List<string> { primarySmtpAddress };
 
                 foreach (var userAddressesList in _cachedUserAddresses.Where(userAddressesList => userAddressesList.Contains(primarySmtpAddress)))
                 {

@@ -156,5 +156,16 @@ namespace Melmeto.Tests.AliasManager
 				File.Delete(cache);
 			}
 		}
+
+		[Fact]
+		public void ThePrimaryAddressIsOfferedOnceWhenTheDirectoryHoldsItInOtherCase()
+		{
+			var list = new Melmeto.EAM.OutlookSupport.AddressList.SmtpAddressList { PrimaryAddress = "alice.green@melmeto.test" };
+			list.Addresses = new List<string> { "alice@melmeto.local", "Alice.Green@melmeto.test" };
+
+			SmtpAddressManager.ArrangeAddressList(ref list);
+
+			Assert.Equal(new[] { "alice.green@melmeto.test", "alice@melmeto.local" }, list.Addresses);
+		}
 	}
 }
