@@ -152,9 +152,9 @@ namespace Melmeto.EAM.OutlookSupport
             var ccAddresseslist = mailItemInfo.CcHeader ?? string.Empty;
 
             // To addresses come first, then Cc; duplicates are kept.
-            var smtpAddressList = Regex.Matches(toAddresseslist, "(?<Username>" + characterClassSet + @"+)@(?<Domainname>[a-zA-Z0-9.-]+.[a-zA-Z]{2,10})").Cast<Match>().Select(smtpMatch => smtpMatch.Value).ToList();
+            var smtpAddressList = Regex.Matches(toAddresseslist, "(?<Username>" + characterClassSet + @"+)@(?<Domainname>[a-zA-Z0-9.-]+\.[a-zA-Z]{2,10})").Cast<Match>().Select(smtpMatch => smtpMatch.Value).ToList();
 
-            var ccSmtpMatchCollection = Regex.Matches(ccAddresseslist, "(?<Username>" + characterClassSet + @"+)@(?<Domainname>[a-zA-Z0-9.-]+.[a-zA-Z]{2,10})");
+            var ccSmtpMatchCollection = Regex.Matches(ccAddresseslist, "(?<Username>" + characterClassSet + @"+)@(?<Domainname>[a-zA-Z0-9.-]+\.[a-zA-Z]{2,10})");
 
             smtpAddressList.AddRange(ccSmtpMatchCollection.Cast<Match>().Select(smtpMatch => smtpMatch.Value));
 
