@@ -58,6 +58,7 @@ namespace Melmeto.IdentityManager.AgentConsole
             if (!_isInteractive)
             {
                 _splashForm.Hide();
+                _splashForm.Dispose();
                 _splashForm = null;
                 return;
             }
@@ -70,6 +71,7 @@ namespace Melmeto.IdentityManager.AgentConsole
                 Thread.Sleep(100);
             }
             _splashForm.Hide();
+            _splashForm.Dispose();
             _splashForm = null;
         }
 
