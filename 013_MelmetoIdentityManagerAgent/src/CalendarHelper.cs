@@ -20,10 +20,11 @@ namespace Melmeto.IdentityManager.Agent
 
         private const string LogAreaAgent = "IdentityManager.Agent";
         /// <summary>
-        /// Both `.*` are greedy and stop at a line feed, so the address runs from the last
-        /// "mailto:" on the ORGANIZER line to the end of that line.
+        /// Both `.*` are greedy and stop at a line feed, but a line feed followed by a space or tab
+        /// (a folded continuation line) is taken in, so the address runs from the last "mailto:"
+        /// in the ORGANIZER property to the end of its last continuation line.
         /// </summary>
-        private const string OrganizerRegex = @"ORGANIZER;.*:(mailto|MAILTO):(?<address>.*)";
+        private const string OrganizerRegex = @"ORGANIZER;(?:.*\n[ \t])*.*:(mailto|MAILTO):(?<address>.*(?:\n[ \t].*)*)";
         private const string RequestMethod = "METHOD:REQUEST";
         private const string VCalendarPrefix = "BEGIN:VCALENDAR";
         private const string OrganizerPrefix = "ORGANIZER;";

@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using Melmeto.IdentityManager.Agent;
+using Microsoft.Exchange.Data.Transport;
+using Microsoft.Exchange.Data.Transport.Email;
 using Xunit;
 
 namespace Melmeto.Tests.AliasManager
@@ -39,6 +43,25 @@ namespace Melmeto.Tests.AliasManager
 			var log = new EventLog("Application");
 			Assert.Contains(log.Entries.Cast<EventLogEntry>(), e => e.EntryType == EventLogEntryType.Error &&
 				e.Source == "Melmeto Email Alias Manager" && e.Message.Contains("not licensed"));
+		}
+
+		[Fact]
+		public void AFoldedOrganizerLineIsReplacedWhole()
+		{
+			var message = EmailMessage.Create(new MemoryStream(Encoding.ASCII.GetBytes(
+				"From: Alice Green <alice.green@melmeto.test>\r\n" +
+				"Subject: Planning\r\n" +
+				"Content-Type: text/calendar; method=REQUEST\r\n\r\n" +
+				"BEGIN:VCALENDAR\r\nMETHOD:REQUEST\r\nBEGIN:VEVENT\r\n" +
+				"ORGANIZER;CN=\"Alice Green, Account Manager, Sales\":mailto:alice.green@melmeto.te\r\n st\r\n" +
+				"END:VEVENT\r\nEND:VCALENDAR\r\n")));
+
+			Assert.True(CalendarHelper.SearchMimeNodeForVCalendar(new RoutingAddress("alice@melmeto.local"), message.MimeDocument.RootPart, 0));
+
+			using (var reader = new StreamReader(message.MimeDocument.RootPart.GetContentReadStream()))
+			{
+				Assert.Contains("mailto:alice@melmeto.local\r\nEND:VEVENT", reader.ReadToEnd());
+			}
 		}
 	}
 }
