@@ -154,10 +154,10 @@ namespace Melmeto.IdentityManager.Agent
             var changeReplyTo = false;
 
             // This is for some special case rule order issues 
-            if (message.ReplyTo.Count == 1)
+            if (!sentOnBehalfOf && message.ReplyTo.Count == 1)
             {
                 // SMTP Addresses
-                changeReplyTo = string.Compare(message.From.SmtpAddress, message.ReplyTo[0].SmtpAddress, false, CultureInfo.InvariantCulture) == 0;
+                changeReplyTo = string.Compare(message.From.SmtpAddress, message.ReplyTo[0].SmtpAddress, true, CultureInfo.InvariantCulture) == 0;
             }
 
             if (sentOnBehalfOf)
@@ -213,12 +213,13 @@ namespace Melmeto.IdentityManager.Agent
 
             Logger.DebugMessage(LogAreaAgent, "Commencing ActOnSendAsTrigger(...)");
             var originalSmtpAddress = message.From.SmtpAddress;
+            var ownerSmtpAddress = sentOnBehalfOf ? message.Sender.SmtpAddress : originalSmtpAddress;
             var originalSubject = message.Subject;
             var sendAsProcessingOccurred = false;
 
             //STEP 1 - TRIGGER CHECKING
 
-            SMTPSendAsProcessor processor = new SMTPSendAsProcessor(originalSubject, originalSmtpAddress);
+            SMTPSendAsProcessor processor = new SMTPSendAsProcessor(originalSubject, ownerSmtpAddress);
 
             // Now have whether we have found an SA trigger yet or not
             string newFromAddress = processor.SendAsAddress;
@@ -233,7 +234,7 @@ namespace Melmeto.IdentityManager.Agent
                     return false;
                 }
 
-                if (!sentOnBehalfOf && !Utilities.AreSMTPAddressesOnSameUser(originalSmtpAddress, newFromAddress))
+                if (!Utilities.AreSMTPAddressesOnSameUser(ownerSmtpAddress, newFromAddress))
                 {
                     Logger.DebugMessage("IdentityManager.Core", "The subject line trigger address '{0}' is NOT a valid smtp address for '{1}'; will not use", newFromAddress, originalSmtpAddress);
                     newEnvelopeFrom = originalEnvelopeFrom;
@@ -264,20 +265,17 @@ namespace Melmeto.IdentityManager.Agent
                         return false;
                     }
 
-                    if (!sentOnBehalfOf)
+                    if (Utilities.AreSMTPAddressesOnSameUser(ownerSmtpAddress, sendAsAddress))
                     {
-                        if (Utilities.AreSMTPAddressesOnSameUser(originalSmtpAddress, sendAsAddress))
-                        {
-                            Logger.DebugMessage("IdentityManager.Core", "The found sendAsAddress '{0}' is a valid smtp address for '{1}'; will use", sendAsAddress, originalSmtpAddress);
-                        }
-                        else
-                        {
-                            Logger.DebugMessage("IdentityManager.Core", "The found sendAsAddress '{0}' is NOT a valid smtp address for '{1}'; will not use", sendAsAddress, originalSmtpAddress);
-                            newEnvelopeFrom = originalEnvelopeFrom;
-                            RemoveSendAsHeader(message);
-                            SetStripOutSendAsHeaderProperty(mailItem);
-                            return false;
-                        }
+                        Logger.DebugMessage("IdentityManager.Core", "The found sendAsAddress '{0}' is a valid smtp address for '{1}'; will use", sendAsAddress, originalSmtpAddress);
+                    }
+                    else
+                    {
+                        Logger.DebugMessage("IdentityManager.Core", "The found sendAsAddress '{0}' is NOT a valid smtp address for '{1}'; will not use", sendAsAddress, originalSmtpAddress);
+                        newEnvelopeFrom = originalEnvelopeFrom;
+                        RemoveSendAsHeader(message);
+                        SetStripOutSendAsHeaderProperty(mailItem);
+                        return false;
                     }
 
                     Logger.DebugMessage(LogAreaAgent, "SendAs header found => changing from address '{0}' to '{1}'", originalSmtpAddress, sendAsAddress);
@@ -575,8 +573,8 @@ namespace Melmeto.IdentityManager.Agent
                 {
                     Logger.DebugMessage(LogAreaAgent, "Exception caught in " + nameOfHandler);
                     PrintExceptionDiagnostics(ex);
-                    Logger.EventLogError(string.Format(Resources.EventLog_Header + Environment.NewLine + Resources.EventLog_FailedMessage));
                     Logger.EventLogError(ex);
+                    Logger.EventLogError(string.Format(Resources.EventLog_Header + Environment.NewLine + Resources.EventLog_FailedMessage));
                 }
                 catch (Exception)
                 {
@@ -1069,6 +1067,7 @@ namespace Melmeto.IdentityManager.Agent
                 Logger.DebugMessage(LogAreaAgent, "Removing all existing headers of type {0}", "X-MELMETO-EMAILALIASMANAGER-SENDAS");
                 message.MimeDocument.RootPart.Headers.RemoveAll("X-MELMETO-EMAILALIASMANAGER-SENDAS");
                 header.Value = newSendAsAddress;
+                message.MimeDocument.RootPart.Headers.AppendChild(header);
             }
         }
 

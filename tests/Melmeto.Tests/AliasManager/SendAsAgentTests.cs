@@ -63,5 +63,22 @@ namespace Melmeto.Tests.AliasManager
 				Assert.Contains("mailto:alice@melmeto.local\r\nEND:VEVENT", reader.ReadToEnd());
 			}
 		}
+
+		[Fact]
+		public void SendingOnBehalfOfSomeoneLeavesTheirReplyTo()
+		{
+			var message = EmailMessage.Create(new MemoryStream(Encoding.ASCII.GetBytes(
+				"From: Bob Brown <bob.brown@melmeto.test>\r\n" +
+				"Sender: Alice Green <alice.green@melmeto.test>\r\n" +
+				"Reply-To: Bob Brown <bob.brown@melmeto.test>\r\n" +
+				"To: Carol White <carol.white@melmeto.test>\r\n" +
+				"Subject: Quarterly figures\r\n" +
+				"Content-Type: text/plain\r\n\r\nFigures attached.\r\n")));
+
+			SendAsAgent.ApplySendAs(message, "alice@melmeto.local", message.Subject, new StringBuilder(), false, true);
+
+			Assert.Equal("alice@melmeto.local", message.Sender.SmtpAddress);
+			Assert.Equal("bob.brown@melmeto.test", message.ReplyTo[0].SmtpAddress);
+		}
 	}
 }
