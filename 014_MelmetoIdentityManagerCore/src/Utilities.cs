@@ -73,13 +73,21 @@ namespace Melmeto.IdentityManager.Core
                                                         CoreConstants.CcHeaderStartMarker.Length);
             }
 
-            // The value runs to the next colon, which includes the name of the following header;
-            // with no colon it runs to the end.
+            // The value runs to the line break before the next colon, leaving out the name of the
+            // following header; with no colon it runs to the end.
             var headerEnd = allHeaderText.IndexOf(":", StringComparison.InvariantCultureIgnoreCase);
 
             if (-1 == headerEnd)
             {
                 headerEnd = allHeaderText.Length;
+            }
+            else
+            {
+                var lineBreak = allHeaderText.LastIndexOf("\n", headerEnd, StringComparison.Ordinal);
+                if (0 <= lineBreak)
+                {
+                    headerEnd = lineBreak + 1;
+                }
             }
 
             // A colon right at the start leaves the text as it is rather than cutting it to empty.
@@ -90,9 +98,8 @@ namespace Melmeto.IdentityManager.Core
 
             var recipients = allHeaderText.Trim();
 
-            // The recipients are passed without a placeholder, so they never appear in this
-            // message.
-            Logger.DebugMessage(Logger.LogAreaCore, "Extracted 'CC:' header", recipients.Replace("\r\n", ","));
+            // The recipients are logged on one line, separated by commas.
+            Logger.DebugMessage(Logger.LogAreaCore, "Extracted 'CC:' header '{0}'", recipients.Replace("\r\n", ","));
 
             return recipients;
         }
@@ -129,6 +136,14 @@ namespace Melmeto.IdentityManager.Core
             if (-1 == headerEnd)
             {
                 headerEnd = allHeaderText.Length;
+            }
+            else
+            {
+                var lineBreak = allHeaderText.LastIndexOf("\n", headerEnd, StringComparison.Ordinal);
+                if (0 <= lineBreak)
+                {
+                    headerEnd = lineBreak + 1;
+                }
             }
 
             if (0 < headerEnd)
@@ -384,8 +399,11 @@ namespace Melmeto.IdentityManager.Core
 
             var ldapRootString = "LDAP://rootDSE";
             // The rootDSE lookup always runs, even when a registry override is used afterwards.
-            var directoryEntry = new DirectoryEntry(ldapRootString);
-            var defaultNamingContext = (string) directoryEntry.Properties["defaultNamingContext"].Value;
+            string defaultNamingContext;
+            using (var directoryEntry = new DirectoryEntry(ldapRootString))
+            {
+                defaultNamingContext = (string) directoryEntry.Properties["defaultNamingContext"].Value;
+            }
             var realLDAPRootString = "LDAP://" + defaultNamingContext;
             Logger.DebugMessage(Logger.LogAreaCore, "LDAP root string looked up on rootDSE - '{0}'.", realLDAPRootString);
 
@@ -405,6 +423,7 @@ namespace Melmeto.IdentityManager.Core
                 Logger.DebugMessage(Logger.LogAreaCore,
                                     @"Found key HKCU\Software\Melmeto Ltd\Email Alias Manager");
                 ldapRootOverride = (CUSubKey.GetValue("LDAPRootString", string.Empty)) as string;
+                CUSubKey.Close();
             }
             else
             {
@@ -420,6 +439,7 @@ namespace Melmeto.IdentityManager.Core
                     Logger.DebugMessage(Logger.LogAreaCore,
                                         @"Found key HKLM\Software\Melmeto Ltd\Email Alias Manager");
                     ldapRootOverride = (LMSubKey.GetValue("LDAPRootString", string.Empty)) as string;
+                    LMSubKey.Close();
                 }
                 else
                 {
@@ -487,8 +507,11 @@ namespace Melmeto.IdentityManager.Core
         {
             // Only logs presence; the path is used for the message alone.
             var subKeyPath = baseKeyPathStem + subKeyName;
-            Logger.DebugMessage(Logger.LogAreaCore,
-                                subKeyPath + (baseKey.OpenSubKey(subKeyName) != null ? " Found" : " NOT Found"));
+            using (var subKey = baseKey.OpenSubKey(subKeyName))
+            {
+                Logger.DebugMessage(Logger.LogAreaCore,
+                                    subKeyPath + (subKey != null ? " Found" : " NOT Found"));
+            }
         }
 
         private static void LogPresenceOfSubKey(BaseKeyType baseKeyType, string subKeyName)
