@@ -116,8 +116,8 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
 
 		void installation_ClientConfigurationChanged(object sender, ClientConfigurationChangedEventArgs args)
 		{
-			// When there is no watcher yet, a newly created one is switched on by default.
-			bool resetEnabledState = true;
+			// When there is no watcher yet, a newly created one is switched on only while the monitor is enabled.
+			bool resetEnabledState = m_Enabled;
 			if (FolderMonitor!=null)
 			{
 				resetEnabledState = FolderMonitor.EnableRaisingEvents;
@@ -131,8 +131,11 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
 				if (FolderMonitor == null)
 				{
 					FolderMonitor = CreateFolderWatcher(newPath);
-					AddExistingFilesToProcessingList();
-					TraceInformation(Strings.messageServiceStartMonitor, newPath);
+					if (FolderMonitor != null)
+					{
+						AddExistingFilesToProcessingList();
+						TraceInformation(Strings.messageServiceStartMonitor, newPath);
+					}
 				}
 				else if (string.IsNullOrEmpty(newPath))
 				{
