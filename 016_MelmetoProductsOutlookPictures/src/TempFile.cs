@@ -29,7 +29,7 @@ namespace Melmeto.Products.OutlookPictures
             {
                 // Decodes the stored bytes, not a render, so no resizing, greyscale or badge is
                 // applied.
-                var wrappedImage = System.Drawing.Image.FromStream(image.BackingStream);
+                using (var wrappedImage = System.Drawing.Image.FromStream(image.BackingStream))
                 if (saveFileAs == ImageFormatsAvailiable.Original)
                 {
                     var originalFormat = wrappedImage.RawFormat.GetName();
