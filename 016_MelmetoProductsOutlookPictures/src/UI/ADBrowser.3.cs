@@ -505,6 +505,7 @@ namespace Melmeto.Products.OutlookPictures.UI
         private void ProcessFiles(List<FileWrapper> fileWrappers)
         {
             var skipAllMessageBox = new SkipAllMessageBox();
+            _indexFirstAdded = -1;
 
             // i_progress always equals i, so the first file is shown as "(0/N)".
             int i_progress = -1;
@@ -679,9 +680,8 @@ namespace Melmeto.Products.OutlookPictures.UI
             {
                 frmResolveName.SkipAllMessageBox = skipAllMessageBox;
                 frmResolveName.UnresolvedUser = fileWrappers[i].User;
-                // The remaining count is always of NotResolved files, whichever of the two
-                // statuses this file has.
-                frmResolveName.CountOfRemainingStatus = CountOfRemainingStatus(fileWrappers, i, ResolutionStatus.NotResolved);
+                // The remaining count is of files with the same status as this file.
+                frmResolveName.CountOfRemainingStatus = CountOfRemainingStatus(fileWrappers, i, fileWrappers[i].User.ResolutionType);
                 frmResolveName.ImportToAttribute = ImportToAttribute;
                 // The progress bar is paused while the modal dialog is open; ProcessFiles restarts
                 // it afterwards.
@@ -750,9 +750,9 @@ namespace Melmeto.Products.OutlookPictures.UI
 
             while (true)
             {
+                DirectoryEntry de = null;
                 try
                 {
-                    DirectoryEntry de = null;
                     // With no stored admin user, the entry is bound with the process's own
                     // credentials; otherwise the stored user and password are used.
                     if (string.IsNullOrEmpty(_adminUser))
@@ -956,6 +956,13 @@ namespace Melmeto.Products.OutlookPictures.UI
                     + @"have reached the limit of photos that can be displayed." + "\n" + "\n"
                     + @"Try adding a smaller number of photos.");
                     break;
+                }
+                finally
+                {
+                    if (de != null)
+                    {
+                        de.Dispose();
+                    }
                 }
             }
 
