@@ -371,17 +371,19 @@ namespace Melmeto.Products.OutlookPictures.UI
             {
                 // This first request only checks reachability; its response is not read or used
                 // further.
-                HttpWebResponse response = WebRequest.Create(_bannerWebsite).GetResponse() as HttpWebResponse;
-                if (response != null && response.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse response = WebRequest.Create(_bannerWebsite).GetResponse() as HttpWebResponse)
                 {
-                    // The executing assembly's full name is sent as the User-Agent header.
-                    webBanner.Navigate(_bannerWebsite, null, null, string.Format("User-Agent: {0}", Assembly.GetExecutingAssembly().FullName));
-                }
-                else
-                {
-                    // Any non-OK status falls back to the local page. Exceptions other than
-                    // WebException are not caught here.
-                    ShowBannerOffline();
+                    if (response != null && response.StatusCode == HttpStatusCode.OK)
+                    {
+                        // The executing assembly's full name is sent as the User-Agent header.
+                        webBanner.Navigate(_bannerWebsite, null, null, string.Format("User-Agent: {0}", Assembly.GetExecutingAssembly().FullName));
+                    }
+                    else
+                    {
+                        // Any non-OK status falls back to the local page. Exceptions other than
+                        // WebException are not caught here.
+                        ShowBannerOffline();
+                    }
                 }
             }
             catch (WebException)
