@@ -83,14 +83,16 @@ namespace Melmeto.Products.OutlookPictures.UI
             // Cancelling the file dialog keeps the current preview, labels and any earlier pick.
             if (openFileDialog1.ShowDialog(this) == DialogResult.Cancel) return;
 
-            _newPicture = new PictureWrapper(openFileDialog1.FileName);
-            _newPicture.SetADStatus(User.LDE);
+            PictureWrapper pickedPicture = new PictureWrapper(openFileDialog1.FileName);
+            pickedPicture.SetADStatus(User.LDE);
 
-            if (!_newPicture.IsImageValid)
+            if (!pickedPicture.IsImageValid)
             {
                 MelmetoMessageBox.Show("An error occurred when adding a photo to the browser", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
+
+            _newPicture = pickedPicture;
 
             if (_newPicture != null)
             {
@@ -100,7 +102,9 @@ namespace Melmeto.Products.OutlookPictures.UI
 
                 if (imgStream != null)
                 {
+                    Image previousImage = picADUser.Image;
                     picADUser.Image = Image.FromStream(imgStream);
+                    if (previousImage != null) previousImage.Dispose();
 
                     // The "Update" caption is the only signal btnClose_Click checks, so a default
                     // image leaves "Close" and the pick is not returned.
