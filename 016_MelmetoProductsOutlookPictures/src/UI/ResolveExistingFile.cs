@@ -70,6 +70,7 @@ namespace Melmeto.Products.OutlookPictures.UI
             System.Drawing.Icon arrow = new System.Drawing.Icon(Icons.arrow_right_green, new  System.Drawing.Size(19, 19));
             picKeepArrow.Image = arrow.ToBitmap();
             picReplaceArrow.Image = arrow.ToBitmap();
+            arrow.Dispose();
             
             // Runs from Load rather than the constructor so that properties the caller sets after
             // construction are already in place.
