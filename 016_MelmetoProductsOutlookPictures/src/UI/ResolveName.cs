@@ -181,10 +181,11 @@ namespace Melmeto.Products.OutlookPictures.UI
 
                 return false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any other failure closes the form without changing DialogResult, and no message
-                // is shown.
+                // Any other failure shows its message and skips this photo.
+                MelmetoMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult = DialogResult.Ignore;
                 Close();
                 return false;
             }
