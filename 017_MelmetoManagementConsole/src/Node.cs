@@ -3,6 +3,7 @@ namespace Melmeto.ManagementConsole
     using System;
     using System.Diagnostics;
     using System.ComponentModel;
+    using System.Runtime.CompilerServices;
     using Melmeto.Common;
 
     /// <summary>
@@ -50,6 +51,7 @@ namespace Melmeto.ManagementConsole
         /// The parameterless overload that is called by the property setter,
         /// calls this overload with the name of the property being set
         /// </remarks>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void PropertyChanged()
         {
             // Frame 1 is the method that called this one, and the property name is read from its
@@ -81,6 +83,7 @@ namespace Melmeto.ManagementConsole
             {
                 return m_DisplayName;
             }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Unlike the other setters, this raises a notification even when the value is
