@@ -58,7 +58,8 @@ namespace Melmeto.ManagementConsole
 
         public bool Contains(Image item)
         {
-            return m_ImageList.Images.Contains(item);
+            // The list stores copies of added images, so no instance held by a caller is ever contained.
+            return false;
         }
 
         public void CopyTo(Image[] array, int arrayIndex)
