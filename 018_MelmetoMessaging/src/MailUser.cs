@@ -141,7 +141,7 @@ namespace Melmeto.Messaging
         return null;
       }
 
-      stream.Position = Math.Min(currentPosition + line.Length + (Environment.NewLine.Length), stream.Length);
+      stream.Position = Math.Min(currentPosition + reader.CurrentEncoding.GetByteCount(line) + reader.CurrentEncoding.GetByteCount(Environment.NewLine), stream.Length);
 
       string[] parts = line.Split('|');
       string displayName = string.Empty;
@@ -211,6 +211,11 @@ namespace Melmeto.Messaging
 
     public override int GetHashCode()
     {
+      if (this.DirectoryEntry != null)
+      {
+        return this.DirectoryEntry.GetHashCode();
+      }
+
       if (this.MailAddress != null)
       {
         return this.MailAddress.GetHashCode();

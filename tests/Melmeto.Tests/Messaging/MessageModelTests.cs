@@ -25,6 +25,22 @@ namespace Melmeto.Tests.Messaging
 		}
 
 		[Fact]
+		public void MailUsersWithAccentedNamesAreReadBackOnePerLine()
+		{
+			var stream = new MemoryStream();
+			MailUser.Create(SmtpMailAddress.Create("rene@example.com", "Ren\u00e9 M\u00fcller")).WriteTo(stream);
+			MailUser.Create(SmtpMailAddress.Create("bob@example.com", "Bob")).WriteTo(stream);
+
+			stream.Position = 0;
+			MailUser rene = MailUser.Create(stream);
+			MailUser bob = MailUser.Create(stream);
+
+			Assert.Equal("Ren\u00e9 M\u00fcller", rene.MailAddress.DisplayName);
+			Assert.Equal("bob@example.com", bob.MailAddress.Address);
+			Assert.Equal("Bob", bob.MailAddress.DisplayName);
+		}
+
+		[Fact]
 		public void FormatNamesOfOtherVersionsReadTheMessagingResources()
 		{
 			Assert.Equal("Plain Text", BodyFormat.TextPlain.GetDescription());
