@@ -32,7 +32,9 @@ namespace Melmeto.Messaging.Mime
     internal AddressHeader(AddressType type, string name, string value)
       : base(name, value)
     {
-      // DisplayName and EmailAddress are never assigned here and stay null.
+      // The header name holds the email address and the value holds the display name.
+      this.EmailAddress = name;
+      this.DisplayName = value;
       this.Type = type;
     }
 
