@@ -97,13 +97,49 @@ namespace Melmeto.Messaging.Mime
     /// Gets the next sibling.
     /// </summary>
     /// <value>The next sibling.</value>
-    public MimeNode NextSibling { get; private set; }
+    public MimeNode NextSibling
+    {
+      get
+      {
+        if (this.Parent == null)
+        {
+          return null;
+        }
+
+        int index = this.Parent.childNodes.IndexOf(this);
+
+        if (index < 0 || index + 1 >= this.Parent.childNodes.Count)
+        {
+          return null;
+        }
+
+        return this.Parent.childNodes[index + 1];
+      }
+    }
 
     /// <summary>
     /// Gets the previous sibling.
     /// </summary>
     /// <value>The previous sibling.</value>
-    public MimeNode PreviousSibling { get; private set; }
+    public MimeNode PreviousSibling
+    {
+      get
+      {
+        if (this.Parent == null)
+        {
+          return null;
+        }
+
+        int index = this.Parent.childNodes.IndexOf(this);
+
+        if (index <= 0)
+        {
+          return null;
+        }
+
+        return this.Parent.childNodes[index - 1];
+      }
+    }
 
     /// <summary>
     /// Gets the parent.
@@ -147,8 +183,8 @@ namespace Melmeto.Messaging.Mime
     public MimeNode AppendChild(MimeNode childNode)
     {
       this.childNodes.Add(childNode);
-      // Parent is set after insertion but siblings are not linked. NextSibling and PreviousSibling
-      // are never assigned here.
+      // Parent is set after insertion. NextSibling and PreviousSibling are derived from the
+      // parent's child list.
       childNode.Parent = this;
 
       return childNode;
