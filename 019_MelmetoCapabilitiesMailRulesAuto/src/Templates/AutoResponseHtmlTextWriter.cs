@@ -21,8 +21,8 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
     {
         private readonly AttachmentList m_OriginalMessageAttachments;
         /// <summary>
-        /// Built lazily from m_OriginalMessageAttachments. Names compare case-insensitively, so two
-        /// attachments whose names differ only in case make ToDictionary throw.
+        /// Built lazily from m_OriginalMessageAttachments. Names compare case-insensitively, and when
+        /// several attachments share a name the first one is kept.
         /// </summary>
         private IDictionary<string, IAttachment> m_OriginalMessageAttachmentsByFileName;
 
@@ -49,7 +49,8 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
                 {
                     m_OriginalMessageAttachmentsByFileName =
                         m_OriginalMessageAttachments
-                        .ToDictionary(attachment => attachment.Filename, StringComparer.OrdinalIgnoreCase);
+                        .GroupBy(attachment => attachment.Filename, StringComparer.OrdinalIgnoreCase)
+                        .ToDictionary(group => group.Key, group => group.First(), StringComparer.OrdinalIgnoreCase);
                 }
 
                 return m_OriginalMessageAttachmentsByFileName;

@@ -142,6 +142,31 @@ namespace Melmeto.Tests.AutoResponder
 			Assert.True( saved );
 		}
 
+		/// <summary>
+		/// A reply's cid link is written while the original mail carries two attachments whose names differ only in case.
+		/// </summary>
+		[Fact]
+		public void ReplyWriter_WritesACidLink_WhenTheOriginalHasTwoAttachmentsOfOneName()
+		{
+			var mail = new MimeKit.MimeMessage();
+			mail.From.Add( new MimeKit.MailboxAddress( "Alice Green", "alice.green@melmeto.test" ) );
+			mail.To.Add( new MimeKit.MailboxAddress( "Dave Black", "dave@melmeto.test" ) );
+			mail.Subject = "Figures";
+			var body = new MimeKit.BodyBuilder { TextBody = "Both versions attached." };
+			body.Attachments.Add( "figures.csv", System.Text.Encoding.ASCII.GetBytes( "q1,q2\n1,2\n" ) );
+			body.Attachments.Add( "Figures.csv", System.Text.Encoding.ASCII.GetBytes( "q1,q2\n3,4\n" ) );
+			mail.Body = body.ToMessageBody();
+			var stream = new MemoryStream();
+			mail.WriteTo( stream );
+			stream.Position = 0;
+			var envelope = Melmeto.Messaging.Transport.E2007.Envelope.Create( stream );
+			var output = new MemoryStream();
+			var writer = new Melmeto.Capabilities.MailRules.AutoResponders.Templates.AutoResponseHtmlTextWriter( output, System.Text.Encoding.UTF8, envelope.Message.Attachments );
+			writer.Write( new System.Uri( "cid:logo.png" ) );
+			writer.DocumentComplete = true;
+			Assert.Contains( "cid:logo.png", System.Text.Encoding.UTF8.GetString( output.ToArray() ) );
+		}
+
 		/// <summary>Sales Auto Response in the auto responder's gallery of a fresh install.</summary>
 		private static Melmeto.Common.Gallery.Feature.TemplateHolder SalesAutoResponse()
 		{
