@@ -128,6 +128,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
 						{
 							// The separator goes before every name except the first, so the result
 							// never starts or ends with a line break.
+							string sFileName = Path.GetFileName(att.Filename);
 							if (sb.Length > 0)
 							{	
 								sb.Append(Environment.NewLine);
@@ -136,7 +137,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
 							// Only the final path component is kept. For attachments named
 							// C:\Temp\report.pdf and notes.txt, the field becomes "report.pdf", a
 							// line break, then "notes.txt".
-							sb.Append(Path.GetFileName(att.Filename));
+							sb.Append(sFileName);
 						}
 						catch
 						{
