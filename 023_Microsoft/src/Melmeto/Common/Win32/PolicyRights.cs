@@ -67,7 +67,10 @@ namespace Melmeto.Common.Win32
 
             if (!success)
             {
-                throw new Win32Exception(Marshal.GetLastWin32Error());
+                int lookupError = Marshal.GetLastWin32Error();
+                Marshal.FreeHGlobal(_sid);
+                _sid = IntPtr.Zero;
+                throw new Win32Exception(lookupError);
             }
         }
 
@@ -80,10 +83,11 @@ namespace Melmeto.Common.Win32
         public static NativeMethods.TOKEN_ELEVATION_TYPE GetProcessTokenElevationType()
         {
             uint neededTokenInformationLength = 0;
+            var identity = WindowsIdentity.GetCurrent();
 
             // The first call passes no buffer and a zero length only to learn the required length;
             // its failure is expected and ignored.
-            NativeMethods.GetTokenInformation(WindowsIdentity.GetCurrent().Token,
+            NativeMethods.GetTokenInformation(identity.Token,
                 NativeMethods.TOKEN_INFORMATION_CLASS.TokenElevationType,
                 IntPtr.Zero, neededTokenInformationLength, out neededTokenInformationLength);
 
@@ -91,7 +95,7 @@ namespace Melmeto.Common.Win32
 
             try
             {
-                if (!NativeMethods.GetTokenInformation(WindowsIdentity.GetCurrent().Token,
+                if (!NativeMethods.GetTokenInformation(identity.Token,
                     NativeMethods.TOKEN_INFORMATION_CLASS.TokenElevationType,
                     tokenInformation, neededTokenInformationLength, out neededTokenInformationLength))
                 {
@@ -110,6 +114,7 @@ namespace Melmeto.Common.Win32
             finally
             {
                 Marshal.FreeHGlobal(tokenInformation);
+                identity.Dispose();
             }
         }
 
@@ -186,7 +191,8 @@ namespace Melmeto.Common.Win32
                         NativeMethods.LsaFreeMemory(ptrRightList);
                     }
                 }
-                else
+                // ERROR_FILE_NOT_FOUND (2) means the account holds no rights at all.
+                else if (result != 2)
                 {
                     throw new Win32Exception((int) result);
                 }
@@ -217,6 +223,7 @@ namespace Melmeto.Common.Win32
                 rightsArray[0].MaximumLength = (ushort) ((rightName.Length + 1)*UnicodeEncoding.CharSize);
                 long result = NativeMethods.LsaNtStatusToWinError(
                     NativeMethods.LsaAddAccountRights(localPolicyHandle, Sid, rightsArray, 1));
+                Marshal.FreeHGlobal(rightsArray[0].Buffer);
 
                 if (result != 0)
                 {
@@ -313,7 +320,7 @@ namespace Melmeto.Common.Win32
 
             // Binding by SID lets the WinNT provider resolve the domain user without a domain or
             // user name.
-            var objectPath = string.Format("WINNT://{0}", userSid);
+            var objectPath = string.Format("WinNT://{0}", userSid);
 
             try
             {
@@ -367,7 +374,8 @@ namespace Melmeto.Common.Win32
         
         public void Dispose()
         {
-            NativeMethods.FreeSid(Sid);
+            Marshal.FreeHGlobal(_sid);
+            _sid = IntPtr.Zero;
         }
         #endregion
     }
