@@ -100,9 +100,9 @@ namespace Melmeto.Common.Win32.Search
         private void AddValueChunk(STAT_CHUNK chunk)
         {
             PropVariant pv = PropVariant.Empty;
+            IntPtr val = IntPtr.Zero;
             try
             {
-                IntPtr val = IntPtr.Zero;
                 Filter.GetValue(ref val);
                 // The finally block clears the copied variant, which frees its native memory even
                 // when conversion throws.
@@ -116,6 +116,7 @@ namespace Melmeto.Common.Win32.Search
              }
             finally
             {
+                if (val != IntPtr.Zero) Marshal.FreeCoTaskMem(val);
                 pv.Clear();                
             }
         }
@@ -149,8 +150,13 @@ namespace Melmeto.Common.Win32.Search
                 {
                     break;
                 }
-                // Any result other than S_OK or end of chunks throws a COMException that carries
-                // the code.
+                // Embeddings and links whose content is unavailable are skipped.
+                if (result == IFilterReturnCodes.FILTER_E_EMBEDDING_UNAVAILABLE || result == IFilterReturnCodes.FILTER_E_LINK_UNAVAILABLE)
+                {
+                    result = IFilterReturnCodes.S_OK;
+                    continue;
+                }
+                // Any other result throws a COMException that carries the code.
                 if (result != IFilterReturnCodes.S_OK)
                 {
                     throw new COMException(string.Format("Error returned from filter {0:X8}", (int)result), (int)result);
@@ -186,14 +192,14 @@ namespace Melmeto.Common.Win32.Search
         }
 
         /// <summary>
-        /// o must not be null. Arrays print as {a,b,c}, with recursion into nested arrays. A
-        /// string[] passes the object[] cast through array covariance.
+        /// o must not be null. Arrays print as {a,b,c}, with recursion into nested arrays. Arrays
+        /// of any element type are enumerated as objects.
         /// </summary>
         public string ValueToString(object o)
         {
             if (o.GetType().IsArray)
             {
-                return string.Format("{{{0}}}", ((object[]) o).Select(value => ValueToString(value)).Join(","));
+                return string.Format("{{{0}}}", ((Array) o).Cast<object>().Select(value => ValueToString(value)).Join(","));
             }
             return o.ToString();
         }
