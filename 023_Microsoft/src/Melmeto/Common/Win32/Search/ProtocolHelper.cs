@@ -117,9 +117,11 @@ namespace Melmeto.Common.Win32.Search
         /// </summary>
         public static string GetProgIDFromProtocolString(string protocol)
         {
-            return
-                Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
-                    @"Software\Microsoft\Windows Search\ProtocolHandlers").GetValue(protocol) as string;
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
+                    @"Software\Microsoft\Windows Search\ProtocolHandlers"))
+            {
+                return key.GetValue(protocol) as string;
+            }
         }
     }
 }
