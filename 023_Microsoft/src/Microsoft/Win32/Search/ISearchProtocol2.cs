@@ -23,6 +23,7 @@ namespace Microsoft.Win32.Search
             out IUrlAccessor ppAccessor);
     }
 
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct ITEM_INFO
     {
         public uint dwSize;
