@@ -332,6 +332,7 @@ public class PowerShellScriptWizardPage : WizardPage
         {
             if (e.Result != null)
             {
+                success = false;
                 Exception exception = e.Result as Exception;
                 if (exception != null)
                 {
