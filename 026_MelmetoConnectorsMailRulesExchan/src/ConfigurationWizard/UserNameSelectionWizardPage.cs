@@ -98,7 +98,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
 
                     LocalDirectoryEntry serviceAccount = LocalDirectoryEntry.Create(serviceAccountSid, DirectoryAttributes.MemberOf);
 
-                    return serviceAccount.CheckPassword(password);
+                    return serviceAccount != null && serviceAccount.CheckPassword(password);
                 }
             }
             catch (System.ComponentModel.Win32Exception) { }
@@ -111,31 +111,32 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
 
         private void userNameEditor_ButtonCustomClick(object sender, EventArgs e)
         {
-            DirectoryEntryPickerForm picker = new DirectoryEntryPickerForm();
-
-            // The search root kept from the last successful pick, so the picker reopens where the
-            // administrator last browsed.
-            picker.PickerPanel.DirectoryEntryPicker.SearchRoot = this.searchRoot;
-            picker.PickerPanel.DirectoryEntryPicker.RequiredProperties = LocalDirectoryEntry.UniversalProperties;
-            picker.PickerPanel.DirectoryEntryPicker.Filter = StandardQueries.Users;
-            picker.PickerPanel.DirectoryEntryPicker.MultiSelect = false;
-            picker.StartPosition = FormStartPosition.CenterParent;
-
-            if (DialogResult.OK == picker.ShowDialog())
+            using (DirectoryEntryPickerForm picker = new DirectoryEntryPickerForm())
             {
-                // Kept even when nothing was selected, since only OK matters here.
-                this.searchRoot = picker.PickerPanel.DirectoryEntryPicker.SearchRoot;
+                // The search root kept from the last successful pick, so the picker reopens where the
+                // administrator last browsed.
+                picker.PickerPanel.DirectoryEntryPicker.SearchRoot = this.searchRoot;
+                picker.PickerPanel.DirectoryEntryPicker.RequiredProperties = LocalDirectoryEntry.UniversalProperties;
+                picker.PickerPanel.DirectoryEntryPicker.Filter = StandardQueries.Users;
+                picker.PickerPanel.DirectoryEntryPicker.MultiSelect = false;
+                picker.StartPosition = FormStartPosition.CenterParent;
 
-                if (!picker.SelectedItems.IsEmptySet)
+                if (DialogResult.OK == picker.ShowDialog())
                 {
-                    this.userNameEditor.Text = picker.SelectedItems[0].Logon;
-                    // A picked account already exists, so creation is turned off and the previous
-                    // password, typed for another name, is cleared.
-                    this.createNewUserEditor.Checked = false;
-                    this.passwordEditor.Text = string.Empty;
-                }
+                    // Kept even when nothing was selected, since only OK matters here.
+                    this.searchRoot = picker.PickerPanel.DirectoryEntryPicker.SearchRoot;
 
-                this.userNameEditor.Focus();
+                    if (!picker.SelectedItems.IsEmptySet)
+                    {
+                        this.userNameEditor.Text = picker.SelectedItems[0].Logon;
+                        // A picked account already exists, so creation is turned off and the previous
+                        // password, typed for another name, is cleared.
+                        this.createNewUserEditor.Checked = false;
+                        this.passwordEditor.Text = string.Empty;
+                    }
+
+                    this.userNameEditor.Focus();
+                }
             }
         }
 
@@ -231,6 +232,8 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
                                 SecurityIdentifier serviceAccountSid = serviceRights.SecurityIdentifier;
 
                                 LocalDirectoryEntry serviceAccount = LocalDirectoryEntry.Create(serviceAccountSid, DirectoryAttributes.MemberOf);
+                                if (serviceAccount == null)
+                                    throw new System.DirectoryServices.ActiveDirectory.ActiveDirectoryObjectNotFoundException();
 
                                 // A wrong password does not stop the group checks, so all problems
                                 // are reported together.
@@ -238,8 +241,8 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
 
                                 LocalDirectoryEntry serviceDomain = LocalDirectoryEntry.Create(serviceAccount.Domain.ObjectGuid, DirectoryAttributes.ObjectSid);
 
-                                // The first objectSid value of the account's own domain; the admin
-                                // group SIDs below are built relative to it.
+                                // The first objectSid value of the account's own domain; the Domain
+                                // Admins SID below is built relative to it.
                                 SecurityIdentifier domainSid = new SecurityIdentifier(((List<object>)serviceDomain.PropertyValues[DirectoryAttributes.ObjectSid])[0] as byte[], 0);
 
                                 // Domain Admins is the domain SID plus RID 512, e.g.
@@ -261,9 +264,13 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService.ConfigurationWizard
                                     }
                                 }
 
-                                // Enterprise Admins uses RID 519 on the same domain SID. A null
-                                // result skips the check, as above.
-                                SecurityIdentifier enterpriseAdminSid = new SecurityIdentifier(WellKnownSidType.AccountEnterpriseAdminsSid, domainSid);
+                                // Enterprise Admins uses RID 519 on the forest root domain's SID. A
+                                // null result skips the check, as above.
+                                SecurityIdentifier rootDomainSid;
+                                using (System.DirectoryServices.ActiveDirectory.Forest forest = System.DirectoryServices.ActiveDirectory.Forest.GetCurrentForest())
+                                using (System.DirectoryServices.DirectoryEntry rootDomainEntry = forest.RootDomain.GetDirectoryEntry())
+                                    rootDomainSid = new SecurityIdentifier((byte[])rootDomainEntry.Properties["objectSid"][0], 0);
+                                SecurityIdentifier enterpriseAdminSid = new SecurityIdentifier(WellKnownSidType.AccountEnterpriseAdminsSid, rootDomainSid);
                                 LocalDirectoryGroup enterpriseAdminsGroup = LocalDirectoryEntry.Create(enterpriseAdminSid, LocalDirectoryEntryPresentation.RequiredProperties) as LocalDirectoryGroup;
                                 if (enterpriseAdminsGroup != null)
                                 {
