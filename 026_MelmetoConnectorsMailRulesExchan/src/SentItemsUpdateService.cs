@@ -68,6 +68,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 		private bool prependText;
 		private bool appendText;
 		private int threadsCount = 0;
+		private volatile int loopGeneration = 0;
 		private bool verbose = true;
 		private int writeRetries = 3;
 		private int searchPeriod = 300;
@@ -185,8 +186,11 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 
 		internal void RunService()
 		{
+			int generation;
+			lock (synclock)
+				generation = ++loopGeneration;
 			if (featureEnabled)
-				while (Enabled)
+				while (Enabled && generation == loopGeneration)
 				{
 					try
 					{
@@ -838,7 +842,7 @@ namespace Melmeto.Connectors.MailRules.ExchangeUpdateService
 			this.OperationMaster.CreateNew("Configuration changes were detected").SetComplete();
 			LoadConfigurationData();
 			Enabled = true;
-			RunService();
+			ThreadPool.QueueUserWorkItem(delegate { RunService(); });
 		}
 		public override uint Port
 		{
