@@ -50,8 +50,9 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
                             break;
                         //One attachment removed
                         case ListChangedType.ItemDeleted:
-                            var deletedAttachment = GetAssociatedRow(attachments[e.NewIndex]);
-                            deletedAttachment.Delete();
+                            foreach (var deletedAttachment in GetSuspiciousMailAttachmentRows().Where(row => !attachments.Any(a => a.ID == row.ID))) {
+                                deletedAttachment.Delete();
+                            }
                             break;
                         //Attachments collection got reordered
                         case ListChangedType.ItemMoved:
@@ -131,7 +132,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
                 switch (action) {
                     case DataRowAction.Add:
                         PerformAttachmentsAction(() =>
-                            m_Attachments.Insert(attachmentsTable.Rows.IndexOf(attachment), attachment));
+                            m_Attachments.Add(attachment));
                         break;
 
                 }
@@ -419,7 +420,11 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
 
                 public EntityCollection() : base() { }
 
-                public EntityCollection(IList<T> list) : base(list) { }
+                public EntityCollection(IList<T> list) : base(list) {
+                    foreach (var item in list) {
+                        m_ExistingItems[item.ID] = item;
+                    }
+                }
 
                 protected override void InsertItem(int index, T item) {
                     if (item == null) {
@@ -554,7 +559,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data {
             }
 
             public void Dispose() {
-                Dispose(false);
+                Dispose(true);
             }
 	        
 	        #region ISuspiciousMessageAttachment members - proxying
