@@ -22,7 +22,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
 		private bool _clearBeforeFill;
 
 		protected override void Dispose(bool disposing) {
-			if(disposing) {
+			if(disposing && m_AdapterIdentity != null) {
 				m_AdapterIdentity.Dispose();
 			}
 
@@ -35,25 +35,34 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
 			{
 				int nrItems = 0;
 				long?[] mailIDs = new long?[20];
+				bool clearBeforeFill = this.ClearBeforeFill;
 
-				while(nrItems < mailID.Length)
+				try
 				{
-					int remainingItems =  mailID.Length - nrItems;
-					int nrCurrentItems = Math.Min(remainingItems, 20);
-					
-					for(int i = 0; i < nrCurrentItems; i++)
+					while(nrItems < mailID.Length)
 					{
-						mailIDs[i] = mailID[nrItems];
-						nrItems++;
-					}
+						int remainingItems =  mailID.Length - nrItems;
+						int nrCurrentItems = Math.Min(remainingItems, 20);
+						
+						for(int i = 0; i < nrCurrentItems; i++)
+						{
+							mailIDs[i] = mailID[nrItems];
+							nrItems++;
+						}
 
-					for(int i = nrCurrentItems; i < 20; i++)
-					{
-						mailIDs[i] = null;
-					}
+						for(int i = nrCurrentItems; i < 20; i++)
+						{
+							mailIDs[i] = null;
+						}
 
-					this.FillBulk(attachments, mailIDs[0], mailIDs[1], mailIDs[2], mailIDs[3], mailIDs[4], mailIDs[5], mailIDs[6], mailIDs[7], mailIDs[8], mailIDs[9], 
-						mailIDs[10], mailIDs[11], mailIDs[12], mailIDs[13], mailIDs[14], mailIDs[15], mailIDs[16], mailIDs[17], mailIDs[18], mailIDs[19]);
+						this.FillBulk(attachments, mailIDs[0], mailIDs[1], mailIDs[2], mailIDs[3], mailIDs[4], mailIDs[5], mailIDs[6], mailIDs[7], mailIDs[8], mailIDs[9], 
+							mailIDs[10], mailIDs[11], mailIDs[12], mailIDs[13], mailIDs[14], mailIDs[15], mailIDs[16], mailIDs[17], mailIDs[18], mailIDs[19]);
+						this.ClearBeforeFill = false;
+					}
+				}
+				finally
+				{
+					this.ClearBeforeFill = clearBeforeFill;
 				}
 			}
 		}
