@@ -39,6 +39,9 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
             {
                 int i = 0;
                 long?[] ids = new long?[20];
+                bool clear = this.ClearBeforeFill;
+                try
+                {
                 while (i < mailID.Length)
                 {
                     int n = mailID.Length - i;
@@ -69,6 +72,12 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
                              ids[17],
                              ids[18],
                              ids[19]);
+                    this.ClearBeforeFill = false;
+                }
+                }
+                finally
+                {
+                    this.ClearBeforeFill = clear;
                 }
             }
         }
