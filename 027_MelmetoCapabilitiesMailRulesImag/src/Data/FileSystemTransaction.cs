@@ -83,11 +83,19 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 									File.Delete(logHeader.Path);
 									break;
 								case LogType.Insert:
-									using (var contents = log.ReadContent(logHeader))
-									using (Stream outputFile = new FileStream(logHeader.Path,
-										FileMode.Create, FileAccess.Write, FileShare.None))
+									var contentEnd = log.Log.Position + logHeader.ContentLength;
+									try
 									{
-										contents.CopyTo(outputFile);
+										using (var contents = log.ReadContent(logHeader))
+										using (Stream outputFile = new FileStream(logHeader.Path,
+											FileMode.Create, FileAccess.Write, FileShare.None))
+										{
+											contents.CopyTo(outputFile);
+										}
+									}
+									finally
+									{
+										log.Log.Position = contentEnd;
 									}
 									break;
 							}
@@ -102,10 +110,6 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 						}
 					}
 
-					//
-					// Clean-up
-					//
-					log.Dispose();
 				}
 				catch (ThreadAbortException)
 				{
@@ -116,6 +120,13 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 					Trace.WriteLine(string.Format
 						("Exception occurred CommmitOutstandingOperations : {0}", ex));
 					throw;
+				}
+				finally
+				{
+					//
+					// Clean-up
+					//
+					log.Dispose();
 				}
 
 				Trace.WriteLine("End CommmitOutstandingOperations");
@@ -329,6 +340,10 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 									// Give us a momentent to receive any immediate work.
 									Monitor.Wait(m_Padlock);
 									action = m_OperationQueue.Dequeue();
+								}
+								else if (m_Worker == Thread.CurrentThread)
+								{
+									m_Worker = null;
 								}
 							}
 							else
