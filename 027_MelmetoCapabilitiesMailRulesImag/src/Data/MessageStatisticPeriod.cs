@@ -17,7 +17,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
         [FieldName("Today")]
         [EnumDescription("Today")]
         Today,
-        [FieldName("Today")]
+        [FieldName("Yesterday")]
         [EnumDescription("Yesterday")]
         Yesterday,
         [FieldName("ThisWeek")]
