@@ -717,13 +717,31 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
 	}
 
 	/// <summary>
+	/// Merges loaded rows without losing edits or deletes made since the last Commit. A merge that
+	/// preserves changes keeps the current values of every matched row and marks it modified, so the
+	/// rows that had no pending change are rolled back to the loaded values afterwards.
+	/// </summary>
+	private void MergePreservingChanges(System.Action merge)
+	{
+		List<DataRow> unchanged = m_Context.Tables.Cast<DataTable>()
+			.SelectMany(table => table.Select(null, null, DataViewRowState.Unchanged)).ToList();
+
+		merge();
+
+		foreach (DataRow row in unchanged)
+		{
+			row.RejectChanges();
+		}
+	}
+
+	/// <summary>
 	/// Merges first and then looks up, so callers always get the instance the DataSet tracks for
 	/// each key, and edits made on it are picked up by Commit. Cast throws InvalidCastException if
 	/// a row type does not implement T.
 	/// </summary>
 	private IList<T> GetMergedValues<T>(DataTable externalValues) where T : IIdentifiableEntity
 	{
-		m_Context.Merge(externalValues);
+		MergePreservingChanges(() => m_Context.Merge(externalValues, true, MissingSchemaAction.Add));
 
 		IList<T> merged = new List<T>(GetMatchingRows(m_Context.Tables[externalValues.TableName],
 				externalValues).Cast<T>());
@@ -797,10 +815,10 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
             case MessageStatisticPeriod.ThisWeek:
                 return HasCrossedWeekBoundary(lastRun, currentDate);
             case MessageStatisticPeriod.ThisMonth:
-                // Only the month number is compared. Example: last run on 31 March, today 1 April,
+                // The month and year are compared. Example: last run on 31 March, today 1 April,
                 // which gives 1 day and months 3 and 4, so ThisMonth resets.
                 return HasCrossedDayBoundary(lastRun, currentDate) &&
-                    (currentDate.Month != lastRun.Month);
+                    (currentDate.Month != lastRun.Month || currentDate.Year != lastRun.Year);
             case MessageStatisticPeriod.ThisQuarter:
                 return HasCrossedQuarterBoundary(lastRun, currentDate);
             case MessageStatisticPeriod.ThisYear:
@@ -823,7 +841,8 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
         bool hasCrossedBoundary = false;
         if (HasCrossedDayBoundary(lastRun, currentDate))
         {
-            if (currentDate.DayOfWeek == culture.DateTimeFormat.FirstDayOfWeek)
+            int lastRunOffset = ((int)lastRun.DayOfWeek - (int)culture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
+            if (currentDate.Date >= lastRun.Date.AddDays(7 - lastRunOffset))
             {
                 hasCrossedBoundary = true;
             }
@@ -848,7 +867,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
             int lastRunQuarter = (lastRun.Month - 1) / 3;
             int currentQuarter = (currentDate.Month - 1) / 3;
 
-            hasCrossedBoundary = lastRunQuarter != currentQuarter;
+            hasCrossedBoundary = lastRunQuarter != currentQuarter || lastRun.Year != currentDate.Year;
         }
 
         return hasCrossedBoundary;

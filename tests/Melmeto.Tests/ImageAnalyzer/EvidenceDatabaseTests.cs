@@ -122,6 +122,44 @@ namespace Melmeto.Tests.ImageAnalyzer
         }
 
         [Fact]
+        public void ReleaseMadeBeforeTheEvidenceIsListedAgainIsSavedOnCommit()
+        {
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                RecordSuspectImage(context, true);
+                context.Commit();
+            }
+
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                context.DeleteQuarantinedMessage(context.GetQuarantinedMessages().Single());
+                Assert.False(context.GetRecordedMessages().Single().IsQuarantined);
+                context.Commit();
+            }
+
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                Assert.Empty(context.GetQuarantinedMessages());
+            }
+        }
+
+        [Fact]
+        public void ThisMonthRollsOverWhenTheLastRunWasInTheSameMonthAYearAgo()
+        {
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                context.CreateMessageStatistics("sender@example.com")[MessageStatisticPeriod.ThisMonth, MessageStatisticType.SuspectImagesSentExternal] = 1;
+                context.Commit();
+                context.UpdateMessageStatistics(DateTime.Now.AddYears(-1));
+            }
+
+            using (var context = SuspiciousMailFactory.CreateDataContext())
+            {
+                Assert.Equal(0, context.FindMessageStatistics("sender@example.com")[MessageStatisticPeriod.ThisMonth, MessageStatisticType.SuspectImagesSentExternal]);
+            }
+        }
+
+        [Fact]
         public void QuarantineGridSourceListsOnlyQuarantinedEvidence()
         {
             using (var context = SuspiciousMailFactory.CreateDataContext())
