@@ -677,7 +677,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
 			Encoding bodyEncoding = new NoBOMEncoding(Encoding.GetEncoding(body.CharsetName));
 			// Disposing the writer flushes the body text into the body's content stream before the
 			// message is used.
-			using (StreamWriter writer = new StreamWriter(body.GetContentWriteStream()))
+			using (StreamWriter writer = new StreamWriter(body.GetContentWriteStream(), bodyEncoding))
 			{
 				writer.WriteLine(message.BodyText);
 			}
