@@ -57,6 +57,11 @@ namespace DevExpress.XtraTab
             owner.Tabs.TabPages.Add(page);
         }
 
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return owner.Tabs.TabPages.GetEnumerator();
+        }
+
         public void Clear()
         {
             owner.Tabs.TabPages.Clear();

@@ -54,6 +54,14 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
                     this.previewImagesTabControl_HotTrackedPageChanged;
             }
 
+            if (disposing && this.timer != null)
+            {
+                this.timer.Stop();
+                this.timer.Tick -= this.timer_Tick;
+                this.timer.Dispose();
+                this.timer = null;
+            }
+
             base.Dispose(disposing);
         }
 
@@ -129,7 +137,37 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
         public void ShowImages(IEnumerable<Image> images, Point desiredLocation)
         {
             // Drops the pages from any earlier call so only the new images appear.
+            var oldPages = new List<XtraTabPage>();
+            foreach (XtraTabPage oldPage in this.previewImagesTabControl.TabPages)
+            {
+                oldPages.Add(oldPage);
+            }
+
             this.previewImagesTabControl.TabPages.Clear();
+
+            foreach (XtraTabPage oldPage in oldPages)
+            {
+                var oldImages = new List<Image>();
+                if (oldPage.Image != null)
+                {
+                    oldImages.Add(oldPage.Image);
+                }
+
+                foreach (Control control in oldPage.Controls)
+                {
+                    var oldEdit = control as PictureEdit;
+                    if (oldEdit != null && oldEdit.Image != null)
+                    {
+                        oldImages.Add(oldEdit.Image);
+                    }
+                }
+
+                oldPage.Dispose();
+                foreach (Image oldImage in oldImages)
+                {
+                    oldImage.Dispose();
+                }
+            }
 
             foreach (Image image in images)
             {
@@ -156,6 +194,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
 
                 this.previewImagesTabControl.TabPages.Add(xpg);
 
+                this.previewImagesTabControl.Click -= this.click_StopAnimation;
                 this.previewImagesTabControl.Click += this.click_StopAnimation;
 
                 this.ShowPopup(desiredLocation);
