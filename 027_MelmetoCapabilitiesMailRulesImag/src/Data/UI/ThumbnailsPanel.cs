@@ -494,8 +494,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
             int pageIndex = -1;
             if (int.TryParse(this.navigatorEditor.EditValue.ToString(), out pageIndex))
             {
-                // Converts to zero-based and keeps the result between 0 and ViewPagesCount.
-                pageIndex = Math.Max(0, Math.Min(pageIndex - 1, ViewPagesCount));
+                // Converts to zero-based and keeps the result between 0 and ViewPagesCount - 1.
+                pageIndex = Math.Max(0, Math.Min(pageIndex - 1, ViewPagesCount - 1));
 
                 using (new WaitCursor())
                 {
