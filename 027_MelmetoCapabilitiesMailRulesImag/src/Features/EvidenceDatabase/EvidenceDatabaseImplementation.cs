@@ -177,14 +177,15 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
       using (ISuspiciousMessageDataContext context = SuspiciousMailFactory.CreateDataContext())
       {
         DateTime? lastUpdateTime = GetLastStatisticsUpdateDate();
+        DateTime updateStartTime = DateTime.Now;
         // On a first run no statistics update is made; only the timestamp is recorded, so the next
         // run updates from this point on.
         if (lastUpdateTime.HasValue)
         {
           context.UpdateMessageStatistics(lastUpdateTime.Value);
         }
-        // The stamp is written even when no update ran, and it is taken after the update call.
-        SetLastStatisticsUpdateDate(DateTime.Now);
+        // The stamp is written even when no update ran, and it is taken before the update call.
+        SetLastStatisticsUpdateDate(updateStartTime);
       }
     }
 
