@@ -136,6 +136,18 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.EvidenceDatabase
 				categorizer = null;
 			}
 
+			if (report != null)
+			{
+				report.Dispose();
+				report = null;
+			}
+
+			if (session != null)
+			{
+				session.Dispose();
+				session = null;
+			}
+
 			base.Dispose(disposing);
 		}
 
