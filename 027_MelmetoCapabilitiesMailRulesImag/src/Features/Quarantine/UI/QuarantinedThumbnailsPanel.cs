@@ -206,6 +206,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
         void worker_DeleteData(object sender, DoWorkEventArgs e)
         {
             string replayDirectory = this.GetReplayFolderPath();
+            if (String.IsNullOrEmpty(replayDirectory))
+                throw new InvalidOperationException(Strings.messageUnableToDetermineReplayFolder);
             BackgroundWorkerWithProgress bwp = sender as BackgroundWorkerWithProgress;
             long[] ids = e.Argument as long[];
             try
@@ -226,6 +228,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                     {
                         releasedMessages = new List<ISuspiciousMessage>();
                         int count = 0;
+                        try
+                        {
                         foreach (ISuspiciousMessage message in messages)
                         {
                             // The GUID prefix makes each file name unique even when the same
@@ -249,6 +253,15 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                             bwp.UpdateProgress((int)(progress + 10));
                             if (bwp.CancellationPending)
                                 break;
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            // Messages already written to the replay folder are removed from
+                            // quarantine before the error is reported.
+                            context.DeleteQuarantinedMessages(releasedMessages);
+                            context.Commit();
+                            throw;
                         }
                     }
 
