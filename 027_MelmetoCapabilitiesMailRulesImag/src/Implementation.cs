@@ -294,7 +294,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
                             default:
                                 OperationDetail detail = operation.Warning(
                                     String.Format("An unexpected error occurred whilst processing attachment {0}", fileStream.Location));
-                                detail.Info(fileStream.Exception.InnerException.ToString());
+                                if (fileStream.Exception != null)
+                                    detail.Info((fileStream.Exception.InnerException ?? fileStream.Exception).ToString());
                                 break;
                         }
                     }
@@ -672,6 +673,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
                         // file.
                         using (Stream attachmentStream = attachment.ContentReadStream.GetReadOnly())
                         {
+                            if (measure.Descriptor.Stream.CanSeek) measure.Descriptor.Stream.Position = 0;
                             using (
                                 Image thumbnail = GetFileContentThumbnail(measure.Descriptor.Stream))
                             {
@@ -1233,6 +1235,19 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer
                     // Prevent delivery
                     SubmittedMessageEventArgs submitArgs = args as SubmittedMessageEventArgs;
                     submitArgs.ManageTransport.PreventDelivery();
+                }
+            }
+            else
+            {
+                lock (dbLock)
+                {
+                    if (operand.Properties.ContainsKey(_suspiciousMessageContext))
+                    {
+                        ISuspiciousMessageDataContext settings =
+                            operand.Properties[_suspiciousMessageContext] as ISuspiciousMessageDataContext;
+                        settings.Dispose();
+                        operand.Properties.Remove(_suspiciousMessageContext);
+                    }
                 }
             }
         }
