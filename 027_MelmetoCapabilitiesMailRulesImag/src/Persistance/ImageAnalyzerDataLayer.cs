@@ -43,6 +43,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Persistance
                 // Clearing the default session makes XPO build any later default session on the
                 // new data layer, not on one bound to an earlier layer.
                 XpoDefault.Session = null;
+                configured = true;
             }
         }
 
