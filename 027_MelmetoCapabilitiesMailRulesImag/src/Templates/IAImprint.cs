@@ -388,12 +388,15 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
         /// null until InitISO3166 first runs.
         /// </summary>
         private static Dictionary<string, string> _colISO3166;
+        private static readonly object _lockISO3166 = new object();
         /// <summary>
         /// Fills _colISO3166 with uppercase two-letter codes mapped to country names. CountryString
         /// is the only caller shown.
         /// </summary>
         void InitISO3166()
         {
+            lock (_lockISO3166)
+            {
             // Once the table exists, later calls return at once, so the entries are written only
             // on the first call.
             if (_colISO3166 != null) return;
@@ -646,6 +649,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
             _colISO3166["ZA"] =	"South Africa";
             _colISO3166["ZM"] =	"Zambia";
             _colISO3166["ZW"] =	"Zimbabwe";
+            }
         }
 
         /// <summary>
