@@ -95,9 +95,10 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.UI
         /// </summary>
         public override void UIFromConfiguration(Console.UpdateHint hint)
         {
-            rbQuarantine.Checked = Options.Action == Action.Quarantine;
-            rbMonitor.Checked = Options.Action == Action.Monitor;
-            rbDoNothing.Checked = Options.Action == Action.Nothing;
+            var action = Options.Action;
+            rbQuarantine.Checked = action == Action.Quarantine;
+            rbMonitor.Checked = action == Action.Monitor;
+            rbDoNothing.Checked = action == Action.Nothing;
             rbWrapMessage.Checked = Options.Wrap;
             rbAddTextToTop.Checked = !Options.Wrap;
             cbHeader.Checked = Options.AddHeader;
