@@ -69,7 +69,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.UI
             lblMinimumSize.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap(Icons.ImageSize);
             lblRetentionPolicy.Image = Melmeto.Common.UI.IconLibrary.ToSmallBitmap(Icons.Settings);
             // Registers controls against setting keys in the base panel's PropertyControlMap.
-            PropertyControlMap["ImageAnalyzer.Capability.Setting.MinimumHeight"] = label3;
+            PropertyControlMap["ImageAnalyzer.Capability.Setting.MinimumHeight"] = label4;
             PropertyControlMap["ImageAnalyzer.Capability.Setting.RetentionPeriod"] = lblRetain2;
         }
 
