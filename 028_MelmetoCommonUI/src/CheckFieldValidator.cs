@@ -35,13 +35,16 @@ namespace Melmeto.Common.UI
             get { return _controlToValidate; }
             set
             {
+                if (_controlToValidate != null)
+                {
+                    _controlToValidate.Validating -= new CancelEventHandler(this.ControlToValidate_Validating);
+                }
                 _controlToValidate = value;
                 // No handler is attached in the designer, so validation never runs while the form
                 // is being designed.
                 if ((_controlToValidate != null) && (!this.DesignMode))
                 {
-                    // Each assignment adds another handler, and a previously assigned control
-                    // keeps its own.
+                    // Only the currently assigned control carries the handler.
                     _controlToValidate.Validating += new CancelEventHandler(this.ControlToValidate_Validating);
                 }
             }
