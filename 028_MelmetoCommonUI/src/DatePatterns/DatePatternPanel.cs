@@ -89,7 +89,7 @@ namespace Melmeto.Common.UI.DatePatterns
 
         private void dateRangeControl1_ValueChanged(object sender, EventArgs e)
         {
-            if (!_updatingUI)
+            if (!_updatingUI && DatePattern != null)
             {
                 DatePattern.DateSchedule.AlgorithmRange = dateRangeControl1.DateRange;
 
@@ -100,7 +100,7 @@ namespace Melmeto.Common.UI.DatePatterns
 
         private void dateAlgorithmControl1_ValueChanged(object sender, EventArgs e)
         {
-            if (!_updatingUI)
+            if (!_updatingUI && DatePattern != null)
             {
                 // A repetition change replaces DateSchedule with the algorithm object now selected
                 // in dateAlgorithmControl1, which can be a different instance, so the current
@@ -116,7 +116,7 @@ namespace Melmeto.Common.UI.DatePatterns
 
         private void algorithmDurationControl1_ValueChanged(object sender, EventArgs e)
         {
-            if (!_updatingUI)
+            if (!_updatingUI && DatePattern != null)
             {
                 DatePattern.DateSchedule.AlgorithmDuration = algorithmDurationControl1.TimeSpan;
 
