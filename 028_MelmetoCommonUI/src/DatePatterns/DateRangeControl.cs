@@ -83,7 +83,7 @@ namespace Melmeto.Common.UI.DatePatterns
             // Runs even during loading, so the end editor's enabled state follows a loaded
             // EndApplicable value.
             dtRangeEnd.Enabled = false;
-            if (!_updatingUI)
+            if (!_updatingUI && DateRange != null)
             {
                 DateRange.EndApplicable = false;
                 if (ValueChanged != null)
@@ -96,7 +96,7 @@ namespace Melmeto.Common.UI.DatePatterns
         private void radEnding_CheckedChanged(object sender, EventArgs e)
         {
             dtRangeEnd.Enabled = true;
-            if (!_updatingUI)
+            if (!_updatingUI && DateRange != null)
             {
                 DateRange.EndApplicable = true;
                 if (ValueChanged != null)
@@ -108,7 +108,7 @@ namespace Melmeto.Common.UI.DatePatterns
 
         private void dtRangeStart_ValueChanged(object sender, EventArgs e)
         {
-            if (!_updatingUI)
+            if (!_updatingUI && DateRange != null)
             {
                 DateRange.Start = dtRangeStart.Value;
                 if (ValueChanged != null)
@@ -120,7 +120,7 @@ namespace Melmeto.Common.UI.DatePatterns
 
         private void dtRangeEnd_ValueChanged(object sender, EventArgs e)
         {
-            if (!_updatingUI)
+            if (!_updatingUI && DateRange != null)
             {
                 DateRange.End = dtRangeEnd.Value;
                 if (ValueChanged != null)
