@@ -38,11 +38,11 @@ namespace Melmeto.Common.UI.Diagram
         {
             get
             {
-                // The box spans from Start's top-left to Finish's bottom-right and grows by one
-                // unit on every side. For example, Start (10, 20, 30, 10) and Finish (100, 60, 30,
-                // 10) give (10, 20, 120, 50), inflated to (9, 19, 122, 52). If Finish lies left of
-                // or above Start, the size comes out negative.
-                RectangleF result = new RectangleF(Start.Bounds.Location, new SizeF(Finish.Bounds.Right - Start.Bounds.Left, Finish.Bounds.Bottom - Start.Bounds.Top));
+                // The box spans both cells, from their top-left to their bottom-right, and grows
+                // by one unit on every side. For example, Start (10, 20, 30, 10) and Finish (100, 60,
+                // 30, 10) give (10, 20, 120, 50), inflated to (9, 19, 122, 52). If Finish lies left
+                // of or above Start, the box still has a positive size.
+                RectangleF result = RectangleF.Union(Start.Bounds, Finish.Bounds);
                 result.Inflate(1, 1);
                 return result;
             }
