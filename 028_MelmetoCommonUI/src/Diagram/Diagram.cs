@@ -177,8 +177,8 @@ namespace Melmeto.Common.UI.Diagram
         {
             return new Rectangle(
                 (int)(sourceRect.X * CellSize.Width),
-                (int)(sourceRect.Y * CellSize.Width),
-                (int)(sourceRect.Width * CellSize.Height),
+                (int)(sourceRect.Y * CellSize.Height),
+                (int)(sourceRect.Width * CellSize.Width),
                 (int)(sourceRect.Height * CellSize.Height)
                 );
         }
@@ -604,9 +604,9 @@ namespace Melmeto.Common.UI.Diagram
             Size sizeInPixels = Convert(DiagramSize);
 
             if (HorizontalLinesVisible)
-                sizeInPixels.Width += 1;
-            if (VerticalLinesVisible)
                 sizeInPixels.Height += 1;
+            if (VerticalLinesVisible)
+                sizeInPixels.Width += 1;
 
             return sizeInPixels;
         }
