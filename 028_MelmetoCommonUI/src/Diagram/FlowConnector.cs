@@ -68,7 +68,7 @@ namespace Melmeto.Common.UI.Diagram
             var startPoint = Start.Shape == null ?
                 new PointF(Start.Bounds.X, Start.Bounds.Y + Start.Bounds.Height/2) : // No shape in the cell
                 new PointF(Start.Bounds.X + Start.Shape.RightAnchor.Location.X,
-                           Start.Bounds.Y + Start.Bounds.Height/2 - Start.Shape.Size.Height/2 + Start.Shape.LeftAnchor.Location.Y);
+                           Start.Bounds.Y + Start.Bounds.Height/2 - Start.Shape.Size.Height/2 + Start.Shape.RightAnchor.Location.Y);
 
             var finishPoint = Finish.Shape == null ?
                 new PointF(Finish.Bounds.X, Finish.Bounds.Y + Finish.Bounds.Height/2) : // No shape in the cell
@@ -76,11 +76,11 @@ namespace Melmeto.Common.UI.Diagram
                            Finish.Bounds.Y + Finish.Bounds.Height/2 - Finish.Shape.Size.Height/2 + Finish.Shape.LeftAnchor.Location.Y);
             // Baseline y that every straight run returns to. Example: cell Y=10, Height=4, shape
             // height 2, anchor y=1 gives y = 10 + 2 - 1 + 1 = 12.
-            float y = Start.Bounds.Y + Start.Bounds.Height/2 - Start.Shape.Size.Height/2 + Start.Shape.RightAnchor.Location.Y;
+            float y = startPoint.Y;
             // Arc diameter in pixels, taken from the width of a converted square two corner radii
             // wide.
             int cornerSize = Site.Convert(new SizeF(RoundCornerSize*2, RoundCornerSize*2)).Width;
-            LinePath.ClearMarkers();
+            LinePath.Reset();
             // Set when the previous column climbed over a shape but could not drop back because
             // another shape follows right after it; the next column then stays on the raised line
             // in the row above.
@@ -223,7 +223,7 @@ namespace Melmeto.Common.UI.Diagram
             var finishPoint = new PointF(
                 Finish.Bounds.X + Finish.Bounds.Width / 2 - Finish.Shape.Size.Width / 2 + Finish.Shape.TopAnchor.Location.X,
                 Finish.Bounds.Y + Finish.Bounds.Height / 2 - Finish.Shape.Size.Height / 2 + Finish.Shape.TopAnchor.Location.Y);
-            LinePath.ClearMarkers();
+            LinePath.Reset();
             LinePath.AddLine(Site.Convert(startPoint), Site.Convert(finishPoint));
             // These are the cells that horizontal connectors test when they decide where to draw a
             // hop.
@@ -277,7 +277,7 @@ namespace Melmeto.Common.UI.Diagram
             var finishPoint = new PointF(
                 Finish.Bounds.X + Finish.Bounds.Width / 2 - Finish.Shape.Size.Width / 2 + Finish.Shape.TopAnchor.Location.X,
                 Finish.Bounds.Y + Finish.Bounds.Height / 2 - Finish.Shape.Size.Height / 2 + Finish.Shape.TopAnchor.Location.Y);
-            LinePath.ClearMarkers();
+            LinePath.Reset();
             var nextPoint = new PointF(startPoint.X + StepSize - RoundCornerSize, startPoint.Y);
             LinePath.AddLine(Site.Convert(startPoint), Site.Convert(nextPoint));
             // An arc starting at 270 degrees and sweeping 90 turns the line from heading right to
@@ -319,7 +319,7 @@ namespace Melmeto.Common.UI.Diagram
         /// </summary>
         private void CreateVerticalArrow(PointF point)
         {
-            ArrowPath.ClearMarkers();
+            ArrowPath.Reset();
             var OriginalPoint = Site.Convert(point);
             var point1 = new Point(OriginalPoint.X - (int)System.Math.Round((Site.CellSize.Width / 4f)),
                                    OriginalPoint.Y - (int)System.Math.Round((Site.CellSize.Width / 1.6f)));
@@ -336,7 +336,7 @@ namespace Melmeto.Common.UI.Diagram
         /// </summary>
         private void CreateHorizontalArrow(PointF point)
         {
-            ArrowPath.ClearMarkers();
+            ArrowPath.Reset();
             var OriginalPoint = Site.Convert(point);
             var point1 = new Point(OriginalPoint.X - (int)System.Math.Round((Site.CellSize.Width / 1.6f)),
                                    OriginalPoint.Y - (int)System.Math.Round((Site.CellSize.Width / 4f)));
