@@ -59,6 +59,7 @@ namespace Melmeto.Common.UI.Diagram
             // visible line.
             sf.FormatFlags = StringFormatFlags.LineLimit;
             g.DrawString(Caption, SystemFonts.CaptionFont, SystemBrushes.WindowText,captionRect, sf);
+            sf.Dispose();
         }
     }
 }
