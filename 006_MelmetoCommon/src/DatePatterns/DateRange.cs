@@ -330,9 +330,9 @@ namespace Melmeto.Common.DatePatterns
 
         public int CompareTo(DateRange other)
         {
-            // A null argument sorts after this range.
+            // A null argument sorts before this range.
             if (other == null)
-                return -1;
+                return 1;
 
             int result = Start.CompareTo(other.Start);
             if (result != 0)
