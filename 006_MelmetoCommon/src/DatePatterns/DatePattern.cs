@@ -77,7 +77,7 @@ namespace Melmeto.Common.DatePatterns
 
         public int CompareTo(DatePattern other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
             // The cast to object picks the virtual overload, so the concrete schedule type decides
             // the comparison.
             int result = DateSchedule.CompareTo((object)other.DateSchedule);
