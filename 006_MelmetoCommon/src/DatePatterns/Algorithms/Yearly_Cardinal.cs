@@ -98,11 +98,11 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         }
 
         /// <summary>
-        /// Orders by month, then day, then the base comparison; a null other sorts after this one.
+        /// Orders by month, then day, then the base comparison; a null other sorts before this one.
         /// </summary>
         public int CompareTo(Yearly_Cardinal other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             int result;
             result = this.Month.CompareTo(other.Month);
