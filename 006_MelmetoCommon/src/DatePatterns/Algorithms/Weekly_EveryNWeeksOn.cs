@@ -145,7 +145,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 
         public int CompareTo(Weekly_EveryNWeeksOn other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             int result = this.NWeeks.CompareTo(other.NWeeks);
             if (result != 0) return result;
