@@ -61,7 +61,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 
         public int CompareTo(Daily_EveryWeekendDay other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             return base.CompareTo(other);
         }
