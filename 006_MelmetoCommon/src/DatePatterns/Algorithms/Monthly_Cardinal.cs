@@ -114,7 +114,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         public int CompareTo(Monthly_Cardinal other)
         {
             if (other == null)
-                return -1;
+                return 1;
 
             int result;
             // Compares day first, then interval, then the range and duration from the base class.
