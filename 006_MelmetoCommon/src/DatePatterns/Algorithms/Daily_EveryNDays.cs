@@ -94,7 +94,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         /// </summary>
         public int CompareTo(Daily_EveryNDays other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             return this.NDays.CompareTo(other.NDays);
         }
