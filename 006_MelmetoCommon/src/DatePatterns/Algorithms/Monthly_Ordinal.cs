@@ -132,7 +132,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 
         public int CompareTo(Monthly_Ordinal other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             int result = OrdinalDayOfMonth.CompareTo(other.OrdinalDayOfMonth);
             if (result != 0) return result;
