@@ -58,11 +58,11 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         }
 
         /// <summary>
-        /// A null other sorts after this one; otherwise only the base state is compared.
+        /// A null other sorts before this one; otherwise only the base state is compared.
         /// </summary>
         public int CompareTo(Daily_EveryWeekday other)
         {
-            if (other == null) return -1;
+            if (other == null) return 1;
 
             return base.CompareTo(other);
         }
