@@ -26,6 +26,10 @@ namespace Melmeto.Common.UI
             get { return _controlToValidate; }
             set
             {
+                if (_controlToValidate != null)
+                {
+                    _controlToValidate.Validating -= new CancelEventHandler(this.ControlToValidate_Validating);
+                }
                 _controlToValidate = value;
                 if ((_controlToValidate != null) && (!this.DesignMode))
                 {
