@@ -262,8 +262,9 @@ namespace Melmeto.Common.XmlSerialization
 					// nothing.
 					stream.Position = 0;
 
-					MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider();
-					byte[] buffer = provider.ComputeHash( stream );
+					byte[] buffer;
+					using ( MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider() )
+						buffer = provider.ComputeHash( stream );
 					StringBuilder sb = new StringBuilder();
 					foreach ( byte b in buffer )
 					{
