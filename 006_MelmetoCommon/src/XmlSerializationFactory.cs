@@ -363,7 +363,7 @@ namespace Melmeto.Common
                     // the next best thing (for our use cases) is to find if we're the only serializer present
                     var serializers = serializerImplementation.TypedSerializers;
                     // This fallback works only if exactly one serializer was generated; otherwise
-                    // null is returned and cached.
+                    // a normal runtime-built serializer is returned.
                     if (serializers.Count == 1)
                     {
                         var enumerator = serializers.Values.GetEnumerator();
@@ -372,7 +372,8 @@ namespace Melmeto.Common
                     }
                 }
 
-                return serializer;
+                return serializer ?? new XmlSerializer(type, overrides, extraTypes ?? new Type[0], root, defaultNamespace, location,
+                                                       evidence);
             }
             catch (Exception)
             {
