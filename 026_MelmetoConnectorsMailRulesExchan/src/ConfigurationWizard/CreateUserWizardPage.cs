@@ -172,8 +172,12 @@ public class CreateUserWizardPage : PowerShellScriptWizardPage
     /// <returns></returns>
     private string GetDomain(string fullName)
     {
-        // Requires a backslash. With none, Substring(0, -1) throws ArgumentOutOfRangeException.
+        // With no backslash the name has no domain part, and the domain is empty.
         int index = fullName.IndexOf('\\');
+        if (index < 0)
+        {
+            return string.Empty;
+        }
         return fullName.Substring(0, index);
     }
 
