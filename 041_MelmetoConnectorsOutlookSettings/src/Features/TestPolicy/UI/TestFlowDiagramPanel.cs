@@ -84,7 +84,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI
 			diagram.AuditTrail = (List<AuditItem>)Owner.Configuration.Output["AuditTrails"];
 			// Scrolls the host back to the top-left so a new diagram is not shown at the old
 			// scroll position.
-			diagramHost.AutoScrollOffset = Point.Empty;
+			diagramHost.AutoScrollPosition = Point.Empty;
 			// Layout runs only when both users are present; otherwise the diagram stays cleared.
 			if (diagram.OriginalOutlookUser != null && diagram.OutputOutlookUser != null)
 			{
