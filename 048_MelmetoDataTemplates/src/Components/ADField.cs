@@ -491,10 +491,10 @@ namespace Melmeto.Data.Templates.Components
             OutputIfEmpty = other.OutputIfEmpty;
             DefaultValue = other.DefaultValue;
             LineBreakReplacement = other.LineBreakReplacement;
-            // Both styles of the source must be non-null. They are cloned so the two fields never
-            // share or cross-subscribe a style.
-            PrefixStyle = other.PrefixStyle.Clone() as FragmentStyle;
-            SuffixStyle = other.SuffixStyle.Clone() as FragmentStyle;
+            // The styles are cloned so the two fields never share or cross-subscribe a style; a
+            // null style (parameterless constructor) stays null.
+            PrefixStyle = other.PrefixStyle == null ? null : other.PrefixStyle.Clone() as FragmentStyle;
+            SuffixStyle = other.SuffixStyle == null ? null : other.SuffixStyle.Clone() as FragmentStyle;
             TreatAsMarkup = other.TreatAsMarkup;
         }
 
