@@ -86,8 +86,7 @@ namespace Melmeto.Messaging.TemplateIntegration.Components
 		/// <param name="insertableObject">The object to create ADFieldBase for.</param>
 		public ADFieldBase(IInsertableObject insertableObject, PartBase part) : base(insertableObject, part)
 		{
-            // Both styles must be non-null here. The copy constructor calls Clone on them, and
-            // setting them subscribes to their StyleChanged events.
+            // Setting the styles subscribes to their StyleChanged events.
             this.PrefixStyle = new FragmentStyle();
             this.SuffixStyle = new FragmentStyle();
 		}
@@ -112,8 +111,8 @@ namespace Melmeto.Messaging.TemplateIntegration.Components
             this.LineBreakReplacement = other.LineBreakReplacement;
             // The styles are cloned so the copy gets its own style objects. Each setter then
             // subscribes this instance to its own clone.
-            this.PrefixStyle = other.PrefixStyle.Clone() as FragmentStyle;
-            this.SuffixStyle = other.SuffixStyle.Clone() as FragmentStyle;
+            this.PrefixStyle = other.PrefixStyle == null ? null : other.PrefixStyle.Clone() as FragmentStyle;
+            this.SuffixStyle = other.SuffixStyle == null ? null : other.SuffixStyle.Clone() as FragmentStyle;
             this.TreatAsMarkup = other.TreatAsMarkup;
         }
         #endregion
