@@ -244,6 +244,7 @@ namespace Melmeto.Messaging.TemplateIntegration.Components
                 // copied line mode and separator.
                 this.SingleLine = other.SingleLine;
                 this.SinglelineFieldSeparator = other.SinglelineFieldSeparator;
+                this.IncludeCountry = other.IncludeCountry;
                 this.Format = other.Format;
             }
         #endregion
