@@ -258,24 +258,26 @@ namespace Melmeto.Connectors.MailRules.Transport
                         //We have some BCC users to deal with. The number of envelope recipients is greater than the number of To and Cc recipipents on the message itself
                         List<String> bccAddresses = new List<string>();
                         // Example: envelope recipients a, b and c, with a in To and b in Cc, leave
-                        // c as the only BCC address. Matching is exact and case-sensitive, and
-                        // each match removes one entry.
+                        // c as the only BCC address. Matching ignores case, and each match removes
+                        // one entry.
                         foreach (EnvelopeRecipient rec in mailItem.Recipients)
                         {
                             bccAddresses.Add(rec.Address.ToString());
                         }
                         foreach (EmailRecipient rec in mailItem.Message.To)
                         {
-                            if (bccAddresses.Contains(rec.SmtpAddress))
+                            int index = bccAddresses.FindIndex(a => string.Equals(a, rec.SmtpAddress, StringComparison.OrdinalIgnoreCase));
+                            if (index >= 0)
                             {
-                                bccAddresses.Remove(rec.SmtpAddress);
+                                bccAddresses.RemoveAt(index);
                             }
                         }
                         foreach (EmailRecipient rec in mailItem.Message.Cc)
                         {
-                            if (bccAddresses.Contains(rec.SmtpAddress))
+                            int index = bccAddresses.FindIndex(a => string.Equals(a, rec.SmtpAddress, StringComparison.OrdinalIgnoreCase));
+                            if (index >= 0)
                             {
-                                bccAddresses.Remove(rec.SmtpAddress);
+                                bccAddresses.RemoveAt(index);
                             }
                         }
                         //What is remaining in the list should just be our BCC users
