@@ -62,8 +62,9 @@ namespace Melmeto.Diagnostics
                 lock (History)
                 {
                     // Once History holds MaxHistorySize operations, further completions are
-                    // dropped rather than queued, and this also applies to ReportingOperations.
-                    if (History.Count < MaxHistorySize)
+                    // dropped rather than queued; ReportingOperations, which bypass History, are
+                    // still reported.
+                    if (History.Count < MaxHistorySize || (object)args.Operation is ReportingOperation)
                     {
                         // ReportingOperations go straight to Report and are never stored, so the
                         // operations a listener raises about its own mail sending are not sent
