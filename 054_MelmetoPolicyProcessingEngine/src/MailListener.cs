@@ -248,7 +248,11 @@ namespace Melmeto.PolicyProcessingEngine
                     smtpClient.Credentials = Credentials;
                 }
 
-                smtpClient.Send(message);
+                using (smtpClient)
+                using (message)
+                {
+                    smtpClient.Send(message);
+                }
             }
             else
             {
@@ -273,7 +277,11 @@ namespace Melmeto.PolicyProcessingEngine
                     smtpClient.Credentials = Credentials;
                 }
 
-                smtpClient.Send(message);
+                using (smtpClient)
+                using (message)
+                {
+                    smtpClient.Send(message);
+                }
             }
         }
 
