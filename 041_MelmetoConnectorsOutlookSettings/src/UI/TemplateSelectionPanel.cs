@@ -221,8 +221,9 @@ namespace Melmeto.Connectors.OutlookSettings.UI
                     if (defaultToCategoryView == true)
                     {
                         // In category view the parent category is selected so the gallery shows
-                        // the template among its siblings; on a top-level node Parent is null.
-                        templatesList.SelectNode(node.Parent, eTreeAction.Mouse);
+                        // the template among its siblings; a top-level node has no parent and is
+                        // selected itself.
+                        templatesList.SelectNode(node.Parent ?? node, eTreeAction.Mouse);
                     }
                     else
                     {
@@ -308,7 +309,10 @@ namespace Melmeto.Connectors.OutlookSettings.UI
             {
                 borderPanel.SuspendLayout();
                 // Clearing removes the gallery or the previous preview before the new view is
-                // added; Controls.Clear does not dispose the removed preview controls.
+                // added; a previous preview is disposed first, as each selection builds a new one.
+                for (int i = borderPanel.Controls.Count - 1; i >= 0; i--)
+                    if (borderPanel.Controls[i] != galleryBrowser)
+                        borderPanel.Controls[i].Dispose();
                 borderPanel.Controls.Clear();
 
                 // Only category nodes have children, and Initialize adds only categories with at
