@@ -6,6 +6,8 @@ namespace Melmeto.Connectors.OutlookSettings.UI
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+				Owner = null;
 			if (disposing && components != null)
 			{
 				components.Dispose();
