@@ -168,7 +168,8 @@ namespace Melmeto.Diagnostics.Obsolete
 			if (OperationMaster != null)
 				OperationMaster.OperationCompleted -= operationMaster_OperationCompleted;
 
-			History.Clear();
+			lock (History)
+				History.Clear();
 		}
 
 		#endregion
