@@ -158,6 +158,7 @@ namespace Melmeto.ManagementConsole
         public ScopeNode Parent
         {
             get { return m_Parent; }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal set
             {
                 if (m_Parent != value)
@@ -205,6 +206,7 @@ namespace Melmeto.ManagementConsole
         public bool IsExpanded
         {
             get { return m_IsExpanded; }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 if (m_IsExpanded != value)
