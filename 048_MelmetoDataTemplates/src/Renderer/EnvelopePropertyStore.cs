@@ -242,12 +242,13 @@ namespace Melmeto.Data.Templates.Renderer
                 {
                     try
                     {
+                        var fileName = Path.GetFileName(attachment.Filename);
                         // Names are joined with newlines, which the LineBreakReplacementDefault on
                         // the property turns into "; " by default.
                         if (sb.Length > 0) sb.Append(Environment.NewLine);
                         // Only the file name part is kept, so "C:\temp\report.pdf" renders as
                         // "report.pdf".
-                        sb.Append(Path.GetFileName(attachment.Filename));
+                        sb.Append(fileName);
                     }
                     catch
                     {
