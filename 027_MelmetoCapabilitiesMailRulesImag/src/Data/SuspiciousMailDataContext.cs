@@ -650,7 +650,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
         DataSetSuspiciousMail2.SuspiciousMailDataTable targetMessage =
             SuspiciousMailDataLayer.GetMail(mailID);
 
-        m_Context.Merge(targetMessage);
+        MergePreservingChanges(() => m_Context.Merge(targetMessage, true, MissingSchemaAction.Add));
 
         return m_Context.SuspiciousMail.FindByID(mailID);
     }
@@ -755,7 +755,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
 	/// </summary>
 	private IList<T> GetMergedValues<T>(DataSet externalValues, String tableName) where T : IIdentifiableEntity
 	{
-		m_Context.Merge(externalValues);
+		MergePreservingChanges(() => m_Context.Merge(externalValues, true, MissingSchemaAction.Add));
 
 		IList<T> merged = new List<T>(GetMatchingRows(m_Context.Tables[tableName],
 				externalValues.Tables[tableName]).Cast<T>());
@@ -988,7 +988,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
                 }
 			}
 
-			m_Context.Merge(attachments);
+			MergePreservingChanges(() => m_Context.Merge(attachments, true, MissingSchemaAction.Add));
 
 			// Returns null when the store has no attachment with this ID.
 			target = m_Context.SuspiciousMailAttachment.FindByID(attachmentID);
