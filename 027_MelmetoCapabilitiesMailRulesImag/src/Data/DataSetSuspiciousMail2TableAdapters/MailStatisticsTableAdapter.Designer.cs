@@ -153,7 +153,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && m_AdapterIdentity != null)
             {
                 m_AdapterIdentity.Dispose();
             }
