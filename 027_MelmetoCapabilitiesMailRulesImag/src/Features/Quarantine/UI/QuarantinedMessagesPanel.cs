@@ -206,6 +206,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
             try
             {
                 string replayDirectory = this.GetReplayFolderPath();
+                if (string.IsNullOrEmpty(replayDirectory))
+                    throw new InvalidOperationException(Strings.messageUnableToDetermineReplayFolder);
                 long[] ids = e.Argument as long[];
                 using (ISuspiciousMessageDataContext context = SuspiciousMailFactory.CreateDataContext())
                 {
@@ -218,6 +220,8 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                     if (messages != null)
                     {
                         int count = 0;
+                        try
+                        {
                         foreach (ISuspiciousMessage message in messages)
                         {
                             // A new GUID in N format (32 hex digits) comes before the message ID,
@@ -245,6 +249,14 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Features.Quarantine.UI
                             bwp.UpdateProgress((int)(progress + 10));
                             if (bwp.CancellationPending)
                                 break;
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            // Messages already written to the replay folder leave quarantine
+                            // before the error is reported.
+                            context.Commit();
+                            throw;
                         }
                     }
 
