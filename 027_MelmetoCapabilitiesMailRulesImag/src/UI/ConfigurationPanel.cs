@@ -108,9 +108,10 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.UI
 				if (Options.Sensitivity == sensitivityRenderer.Sensitivity)
 					cbSensitivity.SelectedItem = sensitivityRenderer;
 
-			rbQuarantine.Checked = (Options.Action == Action.Quarantine);
-			rbMonitor.Checked = (Options.Action == Action.Monitor);
-			cbDoNothing.Checked = (Options.Action == Action.Nothing);
+			var action = Options.Action;
+			rbQuarantine.Checked = (action == Action.Quarantine);
+			rbMonitor.Checked = (action == Action.Monitor);
+			cbDoNothing.Checked = (action == Action.Nothing);
 
 			// The two layout choices are set as opposites, so exactly one is checked for either
 			// value of Wrap.
