@@ -15,6 +15,7 @@ namespace Melmeto.Data.Templates.Renderer
         /// names or the native-name table; it is never cleared or rebuilt.
         /// </summary>
         private static Dictionary<string, string> _colISO3166;
+        private static readonly object _lockISO3166 = new object();
         /// <summary>
         /// Should localized country names be used instead of defaults? i.e. (de)utsch rather than (G)ermany (with US/UK-based default)
         /// </summary>
@@ -26,6 +27,8 @@ namespace Melmeto.Data.Templates.Renderer
         /// </summary>
         private static void InitISO3166()
         {
+            lock (_lockISO3166)
+            {
             // Repeated calls do nothing once the table exists. This keeps the names, and the
             // UseLocalized choice, fixed for the rest of the process.
             if(_colISO3166 != null) return;
@@ -310,6 +313,7 @@ namespace Melmeto.Data.Templates.Renderer
                  // the same as the resource table: one entry per listed code.
                  _colISO3166 = localised;
             }
+            }
         }
 
         /// <summary>
@@ -346,7 +350,7 @@ namespace Melmeto.Data.Templates.Renderer
 
             // The table is built lazily on the first lookup that has a non-empty code. An empty or
             // null code returns before this line, so it never triggers the build.
-            if (_colISO3166 == null) InitISO3166();
+            InitISO3166();
 
             // Keys are matched with the dictionary's default comparer, which is ordinal and
             // case-sensitive. Only upper-case codes such as "GB" match; "gb", " GB" or a
