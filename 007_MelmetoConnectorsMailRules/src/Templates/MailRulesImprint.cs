@@ -405,13 +405,14 @@ namespace Melmeto.Connectors.MailRules.Templates
                         {
                             // The separator goes only between names, so there is no leading or
                             // trailing line break.
+                            string fileName = Path.GetFileName(attachment.Filename);
                             if (builder.Length > 0)
                             {
                                 builder.Append(Environment.NewLine);
                             }
                             // Path.GetFileName drops any directory part, so "docs\report.pdf"
                             // becomes "report.pdf".
-                            builder.Append(Path.GetFileName(attachment.Filename));
+                            builder.Append(fileName);
                         }
                         catch
                         {
