@@ -104,6 +104,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
                         // only that attachment is left out and the loop moves on.
                         try
                         {
+                            string fileName = Path.GetFileName(attInfo.Filename);
                             if (sbFileNamesTo.Length > 0)
                             {
                                 // A separator is written only when the buffer already holds text,
@@ -115,7 +116,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
                             // separator, so "C:\tmp\a.pdf" gives "a.pdf". In .NET Framework it
                             // throws ArgumentException for a path with invalid characters, and the
                             // inner catch absorbs that.
-                            sbFileNamesTo.Append(Path.GetFileName(attInfo.Filename));
+                            sbFileNamesTo.Append(fileName);
                         }
                         catch
                         {
