@@ -232,15 +232,14 @@ namespace Melmeto.Common.UI.Diagram
         }
 
         /// <summary>
-        /// Width and height are end minus start, so they are positive only when the end lies right
-        /// of or below the start. The 0.1 padding gives a straight segment some extent along both
-        /// axes.
+        /// The rectangle spans both points whichever way the segment runs. The 0.1 padding gives a
+        /// straight segment some extent along both axes.
         /// </summary>
         private List<Cell> GetIntersectingCells(PointF startPoint, PointF endPoint)
         {
-            return GetIntersectingCells(new RectangleF(startPoint.X, startPoint.Y,
-                endPoint.X - startPoint.X + 0.1f,
-                endPoint.Y - startPoint.Y + 0.1f));
+            return GetIntersectingCells(new RectangleF(System.Math.Min(startPoint.X, endPoint.X), System.Math.Min(startPoint.Y, endPoint.Y),
+                System.Math.Abs(endPoint.X - startPoint.X) + 0.1f,
+                System.Math.Abs(endPoint.Y - startPoint.Y) + 0.1f));
         }
 
         /// <summary>
