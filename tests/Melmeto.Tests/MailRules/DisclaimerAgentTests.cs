@@ -150,6 +150,23 @@ namespace Melmeto.Tests.MailRules
 		}
 
 		[Fact]
+		public void SentItemsCopyListsAsBlindCopyOnlyTheRecipientsOutsideToAndCc()
+		{
+			RunAgent("sentItems", input =>
+			{
+				WriteMessage(input, "alice", Alice, new MimeKit.TextPart("html") { Text = "<html><body><p>Figures attached.</p></body></html>" }, Bob);
+				// The envelope names Bob in other letter case than the To header, and Carol as a blind copy.
+				string file = Path.Combine(input, "alice.eml");
+				File.WriteAllText(file, "X-Sender: " + Alice.Address + "\r\nX-Receiver: Bob@Example.com\r\nX-Receiver: " + Carol.Address + "\r\n" + File.ReadAllText(file));
+			},
+				written =>
+				{
+					var copy = MimeKit.MimeMessage.Load(Directory.GetFiles(Path.GetDirectoryName(written[0]) + ".sentitems", "*.eml").Single());
+					Assert.Equal(Carol.Address, copy.Headers["X-MELMETO-MD-BCC"]);
+				});
+		}
+
+		[Fact]
 		public void AgentFailureQuarantinesTheMessageAndNotifiesTheAdministrator()
 		{
 			RunAgent("fault", input =>
