@@ -149,6 +149,20 @@ namespace Melmeto.Tests.MailRules
 				});
 		}
 
+		/// <summary>The Sent Items copy cannot be written (its cache folder is missing): the message goes on without the Bcc list.</summary>
+		[Fact]
+		public void FailedSentItemsCopyLeavesNoBccListOnTheMessage()
+		{
+			RunAgent("sentItemsFailing", input =>
+			{
+				var message = new MimeKit.MimeMessage { Subject = "Figures", Body = new MimeKit.TextPart("html") { Text = "<html><body><p>Figures attached.</p></body></html>" } };
+				message.From.Add(Alice);
+				message.To.Add(Bob);
+				message.Bcc.Add(Carol);
+				message.WriteTo(Path.Combine(input, "alice.eml"));
+			}, written => Assert.Null(Output(written, "alice").Headers["X-MELMETO-MD-BCC"]));
+		}
+
 		[Fact]
 		public void SentItemsCopyListsAsBlindCopyOnlyTheRecipientsOutsideToAndCc()
 		{
@@ -359,11 +373,11 @@ namespace Melmeto.Tests.MailRules
 						configuration.ConfigurationSettings.AdminContact.Mailbox = Melmeto.DirectoryServices.LocalDirectoryEntry.Create(
 							"CN=Bob Brown,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties);
 					}
-					if (scenario == "sentItems")
+					if (scenario.StartsWith("sentItems"))
 					{
 						var sentItems = (Melmeto.Connectors.MailRules.Features.StoreUpdate.Configuration)connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 							.First(f => f.Declaration.Id == DisclaimerAgentTests.SentItemsFeatureId).Configuration;
-						sentItems.FeatureSettings.CacheFolder = Directory.CreateDirectory(outputFolder + ".sentitems").FullName;
+						sentItems.FeatureSettings.CacheFolder = scenario == "sentItems" ? Directory.CreateDirectory(outputFolder + ".sentitems").FullName : outputFolder + ".missing";
 						sentItems.FeatureSettings.Enabled = true;
 					}
 					return scenario == "testPolicy" ? RunTestPolicy(connector) : null;
