@@ -30,6 +30,7 @@ namespace Melmeto.Tests.MailRules
 		internal static readonly Guid GalleryProviderId = new Guid("2f0c5a1e-7b3d-4c8e-9a6f-1d2e3f4a5b6c");
 		internal static readonly Guid TestPolicyFeatureId = new Guid("a75027ec-5340-58de-94a9-f697438a51bc");
 		internal static readonly Guid TestPolicyProviderId = new Guid("bf1368c2-47ef-5aa3-8222-be58ab636606");
+		internal static readonly Guid SubjectConditionId = new Guid("6fc18239-0891-5bea-8803-3eabb605f6c3");
 
 		[Fact]
 		public void MessageFromAGroupMemberGetsTheDisclaimerAndOneFromANonMemberIsLeftAlone()
@@ -161,6 +162,19 @@ namespace Melmeto.Tests.MailRules
 				message.Bcc.Add(Carol);
 				message.WriteTo(Path.Combine(input, "alice.eml"));
 			}, written => Assert.Null(Output(written, "alice").Headers["X-MELMETO-MD-BCC"]));
+		}
+
+		/// <summary>A subject condition that removes its trigger, matching whole phrases: the phrase goes as matched, across the comma.</summary>
+		[Fact]
+		public void SubjectConditionRemovesTheWholeMatchedPhrase()
+		{
+			RunAgent("subject", input =>
+			{
+				var message = new MimeKit.MimeMessage { Subject = "Figures for the new, year", Body = new MimeKit.TextPart("html") { Text = "<html><body><p>Figures attached.</p></body></html>" } };
+				message.From.Add(Alice);
+				message.To.Add(Bob);
+				message.WriteTo(Path.Combine(input, "alice.eml"));
+			}, written => Assert.Equal("Figures for the", Output(written, "alice").Subject));
 		}
 
 		[Fact]
@@ -354,6 +368,16 @@ namespace Melmeto.Tests.MailRules
 						Melmeto.DirectoryServices.LocalDirectoryEntry.Create("CN=Sales Team,OU=Sales,DC=melmeto,DC=test", Melmeto.DirectoryServices.UI.LocalDirectoryEntryPresentation.RequiredProperties));
 					sender.Conditions.Add(groups);
 					policy.Conditions.Add(sender);
+					if (scenario == "subject")
+					{
+						var subject = new Condition(connector.Declaration.ConditionDeclarations[DisclaimerAgentTests.SubjectConditionId], policy);
+						var text = (Melmeto.Connectors.MailRules.Conditions.MailRulesTextListConditionConfiguration)subject.Configuration;
+						text.List.Add("new year");
+						text.OnlyMatchWholeWordsOrPhrases = true;
+						text.RemoveTrigger = true;
+						policy.Conditions.Add(subject);
+						policy.Conditions.Logic = Logic.And;
+					}
 					if (scenario == "firstUseLogic")
 						policy.Conditions.Logic = Logic.None;
 					capability.Policies.Add(policy);
