@@ -242,6 +242,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 		public void GetConfigurationStream(Stream stream)
 		{
+			// A save in progress is writing the file, so the read waits for it to finish.
+			lock(_saveLock)
 			lock(this)
 			{
 				try
