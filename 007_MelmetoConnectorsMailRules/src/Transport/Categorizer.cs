@@ -412,19 +412,16 @@ namespace Melmeto.Connectors.MailRules.Transport
 
             // A lookup is needed only for users already in LookupData whose properties have not
             // been fetched yet. Users whose serial is unknown are left alone.
-            bool lookupRequired = true;
-            if (lookupRequired)
+            bool lookupRequired;
+            ExDebug.Print("cat", () => "locking LookupData...");
+            lock (LookupData)
             {
-                ExDebug.Print("cat", () => "locking LookupData...");
-                lock (LookupData)
-                {
-                    ExDebug.Print("cat", () => "locked LookupData");
-                    CategorizerData data;
-                    lookupRequired = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
-                }
-
-                ExDebug.Print("cat", () => "unlocked LookupData");
+                ExDebug.Print("cat", () => "locked LookupData");
+                CategorizerData data;
+                lookupRequired = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
             }
+
+            ExDebug.Print("cat", () => "unlocked LookupData");
 
             if (!lookupRequired)
             {
@@ -461,19 +458,16 @@ namespace Melmeto.Connectors.MailRules.Transport
                     return;
                 }
 
-                bool looknessRequirement = true;
-                if (looknessRequirement)
+                bool looknessRequirement;
+                ExDebug.Print("cat", () => "locking LookupData...");
+                lock (LookupData)
                 {
-                    ExDebug.Print("cat", () => "locking LookupData...");
-                    lock (LookupData)
-                    {
-                        ExDebug.Print("cat", () => "locked LookupData");
-                        CategorizerData data;
-                        looknessRequirement = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
-                    }
-
-                    ExDebug.Print("cat", () => "unlocked LookupData");
+                    ExDebug.Print("cat", () => "locked LookupData");
+                    CategorizerData data;
+                    looknessRequirement = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
                 }
+
+                ExDebug.Print("cat", () => "unlocked LookupData");
 
                 if (looknessRequirement)
                 {

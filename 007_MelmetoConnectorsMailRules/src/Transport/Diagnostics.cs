@@ -129,12 +129,13 @@ namespace Melmeto.Connectors.MailRules.Transport
                     string[] recipients = MatchRecipients.Split(';');
                     foreach (string item in recipients)
                     {
-                        if (item.Trim().Length == 0) continue;
+                        string entry = item.Trim();
+                        if (entry.Length == 0) continue;
                         foreach (MailUser user in message.Envelope.Recipients)
                         {
                             // This is a substring test, not equality, so an entry of "example.com"
                             // matches every recipient at that domain.
-                            if (user.MailAddress.Address.IndexOf(item.Trim(), StringComparison.CurrentCultureIgnoreCase) != -1)
+                            if (user.MailAddress.Address.IndexOf(entry, StringComparison.CurrentCultureIgnoreCase) != -1)
                             {
                                 found = true;
                                 break;
@@ -164,10 +165,11 @@ namespace Melmeto.Connectors.MailRules.Transport
 
                     foreach (string item in senders)
                     {
-                        if (item.Trim().Length == 0) continue;
+                        string entry = item.Trim();
+                        if (entry.Length == 0) continue;
                         // Same substring rule as recipients: the entry only needs to occur
                         // somewhere in the sender address.
-                        if(sender.MailAddress.Address.IndexOf(item.Trim(), StringComparison.CurrentCultureIgnoreCase)!=-1)
+                        if(sender.MailAddress.Address.IndexOf(entry, StringComparison.CurrentCultureIgnoreCase)!=-1)
                         {
                             found = true;
                             break;
