@@ -178,7 +178,7 @@ namespace Melmeto.Common.UI
                 bi.ulFlags = (int)m_Flags;
 
                 // We require a buffer to put the Display name in...
-                bi.pszDisplayName = Marshal.AllocHGlobal(256);
+                bi.pszDisplayName = Marshal.AllocHGlobal(260 * sizeof(char));
 
                 // Show the dialog...
                 pidlReturned = NativeMethods.SHBrowseForFolder(bi);
@@ -192,9 +192,11 @@ namespace Melmeto.Common.UI
                 }
 
                 // Get the path and assign it to the m_DirectoryPath member...
-                buffer = Marshal.AllocHGlobal(256);
-                // Writes the folder's file system path into the 256-byte buffer, which
-                // PtrToStringAuto then reads up to its terminator.
+                buffer = Marshal.AllocHGlobal(260 * sizeof(char));
+                Marshal.WriteInt16(buffer, (short)0);
+                // Writes the folder's file system path into the MAX_PATH-character buffer, which
+                // PtrToStringAuto then reads up to its terminator. A folder with no file system
+                // path leaves the buffer empty.
                 NativeMethods.SHGetPathFromIDList(pidlReturned, buffer);
                 m_DirectoryPath = Marshal.PtrToStringAuto(buffer);
                 // The shell wrote the chosen item's display name into this buffer while the dialog
@@ -213,7 +215,12 @@ namespace Melmeto.Common.UI
                 // or exception cut the try short.
                 if (pidlReturned != IntPtr.Zero)
                 {
-                    Marshal.FreeHGlobal(pidlReturned);
+                    Marshal.FreeCoTaskMem(pidlReturned);
+                }
+
+                if (pidlRoot != IntPtr.Zero)
+                {
+                    Marshal.FreeCoTaskMem(pidlRoot);
                 }
 
                 if (buffer != IntPtr.Zero)
