@@ -161,13 +161,13 @@ namespace Melmeto.Common.UI
                 Point point2 = new Point(Width - 2, Height - 1);
 
                 // Fill the rect
-                Brush rectBrush = new SolidBrush(Color.FromArgb(221, 231, 238));
                 // The fill covers every row except the last, which the bottom line then occupies.
-                e.Graphics.FillRectangle(rectBrush, rect);
+                using (Brush rectBrush = new SolidBrush(Color.FromArgb(221, 231, 238)))
+                    e.Graphics.FillRectangle(rectBrush, rect);
 
                 // Draw the bottom line.
-                Pen linePen = new Pen(Color.FromArgb(197, 197, 197));
-                e.Graphics.DrawLine(linePen, point1, point2);
+                using (Pen linePen = new Pen(Color.FromArgb(197, 197, 197)))
+                    e.Graphics.DrawLine(linePen, point1, point2);
 
                 // First we need to caluclate the string size.
                 SizeF textSize = e.Graphics.MeasureString(Text, Font);
@@ -186,6 +186,8 @@ namespace Melmeto.Common.UI
                     // right after DrawString.
                     e.Graphics.DrawString(Text, Font, textBrush, textPoint);
                 }
+
+                textBrush.Dispose();
             }
             catch
             {
