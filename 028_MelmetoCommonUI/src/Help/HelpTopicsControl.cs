@@ -55,8 +55,26 @@ namespace Melmeto.Common.UI.Help
 
             // Clearing both controls and row styles also drops the row styles set up in the
             // designer, so the table starts again from a single filler row.
+            List<Control> oldControls = new List<Control>();
+            List<IDisposable> oldResources = new List<IDisposable>();
+            foreach (Control control in tableLayout.Controls)
+            {
+                oldControls.Add(control);
+                CollectOwnedResources(control, oldResources);
+            }
+
             tableLayout.Controls.Clear();
             tableLayout.RowStyles.Clear();
+
+            foreach (Control control in oldControls)
+            {
+                control.Dispose();
+            }
+
+            foreach (IDisposable resource in oldResources)
+            {
+                resource.Dispose();
+            }
 
             // This percent row is the filler; every later insertion goes in front of it, so it
             // always remains the last row.
@@ -80,6 +98,28 @@ namespace Melmeto.Common.UI.Help
             }
 
             tableLayout.ResumeLayout();
+        }
+
+        /// <summary>
+        /// Gathers fonts set directly on a control or its children, and icon bitmaps of labels.
+        /// </summary>
+        private static void CollectOwnedResources(Control control, List<IDisposable> resources)
+        {
+            if (control.Parent != null && !ReferenceEquals(control.Font, control.Parent.Font))
+            {
+                resources.Add(control.Font);
+            }
+
+            LabelX label = control as LabelX;
+            if (label != null && label.Image != null)
+            {
+                resources.Add(label.Image);
+            }
+
+            foreach (Control child in control.Controls)
+            {
+                CollectOwnedResources(child, resources);
+            }
         }
 
         private void LoadHelpTopic(HelpTopic helpTopic)
