@@ -90,6 +90,7 @@ namespace Melmeto.Common.UI
             // The value is written back even when the dialog was cancelled, so callers must check
             // the returned result.
             value = textBox.Text;
+            form.Dispose();
             return dialogResult;
         }
         #endregion
