@@ -77,7 +77,7 @@ namespace Melmeto.Common.UI
         public static Color ToolStripGradientMiddle => colorTable.ToolStripGradientMiddle;
         public static Color ToolStripPanelGradientBegin => colorTable.ToolStripPanelGradientBegin;
         public static Color ToolStripPanelGradientEnd => colorTable.ToolStripPanelGradientEnd;
-        public static Color ImageMarginGradientMiddle => colorTable.ImageMarginGradientEnd;
+        public static Color ImageMarginGradientMiddle => colorTable.ImageMarginGradientMiddle;
         public static Color ImageMarginGradientEnd => colorTable.ImageMarginGradientEnd;
         public static Color CheckPressedBackground => colorTable.CheckPressedBackground;
         public static Color ButtonCheckedGradientEnd => colorTable.ButtonCheckedGradientEnd;
