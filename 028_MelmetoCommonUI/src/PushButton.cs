@@ -234,7 +234,8 @@ namespace Melmeto.Common.UI
 		/// <param name="e">Paint Event Arguments</param>
 		protected virtual void PaintBackground(PaintEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
+			using (SolidBrush backBrush = new SolidBrush(BackColor))
+				e.Graphics.FillRectangle(backBrush, ClientRectangle);
 
 			// draw focus rectangle in designer mode
 			if (DesignMode)
@@ -425,8 +426,8 @@ namespace Melmeto.Common.UI
 		protected override void OnMouseUp(MouseEventArgs mevent)
 		{
 			base.OnMouseUp(mevent);
-			// XOR clears the Pressed flag set by OnMouseDown and leaves Hot as it was.
-			State ^= ButtonState.Pressed;
+			// Clears the Pressed flag set by OnMouseDown and leaves Hot as it was.
+			State &= ~ButtonState.Pressed;
 		}
 
 		/// <summary>
@@ -479,8 +480,6 @@ namespace Melmeto.Common.UI
 				case Keys.Return:
 				case Keys.Space:
 				case Keys.Execute:
-					if (CheckOnClick)
-						Checked = !Checked;
 					PerformClick();
 					break;
 			}
