@@ -160,7 +160,7 @@ namespace Melmeto.Common.UI
 		/// Advances progress bar for specified value.
 		/// </summary>
 		/// <param name="progressValue">progress value to add</param>
-		public void UpdateProgress(Int32 progressValue)
+		public virtual void UpdateProgress(Int32 progressValue)
 		{
 			throw new NotSupportedException();
 		}
