@@ -70,7 +70,7 @@ namespace Melmeto.Common.UI
             str.Append("| ");
             for (i = 0; i < num; i++)
             {
-                if (bytes[i] < 20 || bytes[i] > 127)
+                if (bytes[i] < 32 || bytes[i] > 127)
                 {
                     str.Append(".");
                 }
@@ -92,7 +92,8 @@ namespace Melmeto.Common.UI
 
         protected override void OnPaint(PaintEventArgs pe)
         {
-            pe.Graphics.FillRectangle(new SolidBrush(this.BackColor), pe.ClipRectangle);
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+                pe.Graphics.FillRectangle(backBrush, pe.ClipRectangle);
 
             if (_stm != null)
             {
@@ -179,10 +180,12 @@ namespace Melmeto.Common.UI
             {
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
-                    // Buffers the whole stream in memory and reads it from position 0 in one call.
+                    // Buffers the whole stream in memory, reading from position 0 until it is full.
                     byte[] data = new byte[Stream.Length];
                     Stream.Position = 0;
-                    Stream.Read(data, 0, (int)Stream.Length);
+                    int read = 0, n;
+                    while (read < data.Length && (n = Stream.Read(data, read, data.Length - read)) > 0)
+                        read += n;
                     File.WriteAllBytes(sfd.FileName, data);
                 }
             }
