@@ -278,7 +278,7 @@ namespace Melmeto.Common.UI
         /// <summary>
         /// Gets of sets button location. Allowable values are MiddleLeft and MiddleRight
         /// </summary>
-        [Category("Button Editor"), DefaultValue(ContentAlignment.MiddleCenter), Description("Gets of sets button location. Allowable values are MiddleLeft and MiddleRight")]
+        [Category("Button Editor"), DefaultValue(ContentAlignment.MiddleRight), Description("Gets of sets button location. Allowable values are MiddleLeft and MiddleRight")]
         [RefreshProperties(RefreshProperties.All)]
         public ContentAlignment ButtonLocation
         {
@@ -503,7 +503,7 @@ namespace Melmeto.Common.UI
                     // The y value centres the button using its current height: with client height
                     // 16 and button height 18, 16/2 - 18/2 gives -1. The button then overlaps the
                     // client area by a pixel above and below once its height becomes 18.
-                    NativeMethods.SendMessage(Handle, 211, 1, button.Width);
+                    NativeMethods.SendMessage(Handle, 211, 3, (SystemInformation.BorderSize.Width << 16) | button.Width);
                     button.Location = new Point(this.ClientRectangle.Left - 1, this.ClientRectangle.Height / 2 - button.Height / 2);
                 }
                 else
@@ -511,7 +511,7 @@ namespace Melmeto.Common.UI
                     // The width is shifted into the high word here, for example 22 << 16 =
                     // 1441792, whereas the left-side branch passes it unshifted. With a client
                     // width of 312 and a width of 22, x becomes 312 - 22 + 1 = 291.
-                    NativeMethods.SendMessage(Handle, 211, 2, button.Width << 16);
+                    NativeMethods.SendMessage(Handle, 211, 3, (button.Width << 16) | SystemInformation.BorderSize.Width);
                     button.Location = new Point(this.ClientRectangle.Right - ButtonWidth + 1, this.ClientRectangle.Height / 2 - button.Height / 2);
                 }
                 // When the button is hidden but the control is shown, both of these messages are
@@ -519,7 +519,7 @@ namespace Melmeto.Common.UI
                 if (!ButtonVisible && Visible)
                 {
                     NativeMethods.SendMessage(Handle, 211, 1, SystemInformation.BorderSize.Width);
-                    NativeMethods.SendMessage(Handle, 211, 2, SystemInformation.BorderSize.Width);
+                    NativeMethods.SendMessage(Handle, 211, 2, SystemInformation.BorderSize.Width << 16);
                 }
 
                 // The height is set after the location, so the location above was computed from
