@@ -258,7 +258,8 @@ namespace Melmeto.Common.UI.Toolbar
             Rectangle innerBound = new Rectangle(Point.Empty, ColorIconSize);
             // Grab the colored square bounds.
 
-            e.Graphics.FillRectangle(new SolidBrush(Color), innerBound);
+            using (SolidBrush colorBrush = new SolidBrush(Color))
+                e.Graphics.FillRectangle(colorBrush, innerBound);
             if (DisplayColorName)
             {
                 // Draw the name with ClearType smoothing.
@@ -271,7 +272,8 @@ namespace Melmeto.Common.UI.Toolbar
                     SizeF nameSize = e.Graphics.MeasureString(this.Text, this.Font);
                     // The text is centred vertically at rect.Y + rect.Height/2 - textHeight/2.
                     // With Height 13 and text 13 high, that is 0 + 6 - 6.5 = -0.5.
-                    e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), new PointF(rect.X, rect.Y + (rect.Height / 2) - (nameSize.Height / 2)));
+                    using (SolidBrush textBrush = new SolidBrush(this.ForeColor))
+                        e.Graphics.DrawString(this.Text, this.Font, textBrush, new PointF(rect.X, rect.Y + (rect.Height / 2) - (nameSize.Height / 2)));
                 }
             }
 
@@ -294,19 +296,20 @@ namespace Melmeto.Common.UI.Toolbar
                     e.Graphics.DrawLine(borderpen, new Point(drawingBounds.X, drawingBounds.Y), new Point(drawingBounds.X + drawingBounds.Width, drawingBounds.Y));
                 if ((Borders & AnchorStyles.Bottom) == AnchorStyles.Bottom)
                     e.Graphics.DrawLine(borderpen, new Point(drawingBounds.X, drawingBounds.Y + drawingBounds.Height), new Point(drawingBounds.X + drawingBounds.Width, drawingBounds.Y + drawingBounds.Height));
+                borderpen.Dispose();
             }
 
             // The selection outline is skipped while hovered, so hovering a selected item shows
             // the hover colour instead.
             if (this.Selected && this.state != ControlState.Hover)
             {
-                Pen selectionPen = new Pen(this.SelectionColor);
-                e.Graphics.DrawRectangle(selectionPen, drawingBounds);
+                using (Pen selectionPen = new Pen(this.SelectionColor))
+                    e.Graphics.DrawRectangle(selectionPen, drawingBounds);
             }
             if (this.state == ControlState.Hover)
             {
-                Pen selectionPen = new Pen(this.HoverColor);
-                e.Graphics.DrawRectangle(selectionPen, drawingBounds);
+                using (Pen selectionPen = new Pen(this.HoverColor))
+                    e.Graphics.DrawRectangle(selectionPen, drawingBounds);
             }
 
             // Inflate(-1, -1) moves the inner outline one pixel inward: 0,0,12,12 becomes
@@ -316,8 +319,8 @@ namespace Melmeto.Common.UI.Toolbar
                 // Create a selection rectangle and lighten up the selection color.
                 drawingBounds.Inflate(-1, -1);
 
-                Pen innerWhitePen = new Pen(InnerSelectionColor);
-                e.Graphics.DrawRectangle(innerWhitePen, drawingBounds);
+                using (Pen innerWhitePen = new Pen(InnerSelectionColor))
+                    e.Graphics.DrawRectangle(innerWhitePen, drawingBounds);
             }
         }
 
