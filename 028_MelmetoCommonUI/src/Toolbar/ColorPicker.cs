@@ -227,13 +227,13 @@ namespace Melmeto.Common.UI.Toolbar
             {
                 // The event fires only when some row contains the value, so value.Value cannot
                 // fail there. A colour found in no row, or one set while isUpdating is true, is
-                // still stored below but raises nothing.
+                // still stored but raises nothing.
+                // Stored before the event is raised, so handlers reading SelectedColor during the
+                // event see the new value.
+                m_SelectedColor = value;
                 if (UpdateSelection(value))
                     OnSelectedColorChanged(this, new ColorChangedEventArgs(value.Value));
                 
-                // Stored after the event is raised, so handlers reading SelectedColor during the
-                // event still see the previous value.
-                m_SelectedColor = value;
                 this.Invalidate();
             }
         }
@@ -262,13 +262,6 @@ namespace Melmeto.Common.UI.Toolbar
 
             m_UseDefaultColors = true;
 
-            // Edits to the set rebuild the rows, except while LoadColors itself is adding the
-            // defaults.
-            ColorShades.Modified += delegate(object sender, EventArgs e)
-            {
-                if (!isUpdating)
-                    Refresh();
-            };
             isUpdating = false;
 
             this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
@@ -289,12 +282,24 @@ namespace Melmeto.Common.UI.Toolbar
 
         private ShadedColorSet m_Colors;
 
+        // Edits to the set rebuild the rows, except while LoadColors itself is adding the
+        // defaults.
+        private void ColorShades_Modified(object sender, EventArgs e)
+        {
+            if (!isUpdating)
+                Refresh();
+        }
+
         public ShadedColorSet ColorShades
         {
             get { return m_Colors; }
             set
             {
+                if (m_Colors != null)
+                    m_Colors.Modified -= ColorShades_Modified;
                 m_Colors = value;
+                if (m_Colors != null)
+                    m_Colors.Modified += ColorShades_Modified;
                 // Assigning a new set rebuilds the rows at once.
                 Refresh();
             }
