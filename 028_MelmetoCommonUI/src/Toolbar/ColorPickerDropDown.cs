@@ -260,7 +260,7 @@ namespace Melmeto.Common.UI.Toolbar {
 		/// </summary>
 		void AddRecentColor(Color color, string colorName) {
 			if (!itemRecentColors.Visible) {
-				itemRecentColors.Visible = pickerRecentColors.Visible = true;
+				itemRecentColors.Visible = pickerRecentColors.Visible = pickerRecentColorsHost.Visible = true;
 			}
 			if (!pickerRecentColors.Colors.ContainsKey(color)) {
 				pickerRecentColors.Colors.InsertFixed(color, colorName, 10);
