@@ -125,7 +125,7 @@ namespace Melmeto.Common.UI.Toolbar.ColorPickers
             // 
             // openFile
             // 
-            this.openFile.DefaultExt = "*,jpg";
+            this.openFile.DefaultExt = "jpg";
             this.openFile.Filter = "Image Files|*.jpg;*.jpeg;*.jpe;*.jfif;*.gif;*.tif;*.tiff;*.bmp;*.png;*.ico;*.dib|All files (*.*)|*.*";
             this.openFile.RestoreDirectory = true;
             this.openFile.SupportMultiDottedExtensions = true;
