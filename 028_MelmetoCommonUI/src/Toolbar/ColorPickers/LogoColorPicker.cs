@@ -46,6 +46,11 @@ namespace Melmeto.Common.UI.Toolbar.ColorPickers
         /// </summary>
         private bool isUpdating;
 
+        /// <summary>
+        /// The picture last loaded from a file, released when another file replaces it.
+        /// </summary>
+        private Image fileImage;
+
         #endregion
 
         #region Properties
@@ -179,7 +184,13 @@ namespace Melmeto.Common.UI.Toolbar.ColorPickers
             {
                 try
                 {
-                    pictureImage.Picture = Image.FromFile(fileName);
+                    Image loaded = Image.FromFile(fileName);
+                    pictureImage.Picture = loaded;
+                    if (fileImage != null && fileImage != loaded)
+                    {
+                        fileImage.Dispose();
+                    }
+                    fileImage = loaded;
 
                     ProcessImage(pictureImage.Picture);
                 }
