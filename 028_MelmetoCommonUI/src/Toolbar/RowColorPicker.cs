@@ -157,11 +157,12 @@ namespace Melmeto.Common.UI.Toolbar
 			// an unknown colour is stored silently.
 			set
 			{
-				if (UpdateSelection(value))
+				bool shown = UpdateSelection(value);
+				m_SelectedColor = value;
+				if (shown)
 				{
 					OnSelectedColorChanged(this, new ColorChangedEventArgs(value.Value));
 				}
-				m_SelectedColor = value;
 
 				this.Invalidate();
 			}
@@ -289,8 +290,9 @@ namespace Melmeto.Common.UI.Toolbar
 				int rows = (int)Math.Ceiling((double)totalWidth / (double)maxWidth);
 
 				// Height is the control's vertical margin plus, per row, the panel's vertical
-				// padding and the picker height; with the example above and no padding it is 26.
-				return new Size(this.Width, this.Margin.Top + this.Margin.Bottom + (rows) * (layoutPanel.Padding.Top + layoutPanel.Padding.Bottom + this.PickerSize.Height));
+				// padding, the swatch's vertical margin and the picker height; with the example
+				// above and no padding or vertical margins it is 26.
+				return new Size(this.Width, this.Margin.Top + this.Margin.Bottom + (rows) * (layoutPanel.Padding.Top + layoutPanel.Padding.Bottom + layoutPanel.Controls[0].Margin.Top + layoutPanel.Controls[0].Margin.Bottom + this.PickerSize.Height));
 			}
 			else
 			{
@@ -417,7 +419,13 @@ namespace Melmeto.Common.UI.Toolbar
 			}
 
 			layoutPanel.SuspendLayout();
+			var oldControls = layoutPanel.Controls.Cast<Control>().ToList();
 			layoutPanel.Controls.Clear();
+			foreach (Control old in oldControls)
+			{
+				colorHint.SetToolTip(old, null);
+				old.Dispose();
+			}
 			foreach (Color c in Colors.Keys)
 			{
 				var colorControl = new ColorItem();
