@@ -589,8 +589,8 @@ namespace Melmeto.Common.UI.Toolbar
             {
                 base.OnPaint(e);
 
-                Pen selectedInnerPen = new Pen(this.innerSelectionColor);
-                Pen selectedOuterPen = new Pen(this.outerSelectionColor);
+                using (Pen selectedInnerPen = new Pen(this.innerSelectionColor))
+                using (Pen selectedOuterPen = new Pen(this.outerSelectionColor))
                 using (Pen pen = new Pen(this.borderColor))
                 {
                     // Since DrawRectangle covers width + 1 pixels, a 16 pixel pitch with 4 pixel
@@ -657,7 +657,7 @@ namespace Melmeto.Common.UI.Toolbar
                         size.Height = Math.Max(1, size.Height);
                         break;
                     // Leaves the selection unchanged and lets the drop-down close the popup.
-                    case Keys.Cancel:
+                    case Keys.Escape:
                         this.OnSelectionCanceled(new EventArgs());
                         break;
                     case Keys.Return:
@@ -670,7 +670,7 @@ namespace Melmeto.Common.UI.Toolbar
                         break;
                 }
 
-                // For Cancel, Return and unhandled keys the size is unchanged, so SetSelection
+                // For Escape, Return and unhandled keys the size is unchanged, so SetSelection
                 // does nothing.
                 this.SetSelection(size);
 
