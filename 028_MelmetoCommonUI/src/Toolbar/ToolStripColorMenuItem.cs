@@ -150,6 +150,9 @@ namespace Melmeto.Common.UI.Toolbar
                     e.Graphics.DrawLine(imageMarginPen2, imageMargin.Left, imageMargin.Top, imageMargin.Left,
                                         imageMargin.Bottom);
                 }
+                imageMarginBrush.Dispose();
+                imageMarginPen.Dispose();
+                imageMarginPen2.Dispose();
             }
             // Content box starting after the item margin and owner padding; text and image are
             // placed within it.
@@ -183,6 +186,7 @@ namespace Melmeto.Common.UI.Toolbar
                 // The image starts 2 pixels into the content box and is centred on it vertically.
                 PointF imageLoc = new PointF(t.Left + 2, t.Top + t.Height/2 - this.Image.Height/2 + 1);
                 e.Graphics.DrawImageUnscaled(bitmap, (int) imageLoc.X, (int) imageLoc.Y);
+                bitmap.Dispose();
             }
 
             if (this.SelectedColor != Color.Empty)
@@ -200,6 +204,7 @@ namespace Melmeto.Common.UI.Toolbar
                 Brush b = new SolidBrush(this.SelectedColor);
                 // The fill is drawn before the frames so they stay visible on top of it.
                 e.Graphics.FillRectangle(b, selectColor);
+                b.Dispose();
 
                 if (ColorSelected)
                 {
@@ -207,6 +212,8 @@ namespace Melmeto.Common.UI.Toolbar
                     e.Graphics.DrawRectangle(p, selectRect);
                     Pen p2 = new Pen(InnerSelectionColor, borderThiccness);
                     e.Graphics.DrawRectangle(p2, selectRectInner);
+                    p.Dispose();
+                    p2.Dispose();
                 }
             }
         }
