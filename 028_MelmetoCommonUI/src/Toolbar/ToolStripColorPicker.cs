@@ -223,7 +223,9 @@ namespace Melmeto.Common.UI.Toolbar {
 		void SetSelectedColor(Color color) {
 			m_SelectedColor = color;
 			dropDown.SelectedColor = color;
-			ToolTipText = ColorName;
+			if (m_AddColorNameToToolTip) {
+				ToolTipText = ColorName;
+			}
 		}
 
 		protected virtual void OnSelectedColorChanged(object sender, ColorChangedEventArgs e) {
@@ -238,8 +240,8 @@ namespace Melmeto.Common.UI.Toolbar {
 		}
 
 		/// <summary>
-		/// The underline modes set DisplayStyle to None, so the base paint renders neither image
-		/// nor text and this item's own paint methods draw the rest. The modes without an underline
+		/// The underline modes other than UnderLineAndImage set DisplayStyle to None, so the base paint renders neither image
+		/// nor text and this item's own paint methods draw the rest. UnderLineAndImage lets the base paint draw the image. The modes without an underline
 		/// leave image and text to the base renderer. A value matching no case only repaints.
 		/// </summary>
 		void UpdateDisplayStyle() {
@@ -255,7 +257,7 @@ namespace Melmeto.Common.UI.Toolbar {
 					m_ShowUnderLineText = false;
 					break;
 				case PickerDisplayType.UnderLineAndImage:
-					DisplayStyle = ToolStripItemDisplayStyle.None;
+					DisplayStyle = ToolStripItemDisplayStyle.Image;
 					m_ShowColorUnderLine = true;
 					m_ShowUnderLineText = false;
 					break;
