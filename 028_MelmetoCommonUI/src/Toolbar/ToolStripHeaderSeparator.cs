@@ -114,21 +114,20 @@ namespace Melmeto.Common.UI.Toolbar {
 				var to = new Point(Width - 2, Height - 1);
 
 				// Backing brush and outline for the background rectangle
-				Brush fill = new SolidBrush(Color.FromArgb(221, 231, 238));
-
-				e.Graphics.FillRectangle(fill, rect);
+				using (Brush fill = new SolidBrush(Color.FromArgb(221, 231, 238)))
+					e.Graphics.FillRectangle(fill, rect);
 
 				// Render the outline
-				Pen linePen = new Pen(Color.FromArgb(197, 197, 197));
-				e.Graphics.DrawLine(linePen, from, to);
+				using (Pen linePen = new Pen(Color.FromArgb(197, 197, 197)))
+					e.Graphics.DrawLine(linePen, from, to);
 
 				// Text
 				var textSize = e.Graphics.MeasureString(Text, Font);
-				Brush textBrush = new SolidBrush(Color.FromArgb(21, 66, 139));
 				var textPoint = new PointF(TextMargin.Left, rect.Height / 2 - textSize.Height / 2);
 
 				// The helper created here is disposed right after DrawString, which limits its
 				// effect to the caption.
+				using (Brush textBrush = new SolidBrush(Color.FromArgb(21, 66, 139)))
 				using (new Office2007Renderer.UseClearTypeGridFit(e.Graphics)) {
 					e.Graphics.DrawString(Text, Font, textBrush, textPoint);
 				}
