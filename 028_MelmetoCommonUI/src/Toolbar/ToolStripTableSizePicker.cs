@@ -341,9 +341,8 @@ namespace Melmeto.Common.UI.Toolbar
             {
                 base.OnPaint(e);
 
-                Pen innerPen = new Pen(innerSelectionColor);
-                Pen outerPen = new Pen(outerSelectionColor);
-
+                using (Pen innerPen = new Pen(innerSelectionColor))
+                using (Pen outerPen = new Pen(outerSelectionColor))
                 using (Pen borderPen = new Pen(borderColor))
                 {
                     // DrawRectangle covers width + 1 pixels, so an 11-pixel square outlines 12
