@@ -442,17 +442,19 @@ namespace Melmeto.Common.UI
       };
       }
 
-      GraphicsPath path = new GraphicsPath();
-      path.AddPolygon(pathStr);
+      using (GraphicsPath path = new GraphicsPath())
+      {
+        path.AddPolygon(pathStr);
 
-      Color colorLT = ct.SelectionBackground.Start;
-      Color colorRB = ct.SelectionBackground.End;
+        Color colorLT = ct.SelectionBackground.Start;
+        Color colorRB = ct.SelectionBackground.End;
 
-      DisplayHelp.FillPath(g, path, colorLT, colorRB, ct.ColumnBackground.GradientAngle);
-      // Outlines the triangle's edges from its first point to the second and third with gradient
-      // lines.
-      DisplayHelp.DrawGradientLine(g, pathStr[0], pathStr[1], ct.ColumnSeparator, colorRB, ct.ColumnBackground.GradientAngle, 1);
-      DisplayHelp.DrawGradientLine(g, pathStr[0], pathStr[2], ct.ColumnSeparator, colorRB, ct.ColumnBackground.GradientAngle, 1);
+        DisplayHelp.FillPath(g, path, colorLT, colorRB, ct.ColumnBackground.GradientAngle);
+        // Outlines the triangle's edges from its first point to the second and third with gradient
+        // lines.
+        DisplayHelp.DrawGradientLine(g, pathStr[0], pathStr[1], ct.ColumnSeparator, colorRB, ct.ColumnBackground.GradientAngle, 1);
+        DisplayHelp.DrawGradientLine(g, pathStr[0], pathStr[2], ct.ColumnSeparator, colorRB, ct.ColumnBackground.GradientAngle, 1);
+      }
     }
 
     private void DrawHeaderText(Graphics g, Font font, Color c, TextFormatFlags flags, string text, Rectangle r)
