@@ -101,6 +101,10 @@ namespace Melmeto.Common.UI.Wizard
         /// Null until set, or until the getter falls back to the first listed page.
         /// </summary>
         private WizardPage m_CurrentPage;
+        /// <summary>
+        /// True once the current form has been grown for custom page sizes.
+        /// </summary>
+        private bool m_SizeUpdated;
 
         #endregion
 
@@ -118,6 +122,7 @@ namespace Melmeto.Common.UI.Wizard
                 if (m_Wizard == null && ShowForm)
                 {
                     m_Wizard = CreateWizardForm();
+                    m_SizeUpdated = false;
                     m_Wizard.VisibleChanged += new EventHandler(Wizard_VisibleChanged);
                     m_Wizard.CurrentPageChanged += new EventHandler(WizardForm_CurrentPageChanged);
                 }
@@ -127,13 +132,17 @@ namespace Melmeto.Common.UI.Wizard
         }
 
         /// <summary>
-        /// Runs on every visibility change, growing the form for custom page sizes and centring it
+        /// Runs on every visibility change, growing the form once for custom page sizes and centring it
         /// in the working area; with a working area 1920 pixels wide and a form 637 pixels wide,
         /// Left becomes (1920 - 637) / 2 = 641.
         /// </summary>
         void Wizard_VisibleChanged(object sender, EventArgs e)
         {
-            UpdateWizardSize(m_Wizard);
+            if (!m_SizeUpdated)
+            {
+                UpdateWizardSize(m_Wizard);
+                m_SizeUpdated = true;
+            }
 
             m_Wizard.Left = (SystemInformation.WorkingArea.Width - m_Wizard.Width) / 2;
             m_Wizard.Top = (SystemInformation.WorkingArea.Height - m_Wizard.Height) / 2;
@@ -346,7 +355,7 @@ namespace Melmeto.Common.UI.Wizard
                 throw new ArgumentNullException("page");
 
             if (page.Controller != this)
-                throw new ArithmeticException("Page does not belong to this wizard");
+                throw new InvalidOperationException("Page does not belong to this wizard");
 
             page.Controller = null;
             //Resolve the relationships between the pages that were connected via the page being removed
@@ -451,6 +460,11 @@ namespace Melmeto.Common.UI.Wizard
 
         public void SetCursor(Cursor cursor)
         {
+            if (WizardForm == null)
+            {
+                throw new InvalidOperationException("Wizard object is not initialized");
+            }
+
             WizardForm.Cursor = cursor;
         }
 
