@@ -171,7 +171,7 @@ namespace Melmeto.Common.UI.Wizard
             {
                 // isCurrentPageFound splits the ordered labels into those before the current page
                 // and those from it onward, and visibleParent holds the last top-level page seen
-                // before the current one.
+                // up to and including the current one.
                 var isCurrentPageFound = false;
                 WizardPage visibleParent = null;
 
@@ -212,10 +212,11 @@ namespace Melmeto.Common.UI.Wizard
                             ctrl.Image = upcomingPageImage;
                         }
 
-                        // Only top-level pages before the current page update visibleParent. When
-                        // the current page is itself top-level, visibleParent is the top-level
-                        // page before it, so the current page's own sub-pages are hidden.
-                        visibleParent = !isCurrentPageFound && watizardPage.ParentPage == null
+                        // Only top-level pages up to and including the current page update
+                        // visibleParent. When the current page is itself top-level, visibleParent
+                        // is the current page, so its own sub-pages are shown.
+                        visibleParent = (!isCurrentPageFound || ReferenceEquals(ctrl.Tag, Wizard.Controller.CurrentPage)) &&
+                                        watizardPage.ParentPage == null
                                             ? watizardPage
                                             : visibleParent;
                     }
