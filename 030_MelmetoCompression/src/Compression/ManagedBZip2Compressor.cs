@@ -248,10 +248,10 @@ namespace Melmeto.Compression.Compression
                         retValue = BZLib.BZ2_bzCompress(ref this.m_bzstream, action);
 
                         // resize buffer if more room is required
-                        if (this.m_bzstream.avail_out == 0 && this.m_bzstream.avail_in != 0)
+                        if (this.m_bzstream.avail_out == 0 && (this.m_bzstream.avail_in != 0 || retValue == BZLib.BZReturnValue.BZ_FLUSH_OK))
                         {
                             // Room grows by 64 KiB only while the buffer is full and input is
-                            // still unread.
+                            // still unread or a flush still has output pending.
                             compSize += 65536;
 
                             // expand buffer size if required
