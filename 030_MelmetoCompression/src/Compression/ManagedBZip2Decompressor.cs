@@ -158,6 +158,7 @@ namespace Melmeto.Compression.Compression
                 // total_out is cumulative, so this call's output and its write position are
                 // measured from this snapshot.
                 ulong startTotalOut = this.m_bzstream.total_out;
+                int appendedBytes = 0;
 
                 if (endOfData)
                 {
@@ -177,6 +178,7 @@ namespace Melmeto.Compression.Compression
                     this.m_bzstream.next_in = extendedBuffer;
                     this.m_bzstream.next_in_index = 0;
                     this.m_bzstream.avail_in = (uint)(count + 1);
+                    appendedBytes = 1;
 
                     /* Now decompress the stream
                      * ------------------------
@@ -196,16 +198,16 @@ namespace Melmeto.Compression.Compression
                         ulong prevTotalOut = this.m_bzstream.total_out;
                         retValue = BZLib.BZ2_bzDecompress(ref this.m_bzstream);
 
-                        // A pass that produces nothing ends the loop as stream end, so a stalled
-                        // engine cannot spin forever.
-                        if (prevTotalOut == this.m_bzstream.total_out)
+                        // A pass that produces nothing despite free output space ends the loop,
+                        // so a stalled engine cannot spin forever.
+                        if (prevTotalOut == this.m_bzstream.total_out && this.m_bzstream.avail_out != 0)
                         {
                             // could not write any output data, no point in growing the output buffer
-                            retValue = BZLib.BZReturnValue.BZ_STREAM_END;
+                            break;
                         }
-                        else if (this.m_bzstream.avail_in != 0)
+                        else if (this.m_bzstream.avail_in != 0 || this.m_bzstream.avail_out == 0)
                         {
-                            // Some data remains in the input buffer. We need to grow output buffer before residual data is read.
+                            // Some data remains in the input buffer or the output buffer is full. We need to grow output buffer before residual data is read.
                             decompSize += (decompSize < 268435456) ? decompSize : 134217728;// buffer growth factor (128)
 
                             // New buffer allocated will be < buffer.Length * 2 to prevent Zip Bombs of type I
@@ -289,8 +291,8 @@ namespace Melmeto.Compression.Compression
                 {
                     decompressed = null;
                 }
-                // remaining is the count of input bytes the engine left unread.
-                remaining = (int)this.m_bzstream.avail_in;
+                // remaining is the count of the caller's input bytes the engine left unread.
+                remaining = (int)this.m_bzstream.avail_in - appendedBytes;
             }
             catch (CompressionException)
             {
