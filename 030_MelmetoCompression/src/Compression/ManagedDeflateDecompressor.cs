@@ -295,9 +295,9 @@ namespace Melmeto.Compression.Compression
                     }
 
                     // check overall success
-                    if (retValue == ReturnCode.Z_OK)
+                    if (retValue == ReturnCode.Z_OK || (retValue == ReturnCode.Z_BUF_ERROR && count == 0))
                     {
-                        // normal return
+                        // normal return; with no input and no pending output, no progress is not an error
                         decompSize = (int)(this.m_zstream.total_out - startTotalOut);
                     }
                     else if (retValue == ReturnCode.Z_STREAM_END)
