@@ -166,6 +166,8 @@ namespace Melmeto.Compression.Compression
 				// encoded data.
 				if ((m_headerType & LZMAHeaderType.Properties) != 0)
 					WriteLZMAProperties(m_outputStream);
+				else
+					m_encoder.SetCoderProperties(m_options.PropertyIDs, m_options.Properties);
 				
 				m_encoder.Code(m_inputStream, m_outputStream, -1, -1, null);
 				// Set only after the encoder has consumed the whole input, so later empty calls
