@@ -184,7 +184,7 @@ namespace Melmeto.Compression.Compression
 						}
 					}
 
-					position += (UInt32)(encoded.Length - encodedCount);
+					position = (UInt32)(encoded.Length - encodedCount);
 
 					// if the frame isn't filled, resize to accomodate a larger message
 					if (encodedCount == 0 && ulCount != 0)
@@ -202,7 +202,7 @@ namespace Melmeto.Compression.Compression
 						}
 					}
 
-					ulOffset += (UInt32)(count - ulCount);
+					ulOffset = (UInt32)offset + (UInt32)(count - ulCount);
 				} while (ulCount > 0);
 
 				// The returned array is the internal buffer, which is longer than the result and
