@@ -226,10 +226,11 @@ namespace Melmeto.Compression.FileSystem
     protected internal virtual void OnByteProgression( object sender, ByteProgressionEventArgs e )
     {
       ValidateParams( sender, e );
-      // The handler is invoked from the field directly, so a handler removed on another thread
-      // between the test and the call can cause a NullReferenceException.
-      if( null != this.m_byteProgression )
-        this.m_byteProgression( sender, e );
+      // The handler is read once into a local, so a handler removed on another thread
+      // between the test and the call does not leave a null to be invoked.
+      ByteProgressionEventHandler handler = this.m_byteProgression;
+      if( null != handler )
+        handler( sender, e );
     }
 
     protected internal virtual void OnItemProgression( object sender, ItemProgressionEventArgs e )
