@@ -37,20 +37,26 @@ namespace Melmeto.Compression.FileSystem
 			// Folders are listed before files. Order within each group follows Hashtable order and
 			// is not defined.
 			ArrayList children = new ArrayList(m_files.Count + m_folders.Count);
-			foreach (DictionaryEntry entry in m_folders)
+			lock (m_folders.SyncRoot)
 			{
-                MemoryHandler child = (MemoryHandler)entry.Value;
-				if (child.Exists)
+				foreach (DictionaryEntry entry in m_folders)
 				{
-					children.Add(child);
+					MemoryHandler child = (MemoryHandler)entry.Value;
+					if (child.Exists)
+					{
+						children.Add(child);
+					}
 				}
 			}
-			foreach (DictionaryEntry entry in m_files)
+			lock (m_files.SyncRoot)
 			{
-                MemoryHandler child = (MemoryHandler)entry.Value;
-				if (child.Exists)
+				foreach (DictionaryEntry entry in m_files)
 				{
-					children.Add(child);
+					MemoryHandler child = (MemoryHandler)entry.Value;
+					if (child.Exists)
+					{
+						children.Add(child);
+					}
 				}
 			}
 			return (MemoryHandler[])children.ToArray(typeof(MemoryHandler));
@@ -63,11 +69,14 @@ namespace Melmeto.Compression.FileSystem
 		public MemoryFileHandler GetFile()
 		{
 			MemoryFileHandler file = new MemoryFileHandler(this);
-			if (m_files.Contains(file.Name)) 
+			lock (m_files.SyncRoot)
 			{
-				throw new FileSystemInternalException("Failed to create a unique MemoryFile.");
+				if (m_files.Contains(file.Name)) 
+				{
+					throw new FileSystemInternalException("Failed to create a unique MemoryFile.");
+				}
+				m_files.Add(file.Name, file);
 			}
-			m_files.Add(file.Name, file);
 			return file;
 		}
 
@@ -213,15 +222,18 @@ namespace Melmeto.Compression.FileSystem
 
 				// The old key must be removed before adding, since Hashtable.Add throws on
 				// duplicate keys.
-				m_folders.Remove(handler.Name);
-				if (!m_folders.Contains(newName))
+				lock (m_folders.SyncRoot)
 				{
-					m_folders.Add(newName, handler);
-				} 
-				else 
-				{
-					m_folders.Remove(newName);
-					m_folders.Add(newName, handler);
+					m_folders.Remove(handler.Name);
+					if (!m_folders.Contains(newName))
+					{
+						m_folders.Add(newName, handler);
+					} 
+					else 
+					{
+						m_folders.Remove(newName);
+						m_folders.Add(newName, handler);
+					}
 				}
 			} 
 			else 
