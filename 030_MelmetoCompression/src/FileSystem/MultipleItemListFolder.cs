@@ -492,7 +492,7 @@ namespace Melmeto.Compression.FileSystem
             } while (lastItemPair != null);
 
             // Return last built item
-            return itemPair.target;
+            return itemPair != null ? itemPair.target : null;
 
         }
 
