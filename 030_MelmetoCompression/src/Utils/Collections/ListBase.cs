@@ -790,7 +790,7 @@ namespace Melmeto.Compression.Utils.Collections
 		{
 			get
 			{
-				return m_array.SyncRoot;
+				return this;
 			}
 		}
 
