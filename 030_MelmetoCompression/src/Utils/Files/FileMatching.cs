@@ -146,8 +146,8 @@ namespace Melmeto.Compression.Utils.Files
 				return true;
 			}
 
-			// no match if we have run out of file name, but not wildcards
-			if(posFileName < 0)
+			// no match if we have run out of file name, but not wildcards (a '*' may still match nothing)
+			if(posFileName < 0 && wildcards[posWildcards] != '*')
 			{
 				return false;
 			}
