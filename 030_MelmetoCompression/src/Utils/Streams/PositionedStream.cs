@@ -59,7 +59,7 @@ namespace Melmeto.Compression.Utils.Streams
         {
             get
             {
-                return m_innerStream.CanRead;
+                return !m_disposed && m_innerStream.CanRead;
             }
         }
 
@@ -73,7 +73,7 @@ namespace Melmeto.Compression.Utils.Streams
         {
             get
             {
-                return m_innerStream.CanWrite;
+                return !m_disposed && m_innerStream.CanWrite;
             }
         }
 
@@ -188,6 +188,7 @@ namespace Melmeto.Compression.Utils.Streams
         /// </summary>
         public override void Flush()
         {
+            CheckIfDisposed();
             m_innerStream.Flush();
         }
 
@@ -240,6 +241,7 @@ namespace Melmeto.Compression.Utils.Streams
         /// requested if that many bytes are not currently available.</returns>
         public override Int32 Read(Byte[] buffer, Int32 offset, Int32 count)
         {
+            CheckIfDisposed();
             Int32 bytes = 0;
 
             try
@@ -263,6 +265,7 @@ namespace Melmeto.Compression.Utils.Streams
         /// <returns>The next byte read from the current stream.</returns>
         public override Int32 ReadByte()
         {
+            CheckIfDisposed();
             Int32 data = m_innerStream.ReadByte();
 
             // -1 signals end of stream, so only a real byte advances the position.
@@ -302,6 +305,7 @@ namespace Melmeto.Compression.Utils.Streams
         /// at which to begin copying bytes to the current stream.</param>
         public override void Write(Byte[] buffer, Int32 offset, Int32 count)
         {
+            CheckIfDisposed();
             m_innerStream.Write(buffer, offset, count);
             // Stream.Write either writes every byte or throws, so the full count is added; if the
             // inner write throws, this line is not reached and the position stays put.
@@ -315,6 +319,7 @@ namespace Melmeto.Compression.Utils.Streams
         /// <param name="value">The byte to write to the stream.</param>
         public override void WriteByte(Byte value)
         {
+            CheckIfDisposed();
             m_innerStream.WriteByte(value);
             // Same rule as Write: incremented only after the inner write returns.
             m_position++;
