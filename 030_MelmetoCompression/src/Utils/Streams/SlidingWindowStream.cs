@@ -212,10 +212,10 @@ namespace Melmeto.Compression.Utils.Streams
             set
             {
                 m_discardedDataStream = value;
-                // The skip count is m_bytesUsed minus m_bufferOffset, and that many bytes are
+                // The skip count is m_bytesUsed plus m_bufferOffset, and that many bytes are
                 // skipped as buffers are evicted. Example: with 10000 bytes held and the cursor
-                // 500 bytes behind the head, it is 10000 - (-500) = 10500.
-                m_discardedDataStartingOffset = m_bytesUsed - m_bufferOffset;
+                // 500 bytes behind the head, it is 10000 + (-500) = 9500.
+                m_discardedDataStartingOffset = m_bytesUsed + m_bufferOffset;
             }
         }
 
@@ -292,7 +292,7 @@ namespace Melmeto.Compression.Utils.Streams
 
                 // The handle's value is how far the cursor has moved since the handle was added; a
                 // handle further back than the window holds falls back to the window start.
-                if (startingRelativePosition <= m_bytesUsed)
+                if (startingRelativePosition <= m_bytesUsed + m_bufferOffset)
                 {
                     startingRelativePosition = -startingRelativePosition; // In the past
                 }
@@ -553,7 +553,7 @@ namespace Melmeto.Compression.Utils.Streams
             {
                 // A target ahead of the head is reached by reading, which pulls data from the
                 // inner stream and advances the window.
-                Int32 newOffset = (Int32) absoluteOffset;
+                Int32 newOffset = (Int32) offset;
 
                 Byte[] buffer = new Byte[newOffset];
 
