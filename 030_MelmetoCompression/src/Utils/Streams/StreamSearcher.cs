@@ -644,10 +644,11 @@ namespace Melmeto.Compression.Utils.Streams
                     else if (valueIndex > 0)
                     {
                         // On a mismatch after a partial match, the scan steps back so it restarts
-                        // one byte after where the partial match began. For the pattern "aab" in
+                        // one byte after where the partial match began, or at the start of this
+                        // read if the partial match began in an earlier read. For the pattern "aab" in
                         // "aaab", the mismatch at index 2 restarts the scan at index 1, and the
                         // match ends at index 3.
-                        bufferIndex -= valueIndex;
+                        bufferIndex = Math.Max(bufferIndex - valueIndex, -1);
                         valueIndex = 0;
                     }
 
@@ -708,7 +709,7 @@ namespace Melmeto.Compression.Utils.Streams
                 if ((bytesRead = m_stream.Read(buffer, 0, (int) ((offset < buffer.Length) ? offset : buffer.Length))) > 0)
                 {
                     // Search through buffer backwards.
-                    for (bufferIndex = buffer.Length; bufferIndex > 0; )
+                    for (bufferIndex = bytesRead; bufferIndex > 0; )
                     {
                         // Both indexes are decremented before use, so the scan compares the last
                         // pattern byte first and moves left.
@@ -733,7 +734,7 @@ namespace Melmeto.Compression.Utils.Streams
                         else
                         {
                             // Reset.
-                            bufferIndex += value.Length - valueIndex - 1;
+                            bufferIndex = Math.Min(bufferIndex + value.Length - valueIndex - 1, bytesRead);
                             valueIndex = value.Length;
                         }
                     }
