@@ -449,7 +449,7 @@ namespace Melmeto.Compression.Utils.Streams
                     }
                     else
                     {
-                        realOffset = this.m_innerStream.Length + offset;
+                        realOffset = this.m_innerStream.Length - m_beginOffset + offset;
                     }
                     break;
             }
@@ -823,17 +823,18 @@ namespace Melmeto.Compression.Utils.Streams
             }
 
             // Calculate old length.
-            long oldLength = (m_length != -1) ? m_innerStream.Length : 0;
+            long oldLength = (m_length != -1 && m_innerSeekable) ? m_innerStream.Length : 0;
 
             // Unlike Read, the count is not trimmed to the window.
             m_innerStream.Write(buffer, offset, count);
 
             // Add the difference that we wrote.
-            if (m_length != -1)
+            if (m_length != -1 && m_innerSeekable)
             {
-                // The window grows by however much the inner stream grew. Writing 30 bytes at the
-                // end of a 700-byte inner stream adds 30; overwriting existing bytes adds 0.
-                m_length += m_innerStream.Length - oldLength;
+                // The window grows by however much the inner stream grew, and at least to the new
+                // position. Writing 30 bytes at the end of a 700-byte inner stream adds 30;
+                // overwriting existing bytes inside the window adds 0.
+                m_length = Math.Max(m_length + m_innerStream.Length - oldLength, m_innerStream.Position - m_beginOffset);
             }
         }
 
@@ -926,7 +927,7 @@ namespace Melmeto.Compression.Utils.Streams
                 );
             }
 
-            // The window length is not updated for asynchronous writes.
+            // The window length is updated in EndWrite for asynchronous writes.
             return m_innerStream.BeginWrite(buffer, offset, count, callback, state);
         }
 
@@ -964,6 +965,11 @@ namespace Melmeto.Compression.Utils.Streams
             }
 
             m_innerStream.EndWrite(asyncResult);
+
+            if (m_length != -1 && m_innerSeekable)
+            {
+                m_length = Math.Max(m_length, m_innerStream.Position - m_beginOffset);
+            }
         }
         #endregion
 
