@@ -22,8 +22,8 @@ namespace Melmeto.Compression.Utils.Strings
                     int codePage=437;
                     try
                     {
-                        RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Nls\CodePage");
-                        codePage = int.Parse((string)key.GetValue("OEMCP"));
+                        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Nls\CodePage"))
+                            codePage = int.Parse((string)key.GetValue("OEMCP"));
                     }
                     catch
                     {}
