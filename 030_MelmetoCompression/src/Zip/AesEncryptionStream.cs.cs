@@ -78,8 +78,10 @@ namespace Melmeto.Compression.Zip
         // end of stream.
         if( writing )
         {
-          RNGCryptoServiceProvider randomProvider = new RNGCryptoServiceProvider();
-          randomProvider.GetBytes( salt );
+          using( RNGCryptoServiceProvider randomProvider = new RNGCryptoServiceProvider() )
+          {
+            randomProvider.GetBytes( salt );
+          }
           innerStream.Write( salt, 0, salt.Length );
         }
         else
@@ -328,6 +330,7 @@ namespace Melmeto.Compression.Zip
 
     protected override void Dispose( bool disposing )
     {
+      bool authenticationMismatch = false;
       if( !m_disposed )
       {
         if( disposing )
@@ -374,7 +377,8 @@ namespace Melmeto.Compression.Zip
                 if( ( authenticationValue[ byteIndex ] != authenticationValueReadFromFile[ byteIndex ] ) )
                 {
                   // The first 10 computed bytes must equal the stored footer byte for byte.
-                  throw new ZipIOException( "The calculated authentication value does not match the reported value." );
+                  authenticationMismatch = true;
+                  break;
                 }
               }
             }
@@ -391,6 +395,11 @@ namespace Melmeto.Compression.Zip
         m_rijndael = null;
         m_hmacSha1 = null;
         m_disposed = true;
+
+        if( authenticationMismatch )
+        {
+          throw new ZipIOException( "The calculated authentication value does not match the reported value." );
+        }
       }
     }
 
