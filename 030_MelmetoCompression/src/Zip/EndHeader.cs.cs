@@ -299,11 +299,13 @@ namespace Melmeto.Compression.Zip
         writer.Write( ItemHeader.SafeUInt16( m_nbCentralHeaders ) );
         writer.Write( ItemHeader.SafeUInt32( m_centralDirSize ) );
         writer.Write( ItemHeader.SafeUInt32( m_centralDirOffset ) );
-        writer.Write( m_zipCommentLength );
+        byte[] zipCommentBytes = System.Text.Encoding.Default.GetBytes( m_zipComment );
+        ushort zipCommentByteCount = ( ushort )Math.Min( zipCommentBytes.Length, ushort.MaxValue );
+        writer.Write( zipCommentByteCount );
 
-        if ( m_zipCommentLength > 0 )
+        if ( zipCommentByteCount > 0 )
         {
-          writer.Write( System.Text.Encoding.Default.GetBytes( m_zipComment ) );
+          writer.Write( zipCommentBytes, 0, zipCommentByteCount );
         }
       }
       finally
