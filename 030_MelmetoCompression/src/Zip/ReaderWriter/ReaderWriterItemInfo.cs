@@ -42,7 +42,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
             LanguageEncoding = false;
             // A Unicode name is written only for names that are not plain ASCII.
             UnicodeOnNonASCIIOnly = true;
-            LastModifiedDateTime = DateTime.Today;
+            LastModifiedDateTime = DateTime.Now;
             EncryptionStrength = 256;
         }
 
@@ -52,12 +52,13 @@ namespace Melmeto.Compression.Zip.ReaderWriter
             {
                 if (m_availableExtraHeaders == null)
                 {
-                    m_availableExtraHeaders = new ExtraHeaderList();
-                    m_availableExtraHeaders.Add(new AesExtraHeader());
-                    m_availableExtraHeaders.Add(new Zip64ExtraHeader());
-                    m_availableExtraHeaders.Add(new UnicodeExtraHeader());
-                    m_availableExtraHeaders.Add(new UTF8FilenameExtraHeader());
-                    m_availableExtraHeaders.Add(new UTF8CommentExtraHeader());
+                    ExtraHeaderList availableExtraHeaders = new ExtraHeaderList();
+                    availableExtraHeaders.Add(new AesExtraHeader());
+                    availableExtraHeaders.Add(new Zip64ExtraHeader());
+                    availableExtraHeaders.Add(new UnicodeExtraHeader());
+                    availableExtraHeaders.Add(new UTF8FilenameExtraHeader());
+                    availableExtraHeaders.Add(new UTF8CommentExtraHeader());
+                    System.Threading.Interlocked.CompareExchange(ref m_availableExtraHeaders, availableExtraHeaders, null);
                 }
 
                 return m_availableExtraHeaders;
