@@ -40,7 +40,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
         /// <summary>
         /// Returns -1 while the total is unknown. For example, 512 of 2048 bytes gives 25. A count
         /// above the total pushes the result past 255, and the checked cast throws
-        /// OverflowException. A total of zero throws DivideByZeroException.
+        /// OverflowException. A total of zero reports 100.
         /// </summary>
         public Int16 Percent
         {
@@ -49,6 +49,10 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                 if (m_uncompressedSize == -1)
                 {
                     return -1;
+                }
+                if (m_uncompressedSize == 0)
+                {
+                    return 100;
                 }
                 return checked((byte)(m_bytesProcessed * 100 / m_uncompressedSize));
             }
