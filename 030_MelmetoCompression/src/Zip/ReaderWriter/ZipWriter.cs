@@ -111,6 +111,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
                 // Write the directory's local header and add it to the list of 
                 // existing directories.
+                m_currentItemInfo.LocalHeaderOffset = m_innerStream.Position;
                 byte[] localHeader = m_currentItemInfo.WriteLocalHeader(ReaderWriterItemInfo.AvailableExtraHeaders);
                 m_innerStream.Write(localHeader, 0, localHeader.Length);
                 m_itemInfoList.Add(m_currentItemInfo);
