@@ -141,9 +141,9 @@ namespace Melmeto.Compression.Zip
 			// Extra header block size.
 			short blockDataSize = sizeof(byte) + sizeof(int);
 			byte[] utf8Bytes = Encoding.UTF8.GetBytes(transientData.FileCommentArray);
-			// The block size field is a signed 16-bit value, so the length used for it is capped
-			// at 0x7FFF.
-			short messageSize = (short)Math.Min(utf8Bytes.Length, 0x7FFF);
+			// The block size field is a signed 16-bit value, so the comment length is capped so that
+			// the block size and the returned total both stay within 0x7FFF.
+			short messageSize = (short)Math.Min(utf8Bytes.Length, 0x7FFF - blockDataSize - sizeof(int));
 			blockDataSize += messageSize;
 			writer.Write(blockDataSize);
 
@@ -154,7 +154,7 @@ namespace Melmeto.Compression.Zip
 			writer.Write(fileCommentCrc);
 			if (messageSize > 0)
 			{
-				writer.Write(utf8Bytes);
+				writer.Write(utf8Bytes, 0, messageSize);
 			}
 
 			// The return value adds the four-byte signature and size prefix. For example, a
