@@ -318,8 +318,9 @@ namespace Melmeto.Compression.Zip {
 
             // Without subscribers the field is null, and calling it would throw, so the call only
             // happens when a handler is present.
-            if(this.readingZipItemProgressionHandler != null) {
-                this.readingZipItemProgressionHandler(sender, e);
+            ReadingZipItemProgressionEventHandler handler = this.readingZipItemProgressionHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
         
