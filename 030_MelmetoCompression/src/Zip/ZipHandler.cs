@@ -604,11 +604,12 @@ namespace Melmeto.Compression.Zip
 			try
 			{
 				// Refreshes only when modification begins, not on nested modifications.
-				if (++m_modifyRefCount == 1)
+				if (m_modifyRefCount == 0)
 				{
 					//the archive was not being modified before, but now is: refresh
 					Refresh(session);
 				}
+				m_modifyRefCount++;
 			}
 			catch
 			{
@@ -642,6 +643,7 @@ namespace Melmeto.Compression.Zip
 			}
 			catch
 			{
+				m_openStreams--;
 				Release(session);
 				throw;
 			}
@@ -1121,7 +1123,16 @@ namespace Melmeto.Compression.Zip
 
 					// Refreshed inside the lock, so no other caller gets the handler before its
 					// directory is loaded.
-					handler.Refresh(session);
+					try
+					{
+						handler.Refresh(session);
+					}
+					catch
+					{
+						mg_zipHandlerTable.Remove(key);
+						handler.Dispose();
+						throw;
+					}
 					
 					return handler;
 				}
