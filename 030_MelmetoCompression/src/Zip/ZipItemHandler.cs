@@ -87,9 +87,10 @@ namespace Melmeto.Compression.Zip
 
                         // Remove self in parent list.
                         ZipItemHandler parent = m_zipHandler.GetItemHandler(ZipHandler.GetParentFullName(value));
-                        // The parent is looked up by the new name and the old key removed from its
-                        // children.
-                        parent.m_children.Remove(source);
+                        // The old key is removed from the parent found by the new name, or else from
+                        // the parent found by the old name.
+                        if (parent.m_children.Remove(source) == false)
+                            m_zipHandler.GetItemHandler(ZipHandler.GetParentFullName(source)).m_children.Remove(source);
 
                         if (this.Exists == true)
                             m_zipHandler.Dirty = Dirtiness.Dirty;
@@ -674,6 +675,8 @@ namespace Melmeto.Compression.Zip
                 if (tempStream != null)
                     tempStream.Close();
 
+                m_isOpenWrite = false;
+
                 if (e is FileSystemIOException || e is IOException)
                     throw new ZipIOException(m_zipHandler.LastZipFile, e);
 
@@ -803,10 +806,10 @@ namespace Melmeto.Compression.Zip
                 throw new ArgumentNullException("endHeader");
 
             int bytesWritten = 0;
-            long offset = m_header.WriteCentralHeader(stream, out bytesWritten);
-            // This is read after the header is written, so it already equals the current disk; the
-            // branch that resets the per-disk count below can therefore never run.
+            // This is read before the header is written, so a move to a new disk while writing
+            // resets the per-disk count below.
             uint oldDisk = m_zipHandler.CurrentDiskNumber;
+            long offset = m_header.WriteCentralHeader(stream, out bytesWritten);
 
             // The first central header written fixes where the central directory starts and which
             // disk holds it; later headers only add to the size and counts.
@@ -1170,7 +1173,8 @@ namespace Melmeto.Compression.Zip
             // Once the last reader closes, sharing is allowed again so the next open is not
             // refused by a stale flag.
             m_openReadRefCount--;
-            m_isFileShareRead = true;
+            if (m_openReadRefCount == 0)
+                m_isFileShareRead = true;
 
             FileSystemEventsSession session = FileSystemEvents.Empty.CreateSession(this, null);
 
