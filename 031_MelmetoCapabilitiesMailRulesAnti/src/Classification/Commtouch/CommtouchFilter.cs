@@ -218,7 +218,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
                 int i = userName.IndexOf("\\");
                 if (i >= 0)
                 {
-                    commtouchFactory.ProxyLoginDomain = userName.Substring(0, i + 1);
+                    commtouchFactory.ProxyLoginDomain = userName.Substring(0, i);
                     commtouchFactory.ProxyLoginName = userName.Substring(i + 1);
                 }
                 else
@@ -505,13 +505,18 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 
                 ManagedToNativeStreamAdaptor nativeStream = new ManagedToNativeStreamAdaptor(messageStream);
 
-                connection.MessageStream = nativeStream;
-                messageClass = connection.Check();
-                commtouchId = connection.CommtouchId;
-
-                //disposing the nativeStream will flush it, so we need to dispose it here to make sure that the Seek and Read
-                //calls made after this are not including what the flush wrote out
-                nativeStream.Dispose();
+                try
+                {
+                    connection.MessageStream = nativeStream;
+                    messageClass = connection.Check();
+                    commtouchId = connection.CommtouchId;
+                }
+                finally
+                {
+                    //disposing the nativeStream will flush it, so we need to dispose it here to make sure that the Seek and Read
+                    //calls made after this are not including what the flush wrote out
+                    nativeStream.Dispose();
+                }
             }
 			
 			
