@@ -306,7 +306,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Commto
 
 		private void passwordEditor_TextChanged(object sender, EventArgs e)
 		{
-			if (isUpdating)
+			if (isUpdating || sender != passwordEditor)
 				return;
 
 			try
