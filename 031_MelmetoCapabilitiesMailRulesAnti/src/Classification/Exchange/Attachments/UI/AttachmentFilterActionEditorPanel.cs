@@ -182,7 +182,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         /// </summary>
         private void cbRejectMessage_CheckedChanged(object sender, EventArgs e)
         {
-            if (isUpdating)
+            if (isUpdating || !cbRejectMessage.Checked)
             {
                 return;
             }
