@@ -118,7 +118,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
         public string RejectionResponse
         {
-            get { return Properties[PropertyNames.RejectionResponse].Value.ToString(); }
+            get { return Convert.ToString(Properties[PropertyNames.RejectionResponse].Value); }
             set { Properties[PropertyNames.RejectionResponse].Value = value; }
         }
 
