@@ -91,7 +91,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             DefinePSProperty(ExtraPropertyNames.Exceptions, ExtraPSPropertyNames.Exceptions, typeof(PPEObjectCollectionEx<IPBlockListExceptionAddress>), new PPEObjectCollectionEx<IPBlockListExceptionAddress>());
             // The list property uses the same key string as the allow-list filter's list, holding
             // block-list records here.
-            DefineProperty("Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPListProvider.List", typeof(IPBlockListProviderRecordList), new IPBlockListProviderRecordList());
+            DefineProperty("Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPListProvider.List", typeof(IPBlockListProviderRecordList), new IPBlockListProviderRecordList { Owner = this });
         }
 
         public override IList<PagePanel<ClassificationProvider>> ConfigurationPanels
