@@ -395,8 +395,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
         /// <summary>
         /// An empty name is always invalid. Otherwise the name must differ, ignoring case, from
-        /// every other record in the owner's list, so "ListA" next to "lista" fails. This check
-        /// requires Owner and Owner.Owner to be set.
+        /// every other record in the owner's list, so "ListA" next to "lista" fails. The duplicate
+        /// check runs only when Owner and Owner.Owner are set.
         /// </summary>
         private ValidationResult ValidateName(PPEProperty property)
         {
@@ -406,11 +406,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             }
 
             // ReferenceEquals skips this record itself, which would otherwise match its own name.
-            foreach (IPListProviderRecord r in Owner.Owner.List)
+            if (Owner != null && Owner.Owner != null)
             {
-                if (!ReferenceEquals(r, this) && r.Name.Equals(Name, StringComparison.InvariantCultureIgnoreCase))
+                foreach (IPListProviderRecord r in Owner.Owner.List)
                 {
-                    return property.CreateValidationResult(Validity.Invalid);
+                    if (!ReferenceEquals(r, this) && r.Name.Equals(Name, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        return property.CreateValidationResult(Validity.Invalid);
+                    }
                 }
             }
 
