@@ -514,9 +514,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                 this.ipListEditor.SelectedItems.Clear();
                 this.ipListEditor.SelectedIndices.Add(this.ipListEditor.Items.IndexOf(this.AddItem(newAddress)));
                 
-                // Priority is the row count after the append, which places the record last; for
-                // example, with three rows already shown, the new record gets 4.
-                newAddress.Priority = this.ipListEditor.Items.Count;
+                // Priorities are renumbered from the row order after the append, which places the
+                // record last; for example, with three rows already shown, the new record gets 4.
+                this.UpdatePriorities();
 
                 this.isUpdating = false;
             }
