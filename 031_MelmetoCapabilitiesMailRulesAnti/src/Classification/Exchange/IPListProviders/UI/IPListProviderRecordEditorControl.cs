@@ -157,7 +157,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         }
 
         /// <summary>
-        /// Ignored during loading. Otherwise it marks the record as matching any return code and
+        /// Ignored during loading. Otherwise it records whether any return code matches and
         /// refreshes which match controls are usable.
         /// </summary>
         private void cbMatchAny_CheckedChanged( object sender, EventArgs e )
@@ -165,7 +165,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             if (isLoading)
                 return;
 
-            Owner.AnyMatch = true;
+            Owner.AnyMatch = cbMatchAny.Checked;
             UpdateUI();
         }
 
@@ -174,7 +174,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             if (isLoading)
                 return;
 
-            Owner.AnyMatch = false;
+            Owner.AnyMatch = !cbMatchSpecific.Checked;
             UpdateUI();
         }
 
