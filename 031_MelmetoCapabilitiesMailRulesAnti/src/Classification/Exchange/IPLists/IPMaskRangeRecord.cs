@@ -134,7 +134,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
         private ValidationResult ValidateNetMaskAddress(PPEProperty property)
         {
-            if (NetMaskAddress != IPAddress.None)
+            if (NetMaskAddress != null && !NetMaskAddress.Equals(IPAddress.None))
             {
                 return property.CreateValidationResult(Validity.Valid);
             }
