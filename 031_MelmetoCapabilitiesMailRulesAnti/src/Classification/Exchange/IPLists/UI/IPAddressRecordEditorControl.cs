@@ -80,7 +80,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
 		private void ipAddressEditor_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			const string regex = @"[0-9A-Fa-fxX./()-:]";
+			const string regex = @"[0-9A-Fa-fxX./()\-:]";
 
 			// Control keys such as Backspace always pass the filter.
 			if (!Char.IsControl(e.KeyChar))
