@@ -266,6 +266,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                                 index = ipListEditor.Items.IndexOf(lvi);
                                 ipListEditor.Items.Remove(lvi);
                                 AddNewItem(index, record);
+                                if (ipListEditor.SelectedItems.Count == 0 || !ReferenceEquals(ipListEditor.SelectedItems[0].Tag, record))
+                                {
+                                    List.Add(address);
+                                    AddItem(index, address);
+                                }
                             }
                             finally
                             {
