@@ -105,7 +105,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // Control characters such as Backspace always pass. Any other key is dropped by
             // setting Handled unless it matches the class: '5' and '.' are kept, 'g' is discarded.
             if(!Char.IsControl(e.KeyChar))
-                if (!Regex.IsMatch(e.KeyChar.ToString(), "[0-9A-Fa-fxX./()-:]"))
+                if (!Regex.IsMatch(e.KeyChar.ToString(), "[0-9A-Fa-fxX./()\\-:]"))
                     e.Handled = true;
         }
         #endregion
@@ -149,7 +149,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
         private void UpdateNetMask()
         {
             IPAddress ipNetMask = IPAddress.None;
-            IPAddress.TryParse(netMaskEditor.Text, out ipNetMask);
+            if (!IPAddress.TryParse(netMaskEditor.Text, out ipNetMask))
+                ipNetMask = IPAddress.None;
             IPMaskRangeRecord.NetMaskAddress = ipNetMask;
         }
         #endregion
