@@ -106,7 +106,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // Shared by both boxes. Control characters always pass; any other character is dropped
             // unless it matches the class, so '7' and '.' are kept and 'q' is discarded.
             if (!Char.IsControl(e.KeyChar))
-                if (!Regex.IsMatch(e.KeyChar.ToString(), "[0-9A-Fa-fxX./()-:]"))
+                if (!Regex.IsMatch(e.KeyChar.ToString(), "[0-9A-Fa-fxX./():-]"))
                     e.Handled = true;
         }
 
