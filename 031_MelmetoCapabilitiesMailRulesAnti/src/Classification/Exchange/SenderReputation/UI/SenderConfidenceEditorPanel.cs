@@ -204,7 +204,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             base.ConfigurationFromUI();
 
             SenderConfidenceSettings.OpenProxyDetectionEnabled = cbPerformOpenProxyTest.Checked;
-            SenderConfidenceSettings.ProxyServerType = (string)((ListViewItem)cbProxyType.SelectedItem).Tag;
+            if (cbProxyType.SelectedItem != null) SenderConfidenceSettings.ProxyServerType = (string)((ListViewItem)cbProxyType.SelectedItem).Tag;
             SenderConfidenceSettings.ProxyServerName = proxyServerNameEditor.Text;
             SenderConfidenceSettings.ProxyServerPort = iiProxyServerPort.Value;
 
