@@ -43,8 +43,9 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Greyli
                 // entry untouched.
                 Hash = tempHash;
                 TimeStamp = tempTime;
+                return true;
             }
-            return true;
+            return false;
         }
 
         public override string ToString()
