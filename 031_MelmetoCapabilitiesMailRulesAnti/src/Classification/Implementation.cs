@@ -59,8 +59,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
 				// it open. An Error state is then shown with the operation's text, and any
 				// exception is shown through ExceptionMessageBox instead.
 				PowershellHelper.Unmonitor(Feature);
-				PowershellHelper.Load(Feature, operation);
-				PowershellHelper.Monitor(Feature);
+				try
+				{
+					PowershellHelper.Load(Feature, operation);
+				}
+				finally
+				{
+					PowershellHelper.Monitor(Feature);
+				}
 				if (!operation.IsComplete)
 				{
 					operation.SetComplete();
