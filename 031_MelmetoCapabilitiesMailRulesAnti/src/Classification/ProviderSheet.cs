@@ -71,8 +71,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification
                 // The calls run in a fixed order: stop monitoring, load into the operation, then
                 // resume monitoring.
                 PowershellHelper.Unmonitor(Owner);
-                PowershellHelper.Load(Owner, operation);
-                PowershellHelper.Monitor(Owner);
+                try
+                {
+                    PowershellHelper.Load(Owner, operation);
+                }
+                finally
+                {
+                    PowershellHelper.Monitor(Owner);
+                }
 
                 // The operation is completed only if Load has not already completed it, so it is
                 // never set complete twice.
