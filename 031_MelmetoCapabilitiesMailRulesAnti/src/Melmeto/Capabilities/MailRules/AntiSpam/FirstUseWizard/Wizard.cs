@@ -358,7 +358,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.FirstUseWizard
                             // several are flagged, the last one wins.
                             foreach (AcceptedDomain domain in this.AutoWhiteListFilter.AcceptedDomains)
                             {
-                                if (!string.IsNullOrEmpty(administratorDomain) && domain.Name.Equals(administratorDomain))
+                                if (!string.IsNullOrEmpty(administratorDomain) && domain.Name.Equals(administratorDomain, StringComparison.OrdinalIgnoreCase))
                                 {
                                     domainSelected = true;
                                 }
@@ -404,6 +404,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.FirstUseWizard
                     catch (Exception ex)
                     {
                         ExceptionMessageBox.Show(ex);
+                        e.Cancel = true;
                     }
                     finally
                     {
