@@ -376,6 +376,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                     }
                 }
             }
+            else if (operation != null)
+            {
+                operation.SetComplete();
+            }
         }
 
         /// <summary>
