@@ -232,12 +232,18 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam
                 Operation op = new Operation();
                 try
                 {
-                    // Monitoring is stopped before the load and resumed after it. An exception
-                    // from any of the three calls skips those after it and is shown in the
+                    // Monitoring is stopped before the load and resumed after it, even when the
+                    // load throws. An exception from any of the three calls is shown in the
                     // exception dialog.
                     PowershellHelper.Unmonitor(feature);
-                    PowershellHelper.Load(feature, op);
-                    PowershellHelper.Monitor(feature);
+                    try
+                    {
+                        PowershellHelper.Load(feature, op);
+                    }
+                    finally
+                    {
+                        PowershellHelper.Monitor(feature);
+                    }
 
                     // Completes the operation if the load left it open, then checks it for failure
                     // and shows the full details when it failed.
