@@ -52,6 +52,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
         /// is checked again only after a teardown.
         /// </summary>
         private IEnumerable<ClassificationProvider> classificationProviders;
+        /// <summary>
+        /// Guards building, closing and clearing of classificationProviders.
+        /// </summary>
+        private readonly object providersLock = new object();
 
         #endregion Fields
         #region Constructor
@@ -90,6 +94,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
         {
             get
             {
+                lock (providersLock)
+                {
                 try
                 {
                     if (classificationProviders == null)
@@ -128,12 +134,18 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                                                 providerInfo = selfInitialization.Info(string.Format("Classification: {0}", p.Title));
                                             }
 
-                                            // If Initialize throws, the catch below runs and the
-                                            // cache is never assigned. The next access then
-                                            // rebuilds the whole list and initializes the earlier
-                                            // providers a second time.
+                                            // A provider whose Initialize throws is logged and
+                                            // left out of the list.
                                             providers.Add(p);
-                                            p.OnTransportAgentEvent(TransportEvent.Initialize, null, null, null, providerInfo);
+                                            try
+                                            {
+                                                p.OnTransportAgentEvent(TransportEvent.Initialize, null, null, null, providerInfo);
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                                Connectors.MailRules.Log.LogError(ex, "Initializing Classification provider.");
+                                                providers.Remove(p);
+                                            }
                                         }
                                     }
                                 }
@@ -154,8 +166,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                             selfInitialization.SetComplete();
                         }
 
-                        // The list is stored only after every provider has initialized, so a
-                        // half-built list is never cached.
+                        // The list is stored only after every provider has been initialized or
+                        // left out, so a half-built list is never cached.
                         classificationProviders = providers;
                     }
 
@@ -165,6 +177,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                 {
                     Connectors.MailRules.Log.LogError(e, "Getting Classification providers.");
                     return null;
+                }
                 }
 
 
@@ -222,6 +235,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                 selfInitialization = pipeline.OperationMaster.CreateNew("Smtp Transport Factory Terminate");
             }
 
+            lock (providersLock)
+            {
             //release resources
             if (classificationProviders != null)
             {
@@ -243,6 +258,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
             if (selfInitialization != null && selfInitialization.CurrentState != Operation.State.Complete)
             {
                 selfInitialization.SetComplete();
+            }
+
             }
 
             //call base
@@ -301,6 +318,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
             {
                 selfInitialization = pipeline.OperationMaster.CreateNew("Configuration change detected. Transport Factory.");
             }
+            lock (providersLock)
+            {
             //release resources
             if (classificationProviders != null)
             {
@@ -321,6 +340,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Transport
                 selfInitialization.SetComplete();
             }
             classificationProviders = null;
+            }
         }
         #endregion Methods
 
