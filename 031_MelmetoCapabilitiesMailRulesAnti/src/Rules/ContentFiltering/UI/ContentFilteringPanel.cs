@@ -140,7 +140,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFilterin
 
         private void cbMoveToNextRule_CheckedChanged(object sender, EventArgs e)
         {
-            if (loading)
+            if (loading || !cbMoveToNextRule.Checked)
                 return;
 
             // The flag is raised around the write so any change events it triggers are ignored.
@@ -151,7 +151,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.ContentFilterin
 
         private void cbProcessNoMoreRules_CheckedChanged(object sender, EventArgs e)
         {
-            if (loading)
+            if (loading || !cbProcessNoMoreRules.Checked)
                 return;
 
             loading = true;
