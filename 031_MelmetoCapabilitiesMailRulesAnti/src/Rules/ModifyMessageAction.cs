@@ -173,12 +173,12 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         }
 
         /// <summary>
-        /// Only the ReplaceSubject bit is added here. ApplyAction and ValidateReplaceSubject act on
+        /// Both the AlterSubject and ReplaceSubject bits are added here. ApplyAction and ValidateReplaceSubject act on
         /// the replacement only when AlterSubject is also set.
         /// </summary>
         public void ConfigureReplaceSubjectAction(String subject)
         {
-            TypedSettings.ModificationType |= ModificationType.ReplaceSubject;
+            TypedSettings.ModificationType |= ModificationType.AlterSubject | ModificationType.ReplaceSubject;
             TypedSettings.ReplaceSubject = subject;
         }
 
