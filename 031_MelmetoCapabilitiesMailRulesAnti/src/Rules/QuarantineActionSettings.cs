@@ -63,13 +63,19 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         public String QuarantineAddress
         {
             // The getter reads from the content filter rather than the property bag, so it
-            // reflects the filter's current mailbox.
-            get { return ContentFilter.ActionSettings.QuarantineMailbox; }
+            // reflects the filter's current mailbox; without a filter it reads the property bag.
+            get
+            {
+                ContentFilter filter = ContentFilter;
+                return filter != null ? filter.ActionSettings.QuarantineMailbox : (String)base.Properties[PropertyNames.QuarantineAddress].Value;
+            }
             set
             {
-                ContentFilter.ActionSettings.QuarantineMailbox = value;
-                // The setter writes to both the filter and this object's property, keeping the
-                // stored value in step with the filter.
+                ContentFilter filter = ContentFilter;
+                if (filter != null)
+                    filter.ActionSettings.QuarantineMailbox = value;
+                // The setter writes to the filter, when there is one, and to this object's
+                // property, keeping the stored value in step with the filter.
                 base.Properties[PropertyNames.QuarantineAddress].Value = value;
             }
         }
