@@ -113,17 +113,21 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
                     // the field is null.
                     accountsList = new PPEObjectCollection();
 
-                    foreach(CFTypes.BypassedRecipient recipient in ContentFilterProvider.BypassSettings.BypassedRecipients)
-                        AddRecord(recipient.Record);
+                    if (ContentFilterProvider != null)
+                        foreach(CFTypes.BypassedRecipient recipient in ContentFilterProvider.BypassSettings.BypassedRecipients)
+                            AddRecord(recipient.Record);
 
-                    foreach (IPBTypes.IPBlockListExceptionAddress address in IPBlockListProviderFilterProvider.Exceptions)
-                        AddRecord(address.Record);
+                    if (IPBlockListProviderFilterProvider != null)
+                        foreach (IPBTypes.IPBlockListExceptionAddress address in IPBlockListProviderFilterProvider.Exceptions)
+                            AddRecord(address.Record);
 
-                    foreach (SIDTypes.ExcludedRecipient recipient in SenderIdFilterProvider.BypassedAddressesSettings.BypassedRecipients)
-                        AddRecord(recipient.Record);
+                    if (SenderIdFilterProvider != null)
+                        foreach (SIDTypes.ExcludedRecipient recipient in SenderIdFilterProvider.BypassedAddressesSettings.BypassedRecipients)
+                            AddRecord(recipient.Record);
 
-                    foreach (CTTypes.CommtouchBypassedRecipient recipient in CommtouchFilterProvider.CommtouchExclusionSettings.RecipientList)
-                        AddRecord(recipient.Record);
+                    if (CommtouchFilterProvider != null)
+                        foreach (CTTypes.CommtouchBypassedRecipient recipient in CommtouchFilterProvider.CommtouchExclusionSettings.RecipientList)
+                            AddRecord(recipient.Record);
                 }
 
                 return accountsList;
@@ -221,10 +225,14 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
         /// </summary>
         internal void RemoveRecord(string address)
         {
-            RemoveRecord<CFTypes.BypassedRecipient>(ContentFilterProvider.BypassSettings.BypassedRecipients, address);
-            RemoveRecord<IPBTypes.IPBlockListExceptionAddress>(IPBlockListProviderFilterProvider.Exceptions, address);
-            RemoveRecord<SIDTypes.ExcludedRecipient>(SenderIdFilterProvider.BypassedAddressesSettings.BypassedRecipients, address);
-            RemoveRecord<CTTypes.CommtouchBypassedRecipient>(CommtouchFilterProvider.CommtouchExclusionSettings.RecipientList, address);
+            if (ContentFilterProvider != null)
+                RemoveRecord<CFTypes.BypassedRecipient>(ContentFilterProvider.BypassSettings.BypassedRecipients, address);
+            if (IPBlockListProviderFilterProvider != null)
+                RemoveRecord<IPBTypes.IPBlockListExceptionAddress>(IPBlockListProviderFilterProvider.Exceptions, address);
+            if (SenderIdFilterProvider != null)
+                RemoveRecord<SIDTypes.ExcludedRecipient>(SenderIdFilterProvider.BypassedAddressesSettings.BypassedRecipients, address);
+            if (CommtouchFilterProvider != null)
+                RemoveRecord<CTTypes.CommtouchBypassedRecipient>(CommtouchFilterProvider.CommtouchExclusionSettings.RecipientList, address);
         }
 
         internal void AddRecord<T>(PolicyProcessingEngine.PPEObjectCollection<T> collection, string recordToAdd) where T : DataRecord, new()
@@ -362,13 +370,13 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
 
                             break;
                         }
-
-                        if (operationInfo != null)
-                            operationInfo.Info(string.Format("Recipient '{0}' is NOT on the list", recipient.Address.ToString()));
-
-                        if (recipientFound)
-                            break;
                     }
+
+                    if (!recipientFound && operationInfo != null)
+                        operationInfo.Info(string.Format("Recipient '{0}' is NOT on the list", recipient.Address.ToString()));
+
+                    if (recipientFound)
+                        break;
                 }
 
                 // One matching recipient is enough: the whole message, other recipients included,
