@@ -704,6 +704,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             return list != null && rowHandle >= 0 && rowHandle < list.Count ? list[rowHandle] : null;
         }
 
+        /// <summary>The row handle of a data-source row: the rows show in list order, so it is the list index.</summary>
+        public int GetRowHandle(int dataSourceIndex) { return dataSourceIndex; }
+
         /// <summary>Reloads the rows from the data source (a plain list tells the grid of no change) and repaints.</summary>
         public void RefreshData()
         {

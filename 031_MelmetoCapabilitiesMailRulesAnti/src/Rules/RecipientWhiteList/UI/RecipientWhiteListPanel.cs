@@ -187,7 +187,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
                         {
                             if (existitemAccount.Record.Equals(item.Record, StringComparison.OrdinalIgnoreCase))
                             {
-                                gvList.FocusedRowHandle = TypedOwner.AccountsList.IndexOf(existitemAccount);
+                                gvList.FocusedRowHandle = gvList.GetRowHandle(TypedOwner.AccountsList.IndexOf(existitemAccount));
                                 proceedToAdd = false;
                                 break;
                             }
