@@ -314,6 +314,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
 			// make sure the underlying lists know we are about to update them
 			this.isUpdating = true;
 
+			PPEObjectCollection<SenderListAccount> cachedAccounts = this.Accounts;
+
 			switch (account.AddressType)
 			{
 				case AddressType.EmailAddress:
@@ -327,8 +329,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
 					break;
 			}
 
-			// now we can update the cached list (regenerating it from the correct source)
-			this.Accounts.Add(account);
+			// now we can update the cached list (built before the settings were changed)
+			cachedAccounts.Add(account);
 
 			// changes to the underlying lists are complete
 			this.isUpdating = false;
