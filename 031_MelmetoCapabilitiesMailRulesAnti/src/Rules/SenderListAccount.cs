@@ -108,7 +108,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
             // Address starts empty and is checked by ValidateProperty on change; AddressType has
             // no validator.
             DefineProperty(PropertyNames.Address, typeof(string), string.Empty, ValidateProperty);
-            DefineProperty(PropertyNames.AddressType, typeof(AddressType), string.Empty);
+            DefineProperty(PropertyNames.AddressType, typeof(AddressType), default(AddressType));
         }
 
         /// <summary>
@@ -435,7 +435,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
                 && other.AddressType == AddressType)
                 return 0;
 
-            return -1;
+            var result = string.Compare(Address, other.Address, StringComparison.OrdinalIgnoreCase);
+            return result != 0 ? result : AddressType.CompareTo(other.AddressType);
         }
 
         #endregion Properties...
