@@ -216,7 +216,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderWhiteList
                         {
                             if (account1.CompareTo(account) == 0)
                             {
-                                gvList.FocusedRowHandle = TypedOwner.Accounts.IndexOf(account1);
+                                gvList.FocusedRowHandle = gvList.GetRowHandle(TypedOwner.Accounts.IndexOf(account1));
                                 add = false;
                                 break;
                             }
