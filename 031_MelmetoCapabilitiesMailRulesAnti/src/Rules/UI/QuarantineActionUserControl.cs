@@ -129,6 +129,10 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && this.ActionSettings != null && this.ActionSettings.ContentFilter != null)
+            {
+                this.ActionSettings.ContentFilter.ActionSettings.PPEObjectContentChanged -= new PPEObject.PPEObjectContentChangedEventHandler(ActionSettings_PPEObjectContentChanged);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
