@@ -459,6 +459,13 @@ namespace Melmeto.IO
                     this.AppendConvertedBytes(count);
                     available += count;
                 }
+                else if (!m_ReadComplete)
+                {
+                    // End of input: a zero count flushes whatever the decoder and encoder still hold.
+                    var count = m_Converter.Convert(originalContent, 0);
+                    this.AppendConvertedBytes(count);
+                    available += count;
+                }
 
                 // A zero-byte read marks end of input, after which the inner stream is never read
                 // again.
@@ -547,6 +554,11 @@ namespace Melmeto.IO
             {
                 var list = this.ConvertedContent[listIndex];
                 var listCopyCount = Math.Min(list.Count - listPosition, count);
+                if (listCopyCount < 0)
+                {
+                    break;
+                }
+
                 list.CopyTo(listPosition, buffer, offset, listCopyCount);
                 offset += listCopyCount;
                 bytesRead += listCopyCount;
@@ -625,12 +637,13 @@ namespace Melmeto.IO
             public int Convert(byte[] originalBuffer, int originalCount)
             {
                 var encoded = 0;
-                var characterCount = m_DecodeOriginalStream.GetChars(originalBuffer, 0, originalCount, m_DecodeOriginalCharacters, 0);
-                if (characterCount > 0)
+                var flush = originalCount == 0;
+                var characterCount = m_DecodeOriginalStream.GetChars(originalBuffer, 0, originalCount, m_DecodeOriginalCharacters, 0, flush);
+                if (characterCount > 0 || flush)
                 {
-                    // flush is false so the encoder keeps state, such as pending surrogate halves,
-                    // between blocks.
-                    encoded = m_EncodeTargetStream.GetBytes(m_DecodeOriginalCharacters, 0, characterCount, m_EncodeTargetBytes, 0, false);
+                    // flush is false until the end of input so the encoder keeps state, such as
+                    // pending surrogate halves, between blocks.
+                    encoded = m_EncodeTargetStream.GetBytes(m_DecodeOriginalCharacters, 0, characterCount, m_EncodeTargetBytes, 0, flush);
                 }
 
                 return encoded;
