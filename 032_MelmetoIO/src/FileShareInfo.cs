@@ -215,9 +215,9 @@ namespace Melmeto.IO
                 throw new ArgumentNullException("shareSecurity");
             }
 
-            // Level 2 information is read but cast to the level 502 layout, whose leading fields
-            // are shared, before writing back.
-            using (var buffer = GetShareInfo())
+            // Level 502 information is read so every field of the level 502 layout is written
+            // back.
+            using (var buffer = GetShareInfo(ShareInfoLevel.Level502))
             {
                 var binaryForm = shareSecurity.GetSecurityDescriptorBinaryForm();
                 var binaryFormHandle = Marshal.AllocCoTaskMem(binaryForm.Length);
