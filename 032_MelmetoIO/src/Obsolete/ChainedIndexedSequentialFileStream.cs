@@ -97,8 +97,18 @@ namespace Melmeto.IO.Obsolete
                 if (RetentionEnforced != null)
                     RetentionEnforced(this, new RetentionEnforcedArgs<TRec>(itemExpired));
 
-                itemExpired.Close();
-                itemExpired.Delete();
+                itemExpired.Lock.AcquireWriterLock(Timeout.Infinite);
+                try
+                {
+                    itemExpired.Close();
+                    itemExpired.Delete();
+                }
+                finally
+                {
+                    itemExpired.Lock.ReleaseWriterLock();
+                }
+                // Dispose takes the writer lock itself and lets go of every hold the thread has
+                // (ReleaseLock), so it runs after the lock above is released.
                 itemExpired.Dispose();
             }
         }
