@@ -216,7 +216,7 @@ namespace Melmeto.IO.Obsolete
         {
             get
             {
-                var stream = GetFirstStream(false);
+                var stream = GetLastStream(false);
                 try
                 {
                     return stream.Modified;
