@@ -37,8 +37,17 @@ namespace Melmeto.IO.Obsolete
 
         public static FileStreamPair Open(string strIndexPath, FileMode mode, FileAccess access, FileShare share)
         {
-            return new FileStreamPair(File.Open(strIndexPath, mode, access, share),
-                                      File.Open(Path.ChangeExtension(strIndexPath, @"dat"), mode, access, share));
+            var stmIndex = File.Open(strIndexPath, mode, access, share);
+            try
+            {
+                return new FileStreamPair(stmIndex,
+                                          File.Open(Path.ChangeExtension(strIndexPath, @"dat"), mode, access, share));
+            }
+            catch
+            {
+                stmIndex.Dispose();
+                throw;
+            }
         }
 
         public override void Delete()
