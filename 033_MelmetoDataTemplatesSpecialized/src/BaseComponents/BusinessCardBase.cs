@@ -552,7 +552,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 		{
 			// The hue is turned half-way round the colour wheel and scaled to a 0–1 fraction. For
 			// example, a hue of 270 gives (270 + 180) % 360 = 90, and 90 / 360 = 0.25.
-			ColorModel.SetHue(Logo.ColorSwatch[0], (Logo.ColorSwatch[0].GetHue() + 180d) % 360d / 360d);
+			Swatch.Colors[0].ColorGetter = getColor => ColorModel.SetHue(Logo.ColorSwatch[0], (Logo.ColorSwatch[0].GetHue() + 180d) % 360d / 360d);
 			// The background (index 1) is the text colour (index 0) at brightness 0.98, a very
 			// light tint of it.
 			Swatch.Colors[1].ColorGetter = getColor => ColorModel.SetBrightness(getColor.Swatch[0], 0.98);
