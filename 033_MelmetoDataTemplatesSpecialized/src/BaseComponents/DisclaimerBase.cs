@@ -540,7 +540,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 			get
 			{
 				DesignVariantCollection dvc = new DesignVariantCollection();
-				dvc.IterateProperty<DisclaimerBase>(this, Part.Designer, "ShowRegisteredDetails", new object[] { true, false }, new[] { "Show details", "Hide details" }, "Registered details");
+				dvc.IterateProperty<DisclaimerBase>(this, Part.Designer, "ShowRegisteredDetails", Enum.GetValues(typeof(RegisteredDetailsPosition)), Common.EnumDescriptionAttribute.GetDescriptions(typeof(RegisteredDetailsPosition)), "Registered details");
 				// Adds one variant per DisclaimerType value under the 'Text' heading, labelled
 				// with the Description texts. Part.Designer is read without the null checks
 				// OnLayout makes, so a part must be set.
