@@ -80,7 +80,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
             if (CustomLayout) return;
 
             // Notifications are held while many asset properties change. The finally block resumes
-            // them and grows the grid even when an unsupported type throws, so notifications are
+            // them and grows the grid even when the layout throws, so notifications are
             // never left suspended.
             SuspendChangeNotifications();
             try
@@ -96,8 +96,9 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
                         break;
                     default:
                         // Reached by Sidebar, Elegant and Boxed, since only Plain and Classic have
-                        // footer layouts.
-                        throw new NotImplementedException("Missing letterhead footer type");
+                        // footer layouts; these fall back to the plain placement.
+                        LayoutPlain();
+                        break;
                 }
             }
             finally
