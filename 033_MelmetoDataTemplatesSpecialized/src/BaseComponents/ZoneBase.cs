@@ -128,7 +128,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
             // slot exists.
             if (part.Designer.CurrentAssets != null)
             {
-                ImportAssets(part.Designer.CurrentAssets);
+                ((ICanHandleCorporateAssets)this).ImportAssets(part.Designer.CurrentAssets);
             }
 
             // Each rebuild resets the three styles to new FragmentStyle instances.
