@@ -571,7 +571,7 @@ namespace Melmeto.Common.Spelling
                 // The entered text is split on spaces. Each piece is added and selected only if an
                 // equal item is not already in the list. Example: if the list holds "cat",
                 // entering "cat dog" adds and selects only "dog".
-                string[] words = enteredWord.Split(char.Parse(" "));
+                string[] words = enteredWord.Split(new[] { char.Parse(" ") }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string word in words)
                 {
                     if (userWordListBox.Items.IndexOf(word) < 0)
