@@ -67,10 +67,11 @@ namespace Melmeto.Common.UI.RichTextEditor
         {
             if (this.editor != null)
             {
-                // Options start empty, and only the case checkbox adds a flag.
+                // Options start empty, and the case and whole-word checkboxes add flags.
                 FindOptions findOptions = FindOptions.None;
 
                 if (this.caseCheckbox.Checked) findOptions |= FindOptions.MatchCase;
+                if (this.wholeWordCheckbox.Checked) findOptions |= FindOptions.MatchWholeWord;
 
                 // Clamp to the range 0 to Text.Length, since the editor text may have shrunk since
                 // the last search.
@@ -288,6 +289,7 @@ namespace Melmeto.Common.UI.RichTextEditor
                 FindOptions findOptions = FindOptions.None;
 
                 if (this.caseCheckbox.Checked) findOptions |= FindOptions.MatchCase;
+                if (this.wholeWordCheckbox.Checked) findOptions |= FindOptions.MatchWholeWord;
 
                 this.startFrom = Math.Max(0, this.startFrom);
                 this.startFrom = Math.Min(this.startFrom, this.editor.Text.Length);
@@ -317,12 +319,13 @@ namespace Melmeto.Common.UI.RichTextEditor
                 FindOptions findOptions = FindOptions.None;
 
                 if (this.caseCheckbox.Checked) findOptions |= FindOptions.MatchCase;
+                if (this.wholeWordCheckbox.Checked) findOptions |= FindOptions.MatchWholeWord;
 
                 // Step back over the match that Find Next just passed so the same match is found
                 // again and replaced. For example, "abc" found at 10 leaves startFrom at 13, and
-                // this resets it to 10. This happens only when startFrom exceeds the search
+                // this resets it to 10. This happens only when startFrom reaches the search
                 // length.
-                if (this.startFrom > this.searchTextBox.Text.Length)
+                if (this.startFrom >= this.searchTextBox.Text.Length)
                 {
                     this.startFrom -= this.searchTextBox.Text.Length;
                 }
@@ -356,6 +359,7 @@ namespace Melmeto.Common.UI.RichTextEditor
                 FindOptions findOptions = FindOptions.None;
 
                 if (this.caseCheckbox.Checked) findOptions |= FindOptions.MatchCase;
+                if (this.wholeWordCheckbox.Checked) findOptions |= FindOptions.MatchWholeWord;
 
                 // Replace All always scans the whole text, whatever position earlier clicks
                 // reached.
