@@ -191,9 +191,10 @@ namespace Melmeto.Common.UI.RichTextEditor
             // not a valid image, shows a message box.
             try
             {
-                Image image = Image.FromFile(fileName);
-
-                InsertImage(image);
+                using (Image image = Image.FromFile(fileName))
+                {
+                    InsertImage(image);
+                }
             }
             catch (FileNotFoundException)
             {
@@ -385,7 +386,7 @@ namespace Melmeto.Common.UI.RichTextEditor
 
                 case Keys.Tab:
                     // Tab is inserted here as a literal character, with any held modifier.
-                    Selection.Text = "\t";
+                    if (!ReadOnly) Selection.Text = "\t";
                     break;
 
                 case Keys.Back:
@@ -769,10 +770,10 @@ namespace Melmeto.Common.UI.RichTextEditor
                         break;
 
                     case Command.ToggleSubscript: // toggle subscript text
-                        // Moves the baseline down by half the font size on every call rather than
-                        // switching it off. With a FontSize of 240 each press shifts it by 120.
+                        // Moves the baseline down by half the font size, or back to 0 when it is
+                        // already below 0. With a FontSize of 240 a press shifts it by 120.
                         // GetCommandState reads only the sign of the baseline.
-                        Selection.Baseline = Selection.Baseline - (Selection.FontSize / 2);
+                        Selection.Baseline = Selection.Baseline < 0 ? 0 : Selection.Baseline - (Selection.FontSize / 2);
                         ReplicateSelectionFormatting(command);
                         break;
 
@@ -836,6 +837,7 @@ namespace Melmeto.Common.UI.RichTextEditor
                         // Needs a boxed float as well. Convert.ToInt32 rounds halves to the even
                         // integer, so 100.5 becomes 100 and 101.5 becomes 102.
                         ZoomFactor = Convert.ToInt32((float)argument);
+                        OnZoomRateChanged(EventArgs.Empty);
                         break;
                 }
 
