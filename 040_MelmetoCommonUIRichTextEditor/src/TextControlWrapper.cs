@@ -18,6 +18,15 @@ namespace Melmeto.Common.UI.RichTextEditor
 			_shadow.CreateControl();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && _shadow != null)
+			{
+				_shadow.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		public new System.Windows.Forms.BorderStyle BorderStyle
 		{
 			get
@@ -442,9 +451,10 @@ namespace Melmeto.Common.UI.RichTextEditor
 			{
 				foreach (ApplicationField field in ApplicationFields)
 				{
-					// The cast assumes that every field's parameter refers to a
-					// ReplaceableFragment. Any other kind of fragment would make this access null.
+					// Fields whose parameter refers to anything other than a ReplaceableFragment
+					// are skipped.
 					if (IsFieldInSelection(field) &&
+                        RtfPart.Fragments[field.Parameters[0]] is ReplaceableFragment &&
                         (RtfPart.Fragments[field.Parameters[0]] as ReplaceableFragment).IsStyleable)
 					{
 						SetFieldFormatFromSelection(field, command);
@@ -601,10 +611,17 @@ namespace Melmeto.Common.UI.RichTextEditor
 			Selection.Text = sReplace;
 
 			// When a replacement starts at position 0 and exactly one field is left, that field is
-			// cleared from the collection.
+			// cleared from the collection if it was opened for overwriting.
 			if (Selection.Start == 0 && ApplicationFields.Count == 1)
 			{
-				ApplicationFields.Clear(false);
+				foreach (ApplicationField field in ApplicationFields)
+				{
+					if (field.Editable)
+					{
+						ApplicationFields.Clear(false);
+					}
+					break;
+				}
 			}
 		}
 
@@ -674,9 +691,12 @@ namespace Melmeto.Common.UI.RichTextEditor
 
 		public void Paste()
 		{
-			// The selection is cleared first, with any partly selected fields widened and removed,
+			// A non-empty selection is cleared first, with any partly selected fields widened and removed,
 			// so the paste never lands inside a field.
-			ReplaceSelectedRangeWith(String.Empty);
+			if (Selection.Length > 0)
+			{
+				ReplaceSelectedRangeWith(String.Empty);
+			}
 			base.Paste();
 		}
 
