@@ -203,9 +203,18 @@ namespace Melmeto.Connectors.OutlookSettings
             try
             {
                 byte[] bytes = new byte[size];
-                // A single Read call may return fewer than size bytes, and its return value is not
-                // checked.
-                stream.Read(bytes, 0, size);
+                // A single Read call may return fewer than size bytes, so reading repeats until all
+                // size bytes have arrived.
+                int offset = 0;
+                while (offset < size)
+                {
+                    int read = stream.Read(bytes, offset, size - offset);
+                    if (read <= 0)
+                    {
+                        throw new System.IO.EndOfStreamException();
+                    }
+                    offset += read;
+                }
                 System.IO.File.WriteAllBytes(tempFile, bytes);
                 ItemMoniker moniker = new ItemMoniker();
                 moniker.Location = tempFile;
