@@ -16,7 +16,7 @@ namespace Melmeto.Connectors.OutlookSettings.Disclaimers
     {
       base.DefineProperties();
       // Defaults to both Outlook and Outlook Web Access; the value is a flags combination.
-      DefineProperty(PropertyNames.DeploymentMode,typeof(DeploymentMode),Signatures.DeploymentMode.Outlook|Signatures.DeploymentMode.OWA,null);
+      DefineProperty(PropertyNames.DeploymentMode,typeof(Signatures.DeploymentMode),Signatures.DeploymentMode.Outlook|Signatures.DeploymentMode.OWA,null);
     }
 
     public Signatures.DeploymentMode DeploymentMode
