@@ -460,7 +460,9 @@ namespace Melmeto.Connectors.OutlookSettings
 
             request.Credentials = CredentialCache.DefaultCredentials;
 
-            WebResponse response = request.GetResponse();
+            using (WebResponse response = request.GetResponse())
+            {
+            }
         }
 
         /// <summary>
