@@ -221,6 +221,11 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy
                         this.OriginalOutlookUser.Dispose();
                     }
 
+                    if (OutputOutlookUser != null)
+                    {
+                        this.OutputOutlookUser.Dispose();
+                    }
+
                     if (PipelineOutput != null)
                     {
                         this.PipelineOutput.Dispose();
