@@ -27,9 +27,13 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Actions
 
             IPPEFeatureConfiguration configuration = Owner.Configuration;
 
-            // The value is read with an unchecked cast. A null pipeline, before any run, throws on
-            // the loop below.
+            // The value is read with an unchecked cast. A null pipeline, before any run, leaves
+            // nothing to copy.
             Melmeto.PolicyProcessingEngine.Pipeline.TestingPipeline pipeline = (Melmeto.PolicyProcessingEngine.Pipeline.TestingPipeline)configuration.Output[TestPolicyConfiguration.PropertyNames.outputPropertyPipelineOutput];
+            if (pipeline == null)
+            {
+                return;
+            }
 
             StringBuilder sb = new StringBuilder();
             // Items are joined with Environment.NewLine and no trailing separator. For example,
