@@ -268,15 +268,15 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.FlowDiagram
                         }
                     }
 
-                    // index advances by one for each recognised element type, so it stays equal to
-                    // rowIndex. An element of any other type leaves index behind, and every later
-                    // row then reads an earlier element.
+                    // index advances by one for each recognised element type. Each row reads the
+                    // element at rowIndex, so an element of any other type leaves its row empty
+                    // without shifting later rows.
                     int index = 0;
                     List<PipelineElement> policyAuditTrail = auditItem.PolicyAuditTrail;
 
                     for (int rowIndex = 0; rowIndex < policyAuditTrail.Count; rowIndex++)
                     {
-                        PipelineElement pipelineElement = policyAuditTrail[index];
+                        PipelineElement pipelineElement = policyAuditTrail[rowIndex];
 
                         // Row rowIndex exists because CreatePlaceholders made
                         // max(PolicyAuditTrail.Count, 1) rows for this item.
