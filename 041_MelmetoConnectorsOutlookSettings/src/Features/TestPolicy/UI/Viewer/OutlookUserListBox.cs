@@ -548,7 +548,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
             Color backColor = this.BackColor;
             if (selected)
             {
-                backColor = SelectionColor;
+                backColor = Focused ? SelectionColor : InactiveSelectionColor;
             }
 
             // create the shared elements
@@ -681,13 +681,15 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
         // Draws the name of an item.
         private void DrawElementTitle(Graphics g, string text, Rectangle rect)
         {
-            StringFormat format = new StringFormat();
-            format.Alignment = StringAlignment.Near;
-            format.LineAlignment = StringAlignment.Center;
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.FormatFlags = StringFormatFlags.NoWrap;
-            using (SolidBrush brush = new SolidBrush(this.ForeColor))
-                g.DrawString(text, Font, brush, rect, format);
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Near;
+                format.LineAlignment = StringAlignment.Center;
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.FormatFlags = StringFormatFlags.NoWrap;
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                    g.DrawString(text, Font, brush, rect, format);
+            }
         }
 
         // Draws the size text of a signature.
@@ -696,14 +698,16 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
             // Text that is far too wide is skipped rather than shown trimmed.
             if (g.MeasureString(text, Font).Width > rect.Width + 20) return;
 
-            StringFormat format = new StringFormat();
-            format.Alignment = StringAlignment.Far;
-            format.LineAlignment = StringAlignment.Center;
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.FitBlackBox;
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Far;
+                format.LineAlignment = StringAlignment.Center;
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.FitBlackBox;
 
-            using (SolidBrush brush = new SolidBrush(this.ForeColor))
-                g.DrawString(text, this.Font, brush, rect, format);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                    g.DrawString(text, this.Font, brush, rect, format);
+            }
         }
 
         private void DrawElementFlags(Graphics g, Image flag, Rectangle flagRegion)
@@ -716,14 +720,17 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
         // Draws the text of a header row.
         private void DrawHeaderText(Graphics g, string text, Rectangle headerRect, bool selected)
         {
-            StringFormat format = new StringFormat();
-            format.Alignment = StringAlignment.Near;
-            format.LineAlignment = StringAlignment.Center;
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.FormatFlags = StringFormatFlags.NoWrap;
-            // A selected header uses ForeColor to contrast with the selection background.
-            using (SolidBrush brush = new SolidBrush(selected ? this.ForeColor : this.HeaderTextColor))
-                g.DrawString(text, new Font(Font, FontStyle.Bold), brush, headerRect, format);
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = StringAlignment.Near;
+                format.LineAlignment = StringAlignment.Center;
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.FormatFlags = StringFormatFlags.NoWrap;
+                // A selected header uses ForeColor to contrast with the selection background.
+                using (SolidBrush brush = new SolidBrush(selected ? this.ForeColor : this.HeaderTextColor))
+                using (Font headerFont = new Font(Font, FontStyle.Bold))
+                    g.DrawString(text, headerFont, brush, headerRect, format);
+            }
         }
         #endregion
         #endregion
