@@ -29,6 +29,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
         private SuperTooltip superTooltip;
         private ConsoleActionList m_ActionList = new ConsoleActionList();
         private Dictionary<string, Control> m_PropertyMap = new Dictionary<string, Control>();
+        private Dictionary<SignatureTooltipProvider, SignatureTooltipInfo> m_TooltipProviders = new Dictionary<SignatureTooltipProvider, SignatureTooltipInfo>();
 
         #region Constructors
 
@@ -83,6 +84,7 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
             // headers and items are added.
             signatureListBox.BeginUpdate();
             signatureListBox.Items.Clear();
+            ClearTooltipProviders();
 
             // The cast picks the Signature overload, since a bare null would be ambiguous between
             // the three. This empties the detail side before the list is refilled.
@@ -139,7 +141,20 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
         private void AddTooltipProvider(Signature signature)
         {
             SignatureTooltipProvider provider = new SignatureTooltipProvider(signatureListBox, signature);
-            superTooltip.SetSuperTooltip(provider, new SignatureTooltipInfo(signature, superTooltip));
+            SignatureTooltipInfo info = new SignatureTooltipInfo(signature, superTooltip);
+            superTooltip.SetSuperTooltip(provider, info);
+            m_TooltipProviders.Add(provider, info);
+        }
+
+        private void ClearTooltipProviders()
+        {
+            foreach (KeyValuePair<SignatureTooltipProvider, SignatureTooltipInfo> pair in m_TooltipProviders)
+            {
+                pair.Value.Detach(superTooltip);
+                superTooltip.SetSuperTooltip(pair.Key, null);
+                pair.Key.Dispose();
+            }
+            m_TooltipProviders.Clear();
         }
 
         private void LoadIcons()
@@ -189,6 +204,10 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
                 control = new EmptyContainer();
             }
 
+            while (splitContainer.Panel2.Controls.Count > 0)
+            {
+                splitContainer.Panel2.Controls[0].Dispose();
+            }
             splitContainer.Panel2.Controls.Clear();
 
             // The size is set before docking so the new control is laid out at the panel's current
@@ -459,6 +478,14 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
                     InitializeFromSignature();
                     ((SuperTooltip)sender).BeforeTooltipDisplay -= new SuperTooltipEventHandler(parentTooltip_BeforeTooltipDisplay);
                 }
+            }
+
+            /// <summary>
+            /// Stops listening to the shared tooltip.
+            /// </summary>
+            public void Detach(SuperTooltip parentTooltip)
+            {
+                parentTooltip.BeforeTooltipDisplay -= new SuperTooltipEventHandler(parentTooltip_BeforeTooltipDisplay);
             }
 
             /// <summary>
