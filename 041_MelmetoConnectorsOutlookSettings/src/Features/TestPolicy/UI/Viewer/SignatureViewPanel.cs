@@ -52,6 +52,9 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
                 // Each assignment calls LoadUI, but only the selected tab is filled, and only if
                 // its panel is still empty.
                 signature = value;
+                ClearPanel(htmlPreviewPanel);
+                ClearPanel(richTextPreviewPanel);
+                ClearPanel(plainTextPreviewPanel);
                 LoadUI();
             }
         }
@@ -71,7 +74,14 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
 
         #region Instance methods
 
-     
+        private static void ClearPanel(TabControlPanel panel)
+        {
+            while (panel.Controls.Count > 0)
+            {
+                panel.Controls[0].Dispose();
+            }
+        }
+
         private void LoadUI()
         {
             // With no tab selected, the HTML preview is shown first.
@@ -92,8 +102,8 @@ namespace Melmeto.Connectors.OutlookSettings.Features.TestPolicy.UI.Viewer
             try
             {
                 // A tab's preview is built once, the first time its panel is empty, and then
-                // reused. A Signature assigned later does not rebuild a tab that already has
-                // content.
+                // reused. Assigning a Signature empties every tab's panel, so each tab is
+                // rebuilt with the new content.
                 if (controlPanel.Controls.Count == 0)
                 {
                     if (selectedTab == htmlPreviewTab)
