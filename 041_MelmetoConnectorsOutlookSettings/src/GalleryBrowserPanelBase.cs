@@ -359,10 +359,14 @@ namespace Melmeto.Connectors.OutlookSettings
                 try
                 {
                     Configuration.GalleryProvider.Delete(entryToDelete);
-                    // The owner's moniker is cleared after a successful delete so the
-                    // configuration no longer points at a design that has gone; if Delete throws,
-                    // the moniker is left as it was.
-                    Configuration.Moniker = null;
+                    // The owner's moniker is cleared after a successful delete when it points at
+                    // the deleted design, so the configuration no longer points at a design that
+                    // has gone; if Delete throws, the moniker is left as it was.
+                    if (Configuration.Moniker != null
+                        && Configuration.Moniker.Location.Equals(moniker.Location))
+                    {
+                        Configuration.Moniker = null;
+                    }
                 }
                 catch (Exception ex)
                 {
