@@ -73,7 +73,7 @@ namespace Melmeto.Connectors.OutlookSettings
 
         private string ExtractExtension(Uri url)
         {
-            string sUrl = url.ToString();
+            string sUrl = url.Scheme == "cid" ? url.ToString() : url.AbsolutePath;
             if (url.Scheme == "cid")
             {
                 // For "cid:logo.png@host" the part after the last '@' is dropped so the dot search
@@ -90,13 +90,13 @@ namespace Melmeto.Connectors.OutlookSettings
             }
 
             int iDotPos = sUrl.LastIndexOf('.');
-            if (iDotPos == -1)
+            if (iDotPos == -1 || iDotPos < sUrl.LastIndexOf('/'))
             {
                 return string.Empty; //image URL with no extension
             }
 
-            // Everything after the last dot is taken, so a URL with a query string after the
-            // extension keeps that text in the extension.
+            // Everything after the last dot in the last path segment is taken; the host and any
+            // query string are not part of the path.
             return sUrl.Substring(iDotPos + 1);
         }
 
