@@ -126,16 +126,17 @@ namespace Melmeto.Connectors.OutlookSettings.Options
 		}
 
 		/// <summary>
-		/// Shared by all three font boxes. The picker opens only when the box's Tag already holds a
-		/// FontData. It edits a clone, so cancelling leaves the stored font untouched.
+		/// Shared by all three font boxes. The picker opens when the box's Tag holds a FontData or
+		/// nothing, starting from the default font when it holds nothing. It edits a clone, so
+		/// cancelling leaves the stored font untouched.
 		/// </summary>
 		private void txtNewMessageFont_ButtonClick(object sender, EventArgs e)
 		{
 			TextBoxX fontTextBox = sender as TextBoxX;
 			if (fontTextBox != null)
-				if (fontTextBox.Tag != null)
+				if (fontTextBox.Tag == null || fontTextBox.Tag is Melmeto.Common.FontData)
 				{
-					Melmeto.Common.FontData existing = fontTextBox.Tag as Melmeto.Common.FontData;
+					Melmeto.Common.FontData existing = (fontTextBox.Tag as Melmeto.Common.FontData) ?? Melmeto.Common.FontData.Default;
 					if (existing != null)
 						using (FontPickerForm fontPickerDialog = new FontPickerForm())
 						{
