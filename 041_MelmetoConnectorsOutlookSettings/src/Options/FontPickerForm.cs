@@ -77,6 +77,8 @@ namespace Melmeto.Connectors.OutlookSettings.Options
         /// </summary>
         private void LoadUI()
         {
+            cbStrikeout.Checked = (FontData.Font.Style & FontStyle.Strikeout) != 0;
+            cbUnderline.Checked = (FontData.Font.Style & FontStyle.Underline) != 0;
             fontTextEditor.Text = FontData.Font.Name;
             fontSizeEditor.Text = FontData.Font.Size.ToString();
             fontStyleEditor.Text = FontData.Font.Style.ToString();
@@ -92,7 +94,12 @@ namespace Melmeto.Connectors.OutlookSettings.Options
 
         private void UpdateUI()
         {
+            Font oldFont = previewPanel.Font;
             previewPanel.Font = new Font(FontData.Font.Name, FontData.Font.Size, FontData.Font.Style);
+            if (oldFont != null && !ReferenceEquals(oldFont, this.Font))
+            {
+                oldFont.Dispose();
+            }
             previewPanel.Style.ForeColor.Color = FontData.Color.ToColor();
         }
 
@@ -237,6 +244,14 @@ namespace Melmeto.Connectors.OutlookSettings.Options
             if (isValidEvent)
             {
                 FontData.Font.Style = (FontStyle)Enum.Parse(typeof(FontStyle), fontStyleEditor.Text, true);
+                if (cbStrikeout.Checked)
+                {
+                    FontData.Font.Style |= FontStyle.Strikeout;
+                }
+                if (cbUnderline.Checked)
+                {
+                    FontData.Font.Style |= FontStyle.Underline;
+                }
                 UpdateUI();
             }
         }
@@ -341,15 +356,28 @@ namespace Melmeto.Connectors.OutlookSettings.Options
 
         private void cbStrikeout_CheckedChanged(object sender, EventArgs e)
         {
-            // Toggles the flag instead of setting it from Checked. This assumes the checkbox and
-            // the style bit start in step.
-            FontData.Font.Style ^= FontStyle.Strikeout;
+            // Sets the flag from Checked, so the checkbox and the style bit stay in step.
+            if (cbStrikeout.Checked)
+            {
+                FontData.Font.Style |= FontStyle.Strikeout;
+            }
+            else
+            {
+                FontData.Font.Style &= ~FontStyle.Strikeout;
+            }
             UpdateUI();
         }
 
         private void cbUnderline_CheckedChanged(object sender, EventArgs e)
         {
-            FontData.Font.Style ^= FontStyle.Underline;
+            if (cbUnderline.Checked)
+            {
+                FontData.Font.Style |= FontStyle.Underline;
+            }
+            else
+            {
+                FontData.Font.Style &= ~FontStyle.Underline;
+            }
             UpdateUI();
         }
 
@@ -367,18 +395,24 @@ namespace Melmeto.Connectors.OutlookSettings.Options
                 previewPanel.Width - 1,
                 previewPanel.Height - 1);
 
-            e.Graphics.DrawRectangle(new Pen(previewPanel.Style.BorderColor.Color, previewPanel.Style.BorderWidth), bounds);
+            using (Pen borderPen = new Pen(previewPanel.Style.BorderColor.Color, previewPanel.Style.BorderWidth))
+            {
+                e.Graphics.DrawRectangle(borderPen, bounds);
+            }
 
             // Keeps the sample text off the one-pixel border.
             bounds.Inflate(-1, -1);
-            StringFormat format = new StringFormat();
-            format.Alignment = StringAlignment.Center;
-            format.LineAlignment = StringAlignment.Center;
-            format.Trimming = StringTrimming.None;
-            // A single centred line. A wide font or a large size is clipped at the panel edges
-            // instead of wrapping.
-            format.FormatFlags = StringFormatFlags.NoWrap;
-            e.Graphics.DrawString("Sample Text", previewPanel.Font, new SolidBrush(previewPanel.Style.ForeColor.Color), bounds, format);
+            using (StringFormat format = new StringFormat())
+            using (SolidBrush textBrush = new SolidBrush(previewPanel.Style.ForeColor.Color))
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Center;
+                format.Trimming = StringTrimming.None;
+                // A single centred line. A wide font or a large size is clipped at the panel edges
+                // instead of wrapping.
+                format.FormatFlags = StringFormatFlags.NoWrap;
+                e.Graphics.DrawString("Sample Text", previewPanel.Font, textBrush, bounds, format);
+            }
         }
 
 
