@@ -272,6 +272,8 @@ namespace Melmeto.Connectors.OutlookSettings
 			// then overwritten with this user's folder.
 			OutlookUser oou = new OutlookUser()
 				{
+					_objectGuid = this._objectGuid,
+					_sequentialNumber = this._sequentialNumber,
 					ConditionDetail = this.ConditionDetail,
 					ConfigurationVersion = this.ConfigurationVersion,
 					CurrentPolicy = this.CurrentPolicy,
