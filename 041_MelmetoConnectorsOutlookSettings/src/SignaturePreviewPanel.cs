@@ -132,8 +132,12 @@ namespace Melmeto.Connectors.OutlookSettings
 					string rtfSignaturePath = string.Format(@"{0}\{1}.rtf", path, value);
 					this.RtfToPreview = System.IO.File.ReadAllText(rtfSignaturePath);
 				}
+				// Drop previews built for the previous name so each tab is rebuilt with the new content.
+				foreach (TabControlPanel previewPanel in new TabControlPanel[] { this.htmlPreviewPanel, this.richTextPreviewPanel, this.plainTextPreviewPanel })
+					while (previewPanel.Controls.Count > 0)
+						previewPanel.Controls[0].Dispose();
 				// Fills only the currently selected tab; the other tabs are filled when they are
-				// first selected.
+				// next selected.
 				this.LoadPreview();
 			}
 		}
@@ -146,9 +150,8 @@ namespace Melmeto.Connectors.OutlookSettings
 		}
 
 		/// <summary>
-		/// Builds the preview control for a tab only the first time that tab is shown. Once a panel
-		/// has a child, the control is not rebuilt, so changing the content after that point does
-		/// not refresh a tab that has already been shown.
+		/// Builds the preview control for a tab when that tab is shown with an empty panel. Once a
+		/// panel has a child, the control is not rebuilt until SignatureName empties the panels.
 		/// </summary>
 		private void LoadPreview()
 		{
