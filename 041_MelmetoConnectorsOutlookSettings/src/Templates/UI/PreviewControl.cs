@@ -46,6 +46,8 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
 			get { return previewImage; }
 			set
 			{
+				if (previewImage != null && previewImage != value)
+					previewImage.Dispose();
 				previewImage = value;
 				// Height is adjusted before invalidating so the repaint uses the new size.
 				AutoSizeControl();
@@ -71,7 +73,7 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
 
 		private void GeneratePreview()
 		{
-			HtmlEditor htmlEditor = new HtmlEditor();
+			using (HtmlEditor htmlEditor = new HtmlEditor())
 			using (WaitCursor waitCursor = new WaitCursor())
 			{
 				htmlEditor.DesignModeEnabled = false;
@@ -145,6 +147,7 @@ namespace Melmeto.Connectors.OutlookSettings.Templates.UI
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			if (resizing)
 				return;
 
