@@ -114,12 +114,11 @@ namespace Melmeto.Connectors.OutlookSettings.Service
                         }
                         else
                         {
-                            // Looks up the old settings by the current connector's id, so a
-                            // connector added since the last configuration has no matching old
-                            // entry.
-                            PPEObject old = oldConfiguration.Connectors[connector.Id]
-                                .Settings;
-                            settings.Deploy(reason, old);
+                            // Looks up the old settings by the current connector's id; a
+                            // connector added since the last configuration has no old entry and
+                            // deploys without one.
+                            Connector old = oldConfiguration.Connectors[connector.Id];
+                            settings.Deploy(reason, old != null ? old.Settings : null);
                         }
                     }
                     catch(Exception ex)
