@@ -237,9 +237,18 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 					folderToProcess = folders.Pop();
 					
 					
-					// GetDirectories and GetFiles are not guarded, so an unreadable folder throws
-					// out of the whole walk instead of being counted as an error.
-					var subFolders = Directory.GetDirectories(folderToProcess);
+					// GetDirectories and GetFiles are guarded, so an unreadable folder is reported
+					// as an error and skipped instead of ending the whole walk.
+					string[] subFolders;
+					try
+					{
+						subFolders = Directory.GetDirectories(folderToProcess);
+					}
+					catch (UnauthorizedAccessException)
+					{
+						ReportError($"Failed to list folders in '{folderToProcess}'");
+						continue;
+					}
 					foreach (var subFolder in subFolders)
 					{
 						var succeeded = ResetDirectoryPermissions(subFolder);
@@ -251,7 +260,16 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 						folders.Push(subFolder);
 					}
 					
-					var filesInSubFolder = Directory.GetFiles(folderToProcess);
+					string[] filesInSubFolder;
+					try
+					{
+						filesInSubFolder = Directory.GetFiles(folderToProcess);
+					}
+					catch (UnauthorizedAccessException)
+					{
+						ReportError($"Failed to list files in '{folderToProcess}'");
+						continue;
+					}
 					foreach (var @file in filesInSubFolder)
 					{
 						var succeeded = ResetFilePermissions(@file);
