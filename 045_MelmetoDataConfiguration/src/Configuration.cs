@@ -67,8 +67,12 @@ namespace Melmeto.Data.Configuration
         {
             var config = new Configuration();
             // Keys are processed in dictionary order, and that order matters. "protectpasswords"
-            // must appear before "source" or "sources" in the file, or the sources are read with
-            // ProtectPasswords still false.
+            // is read first, so the sources see it wherever it appears in the file.
+            if (dictionary.ContainsKey(EncryptPasswordsKey))
+            {
+                config.ProtectPasswords = (bool)dictionary[EncryptPasswordsKey];
+            }
+
             foreach (string key in dictionary.Keys)
             {
                 switch (key)
@@ -130,6 +134,7 @@ namespace Melmeto.Data.Configuration
 			dictionary.Add(SourcesKey, SourceList.Serialise(configuration.Sources, configuration.ProtectPasswords));
             dictionary.Add(GroupsKey, Groups.Serialise(configuration.Groups));
             dictionary.Add(DestinationKey, Destination.Serialise(configuration.Destination));
+            dictionary.Add(ConditionFieldKey, FieldMappings.Serialise(configuration.ConditionFieldMapping));
             dictionary.Add(TemplateFieldKey, FieldMappings.Serialise(configuration.TemplateFieldMapping));
         }
 
