@@ -71,7 +71,8 @@ namespace Melmeto.Data.Configuration
             var config = serialiser.Deserialize<Configuration>(rawConfig);
             // Keeps the exact input text alongside the parsed object. The Deserialize call before
             // it throws for malformed JSON, so this line only runs on successfully parsed text.
-            config.Raw = rawConfig;
+            if (config != null)
+                config.Raw = rawConfig;
             return config;
         }
     }
