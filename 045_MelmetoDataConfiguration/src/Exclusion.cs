@@ -16,13 +16,12 @@ namespace Melmeto.Data.Configuration
 
             foreach (string key in dictionary.Keys)
             {
-                // The key is lowercased to match, but the lookup below uses the lowercase
-                // constant. A key such as "Value" therefore matches here and then throws
-                // KeyNotFoundException on lookup.
+                // The key is lowercased to match, and the lookup below uses the original
+                // key, so a key such as "Value" is read as written.
                 switch (key.ToLower())
                 {
                     case ExcludeKey:
-                        exclusion.Value = (string)dictionary[ExcludeKey];
+                        exclusion.Value = (string)dictionary[key];
                         break;
                 }
             }
