@@ -10,9 +10,8 @@ namespace Melmeto.Data.Configuration
 		[ReSharper.PublicAPI]
 		public bool Contains(string value)
 		{
-			// Throws NullReferenceException if any Exclusion has a null Value, which happens when
-			// its "value" key was absent.
-			return this.Any(exclusion => exclusion.Value.Equals(value, StringComparison.InvariantCultureIgnoreCase));
+			// An Exclusion has a null Value when its "value" key was absent; such entries never match.
+			return this.Any(exclusion => exclusion.Value != null && exclusion.Value.Equals(value, StringComparison.InvariantCultureIgnoreCase));
 		}
 		[ReSharper.PublicAPI]
 		public static Exclusions Deserialise(IEnumerable rawExclusions)
