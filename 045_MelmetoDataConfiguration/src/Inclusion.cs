@@ -20,15 +20,15 @@ namespace Melmeto.Data.Configuration
 
             foreach (string key in dictionary.Keys)
             {
-                // The same pattern as Exclusion: a mixed-case key matches the switch but fails the
-                // lookup that follows.
+                // The same pattern as Exclusion: a mixed-case key matches the switch and is
+                // read back with its own casing.
                 switch (key.ToLower())
                 {
                     case IncludeKey:
-                        inclusion.Value = (string)dictionary[IncludeKey];
+                        inclusion.Value = (string)dictionary[key];
                         break;
                     case ReplacementKey:
-                        inclusion.Replacement = (string)dictionary[ReplacementKey];
+                        inclusion.Replacement = (string)dictionary[key];
                         break;
                 }
             }
