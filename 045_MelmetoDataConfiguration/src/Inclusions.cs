@@ -45,7 +45,7 @@ namespace Melmeto.Data.Configuration
         {
             return value == null
                        ? null
-                       : this.Where(inclusion => inclusion.Value.Equals(value, StringComparison.InvariantCultureIgnoreCase))
+                       : this.Where(inclusion => string.Equals(inclusion.Value, value, StringComparison.InvariantCultureIgnoreCase))
                              .Select(
                                  inclusion =>
                                  string.IsNullOrEmpty(inclusion.Replacement) ? inclusion.Value : inclusion.Replacement)
