@@ -59,9 +59,9 @@ namespace Melmeto.Data.Configuration
             {
                 // The source itself comes first, followed by its joined children in their order.
                 var sources = new List<Source> {this};
-                // AddRange throws on a null argument, so this getter fails when Join was never
-                // set.
-                sources.AddRange(Join);
+                // When Join was never set, the list holds just this source.
+                if (Join != null)
+                    sources.AddRange(Join);
                 return sources;
             }
         }
