@@ -111,9 +111,9 @@ namespace Melmeto.Data.Configuration
         [PublicAPI]
         public static string EscapeAndExpandColumns(IEnumerable<string> columns)
         {
-            // The names are escaped here, and ExpandColumns escapes each one again.
+            // The names are escaped here, then joined with commas.
             var escaped = columns.Select(EscapeSqlColumnName).ToList();
-            return ExpandColumns(escaped);
+            return string.Join(",", escaped.ToArray());
         }
 
         [PublicAPI]
