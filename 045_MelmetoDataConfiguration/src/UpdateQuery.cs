@@ -119,7 +119,7 @@ namespace Melmeto.Data.Configuration
 
             // The parameter numbers come from the order in which FindParameterIndex assigned them,
             // so the text must be built first; UpdateCommandText on the line above does that.
-            var keys = ParameterIndex.Keys.ToList();
+            var keys = ParameterIndex == null ? new List<string>() : ParameterIndex.Keys.ToList();
             for (int i = 0; i < keys.Count; i++)
             {
                 DbParameter parameter = _updateCommand.CreateParameter();
