@@ -117,16 +117,16 @@ namespace Melmeto.Data.Converters
         }
 
         /// <summary>
-        /// Restores the last saved state by clearing both axes and merging the copy back in. It
-        /// does nothing when the stack is empty.
+        /// Restores the last saved state by setting both axes back from the copy, so a change is
+        /// reported. It does nothing when the stack is empty.
         /// </summary>
         public void PopStyle()
         {
             if (_theStack != null && _theStack.Count > 0)
             {
                 Align oldStyle = _theStack.Pop();
-                Reset();
-                Merge(oldStyle);
+                Horizontal = oldStyle.Horizontal;
+                Vertical = oldStyle.Vertical;
             }
         }
 
