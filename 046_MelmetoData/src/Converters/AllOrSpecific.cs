@@ -416,9 +416,9 @@ namespace Melmeto.Data.Converters
       //     A hash code for the current System.Object.
       public override int GetHashCode()
         {
-            // Uses the reference-based hash while Equals compares by value, so equal instances may
-            // hash differently. Keep this in mind when using these objects as dictionary keys.
-            return base.GetHashCode();
+            // Equals compares by value, so the hash is taken only from state that equal instances
+            // always share: objects in different modes are never equal.
+            return Same.GetHashCode();
         }
 
       //
