@@ -92,8 +92,8 @@ namespace Melmeto.Data.Converters.Attributes
 
         public override int GetHashCode()
         {
-            var hash = unchecked((23 * 37) + Assembly.GetHashCode());
-            return (hash * 37) + Type.GetHashCode();
+            var hash = unchecked((23 * 37) + StringComparer.OrdinalIgnoreCase.GetHashCode(Assembly));
+            return (hash * 37) + StringComparer.OrdinalIgnoreCase.GetHashCode(Type);
         }
 
         protected virtual bool Equals(WebTypeAttributeBase other)
