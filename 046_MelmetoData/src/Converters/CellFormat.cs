@@ -226,8 +226,8 @@ namespace Melmeto.Data.Converters
         #region IEquatable<CellFormat> Members
 
         /// <summary>
-        /// ExtraCell is not compared. The cast skips BlockFormat.Equals, so Padding is not compared
-        /// either.
+        /// ExtraCell is compared as a string. The cast skips BlockFormat.Equals, so Padding is not
+        /// compared.
         /// </summary>
         public bool Equals(CellFormat other)
         {
@@ -247,6 +247,11 @@ namespace Melmeto.Data.Converters
             }
 
             if (NoWrap != other.NoWrap)
+            {
+                return false;
+            }
+
+            if (ExtraCell != other.ExtraCell)
             {
                 return false;
             }
