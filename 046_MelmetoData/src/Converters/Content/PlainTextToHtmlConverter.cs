@@ -52,7 +52,11 @@ namespace Melmeto.Data.Converters.Content
 
         private static void WriteCloseContentWrapper(TextWriter writer, IConvertibleMessageOptions options)
         {
-            if (options.ApplyFont) { writer.Write("</font></font>"); }
+            if (options.ApplyFont)
+            {
+                if (String.IsNullOrEmpty(options.FontFamily) == false) { writer.Write("</font>"); }
+                if (options.FontSize > 0) { writer.Write("</font>"); }
+            }
             writer.Write("</div>");
         }
 
@@ -111,7 +115,7 @@ namespace Melmeto.Data.Converters.Content
                 writer.Write("<font style=\"{0}\">", RenderStyle(options, BuildFontFamilyStyle));
             }
 
-            if (options.FontSize >= 0)
+            if (options.FontSize > 0)
             {
                 writer.Write("<font style=\"{0}\">", RenderStyle(options, BuildFontSizeStyle));
             }
