@@ -150,14 +150,14 @@ namespace Melmeto.Data.Converters.DOM
 					// Do we have a variable number of underscores?
 					// If so, convert to a *
 					int runEnd = index;
-					while(s[runEnd] == '_' && runEnd < s.Length-1)
+					while(runEnd < s.Length && s[runEnd] == '_')
 					{
 						runEnd++;
 					}
 					// A run of n underscores becomes at least n underscores plus optional
 					// whitespace; "___" gives "_{3,}[\s]*". Only the first run is rewritten as a
 					// pattern, but Replace swaps every equal substring.
-					s = s.Replace(s.Substring(index,runEnd-index+1), string.Format(@"_{{{0},}}[\s]*", runEnd-index));
+					s = s.Replace(s.Substring(index,runEnd-index), string.Format(@"_{{{0},}}[\s]*", runEnd-index));
 				}
 				_regexPatterns.Add(s);
 			}
