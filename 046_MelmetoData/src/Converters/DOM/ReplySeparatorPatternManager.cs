@@ -182,10 +182,19 @@ namespace Melmeto.Data.Converters.DOM
             CheckCacheLimitReached();
 
             var manager = new ReplySeparatorPatternManager(options, pattern, dispatcher);
+            ReplySeparatorPatternManager expiredManager = null;
 
             lock (CachePadlock)
             {
+                ReplySeparatorPatternManager existingManager;
+                if (CachedManagers.TryGetValue(pattern, out existingManager)) { return existingManager; }
+                if (CachedManagers.Count >= MaxCacheSize) { expiredManager = UnsafeExpireOldestCacheMember(); }
                 CachedManagers.Add(pattern, manager);
+            }
+
+            if (expiredManager != null)
+            {
+                OnCacheItemExpired(new ReplySeparatorPatternManagerCacheEventArgs(expiredManager));
             }
 
             return manager;
