@@ -276,11 +276,14 @@ namespace Melmeto.Data.Converters
 
 
 		/// <summary>
-		/// Equality and hashing follow the wrapped descriptor, so two wrappers of the same property
-		/// match even when their components differ.
+		/// Equality and hashing follow the wrapped descriptor; two wrappers match when they wrap the
+		/// same property of the same component.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
+			DesignProperty other = obj as DesignProperty;
+			if (other != null)
+				return ReferenceEquals(Component, other.Component) && BaseDescriptor.Equals(other.BaseDescriptor);
 			return BaseDescriptor.Equals(obj);
 		}
 
