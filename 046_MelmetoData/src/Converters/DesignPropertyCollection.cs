@@ -100,7 +100,7 @@ namespace Melmeto.Data.Converters
 					b.AppendFormat(" {0}", d.Name);
 
 				// The message lists every available property name to help find a misspelt one.
-				throw new ArgumentOutOfRangeException(propName, b.ToString());
+				throw new ArgumentOutOfRangeException("propName", b.ToString());
 			}
 
 			Add(new DesignProperty(component, pd) { SetDisplayName = displayName, SetCategory = category });
