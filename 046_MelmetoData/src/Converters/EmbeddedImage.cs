@@ -95,6 +95,10 @@ namespace Melmeto.Data.Converters
             _stmImageBits = new MemoryStream();
             ImageLoader.SaveImage(_stmImageBits, img);
             _stmImageBits.Position = 0;
+            if (url.Scheme != "cid")
+            {
+                img.Dispose();
+            }
         }
 
         private CIDImage _cidImage;
