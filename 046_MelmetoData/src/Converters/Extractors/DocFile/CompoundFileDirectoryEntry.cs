@@ -77,7 +77,7 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
     
     public enumEntryType EntryType {
         get {
-            if (ObjectType == DIRENTRY_TYPE_STORAGE)
+            if (ObjectType != DIRENTRY_TYPE_STREAM)
             {
                 return enumEntryType.Storage;
             }
