@@ -84,9 +84,6 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
         throw new NotDocFileException("Version 3 DocFile doesn't support directory sectors");
       }
       NumberOfFATSectors = stm.ReadUInt32();
-      if (MajorVersion == 3 && NumberOfFATSectors > 108) {
-        throw new NotDocFileException("Version 3 DocFile can't have more than 108 FAT sectors");
-      }
       FirstDirectorySectorLocation = stm.ReadUInt32();
       TransactionSignatureNumber = stm.ReadUInt32();
       MiniStreamCutoffSize = stm.ReadUInt32();
@@ -94,8 +91,32 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
       NumberOfMiniFATSectors = stm.ReadUInt32();
       FirstMiniDIFATSectorLocation = stm.ReadUInt32();
       NumerOfDIFATSectors = stm.ReadUInt32();
+      if (MajorVersion == 3 && (long)NumberOfFATSectors > 109L + (long)NumerOfDIFATSectors * (SectorSize / 4 - 1)) {
+        throw new NotDocFileException("Version 3 DocFile has more FAT sectors than the header and DIFAT sectors can hold");
+      }
       for (int i = 0; i < 109; i++) {
         DIFAT[i] = stm.ReadUInt32();
+      }
+      if (NumberOfFATSectors > 109) {
+        //The locations of the FAT sectors past the 109th are in the DIFAT sectors; the last entry of each locates the next
+        if ((NumberOfFATSectors + 1L) * SectorSize > stm.Length) {
+          throw new NotDocFileException("DocFile is shorter than its FAT sectors");
+        }
+        UInt32[] difat = new UInt32[NumberOfFATSectors];
+        Array.Copy(DIFAT, difat, 109);
+        uint sector = FirstMiniDIFATSectorLocation;
+        for (int i = 109; i < difat.Length; ) {
+          if ((sector + 2L) * SectorSize > stm.Length) {
+            throw new NotDocFileException("DIFAT sector is missing");
+          }
+          stm.Position = (sector + 1L) * SectorSize;
+          for (int j = 0; j < SectorSize / 4 - 1 && i < difat.Length; j++) {
+            difat[i++] = stm.ReadUInt32();
+          }
+          stm.Position = (sector + 2L) * SectorSize - 4;
+          sector = stm.ReadUInt32();
+        }
+        DIFAT = difat;
       }
       if (MajorVersion == 4) {
         //in version 4, each sector is 4096 bytes. The first 512 bytes contain the header and 3584 are unused.
