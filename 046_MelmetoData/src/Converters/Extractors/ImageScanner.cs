@@ -60,6 +60,9 @@ namespace Melmeto.Data.Converters.Extractors
 		private uint ReadUInt32()
 		{
 			byte[] buffer = BackingStream.ReadBytes(4);
+			if (buffer.Length < 4) {
+				return 0;
+			}
 
 			return  ((uint)buffer[0] << 24)
 			    + ((uint)buffer[1] << 16)
