@@ -33,14 +33,23 @@ namespace Melmeto.Data.Converters.Extractors.OfficeArt
         private void Read(Stream stm)
         {
 
-            while (stm.Position < stm.Length)
+            try
             {
-                OfficeArtRecordHeader recHeader = new OfficeArtRecordHeader(stm);
-                var blip = OfficeArtBlip.TryParse(recHeader,  stm);
-                if (blip!=null && blip.bitStream != null)
+                while (stm.Position < stm.Length)
                 {
-                    ImageStreams.Add(new StreamDescriptor(blip.bitStream, string.Empty));
+                    OfficeArtRecordHeader recHeader = new OfficeArtRecordHeader(stm);
+                    var blip = OfficeArtBlip.TryParse(recHeader,  stm);
+                    if (blip!=null && blip.bitStream != null)
+                    {
+                        ImageStreams.Add(new StreamDescriptor(blip.bitStream, string.Empty));
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                if (ImageStreams.Count == 0)
+                    throw;
+                //Keep the images that were read before the unreadable data
             }
         }
 
