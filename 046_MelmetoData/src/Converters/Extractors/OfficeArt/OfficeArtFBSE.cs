@@ -24,7 +24,8 @@ namespace Melmeto.Data.Converters.Extractors.OfficeArt
       // Now read embedded blip
       stm.Position += len; // skip file name
       embeddedBlip = OfficeArtBlip.TryParse(new OfficeArtRecordHeader(stm), stm);
-      bitStream = embeddedBlip.bitStream;
+      if (embeddedBlip != null)
+        bitStream = embeddedBlip.bitStream;
     }
 
     public OfficeArtBlip embeddedBlip { get; private set; }
