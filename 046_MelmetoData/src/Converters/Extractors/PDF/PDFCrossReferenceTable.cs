@@ -35,6 +35,11 @@ namespace Melmeto.Data.Converters.Extractors.PDF
       public uint generationNumber { get; set; }
 
       /// <summary>
+      /// true once a record has been read into this reference
+      /// </summary>
+      private bool loaded;
+
+      /// <summary>
       /// Read a single object reference record from a compressed stream
       /// </summary>
       public void ReadData(Stream stm, object[] widths)
@@ -99,8 +104,9 @@ namespace Melmeto.Data.Converters.Extractors.PDF
       /// <param name="newInUse"></param>
       private void UpdateData(long newOffset, uint newGeneration, bool newInUse)
       {
-        if (newGeneration >= generationNumber)
+        if (!loaded || newGeneration > generationNumber)
         {
+          loaded = true;
           generationNumber = newGeneration;
           streamOffset = newOffset;
           inUse = newInUse;
