@@ -6,7 +6,7 @@ using Extensions = Melmeto.Common.Extensions.StreamExtensions;
 namespace Melmeto.Data.Converters.Extractors.PDF
 {
     /// <summary>
-    /// Expands 3-byte source pixels into 4-byte destination pixels; only 8 bits per component is
+    /// Converts 4-byte CMYK source pixels into 4-byte destination pixels; only 8 bits per component is
     /// accepted.
     /// </summary>
     internal class PDFDeviceCMYK : PDFColorSpace
@@ -34,16 +34,17 @@ namespace Melmeto.Data.Converters.Extractors.PDF
 
                     // Reading stops at the first short read, so any trailing partial pixel is
                     // dropped and the unfilled rest of the buffer stays zero.
-                    byte[] input = Extensions.ReadBytes(strResult, 3);
+                    byte[] input = Extensions.ReadBytes(strResult, 4);
 
                     // If we didn't get a full pixel, break.
-                    if (input.Length != 3) break;
+                    if (input.Length != 4) break;
 
-                    // Source bytes are written in reverse order, followed by a fixed 0xFF fourth
-                    // byte.
-                    decoded[index++] = input[2];
-                    decoded[index++] = input[1];
-                    decoded[index++] = input[0];
+                    // Source components are converted to RGB and written in reverse order, followed
+                    // by a fixed 0xFF fourth byte.
+                    int k = 255 - input[3];
+                    decoded[index++] = (byte)((255 - input[2]) * k / 255);
+                    decoded[index++] = (byte)((255 - input[1]) * k / 255);
+                    decoded[index++] = (byte)((255 - input[0]) * k / 255);
                     decoded[index++] = 0xFF;
 
                     // Skips the row padding whenever a full row has been written.
