@@ -101,7 +101,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
       if (!_dictionary.ContainsKey(key))
         return false;
 
-      return _dictionary[key].GetType().IsAssignableFrom(ofType);
+      return ofType.IsAssignableFrom(_dictionary[key].GetType());
     }
 
     /// <summary>
