@@ -153,7 +153,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
                 byte[] rgb = stm.ReadBytes(3);
                 if (rgb.Length == 3)
                 {
-                    Palette[j++] = Color.FromArgb(255, rgb[2], rgb[1], rgb[0]);
+                    Palette[j++] = Color.FromArgb(255, rgb[0], rgb[1], rgb[2]);
                 }
             }
         }
