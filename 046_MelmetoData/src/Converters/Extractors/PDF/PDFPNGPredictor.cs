@@ -47,7 +47,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
                 default:
                     throw new NotImplementedException($"Unknown PNG predictor filter algorithm {predictor} found");
                 }
-                stmOut.Write(curLine, 0, colLength);
+                stmOut.Write(curLine, 0, curLine.Length);
                 prevLine = curLine;
             }
 
