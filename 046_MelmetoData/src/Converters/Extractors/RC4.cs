@@ -129,7 +129,7 @@ namespace Melmeto.Data.Converters.Extractors
             public int TransformBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
             {
                 //simple XOR through the input data buffer using the generated value from the permutation array
-                for (; inputCount > 0; inputCount--)
+                for (var n = 0; n < inputCount; n++)
                     outputBuffer[outputOffset++] = (byte)(inputBuffer[inputOffset++] ^ NextValue);
                 return inputCount;
             }
