@@ -199,6 +199,7 @@ namespace Melmeto.Data.Converters.FormatWriters
 				{
 					temp			= temp.Substring(0, temp.Length - 1);
 					FontSize		= null;
+					FontSizeFloat	= null;
 					FontPercentage	= (float) Convert.ToDouble(temp);
 					return;
 				}
