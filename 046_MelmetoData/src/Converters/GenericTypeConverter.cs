@@ -23,8 +23,8 @@ namespace Melmeto.Data.Converters
 		/// </returns>
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
-			// Only conversion to T itself is advertised, yet ConvertTo always returns a string.
-			return destinationType == typeof(T);
+			// Only conversion to string is advertised, as ConvertTo always returns a string.
+			return destinationType == typeof(string);
 		}
 
 		/// <summary>
