@@ -75,8 +75,16 @@ namespace Melmeto.Data.Converters
       if(string.IsNullOrEmpty(s))
         return;
 
-      foreach(char c in s)
-        Write(c);
+      for(int i = 0; i < s.Length; i++)
+      {
+        if(char.IsSurrogatePair(s, i) && BaseWriter.Encoding.CodePage != System.Text.Encoding.Unicode.CodePage)
+        {
+          base.Write(string.Format("&#{0};", char.ConvertToUtf32(s, i)));
+          i++;
+        }
+        else
+          Write(s[i]);
+      }
     }
 
     /// <summary>
