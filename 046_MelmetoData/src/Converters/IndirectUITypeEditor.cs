@@ -126,7 +126,7 @@ namespace Melmeto.Data.Converters
 		
 		public override void PaintValue(PaintValueEventArgs e)
 		{
-			BaseEditor.PaintValue(new PaintValueEventArgs(new IndirectDescriptorContext(this, e.Context), e.Value, e.Graphics, e.Bounds));
+			BaseEditor.PaintValue(new PaintValueEventArgs(new IndirectDescriptorContext(this, e.Context), PropertyDescriptor.GetValue(Component), e.Graphics, e.Bounds));
 		}
 	}
 }
