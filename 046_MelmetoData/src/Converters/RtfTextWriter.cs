@@ -124,7 +124,7 @@ namespace Melmeto.Data.Converters
     {
       if ((int)c >= 128)
       {
-        BaseWriter.Write(String.Format("\\u{0} ?", ((int)c)));
+        BaseWriter.Write(String.Format("\\u{0} ?", unchecked((short)c)));
       }
       else
       {
