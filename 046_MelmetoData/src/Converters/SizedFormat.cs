@@ -2,6 +2,7 @@
 
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml.Serialization;
 using Melmeto.Common;
 
@@ -55,9 +56,9 @@ namespace Melmeto.Data.Converters
 					break;
 				}
 			}
-			// Uses the current culture; text with no unit keeps the current unit, and text that is
+			// Uses the invariant culture; text with no unit keeps the current unit, and text that is
 			// not a number throws FormatException.
-			Value = (float)Convert.ToDouble(htmlStyle);
+			Value = (float)Convert.ToDouble(htmlStyle, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -202,15 +203,15 @@ namespace Melmeto.Data.Converters
 				{
 					// Percent and inch use their CSS suffixes, e.g. 50 percent renders as "50%"
 					// and 2 inch as "2in".
-					return string.Format("{0}%", Value);
+					return string.Format(CultureInfo.InvariantCulture, "{0}%", Value);
 				}
 				if (Unit == ValueUnit.inch)
 				{
-					return string.Format("{0}in", Value);
+					return string.Format(CultureInfo.InvariantCulture, "{0}in", Value);
 				}
-				// Value is formatted with the current culture, so a decimal comma can appear in
-				// the CSS.
-				return string.Format("{0}{1}", Value, Unit.ToString());
+				// Value is formatted with the invariant culture, so the CSS always uses a decimal
+				// point.
+				return string.Format(CultureInfo.InvariantCulture, "{0}{1}", Value, Unit.ToString());
 			}
 		}
 
