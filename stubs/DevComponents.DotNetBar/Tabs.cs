@@ -165,7 +165,20 @@ namespace DevComponents.DotNetBar
         internal TabControl Owner { get; set; }
         public string Name { get; set; }
         public string Text { get { return page.Text; } set { page.Text = value; } }
-        public bool Visible { get; set; } = true;
+        private bool visible = true;
+
+        /// <summary>A hidden tab's page leaves the strip; shown again, it goes back in its place among the shown tabs.</summary>
+        public bool Visible
+        {
+            get { return visible; }
+            set
+            {
+                visible = value;
+                if (Owner == null) return;
+                if (!value) Owner.TabPages.Remove(page);
+                else if (!Owner.TabPages.Contains(page)) Owner.TabPages.Insert(Owner.Tabs.FindAll(t => t.visible).IndexOf(this), page);
+            }
+        }
         public Image Image { get; set; }
         public object Tag { get; set; }
         public bool IsSelected { get { return Owner != null && Owner.SelectedTab == this; } }
