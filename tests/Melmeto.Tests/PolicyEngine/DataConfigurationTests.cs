@@ -37,6 +37,31 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.Equal( connection, loaded.Sources[0].ConnectionString );
 			Assert.Equal( "hr", loaded.Primary );
 		}
+
+		[Fact]
+		public void ConfigurationWithItsPasswordFlagAfterTheSourcesKeepsItsConditionMapping()
+		{
+			const string connection = "Server=127.0.0.1;User Id=hr;Password=secret";
+			Configuration configuration = new Configuration
+			{
+				Version = 1,
+				Interval = 60,
+				ProtectPasswords = true,
+				Sources = new[] { new Source { Name = "hr", Provider = "System.Data.SqlClient", ConnectionString = connection, Condition = "1=1", Limit = 10 } },
+				Destination = new Destination { Path = "cache.db", Columns = new DestinationColumns() },
+				ConditionFieldMapping = new[] { new FieldMapping { Source = "hr.department", Curly = "Department" } }
+			};
+
+			JavaScriptSerializer serializer = new JavaScriptSerializer();
+			serializer.RegisterConverters( new JavaScriptConverter[] { new ConfigurationConvertor() } );
+			string json = serializer.Serialize( configuration ).Replace( "\"protectpasswords\":true,", string.Empty );
+			json = json.Substring( 0, json.Length - 1 ) + ",\"protectpasswords\":true}";
+
+			Configuration loaded = ConfigurationReader.Load( json );
+
+			Assert.Equal( connection, loaded.Sources[0].ConnectionString );
+			Assert.Equal( "hr.department", Assert.Single( loaded.ConditionFieldMapping ).Source );
+		}
 	
 		[Fact]
 		public void CacheReaderFactoryLoadsTheLocalReaderFromTheInstallFolder()
