@@ -58,6 +58,16 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void PlainTextBecomesHtmlWithItsFontTagsClosed()
+		{
+			var output = new MemoryStream();
+			var options = new Melmeto.Messaging.ConvertibleMessageOptions { ApplyFont = true, FontSize = 10 };
+			new Melmeto.Data.Converters.Content.PlainTextToHtmlConverter(Encoding.UTF8).Convert(new MemoryStream(Encoding.UTF8.GetBytes("Hello")), output, options);
+
+			Assert.Equal("<html><body><div style=\"font-size:10pt\"><font style=\"font-size:10pt\">Hello</font></div></body></html>", Encoding.UTF8.GetString(output.ToArray()));
+		}
+
+		[Fact]
 		public void BodiesSplitAtTheReplySeparator()
 		{
 			var splitter = new DOMSplitter();
