@@ -54,6 +54,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
         /// </summary>
         private IEnumerable<RulesProvider> rulesProviders;
 
+        /// <summary>
+        /// Guards building, closing and clearing of both provider lists
+        /// </summary>
+        private readonly object providersLock = new object();
+
         #endregion
 
         /// <summary>
@@ -101,6 +106,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
         {
             get
             {
+                lock (providersLock)
+                {
                 // Null means not built yet: on first access, and again after teardown has cleared
                 // it. An empty list is cached as well, so an unlicensed connector keeps yielding
                 // no providers until the next teardown.
@@ -148,9 +155,18 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                                                 "Classification: {0}", classificationProvider.Title));
                                         }
 
-                                        // Initialize Agent on these providers...
-                                        classificationProvider.OnSmtpAgentEvent(
-                                            SmtpEvent.Initialize, null, null, null, opClassification);
+                                        // Initialize Agent on these providers; one whose
+                                        // Initialize throws is logged and left out of the list.
+                                        try
+                                        {
+                                            classificationProvider.OnSmtpAgentEvent(
+                                                SmtpEvent.Initialize, null, null, null, opClassification);
+                                        }
+                                        catch (Exception e)
+                                        {
+                                            Log.LogError(e, "Initializing Classification provider.");
+                                            providers.Remove(classificationProvider);
+                                        }
                                     }
                                 }
                             }
@@ -172,13 +188,13 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                         op.SetComplete();
                     }
 
-                    // The field is set only after every provider has been initialized, so a throw
-                    // partway leaves it null and the next access rebuilds the list and initializes
-                    // the providers again.
+                    // The field is set only after every provider has been initialized or left out,
+                    // so a half-built list is never cached.
                     classificationProviders = providers;
                 }
 
                 return classificationProviders;
+                }
             }
         }
 
@@ -191,6 +207,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
             {
                 // Built like the classification list, but every provider of every rules
                 // configuration is taken, with no event filter, no Initialize call and no logging.
+                lock (providersLock)
+                {
                 if (rulesProviders == null)
                 {
                     List<RulesProvider> providers = new List<RulesProvider>();
@@ -216,6 +234,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                 }
 
                 return rulesProviders;
+                }
             }
         }
 
@@ -254,6 +273,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                 // The field is checked rather than the property so Close never builds and
                 // initializes providers only to close them; if no agent was ever created, no
                 // provider is called.
+                lock (providersLock)
+                {
                 if (classificationProviders != null)
                 {
                     // Inform providers that we're disabling opertaion...
@@ -269,6 +290,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
                         classificationProvider.OnSmtpAgentEvent(
                             SmtpEvent.Close, null, null, null, opClassification);
                     }
+                }
                 }
 
                 // Attempt to Close operation.
@@ -386,6 +408,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
 
             // Only providers that were actually cached and initialized are sent Close, mirroring
             // the Initialize in the getter.
+            lock (providersLock)
+            {
             if (classificationProviders != null)
             {
                 // Inform providers that we're disabling opertaion...
@@ -414,6 +438,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Protocol
             // With both caches cleared, the next CreateAgent rebuilds them from the new
             // configuration and sends Initialize again.
             rulesProviders = null;
+            }
         }
     }
 }
