@@ -115,11 +115,18 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderWhiteList
         {
             isUpdating = true;
 
-            RemoveRecord(ContentFilterProvider.BypassSettings.BypassedSenders, address);
-            RemoveRecord(ContentFilterProvider.BypassSettings.BypassedSenderDomains, address);
-            RemoveRecord(SenderIdFilterProvider.BypassedAddressesSettings.BlockedDomains, address);
-            RemoveRecord(CommtouchFilterProvider.CommtouchExclusionSettings.SenderList, address);
-            RemoveRecord(CommtouchFilterProvider.CommtouchExclusionSettings.SenderDomains, address);
+            if (ContentFilterProvider != null)
+            {
+                RemoveRecord(ContentFilterProvider.BypassSettings.BypassedSenders, address);
+                RemoveRecord(ContentFilterProvider.BypassSettings.BypassedSenderDomains, address);
+            }
+            if (SenderIdFilterProvider != null)
+                RemoveRecord(SenderIdFilterProvider.BypassedAddressesSettings.BlockedDomains, address);
+            if (CommtouchFilterProvider != null)
+            {
+                RemoveRecord(CommtouchFilterProvider.CommtouchExclusionSettings.SenderList, address);
+                RemoveRecord(CommtouchFilterProvider.CommtouchExclusionSettings.SenderDomains, address);
+            }
 
             isUpdating = false;
             accounts = null;
