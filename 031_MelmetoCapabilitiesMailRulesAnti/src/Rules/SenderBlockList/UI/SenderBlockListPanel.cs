@@ -203,7 +203,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
                         {
                             if (account.CompareTo(newSender) == 0)
                             {
-                                gvList.FocusedRowHandle = TypedOwner.Accounts.IndexOf(account);
+                                gvList.FocusedRowHandle = gvList.GetRowHandle(TypedOwner.Accounts.IndexOf(account));
                                 addNew = false;
                                 break;
                             }
