@@ -260,7 +260,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
         {
             // Ignored while UIFromConfiguration copies the owner's value into the boxes. Otherwise
             // the owner is updated at once, with the flag held around the write.
-            if (loading)
+            if (loading || !cbMoveToNextRule.Checked)
             {
                 return;
             }
@@ -275,7 +275,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList
         private void cbProcessNoMoreRules_CheckedChanged(object sender, EventArgs e)
         {
             // Same guard as the other box, writing ProcessNoMoreRules.
-            if (loading)
+            if (loading || !cbProcessNoMoreRules.Checked)
             {
                 return;
             }
