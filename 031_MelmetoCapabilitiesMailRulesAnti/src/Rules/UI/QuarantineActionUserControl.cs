@@ -33,7 +33,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.UI
 
             // Rebuilds the mailbox line whenever this object reports a content change, even when
             // the change was made outside this panel.
-            this.ActionSettings.ContentFilter.ActionSettings.PPEObjectContentChanged += new PPEObject.PPEObjectContentChangedEventHandler(ActionSettings_PPEObjectContentChanged);
+            if (this.ActionSettings.ContentFilter != null)
+                this.ActionSettings.ContentFilter.ActionSettings.PPEObjectContentChanged += new PPEObject.PPEObjectContentChangedEventHandler(ActionSettings_PPEObjectContentChanged);
         }
 
         public override void UIFromConfiguration(UpdateHint hint)
