@@ -142,6 +142,23 @@ namespace Melmeto.Tests.AntiSpam
 			Assert.Contains( "spammer@elsewhere.test", blockList.Accounts.Select( a => a.Address ) );
 		}
 
+		[Fact]
+		public void ASenderAddedToANewBlockListIsListedOnce()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			var saved = new MemoryStream();
+			MelmetoConfiguration.Create( declaration ).Save( saved );
+			saved.Position = 0;
+			var blockList = MelmetoConfiguration.Create( saved, declaration, false ).Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.Select( f => f.Configuration ).OfType<Capabilities.MailRules.AntiSpam.Features.Rules.Configuration>().Single()
+				.Providers.OfType<Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider>().Single();
+
+			blockList.AddAccount( new Capabilities.MailRules.AntiSpam.Features.Rules.SenderListAccount( blockList, "spammer@elsewhere.test",
+				Capabilities.MailRules.AntiSpam.Features.Rules.AddressType.EmailAddress ) );
+
+			Assert.Single( blockList.Accounts.Where( a => a.Address == "spammer@elsewhere.test" ) );
+		}
+
 		/// <summary>
 		/// Through the owner's sheet, as a user does: the toolbar's button (and the item it drops down), the address typed
 		/// into the dialog that opens, its OK, then the sheet's OK.
