@@ -41,8 +41,11 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.Actions
             base.OnActionFired(e);
 
             IPPEFeatureConfiguration configuration = this.Owner.Configuration;
-            // Relies on a completed run having stored the pipeline under this output key.
+            // A completed run stores the pipeline under this output key; before any run there is
+            // nothing to copy.
             TestingPipeline pipelineOutput = (TestingPipeline)configuration.Output[outputPropertyPipelineOutput];
+            if (pipelineOutput == null)
+                return;
 
             StringBuilder data = new StringBuilder();
             for (int i = 0; i < pipelineOutput.OperationMaster.Items.Count; i++)
