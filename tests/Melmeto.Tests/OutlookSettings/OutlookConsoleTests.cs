@@ -155,6 +155,22 @@ namespace Melmeto.Tests.OutlookSettings
 			});
 		}
 
+		/// <summary>
+		/// The mail format options' font picker: a style chosen after Underline is ticked keeps the underline (the style
+		/// had replaced it while the box stayed ticked).
+		/// </summary>
+		[Fact]
+		public void FontPicker_StyleChosenAfterUnderlineIsTicked_KeepsTheUnderline()
+		{
+			var font = (Melmeto.Common.FontData)Melmeto.Common.FontData.Default.Clone();
+			using (var picker = new Melmeto.Connectors.OutlookSettings.Options.FontPickerForm { FontData = font })
+			{
+				Tests.UI.UiScript.Find<CheckBox>(picker, "cbUnderline").Checked = true;
+				Tests.UI.UiScript.Find<TextBox>(picker, "fontStyleEditor").Text = "Bold";
+				Assert.Equal(System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Underline, font.Font.Style);
+			}
+		}
+
 		/// <summary>The Test Policy feature of a configuration with a Sales Team signature policy, its Outlook user Alice Green.</summary>
 		private static Melmeto.PolicyProcessingEngine.Feature.Feature TestPolicyForAlice(string name, out MelmetoConfiguration configuration)
 		{
