@@ -26,7 +26,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
         /// <summary>
         /// Declaration order makes Plain the value 0, which matches both the field's initial value
         /// and the property's DefaultValue. The footer uses this enum as well. Only Plain and
-        /// Classic can be laid out, so Sidebar, Elegant or Boxed make OnLayout throw.
+        /// Classic have layouts of their own, so Sidebar, Elegant and Boxed are laid out as Plain.
         /// </summary>
         public enum LetterheadType
         {
@@ -98,7 +98,10 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
                         LayoutClassic();
                         break;
                     default:
-                        throw new NotImplementedException("Missing letterhead header type");
+                        // Sidebar, Elegant and Boxed have no header layout of their own; they fall
+                        // back to the plain placement.
+                        LayoutPlain();
+                        break;
                 }
             }
             finally
