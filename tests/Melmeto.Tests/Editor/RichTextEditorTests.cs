@@ -54,5 +54,31 @@ namespace Melmeto.Tests.Editor
 			Assert.True(part.Dirty);
 			Assert.Contains("Dear #[" + field.Id + "]#, regards.", saved);
 		}
+
+		[Fact]
+		public void Replace_AfterFindNextFoundTheFirstWord_ReplacesThatWord()
+		{
+			string text = null;
+			using (var form = new Form())
+			{
+				var editor = new RichTextEditor { Dock = DockStyle.Fill };
+				form.Controls.Add(editor);
+				UiScript.ShowAndRun(form, form.ShowDialog, () =>
+				{
+					editor.Text = "thanks, and thanks again.";
+					var replace = new ReplaceForm(editor);
+					replace.Show(form);
+					replace.searchTextBox.Text = "thanks";
+					replace.replaceTextBox.Text = "regards";
+					replace.findNextButton.PerformClick();
+					replace.replaceButton.PerformClick();
+					replace.Close();
+					text = editor.Text;
+					form.Close();
+				});
+			}
+
+			Assert.Equal("regards, and thanks again.", text);
+		}
 	}
 }
