@@ -80,5 +80,35 @@ namespace Melmeto.Tests.Editor
 
 			Assert.Equal("regards, and thanks again.", text);
 		}
+
+		[Fact]
+		public void DeletingTheOpeningWords_KeepsTheFieldAfterThem()
+		{
+			var template = new Template { RtfPart = new RtfPart() };
+			new TemplateDesigner(template);
+			RtfPart part = template.RtfPart;
+			var field = new FormatableStringFragment(new TemplateField("Sender", "DisplayName"), part);
+			part.AddFragment(field);
+
+			string shown = null, saved = null;
+			using (var form = new Form())
+			{
+				var editor = new RichTextEditor { Dock = DockStyle.Fill };
+				form.Controls.Add(editor);
+				UiScript.ShowAndRun(form, form.ShowDialog, () =>
+				{
+					editor.RtfPart = part;
+					editor.Rtf = @"{\rtf1\ansi Dear #[" + field.Id + @"]#, thanks.}";
+					editor.Select(0, "Dear ".Length);
+					editor.ReplaceSelectedRangeWith(string.Empty);
+					shown = editor.Text;
+					saved = editor.Rtf;
+					form.Close();
+				});
+			}
+
+			Assert.Equal("{DisplayName}, thanks.", shown);
+			Assert.Contains("#[" + field.Id + "]#, thanks.", saved);
+		}
 	}
 }
