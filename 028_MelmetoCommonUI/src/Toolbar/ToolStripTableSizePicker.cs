@@ -414,7 +414,7 @@ namespace Melmeto.Common.UI.Toolbar
                         newSelectedSize.Width += 1;
                         newSelectedSize.Height = Math.Max(1, newSelectedSize.Height);
                         break;
-                    case Keys.Cancel:
+                    case Keys.Escape:
                         // Closes the drop-down through its SelectionCanceled handler without
                         // reporting any size.
                         OnSelectionCanceled(new EventArgs());
@@ -433,7 +433,7 @@ namespace Melmeto.Common.UI.Toolbar
                 // SetSelection does nothing.
                 SetSelection(newSelectedSize);
 
-                // Handled keys, including Cancel and Enter, are consumed. Any other key goes to
+                // Handled keys, including Escape and Enter, are consumed. Any other key goes to
                 // the base class for normal dialog-key processing.
                 return haveSizeChanged || base.ProcessDialogKey(keyData);
             }
