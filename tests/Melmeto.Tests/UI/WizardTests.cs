@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Melmeto.Common.UI.Wizard;
 using Xunit;
@@ -50,6 +51,27 @@ namespace Melmeto.Tests.UI
 				wizard.Validate = false;
 				Assert.True(wizard.Navigate(ControlActions.Next));
 				Assert.Same(second, wizard.CurrentPage);
+			}
+		}
+
+		class WidePage : WizardPage, ICustomWizardPageSize
+		{
+			public Size CustomPageSize { get { return new Size(800, 600); } }
+		}
+
+		[Fact]
+		public void WizardWithCustomPageSize_KeepsItsSize_WhenShownAgain()
+		{
+			using (var wizard = new Wizard())
+			{
+				wizard.AddPage(new WidePage { Title = "Wide" });
+				Form form = wizard.GetForm();
+				form.Show();
+				Size shown = form.Size;
+				form.Hide();
+				form.Show();
+				Assert.Equal(shown, form.Size);
+				form.Hide();
 			}
 		}
 	}
