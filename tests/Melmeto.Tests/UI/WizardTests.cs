@@ -74,5 +74,29 @@ namespace Melmeto.Tests.UI
 				form.Hide();
 			}
 		}
+
+		[Fact]
+		public void SubPage_IsListed_WhileItsParentPageIsCurrent()
+		{
+			using (var wizard = new Wizard())
+			{
+				var user = new WizardPage { Title = "User", Name = "user" };
+				wizard.AddPage(new WizardPage { Title = "Welcome", Name = "welcome", PageMode = WizardPageMode.Title });
+				wizard.AddPage(user);
+				wizard.AddPage(new WizardPage { Title = "Create user", Name = "create", ParentPage = user });
+				wizard.AddPage(new FinishWizardPage { Title = "Last", Name = "last" });
+				Form form = wizard.GetForm();
+				bool listed = false;
+				UiScript.ShowAndRun(form, wizard.Show, () =>
+				{
+					UiScript.Click(form, "&Next >");
+					listed = UiScript.Find<Label>(form, "createLabel").Visible;
+					UiScript.Click(form, "&Next >");
+					UiScript.Click(form, "&Next >");
+					UiScript.Click(form, "&Finish");
+				});
+				Assert.True(listed);
+			}
+		}
 	}
 }
