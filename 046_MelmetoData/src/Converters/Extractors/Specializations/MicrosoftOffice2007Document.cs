@@ -25,9 +25,17 @@ namespace Melmeto.Data.Converters.Extractors.Specializations
 
             FileBackedMemoryStream imageStream = new FileBackedMemoryStream();
 
-            using (var s = file.OpenRead())
+            try
             {
-                s.CopyTo(imageStream);
+                using (var s = file.OpenRead())
+                {
+                    s.CopyTo(imageStream);
+                }
+            }
+            catch
+            {
+                imageStream.Dispose();
+                throw;
             }
             return new StreamDescriptor(imageStream,
                                         String.Format("{0} in {1}", file.Name, parentLocation));
