@@ -179,7 +179,8 @@ namespace Melmeto.Tests.Data
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
-		public void ImagesAreExtractedFromAWordDocument(bool unicodeText)
+		[InlineData(false, true)]
+		public void ImagesAreExtractedFromAWordDocument(bool unicodeText, bool moreThan109FatSectors = false)
 		{
 			byte[] png = Image(4, ImageFormat.Png);
 
@@ -215,7 +216,7 @@ namespace Melmeto.Tests.Data
 			data.Write((ushort)0xFF); data.Write(blip); data.Write(1); data.Write(new byte[8]);
 			data.Write((ushort)0x6E00); data.Write((ushort)0xF01E); data.Write(17 + png.Length); data.Write(new byte[16]); data.Write((byte)0xFF); data.Write(png);
 
-			var doc = CompoundFile(word, table, data);
+			var doc = CompoundFile(word, table, data, moreThan109FatSectors);
 			var image = Assert.Single(StreamExtractor.ExtractFrom(doc, "letter.doc"));
 			Assert.Equal("Image 1 in Word 2003 document in letter.doc (PNG)", image.Location);
 			Assert.Equal(png.Length, image.Stream.Length);
@@ -235,23 +236,25 @@ namespace Melmeto.Tests.Data
 		/// <summary>
 		/// A version 3 compound file: sector 0 the FAT, sector 1 the directory, then the streams WordDocument, 1Table
 		/// and Data. Each is 4096 bytes, so none goes to the mini stream. 1Table is the root's child, Data its left
-		/// and WordDocument its right sibling.
+		/// and WordDocument its right sibling. With more than 109 FAT sectors, the FAT sectors 26-134 follow the
+		/// streams, and the DIFAT sector 135 holds the location of the 110th.
 		/// </summary>
-		private static MemoryStream CompoundFile(BinaryWriter word, BinaryWriter table, BinaryWriter data)
+		private static MemoryStream CompoundFile(BinaryWriter word, BinaryWriter table, BinaryWriter data, bool moreThan109FatSectors = false)
 		{
+			int fatSectors = moreThan109FatSectors ? 110 : 1;
 			var file = new MemoryStream();
 			var w = new BinaryWriter(file);
 			w.Write(0xE11AB1A1E011CFD0); w.Write(new byte[16]); w.Write((ushort)0x3E); w.Write((ushort)3); w.Write((ushort)0xFFFE); w.Write((ushort)9); w.Write((ushort)6);
-			w.Write(new byte[10]); w.Write(1); w.Write(1); w.Write(0); w.Write(4096); w.Write(-2); w.Write(0); w.Write(-2); w.Write(0);
+			w.Write(new byte[10]); w.Write(fatSectors); w.Write(1); w.Write(0); w.Write(4096); w.Write(-2); w.Write(0); w.Write(fatSectors > 109 ? 135 : -2); w.Write(fatSectors > 109 ? 1 : 0);
 			w.Write(0);
 			for (int i = 1; i < 109; i++)
 			{
-				w.Write(-1);
+				w.Write(i < fatSectors ? 25 + i : -1);
 			}
 			w.Write(-3); w.Write(-2);
 			for (int sector = 2; sector < 128; sector++)
 			{
-				w.Write(sector >= 26 ? -1 : sector % 8 == 1 ? -2 : sector + 1);
+				w.Write(sector >= 25 + fatSectors ? -1 : sector >= 26 ? -3 : sector % 8 == 1 ? -2 : sector + 1);
 			}
 			System.Action<string, byte, int, int, int, int, int> entry = (name, type, left, right, child, start, size) =>
 			{
@@ -266,6 +269,19 @@ namespace Melmeto.Tests.Data
 			foreach (var stream in new[] { word, table, data })
 			{
 				w.Write(((MemoryStream)stream.BaseStream).ToArray());
+			}
+			if (fatSectors > 109)
+			{
+				for (int sector = 128; sector < 128 * fatSectors; sector++)
+				{
+					w.Write(sector < 135 ? -3 : sector == 135 ? -4 : -1);
+				}
+				w.Write(134);
+				for (int i = 1; i < 127; i++)
+				{
+					w.Write(-1);
+				}
+				w.Write(-2);
 			}
 			file.Position = 0;
 			return file;
