@@ -68,6 +68,20 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void HtmlWriterWritesACharacterBeyondTheBasicPlaneAsOneReference()
+		{
+			var output = new MemoryStream();
+			var writer = new NewHtmlTextWriter(output, Encoding.UTF8);
+			writer.BaseWriter.Write("<html><body>");
+			writer.Write("Thanks \U0001F600");
+			writer.BaseWriter.Write("</body></html>");
+			writer.DocumentComplete = true;
+			writer.Flush();
+
+			Assert.Equal("<html><body>Thanks &#128512;</body></html>", Encoding.UTF8.GetString(output.ToArray()));
+		}
+
+		[Fact]
 		public void BodiesSplitAtTheReplySeparator()
 		{
 			var splitter = new DOMSplitter();
