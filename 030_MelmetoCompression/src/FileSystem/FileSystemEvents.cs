@@ -236,22 +236,25 @@ namespace Melmeto.Compression.FileSystem
     protected internal virtual void OnItemProgression( object sender, ItemProgressionEventArgs e )
     {
       ValidateParams( sender, e );
-      if( null != this.m_itemProgression )
-        this.m_itemProgression( sender, e );
+      ItemProgressionEventHandler handler = this.m_itemProgression;
+      if( null != handler )
+        handler( sender, e );
     }
 
     protected internal virtual void OnScanningFolder( object sender, ScanningFolderEventArgs e )
     {      
       ValidateParams(sender, e);
-      if( null != this.m_scanningFolder )
-        this.m_scanningFolder( sender, e );
+      ScanningFolderEventHandler handler = this.m_scanningFolder;
+      if( null != handler )
+        handler( sender, e );
     }
     
     protected internal virtual void OnItemException( object sender, ItemExceptionEventArgs e )
     {
       ValidateParams( sender, e );
-      if( null != this.m_itemException )
-        this.m_itemException( sender, e );
+      ItemExceptionEventHandler handler = this.m_itemException;
+      if( null != handler )
+        handler( sender, e );
     }
 
     #endregion Internal virtual methods
