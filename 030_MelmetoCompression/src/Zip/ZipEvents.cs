@@ -336,8 +336,9 @@ namespace Melmeto.Compression.Zip {
 
             // Handlers run on the calling thread, in subscription order, and an exception from one
             // stops the rest.
-            if(this.buildingZipItemProgressionHandler != null) {
-                this.buildingZipItemProgressionHandler(sender, e);
+            BuildingZipItemProgressionEventHandler handler = this.buildingZipItemProgressionHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
         
@@ -352,8 +353,9 @@ namespace Melmeto.Compression.Zip {
             ValidateParams(sender, e);
 
             // Handlers run synchronously, so a slow handler slows the build by the same amount.
-            if(this.buildingZipByteProgressionHandler != null) {
-                this.buildingZipByteProgressionHandler(sender, e);
+            BuildingZipByteProgressionEventHandler handler = this.buildingZipByteProgressionHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
 
@@ -370,8 +372,9 @@ namespace Melmeto.Compression.Zip {
             // away from it.
             ValidateParams(sender, e);
 
-            if(this.copyingZipByteProgressionHandler != null) {
-                this.copyingZipByteProgressionHandler(sender, e);
+            CopyingZipByteProgressionEventHandler handler = this.copyingZipByteProgressionHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
         
@@ -386,8 +389,9 @@ namespace Melmeto.Compression.Zip {
             ValidateParams(sender, e);
 
             // Handlers run synchronously on the thread that gathers the content.
-            if(this.gatheringZipContentByteProgressionHandler != null) {
-                this.gatheringZipContentByteProgressionHandler(sender, e);
+            GatheringZipContentByteProgressionEventHandler handler = this.gatheringZipContentByteProgressionHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
         
@@ -403,8 +407,9 @@ namespace Melmeto.Compression.Zip {
 
             // With no subscriber, nothing here answers the request for a disk. The method simply
             // returns.
-            if(this.diskRequiredHandler != null) {
-                this.diskRequiredHandler(sender, e);
+            DiskRequiredEventHandler handler = this.diskRequiredHandler;
+            if(handler != null) {
+                handler(sender, e);
             }
         }
         #endregion
