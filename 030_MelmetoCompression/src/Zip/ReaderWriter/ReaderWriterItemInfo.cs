@@ -74,14 +74,15 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                     ExtraHeader header;
                     ExtraHeaderList availableExtraHeaders = AvailableExtraHeaders;
 
-                    m_defaultExtraHeaders = new ExtraHeaderList();
+                    ExtraHeaderList defaultExtraHeaders = new ExtraHeaderList();
 
                     // Takes the entries with these IDs from the available list, so both lists
                     // share the same header instances.
                     header = availableExtraHeaders.Find(0x7075);
-                    m_defaultExtraHeaders.Add(header);
+                    defaultExtraHeaders.Add(header);
                     header = availableExtraHeaders.Find(0x6375);
-                    m_defaultExtraHeaders.Add(header);
+                    defaultExtraHeaders.Add(header);
+                    System.Threading.Interlocked.CompareExchange(ref m_defaultExtraHeaders, defaultExtraHeaders, null);
                 }
 
                 return m_defaultExtraHeaders;
