@@ -152,6 +152,19 @@ namespace Melmeto.Tests.Compression
 			Assert.ThrowsAny<Exception>( () => ReadAll( archive.GetFile( "a.txt" ) ) );
 		}
 
+		// The end header gives the zip comment's length in bytes, so a non-ASCII comment reads back whole.
+		[Fact]
+		public void NonAsciiZipCommentReadsBack()
+		{
+			string zipName = Path.Combine( m_folder, "comment.zip" );
+			ZipArchive archive = new ZipArchive( new DiskFile( zipName ) );
+			WriteAll( archive.CreateFile( "a.txt", true ), "a" );
+			archive.Comment = "Gr\u00fc\u00dfe aus Z\u00fcrich";
+
+			ZipArchive reread = new ZipArchive( new StreamFile( new MemoryStream( File.ReadAllBytes( zipName ) ) ) );
+			Assert.Equal( "Gr\u00fc\u00dfe aus Z\u00fcrich", reread.Comment );
+		}
+
 		private static int IndexOf( byte[] bytes, byte[] pattern )
 		{
 			for( int i = 0; i + pattern.Length <= bytes.Length; i++ )
