@@ -165,6 +165,27 @@ namespace Melmeto.Tests.Compression
 			Assert.Equal( "Gr\u00fc\u00dfe aus Z\u00fcrich", reread.Comment );
 		}
 
+		// A change made to the zip file from outside is kept when the archive is then changed here.
+		[Fact]
+		public void OutsideChangeIsKeptWhenTheArchiveIsChanged()
+		{
+			string zipName = Path.Combine( m_folder, "shared.zip" );
+			ZipArchive archive = new ZipArchive( new DiskFile( zipName ) );
+			WriteAll( archive.CreateFile( "a.txt", true ), "a" );
+
+			using( SysZip.ZipArchive other = SysZip.ZipFile.Open( zipName, SysZip.ZipArchiveMode.Update ) )
+			using( StreamWriter writer = new StreamWriter( other.CreateEntry( "b.txt" ).Open() ) )
+				writer.Write( "b" );
+
+			archive.Comment = "note";
+
+			using( SysZip.ZipArchive other = SysZip.ZipFile.OpenRead( zipName ) )
+			{
+				Assert.NotNull( other.GetEntry( "a.txt" ) );
+				Assert.NotNull( other.GetEntry( "b.txt" ) );
+			}
+		}
+
 		private static int IndexOf( byte[] bytes, byte[] pattern )
 		{
 			for( int i = 0; i + pattern.Length <= bytes.Length; i++ )
