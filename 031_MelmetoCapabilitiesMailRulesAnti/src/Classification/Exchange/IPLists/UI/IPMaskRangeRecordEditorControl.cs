@@ -78,7 +78,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             // A start address equal to IPvxAddress.None shows as an empty box; any other value
             // shows its ToString form.
             ipAddressEditor.Text = IPMaskRangeRecord.StartIPAddress == IPvxAddress.None ? string.Empty : IPMaskRangeRecord.StartIPAddress.ToString();
-            netMaskEditor.Text = IPMaskRangeRecord.NetMaskAddress == IPAddress.None ? string.Empty : IPMaskRangeRecord.NetMaskAddress.ToString();
+            netMaskEditor.Text = IPMaskRangeRecord.NetMaskAddress == null || IPMaskRangeRecord.NetMaskAddress.Equals(IPAddress.None) ? string.Empty : IPMaskRangeRecord.NetMaskAddress.ToString();
 
         }
 
