@@ -159,11 +159,31 @@ namespace Melmeto.Tests.AntiSpam
 			Assert.Single( blockList.Accounts.Where( a => a.Address == "spammer@elsewhere.test" ) );
 		}
 
+		[Fact]
+		public void AnAllowedIPEditedToAnotherListedIPIsKept()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			var saved = new MemoryStream();
+			MelmetoConfiguration.Create( declaration ).Save( saved );
+			saved.Position = 0;
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
+			var allowList = configuration.Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.Select( f => f.Configuration ).OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single()
+				.AllProviders.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPAllowListFilter>().Single();
+			RunConsole( new ConsoleHost( configuration ), window =>
+			{
+				AddThroughSheet( window, allowList, "Add", "IP Address...", "ipAddressEditor", "127.0.0.1" );
+				AddThroughSheet( window, allowList, "Add", "IP Address...", "ipAddressEditor", "10.0.0.2" );
+				AddThroughSheet( window, allowList, "Edit", null, "ipAddressEditor", "127.0.0.1", "10.0.0.2" );
+			} );
+			Assert.Equal( new[] { "10.0.0.2", "127.0.0.1" }, allowList.List.Cast<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRecord>().Select( r => r.IPRange ).OrderBy( r => r ) );
+		}
+
 		/// <summary>
-		/// Through the owner's sheet, as a user does: the toolbar's button (and the item it drops down), the address typed
-		/// into the dialog that opens, its OK, then the sheet's OK.
+		/// Through the owner's sheet, as a user does: the list's row (if given) selected, the toolbar's button (and the item
+		/// it drops down), the address typed into the dialog that opens, its OK, then the sheet's OK.
 		/// </summary>
-		private static void AddThroughSheet( MelmetoConsoleMDI window, PPEObject owner, string button, string item, string editor, string address )
+		private static void AddThroughSheet( MelmetoConsoleMDI window, PPEObject owner, string button, string item, string editor, string address, string row = null )
 		{
 			Form sheet = null;
 			var steps = new Queue<Func<bool>>( new Func<bool>[]
@@ -173,6 +193,15 @@ namespace Melmeto.Tests.AntiSpam
 					sheet = Application.OpenForms.Cast<Form>().LastOrDefault( f => f.GetType().Name == "ProviderSheet" && f.Visible );
 					if( sheet == null )
 						return false;
+					if( row != null )
+					{
+						ListView list = Descendants( sheet ).OfType<ListView>().Single();
+						Control page = list;
+						while( !( page is TabPage ) )
+							page = page.Parent;
+						( (System.Windows.Forms.TabControl)page.Parent ).SelectedTab = (TabPage)page;
+						list.Items.Cast<ListViewItem>().Single( i => i.Text == row ).Selected = true;
+					}
 					ToolStripItem shown = Descendants( sheet ).OfType<Melmeto.Common.UI.DotNetBar.Bar>().SelectMany( b => ( (ToolStrip)b ).Items.Cast<ToolStripItem>() ).Single( i => i.Text == button );
 					ToolStripItem click = item == null ? shown : ( (ToolStripDropDownItem)shown ).DropDownItems.Cast<ToolStripItem>().Single( i => i.Text == item );
 					sheet.BeginInvoke( (MethodInvoker)click.PerformClick );
