@@ -23,22 +23,7 @@ namespace Melmeto.Data.Converters.Extractors.Specializations
                 return null;
             }
 
-            FileBackedMemoryStream imageStream = new FileBackedMemoryStream();
-
-            try
-            {
-                using (var s = file.OpenRead())
-                {
-                    s.CopyTo(imageStream);
-                }
-            }
-            catch
-            {
-                imageStream.Dispose();
-                throw;
-            }
-            return new StreamDescriptor(imageStream,
-                                        String.Format("{0} in {1}", file.Name, parentLocation));
+            return base.IncludeFile(file, parentLocation);
         }
     }
 }
