@@ -66,12 +66,7 @@ namespace Melmeto.Tests.AntiSpam
 		[Fact]
 		public void RulesAndClassificationNodesOpenTheirPanelsInTheConsole()
 		{
-			// As the console gets it from the configuration service: a new installation's configuration, saved and loaded.
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
-			var saved = new MemoryStream();
-			MelmetoConfiguration.Create( declaration ).Save( saved );
-			saved.Position = 0;
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
+			MelmetoConfiguration configuration = SavedNewConfiguration();
 			ConsoleHost host = new ConsoleHost( configuration );
 			MMCSnapIn.ConfigurationManager = host;
 			try
@@ -113,11 +108,7 @@ namespace Melmeto.Tests.AntiSpam
 		[Fact]
 		public void AntiSpamNodeOpensAgainAndAgain_AndTheListSheetsAddAnAllowedIPAndABlockedSender()
 		{
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
-			var saved = new MemoryStream();
-			MelmetoConfiguration.Create( declaration ).Save( saved );
-			saved.Position = 0;
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
+			MelmetoConfiguration configuration = SavedNewConfiguration();
 			Connector connector = configuration.Connectors.Cast<Connector>().Single();
 			var features = connector.Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>().Select( f => f.Configuration ).ToList();
 			var allowList = features.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single()
@@ -145,11 +136,7 @@ namespace Melmeto.Tests.AntiSpam
 		[Fact]
 		public void ASenderAddedToANewBlockListIsListedOnce()
 		{
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
-			var saved = new MemoryStream();
-			MelmetoConfiguration.Create( declaration ).Save( saved );
-			saved.Position = 0;
-			var blockList = MelmetoConfiguration.Create( saved, declaration, false ).Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+			var blockList = SavedNewConfiguration().Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 				.Select( f => f.Configuration ).OfType<Capabilities.MailRules.AntiSpam.Features.Rules.Configuration>().Single()
 				.Providers.OfType<Capabilities.MailRules.AntiSpam.Features.Rules.SenderBlockList.SenderBlockListRulesProvider>().Single();
 
@@ -162,11 +149,7 @@ namespace Melmeto.Tests.AntiSpam
 		[Fact]
 		public void AnAllowedIPEditedToAnotherListedIPIsKept()
 		{
-			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
-			var saved = new MemoryStream();
-			MelmetoConfiguration.Create( declaration ).Save( saved );
-			saved.Position = 0;
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( saved, declaration, false );
+			MelmetoConfiguration configuration = SavedNewConfiguration();
 			var allowList = configuration.Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
 				.Select( f => f.Configuration ).OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single()
 				.AllProviders.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPAllowListFilter>().Single();
@@ -177,6 +160,18 @@ namespace Melmeto.Tests.AntiSpam
 				AddThroughSheet( window, allowList, "Edit", null, "ipAddressEditor", "127.0.0.1", "10.0.0.2" );
 			} );
 			Assert.Equal( new[] { "10.0.0.2", "127.0.0.1" }, allowList.List.Cast<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRecord>().Select( r => r.IPRange ).OrderBy( r => r ) );
+		}
+
+		/// <summary>
+		/// As the console gets it from the configuration service: a new installation's configuration, saved and loaded.
+		/// </summary>
+		private static MelmetoConfiguration SavedNewConfiguration()
+		{
+			MelmetoDeclaration declaration = MelmetoDeclaration.Create();
+			var saved = new MemoryStream();
+			MelmetoConfiguration.Create( declaration ).Save( saved );
+			saved.Position = 0;
+			return MelmetoConfiguration.Create( saved, declaration, false );
 		}
 
 		/// <summary>

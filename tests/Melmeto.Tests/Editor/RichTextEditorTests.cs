@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Melmeto.Common.UI.RichTextEditor;
 using Melmeto.Data.Templates;
@@ -22,31 +23,19 @@ namespace Melmeto.Tests.Editor
 			// The host hands the editor the part's RTF with each field as its #[Id]# token.
 			string rtf = @"{\rtf1\ansi Dear #[" + field.Id + @"]#, thanks.}";
 			string shown = null, saved = null;
-			using (var form = new Form())
+			RunEditor((form, editor) =>
 			{
-				var editor = new RichTextEditor { Dock = DockStyle.Fill };
-				form.Controls.Add(editor);
-				UiScript.ShowAndRun(form, form.ShowDialog, () =>
-				{
-					editor.RtfPart = part;
-					editor.Rtf = rtf;
-					shown = editor.Text;
+				editor.RtfPart = part;
+				editor.Rtf = rtf;
+				shown = editor.Text;
 
-					editor.Select(shown.IndexOf('{'), "{DisplayName}".Length);
-					editor.ExecuteCommand(Command.ToggleBold);
+				editor.Select(shown.IndexOf('{'), "{DisplayName}".Length);
+				editor.ExecuteCommand(Command.ToggleBold);
 
-					var replace = new ReplaceForm(editor);
-					replace.Show(form);
-					replace.searchTextBox.Text = "thanks";
-					replace.replaceTextBox.Text = "regards";
-					replace.findNextButton.PerformClick();
-					replace.replaceButton.PerformClick();
-					replace.Close();
+				ReplaceOnce(form, editor, "thanks", "regards");
 
-					saved = editor.Rtf;
-					form.Close();
-				});
-			}
+				saved = editor.Rtf;
+			});
 
 			Assert.Equal("Dear {DisplayName}, thanks.", shown);
 			Assert.True(field.CharacterStyle.Bold);
@@ -59,24 +48,12 @@ namespace Melmeto.Tests.Editor
 		public void Replace_AfterFindNextFoundTheFirstWord_ReplacesThatWord()
 		{
 			string text = null;
-			using (var form = new Form())
+			RunEditor((form, editor) =>
 			{
-				var editor = new RichTextEditor { Dock = DockStyle.Fill };
-				form.Controls.Add(editor);
-				UiScript.ShowAndRun(form, form.ShowDialog, () =>
-				{
-					editor.Text = "thanks, and thanks again.";
-					var replace = new ReplaceForm(editor);
-					replace.Show(form);
-					replace.searchTextBox.Text = "thanks";
-					replace.replaceTextBox.Text = "regards";
-					replace.findNextButton.PerformClick();
-					replace.replaceButton.PerformClick();
-					replace.Close();
-					text = editor.Text;
-					form.Close();
-				});
-			}
+				editor.Text = "thanks, and thanks again.";
+				ReplaceOnce(form, editor, "thanks", "regards");
+				text = editor.Text;
+			});
 
 			Assert.Equal("regards, and thanks again.", text);
 		}
@@ -91,24 +68,45 @@ namespace Melmeto.Tests.Editor
 			part.AddFragment(field);
 
 			string shown = null, saved = null;
+			RunEditor((form, editor) =>
+			{
+				editor.RtfPart = part;
+				editor.Rtf = @"{\rtf1\ansi Dear #[" + field.Id + @"]#, thanks.}";
+				editor.Select(0, "Dear ".Length);
+				editor.ReplaceSelectedRangeWith(string.Empty);
+				shown = editor.Text;
+				saved = editor.Rtf;
+			});
+
+			Assert.Equal("{DisplayName}, thanks.", shown);
+			Assert.Contains("#[" + field.Id + "]#, thanks.", saved);
+		}
+
+		/// <summary>Shows the editor alone in a form, runs the steps on it, then closes the form.</summary>
+		private static void RunEditor(Action<Form, RichTextEditor> steps)
+		{
 			using (var form = new Form())
 			{
 				var editor = new RichTextEditor { Dock = DockStyle.Fill };
 				form.Controls.Add(editor);
 				UiScript.ShowAndRun(form, form.ShowDialog, () =>
 				{
-					editor.RtfPart = part;
-					editor.Rtf = @"{\rtf1\ansi Dear #[" + field.Id + @"]#, thanks.}";
-					editor.Select(0, "Dear ".Length);
-					editor.ReplaceSelectedRangeWith(string.Empty);
-					shown = editor.Text;
-					saved = editor.Rtf;
+					steps(form, editor);
 					form.Close();
 				});
 			}
+		}
 
-			Assert.Equal("{DisplayName}, thanks.", shown);
-			Assert.Contains("#[" + field.Id + "]#, thanks.", saved);
+		/// <summary>In the Replace dialog, as a user does: the words typed, Find Next, then Replace.</summary>
+		private static void ReplaceOnce(Form form, RichTextEditor editor, string find, string with)
+		{
+			var replace = new ReplaceForm(editor);
+			replace.Show(form);
+			replace.searchTextBox.Text = find;
+			replace.replaceTextBox.Text = with;
+			replace.findNextButton.PerformClick();
+			replace.replaceButton.PerformClick();
+			replace.Close();
 		}
 	}
 }

@@ -19,20 +19,7 @@ namespace Melmeto.Tests.MailRules
 		[Fact]
 		public void SenderGroupsCondition_OnAnAutoResponderPolicy_TestsTheFrom()
 		{
-			DirectoryServerSettings.Server = "127.0.0.1:3890";
-			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
-			Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
-			( (Melmeto.Connectors.MailRules.Settings)connector.Settings ).HandledMessageClasses.Add( "IPM.Note" );
-			Capability capability = connector[MailRulesDeclaration.AutoResponderCapabilityId];
-			Policy policy = capability.Settings.CreatePolicy( "Sales" );
-			ConditionDeclaration senderDeclaration = connector.Declaration.ConditionDeclarations[DisclaimerAgentTests.SenderConditionId];
-			Condition sender = new Condition( senderDeclaration, policy );
-			Condition groups = new Condition( senderDeclaration.ConditionDeclarations[DisclaimerAgentTests.SenderGroupsConditionId], policy );
-			( (Melmeto.Connectors.MailRules.Conditions.People.Groups.Configuration)groups.Configuration ).Groups.Add(
-				LocalDirectoryEntry.Create( "CN=Sales Team,OU=Sales,DC=melmeto,DC=test", LocalDirectoryEntryPresentation.RequiredProperties ) );
-			sender.Conditions.Add( groups );
-			policy.Conditions.Add( sender );
-			capability.Policies.Add( policy );
+			Connector connector = ConnectorWithSenderGroupsPolicy( "CN=Sales Team,OU=Sales,DC=melmeto,DC=test" );
 
 			Assert.True( Matched( connector, DisclaimerAgentTests.Alice.Address, DisclaimerAgentTests.Bob.Address ) );
 			Assert.False( Matched( connector, DisclaimerAgentTests.Carol.Address, DisclaimerAgentTests.Bob.Address ) );
@@ -42,6 +29,17 @@ namespace Melmeto.Tests.MailRules
 		[Fact]
 		public void SenderGroupsCondition_OnABounceFromPostmaster_IsNotMet()
 		{
+			Connector connector = ConnectorWithSenderGroupsPolicy();
+
+			Assert.False( Matched( connector, "postmaster@melmeto.test", DisclaimerAgentTests.Bob.Address ) );
+		}
+
+		/// <summary>
+		/// The mail rules connector of a new configuration with one auto responder policy, whose Sender condition holds a
+		/// groups condition listing these directory groups.
+		/// </summary>
+		private static Connector ConnectorWithSenderGroupsPolicy( params string[] groups )
+		{
 			DirectoryServerSettings.Server = "127.0.0.1:3890";
 			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
 			Connector connector = configuration.Connectors[DisclaimerAgentTests.MailRulesConnectorId];
@@ -50,11 +48,14 @@ namespace Melmeto.Tests.MailRules
 			Policy policy = capability.Settings.CreatePolicy( "Sales" );
 			ConditionDeclaration senderDeclaration = connector.Declaration.ConditionDeclarations[DisclaimerAgentTests.SenderConditionId];
 			Condition sender = new Condition( senderDeclaration, policy );
-			sender.Conditions.Add( new Condition( senderDeclaration.ConditionDeclarations[DisclaimerAgentTests.SenderGroupsConditionId], policy ) );
+			Condition groupsCondition = new Condition( senderDeclaration.ConditionDeclarations[DisclaimerAgentTests.SenderGroupsConditionId], policy );
+			foreach( string group in groups )
+				( (Melmeto.Connectors.MailRules.Conditions.People.Groups.Configuration)groupsCondition.Configuration ).Groups.Add(
+					LocalDirectoryEntry.Create( group, LocalDirectoryEntryPresentation.RequiredProperties ) );
+			sender.Conditions.Add( groupsCondition );
 			policy.Conditions.Add( sender );
 			capability.Policies.Add( policy );
-
-			Assert.False( Matched( connector, "postmaster@melmeto.test", DisclaimerAgentTests.Bob.Address ) );
+			return connector;
 		}
 
 		/// <summary>Runs a message through the Test Policy feature; true when every decision on the policy's path was met.</summary>
