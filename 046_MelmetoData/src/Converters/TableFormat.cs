@@ -19,8 +19,8 @@ namespace Melmeto.Data.Converters
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class TableFormat : SharedFormat, ICloneable
 	{
-		private int _cellSpacing;
-		private int _cellPadding;
+		private int _cellSpacing = 1;
+		private int _cellPadding = 1;
 		private string _extraTable;
 
 		/// <summary>
@@ -146,8 +146,8 @@ namespace Melmeto.Data.Converters
 		{
 			get
 			{
-				// The fields start at 0, so a new table differs from the default 1 and always has
-				// effect until both are set to 1.
+				// The fields start at the default 1, so a new table has effect only once either
+				// differs from 1.
 				if (CellPadding != 1)
 					return true;
 				if (CellSpacing != 1)
