@@ -81,8 +81,8 @@ namespace Melmeto.Data.Converters
         /// <summary>
         /// This function is called for each non-token character encountered.
         /// Return true to continue to process, return false to halt.  Note: If this is 
-        /// false;then ProcessNonTokenString will NOT be ammended with the result, ProcessToken WILL
-        /// be called. Overload this member to perform transforms as needed.
+        /// false;then ProcessNonTokenString will NOT be ammended with the result, and ProcessToken is NOT
+        /// called either. Overload this member to perform transforms as needed.
         /// </summary>
         protected virtual bool ProcessNonTokenChar(char c)
         {
@@ -289,6 +289,7 @@ namespace Melmeto.Data.Converters
             // non-delimited section.
             //-------------------------------------
             StringBuilder sb = new StringBuilder();
+            bool fFoundEnd = false;
 
             //-------------------------------------
             // while we have not yet found
@@ -307,6 +308,7 @@ namespace Melmeto.Data.Converters
                 {
                     // The reader stays on the end marker, so the Advance at the bottom is what
                     // consumes it.
+                    fFoundEnd = true;
                     break;
                 }
                 
@@ -351,12 +353,15 @@ namespace Melmeto.Data.Converters
             //-------------------------------------
             // found token
             //-------------------------------------
-            ProcessToken(endOfNonToken, callbackObject);
+            if (fFoundEnd)
+            {
+                ProcessToken(endOfNonToken, callbackObject);
 
-            //-------------------------------------
-            // advance to the end of token marker
-            //-------------------------------------
-            Reader.Advance(endOfNonToken.Length);
+                //-------------------------------------
+                // advance to the end of token marker
+                //-------------------------------------
+                Reader.Advance(endOfNonToken.Length);
+            }
         }
 
         /// <summary>
