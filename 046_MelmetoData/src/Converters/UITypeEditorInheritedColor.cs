@@ -54,11 +54,13 @@ namespace Melmeto.Data.Converters
 					// the swatch border.
 					e.Graphics.DrawLine(p, r.Left+1, r.Top+1, r.Right-2, r.Bottom-2);		// Put a big diagonal cross in
 					e.Graphics.DrawLine(p, r.Right-2, r.Top+1, r.Left+1, r.Bottom-2);
+					p.Dispose();
 					return;
 			}
 				
 			SolidBrush brush = new SolidBrush(color);
 			e.Graphics.FillRectangle(brush, r);
+			brush.Dispose();
 		}
 	}
 }
