@@ -19,8 +19,7 @@ namespace Melmeto.Data.DOM.Html
 	public class HtmlDocument : HtmlElement, IMelmetoDOM, IFormatWriter
 	{
 		/// <summary>
-		/// Cached the first time HTML, HEAD or BODY is read; Clear resets them. Reparsing through
-		/// Load or OuterHTML does not, so they can still point at nodes from the old markup.
+		/// Cached the first time HTML, HEAD or BODY is read; Clear, Load and OuterHTML reset them.
 		/// </summary>
 		HtmlElement m_HTMLelement = null;
 		HtmlElement m_HEADelement = null;
@@ -122,6 +121,9 @@ namespace Melmeto.Data.DOM.Html
 		public void Load(TextReader reader)
 		{
 			this.ParseInner(new TokenReader(reader));
+			this.m_HTMLelement = null;
+			this.m_HEADelement = null;
+			this.m_BODYelement = null;
 		}
 
 		public void Write(Stream stm)
@@ -161,6 +163,9 @@ namespace Melmeto.Data.DOM.Html
 			set
 			{
 				this.InnerHTML = value;
+				this.m_HTMLelement = null;
+				this.m_HEADelement = null;
+				this.m_BODYelement = null;
 			}
 		}
         
@@ -322,9 +327,12 @@ namespace Melmeto.Data.DOM.Html
 			{
 				if(this.HTML == null)
 					return;
-				// Adds the new head in front of the existing children of html; an old HEAD is not
-				// removed, and the cached HEAD is unchanged.
+				// Removes an old HEAD, adds the new head in front of the existing children of html
+				// and caches it.
+				if(this.HEAD != null)
+					this.HEAD.OuterHTML = string.Empty;
 				this.HTML.Children.Insert(0,value);
+				this.m_HEADelement = value;
 			}
 		}
         
@@ -536,14 +544,14 @@ namespace Melmeto.Data.DOM.Html
 					if(!domSplitter.Fragment && this.HTML != null)
 					{
 						// Top-level non-element nodes in front of the first element, such as a
-						// doctype, are copied to the second part. Each goes in at index 0, so
-						// several nodes end up in reverse order.
+						// doctype, are copied to the second part in their original order.
+						int insertPos = 0;
 						foreach(IHTMLDOMNode node in this.Children)
 						{
 							HtmlElement element = node as HtmlElement;
 							if(element != null)
 								break;
-							afterDoc.Children.Insert(0,node.Clone() as IHTMLDOMNode);
+							afterDoc.Children.Insert(insertPos++,node.Clone() as IHTMLDOMNode);
 						}
 					}
 					//otherwise remove the head from the afterDom
