@@ -352,8 +352,12 @@ namespace Melmeto.Data.DOM.Html
 			//the only time this can happen is if we are HtmlDocument
 			if(this.Parent == null)
 			{
-				this.Tag = (parser.CurrentElement.Children[0] as HtmlElement).Tag;
-				this.Children = (parser.CurrentElement.Children[0] as HtmlElement).Children;
+				HtmlElement first = parser.CurrentElement.HasChildren ? parser.CurrentElement.Children[0] as HtmlElement : null;
+				if(first != null)
+				{
+					this.Tag = first.Tag;
+					this.Children = first.Children;
+				}
 			}
 
 			else //we are a sub element
@@ -384,7 +388,7 @@ namespace Melmeto.Data.DOM.Html
 		internal override void WriteText(TextWriter writer)
 		{
 			//Some element don't really have text
-			switch(this.TagName.ToUpper())
+			switch(this.TagName.ToUpperInvariant())
 			{
 				case "STYLE":
 				case "SCRIPT":
@@ -394,7 +398,7 @@ namespace Melmeto.Data.DOM.Html
 					break;
 			}
 			//Some elements create new lines.
-			switch(this.TagName.ToUpper())
+			switch(this.TagName.ToUpperInvariant())
 			{
 				case "P":
 				case "DIV":
@@ -443,11 +447,11 @@ namespace Melmeto.Data.DOM.Html
 
 		protected internal virtual bool GetBooleanAttribute(string attribute)
 		{
-			// GetAttribute returns a string, so this check only passes for a bool value.
-			object value = GetAttribute(attribute);
+			// Stored as "1" when true and as an empty value when false.
+			string value = GetAttribute(attribute);
 			if(value == null)
 				return false;
-			return value is bool && (bool)value;
+			return value.Length > 0;
 		}
 
 		protected internal virtual Color GetColorAttribute(string attribute)
@@ -455,7 +459,14 @@ namespace Melmeto.Data.DOM.Html
 			string colorValue = GetStringAttribute(attribute);
 			if(colorValue.Length == 0)
 				return Color.Empty;
-			return System.Drawing.ColorTranslator.FromHtml(colorValue);
+			try
+			{
+				return System.Drawing.ColorTranslator.FromHtml(colorValue);
+			}
+			catch
+			{
+				return Color.Empty;
+			}
 		}
 
 		protected internal virtual Enum GetEnumAttribute(string attribute, Enum defaultValue)
