@@ -86,7 +86,7 @@ namespace Melmeto.Data.DOM.Html
 		///</summary>
 		[Category("Element Layout"),
 		 Description("This attributes specifies height of the row"),
-		 DefaultValue(25),
+		 DefaultValue(-1),
 		 XmlIgnore,
 		 DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)
 		]
