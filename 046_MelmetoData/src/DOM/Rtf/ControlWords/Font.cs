@@ -40,11 +40,14 @@ namespace Melmeto.Data.DOM.Rtf.ControlWords
         internal override void Write(UnicodeSkipWriter<Converters.PlainTextWriter> writer)
         {
             // set the encoding that should apply to the text in this font - this is saved as a property in the font table entry
-            var index = ParentGroup.OwnerDocument.FontTable.IndexFromNumber(Parms.Value);
-            var fontEntry = ParentGroup.OwnerDocument.FontTable.RtfGroup.Children[index + 1] as RtfGroup;
-            // A font entry with no encoding leaves the writer's current encoding in place.
-            if (fontEntry.Encoding != null)
-                writer.SetEncoding = fontEntry.Encoding;
+            if (ParentGroup.OwnerDocument.HasFontTable)
+            {
+                var index = ParentGroup.OwnerDocument.FontTable.IndexFromNumber(Parms.Value);
+                var fontEntry = ParentGroup.OwnerDocument.FontTable.RtfGroup.Children.ElementAtOrDefault(index + 1) as RtfGroup;
+                // A font entry with no encoding leaves the writer's current encoding in place.
+                if (fontEntry != null && fontEntry.Encoding != null)
+                    writer.SetEncoding = fontEntry.Encoding;
+            }
             
             // pass on to other writers
             base.Write(writer);
