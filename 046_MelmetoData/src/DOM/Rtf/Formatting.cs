@@ -376,7 +376,8 @@ namespace Melmeto.Data.DOM.Rtf
 			
 			// The space written above already ends the control word, so the writer must not add
 			// another.
-			writer.NeedsSpace = false;
+			if (sb.Length > 0)
+				writer.NeedsSpace = false;
 		}
 
 		/// <summary>
