@@ -201,9 +201,9 @@ namespace Melmeto.Data.DOM.Rtf
                 // Output raw Rtf only for objects without a text position or without text
                 if (this.TextPos != null)
                 {
-                    // An object whose text span is exactly 0..0 counts as having no text, so its
+                    // An object whose text span is empty counts as having no text, so its
                     // raw Rtf is written in standalone mode.
-                    return this.TextPos == 0 && this.TextEnd == 0;
+                    return this.TextPos == this.TextEnd;
                 }
                 else
                 {
