@@ -91,13 +91,13 @@ namespace Melmeto.Data.DOM.Rtf
 						case "red":
 							// Alpha is forced to 255 once any component is given, so a parsed
 							// colour never compares equal to Transparent.
-							currentColor = System.Drawing.Color.FromArgb(255, ctrlWord.Parms.Value, currentColor.G, currentColor.B);
+							currentColor = System.Drawing.Color.FromArgb(255, ctrlWord.Parms.Value, currentColor.A == 0 ? 0 : currentColor.G, currentColor.A == 0 ? 0 : currentColor.B);
 							break;
 						case "green":
-							currentColor = System.Drawing.Color.FromArgb(255, currentColor.R, ctrlWord.Parms.Value, currentColor.B);
+							currentColor = System.Drawing.Color.FromArgb(255, currentColor.A == 0 ? 0 : currentColor.R, ctrlWord.Parms.Value, currentColor.A == 0 ? 0 : currentColor.B);
 							break;
 						case "blue":
-							currentColor = System.Drawing.Color.FromArgb(255, currentColor.R, currentColor.G, ctrlWord.Parms.Value);
+							currentColor = System.Drawing.Color.FromArgb(255, currentColor.A == 0 ? 0 : currentColor.R, currentColor.A == 0 ? 0 : currentColor.G, ctrlWord.Parms.Value);
 							break;
 					}
 				else if (child != null)
@@ -111,7 +111,10 @@ namespace Melmeto.Data.DOM.Rtf
 
 			// Add a transparent entry if no colors were found.
 			if (Count == 0)
+			{
 				Colors.Add(System.Drawing.Color.Transparent);
+				RtfGroup.Children.Add(new RtfTextBlock(";", RtfGroup));
+			}
 		}
 
 		/// <summary>
