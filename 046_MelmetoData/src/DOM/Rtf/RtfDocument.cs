@@ -72,7 +72,9 @@ namespace Melmeto.Data.DOM.Rtf
             int unmatchedBraces = 0;
             for (int i = 0; i < sb.Length; ++i)
             {
-                if (sb[i] == '{')
+                if (sb[i] == '\\')
+                    ++i;
+                else if (sb[i] == '{')
                     ++unmatchedBraces;
                 else if (sb[i] == '}')
                     --unmatchedBraces;
@@ -325,8 +327,14 @@ namespace Melmeto.Data.DOM.Rtf
                 if (ex.InnerException is ControlWords.BinTagNotImplementedException)
                 {
                     input.Position = 0;
-                    Stream stmFixedUp = FixBinTags(input);
-                    Load(new StreamReader(stmFixedUp, encoding), false);
+                    using (Stream stmFixedUp = FixBinTags(input))
+                    {
+                        Load(new StreamReader(stmFixedUp, encoding), false);
+                    }
+                }
+                else
+                {
+                    throw;
                 }
             }
         }
@@ -357,7 +365,9 @@ namespace Melmeto.Data.DOM.Rtf
 
         public void Save(Stream output)
         {
-            Save(new StreamWriter(output));
+            StreamWriter sw = new StreamWriter(output);
+            Save(sw);
+            sw.Flush();
         }
 
         public void Save(TextWriter writer)
@@ -580,7 +590,7 @@ namespace Melmeto.Data.DOM.Rtf
             public void Remove(int startIndex, int length)
             {
                 Array.Copy(this._theBytes, this._firstByte + startIndex + length,
-                    this._theBytes, this._firstByte + startIndex, length);
+                    this._theBytes, this._firstByte + startIndex, this._length - startIndex - length);
                 this._length -= length;
             }
         }
@@ -974,7 +984,7 @@ namespace Melmeto.Data.DOM.Rtf
             // The document is serialised as code page 1252 markup into a temporary stream, then
             // handed to the registered converter.
             FileBackedMemoryStream rtfMarkup = new FileBackedMemoryStream();
-            using (StreamWriter rtfStreamWriter = new StreamWriter(rtfMarkup, Encoding.GetEncoding(1252)))
+            using (StreamWriter rtfStreamWriter = new StreamWriter(new NonClosingStreamWrapper(rtfMarkup), Encoding.GetEncoding(1252)))
             {
                 Save(rtfStreamWriter);
             }
