@@ -114,6 +114,9 @@ namespace Melmeto.Data.DOM.Rtf
 		{
 			this.Face = face;
 
+			// The family stays "nil" when the enumeration reports no font for this face.
+			this.Family = "nil";
+
 			// The screen device context is released in finally, even if the enumeration throws.
 			IntPtr hdc = Melmeto.Common.Win32.NativeMethods.GetDC(IntPtr.Zero);
 			try
