@@ -103,7 +103,7 @@ namespace Melmeto.Data.DOM.Rtf
 			{
 				// Depth is set only when this group has a parent, so the root's direct children
 				// keep a depth of 0.
-				group.Depth = this.ParentGroup.Depth + 1;
+				group.Depth = this.Depth + 1;
 			}
 			group.Parse(reader, autoComplete);
 			// The child is added only after its own parse finishes.
@@ -744,9 +744,9 @@ namespace Melmeto.Data.DOM.Rtf
 			if (FirstWord != null)
 			{
 				builder.Append(@"\").Append(FirstWord.ToString());
-				// For "{\*" groups the second child names the destination, so Children[1] must be
-				// a control word.
-				if (FirstWord.ControlWord.Equals("*"))
+				// For "{\*" groups the second child names the destination when it is a control
+				// word.
+				if (FirstWord.ControlWord.Equals("*") && Children.Count > 1 && Children[1] is RtfControlWord)
 				{
 					builder.Append(@"\").Append(((RtfControlWord)Children[1]).ControlWord);
 				}
