@@ -168,7 +168,7 @@ namespace Melmeto.Data.DOM.Rtf
                 }
                 try
                 {
-                    writer.Write(Text.Substring(rtfStart, rtfEnd - rtfStart));
+                    writer.Write(Text.Substring(rtfStart, Math.Min(rtfEnd, Text.Length) - rtfStart));
                 }
                 catch (ArgumentOutOfRangeException)
                 {
