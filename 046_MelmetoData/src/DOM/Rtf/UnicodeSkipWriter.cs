@@ -88,7 +88,10 @@ namespace Melmeto.Data.DOM.Rtf
         public void Write(Byte b)
         {
             MultiByteQueue.Add(b);
-            base.Write(Encoding.GetChars(MultiByteQueue.ToArray()));
+            byte[] bytes = MultiByteQueue.ToArray();
+            if (Encoding.GetDecoder().GetCharCount(bytes, 0, bytes.Length, false) == 0)
+                return;
+            base.Write(Encoding.GetChars(bytes));
             MultiByteQueue.Clear();
         }
     }
