@@ -225,9 +225,10 @@ namespace Melmeto.Data.Interfaces
 			try
 			{
 				_adsInstallPath = adsInstallPath;
-				// The found type is cached for the process, so a later call asking for a different
-				// location reuses the first type found.
-				if (CacheReaderType == null)
+				// The found type is cached for the process and looked up again when a call asks
+				// for a different location.
+				if (CacheReaderType == null ||
+					((CacheReaderAttribute)CacheReaderType.GetCustomAttributes(typeof(CacheReaderAttribute), false)[0]).Location != location)
 				{
 					CacheReaderType = FindCacheReaderType(adsInstallPath, location);
 				}
