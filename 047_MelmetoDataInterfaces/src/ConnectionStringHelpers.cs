@@ -31,8 +31,8 @@ namespace Melmeto.Data.Interfaces
 				.Where(kvPair => kvPair.Length == 2))
 			{
 				// Add throws ArgumentException on duplicate keys, e.g. "Host=a;HOST=b" both become
-				// "host". Keys are lower-cased with the current culture.
-				pairs.Add(kvPair[0].ToLower().Trim(), kvPair[1].Trim());
+				// "host". Keys are lower-cased with the invariant culture.
+				pairs.Add(kvPair[0].ToLowerInvariant().Trim(), kvPair[1].Trim());
 			}
 
 			return pairs;
