@@ -213,9 +213,9 @@ namespace Melmeto.Data.Interfaces
 			{
 				try
 				{
-					// Reflection-only assemblies cannot be instantiated, so GetInstances on these
-					// types would fail; unloadable files are skipped without a trace.
-					assemblies.Add(Assembly.ReflectionOnlyLoadFrom(file));
+					// Assemblies are loaded for execution so GetInstances can create these types;
+					// unloadable files are skipped without a trace.
+					assemblies.Add(Assembly.LoadFrom(file));
 				}
 				catch (Exception)
 				{
