@@ -246,7 +246,7 @@ namespace Melmeto.Data.Templates
             if (LeftHandSide.PropInfo.PropertyType == typeof(bool))
             {
                 bool? leftHandSideValue = imprint.GetBoolean(LeftHandSide.PropInfo);
-                var rightHandSideValue = ((bool)(RightHandSide));
+                var rightHandSideValue = RightHandSide != null && ((bool)(RightHandSide));
                 return EvaluateBool(leftHandSideValue, rightHandSideValue);
             }
 
@@ -262,14 +262,14 @@ namespace Melmeto.Data.Templates
             if (LeftHandSide.PropInfo.PropertyType == typeof(int))
             {
                 int? leftHandSideValue = imprint.GetInteger(LeftHandSide.PropInfo);
-                var rightHandSideValue = ((int)(RightHandSide));
+                var rightHandSideValue = RightHandSide != null ? ((int)(RightHandSide)) : 0;
                 return EvaluateInt(leftHandSideValue, rightHandSideValue);
             }
 
             if (LeftHandSide.PropInfo.PropertyType == typeof(DateTime))
             {
                 DateTime? leftHandSideValue = imprint.GetDateTime(LeftHandSide.PropInfo);
-                var rightHandSideValue = ((DateTime)(RightHandSide));
+                var rightHandSideValue = RightHandSide != null ? ((DateTime)(RightHandSide)) : default(DateTime);
                 return EvaluateDateTime(leftHandSideValue, rightHandSideValue);
             }
 
@@ -527,8 +527,7 @@ namespace Melmeto.Data.Templates
 
         public void Dispose()
         {
-            // Disposed is never set, so each call to Dispose runs again; the null check on the
-            // field stops a second disposal of it.
+            // Disposed is never set, so each call to Dispose runs again.
             if (!Disposed)
             {
                 Dispose(true);
@@ -542,9 +541,8 @@ namespace Melmeto.Data.Templates
             {
                 if (_leftHandSide != null)
                 {
-                    // The field is owned by this condition even though copy constructors share it,
-                    // so disposing one copy also disposes the field of the other.
-                    _leftHandSide.Dispose();
+                    // The field may be shared by copies and the insertable-field list, so only
+                    // this condition's reference to it is released.
                     _leftHandSide = null;
                 }
             }
