@@ -140,7 +140,7 @@ namespace Melmeto.Data.Templates
                 // A default is created only outside shared mode, so the sides stay null while All
                 // is in use.
                 if (_left == null && !Same)
-                    _left = new T();
+                    Left = new T();
                 return _left;
             }
             set
@@ -164,7 +164,7 @@ namespace Melmeto.Data.Templates
             get
             {
                 if (_top == null && !Same)
-                    _top = new T();
+                    Top = new T();
                 return _top;
             }
             set
@@ -186,7 +186,7 @@ namespace Melmeto.Data.Templates
             get
             {
                 if (_right == null && !Same)
-                    _right = new T();
+                    Right = new T();
                 return _right;
             }
             set
@@ -208,7 +208,7 @@ namespace Melmeto.Data.Templates
             get
             {
                 if (_bottom == null && !Same)
-                    _bottom = new T();
+                    Bottom = new T();
                 return _bottom;
             }
             set
