@@ -56,9 +56,9 @@ namespace Melmeto.Data.Templates
                     }
                     else
                     {
-                        // Closing with nothing selected resets the value to the IE8 default and
-                        // discards the previous value.
-                        value = BrowserStrings.DefaultValue;
+                        // Closing with nothing selected keeps the previous value, or falls back to
+                        // the IE8 default when there is none.
+                        value = value ?? BrowserStrings.DefaultValue;
                     }
                     imageList.Dispose();
                 }
