@@ -103,8 +103,9 @@ namespace Melmeto.Data.Templates
 
         protected virtual void FireChanged()
 		{
-			if (!IgnoreChanges && _changed != null)
-				_changed(this, EventArgs.Empty);
+			EventHandler handler = _changed;
+			if (!IgnoreChanges && handler != null)
+				handler(this, EventArgs.Empty);
 		}
         
         protected void OnChanged(object sender, EventArgs args)
