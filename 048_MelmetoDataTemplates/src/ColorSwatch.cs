@@ -105,10 +105,10 @@ namespace Melmeto.Data.Templates
             double colorBrightness = ((theColor.R * 299) + (theColor.G * 587) + (theColor.B * 114)) / 1000.0;
             double backgroundBrightness = ((theBackground.R * 299) + (theBackground.G * 587) + (theBackground.B * 114)) / 1000.0;
             // When the two brightnesses differ by less than 70, the method falls back to black or
-            // white, chosen from the colour itself rather than from the background. For example,
+            // white, chosen from the background rather than from the colour itself. For example,
             // grey 128 on grey 150 differs by 22, so this branch is taken.
             if (Math.Abs(colorBrightness - backgroundBrightness) < 70.0)
-                return ColorSwatch.AppropriateBlackOrWhite(theColor);
+                return ColorSwatch.AppropriateBlackOrWhite(theBackground);
             // Sum of the per-channel differences, ranging from 0 to 765. For Navy on White it is
             // 255+255+127 = 637, well above 100, so Navy is returned unchanged.
             int colorDifference = Math.Abs(theColor.R - theBackground.R) + Math.Abs(theColor.G - theBackground.G) + Math.Abs(theColor.B - theBackground.B);
@@ -523,11 +523,14 @@ namespace Melmeto.Data.Templates
         /// <param name="variantToAdopt"></param>
         public void AdoptVariant(IDesignVariant variantToAdopt)
         {
-            // Variants of any other type are ignored. A swatch variant's colours are appended
-            // through CopyFrom, leaving the existing colours in place.
+            // Variants of any other type are ignored. A swatch variant's colours replace the
+            // existing colours through CopyFrom.
             DesignVariant<ColorSwatch> swatchVariant = variantToAdopt as DesignVariant<ColorSwatch>;
             if (swatchVariant != null)
+            {
+                _colors.Clear();
                 this.CopyFrom( swatchVariant.TypedDesignClone );
+            }
         }
         #endregion
 
