@@ -86,13 +86,13 @@ namespace Melmeto.Data.Templates.Components
         {
             base.CopyFrom(other);
 
-            // Each setter below rebuilds the layout and raises a change. Format goes last so the
-            // final rebuild uses all the copied options; a Custom format then leaves the copied
-            // content alone.
+            // Each setter below rebuilds the layout and raises a change. Format goes first so a
+            // Custom format leaves the copied content alone; otherwise the final rebuild uses all
+            // the copied options.
+            Format = other.Format;
             SingleLine = other.SingleLine;
             SinglelineFieldSeparator = other.SinglelineFieldSeparator;
             IncludeCountry = other.IncludeCountry;
-            Format = other.Format;
         }
 
         [LocalizedDisplayName(typeof(AddressBlock), "AddressBlock_Format_DisplayName")]
@@ -298,7 +298,7 @@ namespace Melmeto.Data.Templates.Components
             FixAddressFragment(AddField(PropertySource, "StreetAddress"));
             AddConstant(FieldSeparator);
             AddField(PropertySource, "City");
-            AddConstant(FieldSeparator);
+            AddConstant(SingleLine ? FieldSeparator : ", ");
             AddField(PropertySource, "State");
             AddConstant(" ");
             AddField(PropertySource, "Zip");
