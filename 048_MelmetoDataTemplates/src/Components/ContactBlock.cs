@@ -96,7 +96,7 @@ namespace Melmeto.Data.Templates.Components
         [LocalizedDescriptionAttribute(typeof(ContactBlock), "ContactBlock_Layout_Description")]
         [LocalizedCategoryAttribute(typeof(ContactBlock), "ContactBlock_Layout_Category")]
         [TypeConverter(typeof(EnumConverter<ContactBlockLayout>))]
-        [DefaultValue(ContactBlockLayout.SingleLine)]
+        [DefaultValue(ContactBlockLayout.MultiLine)]
         public ContactBlockLayout Layout
         {
             get { return _layout; }
