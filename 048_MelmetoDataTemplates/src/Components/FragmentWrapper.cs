@@ -77,7 +77,7 @@ namespace Melmeto.Data.Templates.Components
 
             // Update the current fragment with a (hopefully) copy of
             // the other fragment.
-            this.Fragment = other.Fragment.Clone() as ReplaceableFragment;
+            this.Fragment = (other.Fragment == null) ? null : other.Fragment.Clone() as ReplaceableFragment;
         }
 
         /// <summary>
@@ -306,9 +306,8 @@ namespace Melmeto.Data.Templates.Components
             // falls back to hash codes.
             if (Fragment != null && other.Fragment != null)
                 return Fragment.CompareTo(other.Fragment);
-            // Hash-code subtraction can overflow and flip sign for values far apart, so the order
-            // across such pairs is arbitrary.
-            return this.GetHashCode() - other.GetHashCode();
+            // Hash codes are compared directly, so values far apart keep a consistent order.
+            return this.GetHashCode().CompareTo(other.GetHashCode());
         }
 
         /// <summary>
@@ -450,8 +449,9 @@ namespace Melmeto.Data.Templates.Components
         /// <returns>A fragmet that matches the selected type</returns>
         public IFragment FindFragmentOfType(Type typeOfFragment)
         {
-            // Throws when no fragment is held, because the type check runs before any null test.
+            // Returns null when no fragment is held.
             if (
+                (Fragment != null) &&
                 typeOfFragment.IsAssignableFrom(Fragment.GetType())
             )
             {
