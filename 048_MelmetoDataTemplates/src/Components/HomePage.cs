@@ -13,7 +13,7 @@ namespace Melmeto.Data.Templates.Components
     /// to produce HTML hyperlinks in the message.
     /// </summary>
     [Serializable]
-    [InsertableComponent("If_Else_Endif", "Melmeto.Data.Templates.Components.If_Else_Endif")]
+    [InsertableComponent("HomePage", "Melmeto.Data.Templates.Components.HomePage")]
     [Obsolete("Use the newer class 'NewHomePage'")]
     [SupportedProducts]
     public class HomePage : Hyperlink, ICopy<HomePage>
