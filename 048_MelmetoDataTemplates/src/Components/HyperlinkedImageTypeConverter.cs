@@ -44,6 +44,8 @@ namespace Melmeto.Data.Templates.Components
                 //This would generally show the full path but do 'nothing' as it looks.
                 return string.Empty;
             }
+            if (destinationType == typeof(HyperlinkedImage) && value is HyperlinkedImage)
+                return value;
             return base.ConvertTo(context, culture, value, destinationType);
         }
     }
