@@ -376,7 +376,7 @@ namespace Melmeto.Data.Templates.Components
 			// Written out only when there is no prefix, as the prefix carries its own style
 			// otherwise.
 			get { return !FragmentHasPrefix ? _labelStyle : null; }
-			set { _labelStyle = value; }
+			set { SetLabelStyle(value); }
 		}
 
 		#region IComparable<LabeledField> Members
@@ -505,11 +505,14 @@ namespace Melmeto.Data.Templates.Components
 		}
 
 		/// <summary>
-		/// Does not subscribe to FormatChanged, and a null argument throws on the next line.
+		/// Subscribes to FormatChanged on the new style; a null argument throws.
 		/// </summary>
 		private void SetLabelStyle(FragmentStyle labelStyle)
 		{
+			if (_labelStyle != null)
+				_labelStyle.FormatChanged -= OnStyleChanged;
 			_labelStyle = labelStyle;
+			_labelStyle.FormatChanged += OnStyleChanged;
 			_labelStyle.Container = this;
 			_labelStyle.ContainerProperty = DesignPropertyCollection.NamedProperty(this, "LabelStyle");
 			OnSetContainer();
