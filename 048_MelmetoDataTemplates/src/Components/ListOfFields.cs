@@ -742,7 +742,7 @@ namespace Melmeto.Data.Templates.Components
         private void GridLayoutFieldData(int curCell, Tabulator impl, int curRow, LabeledFieldCollection fieldsCopy, int i)
         {
             fieldsCopy[i].SuspendChangeNotifications();
-            Fragment fragment = fieldsCopy[i].Fragment;
+            Fragment fragment = fieldsCopy[i].Fragment == null ? null : fieldsCopy[i].Fragment.Clone() as Fragment;
             if (fragment != null)
             {
                 if (fieldsCopy[i].FragmentHasPrefix)
