@@ -793,9 +793,14 @@ namespace Melmeto.Data.Templates.Components
             // text is not empty.
             if (string.IsNullOrEmpty(plainTextResult))
             {
+                if (markupImage != null)
+                {
+                    markupImage.Dispose();
+                }
                 return;
             }
 
+            using (markupImage)
             using (var bitmap = CreateCodeImage(markupImage, plainTextResult))
             {
                 using (var combinedImage = new MarkupImage(bitmap))
