@@ -600,10 +600,10 @@ namespace Melmeto.Data.Templates.Components
             Assets = other.Assets.Clone() as FragmentCollection<Asset>;
             GridSize = other.GridSize;
             TableFormatting = other.TableFormatting.Clone() as TableFormat;
-            // Both styles are assigned, not cloned. The copy and the source share the same style
-            // objects, and a change to either one reaches both layouts' OnStyleChanged handlers.
-            ConstantStyle = other.ConstantStyle;
-            FieldStyle = other.FieldStyle;
+            // Both styles are cloned, so the copy owns separate style objects and its font
+            // changes do not reach the source layout.
+            ConstantStyle = other.ConstantStyle.Clone() as FragmentStyle;
+            FieldStyle = other.FieldStyle.Clone() as FragmentStyle;
             Swatch = other.Swatch.Clone() as ColorSwatch;        
         }
 
