@@ -91,7 +91,8 @@ namespace Melmeto.Data.Templates.Components
             base.CopyFrom(other);
 
             // Set through the property, so copying raises a change notification. TreatAsMarkup is
-            // not copied here.
+            // copied as well.
+            TreatAsMarkup = other.TreatAsMarkup;
             Content = other.Content;
         }
 
