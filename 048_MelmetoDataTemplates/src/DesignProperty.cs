@@ -421,8 +421,11 @@ namespace Melmeto.Data.Templates
         /// </summary>
         public override bool Equals( object obj )
         {
-            // Equality and hashing come from the wrapped descriptor, not from the wrapper or its
-            // Component.
+            // Two wrappers are equal when they wrap the same descriptor for the same Component;
+            // hashing comes from the wrapped descriptor.
+            DesignProperty other = obj as DesignProperty;
+            if (other != null)
+                return ReferenceEquals(Component, other.Component) && _descriptor.Equals(other._descriptor);
             return _descriptor.Equals(obj);
         }
 
