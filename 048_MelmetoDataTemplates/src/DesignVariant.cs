@@ -362,7 +362,8 @@ namespace Melmeto.Data.Templates
                         // Renders the HTML preview into an editor with design mode off, sizes it
                         // to its content, and limits it to the body before capturing.
                         editor.DesignModeEnabled = false;
-                        using (HtmlTextWriter hw = PreviewHtml)
+                        HtmlTextWriter hw = PreviewHtml;
+                        using (hw == _previewHtml ? null : hw)
                         {
                             editor.LoadHtml(hw.ToString());
                             editor.AdjustToOptimumSize();
