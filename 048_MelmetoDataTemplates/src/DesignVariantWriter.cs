@@ -254,7 +254,7 @@ namespace Melmeto.Data.Templates
             {
                 // Spans become inverted navy and white text, and the returned FragmentStyle tells
                 // the caller those colours; other tags get a red border.
-                if (tag.Name.EndsWith("span"))
+                if (tag.Name.EndsWith("span", StringComparison.InvariantCultureIgnoreCase))
                 {
                     style.Add("color", "white");
                     style.Add("background-color", "navy");
