@@ -8,7 +8,7 @@ namespace Melmeto.Data.Templates
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return destinationType == typeof(T);
+            return destinationType == typeof(string);
         }
 
         /// <summary>
