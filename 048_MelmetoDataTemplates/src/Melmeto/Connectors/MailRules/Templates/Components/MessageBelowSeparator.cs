@@ -64,8 +64,8 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
         }
 
         /// <summary>
-        /// Copies the flag explicitly here, because CopyFrom below calls only the base and does not
-        /// carry it over.
+        /// Copies the flag explicitly here, alongside the base state copied by the base
+        /// constructor.
         /// </summary>
         public MessageBelowSeparator(MessageBelowSeparator other)
             : base(other)
@@ -188,11 +188,13 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
         }
 
         /// <summary>
-        /// Only base state is copied here; IncludeReplySeparator is left unchanged.
+        /// Copies base state and IncludeReplySeparator.
         /// </summary>
         public void CopyFrom(MessageBelowSeparator other)
         {
             base.CopyFrom(other);
+            if (other != null)
+                IncludeReplySeparator = other.IncludeReplySeparator;
         }
 
         #endregion
