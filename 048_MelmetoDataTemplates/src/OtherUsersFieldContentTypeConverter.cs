@@ -11,7 +11,7 @@ namespace Melmeto.Data.Templates
     public class OtherUsersFieldContentTypeConverter : TypeConverter
     {
         /// <summary>
-        /// Every type other than string is decided by the base CanConvertFrom.
+        /// Every type other than string is decided by the base CanConvertTo.
         /// </summary>
         public override bool CanConvertTo(ITypeDescriptorContext context, Type sourceType)
         {
@@ -19,7 +19,7 @@ namespace Melmeto.Data.Templates
             {
                 return true;
             }
-            return base.CanConvertFrom(context, sourceType);
+            return base.CanConvertTo(context, sourceType);
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value,
@@ -39,7 +39,7 @@ namespace Melmeto.Data.Templates
                 }
                 catch (FormatException)
                 {
-                    return new Condition();
+                    return new Condition().ToString();
                 }
             }
             return base.ConvertTo(context, culture, value, destinationType);
