@@ -197,6 +197,10 @@ namespace Melmeto.Data.Templates
         {
             if (_fieldLookUp.IsValueCreated)
             {
+                if (_fieldLookUp.Value != null)
+                {
+                    _fieldLookUp.Value.Dispose();
+                }
                 _fieldLookUp = CreateLazyFieldLookup();
             }
         }
@@ -285,7 +289,14 @@ namespace Melmeto.Data.Templates
         public bool UseSenderAsFrom
         {
             get { return _useSenderAsFrom; }
-            set { _useSenderAsFrom = value; }
+            set
+            {
+                if (_useSenderAsFrom != value)
+                {
+                    _useSenderAsFrom = value;
+                    ResetFieldLookup();
+                }
+            }
         }
 
         private IRenderProperties FieldLookUp
