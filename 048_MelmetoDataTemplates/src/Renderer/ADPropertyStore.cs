@@ -620,7 +620,7 @@ namespace Melmeto.Data.Templates.Renderer
 		[IconResource(typeof(Icons), "CurlyField")]
 		[ADFieldName("title")]
 		[UserPropertyName("AD", "title")]
-		[LegacyName("Sender JPEG Photo")]
+		[LegacyName("Sender Title")]
 		[SupportedProducts(SupportedProductFlags.SMOE | SupportedProductFlags.ExchangeOnPremise | SupportedProductFlags.ExchangeTransport | SupportedProductFlags.ExchangeFrontEnd)]
 		public string JobTitle { get; set; }
 		
@@ -950,7 +950,7 @@ namespace Melmeto.Data.Templates.Renderer
 		[IconResource(typeof(Icons), "CurlyField")]
 		[ADFieldName("wWWHomePage")]
 		[UserPropertyName("AD", "wWWHomePage")]
-		[LegacyName("Sender Thumbnail Photo")]
+		[LegacyName("Sender Web page")]
 		[SupportedProducts(SupportedProductFlags.SMOE | SupportedProductFlags.ExchangeOnPremise | SupportedProductFlags.ExchangeTransport | SupportedProductFlags.ExchangeFrontEnd)]
 		public string WebPage { get; set; }
 		
