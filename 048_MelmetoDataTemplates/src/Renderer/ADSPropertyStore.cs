@@ -78,8 +78,7 @@ namespace Melmeto.Data.Templates.Renderer
                 return null;
             }
 
-            // PropertyExists reads _propertyInfos directly, so GetPropertyInfo must have filled
-            // the cache before this point, otherwise it throws.
+            // PropertyExists reads _propertyInfos, loading the cache first when it is still empty.
             if (!PropertyExists(propertyKey))
             {
                 return null;
@@ -129,6 +128,11 @@ namespace Melmeto.Data.Templates.Renderer
 
         private static bool PropertyExists(string propertyKey)
         {
+            if (_propertyInfos == null)
+            {
+                _propertyInfos = new ADSQuery().GetPropertyInfo();
+            }
+
             // The name is compared without regard to case, so "Photo" and "photo" both match.
             return _propertyInfos.OfType<ADSPropertyInfo>()
                 .Any(adsPropertyInfo => adsPropertyInfo.PropertyName.Equals(propertyKey, StringComparison.InvariantCultureIgnoreCase));
