@@ -318,7 +318,7 @@ namespace Melmeto.Data.Templates.Renderer
             // is added.
             var mailUsers = MailUserList.Create(Envelope);
             Envelope.Message.To.ForEach(mailUser => mailUsers.Add(mailUser));
-            Envelope.Message.Cc.ForEach(mailUser => mailUsers.Add(mailUser));
+            Envelope.Message.Cc?.ForEach(mailUser => mailUsers.Add(mailUser));
             return mailUsers.ToString(Environment.NewLine);
         }
 
