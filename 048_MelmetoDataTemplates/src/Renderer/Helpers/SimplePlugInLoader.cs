@@ -17,7 +17,7 @@ namespace Melmeto.Data.Templates.Renderer.Helpers
       ///</summary>
       private static Dictionary<string, Assembly> AssemblyList { get; set; }
 
-      private static object _assemblyListLock;
+      private static object _assemblyListLock = new object();
 
       /// <summary>
       /// Hold a cached list of supported types
@@ -35,11 +35,6 @@ namespace Melmeto.Data.Templates.Renderer.Helpers
       /// </summary>
       public static void AddAssembly(Assembly assembly)
       {
-         if (_assemblyListLock == null)
-         {
-            _assemblyListLock = new object();
-         }
-
          lock (_assemblyListLock)
          {
             if (AssemblyList == null)
@@ -98,19 +93,22 @@ namespace Melmeto.Data.Templates.Renderer.Helpers
             return GetCache(supportedOnly);
          }
 
-         if (AssemblyList == null || AssemblyList.Count == 0)
-         {
-            // Unlike GetInstances, this throws when nothing has been added yet.
-            throw new Exception("At least one Assembly must be added.");
-         }
-
          var types = new List<Type>();
-         foreach (var assembly in AssemblyList.Values)
+         lock (_assemblyListLock)
          {
-            types.AddRange(GetTypes(assembly, supportedOnly));
-         }
+            if (AssemblyList == null || AssemblyList.Count == 0)
+            {
+               // Unlike GetInstances, this throws when nothing has been added yet.
+               throw new Exception("At least one Assembly must be added.");
+            }
 
-         SetCache(types, supportedOnly);
+            foreach (var assembly in AssemblyList.Values)
+            {
+               types.AddRange(GetTypes(assembly, supportedOnly));
+            }
+
+            SetCache(types, supportedOnly);
+         }
          
          return types;
       }
@@ -136,9 +134,9 @@ namespace Melmeto.Data.Templates.Renderer.Helpers
          {
             try
             {
-               // Reflection-only loads allow type inspection but not instantiation, so these types
-               // cannot go through Activator.
-               var assembly = Assembly.ReflectionOnlyLoadFrom(assemblyLocation);
+               // Assemblies are loaded for execution so their attributes can be read and their
+               // types compared with T and instantiated.
+               var assembly = Assembly.LoadFrom(assemblyLocation);
                assemblies.Add(assembly.FullName, assembly);
             }
             catch (Exception ex)
