@@ -119,8 +119,13 @@ namespace Melmeto.Data.Templates.Renderer
         /// <param name="propertyInfo">The property info.</param>
         public static string[] ExtractLegacyNames(PropertyInfo propertyInfo)
         {
-            // Throws NullReferenceException when the property has no legacy name attribute.
-            return RenderPropertiesHelpers.GetLegacyPropertyName(propertyInfo).AltNames;
+            // Returns null when the property has no legacy name attribute.
+            var attr = RenderPropertiesHelpers.GetLegacyPropertyName(propertyInfo);
+            if (attr != null)
+            {
+                return attr.AltNames;
+            }
+            return null;
         }
 
         /// <summary>
