@@ -17,10 +17,8 @@ namespace Melmeto.Data.Templates.Renderer
 
         public static int GetServerSequenceNumber()
         {
-            Interlocked.Increment(ref _sequentialNumber);
-            // Reading the field again after the increment can return a value already raised by
-            // another thread; the value Increment returns is not used.
-            return _sequentialNumber;
+            // The value Increment returns is used, so each caller gets its own number.
+            return Interlocked.Increment(ref _sequentialNumber);
         }
 
         public static int GetTemplateSequentialNumber(Guid uniqueId)
@@ -58,8 +56,11 @@ namespace Melmeto.Data.Templates.Renderer
 
         public static int GetRandomNumber()
         {
-            // Random is not thread safe, and this shared instance is used without a lock.
-            return RandomInst.Next();
+            // Random is not thread safe, so this shared instance is used under a lock.
+            lock (RandomInst)
+            {
+                return RandomInst.Next();
+            }
         }
 
         public static int GetFixedNumber()
