@@ -134,7 +134,7 @@ namespace Melmeto.Data.Templates.Renderer
             {
                 directoryEntry = Envelope.Sender.DirectoryEntry;
             }
-            else if (Envelope.Message != null && Envelope.Message.Sender != null)
+            else if (Envelope.Message != null && Envelope.Message.From != null)
             {
                 directoryEntry = Envelope.Message.From.DirectoryEntry;
             }
