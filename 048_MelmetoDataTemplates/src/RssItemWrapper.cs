@@ -50,7 +50,7 @@ namespace Melmeto.Data.Templates
         public string Sort { get; private set; }
 
         /// <summary>
-        /// Returns 0 for every other item and 1 only when compared with itself. Sorting with it
+        /// Returns 0 for every other item, including itself. Sorting with it
         /// therefore does not give a meaningful order.
         /// </summary>
         public int CompareTo(IInsertableObject other)
@@ -58,10 +58,6 @@ namespace Melmeto.Data.Templates
             if (other == null)
             {
                 return -1;
-            }
-            if (Equals(other, this))
-            {
-                return 1;
             }
             return 0;
         }
