@@ -207,9 +207,9 @@ namespace Melmeto.Data.Templates
 
         public override bool HasEffect
         {
-            // True when a width, height, border or padding is set, the background is not empty, or
-            // custom text is present.
-            get { return Width.HasEffect || Height.HasEffect || Border.HasEffect || Padding.HasEffect || !BackgroundColorInfo.IsEmpty || !string.IsNullOrEmpty(Custom); }
+            // True when a width, height, border, padding or alignment is set, the background is not
+            // empty, or custom text is present.
+            get { return Width.HasEffect || Height.HasEffect || Border.HasEffect || Padding.HasEffect || Alignment.HasEffect || !BackgroundColorInfo.IsEmpty || !string.IsNullOrEmpty(Custom); }
         }
 
         public virtual DesignPropertyCollection DynamicProperties
