@@ -225,6 +225,7 @@ namespace Melmeto.Data.Templates.Specialized.Components
         public void CopyFrom(LegacySMContactBlock other)
         {
             base.CopyFrom(other);
+            _layout = other.Layout;
             TelephoneLabel = other.TelephoneLabel;
             MobileLabel = other.MobileLabel;
             FaxLabel = other.FaxLabel;
