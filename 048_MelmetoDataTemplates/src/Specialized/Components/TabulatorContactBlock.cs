@@ -22,8 +22,8 @@ namespace Melmeto.Data.Templates.Specialized.Components
 
         private readonly string DefaultDisplayName = Localize.TabulatorContactBlock_DefaultDisplayName_Contact_Block;
         /// <summary>
-        /// The field starts as MultiLine, while DefaultValue declares SingleLine. The designer
-        /// therefore treats a fresh MultiLine block as a non-default value to serialise.
+        /// The field starts as MultiLine, which matches the DefaultValue declared on Layout, so an
+        /// omitted value reloads as MultiLine.
         /// </summary>
         private TabulatorContactBlockLayout _layout = TabulatorContactBlockLayout.MultiLine;
 
@@ -84,7 +84,7 @@ namespace Melmeto.Data.Templates.Specialized.Components
         [LocalizedDescription(typeof(TabulatorContactBlock), "TabulatorContactBlock_Layout_Description")]
         [LocalizedCategory(typeof(TabulatorContactBlock), "TabulatorContactBlock_Layout_Category")]
         [TypeConverter(typeof(EnumConverter<TabulatorContactBlockLayout>))]
-        [DefaultValue(TabulatorContactBlockLayout.SingleLine)]
+        [DefaultValue(TabulatorContactBlockLayout.MultiLine)]
         public TabulatorContactBlockLayout Layout
         {
             get { return _layout; }
