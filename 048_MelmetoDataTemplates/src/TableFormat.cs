@@ -22,11 +22,11 @@ namespace Melmeto.Data.Templates
     public class TableFormat : SharedFormat, ICloneable
     {
         /// <summary>
-        /// Both fields start at zero, while HasEffect treats 1 as the neutral value for each of
+        /// Both fields start at one, the value HasEffect treats as neutral for each of
         /// them.
         /// </summary>
-        int _cellSpacing = default(int);
-        int _cellPadding = default(int);
+        int _cellSpacing = 1;
+        int _cellPadding = 1;
 
         #region Construction
 
@@ -45,7 +45,7 @@ namespace Melmeto.Data.Templates
         public TableFormat(TableFormat other) : base(other)
         {
             // Goes through the setters, so FireChanged is raised for each copied value that
-            // differs from the zero a new instance starts with.
+            // differs from the one a new instance starts with.
             this.CellSpacing = other.CellSpacing;
             this.CellPadding = other.CellPadding;
         }
