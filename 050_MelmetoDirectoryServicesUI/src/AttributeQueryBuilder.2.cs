@@ -491,7 +491,14 @@ namespace Melmeto.DirectoryServices.UI
                         else
                             operand = this._txtOperand.Text;
                         
-                        s = string.Format(comparison.LDAPSpecification, field.PropertyName, operand);                                                                   
+                        // Directory filters have no strict "<" or ">". These comparisons keep their
+                        // stored specification and go out as "<=" or ">=" without equality.
+                        string specification = comparison.LDAPSpecification;
+                        if (specification == "({0}<{1})")
+                            specification = "(&({0}<={1})(!({0}={1})))";
+                        else if (specification == "({0}>{1})")
+                            specification = "(&({0}>={1})(!({0}={1})))";
+                        s = string.Format(specification, field.PropertyName, operand);                                                                   
                     }
                     // A Remove row is negated as a whole: "(department=*Sales*)" becomes
                     // "(!(department=*Sales*))".
@@ -601,7 +608,18 @@ namespace Melmeto.DirectoryServices.UI
                 cb.Items.Add(prop);
             cb.Items.Add(this);
             cb.SelectedIndexChanged += new EventHandler(Combo_SelectedIndexChanged);
+            cb.ParentChanged += new EventHandler(Combo_ParentChanged);
             _combos.Add(cb);
+        }
+
+        private void Combo_ParentChanged(object sender, EventArgs e)
+        {
+            ComboBox cb = (ComboBox)sender;
+            if (cb.Parent != null)
+                return;
+            cb.SelectedIndexChanged -= new EventHandler(Combo_SelectedIndexChanged);
+            cb.ParentChanged -= new EventHandler(Combo_ParentChanged);
+            _combos.Remove(cb);
         }
 
         /// <summary>
