@@ -67,14 +67,15 @@ namespace Melmeto.DirectoryServices.UI
 
                 // Only the "user" class is read, so attributes found only on groups or computers
                 // never show up here.
-                using (var @class = ActiveDirectorySchema.GetCurrentSchema().FindClass("user"))
+                using (var schema = ActiveDirectorySchema.GetCurrentSchema())
+                using (var @class = schema.FindClass("user"))
                 {
                     try
                     {
                         ReadOnlyActiveDirectorySchemaPropertyCollection schemaProperties = @class.GetAllProperties();
 
-                        _attributeQueryProperties = new List<AttributeQueryProperty>(schemaProperties.Count);
-                        _attributeQueryPropertiesDictionary = new Dictionary<string, AttributeQueryProperty>(schemaProperties.Count);
+                        var attributeQueryProperties = new List<AttributeQueryProperty>(schemaProperties.Count);
+                        var attributeQueryPropertiesDictionary = new Dictionary<string, AttributeQueryProperty>(schemaProperties.Count);
 
                         foreach (ActiveDirectorySchemaProperty schemaProperty in schemaProperties)
                         {
@@ -86,13 +87,16 @@ namespace Melmeto.DirectoryServices.UI
                                 if (schemaProperty.IsInGlobalCatalog)
                                 {
                                     var queryProperty = new AttributeQueryProperty(schemaProperty);
-                                    _attributeQueryProperties.Add(queryProperty);
+                                    attributeQueryProperties.Add(queryProperty);
                                     // A repeated PropertyName would throw here and abandon the
                                     // load.
-                                    _attributeQueryPropertiesDictionary.Add(queryProperty.PropertyName, queryProperty);
+                                    attributeQueryPropertiesDictionary.Add(queryProperty.PropertyName, queryProperty);
                                 }
                             }
                         }
+
+                        _attributeQueryPropertiesDictionary = attributeQueryPropertiesDictionary;
+                        _attributeQueryProperties = attributeQueryProperties;
                     }
                     catch (InvalidCastException)
                     {
