@@ -398,6 +398,10 @@ namespace Melmeto.DirectoryServices.UI
 				// CancelCurrentSearch is then pumping messages on the UI thread while it waits.
 				if (args.Cancelled)
 				{
+					lock (this.listLDESet)
+					{
+						this.listLDESet.Clear();
+					}
 					this.searchCompletionEvent.Set();
 				}
 				else
