@@ -200,7 +200,7 @@ namespace Melmeto.DirectoryServices.UI
                 foreach (LocalDirectoryEntry localEntry in selectedList)
                 {
                     //Semi colon length one and two spaces
-                    if (sb.Length + localEntry.Mail.Length + 2 >= maxLength)
+                    if (sb.Length + localEntry.Mail.Length + 2 > maxLength)
                     {
                         break;
                     }
