@@ -141,10 +141,13 @@ namespace Melmeto.DirectoryServices.UI
 					break;
 
 				default:
+					g.Dispose();
 					return;
 			}
 
 			g.FillRectangle(brush, rect);
+			brush.Dispose();
+			g.Dispose();
 		}
 		TextBox _textBox;
 		TextBox _shadow;
@@ -402,7 +405,10 @@ namespace Melmeto.DirectoryServices.UI
 		        contextMenu.MenuItems.Add(menuItem);
 		    }
 
+		    ContextMenu oldContextMenu = TextBox.ContextMenu;
 		    TextBox.ContextMenu = contextMenu;
+		    if (oldContextMenu != null && oldContextMenu != _defaultContextMenu)
+		        oldContextMenu.Dispose();
 		}
 
 		/// <summary>
@@ -554,9 +560,11 @@ namespace Melmeto.DirectoryServices.UI
 				if (TextBox != null)
 					TextBox.Focus();
 
+				picker.Dispose();
 				return true;
 			}
 
+			picker.Dispose();
 			return false;
 		}
 
@@ -664,7 +672,7 @@ namespace Melmeto.DirectoryServices.UI
 
 		/// <summary>
 		/// Produces (&amp;&lt;Filter&gt;(|(p1=text*)(p2=text*)...)) as a prefix match on each
-		/// resolve property. With one or zero properties, only the Filter is used.
+		/// resolve property. With no properties, only the Filter is used.
 		/// </summary>
 		string BuildLDAPQuery()
 		{
@@ -674,7 +682,7 @@ namespace Melmeto.DirectoryServices.UI
 			sb.Append("&");
 			sb.Append(Filter);
 
-			if (PropertiesToResolve.Count > 1)
+			if (PropertiesToResolve.Count > 0)
 			{
 				sb.Append("(");
 				sb.Append("|");
@@ -992,7 +1000,7 @@ namespace Melmeto.DirectoryServices.UI
 				else
 				{
 					ResolutionStatus = ResolutionStatus.Resolved;
-					TextBox.Text = new LocalDirectoryEntryPresentation(ResolvedLDE).Name;
+					ProgrammaticText = new LocalDirectoryEntryPresentation(ResolvedLDE).Name;
 				}
 			}
 		}
