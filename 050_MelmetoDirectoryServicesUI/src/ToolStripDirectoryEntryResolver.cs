@@ -26,6 +26,7 @@ namespace Melmeto.DirectoryServices.UI
     private DirectoryEntryResolution  _directoryEntryResolution = new DirectoryEntryResolution() ;
     private bool _spring = true  ;
     private int _minWidth = 150  ;
+    private ToolStrip _hookedOwner = null ;
     private int _springWidth = 150 ;
     
     /// <summary>
@@ -136,6 +137,13 @@ namespace Melmeto.DirectoryServices.UI
     protected override void OnOwnerChanged(EventArgs args)
     {
       base.OnOwnerChanged (args);
+
+      if (_hookedOwner != null)
+      {
+        _hookedOwner.ItemAdded -= new ToolStripItemEventHandler(OnOwner_ItemAdded);
+        _hookedOwner.Layout -= new LayoutEventHandler(Owner_OnLayout);
+      }
+      _hookedOwner = this.Owner ;
 
       if (this.Owner != null)
       {
