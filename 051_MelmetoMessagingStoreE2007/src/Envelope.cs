@@ -123,7 +123,7 @@ namespace Melmeto.Messaging.Store.E2007
 			{
 				string email;
 				keywordAt += keyword.Length;
-				int cut = value.IndexOf(',', keywordAt + 1);
+				int cut = value.IndexOf(',', Math.Min(keywordAt + 1, value.Length));
 				if (cut < 0)
 				{
 					cut = value.Length;
