@@ -41,7 +41,7 @@ namespace Melmeto.Messaging.Store.E2007
                 {
                     if (categoryList == null)
                     {
-                        categoryList = new ExtendedPropertyDefinition(2080899330, MapiPropertyType.Binary);
+                        categoryList = new ExtendedPropertyDefinition(31752, MapiPropertyType.Binary);
                     }
                     return categoryList;
                 }
