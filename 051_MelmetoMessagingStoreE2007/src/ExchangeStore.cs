@@ -109,6 +109,7 @@ namespace Melmeto.Messaging.Store.E2007
             view.PropertySet = new PropertySet(BasePropertySet.IdOnly);
             view.PropertySet.Add(ItemSchema.Subject);
             view.PropertySet.Add(ItemSchema.DateTimeSent);
+            view.PropertySet.Add(ItemSchema.Categories);
             view.PropertySet.Add(MelmetoProperties.MelmetoGenerated);
 
             SearchFilter.SearchFilterCollection filter = new SearchFilter.SearchFilterCollection(LogicalOperator.And);
@@ -497,12 +498,14 @@ namespace Melmeto.Messaging.Store.E2007
                 }
                 if (changesMade)
                 {
-                    StringBuilder outputBuilder = new StringBuilder();
-                    using (StringWriter outputWriter = new StringWriter(outputBuilder))
+                    using (MemoryStream outputStream = new MemoryStream())
                     {
-                        CategoriesSerializer.Serialize(outputWriter, categoryList);
+                        using (StreamWriter outputWriter = new StreamWriter(outputStream, new UTF8Encoding(false)))
+                        {
+                            CategoriesSerializer.Serialize(outputWriter, categoryList);
+                        }
+                        userConfiguration.XmlData = outputStream.ToArray();
                     }
-                    userConfiguration.XmlData = Encoding.UTF8.GetBytes(outputBuilder.ToString());
                     userConfiguration.Update();
                 }
             }
