@@ -68,7 +68,7 @@ namespace Melmeto.Messaging.TemplateIntegration.Components
             this._layout = other.Layout;
         }
 
-        [Category("Appearance"), DefaultValue(contactBlockLayout.SingleLine), Description("Control the number of lines that the contact block spans"), TypeConverter(typeof(EnumConverter<contactBlockLayout>))]
+        [Category("Appearance"), DefaultValue(contactBlockLayout.MultiLine), Description("Control the number of lines that the contact block spans"), TypeConverter(typeof(EnumConverter<contactBlockLayout>))]
         public ContactBlockBase.contactBlockLayout Layout
         {
             get
