@@ -226,9 +226,8 @@ namespace Melmeto.Messaging.TemplateIntegration
                             bodyOutputStream.Close();
                             outputBody.CharsetName = outputBodyEncoding.WebName;
 
-                            // Only HTML bodies gather embedded images. The writer is the HTML one
-                            // because the format matched in GetImprintWriter.
-                            if (outputBody.BodyFormat == BodyFormat.TextHtml)
+                            // Only HTML bodies rendered by the HTML writer gather embedded images.
+                            if (outputBody.BodyFormat == BodyFormat.TextHtml && textWriter is NewHtmlTextWriter)
                             {
                                 this.HandleEmbeddedImages(outputMessage, textWriter as NewHtmlTextWriter);
                             }
@@ -314,7 +313,7 @@ namespace Melmeto.Messaging.TemplateIntegration
                 if (string.IsNullOrEmpty(mimeType))
                 {
                     // Handle local file
-                    if (image.Uri.Scheme.Equals(Uri.UriSchemeFile))
+                    if (image.Uri.Scheme.Equals(Uri.UriSchemeFile) && image.Uri.LocalPath.LastIndexOf('.') >= 0)
                     {
                         mimeType = GetMimeTypeFromRegistry(image.Uri.LocalPath.Substring(image.Uri.LocalPath.LastIndexOf('.')));  
                     }
@@ -324,7 +323,10 @@ namespace Melmeto.Messaging.TemplateIntegration
                     if (image.Uri.Scheme.Equals("cid") && image.Uri.LocalPath.Contains("@"))
                     {
                         string name = image.Uri.LocalPath.Substring(0, image.Uri.LocalPath.IndexOf('@'));
-                        mimeType = GetMimeTypeFromRegistry(name.Substring(name.LastIndexOf('.')));
+                        if (name.LastIndexOf('.') >= 0)
+                        {
+                            mimeType = GetMimeTypeFromRegistry(name.Substring(name.LastIndexOf('.')));
+                        }
                     }
 
                     if (string.IsNullOrEmpty(mimeType))
