@@ -159,8 +159,8 @@ namespace Melmeto.Messaging.TemplateIntegration
 			// if we need to split with a message below a reply seperator. split one way, else split another
 			if (includeReplyInBelow)
 			{
-				// Each split direction is computed once and cached on its own. Both write
-				// _originalBodyAbove, so it holds the result of whichever split ran last.
+				// Each split direction is computed once and cached on its own. Only this split
+				// writes _originalBodyAbove.
 				if (_originalBodyBelowWithReply == null)
 					_originalBody.Split(_domSplitter,
 										out _originalBodyAbove,
@@ -170,10 +170,13 @@ namespace Melmeto.Messaging.TemplateIntegration
 			else
 			{
 				if (_originalBodyBelow == null)
+				{
+					Data.Converters.IMelmetoDOM aboveWithoutReply;
 					_originalBody.Split(_domSplitter,
-										out _originalBodyAbove,
+										out aboveWithoutReply,
 										out _originalBodyBelow,
 										false);
+				}
 			}
 		}
 
