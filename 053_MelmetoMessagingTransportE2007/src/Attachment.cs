@@ -217,7 +217,7 @@ namespace Melmeto.Messaging.Transport.E2007
 	    /// <summary>
 	    /// Registers this wrapper on the message before the Exchange attachment exists, so
 	    /// InternalAttachment stays null until the end of the constructor. A null content stream
-	    /// leaves the attachment empty and its write stream unclosed.
+	    /// leaves the attachment empty.
 	    /// </summary>
 	    internal Attachment(Message message, string fileName, string contentType, ContentStream contentStream)
 		{
@@ -227,11 +227,12 @@ namespace Melmeto.Messaging.Transport.E2007
 					message.EmailMessage.Attachments.Add(fileName) :
 					message.EmailMessage.Attachments.Add(fileName, contentType);
 
-			Stream stream = internalAttachment.GetContentWriteStream();
-			if (contentStream != null)
+			using (Stream stream = internalAttachment.GetContentWriteStream())
 			{
-				StreamExtensions.CopyTo(contentStream.GetReadOnly(), stream);
-				stream.Close();
+				if (contentStream != null)
+				{
+					StreamExtensions.CopyTo(contentStream.GetReadOnly(), stream);
+				}
 			}
 
 			InternalAttachment = internalAttachment;
