@@ -164,7 +164,15 @@ namespace Melmeto.Messaging.Transport.E2007.Converters
 
             // The caller owns the returned stream and must dispose the EncodedStream.
             var result = new FileBackedMemoryStream();
-            converter.Convert(content, result, options);
+            try
+            {
+                converter.Convert(content, result, options);
+            }
+            catch
+            {
+                result.Dispose();
+                throw;
+            }
             // Rewound so callers read the converted content from the start.
             result.Position = 0;
 
