@@ -235,9 +235,28 @@ namespace Melmeto.Messaging.Transport.E2007
             this.ReplyTo.AddRange(message.ReplyTo);
             this.To.AddRange(message.To);
             this.From = message.From;
-            // These go through the Headers collection, so each one is appended to the MIME root
-            // headers by Headers_CollectionChanged.
-            this.Headers.Add(message.Headers);
+            // These go through the Headers collection, so each one whose name is not already
+            // present is appended to the MIME root headers by Headers_CollectionChanged.
+            var missingHeaders = new NameValueCollection();
+            foreach (string key in message.Headers)
+            {
+                if (this.Headers.GetValues(key) == null)
+                {
+                    string[] values = message.Headers.GetValues(key);
+                    if (values == null)
+                    {
+                        missingHeaders.Add(key, null);
+                    }
+                    else
+                    {
+                        foreach (string value in values)
+                        {
+                            missingHeaders.Add(key, value);
+                        }
+                    }
+                }
+            }
+            this.Headers.Add(missingHeaders);
 
             this.Importance = message.Importance;
             this.MessageId = message.MessageId;
@@ -915,14 +934,20 @@ namespace Melmeto.Messaging.Transport.E2007
             relatedAttachment.ContentTransferEncoding = contentTransferEncoding;
 
             Stream writeStream = relatedAttachment.ContentWriteStream;
-            // The content stream is rewound to position 0 and read to the end, so it must be
-            // seekable. Its position is left at the end afterwards.
-            content.Position = 0;
-            content.CopyTo(writeStream);
-            writeStream.Flush();
-            // The write stream is closed before the content id is pushed down to the underlying
-            // attachment.
-            writeStream.Close();
+            try
+            {
+                // The content stream is rewound to position 0 and read to the end, so it must be
+                // seekable. Its position is left at the end afterwards.
+                content.Position = 0;
+                content.CopyTo(writeStream);
+                writeStream.Flush();
+            }
+            finally
+            {
+                // The write stream is closed before the content id is pushed down to the underlying
+                // attachment.
+                writeStream.Close();
+            }
             relatedAttachment.UpdateUnderlyingContentId();
             return relatedAttachment;
         }
