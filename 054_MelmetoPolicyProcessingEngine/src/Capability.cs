@@ -426,11 +426,10 @@ namespace Melmeto.PolicyProcessingEngine
                         declaration = GetLegacyDeclaration(i);
                     }
 
-                    // Conversion always uses the current declaration, whichever intermediate
-                    // version triggered it.
+                    // Conversion uses the declaration of the version being stepped through.
                     if (declaration.SettingsClass != Settings.GetType().FullName)
                     {
-                        Settings = Declaration.CreateSettings(Settings);
+                        Settings = declaration.CreateSettings(Settings);
                     }
                 }
             }
