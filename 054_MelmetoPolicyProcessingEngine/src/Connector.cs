@@ -472,11 +472,11 @@ namespace Melmeto.PolicyProcessingEngine
                 else
                     decl = GetLegacyDeclaration(i);
 
-                // When the settings class changes at a step, the settings are converted with the
-                // current declaration before that step's upgrade runs.
+                // When the settings class changes at a step, the settings are converted with that
+                // step's declaration before that step's upgrade runs.
                 if (decl.SettingsClass != Settings.GetType().FullName)
                 {
-                    Settings = Declaration.CreateSettings(Settings);
+                    Settings = decl.CreateSettings(Settings);
                 }
                 
                 Settings.DoUpgrade();
