@@ -21,8 +21,8 @@ namespace Melmeto.PolicyProcessingEngine
 
 		/// <summary>
 		/// Links the setup, capability and feature declarations back to the root declaration. Any
-		/// exception is swallowed, so a failure part way through leaves the later items
-		/// uninitialized.
+		/// exception is passed on to the caller, since a failure part way through leaves the later
+		/// items uninitialized.
 		/// </summary>
 		internal void Initialize(MelmetoDeclaration declaration)
 		{
@@ -48,7 +48,9 @@ namespace Melmeto.PolicyProcessingEngine
 				}
 			}
 			catch (Exception)
-			{}
+			{
+				throw;
+			}
 		}
 
 		private PPEObjectCollection<CapabilityDeclaration> _capabilityDeclarations;
