@@ -111,18 +111,36 @@ namespace Melmeto.PolicyProcessingEngine
 			{
 				List<PipelineOperand> operands = new List<PipelineOperand>();
 				BuildOperandList(policyImplementations, stopProcessingSignal, operands);
-				foreach (PipelineOperand item in operands)
+				int next = 0;
+				try
 				{
-					// A zero timeout polls the signal without blocking, so a stop request ends the
-					// current batch early.
-					if (stopProcessingSignal.WaitOne(0, false))
+					foreach (PipelineOperand item in operands)
 					{
-						break;
+						// A zero timeout polls the signal without blocking, so a stop request ends the
+						// current batch early.
+						if (stopProcessingSignal.WaitOne(0, false))
+						{
+							break;
+						}
+						next++;
+						// Each operand is disposed right after processing, even if Process throws;
+						// operands not reached are disposed when the batch ends.
+						try
+						{
+							processor.Process(item, new PipelineSubmissionArgs());
+						}
+						finally
+						{
+							item.Dispose();
+						}
 					}
-					processor.Process(item, new PipelineSubmissionArgs());
-					// Each operand is disposed right after processing; an exception from Process
-					// skips this and ends the loop.
-					item.Dispose();
+				}
+				finally
+				{
+					for (int i = next; i < operands.Count; i++)
+					{
+						operands[i].Dispose();
+					}
 				}
 			}
 			while (!stopProcessingSignal.WaitOne(BackgroundProcessInterval, false));
