@@ -56,7 +56,7 @@ namespace Melmeto.PolicyProcessingEngine
         {
             get
             {
-                return Convert.ToBoolean(Properties[DateApplicability.PropertyNames.RangeValidator]);
+                return Convert.ToBoolean(Properties[DateApplicability.PropertyNames.RangeValidator].Value);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Melmeto.PolicyProcessingEngine
         {
             get
             {
-                return Convert.ToBoolean(Properties[DateApplicability.PropertyNames.DurationValidator]);
+                return Convert.ToBoolean(Properties[DateApplicability.PropertyNames.DurationValidator].Value);
             }
         }
 
