@@ -155,10 +155,10 @@ namespace Melmeto.PolicyProcessingEngine.Export
                 return;
             if (_folders.ContainsKey(folder))
                 return;
-            var directoryName = Path.GetDirectoryName(folder);
+            var directoryName = Path.GetFileName(folder);
             if (directoryName == null) return;
             var destination = Path.Combine(NewLocation, directoryName);
-            _files.Add(directoryName, destination);
+            _folders.Add(folder, destination);
         }
 
         /// <summary>
