@@ -57,7 +57,7 @@ namespace Melmeto.PolicyProcessingEngine.Feature
 		/// <returns>True if is hidden, False otherwise</returns>
 		private bool IsFeatureHidden()
 		{
-			// Console visibility reads ConnectorHidden, not ConsoleHidden. Any visibility not
+			// Each visibility reads its own hidden setting. Any visibility not
 			// listed throws.
 			switch (Parent.SupportedFeatureVisibility)
 			{
@@ -66,7 +66,7 @@ namespace Melmeto.PolicyProcessingEngine.Feature
 				case FeatureVisibility.Connector:
 					return Declaration.ConnectorHidden;
 				case FeatureVisibility.Console:
-					return Declaration.ConnectorHidden;
+					return Declaration.ConsoleHidden;
 				case FeatureVisibility.Policy:
 					return Declaration.PolicyHidden;
 			}
