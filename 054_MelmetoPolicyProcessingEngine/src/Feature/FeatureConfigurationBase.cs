@@ -167,11 +167,12 @@ namespace Melmeto.PolicyProcessingEngine.Feature
         /// <param name="e">An System.EventArgs that contains the event data.</param>
         public void OnEnabledChanged(EventArgs e)
         {
-            // The field is read twice, so a handler removed on another thread between the check
-            // and the call can leave it null.
-            if (m_EnabledChanged != null)
+            // The field is read once into a local, so a handler removed on another thread between
+            // the check and the call cannot leave it null.
+            EventHandler handler = m_EnabledChanged;
+            if (handler != null)
             {
-                m_EnabledChanged(this, e);
+                handler(this, e);
             }
         }
 
@@ -250,6 +251,9 @@ namespace Melmeto.PolicyProcessingEngine.Feature
 
         public virtual void Dispose()
         {
+            AppDomain.CurrentDomain.ProcessExit -= AppDomain_Shutdown;
+            AppDomain.CurrentDomain.DomainUnload -= AppDomain_Shutdown;
+            AppDomain_Shutdown(this, EventArgs.Empty);
         }
 
         #endregion
