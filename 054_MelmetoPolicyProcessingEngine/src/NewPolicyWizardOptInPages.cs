@@ -11,12 +11,11 @@ namespace Melmeto.PolicyProcessingEngine
     public enum NewPolicyWizardOptInPages
     {
         /// <summary>
-        /// NextPolicy is 3, the same as DateRange combined with Exceptions. A flag test for
-        /// DateRange or Exceptions is therefore also true for NextPolicy.
+        /// Each page has its own bit, so a flag test for one page is not true for another.
         /// </summary>
         None = 0x00,
         DateRange = 0x01,
         Exceptions = 0x02,
-        NextPolicy = 0x3,
+        NextPolicy = 0x04,
     }
 }
