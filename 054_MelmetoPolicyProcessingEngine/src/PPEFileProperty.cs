@@ -147,8 +147,9 @@ namespace Melmeto.PolicyProcessingEngine
             if (!string.IsNullOrEmpty(_editFileName))
             {
                 // Copies the working copy over the current file, then deletes the temp file.
-                // FileName must be set, because File.Copy throws on an empty path.
-                File.Copy(EditFileName, FileName, true);
+                // The copy is skipped when FileName is empty, because File.Copy throws on an empty path.
+                if (!string.IsNullOrEmpty(FileName))
+                    File.Copy(EditFileName, FileName, true);
                 Flush();
             }
             base.Save();
