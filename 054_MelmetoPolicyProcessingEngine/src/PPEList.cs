@@ -316,9 +316,10 @@ namespace Melmeto.PolicyProcessingEngine
 
         bool ICollection<T>.Remove(T item)
         {
-            // Always returns true, even when the item was not in the list.
+            // Returns whether the item was in the list before the removal.
+            bool found = this.internalList.Contains(item);
             this.Remove(item);
-            return true;
+            return found;
         }
     }
 }
