@@ -83,9 +83,9 @@ namespace Melmeto.PolicyProcessingEngine
 		protected abstract void DefineProperties();
         
 		/// <summary>
-		/// Runs on every property change, not once per child. Each call adds the handlers again, so
-		/// a child that is assigned again or changed more than once may bubble its events more than
-		/// once.
+		/// Runs on every property change, not once per child. Each call removes the handlers before
+		/// adding them, so a child that is assigned again or changed more than once bubbles its
+		/// events once.
 		/// </summary>
 		private void MonitorPPEProperty(PPEProperty property)
 		{
@@ -100,8 +100,12 @@ namespace Melmeto.PolicyProcessingEngine
 					if(!IsRevertObject)
 					{
 						ppeObject.PPEObjectModified 
+							-= new PPEObject.PPEObjectModifiedEventHandler(PPEObject_PPEObjectModified);
+						ppeObject.PPEObjectModified 
 							+= new PPEObject.PPEObjectModifiedEventHandler(PPEObject_PPEObjectModified);
 
+						ppeObject.PPEObjectContentChanged 
+							-= new PPEObject.PPEObjectContentChangedEventHandler(ppeObject_PPEObjectContentChanged);
 						ppeObject.PPEObjectContentChanged 
 							+= new PPEObject.PPEObjectContentChangedEventHandler(ppeObject_PPEObjectContentChanged);
 					}
@@ -663,7 +667,7 @@ namespace Melmeto.PolicyProcessingEngine
                 // overwritten, never duplicated.
                 validationResults[PPEProperty] = PPEProperty.Validate();
 					
-				if(PPEProperty.IsPPEObject)
+				if(validateChildren && PPEProperty.IsPPEObject)
 				{
                     PPEProperty.PPEObject.Validate(validationResults, validateChildren);
 				}
