@@ -300,7 +300,10 @@ namespace Melmeto.PolicyProcessingEngine
 
 			foreach (T item in items)
 			{
-				Insert(index++, item);
+				if (!_itemDictionary.ContainsKey(item.Id))
+				{
+					Insert(index++, item);
+				}
 			}
 		}
 
@@ -463,9 +466,18 @@ namespace Melmeto.PolicyProcessingEngine
 			Clear();
 			foreach (T item in items)
 			{
-				// Items are added to _items only. The dictionary, the handlers and the ObjectAdded
-				// event are all bypassed, so Contains and the Guid indexer will not find them.
-				_items.Add(item);
+				// Items are added to both the list and the dictionary with handlers attached. The
+				// ObjectAdded event is bypassed; a single Rebuild is raised afterwards.
+				if (!_itemDictionary.ContainsKey(item.Id))
+				{
+					if (!IsRevertObject)
+					{
+						item.PPEObjectModified += Item_PPEObjectModified;
+						item.PPEObjectContentChanged += item_PPEObjectContentChanged;
+					}
+					_items.Add(item);
+					_itemDictionary[item.Id] = item;
+				}
 			}
 			if (!IsRevertObject && !Paused && Rebuild != null)
 			{
@@ -539,8 +551,13 @@ namespace Melmeto.PolicyProcessingEngine
 
 		public void Insert(int index, T item)
 		{
-			// Unlike InternalAdd, there is no duplicate-Id check here. Inserting an existing Id
-			// adds a second list entry and overwrites the dictionary slot.
+			// As with InternalAdd, inserting an item whose Id is already present does nothing
+			// and raises no event.
+			if (_itemDictionary.ContainsKey(item.Id))
+			{
+				return;
+			}
+
 			if(!IsRevertObject)
 			{
 				// set event handlers
