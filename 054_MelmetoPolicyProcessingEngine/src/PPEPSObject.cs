@@ -278,8 +278,11 @@ namespace Melmeto.PolicyProcessingEngine
                 foreach (string paramName in cmd.Parameters)
                 {
                     property  = FindPSProperty(paramName);
-                    // A parameter name that matches no property gives null here and throws
-                    // NullReferenceException.
+                    // A parameter name that matches no property gives null here and is skipped.
+                    if (property == null)
+                    {
+                        continue;
+                    }
                     if (property.Modified)
                     {
                         toReturn = true;
@@ -327,9 +330,9 @@ namespace Melmeto.PolicyProcessingEngine
                 Runspace runspace = parentRunspace != null ? parentRunspace : GetRunspace();
                 try
                 {
-                    // Child objects are saved only when the set command ran, so with modifiedOnly
-                    // false and nothing changed, neither the command nor the children run.
-                    if (propertiesModified)
+                    // Child objects are saved only when the set command ran; with modifiedOnly
+                    // false the command and the children run even if nothing changed.
+                    if (!modifiedOnly || propertiesModified)
                     {
                         using (Pipeline pipeline = runspace.CreatePipeline())
                         {
