@@ -123,15 +123,13 @@ namespace Melmeto.PolicyProcessingEngine
 
         public virtual object Clone()
         {
-            // The clone is built with the four-argument constructor, so it carries no strong
-            // validator. The initializer assigns Modified, Paused and then Value, and the Value
-            // setter sets Modified to true again unless the cloned value compares equal or both
-            // values are null.
-            return new PPEProperty(Name, Type, DefaultValue, Validator)
+            // The clone carries both validators. The initializer assigns Value first, then
+            // Modified and Paused, so the flag set by the Value setter is overwritten.
+            return new PPEProperty(Name, Type, DefaultValue, Validator, StrongValidator)
             {
+                Value = CloneValue(),
                 Modified = Modified,
-                Paused = Paused,
-                Value = CloneValue()
+                Paused = Paused
             };
         }
 
@@ -237,11 +235,10 @@ namespace Melmeto.PolicyProcessingEngine
                     return new ValidationResult(validity, title, ErrorText);
                 case Validity.Warn:
                 case Validity.StrongWarn:
-                    // The acceptor is attached only on the fallback path; when warning text
-                    // exists, the result is built without it.
+                    // The acceptor is attached on both paths.
                     if (string.IsNullOrEmpty(WarningText))
                         return new ValidationResult(validity, title, InformationText, acceptor);
-                    return new ValidationResult(validity, title, WarningText);
+                    return new ValidationResult(validity, title, WarningText, acceptor);
                 default:
                     return new ValidationResult(validity, title, InformationText);
             }
@@ -353,10 +350,6 @@ namespace Melmeto.PolicyProcessingEngine
             get { return _value; }
             set
             {
-                // This runs before the equality check and any cancel, so the subscription moves
-                // even when the assignment is vetoed or the value stays the same.
-                ManageFileHolderEvent(value as PPEFileHolder);
-
                 var oldValue = _value;
                 bool isSame = false;
 
@@ -380,9 +373,8 @@ namespace Melmeto.PolicyProcessingEngine
                     // Assigning null over null is a no-op and raises no events.
                     if (value != null || _value != null)
                     {
-                        // Both arguments hold the current value here, because the getter still
-                        // returns the old value at this point.
-                        var args = new PPEPropertyEventArgs(oldValue, Value);
+                        // The arguments hold the current value and the proposed value.
+                        var args = new PPEPropertyEventArgs(oldValue, value);
                         if (!Paused)
                         {
                             if(PPEPropertyChanging != null)
@@ -392,6 +384,9 @@ namespace Melmeto.PolicyProcessingEngine
                         // always goes through.
                         if (!args.Cancel)
                         {
+                            // The subscription moves only when the assignment is accepted.
+                            ManageFileHolderEvent(value as PPEFileHolder);
+
                             if (!SpecialProcessValue(value))
                                 _value = value;
 
