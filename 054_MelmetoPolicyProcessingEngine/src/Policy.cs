@@ -49,6 +49,7 @@ namespace Melmeto.PolicyProcessingEngine
             cloned.Configuration.Policy = cloned;
             cloned.Conditions.Policy = cloned;
             cloned.Exclusions.Policy = cloned;
+            cloned.GeneralInfo.Policy = cloned;
 
             return cloned;
         }
