@@ -124,9 +124,9 @@ namespace Melmeto.PolicyProcessingEngine
         {
             DefineProperty(PolicyGeneralInfo.PropertyNames.Name, typeof(string), "", new Validator(Name_Validate));
             DefineProperty(PolicyGeneralInfo.PropertyNames.Description, typeof(string), "");
-            // Enabled has no validator here, so Enabled_Validate is not attached by these
-            // definitions.
-            DefineProperty(PolicyGeneralInfo.PropertyNames.Enabled, typeof(bool), true);
+            // Enabled is validated by Enabled_Validate, which warns when the policy is
+            // disabled.
+            DefineProperty(PolicyGeneralInfo.PropertyNames.Enabled, typeof(bool), true, new Validator(Enabled_Validate));
         }
 
         #endregion
