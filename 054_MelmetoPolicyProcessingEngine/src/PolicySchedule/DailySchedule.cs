@@ -40,14 +40,13 @@ namespace Melmeto.PolicyProcessingEngine.PolicySchedule
                 // column is uniform; FiveMinutes is always uniform, so it is the fallback.
                 int i;
                 
-                // If every hour is uniform, the day still reports ThirtyMinutes rather than
-                // SixtyMinutes.
+                // If every hour is uniform, the day reports SixtyMinutes.
                 for (i = 0 ; i < 24 ; i += 1)
                     if (!isApplicable(i, WeeklySchedule.GranularityValue.SixtyMinutes).HasValue)
                         break;
 
                 if (i == 24)
-                    return WeeklySchedule.GranularityValue.ThirtyMinutes;
+                    return WeeklySchedule.GranularityValue.SixtyMinutes;
 
 
                 for (i = 0 ; i < 48 ; i += 1)
