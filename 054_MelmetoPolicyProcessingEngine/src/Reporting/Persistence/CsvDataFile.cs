@@ -17,8 +17,8 @@ namespace Melmeto.PolicyProcessingEngine.Reporting.Persistence
         public CsvDataFile(String filename)
         {
             this.Filename = filename;
-            // A file that exists but has no content is not treated as empty.
-            this.IsEmpty = !File.Exists(filename);
+            // A file that exists but has no content is treated as empty.
+            this.IsEmpty = !File.Exists(filename) || new FileInfo(filename).Length == 0;
         }
 
         public CsvDataRow ReadLastRecord()
@@ -89,13 +89,13 @@ namespace Melmeto.PolicyProcessingEngine.Reporting.Persistence
             cachedData = null;
 
             StreamWriter sw;
-            if (File.Exists(this.Filename))
+            if (File.Exists(this.Filename) && new FileInfo(this.Filename).Length > 0)
             {
                 sw = File.AppendText(this.Filename);
             }
             else
             {
-                // Headers are written only when the file is created, so SetHeaders must run before
+                // Headers are written only when the file is created or empty, so SetHeaders must run before
                 // the first append.
                 sw = File.CreateText(this.Filename);
                 this.WriteValues(this.Headers, sw);
