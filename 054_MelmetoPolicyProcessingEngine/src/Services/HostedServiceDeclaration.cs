@@ -93,9 +93,11 @@ namespace Melmeto.PolicyProcessingEngine.Services
             // is still up.
             hostedService.StopService();
 
-            // A faulted or not yet opened host is left as is, because Close would throw there.
+            // A not yet opened host is left as is, because Close would throw there; a faulted host is aborted.
             if (CanAndShouldClose())
                 serviceHost.Close();
+            else if (serviceHost != null && serviceHost.State == CommunicationState.Faulted)
+                serviceHost.Abort();
         }
 
         protected override void DefineProperties()
