@@ -97,7 +97,8 @@ namespace Melmeto.PolicyProcessingEngine.UI
                     this.Conditions.ObjectAdded -= ConditionAdded;
                     this.Conditions.ObjectRemoved -= ConditionRemoved;
                     this.Conditions.Rebuild -= ConditionsRebuilt;
-                    this.Controls.Clear();
+                    DropAllConditionControls();
+                    ClearControls();
                 }
 
                 _conditions = value;
@@ -150,12 +151,26 @@ namespace Melmeto.PolicyProcessingEngine.UI
         private void Reset()
         {
             // Leaves one full-width column and one row, which the heading occupies.
-            Controls.Clear();
+            ClearControls();
             RowStyles.Clear();
             ColumnStyles.Clear();
             RowCount = 1;
             ColumnCount = 1;
             ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+        }
+
+        // Clears the panel and disposes the heading and logic labels it held
+        private void ClearControls()
+        {
+            List<Control> stale = new List<Control>();
+            foreach (Control c in Controls)
+            {
+                if (c is Label)
+                    stale.Add(c);
+            }
+            Controls.Clear();
+            foreach (Control c in stale)
+                c.Dispose();
         }
 
         private string DefaultConditionHeading
@@ -450,7 +465,7 @@ namespace Melmeto.PolicyProcessingEngine.UI
             // Controls are dropped before the panel is cleared, so they detach from their
             // configurations before new ones are built.
             DropAllConditionControls();
-            Controls.Clear();
+            ClearControls();
             // Reset inside PopulateConditionPanel sets RowCount back to 1.
             RowCount = 0;
             PopulateConditionPanel();
