@@ -360,7 +360,7 @@ namespace Melmeto.PolicyProcessingEngine.UI
             using (WaitCursor cursor = new WaitCursor())
             {
                 // Skips changes made while the control is syncing itself from the model.
-                if (!CheckingConditionList)
+                if (!CheckingConditionList && Conditions != null)
                 {
                     if (e.NewValue == CheckState.Checked)
                     {
