@@ -64,6 +64,15 @@ namespace Melmeto.PolicyProcessingEngine.UI
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Conditions != null)
+            {
+                Conditions.Properties[ConditionList.PropertyNames.ConditionLogic].PPEPropertyChanged -= LogicLabel_PPEPropertyChanged;
+            }
+            base.Dispose(disposing);
+        }
+
         #endregion
 
         #region Event Handlers
