@@ -98,9 +98,10 @@ namespace Melmeto.PolicyProcessingEngine.UI
                 }
                 else if (result.Validity == Validity.Warn || result.Validity == Validity.StrongWarn)
                 {
-                    // On a warning the result is accepted and the method returns here, so the
-                    // copy-back below runs only when validation neither fails nor warns.
+                    // On a warning the result is accepted and the value is copied back before
+                    // the method returns here.
                     result.Accept();
+                    _ppeProperty.Value = WIPProperty.Value;
                     return;
                 }
 
