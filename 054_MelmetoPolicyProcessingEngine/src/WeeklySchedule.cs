@@ -120,7 +120,7 @@ namespace Melmeto.PolicyProcessingEngine
                     }
 
                     if (i == 24)
-                        return GranularityValue.ThirtyMinutes;
+                        return GranularityValue.SixtyMinutes;
 
                     //optimal size is 30 minute?
                     for (i = 0; i < 48; i++)
