@@ -122,9 +122,9 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationProviders
     {
         #region private variables
         /// <summary>
-        /// Shared by every instance and every declaration once created.
+        /// Shared by every instance; one serializer is kept per declaration.
         /// </summary>
-        private static XmlSerializer _xmlSerializer;
+        private static readonly Dictionary<MelmetoDeclaration, XmlSerializer> _serializers = new Dictionary<MelmetoDeclaration, XmlSerializer>();
         private static object _loadImplLock = new object();
         #endregion
         /// <summary>
@@ -141,8 +141,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationProviders
         #region protected methods
         protected override MelmetoConfiguration LoadImpl(Guid configurationId, MelmetoDeclaration declaration, ConfigurationProviderLoadOptions options)
         {
-            // One static lock serialises every load across all instances, which also covers the
-            // first, unguarded creation of the shared serializer in GetSerializer.
+            // One static lock serialises every load across all instances.
             lock (_loadImplLock)
             {
                 // A null stream is reported as an invalid state rather than left to fail inside
@@ -202,8 +201,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationProviders
             }
         }
         /// <summary>
-        /// Unlike the loads, saving takes no lock, so a first save running alongside a first load
-        /// can both reach the serializer creation.
+        /// Unlike the loads, saving takes no lock; only the serializer lookup is guarded.
         /// </summary>
         protected override void SaveImpl(MelmetoConfiguration configuration)
         {
@@ -224,10 +222,11 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationProviders
         #region private methods
         private static XmlSerializer GetSerializer(MelmetoDeclaration declaration)
         {
-            // The serializer is built once per process from whichever declaration arrives first;
-            // later calls reuse it even when given a different declaration, so its dynamic types
-            // and attribute overrides are fixed by that first call.
-            if (_xmlSerializer == null)
+            // The serializer is built once per declaration and reused for later calls with that
+            // same declaration, so its dynamic types and attribute overrides match the declaration.
+            XmlSerializer serializer;
+            lock (_serializers)
+            if (!_serializers.TryGetValue(declaration, out serializer))
             {
                 List<Type> types = new List<Type>();
 
@@ -241,10 +240,11 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationProviders
 
                 // The root element is always named MelmetoConfiguration in the given namespace,
                 // so saved files must keep that root to load again.
-                _xmlSerializer = XmlSerializationFactory.Create(typeof(MelmetoConfiguration), declaration.GetXmlAttributeOverrides(), typeArray, new XmlRootAttribute("MelmetoConfiguration"), "www.policyengine.example");
+                serializer = XmlSerializationFactory.Create(typeof(MelmetoConfiguration), declaration.GetXmlAttributeOverrides(), typeArray, new XmlRootAttribute("MelmetoConfiguration"), "www.policyengine.example");
+                _serializers[declaration] = serializer;
             }
 
-            return _xmlSerializer;
+            return serializer;
         }
         #endregion
     }
