@@ -47,6 +47,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 				for(int offset = 0; offset < 128; offset ++)
 				{
+					TcpChannel channel = null;
+					bool registered = false;
 					try
 					{
 						// Create the BinaryServerFormatterSinkProvider - used to
@@ -79,13 +81,14 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 						// Create the TcpChannel which will allow remoting objects also in
 						//  have an address allowing other machines to remote here.
-						TcpChannel channel
+						channel
 							= new TcpChannel(serverChannelProperties,
 							null, //  Client channel uses the default formatter, so set to null
 							binaryCustomFormater);
                 
 						// Register the TcpChannel
 						ChannelServices.RegisterChannel(channel, false);
+						registered = true;
 
 						// Register a well known service type
 						RemotingConfiguration.RegisterWellKnownServiceType(
@@ -100,10 +103,15 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 					}
 					catch(Exception e)
 					{
+						if(registered)
+						{
+							ChannelServices.UnregisterChannel(channel);
+						}
 						if(offset >= 127)
 						{
 							EventLog.WriteEntry(String.Format("Failed to configure remoting {0}",
 								e.ToString()));
+							throw;
 						}
 						continue;
 					}
