@@ -411,6 +411,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 					if(_configuration != null)
 					{
+						_configuration.LicenseConfiguration.LicenseReevaluted -= LicenseConfiguration_LicenseReevaluted;
 						_configuration.Dispose();
 					}
 
