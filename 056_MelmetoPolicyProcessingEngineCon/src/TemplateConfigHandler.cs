@@ -125,6 +125,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 		private readonly object _padlock = new object();
 
+		private readonly object _installationPadlock = new object();
+
 		private ConfigurationEventProxy _configurationEventProxy;
 
 		
@@ -322,6 +324,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 			}
 			else
 			{
+				_triggerRemoteDeployment = false;
+
 				PerformRemoteDeployment();
 			}
 		}
@@ -432,9 +436,12 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 		{
 			ExDebug.Print("template.config.handler", () => "TryCreateInstallation" + new { triggerUpdate, IsConfigExisting, IsRemoteDeploymentInstall });
 
-			if (_installation == null)
+			lock (_installationPadlock)
 			{
-				CreateInstallation();
+				if (_installation == null)
+				{
+					CreateInstallation();
+				}
 			}
 
 			try
@@ -532,7 +539,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 		/// <summary>
 		/// Only one update request is outstanding at a time; the token is held until the service
-		/// reports success or a save error, or until all retries fail.
+		/// reports success or a save error, until all retries fail, or until it finds no installation.
 		/// </summary>
 		private void UpdateConfig()
 		{
@@ -559,6 +566,12 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 				try
 				{
+					if (_installation == null)
+					{
+						ReleaseUpdateToken(token);
+						break;
+					}
+
 					if (_watcher != null)
 					{
 						_watcher.ConfigUpdated -= WatcherOnConfigUpdated;
@@ -592,8 +605,8 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 		}
 
 		/// <summary>
-		/// Proceeds only if there was no recorded time, or the template actions timestamp still
-		/// equals the recorded one; any other result is ignored.
+		/// Proceeds only if there was no recorded time, or the template actions timestamp differs
+		/// from the recorded one; any other result is ignored.
 		/// </summary>
 		private void WatcherOnConfigUpdated(object sender, EventArgs eventArgs)
 		{
@@ -601,7 +614,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 			var timeNextUpdated = GetTemplateConfigLastUpdate();
 			if (_lastUpdate != null)
 			{
-				if (timeNextUpdated == null || !timeNextUpdated.Equals(_lastUpdate))
+				if (timeNextUpdated == null || timeNextUpdated.Equals(_lastUpdate))
 				{
 					return;
 				}
