@@ -83,7 +83,17 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 			}
 			finally
 			{
-				_watcher.EnableRaisingEvents = true;
+				var watcher = _watcher;
+				if (watcher != null)
+				{
+					try
+					{
+						watcher.EnableRaisingEvents = true;
+					}
+					catch (ObjectDisposedException)
+					{
+					}
+				}
 			}
 		}
 
@@ -94,11 +104,11 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 
 		/// <summary>
 		/// Loops until the file can be opened exclusively, meaning the writer has finished; it
-		/// never gives up, so a missing or permanently locked file blocks the watcher thread.
+		/// stops waiting when the file is removed or the watcher is disposed.
 		/// </summary>
-		private static void WaitReady(string fileName)
+		private void WaitReady(string fileName)
 		{
-			while (true)
+			while (_watcher != null && File.Exists(fileName))
 			{
 				try
 				{
