@@ -82,6 +82,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 				for (int i = 0; i < 128; i++)
 				{
+					IChannel channel = null;
 					try
 					{
 						if ((i % 2) == 0)
@@ -100,7 +101,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 						channelProperties["name"] = string.Format("RemotableOperationMasterChannel - {0}", declaration.ReleaseInformation.ReleaseId.ToString());
 						channelProperties["port"] = port;
 						channelProperties["useIPAddress"] = false;
-						IChannel channel = new TcpChannel(channelProperties, null, provider);
+						channel = new TcpChannel(channelProperties, null, provider);
 						ChannelServices.RegisterChannel(channel, false);
 						new RemotingData(port).Write(GetRemotingDataFileName(declaration));
 						RemotingServices.Marshal(this, GetBaseURI(declaration));
@@ -108,6 +109,10 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 					}
 					catch (Exception)
 					{
+						if (channel != null && Array.IndexOf(ChannelServices.RegisteredChannels, channel) >= 0)
+						{
+							ChannelServices.UnregisterChannel(channel);
+						}
 						if (i >= 127)
 						{
 							throw;
