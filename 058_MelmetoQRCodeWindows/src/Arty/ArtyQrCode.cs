@@ -84,6 +84,10 @@ namespace Melmeto.QRCode.Windows.Arty
                 return null;
             }
             UpdateCode();
+            if (!_qrCode.ContainsMatrix)
+            {
+                return null;
+            }
             var renderer = new GraphicsRenderer(new FixedCellSize(20, Render.QuietZoneCellCount.Zero), CellAppearance);
 
             return renderer.WriteToBitmap(_qrCode.Matrix);
