@@ -93,7 +93,7 @@ namespace Melmeto.QRCode.Windows.Arty.Cells
 			// masks below are built from their own constructor arguments rather than from these
 			// fields.
 			_coverage = 6;
-            _softness = 1;
+            _softness = MaxSoftness;
             _darkCellMask = new CellMask(CellMaskShape.Circle, MaxCoverage, MaxSoftness, inDarkColor);
             // Critical masks are always square, at maximum coverage and softness 1, and only their
             // colour follows later changes; Coverage, Softness and the shape setters leave them
