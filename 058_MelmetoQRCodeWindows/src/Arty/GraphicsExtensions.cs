@@ -21,6 +21,7 @@ namespace Melmeto.QRCode.Windows.Arty
 
             var destinationRect = new Rectangle(offsetX, offsetY, graphicsSize.Width - 2 * offsetX, graphicsSize.Height - 2 * offsetY);
 
+            Bitmap resizedImage = null;
             if (twoStepResize)
             {
                 // Rounds up to the next multiple of 16, always above the scaled size: 100 px gives
@@ -28,11 +29,12 @@ namespace Melmeto.QRCode.Windows.Arty
                 var resizedWidth = 16 * (int)(1.0f + inImageToDraw.Width * scaling / 16.0f);
                 var resizedHeight = 16 * (int)(1.0f + inImageToDraw.Height * scaling / 16.0f);
 
-                inImageToDraw = inImageToDraw.HighQualityResize(new Size(resizedWidth, resizedHeight));
+                inImageToDraw = resizedImage = inImageToDraw.HighQualityResize(new Size(resizedWidth, resizedHeight));
             }
 
             inGraphics.PixelOffsetMode = PixelOffsetMode.Half;
             inGraphics.DrawImage(inImageToDraw, destinationRect);
+            resizedImage?.Dispose();
         }
 
         public static void HighQualityForDrawing(this Graphics inGraphics)
