@@ -42,7 +42,9 @@ namespace Melmeto.QRCode.Windows.Arty
                 {
                     // Height follows the aspect ratio: a 300x150 logo resized to 100 wide becomes
                     // 100x50.
-                    logo = logo.HighQualityResize(new Size(resizeLogoWidthTo, (int)(resizeLogoWidthTo * ((double)originalLogo.Height / (double)originalLogo.Width))));
+                    var resizedLogo = logo.HighQualityResize(new Size(resizeLogoWidthTo, (int)(resizeLogoWidthTo * ((double)originalLogo.Height / (double)originalLogo.Width))));
+                    logo.Dispose();
+                    logo = resizedLogo;
                 }
 
                 inOutLogoSize = logo.Size;
@@ -76,6 +78,7 @@ namespace Melmeto.QRCode.Windows.Arty
                 {
                     // The logo is drawn first so the code lies on top of it.
                     graphics.DrawImage(logo, logoLocation.X, logoLocation.Y, logo.Width, logo.Height);
+                    logo.Dispose();
                 }
 
                 graphics.DrawImage(codeMatrixBitmap, codeLocation.X, codeLocation.Y, codeMatrixBitmap.Width, codeMatrixBitmap.Height);
