@@ -214,7 +214,7 @@ namespace Melmeto.QRCode.Windows.Arty.QrLoCoding
                 // Null skips the length check and is passed on to ArtyQrCode unchanged.
                 if (value != null && value.Length > StringCharCountLimit) {
                     throw new ArgumentException("Excessive string length: length may not exceed " +
-                        StringCharCountLimit.ToString(CultureInfo.InvariantCulture) + ".", value);
+                        StringCharCountLimit.ToString(CultureInfo.InvariantCulture) + ".", "value");
                 }
                 // No event is raised here; any redraw notification comes from ArtyQrCode through
                 // ImageNeedsUpdatePassThrough.
