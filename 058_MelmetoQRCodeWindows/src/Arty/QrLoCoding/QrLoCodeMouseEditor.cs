@@ -277,7 +277,9 @@ namespace Melmeto.QRCode.Windows.Arty.QrLoCoding
                 applied = true;
             }
             // Runs even when no resize was applied.
-            QrLoCode.CreateCodeImage();
+            using (QrLoCode.CreateCodeImage())
+            {
+            }
             RefreshState(mouseLocation);
             QrLoCodeMouseEditable.ReleaseUpdating();
 
