@@ -54,6 +54,7 @@ namespace Melmeto.QRCode.Windows.Forms
                     srcRect, 
                     GraphicsUnit.Pixel, 
                     imageAttributes);
+                imageAttributes.Dispose();
             }
 
             return newBitmap;
