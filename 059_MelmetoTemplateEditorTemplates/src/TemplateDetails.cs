@@ -15,13 +15,13 @@ namespace Melmeto.TemplateEditor.Templates
 
         public bool Equals(TemplateDetails details)
         {
-            // Throws when DisplayName or Category is null on this instance.
-            if (!DisplayName.Equals(details.DisplayName))
+            // A null DisplayName or Category on this instance is compared without throwing.
+            if (!string.Equals(DisplayName, details.DisplayName))
             {
                 return false;
             }
 
-            if (!Category.Equals(details.Category))
+            if (!string.Equals(Category, details.Category))
             {
                 return false;
             }
