@@ -146,8 +146,8 @@ namespace Melmeto.TemplateEditor.Templates
         }
 
         /// <summary>
-        /// Any other instance sorts after this one when it is null. Null DisplayName, Description
-        /// or CompiledTypeName on this instance make the string comparisons throw.
+        /// Any other instance sorts after this one when it is null. A null DisplayName on this
+        /// instance makes the string comparison throw.
         /// </summary>
         public int CompareTo(TemplateManifest other)
         {
@@ -181,7 +181,7 @@ namespace Melmeto.TemplateEditor.Templates
                 return result;
             }
 
-            result = Description.CompareTo(other.Description);
+            result = string.Compare(Description, other.Description);
             if (result != 0)
             {
                 return result;
@@ -193,7 +193,7 @@ namespace Melmeto.TemplateEditor.Templates
                 return result;
             }
 
-            result = CompiledTypeName.CompareTo(other.CompiledTypeName);
+            result = string.Compare(CompiledTypeName, other.CompiledTypeName);
             if (result != 0)
             {
                 return result;
