@@ -125,7 +125,9 @@ namespace Melmeto.TemplateEditor.Templates
                 return false;
             }
 
-            // Rewrites the log from the in-memory action list and stamps a new lastUpdate time.
+            // Reloads the log from the file and rewrites it with a new lastUpdate time.
+            _templateActions.Clear();
+            LoadTemplateConfig();
             UpdateTemplateConfig();
             return true;
         }
@@ -192,21 +194,26 @@ namespace Melmeto.TemplateEditor.Templates
 
             // The reader is marked as live before AddTemplate, which only logs templates whose
             // archive reports a published version.
-            if (archive != null && reader != null && controller.HasPublishedVersion())
+            try
             {
-                reader.IsDraft = false;
-                AddTemplate(reader, reader.Details.Category, reader.Details.DisplayName, reader.ID);
-                MarkAsPublished();
+                if (archive != null && reader != null && controller.HasPublishedVersion())
+                {
+                    reader.IsDraft = false;
+                    AddTemplate(reader, reader.Details.Category, reader.Details.DisplayName, reader.ID);
+                    MarkAsPublished();
+                }
             }
-
-            if (controller != null)
+            finally
             {
-                controller.Dispose();
+                if (controller != null)
+                {
+                    controller.Dispose();
+                }
             }
 
             // The log is rewritten even when nothing was added, which refreshes lastUpdate on
             // every publish.
-            UpdateTemplateConfig();
+            MarkAsPublished();
             return true;
         }
 
@@ -271,9 +278,9 @@ namespace Melmeto.TemplateEditor.Templates
 
         bool AddNewAction(TemplateConfigAction configAction)
         {
-            // The log is created empty first if missing. If loading fails, the load step deletes
-            // the broken file and the log is rebuilt empty, so earlier actions are dropped rather
-            // than failing the call.
+            // The log is created empty first if missing. If it does not parse, the load step
+            // deletes the broken file and the log is rebuilt empty, so earlier actions are dropped
+            // rather than failing the call; a log still locked after the retries throws.
             if(!TemplateConfigExists())
             {
                 CreateNewTemplateConfig();
@@ -290,7 +297,13 @@ namespace Melmeto.TemplateEditor.Templates
             // The new action goes last, so the log keeps actions in the order they were made.
             _templateActions.Add(configAction);
             // Returns false when the share folder is not reachable; the action is then not saved.
-            return MarkAsPublished();
+            if (!UncHelpers.ShareExists(TemplatePath))
+            {
+                return false;
+            }
+
+            UpdateTemplateConfig();
+            return true;
         }
 
         public bool AddTemplate(TemplateReader reader, string category, string name, Guid id)
@@ -348,7 +361,10 @@ namespace Melmeto.TemplateEditor.Templates
                 // With no resolver, the load does not fetch external DTDs or entities named in the
                 // file.
                 xml.XmlResolver = null;
-                xml.Load(path);
+                using (var fileStream = TryOpen(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    xml.Load(fileStream);
+                }
 
                 var templateEditorNode = xml["TemplateEditor"];
                 if (templateEditorNode != null)
@@ -405,6 +421,10 @@ namespace Melmeto.TemplateEditor.Templates
                         }
                     }
                 }
+            }
+            catch (IOException)
+            {
+                throw;
             }
             catch
             {
@@ -486,7 +506,8 @@ namespace Melmeto.TemplateEditor.Templates
             config.AppendChild(templateEditorNode);
 
             // FileMode.Create truncates the log, so the file holds only what is in the list now.
-            using (var fileStream = TryOpenWrite(templateEditorConfigFile))
+            // FileShare.None stops other readers or writers while the log is being replaced.
+            using (var fileStream = TryOpen(templateEditorConfigFile, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 config.Save(fileStream);
             }
@@ -496,7 +517,7 @@ namespace Melmeto.TemplateEditor.Templates
         /// Tries once plus up to 5 retries 500 ms apart, about 2.5 seconds in all, while another
         /// process holds the log. The last failure is rethrown.
         /// </summary>
-        private static FileStream TryOpenWrite(string filePath)
+        private static FileStream TryOpen(string filePath, FileMode mode, FileAccess access, FileShare share)
         {
             const int maxRetries = 5;
             var retries = maxRetries;
@@ -504,9 +525,7 @@ namespace Melmeto.TemplateEditor.Templates
             {
                 try
                 {
-                    // FileShare.None stops other readers or writers while the log is being
-                    // replaced.
-                    return new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
+                    return new FileStream(filePath, mode, access, share);
                 }
                 catch (Exception)
                 {
