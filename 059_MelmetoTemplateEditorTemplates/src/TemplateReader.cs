@@ -275,7 +275,7 @@ namespace Melmeto.TemplateEditor.Templates
                 if (draft.DateModified <= published.DateModified)
                 {
                     Stack<VersionHistory> history = GetVersionHistory();
-                    if (history == null || history.Count > 0)
+                    if (history != null && history.Count > 0)
                     {
                         if (history.Peek().Action == VersionHistory.ChangeType.PublishedFromExternal)
                         {
