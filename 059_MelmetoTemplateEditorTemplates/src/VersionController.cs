@@ -251,7 +251,7 @@ namespace Melmeto.TemplateEditor.Templates
                     _versionHistoryController = new VersionHistoryController(_archive);
                     
                 }
-                _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Copy, currentVersion, GetLatestVersion()));
+                _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Copy, GetLatestVersion(), currentVersion));
             }
 
             return true;
