@@ -152,6 +152,7 @@ namespace Melmeto.TemplateEditor.Templates
         public void Reset(ZipArchive archive)
         {
             _versionHistories.Clear();
+            this.Save(archive);
         }
 
         public void Trim(ZipArchive archive, int lastHistoricalVersion)
