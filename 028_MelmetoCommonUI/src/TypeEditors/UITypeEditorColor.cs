@@ -102,11 +102,13 @@ namespace Melmeto.Common.UI.TypeEditors
                     var pen = new Pen(Color.FromArgb(255, 195, 116));
                     e.Graphics.DrawLine(pen, drawingBounds.Left + 1, drawingBounds.Top + 1, drawingBounds.Right - 2, drawingBounds.Bottom - 2);
                     e.Graphics.DrawLine(pen, drawingBounds.Right - 2, drawingBounds.Top + 1, drawingBounds.Left + 1, drawingBounds.Bottom - 2);
+                    pen.Dispose();
                 }
                 else
                 {
                     var brush = new SolidBrush(colorValue);
                     e.Graphics.FillRectangle(brush, drawingBounds);
+                    brush.Dispose();
                 }
             }
             catch
