@@ -42,6 +42,13 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void RtfWithoutAFontTableBecomesPlainText()
+		{
+			var rtf = new RtfDocument(@"{\rtf1\ansi\f0\fs20 Kind regards\par}");
+			Assert.Equal("Kind regards\n", Lines(rtf.Text));
+		}
+
+		[Fact]
 		public void HtmlWriterMergesADocumentIntoTheOpenBody()
 		{
 			var output = new MemoryStream();
