@@ -49,6 +49,18 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void RtfDocumentBecomesHtmlThroughTheMailRulesConverter()
+		{
+			new Melmeto.Connectors.MailRules.Setup().Initialize(null, null);
+			var html = new StringBuilder();
+			var writer = new HtmlTextWriter(new StringWriter(html));
+			writer.Write(new RtfDocument(@"{\rtf1\ansi{\fonttbl{\f0\fswiss Arial;}}\f0 Kind regards\par}"));
+			writer.Flush();
+
+			Assert.Contains(">Kind regards</p>", html.ToString());
+		}
+
+		[Fact]
 		public void HtmlWriterMergesADocumentIntoTheOpenBody()
 		{
 			var output = new MemoryStream();
