@@ -216,6 +216,7 @@ namespace Melmeto.Data.Converters
                 if (_bottom == null && !Same)
                 {
                     _bottom = new T();
+                    _bottom.FormatChanged += OnChanged;
                 }
 
                 return _bottom;
@@ -251,6 +252,7 @@ namespace Melmeto.Data.Converters
                 if (_left == null && !Same)
                 {
                     _left = new T();
+                    _left.FormatChanged += OnChanged;
                 }
 
                 return _left;
@@ -284,6 +286,7 @@ namespace Melmeto.Data.Converters
                 if (_right == null && !Same)
                 {
                     _right = new T();
+                    _right.FormatChanged += OnChanged;
                 }
 
                 return _right;
@@ -368,6 +371,7 @@ namespace Melmeto.Data.Converters
                 if (_top == null && !Same)
                 {
                     _top = new T();
+                    _top.FormatChanged += OnChanged;
                 }
 
                 return _top;
