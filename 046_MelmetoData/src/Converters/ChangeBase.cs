@@ -81,9 +81,10 @@ namespace Melmeto.Data.Converters
         /// </summary>
         protected virtual void FireChanged()
         {
-            if (!IgnoreChanges && FormatChanged != null)
+            EventHandler handler = FormatChanged;
+            if (!IgnoreChanges && handler != null)
             {
-                FormatChanged(this, EventArgs.Empty);
+                handler(this, EventArgs.Empty);
             }
         }
 
