@@ -53,13 +53,13 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
 		public AddressBlock(AddressBlock other)
 			: base(other)
 		{
-			// Each setter below runs LayoutFields again. Format goes last so the final layout uses
-			// the copied SingleLine and separator. If the copied Format is Custom, the content
-			// copied by the base constructor is left untouched.
+			// Each setter below runs LayoutFields again. Format goes first so a copied Custom
+			// format leaves the content copied by the base constructor untouched; otherwise the
+			// final layout uses the copied SingleLine and separator.
+			Format = other.Format;
 			SingleLine = other.SingleLine;
 			SinglelineFieldSeparator = other.SinglelineFieldSeparator;
 			IncludeCountry = other.IncludeCountry;
-			Format = other.Format;
 		}
 
 		#endregion
@@ -170,7 +170,7 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
             FixAddressFragment(AddField(typeof(MailRulesImprint), "StreetAddress"));
 			AddConstant(FieldSeparator);
             AddField(typeof(MailRulesImprint), "City");
-			AddConstant(FieldSeparator);
+			AddConstant(SingleLine ? FieldSeparator : ", ");
             AddField(typeof(MailRulesImprint), "State");
 			// US style keeps State and Zip on one line joined by a space. With ", " this gives "12
 			// Oak Rd, Springfield, IL 62701".
