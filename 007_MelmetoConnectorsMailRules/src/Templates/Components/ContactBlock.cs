@@ -100,7 +100,7 @@ namespace Melmeto.Connectors.MailRules.Templates.Components
 		/// </summary>
 		[TypeConverter(typeof(EnumConverter<contactBlockLayout>)),
 		Category("Appearance"),
-		DefaultValue(contactBlockLayout.SingleLine),
+		DefaultValue(contactBlockLayout.MultiLine),
 		Description("Control the number of lines that the contact block spans")]
 		public contactBlockLayout Layout
 		{
