@@ -95,5 +95,24 @@ namespace Melmeto.Tests.Templates
 			Assert.Same(field, template.HtmlPart.Fragments[field.Id]);
 			Assert.True(template.Dirty);
 		}
+
+		/// <summary>A labelled field read back from its saved part raises a change when its label's font changes.</summary>
+		[Fact]
+		public void LabeledFieldReadBackFromItsPartRaisesAChangeOfItsLabelFont()
+		{
+			var template = new DisclaimerTemplate { Name = "Labelled" };
+			template.HtmlPart = new HtmlPart();
+			var text = new Melmeto.Data.Templates.Components.TextBlock(template.HtmlPart) { Content = "Sales" };
+			template.HtmlPart.AddFragment(new Melmeto.Data.Templates.Components.LabeledField(template.HtmlPart) { Fragment = text, Label = "Department" });
+			var xml = new StringWriter();
+			template.Serializer.Serialize(xml, template.HtmlPart.Fragments);
+			var field = (Melmeto.Data.Templates.Components.LabeledField)((FragmentCollection<ReplaceableFragment>)template.Serializer.Deserialize(new StringReader(xml.ToString())))[0];
+			bool changed = false;
+			field.FragmentChanged += (sender, e) => changed = true;
+
+			field.LabelStyle.Bold = true;
+
+			Assert.True(changed);
+		}
 	}
 }
