@@ -79,6 +79,21 @@ namespace Melmeto.Tests.Templates
 			}
 		}
 
+		/// <summary>A contact block set to the single-line layout keeps it when its part is written and read again.</summary>
+		[Fact]
+		public void ContactBlockKeepsItsSingleLineLayoutWhenItsPartIsSavedAndRead()
+		{
+			var template = new DisclaimerTemplate { Name = "Contact" };
+			template.HtmlPart = new HtmlPart();
+			template.HtmlPart.AddFragment(new ContactBlock(template.HtmlPart) { Layout = ContactBlockLayout.SingleLine });
+			var xml = new StringWriter();
+			template.Serializer.Serialize(xml, template.HtmlPart.Fragments);
+
+			var fragments = (FragmentCollection<ReplaceableFragment>)template.Serializer.Deserialize(new StringReader(xml.ToString()));
+
+			Assert.Equal(ContactBlockLayout.SingleLine, ((ContactBlock)fragments[0]).Layout);
+		}
+
 		[Fact]
 		public void ComponentThatOnlyRendersItselfIsWrittenByTheCompiledTemplate()
 		{
