@@ -152,6 +152,13 @@ namespace Melmeto.Tests.Templates
 			Assert.Contains("mailto:alice@example.com", html);
 		}
 
+		/// <summary>A colour too close in brightness to a white background, such as yellow, gives way to black, not to white.</summary>
+		[Fact]
+		public void ColourTooCloseToAWhiteBackgroundGivesWayToBlack()
+		{
+			Assert.Equal(System.Drawing.Color.Black.ToArgb(), ColorSwatch.SuitableContrast(System.Drawing.Color.Yellow, System.Drawing.Color.White).ToArgb());
+		}
+
 		/// <summary>Renders a mail rules template holding the component, as HTML, for a mail from Alice whose directory values are her
 		/// telephone number and address.</summary>
 		private static string RenderForAlice(string name, InsertableComponent component)
