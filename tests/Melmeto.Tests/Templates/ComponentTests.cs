@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Xml.Serialization;
 using Melmeto.Connectors.MailRules.Templates;
 using Melmeto.Connectors.MailRules.Templates.Components;
 using Melmeto.Connectors.MailRules.Transport;
@@ -121,6 +122,19 @@ namespace Melmeto.Tests.Templates
 			Assert.Contains("mailto:alice@example.com", html);
 			Assert.DoesNotContain("Fax: ", html);
 			Assert.DoesNotContain("Mobile: ", html);
+		}
+
+		/// <summary>A legacy tabulator contact block set to a single line keeps that layout when its template is saved and read again.</summary>
+		[Fact]
+		public void TabulatorContactBlockKeepsItsSingleLineLayoutThroughSaving()
+		{
+			var serializer = new XmlSerializer(typeof(TabulatorContactBlock));
+			var saved = new StringWriter();
+			serializer.Serialize(saved, new TabulatorContactBlock { Layout = TabulatorContactBlock.TabulatorContactBlockLayout.SingleLine });
+
+			var block = (TabulatorContactBlock)serializer.Deserialize(new StringReader(saved.ToString()));
+
+			Assert.Equal(TabulatorContactBlock.TabulatorContactBlockLayout.SingleLine, block.Layout);
 		}
 
 		/// <summary>The signature palette's contact block binds its rows to the Signature imprint's properties by type.</summary>
