@@ -202,9 +202,8 @@ namespace Melmeto.Data.Templates.Renderer
             {
                 if (includeReplyInBelow)
                 {
-                    // Each flavour of split runs at most once. Whichever runs last overwrites
-                    // _originalBodyAbove, so the above part depends on which getter was called
-                    // most recently.
+                    // Each flavour of split runs at most once. Only this one writes
+                    // _originalBodyAbove.
                     if (_originalBodyBelowWithReply == null)
                     {
                         _originalBody.Split(_domSplitter, out _originalBodyAbove, out _originalBodyBelowWithReply, true);
@@ -214,7 +213,8 @@ namespace Melmeto.Data.Templates.Renderer
                 {
                     if (_originalBodyBelow == null)
                     {
-                        _originalBody.Split(_domSplitter, out _originalBodyAbove, out _originalBodyBelow, false);
+                        IMelmetoDOM aboveWithoutReply;
+                        _originalBody.Split(_domSplitter, out aboveWithoutReply, out _originalBodyBelow, false);
                     }
                 }
             }
