@@ -33,6 +33,25 @@ namespace Melmeto.Tests.DirectoryServices
 			}
 		}
 
+		/// <summary>Directory filters have no strict "&lt;": the saved comparison goes out as "&lt;=" without equality.</summary>
+		[Fact]
+		public void AttributeQueryBuilderIsLessThanFindsTheUsersBelowTheOperand()
+		{
+			using (var form = new Form { Width = 640, Height = 240 })
+			{
+				var control = new AttributeQueryControl { Dock = DockStyle.Fill };
+				form.Controls.Add(control);
+				form.Show();
+				var row = control.Builder.Rows.Count > 0 ? control.Builder.Rows[0] : control.Builder.AddRow();
+				row.Field = "department";
+				row.Comparator = "({0}<{1})";
+				row.Operand = "Support";
+
+				var found = LocalDirectoryEntrySet.Create(StandardQueries.AND(StandardQueries.Users, control.Builder.Filter), null, null);
+				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, found.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n));
+			}
+		}
+
 		internal static bool PumpUntil(System.Func<bool> done)
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
