@@ -172,5 +172,21 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.Equal( target, Path.GetDirectoryName( extracted ) );
 			Assert.Equal( "payload", File.ReadAllText( extracted ) );
 		}
+
+		[Fact]
+		public void CollectionFindsItemsSetAllAtOnceAndHoldsEachIdOnce()
+		{
+			PolicyGeneralInfo first = new PolicyGeneralInfo();
+			PolicyGeneralInfo second = new PolicyGeneralInfo();
+			PPEObjectCollection<PolicyGeneralInfo> collection = new PPEObjectCollection<PolicyGeneralInfo>();
+			collection.SetAll( new[] { first, second } );
+
+			Assert.True( collection.Contains( first ) );
+			Assert.Same( second, collection[second.Id] );
+
+			collection.Insert( 0, second );
+			Assert.True( collection.Remove( second ) );
+			Assert.Equal( new[] { first }, collection.ToArray() );
+		}
 	}
 }
