@@ -7,6 +7,7 @@ using Melmeto.Common;
 using Melmeto.Licensing;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.Export;
+using Melmeto.PolicyProcessingEngine.Reporting.Persistence;
 using Xunit;
 
 namespace Melmeto.Tests.PolicyEngine
@@ -187,6 +188,25 @@ namespace Melmeto.Tests.PolicyEngine
 			collection.Insert( 0, second );
 			Assert.True( collection.Remove( second ) );
 			Assert.Equal( new[] { first }, collection.ToArray() );
+		}
+
+		[Fact]
+		public void EmptyReportingDataFileIsStartedAgain()
+		{
+			// As left by a first write that was cut off.
+			string file = Path.Combine( m_folder, "category.csv" );
+			File.WriteAllText( file, "" );
+
+			CsvDataFile dataFile = new CsvDataFile( file );
+			Assert.True( dataFile.IsEmpty );
+			dataFile.SetHeaders( new[] { "counter" } );
+			dataFile.AppendRecord( new CsvDataRow( dataFile ) { RowID = 1 } );
+
+			CsvDataFile reopened = new CsvDataFile( file );
+			Assert.False( reopened.IsEmpty );
+			reopened.ReadHeaders();
+			Assert.Equal( new[] { "RowId", "DateTimeStamp", "counter" }, reopened.Headers );
+			Assert.Equal( 1L, reopened.ReadLastRecord().RowID );
 		}
 	}
 }
