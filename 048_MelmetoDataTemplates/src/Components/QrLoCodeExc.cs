@@ -803,6 +803,12 @@ namespace Melmeto.Data.Templates.Components
             using (markupImage)
             using (var bitmap = CreateCodeImage(markupImage, plainTextResult))
             {
+                // Text too long to encode gives no image and, like empty text, no output.
+                if (bitmap == null)
+                {
+                    return;
+                }
+
                 using (var combinedImage = new MarkupImage(bitmap))
                 {
                     using (var secondRenderedImprint = new RenderedImprint {PreviewUserDN = imprint.PreviewUserDN, RenderMode = RenderedImprint.RenderModeEnum.Preview })
@@ -970,6 +976,11 @@ namespace Melmeto.Data.Templates.Components
             }
             using (var codeImage = CreateCodeImage(qrCode))
             {
+                if (codeImage == null)
+                {
+                    return null;
+                }
+
                 // Must run before the padded bitmap is sized, because CodeWidth and CodeHeight
                 // read these values.
                 QrLoCodeFullSpecification.CombinedAspect = (double)codeImage.Width/(double)codeImage.Height;
