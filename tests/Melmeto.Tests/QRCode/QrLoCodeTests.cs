@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using Melmeto.QRCode.Windows.Arty.Cells;
 using Melmeto.QRCode.Windows.Arty.QrLoCoding;
 using Xunit;
@@ -52,6 +53,15 @@ namespace Melmeto.Tests.QRCode
 					Assert.Equal(text, Decode(image));
 				}
 			}
+		}
+
+		[Fact]
+		public void TextTooLongToEncodeGivesNoImage()
+		{
+			var text = string.Concat(Enumerable.Repeat("Москва, Тверская улица 1; ", 36));
+			var qrLoCode = CreateQrLoCode(text, CombiningMode.NoLogo);
+
+			Assert.Null(qrLoCode.CreateCodeImage());
 		}
 
 		[Fact]
