@@ -94,6 +94,18 @@ namespace Melmeto.Tests.TemplateLibrary
 		}
 
 		[Fact]
+		public void PublishByAnotherPublisherKeepsTheLoggedActions()
+		{
+			Assert.True(new TemplatePublisher(_share).AddCategory("Sales"));
+			var path = CreateTemplate("<p>One</p>", "Standard", "Sales");
+
+			Assert.True(new TemplatePublisher(_share).Publish(path, false));
+
+			var configWriter = new TemplateConfigWriter { TemplatePath = _share };
+			Assert.Equal(new[] { "Category.Add" }, configWriter.LoadTemplateActions().Select(a => a.Action));
+		}
+
+		[Fact]
 		public void ConfigFilesAreWrittenAndReadBack()
 		{
 			var writer = new TemplateConfigWriter { TemplatePath = _share };
