@@ -208,5 +208,18 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.Equal( new[] { "RowId", "DateTimeStamp", "counter" }, reopened.Headers );
 			Assert.Equal( 1L, reopened.ReadLastRecord().RowID );
 		}
+
+		[Fact]
+		public void PolicyReportsAChangeOfItsGeneralInfoOnceAfterTheGeneralInfoIsSetAgain()
+		{
+			Policy policy = TheCapability( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ) ).Settings.CreatePolicy( "Policy" );
+			policy.GeneralInfo = policy.GeneralInfo;
+			int changes = 0;
+			policy.PPEObjectContentChanged += delegate { changes++; };
+
+			policy.GeneralInfo.Description = "Changed";
+
+			Assert.Equal( 1, changes );
+		}
 	}
 }
