@@ -14,28 +14,27 @@ namespace Melmeto.Tests.DirectoryServices
 		[Fact]
 		public void AttributeQueryBuilderBuildsAFilterThatFindsTheUsers()
 		{
-			using (var form = new Form { Width = 640, Height = 240 })
+			WithOneRow("({0}={1})", "Sales", (form, control) =>
 			{
-				var control = new AttributeQueryControl { Dock = DockStyle.Fill };
-				form.Controls.Add(control);
-				form.Show();
-				var row = control.Builder.Rows.Count > 0 ? control.Builder.Rows[0] : control.Builder.AddRow();
-				row.Field = "department";
-				row.Comparator = "({0}={1})";
-				row.Operand = "Sales";
 				Application.DoEvents();
 				Screenshots.Save(form, Screenshots.Folder, "AttributeQueryBuilder");
 
 				string filter = control.Builder.Filter;
 				Assert.Equal("(department=Sales)", filter);
-				var found = LocalDirectoryEntrySet.Create(StandardQueries.AND(StandardQueries.Users, filter), null, null);
-				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, found.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n));
-			}
+				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, UsersFound(filter));
+			});
 		}
 
 		/// <summary>Directory filters have no strict "&lt;": the saved comparison goes out as "&lt;=" without equality.</summary>
 		[Fact]
 		public void AttributeQueryBuilderIsLessThanFindsTheUsersBelowTheOperand()
+		{
+			WithOneRow("({0}<{1})", "Support", (form, control) =>
+				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, UsersFound(control.Builder.Filter)));
+		}
+
+		/// <summary>Shows the query builder with one department row and hands it to the check.</summary>
+		private static void WithOneRow(string comparator, string operand, System.Action<Form, AttributeQueryControl> check)
 		{
 			using (var form = new Form { Width = 640, Height = 240 })
 			{
@@ -44,12 +43,16 @@ namespace Melmeto.Tests.DirectoryServices
 				form.Show();
 				var row = control.Builder.Rows.Count > 0 ? control.Builder.Rows[0] : control.Builder.AddRow();
 				row.Field = "department";
-				row.Comparator = "({0}<{1})";
-				row.Operand = "Support";
-
-				var found = LocalDirectoryEntrySet.Create(StandardQueries.AND(StandardQueries.Users, control.Builder.Filter), null, null);
-				Assert.Equal(new[] { "Alice Green", "Bob Brown" }, found.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n));
+				row.Comparator = comparator;
+				row.Operand = operand;
+				check(form, control);
 			}
+		}
+
+		private static string[] UsersFound(string filter)
+		{
+			var found = LocalDirectoryEntrySet.Create(StandardQueries.AND(StandardQueries.Users, filter), null, null);
+			return found.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n).ToArray();
 		}
 
 		internal static bool PumpUntil(System.Func<bool> done)
