@@ -19,7 +19,7 @@ namespace Melmeto.Data.DOM.Html
 	public class HtmlDocument : HtmlElement, IMelmetoDOM, IFormatWriter
 	{
 		/// <summary>
-		/// Cached the first time HTML, HEAD or BODY is read; Clear, Load and OuterHTML reset them.
+		/// Cached the first time HTML, HEAD or BODY is read; Clear and every parse reset them.
 		/// </summary>
 		HtmlElement m_HTMLelement = null;
 		HtmlElement m_HEADelement = null;
@@ -121,9 +121,6 @@ namespace Melmeto.Data.DOM.Html
 		public void Load(TextReader reader)
 		{
 			this.ParseInner(new TokenReader(reader));
-			this.m_HTMLelement = null;
-			this.m_HEADelement = null;
-			this.m_BODYelement = null;
 		}
 
 		public void Write(Stream stm)
@@ -147,6 +144,18 @@ namespace Melmeto.Data.DOM.Html
 
 			base.Clear();
 		}
+
+		/// <summary>
+		/// Every parse of new markup (Load, InnerHTML, OuterHTML) forgets the cached HTML, HEAD and
+		/// BODY, which belong to the old markup.
+		/// </summary>
+		internal override void ParseInner(TokenReader reader)
+		{
+			base.ParseInner(reader);
+			this.m_HTMLelement = null;
+			this.m_HEADelement = null;
+			this.m_BODYelement = null;
+		}
         #endregion
 
 		#region Public Properties
@@ -163,9 +172,6 @@ namespace Melmeto.Data.DOM.Html
 			set
 			{
 				this.InnerHTML = value;
-				this.m_HTMLelement = null;
-				this.m_HEADelement = null;
-				this.m_BODYelement = null;
 			}
 		}
         
