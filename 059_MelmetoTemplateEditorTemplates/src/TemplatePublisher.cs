@@ -200,7 +200,6 @@ namespace Melmeto.TemplateEditor.Templates
                 {
                     reader.IsDraft = false;
                     AddTemplate(reader, reader.Details.Category, reader.Details.DisplayName, reader.ID);
-                    MarkAsPublished();
                 }
             }
             finally
