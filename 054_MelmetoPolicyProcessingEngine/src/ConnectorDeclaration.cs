@@ -26,30 +26,23 @@ namespace Melmeto.PolicyProcessingEngine
 		/// </summary>
 		internal void Initialize(MelmetoDeclaration declaration)
 		{
-			try
+			RootDeclaration = declaration;
+
+			this.ConnectorSetup = this.CreateSetup();
+			// A connector without a SetupClass has no setup object.
+			if (this.ConnectorSetup != null)
 			{
-				RootDeclaration = declaration;
-
-				this.ConnectorSetup = this.CreateSetup();
-				// A connector without a SetupClass has no setup object.
-				if (this.ConnectorSetup != null)
-				{
-					this.ConnectorSetup.Initialize(declaration, this);
-				}
-
-				foreach (CapabilityDeclaration declaration1 in this.CapabilityDeclarations)
-				{
-					declaration1.Initialize(declaration, this);
-				}
-
-				foreach (Feature.FeatureDeclaration declaration1 in this.FeatureDeclarations)
-				{
-					declaration1.Initialize(declaration, this);
-				}
+				this.ConnectorSetup.Initialize(declaration, this);
 			}
-			catch (Exception)
+
+			foreach (CapabilityDeclaration declaration1 in this.CapabilityDeclarations)
 			{
-				throw;
+				declaration1.Initialize(declaration, this);
+			}
+
+			foreach (Feature.FeatureDeclaration declaration1 in this.FeatureDeclarations)
+			{
+				declaration1.Initialize(declaration, this);
 			}
 		}
 
