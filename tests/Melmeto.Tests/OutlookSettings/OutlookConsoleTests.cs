@@ -121,7 +121,7 @@ namespace Melmeto.Tests.OutlookSettings
 		}
 
 		/// <summary>
-		/// Test Policy run again after its Output tab was shown (issue 48): the console stays up and the Output tab lists
+		/// Test Policy run again after its Output tab was shown: the console stays up and the Output tab lists
 		/// the signature of the latest run (the Output tab's list had kept the signatures the run disposed and painted them).
 		/// </summary>
 		[Fact]

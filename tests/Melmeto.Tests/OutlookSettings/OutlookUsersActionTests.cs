@@ -9,7 +9,7 @@ namespace Melmeto.Tests.OutlookSettings
 {
 	/// <summary>
 	/// The console over the Outlook settings product offers the connector's "Users" action (the users a policy reaches)
-	/// on its policies' nodes and on no other node, whose view owner is no policy (issue 48).
+	/// on its policies' nodes and on no other node, whose view owner is no policy.
 	/// </summary>
 	public class OutlookUsersActionTests : Shared.ConsoleTest
 	{

@@ -77,7 +77,7 @@ namespace Melmeto.Tests.ShippedConsole
 		}
 
 		/// <summary>
-		/// Issue 53: the Auto Responder's Policies tab, shown before, lists at once the policy the action pane's Automatic reply
+		/// The Auto Responder's Policies tab, shown before, lists at once the policy the action pane's Automatic reply
 		/// made and its clone made on its node, as the tree does (the console keeps the capability's view).
 		/// </summary>
 		[Fact]
