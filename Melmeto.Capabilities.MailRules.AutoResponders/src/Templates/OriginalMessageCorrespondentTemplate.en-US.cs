@@ -192,8 +192,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.Templates
                     stream.Write(bytes, 0, bytes.Length);
                     stream.Position = 0;
 
-                    var image = System.Drawing.Image.FromStream(stream);
-                    return image;
+                    return System.Drawing.Image.FromStream(stream);
                 }
                 else
                     return value as System.Drawing.Image;

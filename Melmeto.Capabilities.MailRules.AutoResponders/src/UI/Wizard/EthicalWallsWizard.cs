@@ -161,8 +161,7 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
                 // AutoResponderCapabilityConfiguration. Any other type would throw
                 // InvalidCastException.
                 AutoResponderCapabilityConfiguration configuration = (AutoResponderCapabilityConfiguration)Owner.Configuration;
-                AutoReplyRecipientOptions replyRecipientOptions = configuration.AutoReplyOptions.RecipientOption;
-                return replyRecipientOptions;
+                return configuration.AutoReplyOptions.RecipientOption;
             }
         }
 
