@@ -128,8 +128,7 @@ namespace Melmeto.DirectoryServices
             try
             {
                 var entry = this.GetAssociatedEntry(item);
-                var entryValue = this.GetEntryValue(entry, propertyName);
-                return entryValue;
+                return this.GetEntryValue(entry, propertyName);
             }
             finally
             {

@@ -382,8 +382,7 @@ namespace Melmeto.DirectoryServices
                     {
                         return string.Empty;
                     }
-                    string ouName = Regex.Unescape(mc[1].Groups[2].Value);
-                    return ouName;
+                    return Regex.Unescape(mc[1].Groups[2].Value);
                 }
                 return String.Empty;
             }
