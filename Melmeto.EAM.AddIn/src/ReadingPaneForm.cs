@@ -36,7 +36,7 @@ namespace Melmeto.EAM.AddIn
                         selection = explorer.Selection;
                         // Items are read only for indexes 1 through 200, so a larger selection
                         // yields at most 200 entries; Outlook collections are 1-based.
-                        for (var i = 1; (i <= selection.Count) && (i <= 200); i++)
+                        for (var i = 1; (i <= selection.Count) && (i <= AddinModule.ExplorerSelectionActiveMaximum); i++)
                         {
                             var comObject = selection[i];
                             var mailItem = comObject as MailItem;
