@@ -131,7 +131,7 @@ namespace Melmeto.EAM.OutlookSupport
             // The parent's index must equal the current index minus its last 10 characters,
             // compared ignoring case. Example: a 54-character reply index matches a 44-character
             // parent index.
-            if (!String.Equals(currentItemConversationIndex.Substring(0, currentItemConversationIndex.Length - 10), mailConversationIndex, StringComparison.OrdinalIgnoreCase))
+            if (!String.Equals(currentItemConversationIndex.Substring(0, currentItemConversationIndex.Length - AddInConstants.ConversationIndexEntryLength), mailConversationIndex, StringComparison.OrdinalIgnoreCase))
             {
                 Melmeto.IdentityManager.Core.Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Mail is NOT the parent: conversation indexes - '{0}', '{1}'", currentItemConversationIndex, mailConversationIndex);
                 return new List<string>();
