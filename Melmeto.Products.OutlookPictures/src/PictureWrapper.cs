@@ -193,7 +193,7 @@ namespace Melmeto.Products.OutlookPictures
             bool disableAllProcessing
             )
         {
-            int caculatedStartX = 0;
+            int calculatedStartX = 0;
 
             using (Image image = CreateObject())
             {
@@ -233,9 +233,9 @@ namespace Melmeto.Products.OutlookPictures
                         {
                             // Centred square crop: a 400 x 300 image gives startX 50 and reads
                             // 50..350 by 0..300, then stretches it over the whole target.
-                            caculatedStartX = Math.Abs(image.Width - image.Height) / 2;
+                            calculatedStartX = Math.Abs(image.Width - image.Height) / 2;
                             sourcePosition = new Rectangle(0, 0, size.Width, size.Height);
-                            targetPosition = new Rectangle(caculatedStartX, 0, Math.Min(image.Width, image.Height), Math.Min(image.Width, image.Height));
+                            targetPosition = new Rectangle(calculatedStartX, 0, Math.Min(image.Width, image.Height), Math.Min(image.Width, image.Height));
                         }
                         else
                         {

@@ -45,7 +45,7 @@ namespace Melmeto.Products.OutlookPictures.UI
 
         public bool Skipping { get; set; }
 
-        private void chkSkipAll_ChekedChanged(object sender, EventArgs e)
+        private void chkSkipAll_CheckedChanged(object sender, EventArgs e)
         {
             CheckBox cb = sender as CheckBox;
             if (cb == null)
@@ -114,7 +114,7 @@ namespace Melmeto.Products.OutlookPictures.UI
             this.chkSkipAll.TabIndex = 5;
             this.chkSkipAll.Text = "Skip all non image files ";
             this.chkSkipAll.UseVisualStyleBackColor = true;
-            this.chkSkipAll.CheckedChanged += new EventHandler(this.chkSkipAll_ChekedChanged);
+            this.chkSkipAll.CheckedChanged += new EventHandler(this.chkSkipAll_CheckedChanged);
             // 
             // btnOK
             // 
