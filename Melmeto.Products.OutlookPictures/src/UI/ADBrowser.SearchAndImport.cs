@@ -790,7 +790,6 @@ namespace Melmeto.Products.OutlookPictures.UI
                     ListViewItem lvi = null;
                     if (lvUsers.Items.Count > 0)
                     {
-                        var distinguisedName = de.Properties[DirectoryAttributes.DistinguishedName][0].ToString();
                         // An existing row is matched by distinguished name, searching subitems
                         // from index 0. If one is found, only its image is replaced; otherwise a
                         // new row is added.
