@@ -104,7 +104,7 @@ namespace Melmeto.EAM.AddIn
 					sendAsSet = true;
 				}
 				if( !sendAsSet ) {
-					InitiliaseAddressCombo(currentOutlookMeetingItem, inComboBox, inComboLabel, attachChangeHandler, detachChangeHandler);
+					InitialiseAddressCombo(currentOutlookMeetingItem, inComboBox, inComboLabel, attachChangeHandler, detachChangeHandler);
 				}
 			} catch (System.Exception ex) {
 				Logger.EventLogError(ex);
@@ -149,7 +149,7 @@ namespace Melmeto.EAM.AddIn
 					sendAsSet = true;
 				}
 				if( !sendAsSet ) {
-					InitiliaseAddressCombo(currentOutlookMailItem, inComboBox, inComboLabel, attachChangeHandler, detachChangeHandler);
+					InitialiseAddressCombo(currentOutlookMailItem, inComboBox, inComboLabel, attachChangeHandler, detachChangeHandler);
 				}
 			} catch (System.Exception ex) {
 				Logger.EventLogError(ex);
@@ -235,7 +235,7 @@ namespace Melmeto.EAM.AddIn
 				mailItems, meetingItems);
 		}
 
-		private static void InitiliaseAddressCombo(object currentOutlookItem, ComboBox inComboBox, Label inLabel,
+		private static void InitialiseAddressCombo(object currentOutlookItem, ComboBox inComboBox, Label inLabel,
 			System.Action attachChangeHandler, System.Action detachChangeHandler)
 		{
 			Logger.DebugMessage("IdentityManager.OutlookAddIn.SendAsRegion", "Initialising the address combo box");
