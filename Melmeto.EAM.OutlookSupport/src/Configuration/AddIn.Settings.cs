@@ -51,9 +51,9 @@ namespace Melmeto.EAM.OutlookSupport.Configuration
             {
                 // Missing reads as 1, so proxy addresses are included unless this is set to 0 or
                 // less.
-                var  includeADProxyAddreses = ReadGlobalSetting(IncludeADProxyAddressesValueName, defaultValue: 1);
-                Melmeto.IdentityManager.Core.Logger.DebugMessage("IdentityManager.OutlookAddIn", "Value of IncludeADProxyAddresses is {0}", includeADProxyAddreses);
-                return 0 < includeADProxyAddreses;
+                var  includeADProxyAddresses = ReadGlobalSetting(IncludeADProxyAddressesValueName, defaultValue: 1);
+                Melmeto.IdentityManager.Core.Logger.DebugMessage("IdentityManager.OutlookAddIn", "Value of IncludeADProxyAddresses is {0}", includeADProxyAddresses);
+                return 0 < includeADProxyAddresses;
             }
         }
 
