@@ -152,14 +152,14 @@ namespace Melmeto.DirectoryServices.UI
 		{
 			// Presentation properties come first, then the caller's. Duplicates between the two
 			// are kept.
-			string[] requried = new string[LocalDirectoryEntryPresentation.RequiredProperties.Count];
-			string[] requriedCurrent = new string[this.RequiredProperties.Count];
-			LocalDirectoryEntryPresentation.RequiredProperties.CopyTo(requried, 0);
-			this.RequiredProperties.CopyTo(requriedCurrent, 0);
+			string[] required = new string[LocalDirectoryEntryPresentation.RequiredProperties.Count];
+			string[] requiredCurrent = new string[this.RequiredProperties.Count];
+			LocalDirectoryEntryPresentation.RequiredProperties.CopyTo(required, 0);
+			this.RequiredProperties.CopyTo(requiredCurrent, 0);
 
 			StringCollection requiredResult = new StringCollection();
-			requiredResult.AddRange(requried);
-			requiredResult.AddRange(requriedCurrent);
+			requiredResult.AddRange(required);
+			requiredResult.AddRange(requiredCurrent);
 
 			return requiredResult;
 		}

@@ -341,9 +341,9 @@ namespace Melmeto.DirectoryServices.UI
             }
             else
             {
-                foreach (Melmeto.Common.UI.DotNetBar.AdvTree.Node chldNode in node.Nodes)
+                foreach (Melmeto.Common.UI.DotNetBar.AdvTree.Node childNode in node.Nodes)
                 {
-                    GetSelectedDirectoryEntries(chldNode, set);
+                    GetSelectedDirectoryEntries(childNode, set);
                 }
             }
         }
