@@ -161,7 +161,7 @@ namespace Melmeto.Compression.Compression
                 }
                 else
                 {
-                    compSize = (int)this.m_compressionBuffer.Length;
+                    compSize = this.m_compressionBuffer.Length;
                 }
 
                 // total_out is cumulative over the stream, so this call's output is measured

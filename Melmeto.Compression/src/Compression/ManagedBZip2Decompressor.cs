@@ -148,7 +148,7 @@ namespace Melmeto.Compression.Compression
                 }
                 else
                 {
-                    decompSize = (int)this.m_decompressionBuffer.Length;
+                    decompSize = this.m_decompressionBuffer.Length;
                 }
 
                 this.m_bzstream.next_out = this.m_decompressionBuffer;

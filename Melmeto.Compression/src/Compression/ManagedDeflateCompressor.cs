@@ -157,7 +157,7 @@ namespace Melmeto.Compression.Compression
                 }
                 else
                 {
-                    compSize = (int)this.m_compressionBuffer.Length;
+                    compSize = this.m_compressionBuffer.Length;
                 }
 
                 // update output buffer parameters

@@ -162,7 +162,7 @@ namespace Melmeto.Compression.Compression
                 }
                 else
                 {
-                    decompSize = (int)this.m_decompressionBuffer.Length;
+                    decompSize = this.m_decompressionBuffer.Length;
                 }
 
                 this.m_zstream.next_out = this.m_decompressionBuffer;

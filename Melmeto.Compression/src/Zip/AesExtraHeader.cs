@@ -202,9 +202,9 @@ namespace Melmeto.Compression.Zip
 
             // AES data section (7 bytes)
             //2 bytes - ie only AE and 00 bytes are used to id the encrypted item
-            writer.Write((short)VendorVersion);
+            writer.Write(VendorVersion);
             //2 bytes - ie only AE and 00 bytes are used to id the encrypted item
-            writer.Write((short)VendorID);
+            writer.Write(VendorID);
 
             // This reverses the mapping in Read: 256 bits gives (256 - 64) / 64 = 3.
             Int32 aesStrength = (header.EncryptionStrength - 64) / 64;

@@ -745,7 +745,7 @@ namespace Melmeto.Compression.Zip
 				// Only bits 1 and 2 decide the level. LowCompLevel and LowestCompLevel both map to
 				// Lowest, so a read followed by a write can turn LowCompLevel into
 				// LowestCompLevel.
-				switch ((ZipGeneralBitFlags) (generalBitFlags & (ZipGeneralBitFlags) 6))
+				switch (generalBitFlags & (ZipGeneralBitFlags) 6)
 				{
 					case ZipGeneralBitFlags.MaxCompLevel:
 						return Compression.CompressionLevel.Highest;
@@ -917,7 +917,7 @@ namespace Melmeto.Compression.Zip
 					// A non-zero FileCommentCrc32 comes from an extra header. When it differs from
 					// the CRC of the raw comment bytes, the comment from that header is dropped in
 					// favour of the raw comment.
-					uint calculatedCrc32 = (uint) ChecksumStream.CalculateCrc32(textData.RawFileComment, 0, textData.RawFileComment.Length, 0);
+					uint calculatedCrc32 = ChecksumStream.CalculateCrc32(textData.RawFileComment, 0, textData.RawFileComment.Length, 0);
 					if (calculatedCrc32 != textData.FileCommentCrc32)
 					{
 						FileComment = effectiveEncoding.GetString(rawFileComment, 0, rawFileComment.Length);

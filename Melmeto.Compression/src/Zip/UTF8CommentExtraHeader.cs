@@ -150,7 +150,7 @@ namespace Melmeto.Compression.Zip
 			writer.Write((byte)1);
 			// The CRC is computed with seed 0 over the raw comment bytes, not over the UTF-8 text
 			// written after it.
-			uint fileCommentCrc = (uint) ChecksumStream.CalculateCrc32(transientData.RawFileComment, 0, transientData.RawFileComment.Length, 0);
+			uint fileCommentCrc = ChecksumStream.CalculateCrc32(transientData.RawFileComment, 0, transientData.RawFileComment.Length, 0);
 			writer.Write(fileCommentCrc);
 			if (messageSize > 0)
 			{

@@ -74,7 +74,7 @@ namespace Melmeto.Compression.Zip
                 // Should never be the case.
                 throw new InvalidOperationException("ItemHeader for \"" + header.FileName + "\" didn't provide a raw filename to UTF8FilenameExtraHeader.Read().");
             }
-            uint crc = (uint)ChecksumStream.CalculateCrc32(transientData.RawFileName, 0, transientData.RawFileName.Length, 0);
+            uint crc = ChecksumStream.CalculateCrc32(transientData.RawFileName, 0, transientData.RawFileName.Length, 0);
             // A CRC that doesn't match the raw header name means this UTF-8 copy no longer belongs
             // to it, so the copy is ignored.
             if (crc != nameCrc)
@@ -143,7 +143,7 @@ namespace Melmeto.Compression.Zip
 
             // This is the same CRC over the raw name bytes that Read checks, so a reader can tie
             // both names together.
-            uint nameCrc = (uint)ChecksumStream.CalculateCrc32(transientData.RawFileName, 0, transientData.RawFileName.Length, 0);
+            uint nameCrc = ChecksumStream.CalculateCrc32(transientData.RawFileName, 0, transientData.RawFileName.Length, 0);
             writer.Write(nameCrc);
 
             if (filenameBytes.Length > 0)

@@ -64,9 +64,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
         internal ZipItemLocalHeader(ReaderWriterItemInfo streamingInfo)
         {
             m_fileName = streamingInfo.FileName;
-            // The level is cast across enums by numeric value, so the two enums' numbers must stay
-            // in step.
-            m_compressionLevel = (Compression.Compression.CompressionLevel)streamingInfo.CompressionLevel;
+            m_compressionLevel = streamingInfo.CompressionLevel;
             switch (streamingInfo.CompressionMethod)
             {
                 case ZipCompressionMethod.Stored:

@@ -178,7 +178,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
             // An empty or null password leaves Encrypted false, and InitializeZipWriter then skips
             // encryption whatever method is set here.
-            m_currentItemInfo.EncryptionMethod = (EncryptionMethod)m_encryptionMethod;
+            m_currentItemInfo.EncryptionMethod = m_encryptionMethod;
 
             // Compression
             switch (m_compressionMethod)
@@ -532,7 +532,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                 {
                     writer.Write(0x07064b50);
                     writer.Write((uint)0);
-                    writer.Write((ulong)zip64EndHeaderOffset);
+                    writer.Write(zip64EndHeaderOffset);
                     writer.Write((uint)1);
                 }
                 finally
