@@ -1078,9 +1078,7 @@ namespace Melmeto.Compression.Zip
 		/// <include file='CompressionDoc.xml' path='CompressionDoc/ItemHeader/MethReadLocalHeader/*' />
 		public bool ReadLocalHeader(BinaryReader reader)
 		{
-			bool result = ReadLocalHeader(reader, ZipHandler.AvailableExtraHeaders);
-
-			return result;
+			return ReadLocalHeader(reader, ZipHandler.AvailableExtraHeaders);
 		}
 
 		/// <include file='CompressionDoc.xml' path='CompressionDoc/ItemHeader/MethReadLocalHeaderExt/*' />
