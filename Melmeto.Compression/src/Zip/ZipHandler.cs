@@ -1803,7 +1803,7 @@ namespace Melmeto.Compression.Zip
 				stream.Seek(0, SeekOrigin.End);
 				StreamSearcher searcher = new StreamSearcher(stream);
 
-				if (!searcher.ReverseFind(0x06054b50u))
+				if (!searcher.ReverseFind(EndHeader.Signature))
 				{
 					throw new InvalidZipStructureException("The zip end header signature " +
 						"could not be found in the zip file.", m_zipFile);
@@ -1815,7 +1815,7 @@ namespace Melmeto.Compression.Zip
 				m_currentDisk = m_endHeader.DiskNumber;
 
 				//read the 64 bit signatures if they are there
-				if (m_endHeader.Zip64Format && searcher.ReverseFind(0x07064b50u, true))
+				if (m_endHeader.Zip64Format && searcher.ReverseFind(EndHeader.Zip64LocatorSignature, true))
 				{
 					// Zip64 records are read only when the end header asks for them and a locator
 					// is found before it.

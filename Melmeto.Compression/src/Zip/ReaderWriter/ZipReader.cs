@@ -853,22 +853,22 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
 			switch (signatureRead)
 			{
-				case 0x02014B50:
+				case ReaderWriterConstants.CentralSignature:
 					signatureType = ZipSignatureType.CentralHeader;
 					break;
-				case 0x08074B50:
+				case ReaderWriterConstants.DescriptorSignature:
 					signatureType = ZipSignatureType.DataDescriptor;
 					break;
-				case 0x04034B50:
+				case ReaderWriterConstants.LocalSignature:
 					signatureType = ZipSignatureType.LocalHeader;
 					break;
-				case 0x06064B50:
+				case ReaderWriterConstants.Zip64EndHeaderSignature:
 					signatureType = ZipSignatureType.Zip64EndHeader;
 					break;
-				case 0x07064B50:
+				case ReaderWriterConstants.Zip64EndHeaderLocatorSignature:
 					signatureType = ZipSignatureType.Zip64EndHeaderLocator;
 					break;
-				case 0x06054B50:
+				case ReaderWriterConstants.EndHeaderSignature:
 					signatureType = ZipSignatureType.EndHeader;
 					break;
 				default:
@@ -1018,16 +1018,16 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
 			if ((newPosition = FindSignatureInBuffer(searchedSignature, currentPosition, searcher)) <= -1L)
 			{
-				searchedSignature = 0x02014B50; // search CentralHeader
+				searchedSignature = ReaderWriterConstants.CentralSignature; // search CentralHeader
 				if ((newPosition = FindSignatureInBuffer(searchedSignature, currentPosition, searcher)) <= -1L)
 				{
-					searchedSignature = 0x06064B50; // search Zip64EndHeader
+					searchedSignature = ReaderWriterConstants.Zip64EndHeaderSignature; // search Zip64EndHeader
 					if ((newPosition = FindSignatureInBuffer(searchedSignature, currentPosition, searcher)) <= -1L)
 					{
-						searchedSignature = 0x07064B50; // search Zip64EndHeaderLocator
+						searchedSignature = ReaderWriterConstants.Zip64EndHeaderLocatorSignature; // search Zip64EndHeaderLocator
 						if ((newPosition = FindSignatureInBuffer(searchedSignature, currentPosition, searcher)) <= -1L)
 						{
-							searchedSignature = 0x06054B50; // search EndHeader
+							searchedSignature = ReaderWriterConstants.EndHeaderSignature; // search EndHeader
 							newPosition = FindSignatureInBuffer(searchedSignature, currentPosition, searcher);
 						}
 					}
@@ -1075,11 +1075,11 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 			// from it.
 			if (itemInfo.HasDescriptorHeader)
 			{
-				searchedSignature = 0x08074B50;
+				searchedSignature = ReaderWriterConstants.DescriptorSignature;
 			}
 			else
 			{
-				searchedSignature = 0x04034B50;
+				searchedSignature = ReaderWriterConstants.LocalSignature;
 			}
 
 			newPosition = FindSignatureInBuffer(ref searchedSignature);
@@ -1096,22 +1096,22 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
 			switch (searchedSignature)
 			{
-				case 0x02014B50:
+				case ReaderWriterConstants.CentralSignature:
 					m_zipReaderState = ZipReaderState.READ_CENTRAL_HEADER;
 					break;
-				case 0x06064B50:
+				case ReaderWriterConstants.Zip64EndHeaderSignature:
 					m_zipReaderState = ZipReaderState.READ_ZIP64_ENDHEADER;
 					break;
-				case 0x07064B50:
+				case ReaderWriterConstants.Zip64EndHeaderLocatorSignature:
 					m_zipReaderState = ZipReaderState.READ_ZIP64_ENDHEADER_LOCATOR;
 					break;
-				case 0x06054B50:
+				case ReaderWriterConstants.EndHeaderSignature:
 					m_zipReaderState = ZipReaderState.READ_ENDHEADER;
 					break;
-				case 0x08074B50:
+				case ReaderWriterConstants.DescriptorSignature:
 					m_zipReaderState = ZipReaderState.READ_DATA_DESCRIPTOR;
 					break;
-				case 0x04034B50:
+				case ReaderWriterConstants.LocalSignature:
 					m_zipReaderState = ZipReaderState.READ_LOCAL_HEADER;
 					break;
 				default:

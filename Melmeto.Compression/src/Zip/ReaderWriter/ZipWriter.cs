@@ -530,7 +530,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                 BinaryWriter writer = new BinaryWriter(ms);
                 try
                 {
-                    writer.Write(0x07064b50);
+                    writer.Write(ReaderWriterConstants.Zip64EndHeaderLocatorSignature);
                     writer.Write((uint)0);
                     writer.Write(zip64EndHeaderOffset);
                     writer.Write((uint)1);
@@ -559,13 +559,13 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                     // offset.
                     position = (ulong)m_innerStream.Position;
 
-                    writer.Write(0x06064b50);
+                    writer.Write(ReaderWriterConstants.Zip64EndHeaderSignature);
                     // Size of the rest of the record, excluding the signature and this field:
                     // 2+2+4+4+8+8+8+8 = 44.
                     writer.Write((ulong)44);
                     // Version made by and version needed to extract are both 45, the Zip64 level.
-                    writer.Write((ushort)45);
-                    writer.Write((ushort)45);
+                    writer.Write((ushort)ZipVersionField.VerZip64);
+                    writer.Write((ushort)ZipVersionField.VerZip64);
                     writer.Write((uint)0);                          // Number of the disk containing this header.
                     writer.Write((uint)0);                          // Number of the disk containing the central directory.
                     writer.Write((ulong)m_itemInfoList.Count);      // Number of items that are located on the current disk.
@@ -599,7 +599,7 @@ namespace Melmeto.Compression.Zip.ReaderWriter
                 BinaryWriter writer = new BinaryWriter(ms);
                 try
                 {
-                    writer.Write(0x06054b50);
+                    writer.Write(ReaderWriterConstants.EndHeaderSignature);
                     writer.Write((ushort)0);                                                // Number of the current disk
                     writer.Write((ushort)0);                                                // Number of the disk with the start Central Directory.
                     writer.Write(ItemHeader.SafeUInt16(m_itemInfoList.Count));    // Number of items on this disk
