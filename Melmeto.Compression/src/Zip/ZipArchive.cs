@@ -497,19 +497,19 @@ namespace Melmeto.Compression.Zip
 				ExtraHeaders result = ExtraHeaders.None;
 				foreach ( ExtraHeader extraHeader in ZipHandler.DefaultExtraHeaders ) {
 					switch( extraHeader.Signature ) {
-						case ( short )0x0A:
+						case FileTimesExtraHeader.FileTimesSignature:
 							result |= ExtraHeaders.FileTimes;
 							break;
-						case ( short )0x5455:
+						case ExtendedTimeStampExtraHeader.ExtendedTimeStampSignature:
 							result |= ExtraHeaders.ExtendedTimeStamp;
 							break;
-						case ( short )0x554E:
+						case UnicodeExtraHeader.UnicodeSignature:
 							result |= ExtraHeaders.Unicode;
 							break;
-						case ( short )0x7075:
+						case UTF8FilenameExtraHeader.UTF8FilenameSignature:
 							result |= ExtraHeaders.UTF8Filename;
 							break;
-						case ( short )0x6375:
+						case UTF8CommentExtraHeader.UTF8CommentSignature:
 							result |= ExtraHeaders.UTF8Comment;
 							break;
 						default:
@@ -528,7 +528,7 @@ namespace Melmeto.Compression.Zip
 					throw new ArgumentException( "Unknown extra header flag.", "DefaultExtraHeaders" );
 				}
 
-				ExtraHeader header = ZipHandler.DefaultExtraHeaders.Find( 0x554E );
+				ExtraHeader header = ZipHandler.DefaultExtraHeaders.Find( UnicodeExtraHeader.UnicodeSignature );
 				if ( ( value & ExtraHeaders.Unicode ) == ExtraHeaders.Unicode ) {
 					if ( header == null ) {
 						ZipHandler.DefaultExtraHeaders.Add( new UnicodeExtraHeader() );
@@ -539,7 +539,7 @@ namespace Melmeto.Compression.Zip
 					}
 				}
 
-				header = ZipHandler.DefaultExtraHeaders.Find( 0x0A );
+				header = ZipHandler.DefaultExtraHeaders.Find( FileTimesExtraHeader.FileTimesSignature );
 				if ( ( value & ExtraHeaders.FileTimes ) == ExtraHeaders.FileTimes ) {
 					if ( header == null ) {
 						ZipHandler.DefaultExtraHeaders.Add( new FileTimesExtraHeader() );
@@ -550,7 +550,7 @@ namespace Melmeto.Compression.Zip
 					}
 				}
 
-				header = ZipHandler.DefaultExtraHeaders.Find( 0x5455 );
+				header = ZipHandler.DefaultExtraHeaders.Find( ExtendedTimeStampExtraHeader.ExtendedTimeStampSignature );
 				if ( ( value & ExtraHeaders.ExtendedTimeStamp ) == ExtraHeaders.ExtendedTimeStamp ) {
 					if ( header == null ) {
 						ZipHandler.DefaultExtraHeaders.Add( new ExtendedTimeStampExtraHeader() );
@@ -561,7 +561,7 @@ namespace Melmeto.Compression.Zip
 					}
 				}
 
-				header = ZipHandler.DefaultExtraHeaders.Find( 0x7075 );
+				header = ZipHandler.DefaultExtraHeaders.Find( UTF8FilenameExtraHeader.UTF8FilenameSignature );
 				if ( ( value & ExtraHeaders.UTF8Filename ) == ExtraHeaders.UTF8Filename ) {
 					if ( header == null ) {
 						ZipHandler.DefaultExtraHeaders.Add( new UTF8FilenameExtraHeader() );
@@ -572,7 +572,7 @@ namespace Melmeto.Compression.Zip
 					}
 				}
 
-				header = ZipHandler.DefaultExtraHeaders.Find( 0x6375 );
+				header = ZipHandler.DefaultExtraHeaders.Find( UTF8CommentExtraHeader.UTF8CommentSignature );
 				if ( ( value & ExtraHeaders.UTF8Comment ) == ExtraHeaders.UTF8Comment ) {
 					if ( header == null ) {
 						ZipHandler.DefaultExtraHeaders.Add( new UTF8CommentExtraHeader() );

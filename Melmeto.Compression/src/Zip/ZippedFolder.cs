@@ -221,13 +221,13 @@ namespace Melmeto.Compression.Zip
 						// Each signature maps to one flag; headers with other signatures are left
 						// out of the result, and the folder setter only knows the three signatures
 						// handled here.
-						case ( short )0x0A:
+						case FileTimesExtraHeader.FileTimesSignature:
 							result |= ExtraHeaders.FileTimes;
 							break;
-						case ( short )0x5455:
+						case ExtendedTimeStampExtraHeader.ExtendedTimeStampSignature:
 							result |= ExtraHeaders.ExtendedTimeStamp;
 							break;
-						case ( short )0x554E:
+						case UnicodeExtraHeader.UnicodeSignature:
 							result |= ExtraHeaders.Unicode;
 							break;
 						default:
@@ -258,7 +258,7 @@ namespace Melmeto.Compression.Zip
 					// Each header is added only when missing and removed only when present, so the
 					// archive is marked Dirty only when the list really changes; setting the same
 					// flags twice writes nothing.
-					ExtraHeader header = itemHandler.ExtraHeaders.Find( 0x554E );
+					ExtraHeader header = itemHandler.ExtraHeaders.Find( UnicodeExtraHeader.UnicodeSignature );
 					if ( ( value & ExtraHeaders.Unicode ) == ExtraHeaders.Unicode ) {
 						if ( header == null ) {
 							itemHandler.ExtraHeaders.Add( new UnicodeExtraHeader() );
@@ -271,7 +271,7 @@ namespace Melmeto.Compression.Zip
 						}
 					}
 
-					header = itemHandler.ExtraHeaders.Find( 0x0A );
+					header = itemHandler.ExtraHeaders.Find( FileTimesExtraHeader.FileTimesSignature );
 					if ( ( value & ExtraHeaders.FileTimes ) == ExtraHeaders.FileTimes ) {
 						if ( header == null ) {
 							itemHandler.ExtraHeaders.Add( new FileTimesExtraHeader() );
@@ -284,7 +284,7 @@ namespace Melmeto.Compression.Zip
 						}
 					}
 
-					header = itemHandler.ExtraHeaders.Find( 0x5455 );
+					header = itemHandler.ExtraHeaders.Find( ExtendedTimeStampExtraHeader.ExtendedTimeStampSignature );
 					if ( ( value & ExtraHeaders.ExtendedTimeStamp ) == ExtraHeaders.ExtendedTimeStamp ) {
 						if ( header == null ) {
 							itemHandler.ExtraHeaders.Add( new ExtendedTimeStampExtraHeader() );

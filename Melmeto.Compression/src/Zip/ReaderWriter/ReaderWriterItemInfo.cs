@@ -78,9 +78,9 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 
                     // Takes the entries with these IDs from the available list, so both lists
                     // share the same header instances.
-                    header = availableExtraHeaders.Find(0x7075);
+                    header = availableExtraHeaders.Find(UTF8FilenameExtraHeader.UTF8FilenameSignature);
                     defaultExtraHeaders.Add(header);
-                    header = availableExtraHeaders.Find(0x6375);
+                    header = availableExtraHeaders.Find(UTF8CommentExtraHeader.UTF8CommentSignature);
                     defaultExtraHeaders.Add(header);
                     System.Threading.Interlocked.CompareExchange(ref m_defaultExtraHeaders, defaultExtraHeaders, null);
                 }
