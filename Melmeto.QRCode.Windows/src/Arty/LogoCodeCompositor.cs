@@ -152,7 +152,7 @@ namespace Melmeto.QRCode.Windows.Arty
             var logoHeight = (int)(originalLogo.Height * logoReductionRatio);
             logoHeight = SizeExtensions.MatchParity(codeMatrixBitmap.Height % 2 == 0, logoHeight);
 
-            using (var graphicsHereBecauseWeDontHaveIndependentAccess = originalLogo.HighQualityResize(new Size(logoWidth, logoHeight)))
+            using (var resizedLogo = originalLogo.HighQualityResize(new Size(logoWidth, logoHeight)))
             {
                 graphics.HighQualityForDrawing();
                 
@@ -162,7 +162,7 @@ namespace Melmeto.QRCode.Windows.Arty
                 {
                     using (var justifiedBitmap = LogoJustifier.CreateJustifiedImage(
                         cellSize.CellSize,
-                        graphicsHereBecauseWeDontHaveIndependentAccess,
+                        resizedLogo,
                         backColor,
                         scalingApplied))
                     {
@@ -177,7 +177,7 @@ namespace Melmeto.QRCode.Windows.Arty
                 {
                     graphics.CompositingMode = CompositingMode.SourceOver;
 
-                    graphics.DrawImageCentred(graphicsHereBecauseWeDontHaveIndependentAccess,
+                    graphics.DrawImageCentred(resizedLogo,
                         1.0f,
                         codeMatrixBitmap.Size);
                 }

@@ -124,11 +124,11 @@ namespace Melmeto.QRCode.Windows.Render
 
             // Margin that centres the cells. 310 px with 12 px cells and 21 cells gives (310 -
             // 252) / 2 = 29.
-            var matrixContent_ = (dimensions.CodeWidth - (dimensions.CellSize * width)) / 2;
+            var quietZonePadding = (dimensions.CodeWidth - (dimensions.CellSize * width)) / 2;
             
             // The renderer must be initialised with this margin and cell size before any cell is
             // rendered.
-            _cellRenderer.Initialise(graphics, matrixContent_, offset, dimensions.CellSize, _patternSize);
+            _cellRenderer.Initialise(graphics, quietZonePadding, offset, dimensions.CellSize, _patternSize);
 
             for (var x = 0; x < width; x++)
             {

@@ -51,11 +51,11 @@ namespace Melmeto.QRCode.Windows.Arty.Cells
         /// </summary>
         private Bitmap CreateSizeAdjustedCellImage(Image templateImage) {
             var sizedBitmap = new Bitmap(_cellSize, _cellSize, PixelFormat.Format32bppPArgb);
-            using (Graphics drawingHandsome = Graphics.FromImage(sizedBitmap)) {
-                drawingHandsome.CompositingMode = CompositingMode.SourceOver;
-                drawingHandsome.InterpolationMode = InterpolationMode.Low;
-                drawingHandsome.PixelOffsetMode = PixelOffsetMode.Half;
-                drawingHandsome.DrawImage(templateImage, 0, 0, _cellSize, _cellSize);
+            using (Graphics graphics = Graphics.FromImage(sizedBitmap)) {
+                graphics.CompositingMode = CompositingMode.SourceOver;
+                graphics.InterpolationMode = InterpolationMode.Low;
+                graphics.PixelOffsetMode = PixelOffsetMode.Half;
+                graphics.DrawImage(templateImage, 0, 0, _cellSize, _cellSize);
             }
             return sizedBitmap;
         }
