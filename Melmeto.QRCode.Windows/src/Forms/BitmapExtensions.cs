@@ -37,7 +37,7 @@ namespace Melmeto.QRCode.Windows.Forms
 
                 // Upper-left, upper-right and lower-left corners of the destination. DrawImage
                 // fits the source into this parallelogram.
-                var parallellogram = new[] 
+                var parallelogram = new[] 
                 {
                     new Point(0,0),
                     new Point(destRect.Width, 0),
@@ -50,7 +50,7 @@ namespace Melmeto.QRCode.Windows.Forms
                 imageAttributes.SetWrapMode(WrapMode.TileFlipXY);
                 
                 graphics.DrawImage(originalBitmap, 
-                    parallellogram, 
+                    parallelogram, 
                     srcRect, 
                     GraphicsUnit.Pixel, 
                     imageAttributes);

@@ -22,7 +22,7 @@ namespace Melmeto.QRCode.Windows.Arty.Cells
         private const int FullCoverageSize = 50; 
 
         #endregion // 
-        #region Construction and Intialisation
+        #region Construction and Initialisation
 
         /// <summary>
         /// Each factory keeps its own bitmap and Graphics for the life of the instance, and every

@@ -6,11 +6,11 @@ namespace Melmeto.QRCode.Versions
         /// Holds a count of error correction blocks and the number of data codewords in each, as
         /// read-only values set once at construction.
         /// </summary>
-        internal ErrorCorrectionBlock(int numErrorCorrectionBlock, int numDataCodewards)
+        internal ErrorCorrectionBlock(int numErrorCorrectionBlock, int numDataCodewords)
             : this()
         {
             NumErrorCorrectionBlock = numErrorCorrectionBlock;
-            NumDataCodewords = numDataCodewards;
+            NumDataCodewords = numDataCodewords;
         }
 
         internal int NumDataCodewords { get; private set; }
