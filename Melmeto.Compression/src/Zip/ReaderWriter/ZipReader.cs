@@ -974,21 +974,21 @@ namespace Melmeto.Compression.Zip.ReaderWriter
 		{
 			if (ByteProgression != null)
 			{
-				ZipReaderByteProgressionEventArgs byteProgresse = null;
+				ZipReaderByteProgressionEventArgs byteProgressionArgs = null;
 
 				// An UncompressedSize of 0 (e.g. deferred to a descriptor) means the total is
 				// unknown, so only the bytes read so far are reported.
 				if (m_currentItemInfo.UncompressedSize != 0)
 				{
-					byteProgresse = new ZipReaderByteProgressionEventArgs(m_currentZipItemLocalHeader, m_uncompressedSize, m_currentItemInfo.UncompressedSize);
+					byteProgressionArgs = new ZipReaderByteProgressionEventArgs(m_currentZipItemLocalHeader, m_uncompressedSize, m_currentItemInfo.UncompressedSize);
 				}
 				else
 				{
-					byteProgresse = new ZipReaderByteProgressionEventArgs(m_currentZipItemLocalHeader, m_uncompressedSize);
+					byteProgressionArgs = new ZipReaderByteProgressionEventArgs(m_currentZipItemLocalHeader, m_uncompressedSize);
 				}
 
-				ByteProgression(this, byteProgresse);
-				byteProgresse = null;
+				ByteProgression(this, byteProgressionArgs);
+				byteProgressionArgs = null;
 			}
 		}
 
