@@ -1509,7 +1509,7 @@ namespace Melmeto.Compression.Zip
 						break;
 					}
 
-					bool addExtraHeader1 = false;
+					bool addExtraHeader = false;
 					ExtraHeader extraHeader = null;
 					// For a local record the instance already created from the central record is
 					// reused, so its Read can compare against or complete the existing data.
@@ -1523,13 +1523,13 @@ namespace Melmeto.Compression.Zip
 						if (extraHeader != null)
 						{
 							extraHeader = extraHeader.CreateInstance(this);
-							addExtraHeader1 = !extraHeader.Volatile;
+							addExtraHeader = !extraHeader.Volatile;
 						}
 					}
 					if (extraHeader == null)
 					{
 						extraHeader = new UnknownExtraHeader(id);
-						addExtraHeader1 = true;
+						addExtraHeader = true;
 					}
 
 					try
@@ -1546,10 +1546,10 @@ namespace Melmeto.Compression.Zip
 
 					offset += dataLength;
 
-					// The condition groups as (addExtraHeader1 && fromCentralHeader) || Streaming.
+					// The condition groups as (addExtraHeader && fromCentralHeader) || Streaming.
 					// In streaming mode every parsed header is added, even one found in
 					// ExtraHeaders or a volatile one.
-					if (addExtraHeader1 && fromCentralHeader || Streaming)
+					if (addExtraHeader && fromCentralHeader || Streaming)
 					{
 						ExtraHeaders.Add(extraHeader);
 					}
