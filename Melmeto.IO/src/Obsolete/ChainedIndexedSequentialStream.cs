@@ -125,11 +125,11 @@ namespace Melmeto.IO.Obsolete
                 {
                     // The per-stream lock is taken while the list lock is held. That keeps the
                     // stream from being removed between choosing it and locking it.
-                    m_colStreams[m_colStreams.Count - 1].Lock.AcquireWriterLock(-1);
+                    m_colStreams[m_colStreams.Count - 1].Lock.AcquireWriterLock(Timeout.Infinite);
                 }
                 else
                 {
-                    m_colStreams[m_colStreams.Count - 1].Lock.AcquireReaderLock(-1);
+                    m_colStreams[m_colStreams.Count - 1].Lock.AcquireReaderLock(Timeout.Infinite);
                 }
 
                 return m_colStreams[m_colStreams.Count - 1];
@@ -149,11 +149,11 @@ namespace Melmeto.IO.Obsolete
                 }
                 if (fForWrite)
                 {
-                    m_colStreams[0].Lock.AcquireWriterLock(-1);
+                    m_colStreams[0].Lock.AcquireWriterLock(Timeout.Infinite);
                 }
                 else
                 {
-                    m_colStreams[0].Lock.AcquireReaderLock(-1);
+                    m_colStreams[0].Lock.AcquireReaderLock(Timeout.Infinite);
                 }
 
                 return m_colStreams[0];
@@ -176,11 +176,11 @@ namespace Melmeto.IO.Obsolete
                     {
                         if (fForWrite)
                         {
-                            streamItem.Lock.AcquireWriterLock(-1);
+                            streamItem.Lock.AcquireWriterLock(Timeout.Infinite);
                         }
                         else
                         {
-                            streamItem.Lock.AcquireReaderLock(-1);
+                            streamItem.Lock.AcquireReaderLock(Timeout.Infinite);
                         }
 
                         return streamItem;

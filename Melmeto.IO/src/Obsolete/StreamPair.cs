@@ -64,7 +64,7 @@ namespace Melmeto.IO.Obsolete
         /// </summary>
         public void Dispose()
         {
-            Lock.AcquireWriterLock(-1);
+            Lock.AcquireWriterLock(Timeout.Infinite);
             try
             {
                 if (m_stmIndex != null)
