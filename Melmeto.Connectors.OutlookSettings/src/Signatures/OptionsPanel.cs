@@ -80,13 +80,13 @@ namespace Melmeto.Connectors.OutlookSettings.Signatures
 			// Must run before the label images and the property map are set, since both use
 			// controls created here; Owner has to be assigned before this call.
 			InitializeComponent();
-			((IconLabel)this.outlookOptionsLabel ).Image = Icons.CapabilitySignature.ToSmallBitmap();
-			((IconLabel)this.pictureLabel ).Image = Icons.Picture.ToSmallBitmap();
-			((IconLabel)this.imagesReferencedByUrl ).Image = Icons.Hyperlink.ToSmallBitmap();
-			((IconLabel)this.imagesReferencedByFilnename ).Image = Icons.Folder.ToSmallBitmap();
-			((IconLabel)this.deploymentLabel ).Image = Icons.Deployment.ToSmallBitmap();
-			((IconLabel)this.defaultSignatureLabel ).Image = Owner.Capability.Settings.Resources.DefaultPolicyIcon.ToSmallBitmap();
-			((IconLabel)this.lblOtherFeatures ).Image = Icons.AdditionalOptions.ToSmallBitmap();
+			this.outlookOptionsLabel.Image = Icons.CapabilitySignature.ToSmallBitmap();
+			this.pictureLabel.Image = Icons.Picture.ToSmallBitmap();
+			this.imagesReferencedByUrl.Image = Icons.Hyperlink.ToSmallBitmap();
+			this.imagesReferencedByFilnename.Image = Icons.Folder.ToSmallBitmap();
+			this.deploymentLabel.Image = Icons.Deployment.ToSmallBitmap();
+			this.defaultSignatureLabel.Image = Owner.Capability.Settings.Resources.DefaultPolicyIcon.ToSmallBitmap();
+			this.lblOtherFeatures.Image = Icons.AdditionalOptions.ToSmallBitmap();
 				
 			// Maps model property names to the control that edits each one; only the attach radio
 			// of each image group and the new-messages default box are listed.
