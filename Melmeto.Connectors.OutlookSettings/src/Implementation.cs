@@ -989,8 +989,7 @@ namespace Melmeto.Connectors.OutlookSettings
             {
                 LocalDirectoryEntry entry = LocalDirectoryEntry.Create(user.DistinguishedName, 
                     new string[] { DirectoryAttributes.ProfilePath });
-                var profilePath = ((List<object>)entry.PropertyValues[DirectoryAttributes.ProfilePath]).Cast<string>().FirstOrDefault();
-                return profilePath;
+                return ((List<object>)entry.PropertyValues[DirectoryAttributes.ProfilePath]).Cast<string>().FirstOrDefault();
             }
 
             WindowsIdentity RunIdentity
