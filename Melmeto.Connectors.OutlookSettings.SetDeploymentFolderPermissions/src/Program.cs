@@ -396,9 +396,7 @@ namespace Melmeto.Connectors.OutlookSettings.SetDeploymentFolderPermissions
 					// Path.Combine returns the second part on its own when it is rooted, so an
 					// absolute FilePath replaces the deployment folder instead of being appended
 					// to it.
-					var shareFolder = Path.Combine(deploymentFolder,directoryEntry.FilePath);
-					
-					return shareFolder;
+					return Path.Combine(deploymentFolder,directoryEntry.FilePath);
 				}
 			}
 
