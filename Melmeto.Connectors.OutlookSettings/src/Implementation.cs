@@ -114,13 +114,13 @@ namespace Melmeto.Connectors.OutlookSettings
         {
             // The per-user folder mirrors the entry's FilePath beneath the deployment folder and
             // is created on demand; CreateDirectory does nothing if it already exists.
-            string userDirectoy = Path.Combine(Settings.OSUCDeploymentFolder, user.DirectoryEntry.FilePath);
+            string userDirectory = Path.Combine(Settings.OSUCDeploymentFolder, user.DirectoryEntry.FilePath);
 
-            Directory.CreateDirectory(userDirectoy);
+            Directory.CreateDirectory(userDirectory);
 
             // The package is named after the escaped CN, so two users with the same CN in the same
             // FilePath would write the same file.
-            return Path.Combine(userDirectoy, string.Format("{0}.zip",
+            return Path.Combine(userDirectory, string.Format("{0}.zip",
                 EscapeFileString(user.DirectoryEntry.CN)));
         }
 
@@ -543,12 +543,12 @@ namespace Melmeto.Connectors.OutlookSettings
             bool result = true;
             
             // Both explicit and inherited rules of the existing security count towards compliance.
-            AuthorizationRuleCollection origianlRules = 
+            AuthorizationRuleCollection originalRules = 
                 originalSecurity.GetAccessRules(true, true, typeof(SecurityIdentifier));
 
             // groups access rules by principal
             IDictionary<IdentityReference, IList<FileSystemAccessRule>> groupedOriginalRules = 
-                CreateAuthorizationRulesMap(origianlRules);
+                CreateAuthorizationRulesMap(originalRules);
 
             IList<FileSystemAccessRule> principalRules;
             bool ruleIsPresetForPrincipal;

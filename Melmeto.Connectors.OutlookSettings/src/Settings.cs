@@ -1080,7 +1080,7 @@ namespace Melmeto.Connectors.OutlookSettings
         public IGalleryEntry OpenGalleryEntry(ITemplateMonikerProvider provider, ItemMoniker moniker)
         {
             Data.Templates.Template template = GetTemplate(provider, moniker);
-            if (template.ContainerManifest == null || !IsLegtimateItemType(template.ContainerManifest.GalleryItemType))
+            if (template.ContainerManifest == null || !IsLegitimateItemType(template.ContainerManifest.GalleryItemType))
             {
                 throw new System.IO.InvalidDataException("Invalid file format");
             }
@@ -1088,7 +1088,7 @@ namespace Melmeto.Connectors.OutlookSettings
             return template;
         }
 
-        private bool IsLegtimateItemType(Guid itemType)
+        private bool IsLegitimateItemType(Guid itemType)
         {
             foreach (Guid legitType in ItemTypes)
             {

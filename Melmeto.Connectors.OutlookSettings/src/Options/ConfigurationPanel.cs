@@ -91,8 +91,8 @@ namespace Melmeto.Connectors.OutlookSettings.Options
 			else this.rbRemoveAllSignatures.Checked = false;
 			// Stationery is tested the other way round: any mode except DoNotRemove checks the
 			// box. The handler then stores that as RemoveAll.
-			var removeAllinery = this.Configuration.StationeryRemoval;
-			if (removeAllinery == RemovalMode.DoNotRemove) this.rbRemovalAllStationery.Checked = false;
+			var removeAllStationery = this.Configuration.StationeryRemoval;
+			if (removeAllStationery == RemovalMode.DoNotRemove) this.rbRemovalAllStationery.Checked = false;
 			else this.rbRemovalAllStationery.Checked = true;
 		}
 		/// <summary>
