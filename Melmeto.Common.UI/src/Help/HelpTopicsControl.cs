@@ -149,7 +149,7 @@ namespace Melmeto.Common.UI.Help
         /// </summary>
         private void AddHelpTopicIcon(int row, Icon icon, string url)
         {
-            LabelX iconLable = new LabelX
+            LabelX iconLabel = new LabelX
             {
                 Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right,
                 ImagePosition = eImagePosition.Top,
@@ -163,12 +163,12 @@ namespace Melmeto.Common.UI.Help
             // uses it.
             if (!string.IsNullOrEmpty(url))
             {
-                iconLable.Cursor = Cursors.Hand;
-                iconLable.Click += (sender, e) => HelpRegistrar.OpenUrl(sender as Control, url);
+                iconLabel.Cursor = Cursors.Hand;
+                iconLabel.Click += (sender, e) => HelpRegistrar.OpenUrl(sender as Control, url);
             }
 
-            this.tableLayout.SetRowSpan(iconLable, 2);
-            this.tableLayout.Controls.Add(iconLable, 0, row);
+            this.tableLayout.SetRowSpan(iconLabel, 2);
+            this.tableLayout.Controls.Add(iconLabel, 0, row);
         }
 
         private void AddHelpTopicHeader(int row, string text, string url)

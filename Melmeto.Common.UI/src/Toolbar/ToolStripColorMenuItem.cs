@@ -122,7 +122,7 @@ namespace Melmeto.Common.UI.Toolbar
             // Swatch geometry derives from this: with 1, the outer frame is 17 by 17 at (3, 2),
             // the fill 16 by 16 at (4, 3) and the inner frame 15 by 15 at (4, 3), all offset by
             // Padding.
-            int borderThiccness = 1;
+            int borderThickness = 1;
             int xShift = this.Padding.Left;
             int yShift = this.Padding.Top;
 
@@ -194,13 +194,13 @@ namespace Melmeto.Common.UI.Toolbar
                 // Since DrawRectangle covers width + 1 pixels, the outer frame spans offsets 3 to
                 // 20, one pixel outside the fill at 4 to 19, while the inner frame traces the
                 // fill's own edge pixels.
-                Rectangle selectRect = new Rectangle(xShift + 3, yShift + 2, (14 + (borderThiccness*3)),
-                                                     (14 + (borderThiccness*3)));
-                Rectangle selectRectInner = new Rectangle(xShift + 4, yShift + 3, (14 + borderThiccness),
-                                                          (14 + borderThiccness));
+                Rectangle selectRect = new Rectangle(xShift + 3, yShift + 2, (14 + (borderThickness*3)),
+                                                     (14 + (borderThickness*3)));
+                Rectangle selectRectInner = new Rectangle(xShift + 4, yShift + 3, (14 + borderThickness),
+                                                          (14 + borderThickness));
 
-                Rectangle selectColor = new Rectangle(xShift + 4, yShift + 3, (14 + (borderThiccness*2)),
-                                                      (14 + (borderThiccness*2)));
+                Rectangle selectColor = new Rectangle(xShift + 4, yShift + 3, (14 + (borderThickness*2)),
+                                                      (14 + (borderThickness*2)));
                 Brush b = new SolidBrush(this.SelectedColor);
                 // The fill is drawn before the frames so they stay visible on top of it.
                 e.Graphics.FillRectangle(b, selectColor);
@@ -208,9 +208,9 @@ namespace Melmeto.Common.UI.Toolbar
 
                 if (ColorSelected)
                 {
-                    Pen p = new Pen(SelectionColor, borderThiccness);
+                    Pen p = new Pen(SelectionColor, borderThickness);
                     e.Graphics.DrawRectangle(p, selectRect);
-                    Pen p2 = new Pen(InnerSelectionColor, borderThiccness);
+                    Pen p2 = new Pen(InnerSelectionColor, borderThickness);
                     e.Graphics.DrawRectangle(p2, selectRectInner);
                     p.Dispose();
                     p2.Dispose();

@@ -67,11 +67,11 @@ namespace Melmeto.Common.UI.TypeEditors
         /// </summary>
         public override bool GetPaintValueSupported(ITypeDescriptorContext context)
         {
-            ISelectionService vistor = context.GetService(typeof(ISelectionService)) as ISelectionService;
+            ISelectionService selectionService = context.GetService(typeof(ISelectionService)) as ISelectionService;
 
             // A swatch is painted only for a single selection; with several components selected,
             // the cell shows no swatch.
-            if ((vistor != null) && (vistor.GetSelectedComponents().Count > 1))
+            if ((selectionService != null) && (selectionService.GetSelectedComponents().Count > 1))
                 return false;
 
             return true;

@@ -179,14 +179,14 @@ namespace Melmeto.Common.UI.Wizard
                 {
                     if (!(ctrl.Tag is WizardPage)) continue;
                     {
-                        var watizardPage = (WizardPage)ctrl.Tag;
+                        var wizardPage = (WizardPage)ctrl.Tag;
 
                         // Before the current page is reached, every label is shown. From that
                         // point on, a sub-page is hidden unless its ParentPage is visibleParent.
                         // With pages A, A1, A2, B, B1 and A1 current, A2 and B stay visible and B1
                         // is hidden.
-                        if (watizardPage.ParentPage != null && isCurrentPageFound &&
-                            watizardPage.ParentPage != visibleParent)
+                        if (wizardPage.ParentPage != null && isCurrentPageFound &&
+                            wizardPage.ParentPage != visibleParent)
                         {
                             ctrl.Visible = false;
                         }
@@ -216,8 +216,8 @@ namespace Melmeto.Common.UI.Wizard
                         // visibleParent. When the current page is itself top-level, visibleParent
                         // is the current page, so its own sub-pages are shown.
                         visibleParent = (!isCurrentPageFound || ReferenceEquals(ctrl.Tag, Wizard.Controller.CurrentPage)) &&
-                                        watizardPage.ParentPage == null
-                                            ? watizardPage
+                                        wizardPage.ParentPage == null
+                                            ? wizardPage
                                             : visibleParent;
                     }
                 }
