@@ -551,7 +551,7 @@ namespace Melmeto.Connectors.OutlookSettings
                 CreateAuthorizationRulesMap(originalRules);
 
             IList<FileSystemAccessRule> principalRules;
-            bool ruleIsPresetForPrincipal;
+            bool ruleIsPresentForPrincipal;
 
             // for each target rule found a matching rule in the current data
             foreach (FileSystemAccessRule targetRule in desiredSecurity)
@@ -565,16 +565,16 @@ namespace Melmeto.Connectors.OutlookSettings
                 }
 
                 // try to find a comparibile rule, if not we're done because result is false
-                ruleIsPresetForPrincipal = false;
+                ruleIsPresentForPrincipal = false;
                 foreach (FileSystemAccessRule rule in principalRules)
                 {
                     if (ruleIsPresent(rule, targetRule))
                     {
-                        ruleIsPresetForPrincipal = true;
+                        ruleIsPresentForPrincipal = true;
                         break;
                     }
                 }
-                if (!ruleIsPresetForPrincipal) 
+                if (!ruleIsPresentForPrincipal) 
                 {
                     result = false;
                     break;
