@@ -13,6 +13,6 @@ namespace Melmeto.Data.Templates.Interfaces
         None,
         ContactBlock,
         Tabulator,
-        MultíList
+        MultiList
     }
 }

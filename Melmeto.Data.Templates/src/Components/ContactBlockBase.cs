@@ -295,7 +295,7 @@ namespace Melmeto.Data.Templates.Components
         public SmartTableComponentType SmartTableComponentType
         {
             // Reports the block to smart tables as a multi-row list component.
-            get { return SmartTableComponentType.MultíList; }
+            get { return SmartTableComponentType.MultiList; }
         }
     }
 }
