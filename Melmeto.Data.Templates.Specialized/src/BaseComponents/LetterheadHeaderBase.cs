@@ -223,9 +223,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 
         private DesignVariantCollection LogoTweaks(int significantColours)
         {
-            var list = new DesignVariantCollection();
-
-            return list;
+            return new DesignVariantCollection();
         }
 
         [Browsable(false)]

@@ -611,8 +611,7 @@ namespace Melmeto.Data.Templates.Specialized.BaseComponents
 		/// </summary>
 		private FormatableStringFragment AddField(FragmentCollection<Fragment> previousFragments, string name)
 		{
-			FormatableStringFragment template = (FormatableStringFragment) base.AddField(previousFragments, ImprintType, name);
-			return template;
+			return (FormatableStringFragment) base.AddField(previousFragments, ImprintType, name);
 		}
 
 		/// <summary>
