@@ -1131,8 +1131,7 @@ namespace Melmeto.Data.Templates.Components
         /// </summary>
         private HtmlTag HtmlTagForAsset(Asset theAsset, int currentRow)
         {
-            HtmlTag theTag = theAsset.CellFormat.HtmlTag;
-            return theTag;
+            return theAsset.CellFormat.HtmlTag;
         }
 
         /// <summary>

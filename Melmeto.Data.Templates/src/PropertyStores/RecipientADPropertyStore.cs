@@ -140,8 +140,7 @@ namespace Melmeto.Data.Templates.PropertyStores
 				case "CountryCode":
 					// GetObjectValue turns the raw directory result into the plain value placed in
 					// the template.
-					var code = ADPropertyStoreHelpers.GetObjectValue(GetValue("c")); 
-				return code;
+					return ADPropertyStoreHelpers.GetObjectValue(GetValue("c"));
 				// This uses the same "c" value as CountryCode but maps it through the ISO3166
 				// table, so both fields always agree on the source attribute.
 				case "CountryString":
