@@ -342,8 +342,7 @@ namespace Melmeto.TemplateEditor.Templates
             try
             {
                 // Enum.Parse is case-sensitive here and also accepts numeric strings.
-                var type = (Products)Enum.Parse(typeof(Products), nodeProduct.InnerText);
-                return type;
+                return (Products)Enum.Parse(typeof(Products), nodeProduct.InnerText);
             }
             catch (Exception)
             {
