@@ -217,7 +217,7 @@ namespace Melmeto.TemplateEditor.Templates
             {
                 // Recorded as a move into version 1, with the draft number kept as the previous
                 // version so later unpublish can find which draft was published.
-                _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Publish, 1, GetLatestVersion()));
+                _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Publish, VersionController.LiveVersion, GetLatestVersion()));
                 
                 return true;
             }
@@ -271,7 +271,7 @@ namespace Melmeto.TemplateEditor.Templates
             // Folder list is taken once before deleting so the loop does not walk a collection it
             // is changing.
             AbstractFolder[] folders = _archive.GetFolders(false);
-            int lastKnownPublishVersion = 1;
+            int lastKnownPublishVersion = VersionController.LiveVersion;
             // The stack enumerates newest first, so the first Publish entry found is the most
             // recent publish; with none found, every draft above 1 is treated as unpublished.
             foreach (VersionHistory item in _versionHistoryController.VersionHistory)
@@ -309,13 +309,13 @@ namespace Melmeto.TemplateEditor.Templates
 
                 CopyVersionFolder(
                     CreateVersionFolderName(latestVersion),
-                    CreateVersionFolderName(2)
+                    CreateVersionFolderName(VersionController.FirstDraft)
                     );
 
                 if (_versionHistoryController != null)
                 {
                     _versionHistoryController.Reset(_archive);
-                    _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Publish, 2, 2));
+                    _versionHistoryController.AddNew(_archive, VersionHistory.Create(VersionHistory.ChangeType.Publish, VersionController.FirstDraft, VersionController.FirstDraft));
                     _versionHistoryController.Save(_archive);
                 }
             }            
