@@ -105,30 +105,30 @@ namespace Melmeto.Data.Templates.Custom
             // \colortbl entries written above. Font 0 is Arial, and 22 is a position in the colour
             // table, so reordering or shortening either table changes what these styles select.
             FragmentStyle replaceCollision_0 = new FragmentStyle();
-            replaceCollision_0.Bold = (bool?)false;
+            replaceCollision_0.Bold = false;
             replaceCollision_0.RtfForegroundColorIndex = 22;
             replaceCollision_0.RtfBackgroundColorIndex = 22;
-            replaceCollision_0.RtfFontIndex = (int)0;
+            replaceCollision_0.RtfFontIndex = 0;
             replaceCollision_0.Render(output);
             // The date is written between Render and Unrender of the same style, so the style is
             // only in effect for this text.
             output.Write(this.MessageDate.ToString("dddd, d MMMM yyyy h:mm tt"));
             replaceCollision_0.Unrender(output);
             FragmentStyle replaceCollision_1 = new FragmentStyle();
-            replaceCollision_1.Bold = (bool?)false;
+            replaceCollision_1.Bold = false;
             replaceCollision_1.RtfForegroundColorIndex = 22;
             replaceCollision_1.RtfBackgroundColorIndex = 22;
-            replaceCollision_1.RtfFontIndex = (int)0;
+            replaceCollision_1.RtfFontIndex = 0;
             // This style is opened before the To check and closed after it, so the bold To label
             // style is nested inside it. If there are no To recipients, the pair wraps nothing.
             // The Render and Unrender calls must stay properly nested.
             replaceCollision_1.Render(output);
             if(!string.IsNullOrEmpty(this.MessageToRecipients)) {
             FragmentStyle replaceCollision_2 = new FragmentStyle();
-            replaceCollision_2.Bold = (bool?)true;
+            replaceCollision_2.Bold = true;
             replaceCollision_2.RtfForegroundColorIndex = 22;
             replaceCollision_2.RtfBackgroundColorIndex = 22;
-            replaceCollision_2.RtfFontIndex = (int)0;
+            replaceCollision_2.RtfFontIndex = 0;
             replaceCollision_2.Render(output);
             output.Write("\r\nTo: ");
             replaceCollision_2.Unrender(output);
@@ -139,10 +139,10 @@ namespace Melmeto.Data.Templates.Custom
             replaceCollision_1.Unrender(output);
             if(!string.IsNullOrEmpty(this.MessageCCRecipients)) {
             FragmentStyle replaceCollision_3 = new FragmentStyle();
-            replaceCollision_3.Bold = (bool?)true;
+            replaceCollision_3.Bold = true;
             replaceCollision_3.RtfForegroundColorIndex = 22;
             replaceCollision_3.RtfBackgroundColorIndex = 22;
-            replaceCollision_3.RtfFontIndex = (int)0;
+            replaceCollision_3.RtfFontIndex = 0;
             replaceCollision_3.Render(output);
             output.Write("\r\nCC: ");
             replaceCollision_3.Unrender(output);
