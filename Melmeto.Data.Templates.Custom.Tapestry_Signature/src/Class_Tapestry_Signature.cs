@@ -324,13 +324,13 @@ DIV.Section1 {
 			// they hold "Email: A", "mailto:A" and "Click to send email to N".
 			PlainTextWriter twHyperlink_15 = new PlainTextWriter();
 			twHyperlink_15.Write("Email: ");
-			twHyperlink_15.Write((string) EmailAddress);
+			twHyperlink_15.Write(EmailAddress);
 			PlainTextWriter twUri_15 = new PlainTextWriter();
 			twUri_15.Write("mailto:");
-			twUri_15.Write((string) EmailAddress);
+			twUri_15.Write(EmailAddress);
 			PlainTextWriter twHyperlinkPopup_15 = new PlainTextWriter();
 			twHyperlinkPopup_15.Write("Click to send email to ");
-			twHyperlinkPopup_15.Write((string) DisplayName);
+			twHyperlinkPopup_15.Write(DisplayName);
 			// Takes the ToString result of each writer above, in order text, target, an empty
 			// string and popup text, plus an inline style with the same font, size and colour as
 			// the surrounding SPAN.
