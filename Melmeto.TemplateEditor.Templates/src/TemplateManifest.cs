@@ -113,7 +113,7 @@ namespace Melmeto.TemplateEditor.Templates
 
         #endregion
 
-        #region IClonable Members
+        #region ICloneable Members
 
         /// <summary>
         /// DateModified and Product are not copied; the clone keeps the creation-time UtcNow and 0.
