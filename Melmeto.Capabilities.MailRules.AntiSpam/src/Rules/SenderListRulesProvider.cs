@@ -126,8 +126,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules
         internal T GetRecord<T>(PPEObjectCollection<T> collection, string record) where T : DataRecord
         {
             // Returns null when no record matches; the Sync getters test for that null.
-            var foundRecord = collection.Find(dr => dr.Record.Equals(record, StringComparison.OrdinalIgnoreCase));
-            return foundRecord;
+            return collection.Find(dr => dr.Record.Equals(record, StringComparison.OrdinalIgnoreCase));
         }
 
         #endregion Accounts...

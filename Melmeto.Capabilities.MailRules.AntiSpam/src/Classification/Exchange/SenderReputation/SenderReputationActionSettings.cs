@@ -59,8 +59,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
                 {
                 // The cast requires the stored object to be a boxed int, so any other type throws
                 // here; the same holds for the other two accessors with their own types.
-                int srlBlockThreshold = (int) Properties[PropertyNames.SrlBlockThreshold].Value;
-                return srlBlockThreshold;
+                return (int) Properties[PropertyNames.SrlBlockThreshold].Value;
                 }
             set { Properties[PropertyNames.SrlBlockThreshold].Value = value; }
             }
@@ -69,8 +68,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             {
             get
                 {
-                bool senderBlockingEnabled = (bool) Properties[PropertyNames.SenderBlockingEnabled].Value;
-                return senderBlockingEnabled;
+                return (bool) Properties[PropertyNames.SenderBlockingEnabled].Value;
                 }
             set { Properties[PropertyNames.SenderBlockingEnabled].Value = value;}
             }
@@ -79,8 +77,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
             {
             get
                 {
-                int senderBlockingPeriod = (int) Properties[PropertyNames.SenderBlockingPeriod].Value;
-                return senderBlockingPeriod;
+                return (int) Properties[PropertyNames.SenderBlockingPeriod].Value;
                 }
             set { Properties[PropertyNames.SenderBlockingPeriod].Value = value; }
             }
