@@ -13,8 +13,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 		{
 			// A null stream exits before Envelope.Create is reached.
 			if (content == null) return null;
-			IEnvelope envelope = Envelope.Create(content);
-			return envelope;
+			return Envelope.Create(content);
 		}
 	}
 }

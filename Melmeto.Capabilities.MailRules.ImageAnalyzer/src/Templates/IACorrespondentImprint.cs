@@ -162,8 +162,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Templates
                     // Write leaves the position at the end of the data, so the stream is rewound
                     // before decoding.
                     ms.Position = 0;
-                    Image img = Image.FromStream(ms);
-                    return img;
+                    return Image.FromStream(ms);
                 }
                 return o as Image;
             }

@@ -109,8 +109,7 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.DataSetSuspiciousMai
             }
             int returnValue;
             try {
-                int affectedRows = ((int)(this.Adapter.InsertCommand.ExecuteNonQuery()));
-                returnValue = affectedRows;
+                returnValue = this.Adapter.InsertCommand.ExecuteNonQuery();
             }
             finally {
                 if ((previousConnectionState == global::System.Data.ConnectionState.Closed)) {

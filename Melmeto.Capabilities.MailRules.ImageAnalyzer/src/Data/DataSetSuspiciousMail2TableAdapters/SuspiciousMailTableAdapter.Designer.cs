@@ -773,8 +773,7 @@ WHERE     (ID = @MailID)";
 
             try
             {
-                int updated = this.Adapter.UpdateCommand.ExecuteNonQuery();
-                return updated;
+                return this.Adapter.UpdateCommand.ExecuteNonQuery();
             }
             finally
             {
