@@ -140,7 +140,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
             message.IsQuarantined = false;
             // Rows from this path start as Unknown direction with zero size and count, until a
             // populate callback overwrites them.
-            message.MailDirectionID = 0; // Default to Unknown
+            message.MailDirectionID = (int)MailDirection.Unknown;
             message.Size = 0;
             message.AttachmentCount = 0;
             message.RecipientList = String.Empty;
@@ -283,7 +283,7 @@ public sealed class SuspiciousMailDataContext : ISuspiciousMessageDataContext
             attachment.Score = 0;
             attachment.Size = 0;
             attachment.ContentType = String.Empty;
-			attachment.IllicitLevelID = 0;
+			attachment.IllicitLevelID = (int)IllicitLevel.Nothing;
 			attachment.OriginalFileName = String.Empty;
 			attachmentTable.AddSuspiciousMailAttachmentRow(attachment);
             
