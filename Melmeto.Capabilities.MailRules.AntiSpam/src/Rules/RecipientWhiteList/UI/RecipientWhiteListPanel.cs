@@ -183,11 +183,11 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Rules.RecipientWhiteL
                     if (form.ShowDialog(FindForm()) == DialogResult.OK)
                     {
                         bool proceedToAdd = true;
-                        foreach (RecipientWhiteListAccount existitemAccount in TypedOwner.AccountsList)
+                        foreach (RecipientWhiteListAccount existingAccount in TypedOwner.AccountsList)
                         {
-                            if (existitemAccount.Record.Equals(item.Record, StringComparison.OrdinalIgnoreCase))
+                            if (existingAccount.Record.Equals(item.Record, StringComparison.OrdinalIgnoreCase))
                             {
-                                gvList.FocusedRowHandle = gvList.GetRowHandle(TypedOwner.AccountsList.IndexOf(existitemAccount));
+                                gvList.FocusedRowHandle = gvList.GetRowHandle(TypedOwner.AccountsList.IndexOf(existingAccount));
                                 proceedToAdd = false;
                                 break;
                             }

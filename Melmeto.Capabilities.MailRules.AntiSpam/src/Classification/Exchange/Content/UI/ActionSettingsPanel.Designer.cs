@@ -217,8 +217,8 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			this.quarantineMailboxEditor.Size = new System.Drawing.Size(293, 20);
 			this.quarantineMailboxEditor.TabIndex = 11;
 			this.quarantineMailboxEditor.Visible = false;
-			this.quarantineMailboxEditor.ButtonCustomClick += new System.EventHandler(this.quarantineMaiboxEditor_ButtonCustomClick);
-			this.quarantineMailboxEditor.TextChanged += new System.EventHandler(this.quarantineMaiboxEditor_TextChanged);
+			this.quarantineMailboxEditor.ButtonCustomClick += new System.EventHandler(this.quarantineMailboxEditor_ButtonCustomClick);
+			this.quarantineMailboxEditor.TextChanged += new System.EventHandler(this.quarantineMailboxEditor_TextChanged);
 			// 
 			// ActionSettingsPanel
 			// 

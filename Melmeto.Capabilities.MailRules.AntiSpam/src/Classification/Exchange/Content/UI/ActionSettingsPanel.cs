@@ -184,7 +184,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			ActionSettings.SCLQuarantineThreshold = iiQuarantineSCL.Value;
 		}
 
-		private void quarantineMaiboxEditor_TextChanged(object sender, EventArgs e)
+		private void quarantineMailboxEditor_TextChanged(object sender, EventArgs e)
 		{
 			if (isLoading)
 				return;
@@ -192,7 +192,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 			ActionSettings.QuarantineMailbox = quarantineMailboxEditor.Text;
 		}
 
-		private void quarantineMaiboxEditor_ButtonCustomClick(object sender, EventArgs e)
+		private void quarantineMailboxEditor_ButtonCustomClick(object sender, EventArgs e)
 		{
 			if (isLoading)
 				return;
@@ -201,7 +201,7 @@ namespace Melmeto.Capabilities.MailRules.AntiSpam.Features.Classification.Exchan
 
 			if (!string.IsNullOrEmpty(selection))
 			{
-				// Setting Text raises quarantineMaiboxEditor_TextChanged, which stores the chosen
+				// Setting Text raises quarantineMailboxEditor_TextChanged, which stores the chosen
 				// mailbox in ActionSettings; a null or empty selection leaves the current text
 				// alone.
 				quarantineMailboxEditor.Text = selection;
