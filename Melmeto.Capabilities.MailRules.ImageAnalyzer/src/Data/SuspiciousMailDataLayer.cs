@@ -75,17 +75,17 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data
 						FailIfMissing = true,
 					};
 
-			var databaseConection =
+			var databaseConnection =
 				new SQLiteConnection(connectionOptionsBuilder.ConnectionString);
 
 			// SetPassword has to run before the connection opens, because it supplies the key used
 			// to read an already encrypted file.
 			if (connectionOptions == CreateConnectionParam.Secure)
 			{
-				databaseConection.SetPassword(GetDatabasePassword());
+				databaseConnection.SetPassword(GetDatabasePassword());
 			}
 
-			return databaseConection;
+			return databaseConnection;
 		}
 
 		private static string GetDatabaseFilePath()

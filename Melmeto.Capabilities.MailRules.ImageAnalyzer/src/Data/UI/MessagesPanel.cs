@@ -684,9 +684,9 @@ namespace Melmeto.Capabilities.MailRules.ImageAnalyzer.Data.UI
 
 			result.From = MailUser.Create(SmtpMailAddress.Create(message.From.Trim()));
 
-			foreach (String receipient in message.RecipientList.Split(';'))
+			foreach (String recipient in message.RecipientList.Split(';'))
 			{
-				result.To.Add(MailUser.Create(SmtpMailAddress.Create(receipient.Trim())));
+				result.To.Add(MailUser.Create(SmtpMailAddress.Create(recipient.Trim())));
 			}
 
 			return result;
