@@ -112,7 +112,7 @@ namespace Melmeto.Data.Converters
 			set { if (i < 0 || i >= Length) throw new IndexOutOfRangeException(); array[i] = value; }
 		}
 
-		int array_len_from_requrement(int required)
+		int array_len_from_requirement(int required)
 		{
 			int new_len = array != null ? array.Length : 8;
 
@@ -123,7 +123,7 @@ namespace Melmeto.Data.Converters
 
 		public BufferOnArrayOf(int capacity)
 		{
-			array = new T[array_len_from_requrement(capacity)];
+			array = new T[array_len_from_requirement(capacity)];
 			len = 0;
 		}
 
@@ -135,7 +135,7 @@ namespace Melmeto.Data.Converters
 		{
 			if (array.Length < len + extra)
 			{
-				T[] new_array = new T[array_len_from_requrement(len + extra)];
+				T[] new_array = new T[array_len_from_requirement(len + extra)];
 				Array.Copy(array, new_array, len);
 				array = new_array;
 			}
@@ -188,7 +188,7 @@ namespace Melmeto.Data.Converters
 			set { if (i < 0 || i >= Length) throw new IndexOutOfRangeException(); array[(i + start) % array.Length] = value; }
 		}
 
-		int array_len_from_requrement(int required)
+		int array_len_from_requirement(int required)
 		{
 			int new_len = array != null ? array.Length : 8;
 
@@ -199,7 +199,7 @@ namespace Melmeto.Data.Converters
 
 		public CircularBufferOnArrayOf(int capacity)
 		{
-			array = new T[array_len_from_requrement(capacity)];
+			array = new T[array_len_from_requirement(capacity)];
 			start = end = 0;
 		}
 
@@ -212,7 +212,7 @@ namespace Melmeto.Data.Converters
 			// One slot always stays free, so start equal to end means empty and never full.
 			if (array.Length <= Length + extra)
 			{
-				T[] new_array = new T[array_len_from_requrement(Length + extra + 1)];
+				T[] new_array = new T[array_len_from_requirement(Length + extra + 1)];
 				// A wrapped range is copied in two pieces so items stay in order from index 0.
 				if (end >= start)
 					Array.Copy(array, start, new_array, 0, end - start);

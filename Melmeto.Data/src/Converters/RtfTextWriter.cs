@@ -151,11 +151,11 @@ namespace Melmeto.Data.Converters
       else if (imprintWriter is RtfDocument)
       {
         //Make sure everything can be merged - insert our Rtf content in the end 
-        RtfDocument d1 = new RtfDocument(imprintWriter);
+        RtfDocument newDoc = new RtfDocument(imprintWriter);
         string endRtfTail;
-        RtfDocument d2 = new RtfDocument(this, out endRtfTail);
-        d2 += d1;
-        string content = d2.RtfText;
+        RtfDocument originalDoc = new RtfDocument(this, out endRtfTail);
+        originalDoc += newDoc;
+        string content = originalDoc.RtfText;
         // The merged text must end with the same tail as ours; the tail is then cut off so further
         // content can be appended before it.
         if (!content.Substring(content.Length - endRtfTail.Length).Equals(endRtfTail))

@@ -64,7 +64,7 @@ namespace Melmeto.Data.DOM.Html
 		{
 		}
 
-		public HtmlDocument(NewHtmlTextWriter writer, out string sCompleteionMarkup)
+		public HtmlDocument(NewHtmlTextWriter writer, out string sCompletionMarkup)
 		{
 			throw new NotImplementedException();
 		}

@@ -963,7 +963,7 @@ namespace Melmeto.Data.DOM.Rtf
 
         #region IMelmetoDOM Members & IFormatWriter members & IStreamParser members
 
-        #region IFormatWriter membes
+        #region IFormatWriter members
 
         public void Render(PlainTextWriter textWriter)
         {

@@ -90,8 +90,8 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
       FirstMiniFATSectorLocation = stm.ReadUInt32();
       NumberOfMiniFATSectors = stm.ReadUInt32();
       FirstMiniDIFATSectorLocation = stm.ReadUInt32();
-      NumerOfDIFATSectors = stm.ReadUInt32();
-      if (MajorVersion == 3 && (long)NumberOfFATSectors > 109L + (long)NumerOfDIFATSectors * (SectorSize / 4 - 1)) {
+      NumberOfDIFATSectors = stm.ReadUInt32();
+      if (MajorVersion == 3 && (long)NumberOfFATSectors > 109L + (long)NumberOfDIFATSectors * (SectorSize / 4 - 1)) {
         throw new NotDocFileException("Version 3 DocFile has more FAT sectors than the header and DIFAT sectors can hold");
       }
       for (int i = 0; i < 109; i++) {
@@ -141,7 +141,7 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
     public UInt32 FirstMiniFATSectorLocation { get; set; }
     public UInt32 NumberOfMiniFATSectors { get; set; }
     public UInt32 FirstMiniDIFATSectorLocation { get; set; }
-    public UInt32 NumerOfDIFATSectors { get; set; }
+    public UInt32 NumberOfDIFATSectors { get; set; }
     public UInt32[] DIFAT { get; set; }
   }
 

@@ -169,7 +169,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
     /// <param name="stm"></param>
     public void ReadTable(Stream stm)
     {
-      long lastPostion = stm.Position;                
+      long lastPosition = stm.Position;                
       string line = PDFDocument.ReadLine(stm);
 
       if(line.Trim().Equals("xref"))
@@ -179,19 +179,19 @@ namespace Melmeto.Data.Converters.Extractors.PDF
 
         // This is outside the 'xref' loop, technically, as we might be jumping into
         // a place that isn't 'xref'
-        lastPostion = stm.Position;
+        lastPosition = stm.Position;
         string next = PDFDocument.ReadLine(stm);
 
         while (string.IsNullOrEmpty(next.Trim()))            
         {
-          lastPostion = stm.Position;
+          lastPosition = stm.Position;
           next = PDFDocument.ReadLine(stm);
         }
 
         if (next.StartsWith("trailer"))
         {
           // Jump the stream forward to capture the trailer
-          stm.Position = lastPostion + 7;
+          stm.Position = lastPosition + 7;
 
           PDFParser parser = new PDFParser(Document, stm);
 
@@ -214,7 +214,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
       }
       else
       {
-        LoadFromObject(stm, lastPostion);          
+        LoadFromObject(stm, lastPosition);          
       }
     }
 

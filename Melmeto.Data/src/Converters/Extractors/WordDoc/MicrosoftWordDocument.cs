@@ -190,7 +190,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 						UInt32 sgc = chpxFkp.rgchpx[j].grpprl[k].sprm.sgc;
 						if (
 							(sgc == (uint)SgcValues.Chp)
-							&& (chpxFkp.rgchpx[j].grpprl[k].sprm.ispcm == (uint)ChpOperations.PicLocation)
+							&& (chpxFkp.rgchpx[j].grpprl[k].sprm.ispmd == (uint)ChpOperations.PicLocation)
 						)
 						{
 							pictureLocation = (UInt32)chpxFkp.rgchpx[j].grpprl[k].operandUInt32;
@@ -212,11 +212,11 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 					//check that the nilpicfbindata property is not present
 					for (int i = 0; i < prls.Length; i++)
 					{
-						if (prls[i].sprm.sgc == (uint)SgcValues.Chp && prls[i].sprm.ispcm == 85 && prls[i].operand[0] != 1)
+						if (prls[i].sprm.sgc == (uint)SgcValues.Chp && prls[i].sprm.ispmd == 85 && prls[i].operand[0] != 1)
 						{
 							return;
 						}
-						else if (prls[i].sprm.sgc == (uint)SgcValues.Chp && prls[i].sprm.ispcm == 6 && prls[i].operand[0] == 1)
+						else if (prls[i].sprm.sgc == (uint)SgcValues.Chp && prls[i].sprm.ispmd == 6 && prls[i].operand[0] == 1)
 						{
 							throw new NotImplementedException("NilPICFAndBinData not implemented");
 						}

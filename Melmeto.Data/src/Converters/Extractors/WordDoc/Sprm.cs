@@ -10,10 +10,10 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 		}
 
 		/// <summary>
-		/// Ispcm (sprm operation code)
+		/// Ispmd (sprm operation code)
 		/// 9 bits wide
 		/// </summary>
-		public uint ispcm { get { return (uint)(data & 0x1ff); } }
+		public uint ispmd { get { return (uint)(data & 0x1ff); } }
 
 		/// <summary>
 		/// fSpec -- 1 bit wide
