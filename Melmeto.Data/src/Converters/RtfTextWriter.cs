@@ -177,10 +177,10 @@ namespace Melmeto.Data.Converters
       BaseWriter.Write(@"{\pict\wmetafile8");
       // picw/pich are in hundredths of a millimetre and goals in twips at an assumed 96 DPI; e.g.
       // 96 px gives picw 2540 and picwgoal 1440.
-      BaseWriter.Write(@"\picw" + ((int)(((decimal)image.Width) * 2540m / ((decimal)96))));
-      BaseWriter.Write(@"\pich" + ((int)(((decimal)image.Height) * 2540m / ((decimal)96))));
-      BaseWriter.Write(@"\picwgoal" + ((int)(((decimal)image.Width) * 1440m / ((decimal)96))));
-      BaseWriter.Write(@"\pichgoal" + ((int)(((decimal)image.Height) * 1440m / ((decimal)96))));
+      BaseWriter.Write(@"\picw" + ((int)(((decimal)image.Width) * 2540m / 96m)));
+      BaseWriter.Write(@"\pich" + ((int)(((decimal)image.Height) * 2540m / 96m)));
+      BaseWriter.Write(@"\picwgoal" + ((int)(((decimal)image.Width) * 1440m / 96m)));
+      BaseWriter.Write(@"\pichgoal" + ((int)(((decimal)image.Height) * 1440m / 96m)));
       BaseWriter.Write(" ");
       Metafile wmf = null;
       try

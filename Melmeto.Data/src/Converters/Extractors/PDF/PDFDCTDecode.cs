@@ -7,8 +7,7 @@ namespace Melmeto.Data.Converters.Extractors.PDF
   {
     public static Stream Decode(Stream stmIn)
     {
-      Stream stmOut = stmIn;
-      return stmOut;
+      return stmIn;
     }
   }
 }

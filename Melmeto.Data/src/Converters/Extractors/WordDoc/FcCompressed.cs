@@ -9,7 +9,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
             data = stm.ReadUInt32();
         }
         private uint data { get; set; }
-        public uint fc { get { return ((uint)(data & 0x3fffffff)); } }
+        public uint fc { get { return (data & 0x3fffffff); } }
         public bool fCompressed { get { return (data & 0x40000000) == 0x40000000; } }
     }
 }

@@ -86,7 +86,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 		/// <returns></returns>
 		public char CharAtCp(int cp)
 		{
-			int count = (int)clx.pcdt.plcPcd.Count;
+			int count = clx.pcdt.plcPcd.Count;
 			int i = count;
 			for (; i >= 0; i--)
 			{
@@ -124,7 +124,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 		/// <returns></returns>
 		public char CharAtFc(uint fc)
 		{
-			for (int i = (int)clx.pcdt.plcPcd.Count - 1; i >= 0; i--)
+			for (int i = clx.pcdt.plcPcd.Count - 1; i >= 0; i--)
 			{
 				FcCompressed fcComp = clx.pcdt.plcPcd.aData[i].fc;
 
@@ -193,7 +193,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 							&& (chpxFkp.rgchpx[j].grpprl[k].sprm.ispmd == (uint)ChpOperations.PicLocation)
 						)
 						{
-							pictureLocation = (UInt32)chpxFkp.rgchpx[j].grpprl[k].operandUInt32;
+							pictureLocation = chpxFkp.rgchpx[j].grpprl[k].operandUInt32;
 							c = CharAtFc(chpxFkp.rgfc[j]);
 							ReadPicture(chpxFkp.rgchpx[j].grpprl, pictureLocation, c);
 						}
@@ -204,9 +204,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 
 		private void ReadPicture(Prl[] prls, UInt32 pictureLocation, char theChar)
 		{
-			Char fieldChar = theChar;
-
-			switch (fieldChar)
+			switch (theChar)
 			{
 				case (Char)1:
 					//check that the nilpicfbindata property is not present
