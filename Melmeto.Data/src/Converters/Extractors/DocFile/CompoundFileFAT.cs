@@ -72,19 +72,19 @@ namespace Melmeto.Data.Converters.Extractors.DocFile {
         //Each entry is a 32 bit (4 byte) integer
         sectorStart = FATStream.ReadUInt32();
 
-        if (sectorStart == 0xFFFFFFFF)
+        if (sectorStart == CompoundFile.FREESECT)
         {
           throw new NotDocFileException(string.Format("Attempt to read FAT entry at {0}. Sector is free", FATStream.Position));
         }
-        if (sectorStart == 0xFFFFFFFD)
+        if (sectorStart == CompoundFile.FATSECT)
         {
           throw new NotDocFileException(string.Format("Attempt to read FAT entry at {0}. Sector is part of FAT table", FATStream.Position));
         }
-        if (sectorStart == 0xFFFFFFFC)
+        if (sectorStart == CompoundFile.DIFSECT)
         {
           throw new NotDocFileException(string.Format("Attempt to read FAT entry at {0}. Sector is DIFAT sector", FATStream.Position));
         }
-      } while (sectorStart != 0xFFFFFFFE); //end of chain
+      } while (sectorStart != CompoundFile.ENDOFCHAIN); //end of chain
       return stm;
     }
 
