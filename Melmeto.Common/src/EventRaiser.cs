@@ -371,9 +371,9 @@ namespace Melmeto.Common
 
 				EventHandler<T> handler = null;
 
-				// Despite the name, true means the handler can still be called; it becomes false
+				// True means the handler can still be called; it becomes false
 				// once the target has been collected.
-				var orphan = true;
+				var callable = true;
 
 				object target = null;
 				if (info.WeakTarget != null)
@@ -382,11 +382,11 @@ namespace Melmeto.Common
 					// A collected target yields a null handler, which CreateHandler filters out.
 					if (target == null)
 					{
-						orphan = false;
+						callable = false;
 					}
 				}
 
-				if (orphan)
+				if (callable)
 				{
 					handler = (EventHandler<T>)Delegate.CreateDelegate(typeof(EventHandler<T>), target, info.Method);
 				}

@@ -103,9 +103,9 @@ namespace Melmeto.Common.ConcurrentCollections
         }
 
         /// <summary>
-        /// Returns an enumerator that iterates through the ConcurrentQueck{T}.
+        /// Returns an enumerator that iterates through the ConcurrentQueue{T}.
         /// </summary>
-        /// <returns>An enumerator that iterates through the ConcurrentQueck{T}.</returns>
+        /// <returns>An enumerator that iterates through the ConcurrentQueue{T}.</returns>
         public IEnumerator<T> GetEnumerator()
         {
             return InternalGetEnumerator();

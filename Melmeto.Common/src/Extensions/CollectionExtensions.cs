@@ -534,48 +534,46 @@ namespace Melmeto.Common.Extensions
 
 			// For reference and nullable types nulls are skipped and an empty sequence returns
 			// null; value types throw on an empty sequence.
-			var source2 = default(TSource);
+			var max = default(TSource);
 
-			if (source2 == null)
+			if (max == null)
 			{
 				foreach (TSource item in source)
 				{
 					// The first non-null item becomes the starting maximum; later items replace it
 					// only if the comparator reports them as greater.
-					if ((source2 == null) || ((item != null) && (comparator(item, source2) > 0)))
+					if ((max == null) || ((item != null) && (comparator(item, max) > 0)))
 					{
-						source2 = item;
+						max = item;
 					}
 				}
 
-				return source2;
+				return max;
 			}
 
-			var isEmpty = false;
+			var hasItems = false;
 			foreach (TSource item in source)
 			{
-				if (isEmpty)
+				if (hasItems)
 				{
-					if (comparator(item, source2) > 0)
+					if (comparator(item, max) > 0)
 					{
-						source2 = item;
+						max = item;
 					}
 				}
 				else
 				{
-					source2 = item;
-					// Despite its name, this flag is true once the sequence has yielded an
-					// element.
-					isEmpty = true;
+					max = item;
+					hasItems = true;
 				}
 			}
 
-			if (!isEmpty)
+			if (!hasItems)
 			{
 				throw new ArgumentException("Empty Sequence", "source");
 			}
 
-			return source2;
+			return max;
 		}
 
 		public static TSource[] ToArray<TSource>(this IEnumerable source)
