@@ -130,8 +130,7 @@ namespace Melmeto.Common
 		{
 			// Parses the text of IsValid, so a value other than "True" or "False" throws
 			// FormatException out of the whole query.
-			var result = bool.Parse(serverProperties["IsValid"].Value.ToString());
-			return result;
+			return bool.Parse(serverProperties["IsValid"].Value.ToString());
 		}
 
 		public IList<string> GetUserPrincipalNamesSuffixes()

@@ -239,8 +239,7 @@ namespace Melmeto.Common.ConcurrentCollections
         public T[] ToArray()
         {
             // The items are gathered first, so the array size always matches what was walked.
-            var dest = new List<T>(this).ToArray();
-            return dest;
+            return new List<T>(this).ToArray();
         }
 
 

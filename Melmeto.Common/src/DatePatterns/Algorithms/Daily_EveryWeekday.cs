@@ -53,8 +53,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 
         public override ValidityState IsValid(object callbackValue)
         {
-            ValidityState result = base.IsValid(callbackValue);
-            return result;
+            return base.IsValid(callbackValue);
         }
 
         /// <summary>

@@ -55,8 +55,7 @@ namespace Melmeto.Common.DatePatterns.Algorithms
 
         public override ValidityState IsValid(object callbackValue)
         {
-            ValidityState result = base.IsValid(callbackValue);
-            return result;
+            return base.IsValid(callbackValue);
         }
 
         public int CompareTo(Daily_EveryWeekendDay other)
