@@ -9,11 +9,11 @@ namespace Melmeto.Data.Configuration
     internal class FieldMappings : Dictionary<string, string>
     {
         [PublicAPI]
-        public static FieldMapping[] Deserialise(IEnumerable rawMapppings)
+        public static FieldMapping[] Deserialise(IEnumerable rawMappings)
         {
             // Every raw item must be an IDictionary<string, object>, or the cast throws
             // InvalidCastException. The array keeps the input order.
-            return rawMapppings.Cast<IDictionary<string, object>>().Select(rawMapping => FieldMapping.Deserialise(rawMapping)).ToArray();
+            return rawMappings.Cast<IDictionary<string, object>>().Select(rawMapping => FieldMapping.Deserialise(rawMapping)).ToArray();
         }
 
         [PublicAPI]

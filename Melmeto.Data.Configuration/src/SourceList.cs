@@ -16,7 +16,7 @@ namespace Melmeto.Data.Configuration
             // Every item must be a string-keyed dictionary, or the cast throws.
             return
                 sourceList.Cast<object>()
-                    .Select(rawMappping => Source.Deserialise((IDictionary<string, object>) rawMappping, protectPasswords))
+                    .Select(rawSource => Source.Deserialise((IDictionary<string, object>) rawSource, protectPasswords))
                     .ToArray();
         }
 
