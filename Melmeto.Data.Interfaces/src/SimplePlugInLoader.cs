@@ -114,8 +114,7 @@ namespace Melmeto.Data.Interfaces
 				var re = e as ReflectionTypeLoadException;
 				if (re != null)
 				{
-					var ee = re;
-					Tracer.Print(Tag, () => "reflection error: \n\t" + ee.LoaderExceptions.Select(ex => ex.ToString()).Aggregate((a, b) => a + "\n\t" + b));
+					Tracer.Print(Tag, () => "reflection error: \n\t" + re.LoaderExceptions.Select(ex => ex.ToString()).Aggregate((a, b) => a + "\n\t" + b));
 				}
 			}
 
