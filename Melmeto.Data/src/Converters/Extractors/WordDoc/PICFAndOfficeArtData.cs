@@ -9,7 +9,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 		public PICFAndOfficeArtData(Stream stm)
 		{
 			picf = new PICF(stm);
-			if (picf.mfpf.mm == 0x66)
+			if (picf.mfpf.mm == MFPF.MM_SHAPEFILE)
 			{
 				byte cbDxaGoal = stm.ReadOneByte();
 				stm.Position += (uint)cbDxaGoal;
