@@ -12,7 +12,7 @@ namespace Melmeto.Data.Converters.Extractors.WordDoc
 			if (picf.mfpf.mm == MFPF.MM_SHAPEFILE)
 			{
 				byte cbDxaGoal = stm.ReadOneByte();
-				stm.Position += (uint)cbDxaGoal;
+				stm.Position += cbDxaGoal;
 			}
 			picture = new OfficeArtInlineSpContainer(stm);
 		}
