@@ -1,4 +1,4 @@
-// Own engine code (issue 13): runs a console action from a button, written from its caller (007
+// Own engine code: runs a console action from a button, written from its caller (007
 // Test Policy "Run Test" button).
 using System;
 

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's actions, written from the callers.
+// Own engine code: the console's actions, written from the callers.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Own engine code (issue 14): the editor of one advanced (weekly) schedule of a policy's date pattern,
+// Own engine code: the editor of one advanced (weekly) schedule of a policy's date pattern,
 // written from its caller (019 AdvancedSchedulePage, which hosts it filling the page).
 using System;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's forms that host a panel, written from the callers.
+// Own engine code: the console's forms that host a panel, written from the callers.
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's shared icons (Melmeto.Console.Resources.Icons), read from Engine/Icons.resx.
+// Own engine code: the console's shared icons (Melmeto.Console.Resources.Icons), read from Engine/Icons.resx.
 using System.Drawing;
 using System.Globalization;
 using System.Resources;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console tree's nodes, views and property sheets, written from the callers.
+// Own engine code: the console tree's nodes, views and property sheets, written from the callers.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

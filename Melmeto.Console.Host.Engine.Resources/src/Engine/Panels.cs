@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's panels (tabs of a sheet, pages of a wizard), written from the callers.
+// Own engine code: the console's panels (tabs of a sheet, pages of a wizard), written from the callers.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

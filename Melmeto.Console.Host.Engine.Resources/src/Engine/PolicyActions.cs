@@ -1,4 +1,4 @@
-// Own engine code (issue 39): the console's policy actions (edit, clone, delete) and the policy wizard's edit mode,
+// Own engine code: the console's policy actions (edit, clone, delete) and the policy wizard's edit mode,
 // written from the capability resources that name them.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the conditions page of a policy, written from its callers (027 and 041 first-use wizards).
+// Own engine code: the conditions page of a policy, written from its callers (027 and 041 first-use wizards).
 using System.Windows.Forms;
 using Melmeto.PolicyProcessingEngine;
 using Melmeto.PolicyProcessingEngine.UI;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the last page of a policy wizard, written from its caller (007 CapabilityScenarioWizard).
+// Own engine code: the last page of a policy wizard, written from its caller (007 CapabilityScenarioWizard).
 using System;
 using Melmeto.Common.UI.Wizard;
 using Melmeto.PolicyProcessingEngine;

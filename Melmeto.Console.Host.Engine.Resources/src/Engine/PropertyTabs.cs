@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the attributes that place a feature configuration in the console
+// Own engine code: the attributes that place a feature configuration in the console
 // tree and name its property sheet's tabs, and the two standard tabs, written from the callers.
 using System;
 using System.Drawing;

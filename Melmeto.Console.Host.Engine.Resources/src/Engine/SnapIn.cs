@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's snap-in (the tree, its actions, policy creation and
+// Own engine code: the console's snap-in (the tree, its actions, policy creation and
 // save), written from the callers.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the policy wizard the console hands out for IPPEUIController.CreateStandardPolicyWizard.
+// Own engine code: the policy wizard the console hands out for IPPEUIController.CreateStandardPolicyWizard.
 using System.Drawing;
 using System.Windows.Forms;
 using Melmeto.PolicyProcessingEngine;

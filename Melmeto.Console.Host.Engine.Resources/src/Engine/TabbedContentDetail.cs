@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the tabs of a dialog that shows several panels of one object
+// Own engine code: the tabs of a dialog that shows several panels of one object
 // (007 TabbedForm), written from the callers.
 using System;
 using System.Windows.Forms;

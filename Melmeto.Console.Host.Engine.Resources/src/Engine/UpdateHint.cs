@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's panel update hints, written from the callers.
+// Own engine code: the console's panel update hints, written from the callers.
 namespace Melmeto.Console
 {
     /// <summary>

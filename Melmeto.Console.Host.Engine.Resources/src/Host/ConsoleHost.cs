@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console host — it carries the snap-in, answers its dialogs,
+// Own engine code: the console host — it carries the snap-in, answers its dialogs,
 // and reads and saves the configuration through the configuration service (P1); for a product that uses PowerShell,
 // it sends the changes to the Exchange objects (IP allow and block lists...) through their cmdlets when it saves.
 using System;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the start of the console program (P6).
+// Own engine code: the start of the console program (P6).
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's main window (menus, toolbar, console windows) and
+// Own engine code: the console's main window (menus, toolbar, console windows) and
 // the console window (tree, view, action pane).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Own engine code (issue 13): the console's splash with the licence state; products derive
+// Own engine code: the console's splash with the licence state; products derive
 // from it and give the image (SplashImage).
 using System;
 using System.Drawing;
