@@ -175,8 +175,7 @@ namespace Melmeto.Diagnostics
         /// <param name="message">The message to add.</param>
         public OperationDetail Info(string message)
         {
-            OperationDetail returnValue = NewDetail(message, DetailType.Information);
-            return returnValue;
+            return NewDetail(message, DetailType.Information);
         }
 
         /// <summary>

@@ -227,8 +227,7 @@ namespace Melmeto.Diagnostics
 		#region Public methods
 		public bool Include(Operation item)
 		{
-			bool fIncludeRes = ShouldOperationBeIncluded(item);
-			return fIncludeRes;
+			return ShouldOperationBeIncluded(item);
 		}
 		#endregion // Public methods		
 

@@ -132,8 +132,7 @@ namespace Melmeto.Diagnostics
 				// Not found so create a new one
 				if (fCreateIfNotFound)
 				{
-					OperationMaster created = new OperationMaster(Name);
-					return created;
+					return new OperationMaster(Name);
 				}
 				else
 					return null;

@@ -47,8 +47,7 @@ namespace Melmeto.Diagnostics.Persistance
         /// <returns></returns>
         public IOperationMasterQuery CreateQuery(OperationFilter filter)
         {
-            IOperationMasterQuery returnValue = new PersistanceQueryCache(this, filter);
-            return returnValue;
+            return new PersistanceQueryCache(this, filter);
         }
 
         /// <summary>
