@@ -89,9 +89,7 @@ namespace Melmeto.PolicyProcessingEngine
 			get
 			{
 				// load the Assembly.
-				Assembly assembly = System.Reflection.Assembly.Load(AssemblyName);
-
-				return assembly;
+				return System.Reflection.Assembly.Load(AssemblyName);
 			}
 		}
 

@@ -349,8 +349,7 @@ namespace Melmeto.PolicyProcessingEngine
 			{
 				return null;
 			}
-			ConnectorSetup setup = this.Assembly.CreateInstance(this.SetupClass) as ConnectorSetup;
-			return setup;
+			return this.Assembly.CreateInstance(this.SetupClass) as ConnectorSetup;
 		}
 		#endregion
 

@@ -76,8 +76,7 @@ namespace Melmeto.PolicyProcessingEngine
         #region Overridden methods
         public virtual object Clone()
         {
-            PPEFileHolder clone = new PPEFileHolder(Name, FileName);
-            return clone;
+            return new PPEFileHolder(Name, FileName);
         }
         #endregion
 

@@ -47,8 +47,7 @@ namespace Melmeto.PolicyProcessingEngine
         {
             // Lazy: the walk runs only when the result is enumerated, and again on each
             // enumeration.
-            var objects = EnumeratePPE(startingPoint, postFix).Where(ppeObject => predicate(ppeObject));
-            return objects;
+            return EnumeratePPE(startingPoint, postFix).Where(ppeObject => predicate(ppeObject));
         }
     }
 }

@@ -585,9 +585,7 @@ namespace Melmeto.PolicyProcessingEngine
 
 		public override object Clone()
 		{
-			PPEObjectCollection<T> collection = base.Clone() as PPEObjectCollection<T>;
-
-			return collection;
+			return base.Clone() as PPEObjectCollection<T>;
 		}
 
 		public override void CopyPropsTo(PPEObject ppeObject)

@@ -259,8 +259,7 @@ namespace Melmeto.PolicyProcessingEngine
         {
             if (Validator != null)
             {
-                var vr = Validator(this);
-                return vr;
+                return Validator(this);
             }
             else
                 return CreateValidationResult(Validity.Valid);
@@ -271,8 +270,7 @@ namespace Melmeto.PolicyProcessingEngine
         {
             if (StrongValidator != null)
             {
-                var vr = StrongValidator(this);
-                return vr;
+                return StrongValidator(this);
             }
             else
                 return CreateValidationResult(Validity.Valid);

@@ -363,8 +363,7 @@ namespace Melmeto.PolicyProcessingEngine.Feature
         private IPPEFeatureProvider GetProvider()
         {
             FeatureProviderDeclaration providerDeclaration = MelmetoDeclaration.FeatureProviderDeclarations[FeatureProviderID];
-            IPPEFeatureProvider provider = providerDeclaration.Provider;
-            return provider;
+            return providerDeclaration.Provider;
         }
 
 		/// <summary>

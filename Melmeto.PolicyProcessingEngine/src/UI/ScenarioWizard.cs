@@ -134,9 +134,7 @@ namespace Melmeto.PolicyProcessingEngine.UI
 
             // The clone takes the scenario held by the original page, not the wizard's current
             // one.
-            var page = CreatePage(panelDeclaration, () => GetScenarioFromPage(originalPage));
-
-            return page;
+            return CreatePage(panelDeclaration, () => GetScenarioFromPage(originalPage));
         }
 
         protected bool CanCloneScenarioPage(WizardPage page)
