@@ -64,12 +64,12 @@ namespace Melmeto.Diagnostics
                     // Once History holds MaxHistorySize operations, further completions are
                     // dropped rather than queued; ReportingOperations, which bypass History, are
                     // still reported.
-                    if (History.Count < MaxHistorySize || (object)args.Operation is ReportingOperation)
+                    if (History.Count < MaxHistorySize || args.Operation is ReportingOperation)
                     {
                         // ReportingOperations go straight to Report and are never stored, so the
                         // operations a listener raises about its own mail sending are not sent
                         // again in a later summary.
-                        if ((object)args.Operation is ReportingOperation)
+                        if (args.Operation is ReportingOperation)
                         {
                             Report(args.Operation as ReportingOperation);
                         }
