@@ -500,7 +500,7 @@ namespace Melmeto.PolicyProcessingEngine.RemoteDeploymentService
 				catch (IOException)
 				{
 					retryAttempt++;
-					retryWait = TimeSpan.FromSeconds(retryWait.Seconds * (double)2);
+					retryWait = TimeSpan.FromSeconds(retryWait.Seconds * 2);
 				}
 			} while (importStream == null && retryAttempt <= 3);
 			return importStream;
