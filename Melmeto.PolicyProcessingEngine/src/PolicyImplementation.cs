@@ -45,7 +45,7 @@ namespace Melmeto.PolicyProcessingEngine
         /// Filled by Pattern_ApplicabilityCheck while a date pattern is evaluated, then read into
         /// the recorded flow element.
         /// </summary>
-        private string dateApplicablityInfo = string.Empty;
+        private string dateApplicabilityInfo = string.Empty;
 
         #region Fields
 
@@ -112,14 +112,14 @@ namespace Melmeto.PolicyProcessingEngine
                                 // differs from a default DatePattern; a non-match is always
                                 // recorded.
                                 if (Policy.DateApplicability.Pattern.CompareTo(new DatePattern())!=0)
-								pipelineOperand.RecordFlow(new Melmeto.PolicyProcessingEngine.PipelineElements.DateApplicabilityElement(dateApplicablityInfo, true));
+								pipelineOperand.RecordFlow(new Melmeto.PolicyProcessingEngine.PipelineElements.DateApplicabilityElement(dateApplicabilityInfo, true));
 								return true;
 							}
 							else
 							{
 								patternDetail.Message = "The policy's date pattern is not applicable.";
 								patternDetail.CustomType = PipelineOperand.CustomIcons.PolicyNotMatched;
-								pipelineOperand.RecordFlow(new Melmeto.PolicyProcessingEngine.PipelineElements.DateApplicabilityElement(dateApplicablityInfo,false));
+								pipelineOperand.RecordFlow(new Melmeto.PolicyProcessingEngine.PipelineElements.DateApplicabilityElement(dateApplicabilityInfo,false));
 								return false;
 							}
 						}
@@ -144,7 +144,7 @@ namespace Melmeto.PolicyProcessingEngine
 					applicabilityDetail.Message = "The policy's date pattern is applicable.";
 					applicabilityDetail.CustomType = PipelineOperand.CustomIcons.PolicyMatched;
 					// The recorded element carries the pattern's own statement for the operation
-					// date, not dateApplicablityInfo.
+					// date, not dateApplicabilityInfo.
 					pipelineOperand.RecordFlow(new Melmeto.PolicyProcessingEngine.PipelineElements.DateApplicabilityElement(
 						Policy.DatePattern.ApplicabilityStatement(pipelineOperand.OperationDate), true));
 					return true;
@@ -166,7 +166,7 @@ namespace Melmeto.PolicyProcessingEngine
 		/// </summary>
 		private void Pattern_ApplicabilityCheck(object sender, ApplicabilityCheckEventArgs e)
 		{
-			dateApplicablityInfo = string.Empty;
+			dateApplicabilityInfo = string.Empty;
 			StringBuilder stringbuilder = new StringBuilder();
 			// A date range is named generically, while other pattern objects are described by
 			// their ToString text.
@@ -190,7 +190,7 @@ namespace Melmeto.PolicyProcessingEngine
 			stringbuilder.Append("applicable because ");
 			stringbuilder.Append(e.Reason);
 
-			dateApplicablityInfo = stringbuilder.ToString();
+			dateApplicabilityInfo = stringbuilder.ToString();
 		}
 
 		public CapabilityImplementation CapabilityImplementation

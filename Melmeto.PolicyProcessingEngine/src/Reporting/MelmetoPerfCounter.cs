@@ -120,14 +120,14 @@ namespace Melmeto.PolicyProcessingEngine.Reporting
 
             IList<CsvDataRow> records = this.Category.DataFile.ReadAllRecords();
             // The first record read back is the header row and is skipped.
-            bool headerRowFomCsvFile = true;
+            bool headerRowFromCsvFile = true;
             if (records != null && records.Count > 0)
             {
                 foreach (CsvDataRow row in records)
                 {
-                    if (headerRowFomCsvFile)
+                    if (headerRowFromCsvFile)
                     {
-                        headerRowFomCsvFile = false;
+                        headerRowFromCsvFile = false;
                         continue;
                     }
 
