@@ -54,9 +54,9 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 						// Create the BinaryServerFormatterSinkProvider - used to
 						//  serialize the communications (a new one per attempt: a channel
 						//  that failed keeps the one it was given linked into its chain)
-						BinaryServerFormatterSinkProvider binaryCustomFormater
+						BinaryServerFormatterSinkProvider binaryCustomFormatter
 							= new BinaryServerFormatterSinkProvider();
-						binaryCustomFormater.TypeFilterLevel = TypeFilterLevel.Full;
+						binaryCustomFormatter.TypeFilterLevel = TypeFilterLevel.Full;
 
 						if(offset % 2 == 0)
 						{
@@ -84,7 +84,7 @@ namespace Melmeto.PolicyProcessingEngine.ConfigurationService
 						channel
 							= new TcpChannel(serverChannelProperties,
 							null, //  Client channel uses the default formatter, so set to null
-							binaryCustomFormater);
+							binaryCustomFormatter);
                 
 						// Register the TcpChannel
 						ChannelServices.RegisterChannel(channel, false);
