@@ -571,9 +571,9 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			var prevPoliciesToRemoveNotMatched = new List<PolicyImplementation>();
 			var prevPoliciesToRemoveNotMatchedException = new List<PolicyImplementation>();
 
-			FixupDanglers1(policyImplementation, prevPoliciesToRemoveMatched, prevPoliciesMatched);
-			FixupDanglers2(policyImplementation, prevPoliciesToRemoveNotMatched, prevPoliciesNotMatched);
-			FixupDanglers3(policyImplementation, prevPoliciesToRemoveNotMatchedException, prevPoliciesNotMatchedException);
+			FixupMatchedDanglers(policyImplementation, prevPoliciesToRemoveMatched, prevPoliciesMatched);
+			FixupNotMatchedDanglers(policyImplementation, prevPoliciesToRemoveNotMatched, prevPoliciesNotMatched);
+			FixupNotMatchedExceptionDanglers(policyImplementation, prevPoliciesToRemoveNotMatchedException, prevPoliciesNotMatchedException);
 
 			// Removal is done after the loops because removing from a list while enumerating it
 			// with foreach throws InvalidOperationException.
@@ -586,7 +586,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		/// FirstPolicyOfNextCapability pointer is resolved here only when the new policy belongs to a different capability.
 		/// Within the same capability it stays pending.
 		/// </summary>
-		private static void FixupDangler1(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveMatched, PolicyImplementation prevPolicy)
+		private static void FixupMatchedDangler(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveMatched, PolicyImplementation prevPolicy)
 		{
 			if (prevPolicy.Policy.NextPolicy.NextPolicyMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
@@ -603,7 +603,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			}
 		}
 
-		private static void FixupDangler2(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatched, PolicyImplementation prevPolicy)
+		private static void FixupNotMatchedDangler(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatched, PolicyImplementation prevPolicy)
 		{
 			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
@@ -620,7 +620,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			}
 		}
 
-		private static void FixupDangler3(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatchedException, PolicyImplementation prevPolicy)
+		private static void FixupNotMatchedExceptionDangler(PolicyImplementation policyImplementation, ICollection<PolicyImplementation> prevPoliciesToRemoveNotMatchedException, PolicyImplementation prevPolicy)
 		{
 			if (prevPolicy.Policy.NextPolicy.NextPolicyNotMatched.PolicyPointerType == PolicyPointerType.NextPolicyOfThisCapability)
 			{
@@ -637,27 +637,27 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 			}
 		}
 
-		private static void FixupDanglers1(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveMatched, IEnumerable<PolicyImplementation> prevPoliciesMatched)
+		private static void FixupMatchedDanglers(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveMatched, IEnumerable<PolicyImplementation> prevPoliciesMatched)
 		{
 			foreach (PolicyImplementation prevPolicy in prevPoliciesMatched)
 			{
-				FixupDangler1(policyImplementation, prevPoliciesToRemoveMatched, prevPolicy);
+				FixupMatchedDangler(policyImplementation, prevPoliciesToRemoveMatched, prevPolicy);
 			}
 		}
 
-		private static void FixupDanglers2(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveNotMatched, IEnumerable<PolicyImplementation> prevPoliciesNotMatched)
+		private static void FixupNotMatchedDanglers(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveNotMatched, IEnumerable<PolicyImplementation> prevPoliciesNotMatched)
 		{
 			foreach (PolicyImplementation prevPolicy in prevPoliciesNotMatched)
 			{
-				FixupDangler2(policyImplementation, prevPoliciesToRemoveNotMatched, prevPolicy);
+				FixupNotMatchedDangler(policyImplementation, prevPoliciesToRemoveNotMatched, prevPolicy);
 			}
 		}
 
-		private static void FixupDanglers3(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveNotMatchedException, IEnumerable<PolicyImplementation> prevPoliciesNotMatchedException)
+		private static void FixupNotMatchedExceptionDanglers(PolicyImplementation policyImplementation, List<PolicyImplementation> prevPoliciesToRemoveNotMatchedException, IEnumerable<PolicyImplementation> prevPoliciesNotMatchedException)
 		{
 			foreach (PolicyImplementation prevPolicy in prevPoliciesNotMatchedException)
 			{
-				FixupDangler3(policyImplementation, prevPoliciesToRemoveNotMatchedException, prevPolicy);
+				FixupNotMatchedExceptionDangler(policyImplementation, prevPoliciesToRemoveNotMatchedException, prevPolicy);
 			}
 		}
 
