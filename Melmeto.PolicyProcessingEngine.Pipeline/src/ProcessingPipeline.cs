@@ -19,7 +19,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 	    /// <summary>
 	    /// Event IDs identify the error-report, background and build operations.
 	    /// </summary>
-	    private const int eventIdentiferErrorReporting = 2302;
+	    private const int eventIdentifierErrorReporting = 2302;
 	    private const int eventIdentifierBackgroundMonitor = 2301;
 	    private const int eventIdentifierBuildPipeline = 2300;
 		private readonly MelmetoInstallation _melmetoInstallation;
@@ -365,7 +365,7 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 		public void ReportError(string operationTitle, string exceptionTitle, string exceptionMessage )
 		{
 		    var errorOperation = new Operation(operationTitle);
-		    errorOperation.EventID = eventIdentiferErrorReporting;
+		    errorOperation.EventID = eventIdentifierErrorReporting;
 		    errorOperation.Error(exceptionTitle, exceptionMessage);
 		}
 
@@ -1042,9 +1042,9 @@ namespace Melmeto.PolicyProcessingEngine.Pipeline
 
 				_firstPolicy = null;
 
-				foreach (KeyValuePair<Capability, List<Policy>> polisForCap in PoliciesUnderTest)
+				foreach (KeyValuePair<Capability, List<Policy>> policiesForCapability in PoliciesUnderTest)
 				{
-					foreach (Policy policy in polisForCap.Value)
+					foreach (Policy policy in policiesForCapability.Value)
 					{
 						policy.Dispose();
 					}
