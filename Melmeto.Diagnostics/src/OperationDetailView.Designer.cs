@@ -158,8 +158,8 @@ namespace Melmeto.Diagnostics
 			
 			if (detail.Details != null)
 			{
-				foreach (OperationDetail item1 in detail.Details)
-					AddDetailItem(item.Nodes, item1);
+				foreach (OperationDetail childDetail in detail.Details)
+					AddDetailItem(item.Nodes, childDetail);
 			}
 			
 			return item;
