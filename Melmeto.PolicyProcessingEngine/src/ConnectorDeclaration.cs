@@ -35,14 +35,14 @@ namespace Melmeto.PolicyProcessingEngine
 				this.ConnectorSetup.Initialize(declaration, this);
 			}
 
-			foreach (CapabilityDeclaration declaration1 in this.CapabilityDeclarations)
+			foreach (CapabilityDeclaration capabilityDeclaration in this.CapabilityDeclarations)
 			{
-				declaration1.Initialize(declaration, this);
+				capabilityDeclaration.Initialize(declaration, this);
 			}
 
-			foreach (Feature.FeatureDeclaration declaration1 in this.FeatureDeclarations)
+			foreach (Feature.FeatureDeclaration featureDeclaration in this.FeatureDeclarations)
 			{
-				declaration1.Initialize(declaration, this);
+				featureDeclaration.Initialize(declaration, this);
 			}
 		}
 
