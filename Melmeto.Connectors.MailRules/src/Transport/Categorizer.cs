@@ -458,18 +458,18 @@ namespace Melmeto.Connectors.MailRules.Transport
                     return;
                 }
 
-                bool looknessRequirement;
+                bool lookupNeeded;
                 ExDebug.Print("cat", () => "locking LookupData...");
                 lock (LookupData)
                 {
                     ExDebug.Print("cat", () => "locked LookupData");
                     CategorizerData data;
-                    looknessRequirement = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
+                    lookupNeeded = LookupData.TryGetValue(mailUser.CategorizerSerial, out data) && null == data.Properties;
                 }
 
                 ExDebug.Print("cat", () => "unlocked LookupData");
 
-                if (looknessRequirement)
+                if (lookupNeeded)
                 {
                     lookupRequired.Add(mailUser);
                 }

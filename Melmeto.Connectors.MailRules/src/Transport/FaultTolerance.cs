@@ -408,8 +408,8 @@ namespace Melmeto.Connectors.MailRules.Transport
                 if (options.NotifyOriginator)
                 {
                     MailUser systemSender = MailHelper.GetSystemSender(Pipeline.ConnectorImplementation.Connector); 
-                    MailUser receiptient = envelope.Sender;
-                    SendMessage(envelope, MailServer, systemSender, receiptient, Strings.subjectMailDisclaimingFailure,
+                    MailUser recipient = envelope.Sender;
+                    SendMessage(envelope, MailServer, systemSender, recipient, Strings.subjectMailDisclaimingFailure,
                         CreateSenderFaultToleranceMessageBody(connector, envelope, operation,action));
                 }
             }

@@ -176,14 +176,14 @@ namespace Melmeto.Connectors.MailRules.Transport
         {
             MailUser candidate = (user ?? fallbackUser);
 
-            string dispayName = string.Empty;
+            string displayName = string.Empty;
             if (candidate != null)
             {
                 // Shows only the SMTP address, not the user's display name.
-                dispayName = candidate.MailAddress.Address;
+                displayName = candidate.MailAddress.Address;
             }
 
-            return dispayName;
+            return displayName;
         }
 
         private Modes UseSenderAsFrom

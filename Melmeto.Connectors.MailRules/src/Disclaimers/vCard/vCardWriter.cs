@@ -170,8 +170,8 @@ namespace Melmeto.Connectors.MailRules.Disclaimers.vCard
         {
             if (m_BinaryRemainderLength > 0)
             {
-                int availabeSpace = base64GroupSize - m_BinaryRemainderLength;
-                int requiredBytes = Math.Min(availabeSpace, count);
+                int availableSpace = base64GroupSize - m_BinaryRemainderLength;
+                int requiredBytes = Math.Min(availableSpace, count);
 
                 if (buffer != null)
                 {

@@ -136,20 +136,20 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                         issues.Add("No policies exist.");
                     else
                     {
-                        bool allPolicisDsiabled = true;
+                        bool allPoliciesDisabled = true;
                         foreach (PPEObjectCollection<Policy> policies in connector.Policies)
                         {
                             foreach (Policy policy in policies)
                             {
                                 if (policy.GeneralInfo.Enabled)
                                 {
-                                    allPolicisDsiabled = false;
+                                    allPoliciesDisabled = false;
                                     break;
                                 }
                             }
                         }
 
-                        if (allPolicisDsiabled)
+                        if (allPoliciesDisabled)
                             issues.Add("All policies have been disabled.");
                     }
 
@@ -279,11 +279,11 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
         protected override void ExecuteImpl()
         {
-            IPPEFeatureInput proeprties = Feature.Configuration.Input;
-            if (proeprties == null)
+            IPPEFeatureInput properties = Feature.Configuration.Input;
+            if (properties == null)
                 throw new FeatureImplementationException(Strings.errorMissingMailProperties);
 
-            IEnvelope messageEnvelope = ConvertToEnvelope(proeprties);
+            IEnvelope messageEnvelope = ConvertToEnvelope(properties);
 
             Connector connector = FindFeatureConnector();
             List<IEnvelope> outputMessages = new List<IEnvelope>();
@@ -323,8 +323,8 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
                     auditTrails = this.SortAuditTrail(auditTrails);
 
-                    IPPEFeatureOutput effeatureOutput = base.Feature.Configuration.Output;
-                    if (effeatureOutput != null)
+                    IPPEFeatureOutput featureOutput = base.Feature.Configuration.Output;
+                    if (featureOutput != null)
                     {
                         // The pipeline is handed over in the output. On the error path below it is
                         // disposed here instead.
@@ -335,7 +335,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
                             { "AuditTrails", auditTrails },
                             { "PipelineOutput", pipelineOutput }
                         };
-                        effeatureOutput.SetOutput(outputParams);
+                        featureOutput.SetOutput(outputParams);
                         pipelineHandedOver = true;
                     }
                 }
