@@ -224,7 +224,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             this.maximumNumberOfBifurcationsEditor.Size = new System.Drawing.Size(80, 20);
             this.maximumNumberOfBifurcationsEditor.TabIndex = 25;
             this.maximumNumberOfBifurcationsEditor.Value = 1;
-            this.maximumNumberOfBifurcationsEditor.ValueChanged += new EventHandler(this.maxiumNumberOfBifuractionsEditor_ValueChanged);
+            this.maximumNumberOfBifurcationsEditor.ValueChanged += new EventHandler(this.maximumNumberOfBifurcationsEditor_ValueChanged);
             //// messagesLabel
             this.messagesLabel.AutoSize = true;
             this.messagesLabel.Location = new System.Drawing.Point(377, 519);
@@ -970,7 +970,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             maximumNumberOfBifurcationsEditor.Enabled = limitBifurcationsCheckbox.Checked;
         }
 
-        private void maxiumNumberOfBifuractionsEditor_ValueChanged(object sender, EventArgs e)
+        private void maximumNumberOfBifurcationsEditor_ValueChanged(object sender, EventArgs e)
         {
             if (loading)
             {

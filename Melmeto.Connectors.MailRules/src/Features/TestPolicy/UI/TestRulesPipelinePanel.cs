@@ -202,7 +202,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
                     // PipelineMessage. The shape details below are shown for every FlowShape.
                     if (flowShape.Element != null && flowShape.Element.Output is PipelineMessage)
                     {            
-                        messageInfoPanel.Text = GetPiplineMessagePreviewAsMarkup(flowShape.Element.Output as PipelineMessage);
+                        messageInfoPanel.Text = GetPipelineMessagePreviewAsMarkup(flowShape.Element.Output as PipelineMessage);
                     }
                     
                     shapeInfoPanel.Text = flowShape.ToMiniMarkup();
@@ -210,7 +210,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
             }
         }
 
-        private string GetPiplineMessagePreviewAsMarkup(PipelineMessage message)
+        private string GetPipelineMessagePreviewAsMarkup(PipelineMessage message)
         {
             StringBuilder stringBuilder = new StringBuilder();
 
