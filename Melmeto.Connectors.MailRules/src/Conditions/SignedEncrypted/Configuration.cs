@@ -6,7 +6,7 @@ using Melmeto.Messaging;
 using Melmeto.PolicyProcessingEngine;
 
 using EPPEValidationResult = Melmeto.PolicyProcessingEngine.ValidationResult;
-using isValidationResult = System.Windows.Forms.DialogResult;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 
 namespace Melmeto.Connectors.MailRules.Conditions.SignedEncrypted
@@ -87,15 +87,15 @@ namespace Melmeto.Connectors.MailRules.Conditions.SignedEncrypted
 				using( SelectOption editor = new SelectOption() )
 				{
 					editor.SelectedType = MessageSecurityType;
-					isValidationResult result = editor.ShowDialog();
+					DialogResult result = editor.ShowDialog();
 					// Only OK stores the selection, but the dialog result is returned either way.
-					if( result == isValidationResult.OK )
+					if( result == DialogResult.OK )
 						MessageSecurityType = editor.SelectedType;
 					return result;
 				}
 			}
 
-			return isValidationResult.Ignore;
+			return DialogResult.Ignore;
 		}
 		#endregion
 

@@ -3,7 +3,7 @@ using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.Messaging;
 using Melmeto.PolicyProcessingEngine;
-using isValidationResult = System.Windows.Forms.DialogResult;
+using DialogResult = System.Windows.Forms.DialogResult;
 using Melmeto.Common;
 
 
@@ -80,9 +80,9 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Manager
 				if( editor.ShowDialog() == System.Windows.Forms.DialogResult.OK )
 				{
 					Managers = editor.DirectoryEntrySet;
-					return isValidationResult.OK;
+					return DialogResult.OK;
 				}
-				return isValidationResult.Cancel;
+				return DialogResult.Cancel;
 			}
 		}
 	}

@@ -3,7 +3,7 @@ using Melmeto.DirectoryServices;
 using Melmeto.DirectoryServices.UI;
 using Melmeto.Messaging;
 using Melmeto.PolicyProcessingEngine;
-using isValidationResult=System.Windows.Forms.DialogResult;
+using DialogResult=System.Windows.Forms.DialogResult;
 using Melmeto.Common;
 
 
@@ -94,9 +94,9 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Users
 				if( editor.ShowDialog() == System.Windows.Forms.DialogResult.OK )
 				{
 					Users = editor.DirectoryEntrySet;
-					return isValidationResult.OK;
+					return DialogResult.OK;
 				}
-				return isValidationResult.Cancel;
+				return DialogResult.Cancel;
 			}
 		}
 	}
