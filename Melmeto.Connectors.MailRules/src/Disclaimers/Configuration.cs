@@ -170,8 +170,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
         {
             get
             {
-                Control[] controls = { new TemplatePreviewPanel(), new DisclaimerOptionsPanel() };
-                return controls;
+                return new Control[] { new TemplatePreviewPanel(), new DisclaimerOptionsPanel() };
             }
         }
 
@@ -179,8 +178,7 @@ namespace Melmeto.Connectors.MailRules.Disclaimers
         {
             get
             {
-                Control[] controls = { new TemplateSelectionPanel() };                
-                return controls;
+                return new Control[] { new TemplateSelectionPanel() };
             }
         }
 

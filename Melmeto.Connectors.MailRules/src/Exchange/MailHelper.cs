@@ -128,9 +128,7 @@ namespace Melmeto.Connectors.MailRules.Exchange
             Melmeto.Messaging.MailAddress senderAddress = Melmeto.Messaging.SmtpMailAddress.Create(string.Format("{0}@{1}",
                 connector.MelmetoConfiguration.Declaration.ProductAdaptorDeclaration.ProductAdaptor.SystemSender, senderDomain), displayName);
 
-            Melmeto.Messaging.MailUser result = Melmeto.Messaging.MailUser.Create(senderAddress);
-
-            return result;
+            return Melmeto.Messaging.MailUser.Create(senderAddress);
 
         }
 

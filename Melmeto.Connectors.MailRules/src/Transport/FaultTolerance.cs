@@ -169,8 +169,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             DateTime date = DateTime.Now;
             // Local time down to ten-thousandths of a second. FFFF drops trailing zeros, so a
             // fraction of .1230 s adds "123", .0000 adds nothing, and name lengths vary.
-            string file = String.Format("{0:yyyyMMddHHmmssFFFF}.eml", date);
-            return file;
+            return String.Format("{0:yyyyMMddHHmmssFFFF}.eml", date);
         }
 
         /// <summary>
@@ -185,8 +184,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             // A null return means no admin mailbox. Handle treats that as an error.
             if (contactDetails != null)
             {
-                MailAddress fromAddress = SmtpMailAddress.Create(contactDetails.Mail,contactDetails.CN);
-                return fromAddress;
+                return SmtpMailAddress.Create(contactDetails.Mail,contactDetails.CN);
             }
 
             return null;

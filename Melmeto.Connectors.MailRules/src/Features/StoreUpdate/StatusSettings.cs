@@ -37,8 +37,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             get
             {
-                uint temp = (uint)this.Properties[PropertyNames.RetentionPeriod].Value;
-                return temp;
+                return (uint)this.Properties[PropertyNames.RetentionPeriod].Value;
             }
             set
             {
@@ -53,8 +52,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
         {
             get
             {
-                uint temp = (uint)this.Properties[PropertyNames.Port].Value;
-                return temp;
+                return (uint)this.Properties[PropertyNames.Port].Value;
             }
             set
             {

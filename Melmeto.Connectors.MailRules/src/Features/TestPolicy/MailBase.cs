@@ -62,9 +62,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 				selector.AddSurrogate(info.Type, info.Context, info.Surrogate);
 			}
 
-			IFormatter formatter = new BinaryFormatter(selector, new StreamingContext(StreamingContextStates.All));
-
-			return formatter;
+			return new BinaryFormatter(selector, new StreamingContext(StreamingContextStates.All));
 		}
 
 

@@ -78,8 +78,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 
 		public static MessageSecurityProperties Create()
 		{
-			MessageSecurityProperties parameters = new MessageSecurityProperties();
-			return parameters;
+			return new MessageSecurityProperties();
 		}
 
 		#endregion

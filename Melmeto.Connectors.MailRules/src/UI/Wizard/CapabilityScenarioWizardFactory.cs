@@ -29,9 +29,7 @@ namespace Melmeto.Connectors.MailRules.UI.Wizard
         /// </summary>
         public IPolicyWizard Create(Policy newPolicy, string title, Icon policyIcon)
         {
-            var wizard = (CapabilityScenarioWizard)m_Scenario.CreateWizard(newPolicy);
-
-            return wizard;
+            return (CapabilityScenarioWizard)m_Scenario.CreateWizard(newPolicy);
         }
     }
 }

@@ -54,8 +54,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Attributes
 		{
 			get
 			{
-				string value = this.Properties[PropertyNames.EntityName].Value as string;
-				return value;
+				return this.Properties[PropertyNames.EntityName].Value as string;
 			}
 			set
 			{

@@ -58,8 +58,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Contact
 		{
 			get
 			{
-				string value = this.Properties[PropertyNames.EntityName].Value as string;
-				return value;
+				return this.Properties[PropertyNames.EntityName].Value as string;
 			}
 			set
 			{

@@ -833,9 +833,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
         {
             get
             {
-                Console.ConsoleActionList actionList = base.Actions;
-
-                return actionList;
+                return base.Actions;
             }
         }
 

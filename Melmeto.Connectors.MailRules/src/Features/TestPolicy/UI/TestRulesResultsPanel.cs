@@ -135,8 +135,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
 
 		private static IEnvelope GetListMessage(MessageListControl listControl, Point position)
 		{
-			IEnvelope listMessage = listControl.EnvelopeFromPoint(position);
-			return listMessage;
+			return listControl.EnvelopeFromPoint(position);
 		}
 
 		private void HideMessageTooltip()
@@ -339,9 +338,7 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI
 				get
 				{
 					// SuperTooltip positions the tooltip over this row's rectangle in the list.
-					Rectangle parentRectangle = m_ParentList.GetItemRectangle(m_MessageEnvelope);
-
-					return parentRectangle;
+					return m_ParentList.GetItemRectangle(m_MessageEnvelope);
 				}
 			}
 

@@ -91,8 +91,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Pattern
 			get
 			{
 				// The "as" cast yields null if the stored value is not a string.
-				string value = this.Properties[PropertyNames.EntityName].Value as string;
-				return value;
+				return this.Properties[PropertyNames.EntityName].Value as string;
 			}
 			set
 			{

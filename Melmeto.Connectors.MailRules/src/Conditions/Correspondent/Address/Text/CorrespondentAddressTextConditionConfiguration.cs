@@ -98,8 +98,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Correspondent.Address.Text
 		{
 			get
 			{
-				string value = this.Properties[PropertyNames.EntityName].Value as string;
-				return value;
+				return this.Properties[PropertyNames.EntityName].Value as string;
 			}
 			set
 			{
