@@ -330,7 +330,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate
 
                         info.AddItem("UserName", melmetoSubKey.GetValue("UserName", ""));
                         info.AddItem("Password", melmetoSubKey.GetValue("Password", ""));
-                        info.AddItem("ManualConfig", melmetoSubKey.GetValue("ManualConfig", (int)0));
+                        info.AddItem("ManualConfig", melmetoSubKey.GetValue("ManualConfig", 0));
                     }
                 }
             }

@@ -43,7 +43,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.Header.Text
 
 			for (int i = 0; i < Headers.Count; i++)
 			{
-				result.Append(((object)Headers[i]).ToString());
+				result.Append(Headers[i].ToString());
 
 				if (i < Headers.Count - 1)
 				{
