@@ -564,7 +564,7 @@ namespace Melmeto.Connectors.MailRules.Transport
             // A timeout of -1 waits indefinitely. Each call must be matched by UnlockCategorizer
             // on the same thread, since a ReaderWriterLock reader lock belongs to the thread that
             // took it.
-            CategorizerLock.AcquireReaderLock(-1);
+            CategorizerLock.AcquireReaderLock(System.Threading.Timeout.Infinite);
             ExDebug.Print("cat", () => "LockCategorizer... locked");
         }
 
