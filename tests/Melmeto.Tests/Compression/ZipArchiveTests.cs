@@ -5,6 +5,7 @@ using System.Text;
 
 using Melmeto.Compression.FileSystem;
 using Melmeto.Compression.Zip;
+using Melmeto.Compression.Zip.Sfx;
 using Xunit;
 
 using SysZip = System.IO.Compression;
@@ -184,6 +185,24 @@ namespace Melmeto.Tests.Compression
 				Assert.NotNull( other.GetEntry( "a.txt" ) );
 				Assert.NotNull( other.GetEntry( "b.txt" ) );
 			}
+		}
+
+		// An Xceed SFX prefix written ahead of the archive reads back with its default password.
+		[Fact]
+		public void SfxPrefixSettingsReadBack()
+		{
+			// The module's signature and version (1.3.0), with no configuration yet.
+			byte[] module = { 0x14, 0xC9, 0x2B, 0x70, 0x5C, 0x45, 0x10, 0x01, 0x03, 0x00 };
+			XceedSfxPrefix sfx = new XceedSfxPrefix( new StreamFile( new MemoryStream( module ) ) );
+			sfx.DefaultPassword = "s3cret";
+
+			string zipName = Path.Combine( m_folder, "setup.exe" );
+			ZipArchive archive = new ZipArchive( new DiskFile( zipName ) );
+			archive.SfxPrefix = sfx;
+			WriteAll( archive.CreateFile( "a.txt", true ), "a" );
+
+			XceedSfxPrefix reread = (XceedSfxPrefix)new ZipArchive( new DiskFile( zipName ) ).SfxPrefix;
+			Assert.Equal( "s3cret", reread.DefaultPassword );
 		}
 
 		private static int IndexOf( byte[] bytes, byte[] pattern )

@@ -936,7 +936,7 @@ namespace Melmeto.Compression.Zip.Sfx
 						readStringsAsUnicode, ref key);
 				}
 
-				ReadEncodedString(reader, MaximumPasswordSize, readStringsAsUnicode, ref key);	// password
+				m_defaultPassword = ReadEncodedString(reader, MaximumPasswordSize, readStringsAsUnicode, ref key);
 				ushort behavior = ReadEncodedWord(reader, ref key);
 				// Only the values 0 to 3 are accepted. The ushort is never below zero, so only the
 				// upper bound matters.
