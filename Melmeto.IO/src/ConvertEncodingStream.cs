@@ -307,9 +307,9 @@ namespace Melmeto.IO
                         Position += offset;
                     break;
                 case SeekOrigin.End:
-                    // Offset is subtracted from the end, so a positive offset moves back from the
-                    // end, e.g. length 100 and offset 10 gives position 90.
-                    Position = this.Length - offset;
+                    // Offset is added to the end, so a negative offset moves back from the end,
+                    // e.g. length 100 and offset -10 gives position 90.
+                    Position = this.Length + offset;
                     break;
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security;
 using System.Security.Cryptography;
+using System.Text;
 using Melmeto.Common;
 using Melmeto.Common.Extensions;
 using Melmeto.IO;
@@ -48,6 +49,21 @@ namespace Melmeto.Tests.IO
 				// Closing the crypto stream closed only the wrapper: the secure string stream is still usable.
 				Assert.True(clear.CanWrite);
 				Assert.Equal("pässwörd!", ((IItemProvider<SecureString>)clear).GetItem().ToStandardString());
+			}
+		}
+
+		/// <summary>
+		/// A seek from the end takes a negative offset, as for any stream, and lands before the end.
+		/// </summary>
+		[Fact]
+		public void ConvertEncodingStreamSeeksBackFromTheEnd()
+		{
+			using (var stream = new ConvertEncodingStream(new MemoryStream(Encoding.ASCII.GetBytes("abc")), Encoding.ASCII, Encoding.Unicode))
+			{
+				Assert.Equal(4, stream.Seek(-2, SeekOrigin.End));
+				var last = new byte[2];
+				Assert.Equal(2, stream.Read(last, 0, 2));
+				Assert.Equal("c", Encoding.Unicode.GetString(last));
 			}
 		}
 
