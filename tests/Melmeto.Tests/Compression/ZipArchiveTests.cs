@@ -187,7 +187,7 @@ namespace Melmeto.Tests.Compression
 			}
 		}
 
-		// An Xceed SFX prefix written ahead of the archive reads back with its default password.
+		// An Xceed SFX prefix written ahead of the archive reads back with its default password and messages.
 		[Fact]
 		public void SfxPrefixSettingsReadBack()
 		{
@@ -195,6 +195,7 @@ namespace Melmeto.Tests.Compression
 			byte[] module = { 0x14, 0xC9, 0x2B, 0x70, 0x5C, 0x45, 0x10, 0x01, 0x03, 0x00 };
 			XceedSfxPrefix sfx = new XceedSfxPrefix( new StreamFile( new MemoryStream( module ) ) );
 			sfx.DefaultPassword = "s3cret";
+			sfx.DialogMessages[ DialogMessages.Success ] = "Gr\u00fc\u00dfe";
 
 			string zipName = Path.Combine( m_folder, "setup.exe" );
 			ZipArchive archive = new ZipArchive( new DiskFile( zipName ) );
@@ -203,6 +204,7 @@ namespace Melmeto.Tests.Compression
 
 			XceedSfxPrefix reread = (XceedSfxPrefix)new ZipArchive( new DiskFile( zipName ) ).SfxPrefix;
 			Assert.Equal( "s3cret", reread.DefaultPassword );
+			Assert.Equal( "Gr\u00fc\u00dfe", reread.DialogMessages[ DialogMessages.Success ] );
 		}
 
 		private static int IndexOf( byte[] bytes, byte[] pattern )

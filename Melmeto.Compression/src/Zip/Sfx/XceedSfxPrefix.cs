@@ -1241,9 +1241,9 @@ namespace Melmeto.Compression.Zip.Sfx
 			ushort length;
 			if (!writeAsUnicode)
 			{
-				// The length is a byte count and is cast to ushort. It is taken from the character
-				// count, not from the encoded byte count.
-				length = (ushort)value.Length;
+				// The length is a byte count and is cast to ushort. It is taken from the encoded
+				// byte count, which the reader decodes.
+				length = (ushort)Encoding.Default.GetByteCount(value);
 			}
 			else
 			{
