@@ -81,12 +81,11 @@ namespace Melmeto.DirectoryServices
             return String.Format("(proxyaddress=smtp:{0})", LocalDirectoryEntrySet.EscapeForLDAPQuery(mailAddress, true));
         }
         /// <summary>
-        /// The argument is wrapped in an extra pair of parentheses, so it should be passed as a
-        /// bare filter.
+        /// The argument is a bracketed filter, as the other queries here give.
         /// </summary>
         public static string NOT(string Query)
         {
-            return "(!(" + Query + "))";
+            return "(!" + Query + ")";
         }
         /// <summary>
         /// Takes exactly two operands; more alternatives are built by nesting.

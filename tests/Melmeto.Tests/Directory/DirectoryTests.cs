@@ -80,7 +80,7 @@ namespace Melmeto.Tests.DirectoryServices
 		[Fact]
 		public void SetSearchesCombineAndSurviveAnXmlRoundTrip()
 		{
-			// Disabled accounts and computers are left out; NOT's extra parentheses reach the server.
+			// Disabled accounts and computers are left out.
 			var users = LocalDirectoryEntrySet.Create(StandardQueries.SignatureManagerUser, null, null);
 			var names = users.Cast<LocalDirectoryEntry>().Select(e => e.CN).OrderBy(n => n).ToArray();
 			Assert.Equal(new[] { "Alice Green", "Bob Brown", "Carol White" }, names);
@@ -143,6 +143,13 @@ namespace Melmeto.Tests.DirectoryServices
 		{
 			Assert.Equal("The ldap query contains a clause that does not specify a value to find", LocalDirectoryEntrySet.ValidateFilter("(cn=)"));
 			Assert.Equal(string.Empty, LocalDirectoryEntrySet.ValidateFilter(StandardQueries.Users));
+		}
+
+		[Fact]
+		public void NegatedFiltersPassTheFilterValidation()
+		{
+			Assert.Equal("(!(cn=SystemMailbox*))", StandardQueries.NOT(StandardQueries.SystemMailbox));
+			Assert.Equal(string.Empty, LocalDirectoryEntrySet.ValidateFilter(StandardQueries.MailEnabled));
 		}
 	}
 }
