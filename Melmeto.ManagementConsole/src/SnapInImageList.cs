@@ -80,9 +80,8 @@ namespace Melmeto.ManagementConsole
 
         public bool Remove(Image item)
         {
-            m_ImageList.Images.Remove(item);
-            // This always returns true, even when the image was not in the list.
-            return true;
+            // As in Contains, no instance held by a caller is ever in the list, so none is removed.
+            return false;
         }
 
         #endregion

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -101,6 +103,18 @@ namespace Melmeto.Tests.Console
 				int fired = ActionConnectorSettings.Fired;
 				window.SnapIn.RunAction( (Melmeto.Console.Elements.Action)check.Tag );
 				Assert.Equal( fired + 1, ActionConnectorSettings.Fired );
+			}
+		}
+
+		[Fact]
+		public void SmallImages_RemoveThroughTheCollection_LeavesTheList()
+		{
+			ICollection<Image> images = new SnapInImageList();
+			using( Bitmap image = new Bitmap( 16, 16 ) )
+			{
+				images.Add( image );
+				Assert.False( images.Remove( image ) );
+				Assert.Equal( 1, images.Count );
 			}
 		}
 
