@@ -30,7 +30,8 @@ namespace Melmeto.Products.OutlookPictures
         /// </summary>
         private static VistaIcon _iconModifier = new VistaIcon(Icons.sign_forbidden);
         /// <summary>
-        /// Guards every lookup and add on the shared _modifiers cache.
+        /// Guards every lookup and add on the shared _modifiers cache, and every draw from its
+        /// bitmaps.
         /// </summary>
         private static object _theDoor = new object();
         /// <summary>
@@ -331,14 +332,14 @@ namespace Melmeto.Products.OutlookPictures
                             // The cached bitmap is shared by every render of this size, so it is
                             // drawn from but not disposed.
                             badge = _modifiers[size];
-                        }
-                        // Bottom-right corner: a 96 x 96 picture with a 24 x 24 badge places it at
-                        // 72, 72.
-                        var insertFix = new Point(size.Width - badge.Width, size.Height - badge.Height);
-                        using (Graphics badger = Graphics.FromImage(bmp))
-                        {
-                            badger.DrawImageUnscaled(badge, insertFix);
-                            badger.Flush();
+                            // Bottom-right corner: a 96 x 96 picture with a 24 x 24 badge places it
+                            // at 72, 72.
+                            var insertFix = new Point(size.Width - badge.Width, size.Height - badge.Height);
+                            using (Graphics badger = Graphics.FromImage(bmp))
+                            {
+                                badger.DrawImageUnscaled(badge, insertFix);
+                                badger.Flush();
+                            }
                         }
                     }
                     #endregion
