@@ -78,7 +78,7 @@ namespace Melmeto.DirectoryServices
         }
         public static string ObjectWithMailAddress(string mailAddress)
         {
-            return String.Format("(proxyaddress=smtp:{0})", LocalDirectoryEntrySet.EscapeForLDAPQuery(mailAddress, true));
+            return String.Format("(proxyAddresses=smtp:{0})", LocalDirectoryEntrySet.EscapeForLDAPQuery(mailAddress, true));
         }
         /// <summary>
         /// The argument is a bracketed filter, as the other queries here give.

@@ -151,5 +151,12 @@ namespace Melmeto.Tests.DirectoryServices
 			Assert.Equal("(!(cn=SystemMailbox*))", StandardQueries.NOT(StandardQueries.SystemMailbox));
 			Assert.Equal(string.Empty, LocalDirectoryEntrySet.ValidateFilter(StandardQueries.MailEnabled));
 		}
+
+		[Fact]
+		public void MailAddressQueryFindsTheAddressOwner()
+		{
+			var owner = LocalDirectoryEntrySet.Create(StandardQueries.ObjectWithMailAddress("alice@melmeto.local"), null, null);
+			Assert.Equal(DirectoryFixture.Alice, owner.Cast<LocalDirectoryEntry>().Single().DistinguishedName);
+		}
 	}
 }
