@@ -107,6 +107,22 @@ namespace Melmeto.Tests.AutoResponder
 			} );
 		}
 
+		[Fact]
+		public void RecipientPage_LoadingRepliesToAStoredAddress_KeepsTheAddress()
+		{
+			MelmetoConfiguration configuration = MelmetoConfiguration.Create( MelmetoDeclaration.Create() );
+			Policy policy = configuration.FindCapability( AutoResponderAgentTests.AutoResponderCapabilityId ).Settings.CreatePolicy( "Replies" );
+			AutoReplyRecipientOptions recipients = ( (AutoResponderCapabilityConfiguration)policy.Configuration ).AutoReplyOptions.RecipientOption;
+			recipients.SendToOriginalSender = false;
+			recipients.AdditionalTo = "partner@example.org";
+			using( var page = new Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard.AutomaticReplyRecipientPage { Owner = policy } )
+			{
+				page.EnsureLoaded( UpdateHint.Load );
+				Assert.Equal( "partner@example.org", recipients.AdditionalTo );
+				Assert.Equal( "partner@example.org", page.Controls.Find( "txtRecipientAddress", true ).Single().Text );
+			}
+		}
+
 		/// <summary>Ticks the option of a text box shown on the wizard's page and types the text in the box.</summary>
 		private static void Type( Form form, string option, string box, string text )
 		{

@@ -4,7 +4,7 @@
  * acts only on the box that became checked, setting SendToOriginalSender and either clearing
  * AdditionalTo or copying the editor text into it. The editor's own change handler keeps
  * AdditionalTo in step while typing. UpdateUI enables the editor only while "This email address"
- * is checked. UIFromConfiguration restores the choice first and then the stored address.
+ * is checked. UIFromConfiguration restores the stored address first and then the choice.
  */
 using System;
 using System.ComponentModel;
@@ -144,9 +144,10 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 		{
 			base.UIFromConfiguration(hint);
 
-			// Checking a box here can run SenderOption_CheckedChanged, which rewrites
-			// SendToOriginalSender and AdditionalTo from the current controls before the editor
-			// text is loaded below.
+			// The stored address is loaded first, as checking a box below can run
+			// SenderOption_CheckedChanged, which copies the editor text into AdditionalTo.
+			txtRecipientAddress.Text = TypedPanelOwner.AdditionalTo;
+
 			if (TypedPanelOwner.SendToOriginalSender == true)
 			{
 				cbOriginalSender.Checked = true;
@@ -155,9 +156,6 @@ namespace Melmeto.Capabilities.MailRules.AutoResponders.UI.Wizard
 			{
 				cbThisAddress.Checked = true;
 			}
-
-			// Loads AdditionalTo as it stands after any handler run caused by the checkbox above.
-			txtRecipientAddress.Text = TypedPanelOwner.AdditionalTo;
 		}
 
 		#endregion
