@@ -117,6 +117,47 @@ namespace Melmeto.Tests.ShippedConsole
 				} );
 		}
 
+		/// <summary>Detect on the Sent Items Update node's manual settings, for a user the directory does not hold: the error is shown.</summary>
+		[Fact]
+		public void SentItemsUpdateDetect_ForAUserTheDirectoryLacks_ShowsTheError()
+		{
+			string user = Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser;
+			Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser = "nobody";
+			string shown = null;
+			// The user closes the message box.
+			Timer close = new Timer { Interval = 200 };
+			close.Tick += delegate
+			{
+				foreach( Form open in Application.OpenForms.Cast<Form>().Where( f => f.GetType().Name == "MessageBoxForm" ).ToList() )
+				{
+					shown = open.Text;
+					open.DialogResult = DialogResult.OK;
+				}
+			};
+			try
+			{
+				using( new Melmeto.Tests.PolicyEngine.ProductDeclaration( "" ) )
+					RunConsole( new ConsoleHost( MelmetoConfiguration.Create( MelmetoDeclaration.Create() ) ), window =>
+					{
+						window.ActiveConsole.Select( window.SnapIn.FindNode( window.SnapIn.Root.Owner.Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+							.Single( f => f.Configuration is Melmeto.Connectors.MailRules.Features.StoreUpdate.Configuration ) ) );
+						Control panel = ((Melmeto.Console.Elements.ViewControl)((Melmeto.ManagementConsole.FormView)window.ActiveConsole.CurrentView).Control).Panels
+							.Single( p => p is Melmeto.Connectors.MailRules.Features.StoreUpdate.UI.StoreUpdateSettingsPanel );
+						// Detect shows with the manual connectivity settings.
+						((CheckBox)panel.Controls.Find( "manualExchangeConnectivityEditor", true ).Single()).Checked = true;
+						Application.DoEvents();
+						close.Start();
+						((Button)panel.Controls.Find( "detectButton", true ).Single()).PerformClick();
+					} );
+			}
+			finally
+			{
+				close.Stop();
+				Melmeto.DirectoryServices.DirectoryServerSettings.CurrentUser = user;
+			}
+			Assert.NotNull( shown );
+		}
+
 		/// <summary>The console's host, keeping the messages it is asked to show instead of showing them.</summary>
 		private sealed class MessageHost : ConsoleHost, Melmeto.Console.Host.Interfaces.IConsole
 		{

@@ -1114,7 +1114,7 @@ namespace Melmeto.Connectors.MailRules.Features.StoreUpdate.UI
             catch (Exception ex)
             {
                 MessageBox.Show(
-                    "There was a problem determining currently logged on user (" + DirectoryServices.LocalDirectoryEntry.Me().Logon + ") email address. Please note that currently logged on user need an Exchange mailbox for this feature to work." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
+                    "There was a problem determining currently logged on user (" + DirectoryServices.DirectoryServerSettings.CurrentUser + ") email address. Please note that currently logged on user need an Exchange mailbox for this feature to work." + Environment.NewLine + "The error returned was:" + Environment.NewLine + ex.Message + ".",
                     Application.ProductName,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
