@@ -177,6 +177,19 @@ namespace Melmeto.Tests.MailRules
 			}, written => Assert.Equal("Figures for the", Output(written, "alice").Subject));
 		}
 
+		/// <summary>Test Policy's message copied (as a split or the original shown copies it), the copy disposed: the message's attachment still reads.</summary>
+		[Fact]
+		public void TestPolicyMessageKeepsItsAttachmentWhenItsCopyIsDisposed()
+		{
+			var message = new Melmeto.Connectors.MailRules.Features.TestPolicy.Message();
+			message.Attachments.Add(message.CreateAttachment("figures.txt", "text/plain", new Melmeto.Messaging.ContentStream(new MemoryStream(new byte[] { 1, 2, 3 }))));
+			message.Clone().Dispose();
+
+			var content = new MemoryStream();
+			message.Attachments[0].ContentReadStream.GetReadOnly().CopyTo(content);
+			Assert.Equal(new byte[] { 1, 2, 3 }, content.ToArray());
+		}
+
 		[Fact]
 		public void SentItemsCopyListsAsBlindCopyOnlyTheRecipientsOutsideToAndCc()
 		{

@@ -86,8 +86,16 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy
 				// we need a deep copy here
 				newMessage.m_Attachments = AttachmentList.Create(newMessage);
 				// The list is created for newMessage, so it belongs to the clone and not to the
-				// source.
-				newMessage.m_Attachments.AddRange(m_Attachments);
+				// source. Each attachment is copied, so disposing one message leaves the other's
+				// attachments open.
+				foreach (IAttachment attachment in m_Attachments)
+				{
+					IAttachment copy = newMessage.m_Attachments.Add(CreateAttachment(attachment.Filename, attachment.ContentType));
+					attachment.ContentReadStream.GetReadOnly().CopyTo(copy.ContentWriteStream);
+					copy.ContentID = attachment.ContentID;
+					copy.ContentTransferEncoding = attachment.ContentTransferEncoding;
+					copy.EmbeddedMessage = attachment.EmbeddedMessage;
+				}
 			}
 
 			// rebuild all MailUserLists (a MailUserList has a backref to the parent Message object).
