@@ -37,7 +37,8 @@ namespace Melmeto.Connectors.MailRules.Conditions
         }
 
         /// <summary>
-        /// Anchors a word boundary at the start only, so "cat" still matches inside "catalog".
+        /// Anchors a word boundary at the start, and at the end when the candidate ends in a letter
+        /// or digit, so "cat" does not match inside "catalog".
         /// </summary>
         private static string ConvertCandidateToRegExPattern(string candidate, bool ignoreCase)
         {
@@ -65,6 +66,9 @@ namespace Melmeto.Connectors.MailRules.Conditions
                     builder.AppendFormat(@"\u{0:X4}", (int)c);
                 }
             }
+
+            if (candidate.Length > 0 && char.IsLetterOrDigit(candidate[candidate.Length - 1]))
+                builder.Append(@"\b");
 
             return builder.ToString();
         }

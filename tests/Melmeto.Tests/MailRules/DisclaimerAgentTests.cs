@@ -177,6 +177,19 @@ namespace Melmeto.Tests.MailRules
 			}, written => Assert.Equal("Figures for the", Output(written, "alice").Subject));
 		}
 
+		/// <summary>The same subject condition, its phrase found only as the start of a longer word: not met, the subject stays.</summary>
+		[Fact]
+		public void SubjectConditionIsNotMetByThePhraseAsTheStartOfALongerWord()
+		{
+			RunAgent("subject", input =>
+			{
+				var message = new MimeKit.MimeMessage { Subject = "Figures for the new yearly review", Body = new MimeKit.TextPart("html") { Text = "<html><body><p>Figures attached.</p></body></html>" } };
+				message.From.Add(Alice);
+				message.To.Add(Bob);
+				message.WriteTo(Path.Combine(input, "alice.eml"));
+			}, written => Assert.Equal("Figures for the new yearly review", Output(written, "alice").Subject));
+		}
+
 		/// <summary>Test Policy's message copied (as a split or the original shown copies it), the copy disposed: the message's attachment still reads.</summary>
 		[Fact]
 		public void TestPolicyMessageKeepsItsAttachmentWhenItsCopyIsDisposed()
