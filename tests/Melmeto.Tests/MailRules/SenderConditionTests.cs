@@ -34,6 +34,19 @@ namespace Melmeto.Tests.MailRules
 			Assert.False( Matched( connector, "postmaster@melmeto.test", DisclaimerAgentTests.Bob.Address ) );
 		}
 
+		/// <summary>A Sender container condition with no container picked is invalid, as its groups condition is; with one it is valid.</summary>
+		[Fact]
+		public void SenderContainerCondition_WithNoContainer_IsInvalid()
+		{
+			var container = new Melmeto.Connectors.MailRules.Conditions.Sender.Container.Configuration();
+			PPEProperty containers = container.Properties[Melmeto.Connectors.MailRules.Conditions.People.Container.Configuration.PropertyNames.Containers];
+			Assert.Equal( Validity.Invalid, containers.Validate().Validity );
+
+			DirectoryServerSettings.Server = "127.0.0.1:3890";
+			container.Containers.Add( LocalDirectoryEntry.Create( "OU=Sales,DC=melmeto,DC=test", LocalDirectoryEntryPresentation.RequiredProperties ) );
+			Assert.Equal( Validity.Valid, containers.Validate().Validity );
+		}
+
 		/// <summary>
 		/// The mail rules connector of a new configuration with one auto responder policy, whose Sender condition holds a
 		/// groups condition listing these directory groups.

@@ -113,7 +113,7 @@ namespace Melmeto.Connectors.MailRules.Conditions.People.Container
 		{
 			if (Containers.IsEmptySet)
 			{
-				return property.CreateValidationResult(Validity.Valid);
+				return property.CreateValidationResult(Validity.Invalid);
 			}
 			return property.CreateValidationResult(Validity.Valid);
 		}
