@@ -121,6 +121,19 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void BodiesSplitAtASeparatorTagWhoseAttributeHoldsParentheses()
+		{
+			var splitter = new DOMSplitter();
+			splitter.AddString("\u00a7<hr style=\"color:rgb(0,0,0)\">\u00a7");
+			splitter.Compile();
+			IMelmetoDOM before, after;
+
+			var html = new HtmlDocument("<html><body><p>Reply text</p><hr style=\"color:rgb(0,0,0)\"><p>Old text</p></body></html>");
+			Assert.True(html.Split(splitter, out before, out after, false));
+			Assert.Equal("<html><body><p>Reply text</p></body></html>", before.Markup);
+		}
+
+		[Fact]
 		public void EmptyElementsTakeNoContentAndOpenTagsAreClosed()
 		{
 			var html = new HtmlDocument("<p>a<br>b<img src=x.png>c</p><b>open");

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Text.RegularExpressions;
 using Melmeto.Data.Converters;
 
 namespace Melmeto.Data.DOM.Html
@@ -336,8 +337,8 @@ namespace Melmeto.Data.DOM.Html
     }
 
     /// <summary>
-    /// Name and value are inserted without escaping and matched case-insensitively, with optional
-    /// quotes around the value.
+    /// Name and value are escaped, so they match literally, and matched case-insensitively, with
+    /// optional quotes around the value.
     /// </summary>
     public string RegexExpression
     {
@@ -345,7 +346,7 @@ namespace Melmeto.Data.DOM.Html
       {
 	StringBuilder sb = new StringBuilder();
 	sb.Append("(?i:");
-	sb.Append(Name);
+	sb.Append(Regex.Escape(Name));
 	sb.Append(")");
 	if ( HasValue)
 	{
@@ -354,7 +355,7 @@ namespace Melmeto.Data.DOM.Html
 	  sb.Append(@"\s*");
 	  sb.Append(@"['""]?");
 	  sb.Append("(?i:");
-	  sb.Append(Value);
+	  sb.Append(Regex.Escape(Value));
 	  sb.Append(")");
 	  sb.Append(@"['""]?");
 	}
