@@ -561,7 +561,7 @@ namespace Melmeto.Data.Converters
       {
         //Write everything into Body tag
         sw = new StreamWriter(contentBodyTag, Encoding);
-        MergeBodyAndHandleImages(sw, other.BODY);
+        MergeBodyAndHandleImages(sw, other.BODY ?? other);
         sw.Flush();
       }
     }

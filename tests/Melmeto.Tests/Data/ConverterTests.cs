@@ -77,6 +77,20 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void HtmlWriterMergesADocumentWithoutABodyIntoTheOpenBody()
+		{
+			var output = new MemoryStream();
+			var writer = new NewHtmlTextWriter(output, Encoding.UTF8);
+			writer.BaseWriter.Write("<html><body><p>Hello</p>");
+			writer.Write(new HtmlDocument("<html><p>Disclaimer</p><html>more</html></html>"));
+			writer.BaseWriter.Write("</body></html>");
+			writer.DocumentComplete = true;
+			writer.Flush();
+
+			Assert.Equal("<html><body><p>Hello</p><html><p>Disclaimer</p><html>more</html></html></body></html>", Encoding.UTF8.GetString(output.ToArray()));
+		}
+
+		[Fact]
 		public void PlainTextBecomesHtmlWithItsFontTagsClosed()
 		{
 			var output = new MemoryStream();
