@@ -91,6 +91,15 @@ namespace Melmeto.Tests.Data
 		}
 
 		[Fact]
+		public void RtfMergedIntoAnotherTakesItsDefaultFontByNumber()
+		{
+			var host = new RtfDocument(@"{\rtf1\ansi\deff0{\fonttbl{\f0\froman Times New Roman;}{\f5\fswiss Arial;}}\f0 Hello\par}");
+			host.Merge(new RtfDocument(@"{\rtf1\ansi\deff0{\fonttbl{\f0\fswiss Arial;}}Disclaimer\par}"), -1);
+
+			Assert.Contains(@"{\pard\plain\f5{Disclaimer\par}}", host.RtfText);
+		}
+
+		[Fact]
 		public void PlainTextBecomesHtmlWithItsFontTagsClosed()
 		{
 			var output = new MemoryStream();

@@ -913,21 +913,22 @@ namespace Melmeto.Data.DOM.Rtf
                 RootGroup.ReplaceFont(~ourIdx, hisIdx);
             }
 
-            // Can't add fonts to the font table wihout going through the whole merge again
-            // for the fonts just added
-            FontTable.InitFontCollection();
-
             // We should now have a list of fonts which includes the second set, so we can remap the default font to his set
             DefaultFont defFont = RootGroup.FindWord(typeof(DefaultFont)) as DefaultFont;
             if (defFont != null)
             {
-                // The default font number is only remapped when it is a valid index into this
-                // table's font list.
-                if (FontTable.Fonts.Count > defFont.Parms.Value)
+                // The default font number is only remapped when a font of this table has it; it
+                // becomes the number of the same font in his table.
+                RtfFont ourDefault = FontTable.Fonts.Find(font => font.Number == defFont.Parms);
+                if (ourDefault != null)
                 {
-                    defFont.Parms = other.FontTable.IndexFromFont(FontTable.Fonts[defFont.Parms.Value]);
+                    defFont.Parms = other.FontTable.Fonts[other.FontTable.IndexFromFont(ourDefault)].Number;
                 }
             }
+
+            // Can't add fonts to the font table wihout going through the whole merge again
+            // for the fonts just added
+            FontTable.InitFontCollection();
             RootGroup.RtfPosReset();
             RootGroup.TextPosReset();
         }
