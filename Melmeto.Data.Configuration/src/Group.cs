@@ -73,16 +73,20 @@ namespace Melmeto.Data.Configuration
         }
 
         [PublicAPI]
-        public static bool Validate(Destination destination, List<string> errors)
+        public static bool Validate(Group group, List<string> errors)
         {
             var initialErrorCount = errors.Count;
-            if (destination.Columns == null)
+            if (string.IsNullOrEmpty(group.Name))
             {
-                errors.Add("Invalid Columns in Configuration.Destination");
+                errors.Add("Invalid Name in Configuration.Group");
             }
-            else
+            if (group.Conditions == null || group.Conditions.Count == 0)
             {
-                DestinationColumns.Validate(destination.Columns, errors);
+                errors.Add("Invalid Conditions in Configuration.Group");
+            }
+            else if (group.Conditions.Count > 1 && group.Conjunction == ConjunctionEnum.None)
+            {
+                errors.Add("Invalid Conjunction in Configuration.Group");
             }
             return errors.Count == initialErrorCount;
         }

@@ -62,6 +62,17 @@ namespace Melmeto.Tests.PolicyEngine
 			Assert.Equal( connection, loaded.Sources[0].ConnectionString );
 			Assert.Equal( "hr.department", Assert.Single( loaded.ConditionFieldMapping ).Source );
 		}
+
+		[Fact]
+		public void GroupIsValidatedByItsNameConditionsAndConjunction()
+		{
+			Conditions conditions = new Conditions { new Condition { Source = "hr.department", Operator = "=", Value = "Sales" }, new Condition { Source = "hr.office", Operator = "=", Value = "London" } };
+			List<string> errors = new List<string>();
+
+			Assert.True( Group.Validate( new Group { Name = "London sales", Conditions = conditions, Conjunction = ConjunctionEnum.And }, errors ) );
+			Assert.False( Group.Validate( new Group { Conditions = conditions }, errors ) );
+			Assert.Equal( new[] { "Invalid Name in Configuration.Group", "Invalid Conjunction in Configuration.Group" }, errors );
+		}
 	
 		[Fact]
 		public void CacheReaderFactoryLoadsTheLocalReaderFromTheInstallFolder()
