@@ -63,6 +63,7 @@ namespace Melmeto.Data.Templates
                 }
                 catch (UnauthorizedAccessException)
                 {
+                    triesLeft--;
                     if (triesLeft == 0)
                     {
                         // No tries left. Rethrow exception. 
@@ -70,7 +71,6 @@ namespace Melmeto.Data.Templates
                     }
                     // Waits briefly before the next try, because the file may still be held while
                     // its previous owner closes it.
-                    triesLeft--;
                     Thread.Sleep(100);
                     continue;
                 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Melmeto.Data.Converters;
@@ -66,6 +67,23 @@ namespace Melmeto.Tests.Templates
 			Assert.Contains("mailto:alice.green@melmeto.test", Render(imprint, new HtmlTextWriter(new StringWriter())));
 			Assert.Contains("alice.green@melmeto.test", Render(imprint, new RtfTextWriter(new StringWriter())));
 			Assert.Contains("alice.green@melmeto.test", Render(imprint, new PlainTextWriter(new StringWriter())));
+		}
+
+		/// <summary>A lock file that access is denied to on every try (here a folder of that name) fails the lock, not taken as held.</summary>
+		[Fact]
+		public void LockFileDeniedOnEveryTryFailsTheLock()
+		{
+			string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+			try
+			{
+				Directory.CreateDirectory(Path.Combine(folder, "signature.lock"));
+				using (var locker = new FileLocker(Path.Combine(folder, "signature.htm")))
+					Assert.Throws<UnauthorizedAccessException>(() => locker.CreateLockFile());
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }
