@@ -77,6 +77,7 @@ namespace Melmeto.Data.Templates.Components
             base.CopyFrom(other);
             this.SingleLine = other.SingleLine;
             this.SinglelineFieldSeparator = other.SinglelineFieldSeparator;
+            this.SeparatorStyle = other.SeparatorStyle?.Clone() as FragmentStyle;
             this.Format = other.Format;
             this.IncludeCity = other.IncludeCity;
             this.IncludeCompany = other.IncludeCompany;

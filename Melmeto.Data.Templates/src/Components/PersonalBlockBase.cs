@@ -108,6 +108,7 @@ namespace Melmeto.Data.Templates.Components
 
             SingleLine = other.SingleLine;
             SinglelineFieldSeparator = other.SinglelineFieldSeparator;
+            SeparatorStyle = other.SeparatorStyle?.Clone() as FragmentStyle;
 
             ShowName = other.ShowName;
             ShowJobTitle = other.ShowJobTitle;

@@ -137,6 +137,23 @@ namespace Melmeto.Tests.Templates
 			Assert.Equal(TabulatorContactBlock.TabulatorContactBlockLayout.SingleLine, block.Layout);
 		}
 
+		/// <summary>A single-line personal or address block copied into another keeps the style of its separators.</summary>
+		[Fact]
+		public void CopiedSingleLineBlocksKeepTheirSeparatorStyle()
+		{
+			var personal = new Melmeto.Data.Templates.Components.PersonalBlock { SingleLine = true };
+			personal.SeparatorStyle.Bold = true;
+			var personalCopy = new Melmeto.Data.Templates.Components.PersonalBlock(personal);
+			personalCopy.CopyFrom(personal);
+			var address = new Melmeto.Data.Templates.Components.NewAddressBlock { SingleLine = true };
+			address.SeparatorStyle.Bold = true;
+			var addressCopy = new Melmeto.Data.Templates.Components.NewAddressBlock(address);
+			addressCopy.CopyFrom(address);
+
+			Assert.True(personalCopy.SeparatorStyle.Bold);
+			Assert.True(addressCopy.SeparatorStyle.Bold);
+		}
+
 		/// <summary>The signature palette's contact block binds its rows to the Signature imprint's properties by type.</summary>
 		[Fact]
 		public void SignatureContactBlockShowsTheSendersNumbersAndAddress()
