@@ -79,5 +79,22 @@ namespace Melmeto.Tests.UI
 				Assert.Equal(1, diagram.DetailsShown);
 			}
 		}
+
+		/// <summary>The Test Policy diagram's arrow joins the anchors of shapes narrower than their cells, which sit centred in them.</summary>
+		[Fact]
+		public void TestPolicyConnector_RunsBetweenTheAnchorsOfCentredShapes()
+		{
+			using (var diagram = new TwoStepDiagram())
+			{
+				diagram.PerformDiagramLayout();
+				var arrow = new Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram.FlowConnector(diagram, ConnectorOrientation.Horizontal, diagram.Rows[0][0], diagram.Rows[0][1], true);
+				arrow.PerformLayout();
+
+				// The 2 x 2 shapes sit at (2, 2) and (10, 2): the first's right anchor is (4, 3), the second's left anchor (10, 3).
+				PointF[] line = arrow.LinePath.PathPoints;
+				Assert.Equal(new PointF(4 * 16, 3 * 16), line[0]);
+				Assert.Equal(new PointF(10 * 16, 3 * 16), line[line.Length - 1]);
+			}
+		}
 	}
 }

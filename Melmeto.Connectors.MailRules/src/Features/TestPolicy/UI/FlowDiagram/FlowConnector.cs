@@ -72,18 +72,19 @@ namespace Melmeto.Connectors.MailRules.Features.TestPolicy.UI.FlowDiagram
 
             PointF startPoint;
             // With no shape, the line starts at the cell's left edge at mid-height. With a shape,
-            // x is the right anchor's x, and y is the cell centre minus half the shape height plus
-            // the left anchor's y, so cell Y 10, height 4, shape height 2 and anchor y 1 give 12.
+            // x is the cell centre minus half the shape width plus the right anchor's x, and y is
+            // the cell centre minus half the shape height plus the left anchor's y, so cell Y 10,
+            // height 4, shape height 2 and anchor y 1 give 12.
             if (Start.Shape == null)
                 startPoint = new PointF(Start.Bounds.X, Start.Bounds.Y + Start.Bounds.Height / 2);
             else
-                startPoint = new PointF(Start.Bounds.X + Start.Shape.RightAnchor.Location.X, Start.Bounds.Y + Start.Bounds.Height / 2 - Start.Shape.Size.Height / 2 + Start.Shape.LeftAnchor.Location.Y);
+                startPoint = new PointF(Start.Bounds.X + Start.Bounds.Width / 2 - Start.Shape.Size.Width / 2 + Start.Shape.RightAnchor.Location.X, Start.Bounds.Y + Start.Bounds.Height / 2 - Start.Shape.Size.Height / 2 + Start.Shape.LeftAnchor.Location.Y);
 
             PointF finishPoint;
             if (Finish.Shape == null)
                 finishPoint = new PointF(Finish.Bounds.X, Finish.Bounds.Y + Finish.Bounds.Height / 2);
             else
-                finishPoint = new PointF(Finish.Bounds.X + Finish.Shape.LeftAnchor.Location.X, Finish.Bounds.Y + Finish.Bounds.Height / 2 - Finish.Shape.Size.Height / 2 + Finish.Shape.LeftAnchor.Location.Y);
+                finishPoint = new PointF(Finish.Bounds.X + Finish.Bounds.Width / 2 - Finish.Shape.Size.Width / 2 + Finish.Shape.LeftAnchor.Location.X, Finish.Bounds.Y + Finish.Bounds.Height / 2 - Finish.Shape.Size.Height / 2 + Finish.Shape.LeftAnchor.Location.Y);
 
             LinePath.ClearMarkers();
 
