@@ -63,16 +63,15 @@ namespace Melmeto.Common.UI.Diagram
             // (rowIndex - 1), so a shape between the ends requires a row above the start row.
             int rowIndex = Site.Rows.IndexOf(Start.Row);
             // Without a shape, the line starts at the left middle of the start cell. With a shape,
-            // x is the cell's left edge plus the right anchor's x, and y centres the shape
-            // vertically in the cell and adds the anchor's y.
+            // x and y centre the shape in the cell and add the anchor's x and y.
             var startPoint = Start.Shape == null ?
                 new PointF(Start.Bounds.X, Start.Bounds.Y + Start.Bounds.Height/2) : // No shape in the cell
-                new PointF(Start.Bounds.X + Start.Shape.RightAnchor.Location.X,
+                new PointF(Start.Bounds.X + Start.Bounds.Width/2 - Start.Shape.Size.Width/2 + Start.Shape.RightAnchor.Location.X,
                            Start.Bounds.Y + Start.Bounds.Height/2 - Start.Shape.Size.Height/2 + Start.Shape.RightAnchor.Location.Y);
 
             var finishPoint = Finish.Shape == null ?
                 new PointF(Finish.Bounds.X, Finish.Bounds.Y + Finish.Bounds.Height/2) : // No shape in the cell
-                new PointF(Finish.Bounds.X + Finish.Shape.LeftAnchor.Location.X,
+                new PointF(Finish.Bounds.X + Finish.Bounds.Width/2 - Finish.Shape.Size.Width/2 + Finish.Shape.LeftAnchor.Location.X,
                            Finish.Bounds.Y + Finish.Bounds.Height/2 - Finish.Shape.Size.Height/2 + Finish.Shape.LeftAnchor.Location.Y);
             // Baseline y that every straight run returns to. Example: cell Y=10, Height=4, shape
             // height 2, anchor y=1 gives y = 10 + 2 - 1 + 1 = 12.

@@ -80,9 +80,9 @@ namespace Melmeto.Tests.UI
 			}
 		}
 
-		/// <summary>The Test Policy diagram's arrow joins the anchors of shapes narrower than their cells, which sit centred in them.</summary>
+		/// <summary>The diagram's arrow, and the Test Policy diagram's, join the anchors of shapes narrower than their cells, which sit centred in them.</summary>
 		[Fact]
-		public void TestPolicyConnector_RunsBetweenTheAnchorsOfCentredShapes()
+		public void Connectors_RunBetweenTheAnchorsOfCentredShapes()
 		{
 			using (var diagram = new TwoStepDiagram())
 			{
@@ -91,9 +91,11 @@ namespace Melmeto.Tests.UI
 				arrow.PerformLayout();
 
 				// The 2 x 2 shapes sit at (2, 2) and (10, 2): the first's right anchor is (4, 3), the second's left anchor (10, 3).
-				PointF[] line = arrow.LinePath.PathPoints;
-				Assert.Equal(new PointF(4 * 16, 3 * 16), line[0]);
-				Assert.Equal(new PointF(10 * 16, 3 * 16), line[line.Length - 1]);
+				foreach (PointF[] line in new[] { arrow.LinePath.PathPoints, diagram.Connectors[0].LinePath.PathPoints })
+				{
+					Assert.Equal(new PointF(4 * 16, 3 * 16), line[0]);
+					Assert.Equal(new PointF(10 * 16, 3 * 16), line[line.Length - 1]);
+				}
 			}
 		}
 	}
