@@ -195,13 +195,13 @@ namespace Melmeto.PolicyProcessingEngine
                 {
                     try
                     {
-                        // Errors are logged and not rethrown, so Save returns normally even when
-                        // some items failed.
+                        // A failure is logged as an error of the operation and not rethrown, so
+                        // the other items are still saved.
                         serializer.PSSave(rs, modifiedOnly, false, operation);
                     }
                     catch (Exception x)
                     {
-                        operation.Info(string.Format("{0}{1}{2}", x.Message, Environment.NewLine, x.ToString()));
+                        operation.Error(x.Message, x.ToString());
                     }
                 }
             }

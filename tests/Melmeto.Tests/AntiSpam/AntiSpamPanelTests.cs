@@ -162,6 +162,43 @@ namespace Melmeto.Tests.AntiSpam
 			Assert.Equal( new[] { "10.0.0.2", "127.0.0.1" }, allowList.List.Cast<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPRecord>().Select( r => r.IPRange ).OrderBy( r => r ) );
 		}
 
+		[Fact]
+		public void AnAllowedIPExchangeRefusesMakesTheExchangeSaveAnError()
+		{
+			MelmetoConfiguration configuration = SavedNewConfiguration();
+			var allowList = configuration.Connectors.Cast<Connector>().Single().Features.Cast<Melmeto.PolicyProcessingEngine.Feature.Feature>()
+				.Select( f => f.Configuration ).OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Configuration>().Single()
+				.AllProviders.OfType<Capabilities.MailRules.AntiSpam.Features.Classification.Exchange.IPLists.IPAllowListFilter>().Single().List;
+			// Exchange's allow list holds the address already, so its Add-IPAllowListEntry fails.
+			string folder = Path.Combine( Path.GetTempPath(), "MelmetoIPLists" + Guid.NewGuid().ToString( "N" ) );
+			Directory.CreateDirectory( folder );
+			File.WriteAllText( Path.Combine( folder, "IPAllowList.txt" ), "1\t127.0.0.1\t\t" + Environment.NewLine );
+			const string ExchangeKey = @"Software\Microsoft\ExchangeServer";
+			bool keyMade = Microsoft.Win32.Registry.LocalMachine.OpenSubKey( ExchangeKey ) == null;
+			if( keyMade )
+				Microsoft.Win32.Registry.LocalMachine.CreateSubKey( ExchangeKey + @"\v14" ).Close();
+			Environment.SetEnvironmentVariable( "EXCHANGE_IPLIST_DIRECTORY", folder );
+			try
+			{
+				PowershellHelper.Monitor( configuration );
+				var record = allowList.CreateIPAddressRecord();
+				record.IPRange = "127.0.0.1";
+				allowList.Add( record );
+				var operation = new Melmeto.Diagnostics.Operation( "Saving Exchange settings" );
+
+				PowershellHelper.Save( configuration, true, operation );
+
+				Assert.Equal( Melmeto.Diagnostics.Operation.State.Error, operation.CurrentState );
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable( "EXCHANGE_IPLIST_DIRECTORY", null );
+				if( keyMade )
+					Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree( ExchangeKey, false );
+				Directory.Delete( folder, true );
+			}
+		}
+
 		/// <summary>
 		/// As the console gets it from the configuration service: a new installation's configuration, saved and loaded.
 		/// </summary>
