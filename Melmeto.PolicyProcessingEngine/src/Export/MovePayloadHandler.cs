@@ -268,7 +268,7 @@ namespace Melmeto.PolicyProcessingEngine.Export
         /// <returns></returns>
         public virtual IPayloadHandler Create()
         {
-            return new PayloadHandler();
+            return new MovePayloadHandler();
         }
     }
 }

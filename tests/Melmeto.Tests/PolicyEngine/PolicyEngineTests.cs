@@ -175,6 +175,22 @@ namespace Melmeto.Tests.PolicyEngine
 		}
 
 		[Fact]
+		public void MoveHandlerFromItsFactoryCopiesPayloadFilesToTheNewLocation()
+		{
+			string source = Path.Combine( m_folder, "logo.png" );
+			File.WriteAllText( source, "payload" );
+			string target = Path.Combine( m_folder, "moved" );
+			Directory.CreateDirectory( target );
+
+			MovePayloadHandler mover = (MovePayloadHandler)MovePayloadHandlerFactory.Default.Create();
+			mover.NewLocation = target;
+			mover.AddFile( source );
+			mover.PerformMove();
+
+			Assert.Equal( "payload", File.ReadAllText( Path.Combine( target, "logo.png" ) ) );
+		}
+
+		[Fact]
 		public void CollectionFindsItemsSetAllAtOnceAndHoldsEachIdOnce()
 		{
 			PolicyGeneralInfo first = new PolicyGeneralInfo();
