@@ -572,10 +572,10 @@ namespace Melmeto.PolicyProcessingEngine
                     setValue = false;
                 else
                 {
-                    // Only list values are copied here; every other value is shared by reference.
-                    // Type.IsByRef is true only for ref parameter types, so the clone and
-                    // serializer branch runs only for such a Type.
-                    if (!Type.IsByRef)
+                    // A list is copied into a new list of the same elements, and any other
+                    // cloneable value is cloned, so later edits of the value do not reach the
+                    // copy; a value that is neither is shared by reference.
+                    if (Value is IList || !(Value is ICloneable))
                     {
                         var list = Value as IList;
                         if (list != null)

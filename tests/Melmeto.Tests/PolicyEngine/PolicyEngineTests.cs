@@ -191,6 +191,18 @@ namespace Melmeto.Tests.PolicyEngine
 		}
 
 		[Fact]
+		public void RevertRestoresAScheduleGridEditedInPlace()
+		{
+			WeeklySchedule schedule = new WeeklySchedule();
+			schedule.RecordRevertObject();
+			schedule.Grid.setApplicability( DayOfWeek.Monday, 9, WeeklySchedule.GranularityValue.SixtyMinutes, false );
+
+			schedule.Revert();
+
+			Assert.True( schedule.Grid.isApplicable( DayOfWeek.Monday, 9, WeeklySchedule.GranularityValue.SixtyMinutes ) );
+		}
+
+		[Fact]
 		public void CollectionFindsItemsSetAllAtOnceAndHoldsEachIdOnce()
 		{
 			PolicyGeneralInfo first = new PolicyGeneralInfo();
