@@ -432,6 +432,7 @@ namespace Melmeto.PolicyProcessingEngine
         private static void DoRepair(MelmetoConfiguration configuration)
         {
             configuration.DoRepair();
+            configuration.LastInstallUpdate = DateTime.UtcNow;
         }
 
         private static void DoUpgrade(MelmetoConfiguration configuration, MelmetoDeclaration declaration)
@@ -470,7 +471,7 @@ namespace Melmeto.PolicyProcessingEngine
             {
                 DoUpgrade(melmetoConfiguration, declaration);
             }
-            else if (melmetoConfiguration.LastInstallUpdate > declaration.InstallTime)
+            else if (declaration.InstallTime > melmetoConfiguration.LastInstallUpdate)
             {
                 DoRepair(melmetoConfiguration);
             }
