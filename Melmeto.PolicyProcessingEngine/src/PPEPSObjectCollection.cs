@@ -115,9 +115,8 @@ namespace Melmeto.PolicyProcessingEngine
                 {
                     if (newObject.PSProperties.ContainsKey(resultProperty.Name))
                     {
-                        // Enumerable properties are filled from the raw value cast to ICollection;
-                        // a null or non-collection value reaches InitializeFromCollection
-                        // unchanged.
+                        // Enumerable properties are filled from the raw value cast to ICollection,
+                        // which throws for a value that is not a collection.
                         if (newObject.PSProperties[resultProperty.Name].IsEnumerable)
                         {
                             newObject.PSProperties[resultProperty.Name].InitializeFromCollection((ICollection)resultProperty.Value);
