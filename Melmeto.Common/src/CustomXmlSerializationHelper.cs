@@ -88,7 +88,10 @@ namespace Melmeto.Common
         {
             // The element is named after property.Name, not the XmlElement name. On reading, a
             // simple property is matched by name, so a renamed simple property is only found again
-            // if both names agree without regard to case.
+            // if both names agree without regard to case. A null string writes no element, so
+            // reading leaves the property as it is.
+            if (value == null)
+                return;
             writer.WriteStartElement(property.Name);
             writer.WriteValue(value);
             writer.WriteEndElement();
@@ -276,8 +279,7 @@ namespace Melmeto.Common
                 // back.
                 if (propertyType.IsEnum)
                 {
-                    // A null value of any type other than an enum or Guid fails inside
-                    // WriteProperty or the serializer. Enums and Guids cannot be null.
+                    // Enums and Guids cannot be null.
                     propertyValue = propertyValue.ToString();
                     WriteProperty(writer, property, propertyValue);
                     continue;

@@ -70,6 +70,18 @@ namespace Melmeto.Tests.Common
 		}
 
 		[Fact]
+		public void SettingsWithNoNameSurviveARoundTrip()
+		{
+			var serializer = new XmlSerializer(typeof(Settings));
+			var text = new StringWriter();
+			serializer.Serialize(text, new Settings { Count = 2 });
+			var copy = (Settings)serializer.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Null(copy.Name);
+			Assert.Equal(2, copy.Count);
+		}
+
+		[Fact]
 		public void TwoPropertiesOfOneTypeKeepTheirOwnElements()
 		{
 			var original = new Leave
