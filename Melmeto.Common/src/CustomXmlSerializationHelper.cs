@@ -86,13 +86,11 @@ namespace Melmeto.Common
 
         private static void WriteProperty(XmlWriter writer, PropertyInfo property, object value)
         {
-            // The element is named after property.Name, not the XmlElement name. On reading, a
-            // simple property is matched by name, so a renamed simple property is only found again
-            // if both names agree without regard to case. A null string writes no element, so
-            // reading leaves the property as it is.
+            // The element takes the XmlElement name, the key a simple property is read back by. A
+            // null string writes no element, so reading leaves the property as it is.
             if (value == null)
                 return;
-            writer.WriteStartElement(property.Name);
+            writer.WriteStartElement(ResolveElementName(property));
             writer.WriteValue(value);
             writer.WriteEndElement();
         }

@@ -41,6 +41,16 @@ namespace Melmeto.Tests.Common
 			public void WriteXml(XmlWriter writer) { new CustomXmlSerializationHelper<Leave>().Serialize(writer, this); }
 		}
 
+		public class Contact : IXmlSerializable
+		{
+			[XmlElement("Mail")]
+			public string Address { get; set; }
+
+			public XmlSchema GetSchema() { return null; }
+			public void ReadXml(XmlReader reader) { new CustomXmlSerializationHelper<Contact>().Deserialize(reader, this); }
+			public void WriteXml(XmlWriter writer) { new CustomXmlSerializationHelper<Contact>().Serialize(writer, this); }
+		}
+
 		[Fact]
 		public void SettingsSurviveARoundTripThroughBothFactories()
 		{
@@ -79,6 +89,17 @@ namespace Melmeto.Tests.Common
 
 			Assert.Null(copy.Name);
 			Assert.Equal(2, copy.Count);
+		}
+
+		[Fact]
+		public void APropertyWithAnElementNameIsReadBack()
+		{
+			var serializer = new XmlSerializer(typeof(Contact));
+			var text = new StringWriter();
+			serializer.Serialize(text, new Contact { Address = "bob@example.com" });
+			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Equal("bob@example.com", copy.Address);
 		}
 
 		[Fact]
