@@ -141,7 +141,7 @@ namespace Melmeto.Common
 
         /// <summary>
         /// Uses the first XmlElement attribute when there are several, and the property name when
-        /// there are none.
+        /// there are none or the attribute gives no name.
         /// </summary>
         private static string ResolveElementName(PropertyInfo property)
         {
@@ -150,7 +150,7 @@ namespace Melmeto.Common
             if (property.IsDefined(xmlElementType, true))
             {
                 var attr = ((XmlElementAttribute[]) property.GetCustomAttributes(xmlElementType, true)).First();
-                elementName = attr.ElementName;
+                elementName = string.IsNullOrEmpty(attr.ElementName) ? property.Name : attr.ElementName;
             }
             else
                 elementName = property.Name;

@@ -45,6 +45,8 @@ namespace Melmeto.Tests.Common
 		{
 			[XmlElement("Mail")]
 			public string Address { get; set; }
+			[XmlElement(IsNullable = true)]
+			public string Phone { get; set; }
 
 			public XmlSchema GetSchema() { return null; }
 			public void ReadXml(XmlReader reader) { new CustomXmlSerializationHelper<Contact>().Deserialize(reader, this); }
@@ -100,6 +102,17 @@ namespace Melmeto.Tests.Common
 			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
 
 			Assert.Equal("bob@example.com", copy.Address);
+		}
+
+		[Fact]
+		public void APropertyWithAnElementAttributeButNoNameIsReadBack()
+		{
+			var serializer = new XmlSerializer(typeof(Contact));
+			var text = new StringWriter();
+			serializer.Serialize(text, new Contact { Phone = "555 0100" });
+			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Equal("555 0100", copy.Phone);
 		}
 
 		[Fact]
