@@ -55,6 +55,20 @@ namespace Melmeto.Tests.Common
 			Assert.Equal(validity, pattern.IsValid(null));
 		}
 
+		/// <summary>An interval of zero would divide by zero in the hit test, so validation refuses it.</summary>
+		[Fact]
+		public void AnIntervalOfZeroIsInvalid()
+		{
+			var algorithms = new AlgorithmicDate[]
+			{
+				Starting2024(new Weekly_EveryNWeeksOn { NWeeks = 0 }),
+				new Daily_EveryNDays(From2024, 0, TimeSpan.FromDays(1)),
+				new Monthly_Cardinal(From2024, 15, 0, TimeSpan.FromDays(1)),
+				Starting2024(new Monthly_Ordinal { NMonths = 0 }),
+			};
+			Assert.All(algorithms, algorithm => Assert.Equal(ValidityState.Invalid, new DatePattern { DateSchedule = algorithm }.IsValid(null)));
+		}
+
 		[Fact]
 		public void NothingAppliesBeforeTheRangeStarts()
 		{

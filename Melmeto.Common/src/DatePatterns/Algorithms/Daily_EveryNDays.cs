@@ -74,6 +74,16 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         {
             ValidityState result = base.IsValid(callbackValue);
 
+            // Zero days would divide by zero in HitTest.
+            if (NDays == 0)
+            {
+                FireValidityCheck(new ValidityCheckEventArgs(
+                     this, callbackValue, ValidityState.Invalid, "The number of days cannot be 0")
+                    );
+                if (ValidityState.Invalid > result)
+                    result = ValidityState.Invalid;
+            }
+
             // Large intervals are only warned about; the pattern stays usable.
             if (NDays > 31)
             {

@@ -78,8 +78,8 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         }
 
         /// <summary>
-        /// Raises a warning for each unusual setting and returns the most severe state. It never
-        /// produces anything worse than Warning.
+        /// Raises a warning for each unusual setting, and an error for an interval of zero, and
+        /// returns the most severe state.
         /// </summary>
         public override ValidityState IsValid(object callbackValue)
         {
@@ -105,6 +105,13 @@ namespace Melmeto.Common.DatePatterns.Algorithms
             {
                 FireValidityCheck(new ValidityCheckEventArgs(this, callbackValue, ValidityState.Warning, string.Format("The number of months ({0}) being skipped by this pattern is excessive for a monthly pattern. Consider using yearly to acheive the same result", NMonths)));
                 if (ValidityState.Warning > retVal) retVal = ValidityState.Warning;
+            }
+
+            // Zero months would divide by zero in HitTest.
+            if (NMonths == 0)
+            {
+                FireValidityCheck(new ValidityCheckEventArgs(this, callbackValue, ValidityState.Invalid, "The number of months cannot be 0"));
+                if (ValidityState.Invalid > retVal) retVal = ValidityState.Invalid;
             }
             return retVal;
         }

@@ -116,6 +116,16 @@ namespace Melmeto.Common.DatePatterns.Algorithms
             if (odomState > result)
                 result = odomState;
 
+            // Zero months would divide by zero in HitTest.
+            if (NMonths == 0)
+            {
+                FireValidityCheck(new ValidityCheckEventArgs(
+                     this, callbackValue, ValidityState.Invalid, "The number of months cannot be 0"
+                    ));
+                if (ValidityState.Invalid > result)
+                    result = ValidityState.Invalid;
+            }
+
             // Large intervals are only warned about; the pattern stays usable.
             if (NMonths > 12)
             {

@@ -112,6 +112,16 @@ namespace Melmeto.Common.DatePatterns.Algorithms
         {
             ValidityState result = base.IsValid(callbackValue);
 
+            // Zero weeks would divide by zero in HitTest.
+            if (NWeeks == 0)
+            {
+                FireValidityCheck(new ValidityCheckEventArgs(
+                     this, callbackValue, ValidityState.Invalid, "The number of weeks cannot be 0")
+                    );
+                if (ValidityState.Invalid > result)
+                    result = ValidityState.Invalid;
+            }
+
             // Large intervals are only warned about; the pattern stays usable.
             if (NWeeks > 16)
             {
