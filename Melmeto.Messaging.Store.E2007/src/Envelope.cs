@@ -390,8 +390,8 @@ namespace Melmeto.Messaging.Store.E2007
 			{
 				using (StreamWriter writer = new StreamWriter(stream2, Encoding.ASCII))
 				{
-					// Write the envelope headers
-					writer.WriteLine("{0}: {1}", headerXSender, Sender.ToString("D"));
+					// Write the envelope headers; a journal body with no sender leaves the sender empty
+					writer.WriteLine("{0}: {1}", headerXSender, Sender != null ? Sender.ToString("D") : string.Empty);
 					foreach (MailUser recipient in this.Recipients)
 					{
 						writer.WriteLine("{0}: {1}", headerXReceiver, recipient.ToString("D"));
