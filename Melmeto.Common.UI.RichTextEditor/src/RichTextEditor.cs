@@ -818,7 +818,7 @@ namespace Melmeto.Common.UI.RichTextEditor
                     case Command.SetFontSize: // select font size
                         // The argument must be a point size boxed as a float; it is stored in
                         // twentieths of a point, so 10.5 becomes 210. A boxed double or int fails
-                        // the cast, the exception is discarded and the size stays as it was.
+                        // the cast, so the size stays as it was and the command ends cancelled.
                         Selection.FontSize = (int)((float)argument * 20);
                         ReplicateSelectionFormatting(command);
                         break;
@@ -841,13 +841,13 @@ namespace Melmeto.Common.UI.RichTextEditor
                         break;
                 }
 
-                // Reached only when the command did not throw. Any exception is discarded by the
-                // catch below, so a failed command skips UpdateUI but still raises
-                // AfterCommandExecuted. Commands without a case in the switch, such as
-                // CheckSpelling and Properties, only raise the events and UpdateUI.
+                // Reached only when the command did not throw. A failed command skips UpdateUI
+                // and raises AfterCommandExecuted with Cancel set, as a cancelled one does.
+                // Commands without a case in the switch, such as CheckSpelling and Properties,
+                // only raise the events and UpdateUI.
                 DoUpdateUI();
             }
-            catch (Exception) { }
+            catch (Exception) { args.Cancel = true; }
             finally
             {
                 _Updating--;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using Melmeto.Common.UI.RichTextEditor;
 using Melmeto.Data.Templates;
@@ -80,6 +81,19 @@ namespace Melmeto.Tests.Editor
 
 			Assert.Equal("{DisplayName}, thanks.", shown);
 			Assert.Contains("#[" + field.Id + "]#, thanks.", saved);
+		}
+
+		[Fact]
+		public void OpeningAFileThatIsNotThere_IsReportedAsNotDone()
+		{
+			CommandExecutedEventArgs after = null;
+			RunEditor((form, editor) =>
+			{
+				editor.AfterCommandExecuted += (s, e) => after = e;
+				editor.ExecuteCommand(Command.Open, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "letter.rtf"));
+			});
+
+			Assert.True(after.Cancel);
 		}
 
 		/// <summary>Shows the editor alone in a form, runs the steps on it, then closes the form.</summary>
