@@ -347,7 +347,11 @@ namespace Melmeto.Common
             var readOnlyListProperties = GetReadOnlyListProperties(value);
 
             var rootName = reader.Name;
+            // An object with nothing to write is an empty element, which has no end tag to stop at.
+            var isEmpty = reader.IsEmptyElement;
             reader.ReadStartElement();
+            if (isEmpty)
+                return;
 
             var comparer = StringComparer.InvariantCultureIgnoreCase;
 

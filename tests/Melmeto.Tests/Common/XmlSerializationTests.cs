@@ -105,6 +105,17 @@ namespace Melmeto.Tests.Common
 		}
 
 		[Fact]
+		public void AContactWithNothingSetSurvivesARoundTrip()
+		{
+			var serializer = new XmlSerializer(typeof(Contact));
+			var text = new StringWriter();
+			serializer.Serialize(text, new Contact());
+			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
+
+			Assert.Null(copy.Address);
+		}
+
+		[Fact]
 		public void APropertyWithAnElementAttributeButNoNameIsReadBack()
 		{
 			var serializer = new XmlSerializer(typeof(Contact));
