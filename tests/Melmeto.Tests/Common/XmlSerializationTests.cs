@@ -94,36 +94,20 @@ namespace Melmeto.Tests.Common
 		}
 
 		[Fact]
-		public void APropertyWithAnElementNameIsReadBack()
+		public void AContactsElementsAreReadBack()
 		{
 			var serializer = new XmlSerializer(typeof(Contact));
-			var text = new StringWriter();
-			serializer.Serialize(text, new Contact { Address = "bob@example.com" });
-			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
+			// Address is written under its element name, Phone's element attribute names nothing, and a contact with
+			// nothing set is an empty element.
+			foreach (var original in new[] { new Contact { Address = "bob@example.com", Phone = "555 0100" }, new Contact() })
+			{
+				var text = new StringWriter();
+				serializer.Serialize(text, original);
+				var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
 
-			Assert.Equal("bob@example.com", copy.Address);
-		}
-
-		[Fact]
-		public void AContactWithNothingSetSurvivesARoundTrip()
-		{
-			var serializer = new XmlSerializer(typeof(Contact));
-			var text = new StringWriter();
-			serializer.Serialize(text, new Contact());
-			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
-
-			Assert.Null(copy.Address);
-		}
-
-		[Fact]
-		public void APropertyWithAnElementAttributeButNoNameIsReadBack()
-		{
-			var serializer = new XmlSerializer(typeof(Contact));
-			var text = new StringWriter();
-			serializer.Serialize(text, new Contact { Phone = "555 0100" });
-			var copy = (Contact)serializer.Deserialize(new StringReader(text.ToString()));
-
-			Assert.Equal("555 0100", copy.Phone);
+				Assert.Equal(original.Address, copy.Address);
+				Assert.Equal(original.Phone, copy.Phone);
+			}
 		}
 
 		[Fact]
