@@ -11,7 +11,7 @@ using Melmeto.Connectors.MailRules;
 
 namespace Melmeto.Capabilities.MailRules.AutoResponders
 {
-#if AUTORESPONDER_OLD_ENUMS // older copy (Single/Multiple); the current AutoReplySenderOption is in AutoResponderCapabilityEnums.cs
+#if AUTORESPONDER_OLD_ENUMS // older copy (no Unknown, values from 0); the current AutoReplySenderOption is in AutoResponderCapabilityEnums.cs
     /// <summary>
     /// OriginalMessageRecipient is the default, and SpecifiedAddress makes Sender required while
     /// auto-reply is on.
